@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.AI;
+using RenmeVia;
+
+/// <summary>
+/// Carries only the AI_Base behaviour.
+/// </summary>
+public class AI_Dummy : AI_Base {
+	#region init
+	#endregion
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; any behaviour comes from elsewhere.
+/// </summary>
+public class BoxAnimationEventReciever : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A component with no behaviour.
+/// </summary>
+public class CameraRotate : MonoBehaviour
+{
+}

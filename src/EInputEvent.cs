@@ -1,0 +1,42 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Values follow declared order, so inserting or reordering shifts every later event's int value.
+/// </summary>
+public enum EInputEvent
+{
+  EE_CAMERA_MOVE,
+  EE_CAMERA_ROTATE,
+  EE_CAMERA_ZOOM,
+  EE_CAMERA_CENTER,
+  EE_TIME_SPEED_TOGGLE,
+  EE_MOUSE_MOVE,
+  EE_GAMEPAD_MOVE,
+  EE_MOUSE_IS_STOP,
+  EE_START,
+  EE_HUD_MENU,
+  EE_HUD_OPTION,
+  EE_OK,
+  EE_OKALL,
+  EE_CANCEL,
+  EE_ALT_1,
+  EE_ALT_2,
+  EE_TAB_LEFT,
+  EE_TAB_RIGHT,
+  EE_NAVIGATE,
+  EE_NAVIGATE_UI,
+  EE_NAVIGATE_UI_NORETARD,
+  EE_NAVIGATE_MINIGAME,
+  EE_PRESS_MINIGAME,
+  EE_RELEASE_MINIGAME,
+  EE_ACTION,
+  EE_DEBUG,
+  EE_SKIP,
+  EE_ANY_BUTTON,
+  EE_CHANGE_PLAYER,
+  EE_SHOW_CONTROLSINFO,
+  EE_SHOW_MOBILEPHONE,
+  EE_FOCUS_ACTIONS,
+  EE_FOCUS_VIDEOS
+}

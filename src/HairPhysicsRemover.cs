@@ -1,0 +1,9 @@
+using UnityEngine;
+using BitStrap;
+
+public class HairPhysicsRemover : MonoBehaviour
+{
+    void Awake()
+    {
+    }
+}

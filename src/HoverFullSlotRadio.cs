@@ -1,0 +1,13 @@
+using Assets.Scripts.UI.Panels;
+using UnityEngine;
+
+public class HoverFullSlotRadio : NewHover {
+
+    public UIRadioPrefab uiRadioPrefab;
+
+    /// <summary>
+    /// Both overrides are empty, so hovering this slot has no visible effect.
+    /// </summary>
+    public override void ActiveHover(){}
+    public override void DisableHover(){}
+}

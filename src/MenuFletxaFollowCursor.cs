@@ -1,0 +1,10 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Holds only a RectTransform reference set in the inspector.
+/// </summary>
+public class MenuFletxaFollowCursor : MonoBehaviour
+{
+    public RectTransform rectTransform;
+}

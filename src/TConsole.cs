@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Console linked to the television it displays on.
+/// </summary>
+public class TConsole : TGenericConsole
+{
+    public TTelevision associatedTelevision;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing of its own; all behaviour comes from TGenericConsole.
+/// </summary>
+public class TTablet : TGenericConsole
+{
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+public class TestAnimEvents : MonoBehaviour {
+
+  /// <summary>
+  /// Has no body, so calling it by this name has no effect.
+  /// </summary>
+  public void FinishedJump()
+  {
+
+  }
+
+}

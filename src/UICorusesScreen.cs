@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+using DAO;
+using UnityEngine;
+
+/// <summary>
+/// Lists the courses that can be bought for the selected youtuber or the courseYoutuber, and starts
+/// one when it is clicked.
+/// </summary>
+public class UICorusesScreen : UIGenericScreen, IScrollable
+{
+	public class AttributeCourse
+	{
+		public Sprite sprite;
+
+		public int num;
+
+		public string hoverString;
+
+		public int bgColor;
+
+		public AttributeCourse(int n, Sprite _sprite, string _hover, int _bgColor)
+		{
+			sprite = _sprite;
+			num = n;
+			hoverString = _hover;
+			bgColor = _bgColor;
+		}
+	}
+
+	public UICourseItem origianlBoxItem;
+
+	public Transform trContent;
+
+	private List<UICourseItem> shownItems = new List<UICourseItem>();
+
+	public Sprite[] spriteAttributes;
+
+	public override void OnDisable()
+	{
+		base.OnDisable();
+		InputEventManager.OnCancel -= OnButtonClose;
+	}
+
+	protected override void FillData()
+	{
+		if (Game.instance.loading)
+		{
+			return;
+		}
+		origianlBoxItem.gameObject.SetActive(value: false);
+		foreach (UICourseItem shownItem in shownItems)
+		{
+			UnityEngine.Object.Destroy(shownItem.gameObject);
+		}
+		shownItems.Clear();
+		// Keeps courses for every channel (-1) plus those for the current channel type.
+		List<Course> list = Engine.Get().courses.coursesDAO.FindAll((Course c) => c.Channel_type == -1 || c.Channel_type == (long)Engine.GetChannelType());
+		if (Engine.GetChannelType() == ChannelDAO.ChannelType.Cocina)
+		{
+			if (Engine.Get().courses.youtuberCourse == 0)
+			{
+				// Removing while indexing forward skips the element that shifts into place, and a
+				// removal can push the next check past the end of the list.
+				for (int i = 0; i < list.Count; i++)
+				{
+					if (list[i].Type == 24)
+					{
+						list.Remove(list[i]);
+					}
+					if (list[i].Type == 25)
+					{
+						list.Remove(list[i]);
+					}
+					if (list[i].Type == 26)
+					{
+						list.Remove(list[i]);
+					}
+				}
+			}
+			else
+			{
+				for (int num = 0; num < list.Count; num++)
+				{
+					if (list[num].Type == 27)
+					{
+						list.Remove(list[num]);
+					}
+					if (list[num].Type == 28)
+					{
+						list.Remove(list[num]);
+					}
+					if (list[num].Type == 29)
+					{
+						list.Remove(list[num]);
+					}
+					if (list[num].Type == 30)
+					{
+						list.Remove(list[num]);
+					}
+				}
+			}
+		}
+		// Price multiplier, 1 plus the shop-price perk. A perk of 0.2 turns a price of 100 into
+		// 120.
+		float num2 = 1f + Game.instance.GetEngine().lifeObjectives.GetPerkPowerup(LifeObjectivesDAO.Recompensas.ShopPrices);
+		foreach (Course theCourse in list)
+		{
+			// The course is for courseYoutuber when set, otherwise for the selected youtuber.
+			int num3 = ((Engine.Get().courses.youtuberCourse == 0) ? Engine.Get().youtuberSelected : Engine.Get().courses.youtuberCourse);
+			if (Engine.Get().courses.youtuberCourse != 0 && (theCourse.Type == 12L || theCourse.Type == 13L || theCourse.Type == 14L))
+			{
+				Debug.Log("Continue for: " + Engine.Get().courses.youtuberCourse + " and type: " + theCourse.Type);
+				continue;
+			}
+			bool flag = false;
+			// Shown only if it is not already taken, the level is high enough, and the
+			// prerequisite is done or there is none (-1).
+			if (!Engine.Get().courses.HasCourse((Courses.CourseType)theCourse.Type, num3) && theCourse.RequiredLevel <= Game.instance.GetEngine().youtuber.GetLevel() && (theCourse.Prerequisite == -1 || Engine.Get().courses.HasCourse((Courses.CourseType)theCourse.Prerequisite, num3)))
+			{
+				Course_state cState = Game.instance.GetEngine().courses.GetCourseState((Courses.CourseType)theCourse.Type, num3);
+				// A course already paid for and part-way through is shown as purchased and is not
+				// charged again.
+				flag = cState != null && cState.Progress > 0f && cState.Done == 0;
+				Courses.CourseType key = (Courses.CourseType)theCourse.Type;
+				List<AttributeCourse> list2 = new List<AttributeCourse>();
+				if (theCourse.Script != 0)
+				{
+					list2.Add(new AttributeCourse((int)theCourse.Script, spriteAttributes[3], LocaleManager.getLiteral("video_property_scripting"), 3));
+				}
+				if (theCourse.Interpret != 0)
+				{
+					list2.Add(new AttributeCourse((int)theCourse.Interpret, spriteAttributes[4], LocaleManager.getLiteral("video_property_acting"), 4));
+				}
+				if (theCourse.Audio != 0)
+				{
+					list2.Add(new AttributeCourse((int)theCourse.Audio, spriteAttributes[0], LocaleManager.getLiteral("video_property_sound"), 0));
+				}
+				if (theCourse.Edition != 0)
+				{
+					list2.Add(new AttributeCourse((int)theCourse.Edition, spriteAttributes[1], LocaleManager.getLiteral("video_property_editing"), 1));
+				}
+				if (theCourse.Effects != 0)
+				{
+					list2.Add(new AttributeCourse((int)theCourse.Effects, spriteAttributes[2], LocaleManager.getLiteral("video_property_after_effects"), 2));
+				}
+				UICourseItem boxItem = GetBoxItem();
+				// The locale key uses Type + 1. The button is enabled only when money covers the
+				// adjusted price.
+				boxItem.SetData(LocaleManager.getLiteral("curso_titulo_" + (theCourse.Type + 1)), (int)theCourse.Level_stars, (int)theCourse.Days, flag ? LocaleManager.getLiteral("purchased") : LocaleManager.formatMoney((float)theCourse.Price * num2), list2.ToArray(), LocaleManager.getLiteral("_empezar_curso"), Game.instance.GetEngine().Money >= (float)theCourse.Price * num2, (int)theCourse.Id, delegate(int id)
+				{
+					Course course = list.Find((Course c) => c.Id == id);
+					Out();
+					bool flag2 = cState != null && cState.Progress > 0f && cState.Done == 0;
+					if (!flag2)
+					{
+						Game.instance.GetEngine().PurchaseCourse(course);
+					}
+					if (Engine.Get().courses.youtuberCourse == 0)
+					{
+						Game.instance.GetEngine().youtuber.SetFutureCourse(course);
+						Game.instance.GetSelectedPlayerStateManager().EnqueueAction(new OrderQueue(EOrderActions.OA_Course, Game.instance.GetSelectedPlayerStateManager(), Game.instance.tObjects.Find((TObject o) => o is TShelvesBooks)));
+					}
+					else
+					{
+						// For another youtuber, the study state is set directly on that player's
+						// manager instead of being queued.
+						foreach (PlayerStateManager playerStateManager in Game.instance.player)
+						{
+							if (playerStateManager.youtuberID == Engine.Get().courses.youtuberCourse)
+							{
+								playerStateManager.youtuber.SetFutureCourse(course);
+								Engine.Get().courses.StartCourse(course);
+								playerStateManager.currentOrderQueue = new OrderQueue(EOrderActions.OA_Course, playerStateManager, Game.instance.tObjects.Find((TObject o) => o is TShelvesBooks));
+								playerStateManager.currentOrderQueue.wantedState = EPlayerStates.PS_Study;
+								playerStateManager.currentAction = EPlayerActions.PA_Study;
+								playerStateManager.youtuber.nextAction = YoutuberController.YoutuberAction.Coursing;
+								break;
+							}
+						}
+					}
+				});
+				boxItem.imageIcon.sprite = Engine.Get().courses.GetCourseIcon(key);
+				shownItems.Add(boxItem);
+			}
+		}
+	}
+
+	public void OnButtonClose()
+	{
+		if ((GamepadGUIController.instance == null || !GamepadGUIController.instance.InItem(base.gameObject)) && !Engine.Get().tutorial.istutorialActive)
+		{
+			Out();
+		}
+	}
+
+	public void ScrollDown()
+	{
+	}
+
+	public void ScrollUp()
+	{
+	}
+
+	/// <summary>
+	/// The data is filled before base.In, unlike the other screens.
+	/// </summary>
+	public override void In(delegate_InFinished callback = null)
+	{
+		FillData();
+		base.In();
+		callback?.Invoke();
+		InputEventManager.OnCancel += OnButtonClose;
+	}
+
+	public override void Out(delegate_OutFinished callback = null)
+	{
+		base.Out();
+		callback?.Invoke();
+	}
+
+	private UICourseItem GetBoxItem()
+	{
+		GameObject obj = UnityEngine.Object.Instantiate(origianlBoxItem.gameObject, Vector3.zero, Quaternion.identity);
+		obj.transform.SetParent(trContent);
+		obj.transform.localPosition = Vector3.zero;
+		obj.transform.localScale = Vector3.one;
+		obj.SetActive(value: true);
+		return obj.GetComponent<UICourseItem>();
+	}
+}

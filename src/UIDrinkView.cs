@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Uses the topping view's progress bar; the per-frame update does nothing.
+/// </summary>
+public class UIDrinkView : UIToppingView, IUIView
+{
+	public override void CustomUpdate(float dt) { }
+}

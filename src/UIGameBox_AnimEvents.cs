@@ -1,0 +1,29 @@
+using UnityEngine;
+using GameVars;
+using DAO;
+using UnityEngine.UI;
+using UnityEngine.Video;
+
+public class BoxActionAnimEvents : MonoBehaviour
+{
+	/// <summary>
+	/// Called at the end of the out animation; needs a UIGameBoxAction on a parent.
+	/// </summary>
+	public void EventOutEnd(){
+		GetComponentInParent<UIGameBoxAction>().Disable();
+	}
+
+}
+
+public class BoxVideoAnimEvents : MonoBehaviour{
+    public UIGameBoxVideo box;
+
+    /// <summary>
+    /// Animation event that disables the box after the exit clip.
+    /// </summary>
+    public void OnAnimationOutEnded ()
+    {
+        box.Disable();
+    }
+
+}
