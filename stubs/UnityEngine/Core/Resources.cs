@@ -86,7 +86,8 @@ namespace UnityEngine
             return Placeholder(name, type);
         }
 
-        internal static Object Placeholder(string name, Type type)
+        /// <summary>A blank object of the asked type (a prefab-like GameObject for components), as missing art is.</summary>
+        public static Object Placeholder(string name, Type type)
         {
             if (type == typeof(Object) || type == typeof(object) || type == typeof(GameObject))
                 return EngineRuntime.CreateAsset(name, null);

@@ -1,0 +1,228 @@
+// Runs the game the way a player does: loads a scene of the table and executes typed command lines
+// (call, click, key, wait, show, quit). Program (the console start) and the tests both use this class.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.Internal;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    public class GamePlayer
+    {
+        readonly TextWriter m_Echo;
+        readonly StringBuilder m_Captured = new StringBuilder();
+        public int FramesAfterCommand = 1;
+        public bool HasQuit { get; private set; }
+
+        /// <param name="echo">where printed lines also go as they come (e.g. Console.Out); null: only captured</param>
+        public GamePlayer(TextWriter echo = null)
+        {
+            m_Echo = echo;
+            EngineRuntime.Reset();
+            EngineRuntime.Output = new Tee(this);
+            SceneBuilder.Register();
+        }
+
+        class Tee : TextWriter
+        {
+            readonly GamePlayer m_P;
+            public Tee(GamePlayer p) { m_P = p; }
+            public override Encoding Encoding => Encoding.UTF8;
+            public override void Write(char value) { m_P.m_Captured.Append(value); m_P.m_Echo?.Write(value); }
+            public override void Write(string value) { m_P.m_Captured.Append(value); m_P.m_Echo?.Write(value); }
+            public override void WriteLine(string value) { Write(value); Write(Environment.NewLine); }
+        }
+
+        void Print(string line) => EngineRuntime.Output.WriteLine(line);
+
+        /// <summary>Text printed since the last call to TakeOutput (or Start/Do).</summary>
+        public string TakeOutput() { string s = m_Captured.ToString(); m_Captured.Clear(); return s; }
+
+        /// <summary>Loads the scene and runs one frame; returns what was printed.</summary>
+        public string Start(string scene = "splashscreen")
+        {
+            TakeOutput();
+            Run(() => UnityEngine.SceneManagement.SceneManager.LoadScene(scene));
+            EngineRuntime.Frames(FramesAfterCommand);
+            return TakeOutput();
+        }
+
+        /// <summary>Runs one command line and the frames after it; returns what was printed.</summary>
+        public string Do(string line)
+        {
+            TakeOutput();
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) return "";
+            int sp = line.IndexOf(' ');
+            string cmd = sp < 0 ? line : line.Substring(0, sp), rest = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+            switch (cmd)
+            {
+                case "call": Run(() => Call(rest)); break;
+                case "click":
+                    GameObject go = FindByPath(rest);
+                    if (go == null) Print("click: no active object at '" + rest + "'");
+                    else Run(() => { if (!EngineRuntime.Click(go)) Print("click: nothing handles a click on '" + rest + "'"); });
+                    break;
+                case "key": EngineRuntime.PressKey(rest); break;
+                case "wait":
+                    EngineRuntime.RunSeconds(float.Parse(rest, CultureInfo.InvariantCulture));
+                    break;
+                case "show": Show(); break;
+                case "quit": Quit(); return TakeOutput();
+                default: Print("unknown command: " + cmd); return TakeOutput();
+            }
+            if (cmd != "wait" && cmd != "show") EngineRuntime.Frames(FramesAfterCommand);
+            if (EngineRuntime.QuitRequested) Quit();
+            return TakeOutput();
+        }
+
+        public void Quit()
+        {
+            if (HasQuit) return;
+            HasQuit = true;
+            EngineRuntime.Quit();
+        }
+
+        static void Run(Action a)
+        {
+            try { a(); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+
+        // call Type.Method args -----------------------------------------------------------------
+        void Call(string rest)
+        {
+            int sp = rest.IndexOf(' ');
+            string target = sp < 0 ? rest : rest.Substring(0, sp);
+            List<string> args = sp < 0 ? new List<string>() : Tokenize(rest.Substring(sp + 1));
+            int dot = target.LastIndexOf('.');
+            if (dot < 0) { Print("call: expected Type.Method"); return; }
+            Type type = EngineRuntime.FindType(target.Substring(0, dot));
+            string method = target.Substring(dot + 1);
+            if (type == null) { Print("call: no type '" + target.Substring(0, dot) + "'"); return; }
+            MethodInfo[] candidates = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).Where(m => m.Name == method).ToArray();
+            MethodInfo chosen = null; object[] values = null;
+            foreach (MethodInfo m in candidates.OrderBy(m => m.GetParameters().Length))
+                if (TryConvert(m.GetParameters(), args, out values)) { chosen = m; break; }
+            if (chosen == null) { Print("call: no public " + type.Name + "." + method + " taking " + args.Count + " argument(s)"); return; }
+            object instance = null;
+            if (!chosen.IsStatic)
+            {
+                instance = Object.FindObjectsOfType(type).FirstOrDefault(o => !(o is Behaviour b) || b.isActiveAndEnabled)
+                           ?? Object.FindObjectOfType(type);
+                if (instance == null) { Print("call: no active " + type.Name); return; }
+            }
+            object r = chosen.Invoke(instance, values);
+            if (r is System.Collections.IEnumerator e && instance is MonoBehaviour mb) mb.StartCoroutine(e);
+            else if (chosen.ReturnType != typeof(void)) Print("=> " + (r == null ? "null" : Convert.ToString(r, CultureInfo.InvariantCulture)));
+        }
+
+        static List<string> Tokenize(string s)
+        {
+            var list = new List<string>();
+            var cur = new StringBuilder();
+            bool quoted = false, any = false;
+            foreach (char c in s)
+            {
+                if (c == '"') { quoted = !quoted; any = true; continue; }
+                if (c == ' ' && !quoted) { if (any) list.Add(cur.ToString()); cur.Clear(); any = false; continue; }
+                cur.Append(c); any = true;
+            }
+            if (any) list.Add(cur.ToString());
+            return list;
+        }
+
+        static bool TryConvert(ParameterInfo[] ps, List<string> args, out object[] values)
+        {
+            values = null;
+            List<string> a = args;
+            if (ps.Length > 0 && a.Count > ps.Length && ps[ps.Length - 1].ParameterType == typeof(string))
+                a = a.Take(ps.Length - 1).Append(string.Join(" ", a.Skip(ps.Length - 1))).ToList();
+            if (a.Count > ps.Length || ps.Skip(a.Count).Any(p => !p.HasDefaultValue)) return false;
+            var result = new object[ps.Length];
+            for (int i = 0; i < ps.Length; i++)
+            {
+                if (i >= a.Count) { result[i] = ps[i].DefaultValue; continue; }
+                Type t = Nullable.GetUnderlyingType(ps[i].ParameterType) ?? ps[i].ParameterType;
+                try
+                {
+                    if (t == typeof(string) || t == typeof(object)) result[i] = a[i];
+                    else if (t.IsEnum) result[i] = Enum.Parse(t, a[i], true);
+                    else if (t == typeof(bool)) result[i] = bool.Parse(a[i]);
+                    else if (t.IsPrimitive || t == typeof(decimal)) result[i] = Convert.ChangeType(a[i], t, CultureInfo.InvariantCulture);
+                    else return false;
+                }
+                catch (Exception) { return false; }
+            }
+            values = result;
+            return true;
+        }
+
+        // click / show ----------------------------------------------------------------------------
+        public static GameObject FindByPath(string path)
+        {
+            string[] parts = path.Trim().Trim('/').Split('/');
+            foreach (GameObject root in EngineRuntime.Roots())
+            {
+                if (!root.activeInHierarchy || root.name != parts[0]) continue;
+                GameObject found = Descend(root, parts, 1);
+                if (found != null) return found;
+            }
+            return null;
+        }
+        static GameObject Descend(GameObject go, string[] parts, int i)
+        {
+            if (i == parts.Length) return go;
+            foreach (Transform c in go.transform)
+                if (c.gameObject.activeInHierarchy && c.name == parts[i])
+                {
+                    GameObject found = Descend(c.gameObject, parts, i + 1);
+                    if (found != null) return found;
+                }
+            return null;
+        }
+
+        public static string PathOf(GameObject go)
+        {
+            var names = new List<string>();
+            for (Transform t = go.transform; t != null; t = t.parent) names.Insert(0, t.name);
+            return string.Join("/", names);
+        }
+
+        void Show()
+        {
+            foreach (GameObject root in EngineRuntime.Roots())
+                if (root.activeInHierarchy) ShowTree(root);
+        }
+        void ShowTree(GameObject go)
+        {
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                if (!(c is Behaviour b) || !b.isActiveAndEnabled) continue;
+                string kind = KindOf(c.GetType());
+                if (kind == null) continue;
+                string line = PathOf(go) + " [" + kind + "]";
+                if (kind == "Text") line += " \"" + Prop(c, "text") + "\"";
+                if (kind == "Toggle") line += " " + (Equals(Prop(c, "isOn"), true) ? "on" : "off");
+                if (kind != "Text" && Equals(Prop(c, "interactable"), false)) line += " (not interactable)";
+                Print(line);
+            }
+            foreach (Transform t in go.transform)
+                if (t.gameObject.activeInHierarchy) ShowTree(t.gameObject);
+        }
+        static string KindOf(Type t)
+        {
+            for (; t != null; t = t.BaseType)
+                if (t.FullName == "UnityEngine.UI.Text" || t.FullName == "UnityEngine.UI.Button" || t.FullName == "UnityEngine.UI.Toggle") return t.Name;
+            return null;
+        }
+        static object Prop(object o, string name) => o.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance)?.GetValue(o);
+    }
+}

@@ -1,0 +1,144 @@
+// Builds the scenes and prefabs of the scene table the way the engine's loader does: objects are created
+// inactive, components added, serialized fields filled, then the roots are activated (Awake, OnEnable).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Internal;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    public static class SceneBuilder
+    {
+        const int MaxDepth = 2;
+        static readonly HashSet<string> s_Reported = new HashSet<string>();
+        static readonly Assembly s_Engine = typeof(Object).Assembly;
+
+        /// <summary>Hooks the table into the engine stand-in: scene builder, build order, prefab builder.</summary>
+        public static void Register()
+        {
+            EngineRuntime.BuildScenes = new List<string>(Scenes.BuildOrder.Union(Scenes.Table.Keys));
+            EngineRuntime.SceneBuilder = BuildScene;
+            EngineRuntime.PrefabBuilder = BuildPrefab;
+        }
+
+        public static Type Resolve(string typeName)
+        {
+            Type t = EngineRuntime.FindType(typeName);
+            if (t == null && s_Reported.Add(typeName)) Debug.LogWarning("Scene table: type '" + typeName + "' not found, skipped.");
+            return t;
+        }
+
+        public static bool BuildScene(string name)
+        {
+            if (!Scenes.Table.TryGetValue(name, out Obj[] roots)) return false;
+            var made = new List<GameObject>();
+            var rootObjects = roots.Select(r => Create(r, null, made)).ToList();
+            Fill(made);
+            for (int i = 0; i < roots.Length; i++) rootObjects[i].SetActive(roots[i].Active);
+            return true;
+        }
+
+        static Object BuildPrefab(string path)
+        {
+            if (!Scenes.Prefabs.TryGetValue(path, out Obj spec)) return null;
+            return EngineRuntime.CreateAsset(spec.Name, go =>
+            {
+                var made = new List<GameObject> { go };
+                Populate(go, spec, made);
+                Fill(made);
+                go.SetActive(spec.Active);
+            });
+        }
+
+        static GameObject Create(Obj spec, Transform parent, List<GameObject> made)
+        {
+            var go = new GameObject(spec.Name);
+            go.SetActive(false);
+            if (parent != null) go.transform.SetParent(parent, false);
+            made.Add(go);
+            Populate(go, spec, made);
+            if (parent != null) go.SetActive(spec.Active);
+            return go;
+        }
+
+        static void Populate(GameObject go, Obj spec, List<GameObject> made)
+        {
+            if (spec.Tag != null) go.tag = spec.Tag;
+            foreach (string c in spec.Components)
+            {
+                Type t = Resolve(c);
+                if (t != null) go.AddComponent(t);
+            }
+            foreach (Obj child in spec.Children) Create(child, go.transform, made);
+        }
+
+        /// <summary>Fills the unassigned serialized fields of the project's components on these objects.</summary>
+        public static void Fill(List<GameObject> scene)
+        {
+            var comps = scene.SelectMany(g => g.GetComponents<Component>()).ToList();
+            foreach (Component c in comps) FillObject(c, c.gameObject, scene, comps, 0);
+        }
+
+        static bool IsProject(Type t) => t.Assembly != s_Engine && !t.Assembly.GetName().Name.StartsWith("System");
+
+        static void FillObject(object target, GameObject owner, List<GameObject> scene, List<Component> comps, int depth)
+        {
+            for (Type t = target.GetType(); t != null && IsProject(t); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Cloner.IsSerializedField(f)) continue;
+                    object v = f.GetValue(target);
+                    if (v is Object uo ? uo != null : v != null)
+                    {
+                        if (depth < 4 && v != null && !(v is Object) && !(v is string) && !(v is IEnumerable) && !f.FieldType.IsValueType && IsProject(f.FieldType))
+                            FillObject(v, owner, scene, comps, depth + 1);
+                        continue;
+                    }
+                    object filled = Make(f.FieldType, f.Name, owner, scene, comps, depth);
+                    if (filled != null) f.SetValue(target, filled);
+                }
+        }
+
+        static object Make(Type type, string fieldName, GameObject owner, List<GameObject> scene, List<Component> comps, int depth)
+        {
+            if (type == typeof(string)) return "";
+            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+            if (typeof(UnityEventBase).IsAssignableFrom(type)) return type.IsAbstract ? null : Activator.CreateInstance(type, true);
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                bool isTransform = typeof(Transform).IsAssignableFrom(type);
+                GameObject named = scene.FirstOrDefault(g => g.name == fieldName && (type == typeof(GameObject) || g.GetComponent(type) != null));
+                if (named != null) return type == typeof(GameObject) ? named : (object)named.GetComponent(type);
+                if (!isTransform && type != typeof(GameObject))
+                {
+                    var found = comps.Where(c => type.IsInstanceOfType(c)).ToList();
+                    if (found.Count == 1) return found[0];
+                }
+                if (depth >= MaxDepth || (type.IsAbstract && !isTransform)) return null;
+                var child = new GameObject(fieldName);
+                child.transform.SetParent(owner.transform, false);
+                if (type == typeof(RectTransform)) child.AddComponent<RectTransform>();
+                if (type == typeof(GameObject)) return child;
+                Component comp = isTransform ? child.transform : child.GetComponent(type) ?? child.AddComponent(type);
+                if (IsProject(type)) FillObject(comp, child, scene, comps, depth + 1);
+                return comp;
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(type)) return type.IsAbstract ? null : ScriptableObject.CreateInstance(type);
+            if (typeof(Object).IsAssignableFrom(type)) return type.IsAbstract ? null : Resources.Placeholder(fieldName, type);
+            if (!type.IsValueType && !type.IsAbstract && Cloner.IsSerializableType(type))
+            {
+                object o;
+                try { o = Activator.CreateInstance(type, true); } catch (MissingMethodException) { return null; }
+                if (depth < 4) FillObject(o, owner, scene, comps, depth + 1);
+                return o;
+            }
+            return null;
+        }
+    }
+}
