@@ -129,11 +129,6 @@ namespace UnityEngine
             Enter(null, stateNameHash, layer, normalizedTime);
         }
 
-        public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            Play(stateName, layer, normalizedTime);
-        }
-
         void Enter(string name, int hash, int layer, float normalizedTime)
         {
             Layer l = GetLayer(layer < 0 ? 0 : layer);
@@ -202,8 +197,6 @@ namespace UnityEngine
         public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
         public bool IsInTransition(int layerIndex) { return false; }
         public void StopPlayback() { m_Playback = false; }
-        public void StartPlayback() { m_Playback = true; }
-        public void Rebind() { m_Layers.Clear(); }
 
         void Update()
         {

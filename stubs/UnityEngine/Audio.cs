@@ -41,7 +41,6 @@ namespace UnityEngine
 
         public void Play() { m_Playing = true; m_Paused = false; m_Time = 0f; m_Delay = 0f; }
         public void PlayDelayed(float delay) { Play(); m_Delay = delay; }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
         public void Stop() { m_Playing = false; m_Paused = false; m_Time = 0f; }
         public void Pause() { m_Paused = true; }
         public void UnPause() { m_Paused = false; }

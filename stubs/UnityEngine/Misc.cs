@@ -6,7 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum CursorMode { Auto = 0, ForceSoftware = 1 }
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
     public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
 
     public class UnityException : System.Exception
@@ -18,7 +17,6 @@ namespace UnityEngine
     public static class Cursor
     {
         public static bool visible = true;
-        public static CursorLockMode lockState;
         public static Texture2D texture { get; private set; }
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Cursor.texture = texture; }
     }
@@ -33,7 +31,6 @@ namespace UnityEngine
         public string text = "";
         public bool done;
         public bool active;
-        public static TouchScreenKeyboard Open(string text) { return new TouchScreenKeyboard { text = text ?? "", active = true }; }
     }
 
     public class GUIStyleState
@@ -71,7 +68,6 @@ namespace UnityEngine
     {
         static GUISkin s_Skin;
         public static GUISkin skin { get { return s_Skin ?? (s_Skin = ScriptableObject.CreateInstance<GUISkin>()); } set { s_Skin = value; } }
-        public static Color color = Color.white;
         public static bool Button(Rect position, string text) { return false; }
         public static bool Button(Rect position, string text, GUIStyle style) { return false; }
         public static void Label(Rect position, string text) { }
@@ -81,7 +77,6 @@ namespace UnityEngine
     public static class GUILayout
     {
         public static bool Button(string text) { return false; }
-        public static void Label(string text) { }
     }
 
     public class WWWForm

@@ -11,15 +11,6 @@ namespace UnityEngine
         public int value { get { return m_Mask; } set { m_Mask = value; } }
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
-        static readonly string[] s_Builtin = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-        public static int NameToLayer(string layerName) { return System.Array.IndexOf(s_Builtin, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_Builtin.Length ? s_Builtin[layer] : ""; }
     }
 
     public struct Plane
@@ -113,7 +104,6 @@ namespace UnityEngine
         public bool useGravity = true;
         // No simulation: forces are taken and have no effect.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { }
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
         public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
     }
 
@@ -127,7 +117,6 @@ namespace UnityEngine
         public Vector2 position { get { return transform.position; } set { transform.position = value; } }
         // No simulation: forces are taken and have no effect.
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) { }
-        public void MovePosition(Vector2 position) { this.position = position; }
     }
 
     public static class Physics

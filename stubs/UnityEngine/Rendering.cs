@@ -59,8 +59,6 @@ namespace UnityEngine
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         public bool HasProperty(string name) { return HasProperty(Shader.PropertyToID(name)); }
         public bool HasProperty(int id) { return m_Props.ContainsKey(id); }
@@ -77,12 +75,10 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) { m_Props[Shader.PropertyToID(name)] = value; }
         public Texture GetTexture(string name) { return Get<Texture>(Shader.PropertyToID(name), null); }
         public void SetTextureOffset(string name, Vector2 value) { m_Props[Shader.PropertyToID(name + "_ST.offset")] = value; }
-        public Vector2 GetTextureOffset(string name) { return Get(Shader.PropertyToID(name + "_ST.offset"), Vector2.zero); }
         public void SetTextureScale(string name, Vector2 value) { m_Props[Shader.PropertyToID(name + "_ST.scale")] = value; }
         public Vector2 GetTextureScale(string name) { return Get(Shader.PropertyToID(name + "_ST.scale"), new Vector2(1f, 1f)); }
         public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
     }
 
     public class Texture : Object
@@ -107,7 +103,6 @@ namespace UnityEngine
         // Nothing is drawn, so there are no pixels to read back.
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
         public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
-        public bool Resize(int width, int height) { this.width = width; this.height = height; return true; }
 
         // Lays the textures side by side in one row; returns each one's rect in 0..1 units.
         public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize = 2048, bool makeNoLongerReadable = false)
@@ -234,7 +229,6 @@ namespace UnityEngine
             }
             bounds = new Bounds((min + max) * 0.5f, max - min);
         }
-        public void RecalculateNormals() { }
     }
 
     public class MeshFilter : Component
@@ -333,8 +327,6 @@ namespace UnityEngine
             }
         }
 
-        public static Camera current { get { return main; } }
-        public static Camera[] allCameras { get { return System.Array.FindAll(Object.FindObjectsOfType<Camera>(), c => c.isActiveAndEnabled); } }
 
         float TargetWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
         float TargetHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
@@ -382,7 +374,6 @@ namespace UnityEngine
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewport(position)); }
-        public Vector3 ScreenToViewportPoint(Vector3 position) { return ScreenToViewport(position); }
 
         public Ray ScreenPointToRay(Vector3 position)
         {
@@ -391,12 +382,6 @@ namespace UnityEngine
             Vector3 origin = ViewportToWorldPoint(v);
             Vector3 dir = orthographic ? transform.rotation * Vector3.forward : origin - transform.position;
             return new Ray(origin, dir.normalized);
-        }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return ScreenPointToRay(new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z));
         }
 
         public void Render() { }
@@ -409,7 +394,6 @@ namespace UnityEngine
         public int sortingOrder;
         public bool overrideSorting;
         public float scaleFactor = 1f;
-        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
         public Canvas rootCanvas
         {
             get
@@ -423,7 +407,6 @@ namespace UnityEngine
                 return root;
             }
         }
-        public static void ForceUpdateCanvases() { }
     }
 
     public class CanvasGroup : Behaviour
@@ -457,12 +440,6 @@ namespace UnityEngine
             Vector3 local = rect.InverseTransformPoint(world);
             localPoint = new Vector2(local.x, local.y);
             return true;
-        }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null)
-        {
-            Vector2 local;
-            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local) && rect.rect.Contains(local);
         }
     }
 

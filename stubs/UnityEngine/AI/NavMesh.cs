@@ -27,7 +27,6 @@ namespace UnityEngine.AI
     {
         public Vector3[] corners { get; internal set; } = new Vector3[0];
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-        public void ClearCorners() { corners = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
     }
 
     public static class NavMesh
@@ -84,10 +83,7 @@ namespace UnityEngine.AI
         public bool isOnNavMesh { get { return isActiveAndEnabled; } }
         public bool isOnOffMeshLink { get { return false; } }
         public OffMeshLinkData currentOffMeshLinkData { get { return default(OffMeshLinkData); } }
-        public NavMeshPathStatus pathStatus { get { return m_HasPath ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathInvalid; } }
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-        public Vector3 steeringTarget { get { return m_HasPath ? m_Destination : transform.position; } }
-        public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
         public Vector3 destination { get { return m_HasPath ? m_Destination : transform.position; } set { SetDestination(value); } }
         public float remainingDistance { get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
 
@@ -130,7 +126,6 @@ namespace UnityEngine.AI
             return true;
         }
 
-        public void Move(Vector3 offset) { transform.position += offset; }
         public void CompleteOffMeshLink() { }
 
         void Update()

@@ -139,7 +139,6 @@ namespace UnityEngine.UI
 
         public bool AnyTogglesOn() { return m_Toggles.Find(t => t.isOn) != null; }
         public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.FindAll(t => t.isOn); }
-        public void SetAllTogglesOff() { bool keep = allowSwitchOff; allowSwitchOff = true; foreach (Toggle t in m_Toggles.ToArray()) t.isOn = false; allowSwitchOff = keep; }
     }
 
     public class Slider : Selectable
@@ -162,7 +161,6 @@ namespace UnityEngine.UI
             get { return Mathf.Approximately(m_Min, m_Max) ? 0f : Mathf.InverseLerp(m_Min, m_Max, m_Value); }
             set { this.value = Mathf.Lerp(m_Min, m_Max, value); }
         }
-        public void SetValueWithoutNotify(float input) { Set(input, false); }
 
         void Set(float input, bool notify)
         {
@@ -277,7 +275,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void SetValueWithoutNotify(int input) { if (m_Options.Count == 0) return; m_Value = Mathf.Clamp(input, 0, m_Options.Count - 1); RefreshShownValue(); }
 
         public void RefreshShownValue()
         {
