@@ -104,7 +104,7 @@ namespace Host
             List<string> args = sp < 0 ? new List<string>() : Tokenize(rest.Substring(sp + 1));
             int dot = target.LastIndexOf('.');
             if (dot < 0) { Print("call: expected Type.Method"); return; }
-            Type type = EngineRuntime.FindType(target.Substring(0, dot));
+            Type type = SceneBuilder.FindType(target.Substring(0, dot));
             string method = target.Substring(dot + 1);
             if (type == null) { Print("call: no type '" + target.Substring(0, dot) + "'"); return; }
             MethodInfo[] candidates = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).Where(m => m.Name == method).ToArray();
@@ -223,6 +223,8 @@ namespace Host
                 if (t.FullName == "UnityEngine.UI.Text" || t.FullName == "UnityEngine.UI.Button" || t.FullName == "UnityEngine.UI.Toggle") return t.Name;
             return null;
         }
-        static object Prop(object o, string name) => o.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance)?.GetValue(o);
+        static object Prop(object o, string name) =>
+            o.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance)?.GetValue(o)
+            ?? o.GetType().GetField(name, BindingFlags.Public | BindingFlags.Instance)?.GetValue(o);
     }
 }

@@ -26,9 +26,13 @@ namespace Host
             EngineRuntime.PrefabBuilder = BuildPrefab;
         }
 
+        /// <summary>A type by (full) name: Assembly-CSharp, then UnityEngine, then any loaded assembly (tests).</summary>
+        public static Type FindType(string typeName) => EngineRuntime.FindType(typeName) ?? AppDomain.CurrentDomain.GetAssemblies()
+            .Select(a => a.GetType(typeName)).FirstOrDefault(x => x != null);
+
         public static Type Resolve(string typeName)
         {
-            Type t = EngineRuntime.FindType(typeName);
+            Type t = FindType(typeName);
             if (t == null && s_Reported.Add(typeName)) Debug.LogWarning("Scene table: type '" + typeName + "' not found, skipped.");
             return t;
         }
