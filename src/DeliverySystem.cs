@@ -1,5 +1,4 @@
 using DAO;
-using DAO.Requests;
 using I2.Loc;
 using System;
 using Metrics;

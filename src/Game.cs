@@ -1,6 +1,4 @@
 using DAO;
-using DAO.DAOExcel;
-using DAO.SqlliteModel;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -144,7 +144,7 @@ public class GameSaver
 		});
 	}
 
-	public static void StartGameLoaded(string filename, GameLoaded_Callback _callback)
+	public static void StartGameLoaded(string filename, GameLoaded_Callback _callback = null)
 	{
 		try
 		{

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
 using DAO;
-using DAO.DAOExcel;
 using UnityEngine;
 
 public class GameShelfGaming : GameShelf {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DAO;
-using DAO.DAOExcel;
 
 /// <summary>
 /// Data access for the games a save owns; every query except HasGameForConsole filters by the

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DAO;
-using DAO.VariableAccess;
 
 /// <summary>
 /// Player state for a tablet: same claim and conflict rules as the portable console, with a tablet

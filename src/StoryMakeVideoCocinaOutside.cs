@@ -214,12 +214,12 @@ public class StoryMakeVideoCocinaOutside : Story
       return LocaleManager.getLiteral("story_video_outside_agenda");
    }
 
-   public static void CheckCreateNewEvent(global::DAO.Story.StoryEvent eventTrigger, float current_day)
+   public static void CheckCreateNewEvent(Story.StoryEvent eventTrigger, float current_day)
    {
       if (!Loader.IsInHouse())
          return;
 
-      if (eventTrigger != global::DAO.Story.StoryEvent.VideoEnd && eventTrigger != Story.StoryEvent.VideoPublish)
+      if (eventTrigger != Story.StoryEvent.VideoEnd && eventTrigger != Story.StoryEvent.VideoPublish)
          return;
 
       if (!Engine.Get().talentController.talentTree.GetUnlockedValue(TalentTree.TalentType.Capitulos))

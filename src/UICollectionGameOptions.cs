@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using System.Linq;
-using static DAO;
+using DAO;
 
 /// <summary>
 /// Video type picker for the chosen game, plus a row showing the result of its first recorded

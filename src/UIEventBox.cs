@@ -3,8 +3,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using DAO;
-using DAO.Extra;
-using DAO.DAOExcel;
+using static DAO.DAOExcel;
 using Extra;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using System.Collections;
-using DAO.DAOExcel;
-using DAO.Extra;
 using UnityEngine;
 using UnityEngine.UI;
 
