@@ -23,6 +23,16 @@ namespace DAO
         public enum YoutuberProfessionalType { Profesional = 1, Empresas = 2 }
     }
 
+    public partial class Cocina_utensilio_datas
+    {
+        public new Cocina_utensilio_datas FindAll(System.Predicate<Cocina_utensilio_data> match)
+        {
+            Cocina_utensilio_datas l = new Cocina_utensilio_datas();
+            l.AddRange(base.FindAll(match));
+            return l;
+        }
+    }
+
     /// <summary>Setters and filters of Friend_data rows (Friend_dataDAO.UpdateFunction).</summary>
     public class Friend_dataDAO : Table<Friend_data> { }
 

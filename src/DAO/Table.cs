@@ -77,7 +77,7 @@ namespace DAO
     public class Rows<T> : List<T> where T : Row, new()
     {
         public Rows() { }
-        public Rows(IEnumerable<T> items) : base(items) { }
+        public Rows(int capacity) : base(capacity) { }
 
         /// <summary>Replaces the contents with the rows matching where (null = all), sorted by order,
         /// at most limit of them (limit &lt;= 0 = all), in random order when random is set.</summary>
