@@ -53,7 +53,7 @@ public class AgendaDAO
                 Agenda a = agendasDAO[0];
 
                 YoutubersEnums.AgendaDAORowType type = (YoutubersEnums.AgendaDAORowType)a.Type;
-                if (type == YoutubersEnums.AgendaDAORowType.release_game && Engine.GetChannelType() == YoutubersEnums.EChannelType.Gaming)
+                if (type == YoutubersEnums.AgendaDAORowType.release_game && Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming)
                 {                    
                         // Extra_data must hold an integer id here; a non-numeric value throws, and
                         // this branch has no catch.
@@ -73,7 +73,7 @@ public class AgendaDAO
                         } );
                     }
                 }
-                else if (type == YoutubersEnums.AgendaDAORowType.release_platform && Engine.GetChannelType() == YoutubersEnums.EChannelType.Gaming)
+                else if (type == YoutubersEnums.AgendaDAORowType.release_platform && Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming)
                 {
                 Gaming_platform platform = GamingPlatformDAO.GetPlatformById( int.Parse( a.Extra_data ) );
 

@@ -2724,7 +2724,7 @@ public class Game : MonoBehaviour {
 
 		Cloth_item legPiece;
 
-		if (newAvatar.sex == Customizer.Sex.Male) {
+		if (newAvatar.sex == AvatarData.ESex.Male) {
 			legPiece = ClothDAO.GetCloth (CustomizerDAO.ClothType.legs).Find (c => c.Model == 0 && c.Variation == 0 && c.Color == 0 && c.Sex == 0);
 		} else {
 			legPiece = ClothDAO.GetCloth (CustomizerDAO.ClothType.legs).Find (c => c.Model == 0 && c.Variation == 2 && c.Color == 0 && c.Sex == 1);

@@ -429,16 +429,16 @@ public class PlayerTalkState : BasePlayerInteractionState
 				else if (manager.IsMainPlayer)
 				{
 					string messageNPC = Engine.Get().socialNetworkDAO.GetMessageNPC(Engine.GetChannelType(), manager.talkSubject, manager.talkAdequation);
-					manager.uiBubble.SetOnce(UiBubble.ELiteral.love, 4f);
+					manager.uiBubble.SetOnce(UIBubble.ELiteral.love, 4f);
 					// A negative adequation gives the target an error bubble and the refusal
 					// trigger instead of the positive reaction.
 					if (manager.talkAdequation < 0)
 					{
-						targetPlayer.uiBubble.SetOnce(UiBubble.ELiteral.Err, 4f);
+						targetPlayer.uiBubble.SetOnce(UIBubble.ELiteral.Err, 4f);
 					}
 					else if (targetPlayer.uiBubble != null)
 					{
-						targetPlayer.uiBubble.SetOnce(UiBubble.ELiteral.love, 4f);
+						targetPlayer.uiBubble.SetOnce(UIBubble.ELiteral.love, 4f);
 					}
 					targetPlayer.AnimatorSetTrigger((manager.talkAdequation < 0) ? trigger_no_passive : trigger_yes_passive, null);
 					targetPlayer.subs = null;

@@ -178,7 +178,7 @@ public class StoryEventConcert : Story
         evt = Engine.Get().storyFactory.CreateReferenceEvent(evType, day, "X_X_X", concert.Id, true);
         evt.Name = LocaleManager.getLiteral("story_telonero_event_agenda", "name_youtuber", YoutuberDAO.GetYoutuber(concert.Id_organizer).Name);
 
-        TalentController tc = Engine.Get().talentController;
+        TalentTreeController tc = Engine.Get().talentController;
         tc.talentTree.getProgress(TalentTree.TalentType.OriginalSong);
 
         this.data.Finish_date = day + (1f - (Game.instance.GetEngine().current_day % 1f));
@@ -400,7 +400,7 @@ public class StoryEventConcert : Story
         if (!Loader.IsInHouse())
             return;
 
-        TalentController tc = Engine.Get().talentController;
+        TalentTreeController tc = Engine.Get().talentController;
         if (!tc.talentTree.getProgress(TalentTree.TalentType.Telonero))
             return;
 

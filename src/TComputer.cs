@@ -110,7 +110,7 @@ public class TComputer : TGenericConsole
 	public override void ClickedObject(Vector3 world)
     {
         // Clicks are ignored while a technician is working on this very PC.
-        if (Engine.Get().unexpectedIntruders.currentIntruder == ItRoom.INTRUDER_TECHNICIAN) {
+        if (Engine.Get().unexpectedIntruders.currentIntruder == (int)UnexpectedIntruders.INTRUDER_ID.TECHNICIAN) {
             TComputer ordenador = (TComputer) Engine.Get().unexpectedIntruders.tObject;
 
             if (ordenador != null && ordenador.gameObject.GetInstanceID() == gameObject.GetInstanceID()) {
@@ -249,7 +249,7 @@ public class TComputer : TGenericConsole
 	public override bool CheckOutline()
 	{
         if (Engine.Get() == null || !canDoClick) return false;
-        if (Engine.Get().unexpectedIntruders.currentIntruder == ItRoom.INTRUDER_TECHNICIAN) {
+        if (Engine.Get().unexpectedIntruders.currentIntruder == (int)UnexpectedIntruders.INTRUDER_ID.TECHNICIAN) {
 			TComputer ordenador = (TComputer) Engine.Get().unexpectedIntruders.tObject;
 
             if (ordenador != null && ordenador.gameObject.GetInstanceID() == gameObject.GetInstanceID()) {

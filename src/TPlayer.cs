@@ -504,7 +504,7 @@ public class TPlayer : TActionObject
             vm.data.Id_interviewed = targetPlayer.youtuber.GetID();
             // Interviewing a company NPC is recorded as a company action when that company is in
             // UnlockedCompanies.
-            if (YoutuberDAO.GetYoutuber(targetPlayer.youtuber.GetID()).Is_professional == (int)ProfessionalTypeDAO.ProfessionalType.Company)
+            if (YoutuberDAO.GetYoutuber(targetPlayer.youtuber.GetID()).Is_professional == (int)YoutuberDAO.Profesionality.CompanyRepresentant)
             {
                 DAO.Company c = CompanyDAO.UnlockedCompanies.Find((uc) => { return uc.Id_npc == targetPlayer.youtuber.GetID(); });
                 if (c != null)

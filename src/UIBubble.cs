@@ -180,6 +180,20 @@ public class UIBubble : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Bubble literals named by the talk state; each is an index of sprites.
+	/// </summary>
+	public enum ELiteral
+	{
+		Err = SPRITE_FURIOUS,
+		love = SPRITE_HEART
+	}
+
+	public void SetOnce(ELiteral literal, float lifetime)
+	{
+		SetOnce((int)literal, lifetime);
+	}
+
+	/// <summary>
 	/// animating stays true until the animator calls CompleteIn or CompleteHide; every Step skips
 	/// while it is set.
 	/// </summary>
