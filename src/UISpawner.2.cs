@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// can open menus, pop-ups, particle effects and the mission banner without holding a reference.
 /// Every static call assumes Start has already run.
 /// </summary>
-public class UISpawner : MonoBehaviour
+public partial class UISpawner : MonoBehaviour
 {
     public GameObject originalCircularPanel;
     public Canvas canvas;

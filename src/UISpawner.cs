@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Scene-wide spawner for circular context menus and popup panels. Every static member reads the
 /// single instance, so it only works once Awake has run.
 /// </summary>
-public class UISpawner : MonoBehaviour {
+public partial class UISpawner : MonoBehaviour {
 
 	/// <summary>
 	/// Set in Awake. The last UISpawner to wake wins.
@@ -59,7 +59,7 @@ public class UISpawner : MonoBehaviour {
     /// <summary>
     /// Open menus in creation order. The last entry is treated as the active one.
     /// </summary>
-    private List<UICircularMenu> activeMenus;
+    private List<UICircularMenu> activeMenus = new List<UICircularMenu>();
 
     private GameObject _youtuberInfoClone;
     public static GameObject youtuberInfoClone { get { return instance._youtuberInfoClone; } }
@@ -75,15 +75,6 @@ public class UISpawner : MonoBehaviour {
 		instance = this;
 	}
 
-	/// <summary>
-	/// The list is created here, not in Awake, so CreateMenu called before Start would find it
-	/// null.
-	/// </summary>
-	void Start () {
-        activeMenus = new List<UICircularMenu>();
-        _youtuberInfoClone = null;
-    }
-	
     /// <summary>
     /// Reuses a UIBreakSomething already on the current popup, so repeated calls never stack
     /// panels. queEs is applied and Init runs only when a new panel is made. pos is unused.
@@ -104,53 +95,6 @@ public class UISpawner : MonoBehaviour {
     }
 
     /// <summary>
-    /// Builds a circular menu under "canvasUI" and registers it as active. The item array is copied
-    /// into a new list, so the caller may reuse its own array. queEs must not be null, because its
-    /// name and the canvas scaler are handed to the menu.
-    /// </summary>
-    public static UICircularMenu CreateMenu(Vector3 pos, UICircularMenu.MenuData[] items,  UICircularMenu.OnItemClicked itemDelegate, TObject queEs, Sprite centerIcon = null, string centerText = null, bool showLabels = false)
-    {
-        GameObject m = Instantiate(instance.circularMenu) as GameObject;
-        CanvasScaler c = GameObject.Find("canvasUI").GetComponent<CanvasScaler>();
-        // Assigning parent keeps the world transform, so the local scale is reset to one straight
-        // after.
-        m.transform.parent = GameObject.Find("canvasUI").transform;
-        m.transform.localScale = Vector3.one;
-
-        UICircularMenu menuScript = m.GetComponent<UICircularMenu>();
-
-        // The center button is shown only when it gets an icon or a text.
-        menuScript.centerButton.gameObject.SetActive(centerIcon != null || !string.IsNullOrEmpty(centerText));
-        if (centerIcon != null)
-            menuScript.centerButton.image.sprite = centerIcon;
-        if (!string.IsNullOrEmpty(centerText))
-        {
-            UILocalizedText localizedText = menuScript.centerButton.GetComponentInChildren<UILocalizedText>();
-            Text text = menuScript.centerButton.GetComponentInChildren<Text>();
-            // The localizer is turned off first so it cannot overwrite the literal center text.
-            if (text != null && localizedText != null) {
-                localizedText.enabled = false;
-                text.text = centerText;
-            }
-        }
-
-        instance.activeMenus.Add(menuScript);
-        List<UICircularMenu.MenuData> _items = new List<UICircularMenu.MenuData>();
-        for (int i = 0; i < items.Length; i++)
-        {
-            _items.Add(items[i]);
-        }
-
-        menuScript.ShowLabels(showLabels);
-
-        menuScript.onItemClicked = itemDelegate;
-        menuScript.name = queEs.name;
-        menuScript.items = _items;
-        menuScript.Evaluate(queEs, c);
-        return menuScript;
-    }
-
-    /// <summary>
     /// Removes only the first entry that matches. An unknown menu is ignored. Break stops the loop
     /// right after Remove, so no entry is skipped.
     /// </summary>
@@ -165,41 +109,6 @@ public class UISpawner : MonoBehaviour {
                 instance.activeMenus.Remove(instance.activeMenus[x]);
                 break;
             }
-        }
-    }
-
-    /// <summary>
-    /// -1 means the order at the head of player 0's queue. If that queue is empty the id stays -1.
-    /// Only menus whose queEs is exactly a TPlayer are matched, and only the first match is
-    /// removed.
-    /// </summary>
-    public static void RemoveMenu(int orderId)
-    {
-        if (orderId == -1 && Game.instance.player[0].actionQueue.Count > 0)
-            orderId = Game.instance.player[0].actionQueue[0].id;
-
-        for (int x = 0; x < instance.activeMenus.Count; x++){
-            if (instance.activeMenus[x].queEs != null){
-                if (instance.activeMenus[x].queEs.GetType() == typeof(TPlayer) && ((TPlayer)instance.activeMenus[x].queEs).orderOwner == orderId)
-                {
-                    instance.activeMenus[x].DestroyTutorialTips();
-                    Destroy(instance.activeMenus[x].gameObject);
-                    instance.activeMenus.Remove(instance.activeMenus[x]);
-                    break;
-                }
-            }
-        }
-    }
-
-    /// <summary>
-    /// Returns the newest menu, or null when none is open.
-    /// </summary>
-    public static UICircularMenu GetActiveMenu() {
-        if (instance.activeMenus.Count > 0)
-        {
-            return instance.activeMenus[instance.activeMenus.Count-1];
-        } else {
-            return null;
         }
     }
 
