@@ -26,6 +26,15 @@ public static class MathFuncs
         return sum / n;
     }
 
+    /// <summary>Rounded mean of n integer draws from min (inclusive) to max (exclusive).</summary>
+    public static int NormalizedRandom(int min, int max, int n)
+    {
+        int sum = 0;
+        for (int i = 0; i < n; i++)
+            sum += UnityEngine.Random.Range(min, max);
+        return (int)System.Math.Round((double)sum / n);
+    }
+
     /// <summary>True with the given chance in percent (0-100).</summary>
     public static bool CheckProbability(int percent)
     {
