@@ -112,6 +112,18 @@ public static class LocaleManager
         return value.ToString("N" + decimals, inv);
     }
 
+    /// <summary>The number written in the text, formatted as formatNumber does.</summary>
+    public static string formatNumber(string number)
+    {
+        return formatNumber(double.Parse(number, inv));
+    }
+
+    /// <summary>COUNTER: the rounded whole number without separators, as a score counter shows it.</summary>
+    public static string formatNumber(double value, FORMAT format)
+    {
+        return Math.Round(value).ToString("0", inv);
+    }
+
     /// <summary>Short number: 1234 gives "1.2K", 3400000 gives "3.4M" (up to the given decimals).</summary>
     public static string formatNumberShort(double value, int decimals = 1)
     {
