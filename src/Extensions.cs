@@ -1,4 +1,5 @@
-// Stand-in for the project's missing Extensions helpers: picking a random free slot of a list.
+// Stand-in for the project's missing Extensions helpers: picking a random free slot of a list and
+// shuffling a list in place (list.Shuffle() on plain lists; the DAO collections have their own).
 using System.Collections.Generic;
 
 public static class Extensions
@@ -11,5 +12,17 @@ public static class Extensions
             if (list[i] == null)
                 free.Add(i);
         return free.Count == 0 ? -1 : free[UnityEngine.Random.Range(0, free.Count)];
+    }
+
+    /// <summary>Shuffles the list in place (Fisher-Yates).</summary>
+    public static void Shuffle<T>(this IList<T> list)
+    {
+        for (int i = list.Count - 1; i > 0; i--)
+        {
+            int j = UnityEngine.Random.Range(0, i + 1);
+            T tmp = list[i];
+            list[i] = list[j];
+            list[j] = tmp;
+        }
     }
 }
