@@ -1301,7 +1301,7 @@ public class ChannelDAO
 		}
 	}
 
-	public static void UpdateMoral(Channel ch, float contentDelta, float publicationDelta, float exposureDelta, bool fx)
+	public static void UpdateMoral(Channel ch, float contentDelta, float publicationDelta, float exposureDelta, bool fx = true)
 	{
 		updateGlobalStatus(ch, contentDelta, publicationDelta, exposureDelta);
 		if (Game.instance.player[0] != null)

@@ -1064,7 +1064,7 @@ public class Engine
         }
 
         storyFactory.CheckCreateStories(Story.StoryEvent.HourlyUpdate);
-        storyFactory.CheckStories(Story.StoryEvent.HourlyUpdate);
+        storyFactory.CheckStories(Story.StoryEvent.HourlyUpdate, null);
 
         yield return null;
         ChannelDAO.updateHourStatus(savegame, youtuber.GetID(), hourly_delta);
@@ -1113,22 +1113,22 @@ public class Engine
 
         if ((int)GetChannelType() == (int)ChannelDAO.ChannelType.Gaming)
         {
-            yield return GamingGameLibraryDAO.Update(current_day, day, savegame);
+            yield return GamingGameLibraryDAO.Update(current_day, day, savegame, 1);
             GamingGamesOwnedDAO.UpdateOwneds();
 
             yield return null;
         }
         else if (GetChannelType() == ChannelDAO.ChannelType.Music)
         {
-            yield return MusicLibraryDAO.Update(current_day, day, savegame);
-            yield return YoutuberSkillDAO.Update(current_day, day, savegame);
+            yield return MusicLibraryDAO.Update(current_day, day, savegame, 1);
+            yield return YoutuberSkillDAO.Update(current_day, day, savegame, 1);
         }
         else if (GetChannelType() == ChannelDAO.ChannelType.Cocina)
         {
-            yield return CocinaLibraryDAO.Update(current_day, day, savegame);
-            yield return YoutuberSkillDAO.Update(current_day, day, savegame);
+            yield return CocinaLibraryDAO.Update(current_day, day, savegame, 1);
+            yield return YoutuberSkillDAO.Update(current_day, day, savegame, 1);
         }
-        yield return CompanyDAO.Update(current_day, day, savegame);
+        yield return CompanyDAO.Update(current_day, day, savegame, 1);
         
         FriendData.DailyDecreaseRelation();
 

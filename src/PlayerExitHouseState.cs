@@ -129,7 +129,7 @@ public class PlayerExitHouseState : BasePlayerState
                 else if (currentAnim.IsTag("idle"))
                 {
                     manager.currentAction = EPlayerActions.PA_None;
-                    Game.instance.GetEngine().OnJobFinished();
+                    Game.instance.GetEngine().OnJobFinished(0);
                 }
             }
             return;

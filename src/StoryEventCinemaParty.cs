@@ -89,7 +89,7 @@ public class StoryEventCinemaParty : Story
         
         base.AcceptStory();
 
-        evt = Engine.Get().storyFactory.CreateReferenceEvent(type, Engine.Get().current_day, friend.Youtuber.ToString() + "_X_X", 0);
+        evt = Engine.Get().storyFactory.CreateReferenceEvent(type, Engine.Get().current_day, friend.Youtuber.ToString() + "_X_X", 0, false);
         
         // Pushes the deadline to the end of the event day, e.g. current_day 10.25 and evt.Day 12
         // give 12.75.

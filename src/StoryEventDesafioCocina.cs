@@ -137,7 +137,7 @@ public class StoryEventDesafioCocina : Story
             data.Param2 = desafioData.Id;
             // Money works out to 25 times the player level, so level 4 gives 100.
             data.Money = 5 * Game.instance.GetEngine().youtuber.GetLevel() * 5;
-            data.Experience = YoutuberController.getExperecienceLevelPercent(Game.instance.GetEngine().youtuber.GetLevel());
+            data.Experience = YoutuberController.getExperecienceLevelPercent(Game.instance.GetEngine().youtuber.GetLevel(), 15);
         }
         else
         {

@@ -97,7 +97,7 @@ public class StoryEventPresentation : Story
             // Genre 13 is left out of the candidate list for generated games.
             List<Gaming_genre> generes = GamingGameLibraryDAO.Generes.FindAll((Gaming_genre g) => { return g.Id != 13; });
 
-            game = GamingGameLibraryDAO.GenerateNewRandomgame(platform, Game.instance.GetEngine().current_day, generes, Engine.GetSavegame());
+            game = GamingGameLibraryDAO.GenerateNewRandomgame(platform, Game.instance.GetEngine().current_day, generes, Engine.GetSavegame(), false);
 
             game.Rating = stars;
             game.Save();
@@ -106,7 +106,7 @@ public class StoryEventPresentation : Story
             data.Param1 = interval_div_increments;
             data.Param2 = game.Id;
             data.Money = 0;
-            data.Experience = YoutuberController.getExperecienceLevelPercent(Game.instance.GetEngine().youtuber.GetLevel());
+            data.Experience = YoutuberController.getExperecienceLevelPercent(Game.instance.GetEngine().youtuber.GetLevel(), 15);
 
             // Experience is doubled when the game's company level is 1 or higher.
             if (CompanyDAO.getCompanyLevel((int)game.Id_company) >= 1)

@@ -108,7 +108,7 @@ public class TDoor : TActionObject
                         order.jobData.remaining /= 5;                       
                     // Study pays nothing and costs 50 of the second stat, with the perk-scaled
                     // duration.
-                    order.jobData.work = new WorkData.Work("OA_Study", +0, -50, 5f * powerup);
+                    order.jobData.work = new WorkData.Work("OA_Study", +0, -50, 5f * powerup, 0, null);
                     Game.instance.player[0].EnqueueAction(order);
 
                     Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.Estudiar);

@@ -118,12 +118,12 @@ public class TESTMUSIC : MonoBehaviour {
   {
     Debug.Log("UPDATE RADIO CLICKED");
     // Runs as a coroutine. The same day goes in as both of the first two arguments.
-    StartCoroutine(MusicLibraryDAO.Update(day, day,1));
+    StartCoroutine(MusicLibraryDAO.Update(day, day,1, 1));
 	}
 
   public void onClickUpdateSongs()
   {
-    MusicLibraryDAO.UpdateSongs(day);
+    MusicLibraryDAO.UpdateSongs(day, 1, 1);
   }
 
   public void onClickTESTQUERY()

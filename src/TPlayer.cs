@@ -496,7 +496,7 @@ public class TPlayer : TActionObject
             VideoMaker vm = new VideoMakerGeneric(VideoMaker.VideoType.Interview, (int)ChannelDAO.getChannel().Id, Engine.Get().youtuber.GetID());
             // The order of steps here is CreateVideo, register, NextStep, and only then set the
             // interviewee on the video.
-            vm.CreateVideo(1);
+            vm.CreateVideo(1, 1, -1, -1, -1, -1);
             Engine.Get().pendingWorkingVideoMaker = vm;
             Game.instance.GetEngine().videoMaker.Add(vm);
             vm.NextStep();
@@ -536,7 +536,7 @@ public class TPlayer : TActionObject
 
         VideoMaker vm = new VideoMakerGeneric(VideoMaker.VideoType.Vlog, (int)ChannelDAO.getChannel().Id, Engine.Get().youtuber.GetID());
         Engine.Get().pendingWorkingVideoMaker = vm;
-        vm.CreateVideo(1);
+        vm.CreateVideo(1, 1, -1, -1, -1, -1);
         Game.instance.GetEngine().videoMaker.Add(vm);
         vm.NextStep();
         Game.instance.player[0].EnqueueAction(new OrderQueue(EOrderActions.OA_CreateVideo, Game.instance.player[0], this));

@@ -200,7 +200,7 @@ public class UIAllConsoles : UIGenericShop {
 
         // The platform Name has to match a GamingPlatform enum member exactly, because Enum.Parse
         // throws on any other name.
-        Game.instance.GetEngine().purchaseConsole((GamingPlatformDAO.GamingPlatform)System.Enum.Parse(typeof(GamingPlatformDAO.GamingPlatform), platform.Name));
+        Game.instance.GetEngine().purchaseConsole((GamingPlatformDAO.GamingPlatform)System.Enum.Parse(typeof(GamingPlatformDAO.GamingPlatform), platform.Name), 0);
         // The whole list is rebuilt so that the owned state shows on the bought row.
         FillConsoles();
 

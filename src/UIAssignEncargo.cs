@@ -60,7 +60,7 @@ public class UIAssignEncargo : MonoBehaviour
     /// Buttons are filled before the panel is activated, so OnEnable and the gamepad panel start
     /// see the current collaborator list.
     /// </summary>
-    public void Fill(Story story, OnCollaboratorAssgined _callback)
+    public void Fill(Story story, OnCollaboratorAssgined _callback = null)
     {
         storyToAssign = story;
         callback = _callback;

@@ -20,7 +20,7 @@ public class UICompleteEventComment : MonoBehaviour
 
 	public void ButtonClick()
 	{
-		Game.instance.ShowProfile(youtuber, friendship: false, fromFinishEvent: true);
+		Game.instance.ShowProfile(youtuber, contratar: false, parentScreen: true);
 	}
 }
 /// <summary>
@@ -64,7 +64,7 @@ public class UICompleteEventFriendBox : MonoBehaviour
 		{
 			YoutuberController youtuberController = new YoutuberController();
 			youtuberController.Init(youtuber);
-			Game.instance.ShowProfile(youtuberController, friendship: false, fromFinishEvent: true);
+			Game.instance.ShowProfile(youtuberController, contratar: false, parentScreen: true);
 		}
 	}
 }

@@ -521,7 +521,7 @@ public class UIDebugMenu : MonoBehaviour
     {
         // Schedules a cinema event two days ahead and adds an agenda row starting the day before
         // today.
-        Event event_ = Engine.Get().storyFactory.CreateReferenceEvent(EventDAO.EType.Cine, Mathf.FloorToInt(Engine.Get().current_day + 2), "X_X_X");
+        Event event_ = Engine.Get().storyFactory.CreateReferenceEvent(EventDAO.EType.Cine, Mathf.FloorToInt(Engine.Get().current_day + 2), "X_X_X", 0L, false);
         Engine.Get().agendaDAO.InsertNewRow(event_.Day, Mathf.FloorToInt(Engine.Get().current_day -1),
             "Cinecito", AgendaDAORowType.evento, event_.Id.ToString());
     }

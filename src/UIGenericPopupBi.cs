@@ -74,7 +74,7 @@ public class UIGenericPopupBi : UIGenericPopup
         }
     }
 
-    public override void Out(delegate_OutFinished callback)
+    public override void Out(delegate_OutFinished callback = null)
     {
         SoundManager.playSound("people_popup_exit");
 

@@ -71,7 +71,7 @@ public abstract class UIGenericScreen : MonoBehaviour
             UIController.instance.activePopup = null;
             if (DirectDestroyOnIpad)
             {
-                UIController.instance.DestroyGenericScreen(this);
+                UIController.instance.DestroyGenericScreen(this, true);
             }
         }
 

@@ -89,7 +89,7 @@ public class UIInfoPC : UIGenericScreen
                 // Health is on a 0 to 100 scale; 80 gives a bar of 0.8. The code assumes one
                 // active owned record matches.
                 damageVal = (float)items_ownes[0].Health;
-                this.damage.SetDoublePercent((float)damageVal / 100f);
+                this.damage.SetDoublePercent((float)damageVal / 100f, 0f);
 
                 //PCSpeed
                 this.pcspeed.text = LocaleManager.formatNumberShortMHz( Mathf.Max(1f, (it.Reward_rendering * 30f)) * 5f);

@@ -197,7 +197,7 @@ public class UIMissions : UIGenericScreen
                 DAO.Network net = NetworkDAO.GetNetwork(u.Id_network);
 
                 GameObject go = Instantiate(missionBox, currentParent);
-                go.GetComponent<UIMissionsBox>().InitNetWork(net, u, this);
+                go.GetComponent<UIMissionsBox>().InitNetWork(net, u, this, false);
 
                 MissionList.Add(go.GetComponent<UIMissionsBox>());
             }
@@ -313,7 +313,7 @@ public class UIMissions : UIGenericScreen
             if (MissionList.Find(mb => mb.dataId == mds[i].Id) == null)
             {
                 GameObject missionBoxThis = Instantiate<GameObject>(missionBox, currentParent);
-                missionBoxThis.GetComponent<UIMissionsBox>().Init(ms[i], mds[i], this);
+                missionBoxThis.GetComponent<UIMissionsBox>().Init(ms[i], mds[i], this, false);
 
                 MissionList.Add(missionBoxThis.GetComponent<UIMissionsBox>());
             }
@@ -328,7 +328,7 @@ public class UIMissions : UIGenericScreen
             if (Engine.Get().objetivos.IsActive(eObjetivo))
             {
                 GameObject missionBoxThis = Instantiate<GameObject>(missionBox, currentParent);
-                missionBoxThis.GetComponent<UIMissionsBox>().InitNarrative(eObjetivo, this);
+                missionBoxThis.GetComponent<UIMissionsBox>().InitNarrative(eObjetivo, this, false);
 
                 MissionList.Add(missionBoxThis.GetComponent<UIMissionsBox>());
             }
@@ -359,7 +359,7 @@ public class UIMissions : UIGenericScreen
             if (objCount == null) continue;
 
             GameObject missionBoxThis = Instantiate<GameObject>(missionBox, currentParent);
-            missionBoxThis.GetComponent<UIMissionsBox>().InitLifeObjective(lo, this);
+            missionBoxThis.GetComponent<UIMissionsBox>().InitLifeObjective(lo, this, false);
 
             MissionList.Add(missionBoxThis.GetComponent<UIMissionsBox>());
 

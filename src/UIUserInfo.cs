@@ -356,7 +356,7 @@ public class UIUserInfo : MonoBehaviour {
 
             UIController.instance.uiGame.UpdateBoxOptionsAlerts();
             UIController.instance.uiGame.fromMenuHud = false;
-            Game.instance.ShowProfile();
+            Game.instance.ShowProfile(null);
         }
     }
 

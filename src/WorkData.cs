@@ -87,7 +87,7 @@ public class WorkData
 
     public Work[] GetDailyJobs()
     {
-        int today = Game.instance.GetEngine().current_day;
+        int today = (int)Game.instance.GetEngine().current_day;
         // The cache is keyed only on the day, so a change of house or channel type on the same day
         // does not change the picks until the next day.
         if (last_work_shuffle != today || lastWorkList == null)
@@ -103,7 +103,7 @@ public class WorkData
             // calls.
             if (aux.Count < MaxJobsPerDay) return aux.ToArray();
             Work[] works = new Work[MaxJobsPerDay];
-			int dayCyclic = Game.instance.GetEngine().current_day % 7;
+			int dayCyclic = (int)Game.instance.GetEngine().current_day % 7;
 			for (int i = 0; i < MaxJobsPerDay; i++)
 			{
 				// Picks three consecutive entries of the shuffled list, wrapping around; e.g. day
