@@ -185,7 +185,7 @@ public class AI_Colaborator : AI_Base
             }
             else {
 
-                manager.uiBubble.SetOnce(15);
+                manager.uiBubble.SetOnce(15, 4f);
             }
             return;
         }

@@ -334,7 +334,7 @@ public static class EventDAO
 
 			// When CreateConcert is false, no concert data is made and Param1 keeps its default.
 			if(CreateConcert)
-				newEvent.Param1 = ConcertDAO.CreateConcertData(newEvent,maximo_minuto_inicio);
+				newEvent.Param1 = ConcertDAO.CreateConcertData(newEvent,maximo_minuto_inicio, 0, 0);
 			
 			newEvent.Save ();
 			

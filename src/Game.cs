@@ -2013,7 +2013,7 @@ public class Game : MonoBehaviour {
 					long mine = YoutuberController.getExperienciePerLevel(instance.GetEngine().youtuber.GetLevel());
 					long next = YoutuberController.getExperienciePerLevel(instance.GetEngine().youtuber.GetLevel() + 1);
 					instance.GetEngine().youtuber.AddMainExp(next - mine);
-				}, YoutubersEnums.FXType.xp);
+				}, YoutubersEnums.FXType.xp, null);
             
             if (GUI.Button(new Rect(x + w, y + h * 2, w2, h2), "$$"))
 				UISpawner.StartExpFX(instance.player [0].gameObject.GetComponentInChildren<BipedBones>().transform.position + Vector3.up * 0.6f, () =>  {

@@ -343,7 +343,7 @@ public static class MissionDAO
             long totalxp = YoutuberController.getExperienciePerLevel(Engine.Get().youtuber.GetLevel() + 1) - YoutuberController.getExperienciePerLevel(Engine.Get().youtuber.GetLevel());
             totalxp = (totalxp * mdata.Rewardxp_perc) / 100;
             Engine.Get().youtuber.AddMainExp(totalxp);
-        });
+        }, YoutubersEnums.FXType.xp, null, false);
         return true;
     }
 

@@ -110,7 +110,7 @@ public class UIChannelScreenSectionInfo : UIChannelScreenSection
         {
             start = 2;
         }
-        List<DAO.Channel> lc = ChannelDAO.GetBestChannelsList(start - 2);
+        List<DAO.Channel> lc = ChannelDAO.GetBestChannelsList(start - 2, rankingAlias.Length);
         for (int i = 0; i < rankingAlias.Length; i++)
         {
             // The list must hold at least as many channels as there are ranking rows. c is read

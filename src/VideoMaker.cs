@@ -596,12 +596,12 @@ public abstract class VideoMaker {
                 // without one, it is applied at once.
                 UISpawner.StartExpFX(Game.instance.player[0].GetComponentInChildren<BipedBones>().transform.position + Vector3.up * 0.6f, () => {
                     RewardAndEndUploading();
-                }, YoutubersEnums.FXType.xp);
+                }, YoutubersEnums.FXType.xp, null);
                 var tuto_box = UIController.instance.uiGame.uiBoxVideos.FindBoxVideo(data.Id);
                 if (tuto_box != null) {
-                    UISpawner.StartGUIExpFX(tuto_box.finishedMoney.gameObject, UIController.instance.uiGame.uiMoneyBox, YoutubersEnums.FXType.money);
-                    UISpawner.StartGUIExpFX(tuto_box.finishedViews.gameObject, UIController.instance.uiGame.uiRec.views.gameObject, YoutubersEnums.FXType.views);
-                    UISpawner.StartGUIExpFX(tuto_box.finishedSubs.gameObject, UIController.instance.uiGame.uiRec.subscribers.gameObject, YoutubersEnums.FXType.subs);
+                    UISpawner.StartGUIExpFX(tuto_box.finishedMoney.gameObject, UIController.instance.uiGame.uiMoneyBox, YoutubersEnums.FXType.money, null);
+                    UISpawner.StartGUIExpFX(tuto_box.finishedViews.gameObject, UIController.instance.uiGame.uiRec.views.gameObject, YoutubersEnums.FXType.views, null);
+                    UISpawner.StartGUIExpFX(tuto_box.finishedSubs.gameObject, UIController.instance.uiGame.uiRec.subscribers.gameObject, YoutubersEnums.FXType.subs, null);
                 }
             } else {
                 RewardAndEndUploading();
