@@ -121,7 +121,7 @@ public class MiniGameController : MonoBehaviour {
 
             PlayerStateManager.OnEvent_StartedMinigame();
 
-            UISpawner.RemoveMenu();
+            UISpawner.RemoveMenu(-1);
             Game.instance.cameras.mainCamera.GetComponent<CameraMove>().CanMoveAndClick(false);
             Debug.Log("La camara no se debe mover.");
 

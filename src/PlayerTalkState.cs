@@ -391,9 +391,9 @@ public class PlayerTalkState : BasePlayerInteractionState
 				// PlaceEvent.AskedToGoToYatch being false.
 				if (manager.talkSubject == ETalkSubject.Yatch && !Loader.IsInHouse() && Loader.ActualScene != Loader.Escenario.Barco && Engine.Get().current_house >= 2 && ranking > 0 && ranking <= 20 && !PlaceEvent.AskedToGoToYatch)
 				{
-					targetPlayer.AnimatorSetTrigger(trigger_yes_passive, null);
+					targetPlayer.AnimatorSetTrigger(trigger_yes_passive);
 					targetPlayer.subs = null;
-					manager.AnimatorSetTrigger(trigger_yes_active, null);
+					manager.AnimatorSetTrigger(trigger_yes_active);
 					Game.instance.youtubeGen.GetPhoto(targetPlayer.youtuber, delegate(Sprite s, UnityEngine.Object data)
 					{
 						UIController.instance.ShowGenericPopupBi(LocaleManager.getLiteral(targetPlayer.youtuber.name), LocaleManager.getLiteral("_npc_invite_to_yatch"), s, delegate(bool ok)
@@ -407,7 +407,7 @@ public class PlayerTalkState : BasePlayerInteractionState
 								Debug.Log("TARGET PLAYER NO ES NULL");
 								AI_Base component = targetPlayer.GetComponent<AI_Base>();
 								targetPlayer.CancelCurrentAction();
-								targetPlayer.ChangeState(EPlayerStates.PS_Idle, true, false);
+								targetPlayer.ChangeState(EPlayerStates.PS_Idle);
 								if (component != null)
 								{
 								}
@@ -440,9 +440,9 @@ public class PlayerTalkState : BasePlayerInteractionState
 					{
 						targetPlayer.uiBubble.SetOnce(UiBubble.ELiteral.love, 4f);
 					}
-					targetPlayer.AnimatorSetTrigger((manager.talkAdequation < 0) ? trigger_no_passive : trigger_yes_passive, null);
+					targetPlayer.AnimatorSetTrigger((manager.talkAdequation < 0) ? trigger_no_passive : trigger_yes_passive);
 					targetPlayer.subs = null;
-					manager.AnimatorSetTrigger(trigger_yes_active, null);
+					manager.AnimatorSetTrigger(trigger_yes_active);
 					if (messageNPC != null)
 					{
 						UIController.instance.ShowGenericPopupHomoYoutuber(targetPlayer.youtuber.name, messageNPC, targetPlayer.youtuber);

@@ -13,12 +13,12 @@ public class TActionObject : TObject, IInteractable
 
 
     public virtual void ClickedObject(Vector3 world) {
-        UISpawner.RemoveMenu();
+        UISpawner.RemoveMenu(-1);
         UIController.instance.uiGame.HideIconTutorialMobile();
     }
 
     public virtual void NotClickedObject() {
-        UISpawner.RemoveMenu();
+        UISpawner.RemoveMenu(-1);
     }
 
     /// <summary>

@@ -120,7 +120,7 @@ public class UIAlbumPanel : MonoBehaviour {
 		UIAlbumItem.cloths_equiped=null;
 		UIAlbumItem.cloths_owneds=null;
 
-		CustomizerDAO.ClothType[] all_values = EnumUtil.GetValues<CustomizerDAO.ClothType>();
+		CustomizerDAO.ClothType[] all_values = (CustomizerDAO.ClothType[])EnumUtil.GetValues<CustomizerDAO.ClothType>();
 		foreach (CustomizerDAO.ClothType ct in all_values)
 		{
 			// Body features and a few slot types are left out of the album; every other type needs
@@ -291,7 +291,7 @@ public class UIAlbumPanel : MonoBehaviour {
 		UIAlbumItem.cooking_desk_owned=-1;
 		UIAlbumItem.utensilios_owned=null;
 
-		UtensilioDAO.UtensilioUso[] family_array = EnumUtil.GetValues<UtensilioDAO.UtensilioUso>();
+		UtensilioDAO.UtensilioUso[] family_array = (UtensilioDAO.UtensilioUso[])EnumUtil.GetValues<UtensilioDAO.UtensilioUso>();
 
 		foreach(UtensilioDAO.UtensilioUso uso_familia in family_array)
 		{
@@ -398,7 +398,7 @@ public class UIAlbumPanel : MonoBehaviour {
 	{
 		UIAlbumItem.instruments_owned=null;
 
-		InstrumentDAO.InstrumentFamilyType[] family_array = EnumUtil.GetValues<InstrumentDAO.InstrumentFamilyType>();
+		InstrumentDAO.InstrumentFamilyType[] family_array = (InstrumentDAO.InstrumentFamilyType[])EnumUtil.GetValues<InstrumentDAO.InstrumentFamilyType>();
 
 		foreach(InstrumentDAO.InstrumentFamilyType instr_fam in family_array)
 		{

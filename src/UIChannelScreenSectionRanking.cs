@@ -34,7 +34,7 @@ public class UIChannelScreenSectionRanking : UIChannelScreenSection
 	
 	public override void FillData(Channel _channel)
 	{
-		long cur_day= Engine.Get().current_day;
+		long cur_day= (long)Engine.Get().current_day;
 
 		if(cur_day!=last_day_update ||force_update)	{
 

@@ -35,7 +35,7 @@ public class UIChannelScreenSectionVideos : UIChannelScreenSection
 		
 		DetailsText.SetActive(true);
 		
-		long cur_day= Engine.Get().current_day;
+		long cur_day= (long)Engine.Get().current_day;
 		
 		if(cur_day!=last_day_update	||force_update)	{
 			

@@ -436,7 +436,7 @@ public class UIController : MonoBehaviour {
             }
             // Going this way, any open circle menu is closed and there is no back screen, except
             // when opening video detail.
-            UISpawner.RemoveMenu();
+            UISpawner.RemoveMenu(-1);
             if (pop != EPopup.VdeoDetail) lastPopup = null;
 
             StartCoroutine(InternalShowScreen(pop, callback));
@@ -941,7 +941,7 @@ public class UIController : MonoBehaviour {
     /// </summary>
     public void ShowPopupLevelup(int lvl, string _text, UIGenericPopup.Data.DataLevelUpItem[] _unlocks)
     {
-		UIGenericPopup.Data data = new UIGenericPopup.Data(string.Empty, UIGenericPopup.EType.LEVELUP, lvl, _unlocks);
+		UIGenericPopup.Data data = new UIGenericPopup.Data(string.Empty, UIGenericPopup.EType.LEVELUP, lvl, _unlocks, null);
         SoundManager.playSound("new_relation");
 		popLevelup.Show (data);
     }

@@ -299,7 +299,7 @@ public class UIGameBoxMobile : MonoBehaviour {
 	public void OpenSelfieButton()
 	{
 		// Selfie opens only when the player has no current action.
-		if (Game.instance.player[0].currentAction == EOrderActions.OA_None)
+		if (Game.instance.player[0].currentAction == EPlayerActions.PA_None)
 		{
 			Game.instance.player[0].SetMobileScreen(UIMobileDevice.ScreenType.Selfie);
 			Game.instance.player[0].EnqueueAction(new OrderQueue(EOrderActions.OA_Mobile, Game.instance.player[0]));

@@ -417,9 +417,9 @@ public class UIGameBoxVideo : TObject
 			List<UICircularMenu.MenuData> menuOptions = new List<UICircularMenu.MenuData>();
 			if (video.status == VideoMaker.EState.Ended)
 			{
-				menuOptions.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("_ver_comentarios"), 10, activable: false));
+				menuOptions.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("_ver_comentarios"), 10, _interactable: false));
 				menuOptions.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("_resolver_button"), 40, hasUnfixedStrike));
-				menuOptions.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("_ver_resultado"), 30, activable: true));
+				menuOptions.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("_ver_resultado"), 30, _interactable: true));
 			}
 			else
 			{
@@ -433,7 +433,7 @@ public class UIGameBoxVideo : TObject
 				bool canResolve = (video.status == VideoMaker.EState.Uploading || video.status == VideoMaker.EState.Comments || video.status == VideoMaker.EState.Published || video.status == VideoMaker.EState.Ended) && hasUnfixedStrike;
 				menuOptions.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("_resolver_button"), 40, canResolve));
 			}
-			UISpawner.RemoveMenu();
+			UISpawner.RemoveMenu(-1);
 			// The existing menu is removed before a new one opens, so only one card menu is open
 			// at a time.
 			menuid = UISpawner.CreateMenu(base.transform.position, menuOptions.ToArray(), delegate(int index)

@@ -398,7 +398,7 @@ public class UIWebShopScreen : UIGenericScreen
         Out();
         Game.instance.player[0].CancelCurrentAction(-1);
 
-        Game.instance.GetEngine().miniHistorias.CheckKeyPoint(MiniHistorias.KeyPoint.AfterTienda, wasSkip: false);
+        Game.instance.GetEngine().miniHistorias.CheckKeyPoint(MiniHistorias.KeyPoint.AfterTienda, force: false);
         UIController.instance.uiGame.EnableHUD(true);
         UIController.instance.screenLoadingAlert.SetActive(false);
         // Player 0 is skipped. Other players left thinking on a create-video order are reset to

@@ -23,7 +23,7 @@ public class UICharMainMenu : MonoBehaviour {
     {
         if (customizer != null && customizer.gameObject.activeSelf) {
             var avatarData = AvatarData.CreateRandom();
-            StartCoroutine(customizer.cCustomize(avatarData, null, instancesOnStart:false));
+            StartCoroutine(customizer.cCustomize(avatarData, null, visibleOnFinish:false));
             anim.Play("anim_sit_idle");
         }
     }
