@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using DAO;
+using Event = DAO.Event;
 
 
 /// <summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DAO;
+using Event = DAO.Event;
 using System.Collections;
 using System.Collections.Generic;
 

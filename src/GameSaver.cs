@@ -4,6 +4,7 @@ using System;
 using Prime31;
 using UnityEngine;
 using DAO;
+using Event = DAO.Event;
 
 public class GameSaver
 {

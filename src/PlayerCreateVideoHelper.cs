@@ -1,6 +1,7 @@
 using UnityEngine;
 using ConnectionTester.DAO;
 using System;
+using DAO;
 using System.Collections.Generic;
 using ZensatoApp2;
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DAO;
+using Event = DAO.Event;
 using System.Linq;
 
 public class StoryEventCinemaParty : Story

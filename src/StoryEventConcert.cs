@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DAO;
+using Event = DAO.Event;
 using System;
 
 public class StoryEventConcert : Story

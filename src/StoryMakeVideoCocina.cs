@@ -488,7 +488,7 @@ public class StoryMakeVideoCocina : Story
         if (Engine.Get().youtuber.GetLevel() > 15)
         {
             Cocina_utensilio_data cud = UtensilioDAO.GetById(data.Param3);
-            DAO.CompanyDAO.SetCompanyAction(CompanyDAO.CompanyAction.RefuseOrder, (int)cud.Id);
+            CompanyDAO.SetCompanyAction(CompanyDAO.CompanyAction.RefuseOrder, (int)cud.Id);
         }
 
     }

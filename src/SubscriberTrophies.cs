@@ -109,7 +109,7 @@ public static class SubscriberTrophies {
         //1. Recuperar cajas con decoraciones 100k 1m y 10m que no hayan sido aún entregadas
         Delivery_datas deliveries = new Delivery_datas();
         // Moves trophy deliveries that are still pending to today, so they arrive at once.
-        deliveries.FillData(o => (o.Id_savegame == Engine.GetSavegame() && o.Type == (int)DAO.DeliveryDataDAO.TYPE.DECORATION && (o.Reference_id1 == 136 || o.Reference_id1 == 137 || o.Reference_id1 == 138) && o.Delivered == 0));
+        deliveries.FillData(o => (o.Id_savegame == Engine.GetSavegame() && o.Type == (int)DeliveryDataDAO.TYPE.DECORATION && (o.Reference_id1 == 136 || o.Reference_id1 == 137 || o.Reference_id1 == 138) && o.Delivered == 0));
 
         foreach (Delivery_data delivery in deliveries)
         {

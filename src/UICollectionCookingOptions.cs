@@ -181,7 +181,7 @@ public class UICollectionCookingOptions : MonoBehaviour {
         int itemBoxLength = focusBox.Length;
         // Fetches at most one video per result slot, so firstVideos.Count never exceeds
         // focusBox.Length.
-        List<DAO.Video> firstVideos = DAO.ChannelDAO.GetFirstItemVideos(receta.Id, DAO.ChannelDAO.getChannel().Id, itemBoxLength);
+        List<DAO.Video> firstVideos = ChannelDAO.GetFirstItemVideos(receta.Id, ChannelDAO.getChannel().Id, itemBoxLength);
 
         int numUsed = firstVideos.Count;
         for (int i = 0; i < numUsed; i++) {
@@ -258,10 +258,10 @@ public class UICollectionCookingOptions : MonoBehaviour {
             else
                 preparacionItems[i].GetComponent<UIBoxUtensilioSelect>().initPreparacion(ownedPreparacionUtensilios[i], this, false, i);
 
-            int utensilioAdecuation = DAO.UtensilioDAO.GetUtensilioGastronomiaAdecuation(ownedPreparacionUtensilios[i], receta.Id_gastronomia);
+            int utensilioAdecuation = UtensilioDAO.GetUtensilioGastronomiaAdecuation(ownedPreparacionUtensilios[i], receta.Id_gastronomia);
             // The suitability rating is shown only once a hint exists for this tool family and
             // cuisine; otherwise the item hides how well the tool suits the recipe.
-            if (DAO.ChannelDAO.existsHint((int) ownedPreparacionUtensilios[i].Id_family, receta.Id_gastronomia, UICommentBox.CommentHintType.Item))
+            if (ChannelDAO.existsHint((int) ownedPreparacionUtensilios[i].Id_family, receta.Id_gastronomia, UICommentBox.CommentHintType.Item))
                 preparacionItems[i].GetComponent<UIBoxUtensilioSelect>().showAdecuation(utensilioAdecuation);
 
         }
@@ -280,8 +280,8 @@ public class UICollectionCookingOptions : MonoBehaviour {
             else
                 coccionItems[i].GetComponent<UIBoxUtensilioSelect>().initCoccion(ownedCoccionUtensilios[i], this, false, i);
 
-            int utensilioAdecuation = DAO.UtensilioDAO.GetUtensilioGastronomiaAdecuation(ownedCoccionUtensilios[i], receta.Id_gastronomia);
-            if(DAO.ChannelDAO.existsHint((int) ownedCoccionUtensilios[i].Id_family, receta.Id_gastronomia, UICommentBox.CommentHintType.Item))
+            int utensilioAdecuation = UtensilioDAO.GetUtensilioGastronomiaAdecuation(ownedCoccionUtensilios[i], receta.Id_gastronomia);
+            if(ChannelDAO.existsHint((int) ownedCoccionUtensilios[i].Id_family, receta.Id_gastronomia, UICommentBox.CommentHintType.Item))
                 coccionItems[i].GetComponent<UIBoxUtensilioSelect>().showAdecuation(utensilioAdecuation);
 
         }
@@ -460,21 +460,21 @@ public class UICollectionCookingOptions : MonoBehaviour {
         // With a known hint, the first N bars light up in their own colors for a rating of N and
         // the rest take colorAdecuation[5]; for example rating 3 colors bars 0 to 2 and greys out
         // bars 3 and up. Without a hint every bar is grey and the random marker shows instead.
-        if (DAO.ChannelDAO.existsHint((int)preparacionSelected.Id_family, receta.Id_gastronomia, UICommentBox.CommentHintType.Item)) {
-            int utensilioAdecuation = DAO.UtensilioDAO.GetUtensilioGastronomiaAdecuation(preparacionSelected, receta.Id_gastronomia);
+        if (ChannelDAO.existsHint((int)preparacionSelected.Id_family, receta.Id_gastronomia, UICommentBox.CommentHintType.Item)) {
+            int utensilioAdecuation = UtensilioDAO.GetUtensilioGastronomiaAdecuation(preparacionSelected, receta.Id_gastronomia);
             for (int i = 0; i < preparacionAdecuations.Length; i++) {
                 // colorAdecuation is read at index i, so it needs as many entries as there are
                 // bars and also an index 5.
                 if (i < utensilioAdecuation) {
-                    preparacionAdecuations[i].color = DAO.ChannelDAO.colorAdecuation[i];
+                    preparacionAdecuations[i].color = ChannelDAO.colorAdecuation[i];
                 } else {
-                    preparacionAdecuations[i].color = DAO.ChannelDAO.colorAdecuation[5];
+                    preparacionAdecuations[i].color = ChannelDAO.colorAdecuation[5];
                 }
             }
             preparacionRandomGO.SetActive(false);
         }else {
             for (int i = 0; i < preparacionAdecuations.Length; i++) {
-                preparacionAdecuations[i].color = DAO.ChannelDAO.colorAdecuation[5];
+                preparacionAdecuations[i].color = ChannelDAO.colorAdecuation[5];
             }
             preparacionRandomGO.SetActive(true);
         }
@@ -500,19 +500,19 @@ public class UICollectionCookingOptions : MonoBehaviour {
 
         CloseCoccionBox();
 
-        if (DAO.ChannelDAO.existsHint((int)coccionSelected.Id_family, receta.Id_gastronomia, UICommentBox.CommentHintType.Item)) {
-            int utensilioAdecuation = DAO.UtensilioDAO.GetUtensilioGastronomiaAdecuation(coccionSelected, receta.Id_gastronomia);
+        if (ChannelDAO.existsHint((int)coccionSelected.Id_family, receta.Id_gastronomia, UICommentBox.CommentHintType.Item)) {
+            int utensilioAdecuation = UtensilioDAO.GetUtensilioGastronomiaAdecuation(coccionSelected, receta.Id_gastronomia);
             for (int i = 0; i < coccionAdecuations.Length; i++) {
                 if (i < utensilioAdecuation) {
-                    coccionAdecuations[i].color = DAO.ChannelDAO.colorAdecuation[i];
+                    coccionAdecuations[i].color = ChannelDAO.colorAdecuation[i];
                 } else {
-                    coccionAdecuations[i].color = DAO.ChannelDAO.colorAdecuation[5];
+                    coccionAdecuations[i].color = ChannelDAO.colorAdecuation[5];
                 }
             }
             coccionRandomGO.SetActive(false);
         } else {
             for (int i = 0; i < coccionAdecuations.Length; i++) {
-                coccionAdecuations[i].color = DAO.ChannelDAO.colorAdecuation[5];
+                coccionAdecuations[i].color = ChannelDAO.colorAdecuation[5];
             }
             coccionRandomGO.SetActive(true);
         }

@@ -1,4 +1,5 @@
 using DAO;
+using Event = DAO.Event;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using YoutubersEnums;
 using System;
+using Event = DAO.Event;
 using System.Collections.Generic;
 using DAO;
 using AudioVerificator;

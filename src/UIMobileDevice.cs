@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 using DAO;
+using Event = DAO.Event;
 using YoutubersEnums;
 using Random = UnityEngine.Random;
 

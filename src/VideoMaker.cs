@@ -1102,7 +1102,7 @@ public abstract class VideoMaker {
     protected void loadAudience() {
         // Audience potential for the channel's language shrinks by 1 per 10,000 subscribers and
         // never goes below 50.
-        default_audience = DAO.MarketData.PotentialAudience[(int)channel.Language] - channel.Subscribers / 10000f;
+        default_audience = MarketData.PotentialAudience[(int)channel.Language] - channel.Subscribers / 10000f;
         if (default_audience < 50) default_audience = 50;
     }
 
@@ -1147,10 +1147,10 @@ public abstract class VideoMaker {
             // is to the segment's reference value, weighted by the channel's audience in that
             // segment. The sum is divided by 4 axes, not by 5 segments.
             for (int i = 0; i < 5; ++i) {
-                target_calc[i] = new TargetPublic((1f - Mathf.Abs(DAO.MarketData.reference_values[i] - data.Target_serious_humour)) * ChannelDAO.getChannelSerious(channel, i),
-                                                  (1f - Mathf.Abs(DAO.MarketData.reference_values[i] - data.Target_knowledge_entertainment)) * ChannelDAO.getChannelKnow(channel, i),
-                                                  (1f - Mathf.Abs(DAO.MarketData.reference_values[i] - data.Target_age)) * ChannelDAO.getChannelAge(channel, i),
-                                                  (1f - Mathf.Abs(DAO.MarketData.reference_values[i] - data.Target_sex)) * ChannelDAO.getChannelSex(channel, i)
+                target_calc[i] = new TargetPublic((1f - Mathf.Abs(MarketData.reference_values[i] - data.Target_serious_humour)) * ChannelDAO.getChannelSerious(channel, i),
+                                                  (1f - Mathf.Abs(MarketData.reference_values[i] - data.Target_knowledge_entertainment)) * ChannelDAO.getChannelKnow(channel, i),
+                                                  (1f - Mathf.Abs(MarketData.reference_values[i] - data.Target_age)) * ChannelDAO.getChannelAge(channel, i),
+                                                  (1f - Mathf.Abs(MarketData.reference_values[i] - data.Target_sex)) * ChannelDAO.getChannelSex(channel, i)
                                                   );
                 data.Target_adequation += target_calc[i].serious_humour + target_calc[i].knowledge_entertainment + target_calc[i].age + target_calc[i].sex;
             }
@@ -1228,7 +1228,7 @@ public abstract class VideoMaker {
         float cpm_country = MarketData.MarketCPM[channel.Language];
         // Money is recomputed from the total views so far, not added per tick, so calling it again
         // overwrites data.Money.
-        float serious = (data.Views * MarketData.cpm_weight[DAO.MarketData.getReferenceSegment(data.Target_serious_humour)].serious_humour * cpm_country)
+        float serious = (data.Views * MarketData.cpm_weight[MarketData.getReferenceSegment(data.Target_serious_humour)].serious_humour * cpm_country)
             / factor_video_life_time;
         float know = (data.Views * MarketData.cpm_weight[MarketData.getReferenceSegment(data.Target_knowledge_entertainment)].knowledge_entertainment * cpm_country)
             / factor_video_life_time;
@@ -1322,8 +1322,8 @@ public abstract class VideoMaker {
             loadAudience();
             float potential_views_day = default_audience * levelFactor(Game.instance.GetEngine().youtuber.getChannelLevel((ChannelDAO.ChannelType)channel.Type))
             * trending * 0.002f;
-            float target_factor = Mathf.Abs(data.Target_serious_humour - DAO.MarketData.market_weight.serious_humour) +                  //Cuanto mas diferencia del publico objetivo, menos visualizacion
-                           Mathf.Abs(data.Target_knowledge_entertainment - DAO.MarketData.market_weight.knowledge_entertainment) + Mathf.Abs(data.Target_age - DAO.MarketData.market_weight.age) + Mathf.Abs(data.Target_sex - DAO.MarketData.market_weight.sex);
+            float target_factor = Mathf.Abs(data.Target_serious_humour - MarketData.market_weight.serious_humour) +                  //Cuanto mas diferencia del publico objetivo, menos visualizacion
+                           Mathf.Abs(data.Target_knowledge_entertainment - MarketData.market_weight.knowledge_entertainment) + Mathf.Abs(data.Target_age - MarketData.market_weight.age) + Mathf.Abs(data.Target_sex - MarketData.market_weight.sex);
             target_factor /= 4;
             target_factor = 1 - target_factor;
 
@@ -1418,23 +1418,23 @@ public abstract class VideoMaker {
         float total_age = 0f;
         float total_sex = 0f;
         for (int i = 0; i < 5; i++) {
-            tatal_serious += (1f - Mathf.Abs(DAO.MarketData.reference_values[i] - data.Target_serious_humour));
-            total_know += (1f - Mathf.Abs(DAO.MarketData.reference_values[i] - data.Target_knowledge_entertainment));
-            total_age += (1f - Mathf.Abs(DAO.MarketData.reference_values[i] - data.Target_age));
-            total_sex += (1f - Mathf.Abs(DAO.MarketData.reference_values[i] - data.Target_sex));
+            tatal_serious += (1f - Mathf.Abs(MarketData.reference_values[i] - data.Target_serious_humour));
+            total_know += (1f - Mathf.Abs(MarketData.reference_values[i] - data.Target_knowledge_entertainment));
+            total_age += (1f - Mathf.Abs(MarketData.reference_values[i] - data.Target_age));
+            total_sex += (1f - Mathf.Abs(MarketData.reference_values[i] - data.Target_sex));
         }
         // Splits the video's subscribers among the 5 segments per axis in proportion to each
         // segment's closeness to the target; the sum-greater-than-0 checks prevent division by
         // zero.
         for (int i = 0; i < 5; i++) {
             if (tatal_serious > 0)
-                ChannelDAO.incChannelSerious(channel, i, (long)Mathf.Round((1f - Mathf.Abs(DAO.MarketData.reference_values[i] - data.Target_serious_humour)) * data.Subscribers / tatal_serious));
+                ChannelDAO.incChannelSerious(channel, i, (long)Mathf.Round((1f - Mathf.Abs(MarketData.reference_values[i] - data.Target_serious_humour)) * data.Subscribers / tatal_serious));
             if (total_know > 0)
-                ChannelDAO.incChannelKnow(channel, i, (long)Mathf.Round((1f - Mathf.Abs(DAO.MarketData.reference_values[i] - data.Target_knowledge_entertainment)) * data.Subscribers / total_know));
+                ChannelDAO.incChannelKnow(channel, i, (long)Mathf.Round((1f - Mathf.Abs(MarketData.reference_values[i] - data.Target_knowledge_entertainment)) * data.Subscribers / total_know));
             if (total_age > 0)
-                ChannelDAO.incChannelAge(channel, i, (long)Mathf.Round((1f - Mathf.Abs(DAO.MarketData.reference_values[i] - data.Target_age)) * data.Subscribers / total_age));
+                ChannelDAO.incChannelAge(channel, i, (long)Mathf.Round((1f - Mathf.Abs(MarketData.reference_values[i] - data.Target_age)) * data.Subscribers / total_age));
             if (total_sex > 0)
-                ChannelDAO.incChannelSex(channel, i, (long)Mathf.Round((1f - Mathf.Abs(DAO.MarketData.reference_values[i] - data.Target_sex)) * data.Subscribers / total_sex));
+                ChannelDAO.incChannelSex(channel, i, (long)Mathf.Round((1f - Mathf.Abs(MarketData.reference_values[i] - data.Target_sex)) * data.Subscribers / total_sex));
         }
 
         channel.Last_video_date = (float)current_time;
