@@ -432,6 +432,14 @@ public class StoryEventConcertPublico : Story
         }
     }
 
+    public override void SaveStory()
+    {
+    }
+
+    public override void UpdateStory()
+    {
+    }
+
     public override string GetBrief()
     {
         string textId = "story_concierto_publico_brief";

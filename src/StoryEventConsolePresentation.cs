@@ -246,6 +246,14 @@ public class StoryEventConsolePresentation : Story
         }
     }
 
+    public override void SaveStory()
+    {
+    }
+
+    public override void UpdateStory()
+    {
+    }
+
     public override string GetBrief()
     {
         if (platform == null)

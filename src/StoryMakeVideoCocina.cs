@@ -755,7 +755,7 @@ public class StoryMakeVideoCocina : Story
         
     }
 
-    public override void LoadStory(Story s)
+    public override void LoadStory(DAO.Story s)
     {
         base.LoadStory(s);
         data = s;
