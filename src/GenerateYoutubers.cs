@@ -158,7 +158,7 @@ public class GenerateYoutubers : MonoBehaviour
 		}
 		yield return null;
 		AvatarData avatar = _youtuber.avatar;
-		yield return StartCoroutine(pc.cCustomize(avatar, (DAO.YoutuberItems)null, true, true));
+		yield return StartCoroutine(pc.cCustomize(avatar, null, true, true));
 		yield return null;
 		for (int i = 0; i < pc.animatorsBasic.Count; i++)
 		{

@@ -89,7 +89,7 @@ public class Wedding : Place
 		PlayerCustomizer pc = active.GetComponent<PlayerCustomizer>();
 		if (pc != null)
 		{
-			yield return StartCoroutine(pc.cCustomize(activeAvatar, (DAO.YoutuberItems)null, true));
+			yield return StartCoroutine(pc.cCustomize(activeAvatar, null, true));
 		}
 		animatorActive = active.GetComponentInChildren<Animator>();
 		// Both couple animators are frozen until every guest is seated, then started together with
@@ -113,7 +113,7 @@ public class Wedding : Place
 
 		if (pc != null)
 		{
-			yield return StartCoroutine(pc.cCustomize(Game.instance.GetNewAvatarFromDresscodes(passiveAvatar, dresscode, dresscode_color), (DAO.YoutuberItems)null, true));
+			yield return StartCoroutine(pc.cCustomize(Game.instance.GetNewAvatarFromDresscodes(passiveAvatar, dresscode, dresscode_color), null, true));
 		}
 		animatorPassive = passive.GetComponentInChildren<Animator>();
 		animatorPassive.speed = 0f;
@@ -133,7 +133,7 @@ public class Wedding : Place
 				AvatarData otherAvatar = YoutuberDAO.GetYoutuberController((int)item.Youtuber).avatar;
 				if (friendpc != null)
 				{
-					yield return StartCoroutine(friendpc.cCustomize(Game.instance.GetNewAvatarFromDresscodes(otherAvatar, dresscode, dresscode_color), (DAO.YoutuberItems)null, true));
+					yield return StartCoroutine(friendpc.cCustomize(Game.instance.GetNewAvatarFromDresscodes(otherAvatar, dresscode, dresscode_color), null, true));
 				}
 				// trSitPositions must hold at least maxInvitados (16) entries.
 				go.transform.position = trSitPositions[sitPos].position;
@@ -159,7 +159,7 @@ public class Wedding : Place
 				PlayerCustomizer friendpc = go.GetComponent<PlayerCustomizer>();
 				if (friendpc != null)
 				{
-					yield return StartCoroutine(friendpc.cCustomize(Game.instance.GetNewAvatarFromDresscodes(AvatarData.CreateRandom(), dresscode, dresscode_color), (DAO.YoutuberItems)null, true));
+					yield return StartCoroutine(friendpc.cCustomize(Game.instance.GetNewAvatarFromDresscodes(AvatarData.CreateRandom(), dresscode, dresscode_color), null, true));
 				}
 				go.transform.position = trSitPositions[i].position;
 				go.transform.rotation = trSitPositions[i].rotation;
