@@ -242,7 +242,7 @@ public class FriendData
                 (int)Mathf.Floor(Game.instance.GetEngine().current_day) + 10,
                 (int)Mathf.Floor(Game.instance.GetEngine().current_day),
                 "event_name_wedding",
-                YoutubersEnums.AgendaDAORowType.wedding);
+                YoutubersEnums.AgendaDAORowType.wedding, string.Empty);
             Game.instance.GetEngine().events.AddIncomingEvent(_weddingEvent);
         }
         else if (fd.Relation == (long)EFriendRelation.Hater)

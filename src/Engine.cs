@@ -1147,7 +1147,7 @@ public class Engine
                 {
                     // The wedding is booked 10 days after today. The second argument is the day
                     // the row was created.
-                    Engine.Get().agendaDAO.InsertNewRow(Mathf.FloorToInt(Engine.Get().current_day) + 10, Mathf.FloorToInt(Engine.Get().current_day), "event_name_wedding", YoutubersEnums.AgendaDAORowType.wedding);
+                    Engine.Get().agendaDAO.InsertNewRow(Mathf.FloorToInt(Engine.Get().current_day) + 10, Mathf.FloorToInt(Engine.Get().current_day), "event_name_wedding", YoutubersEnums.AgendaDAORowType.wedding, string.Empty);
                     Engine.Get().events.AddIncomingEvent(e);
                 }
             }

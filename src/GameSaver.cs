@@ -124,7 +124,7 @@ public class GameSaver
 		});
 
         // Delete old events
-        Events events = new Events();
+        DAO.Events events = new DAO.Events();
         events.FillData(delegate (Event o)
         {
             return o.Assisted == 1 && o.Id_savegame == Engine.GetSavegame();

@@ -922,7 +922,7 @@ public class Narrativa
 		return EventDAO.GetLastEventByType(type);
 	}
 
-	public Events GetPastEvents(long dataid)
+	public DAO.Events GetPastEvents(long dataid)
 	{
 		return EventDAO.GetPastEventsByDataId((int)dataid, 1);
 	}

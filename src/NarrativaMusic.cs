@@ -165,7 +165,7 @@ public class NarrativaMusic : NarrativaDefinition
             // day does not yet finish the step.
             if (IsPasoCompleted(EPaso.Casa1_Concierto) && parent.ImInHouse(Loader.Escenario.Casa1))
             {
-                Events piano1Event = parent.GetPastEvents((long)DAOExcel.Game_balance_narrativa.Casa1_ConciertoId.Value);
+                DAO.Events piano1Event = parent.GetPastEvents((long)DAOExcel.Game_balance_narrativa.Casa1_ConciertoId.Value);
 
                 if (piano1Event.Count > 0 && piano1Event[0].Day < parent.GetCurrentDay())
                 {
@@ -408,7 +408,7 @@ public class NarrativaMusic : NarrativaDefinition
         {
             if (IsPasoCompleted(EPaso.Casa5_Festival) && parent.ImInHouse(Loader.Escenario.Casa5))
             {
-                Events events = parent.GetPastEvents((long)DAOExcel.Game_balance_narrativa.Casa5_ConciertoId.Value);
+                DAO.Events events = parent.GetPastEvents((long)DAOExcel.Game_balance_narrativa.Casa5_ConciertoId.Value);
 
                 if (events.Count > 0 && events[0].Day < parent.GetCurrentDay())
                 {
@@ -468,7 +468,7 @@ public class NarrativaMusic : NarrativaDefinition
             {
                 // This looks up the concert by the Casa5 concert id too, so the festival and the
                 // space concert are found through the same id.
-                Events events = parent.GetPastEvents((long)DAOExcel.Game_balance_narrativa.Casa5_ConciertoId.Value);
+                DAO.Events events = parent.GetPastEvents((long)DAOExcel.Game_balance_narrativa.Casa5_ConciertoId.Value);
 
                 if (events.Count > 0 && events[0].Day < parent.GetCurrentDay())
                 {
@@ -586,7 +586,7 @@ public class NarrativaMusic : NarrativaDefinition
                     (long)DAOExcel.Game_balance_narrativa.Casa1_ConciertoSongId.Value,
                     yController.GetID() + "_X_X",
                     (int)DAOExcel.Game_balance_narrativa.Casa1_CostConcierto.Value,
-                    dias_concierto);
+                    dias_concierto, 0);
                 
                 feria_name = ev.Name;
 
@@ -1235,7 +1235,7 @@ public class NarrativaMusic : NarrativaDefinition
         CheckEmpezarPaso(EPaso.Casa5_Inicio);
         CheckEmpezarPaso(EPaso.Casa6_Inicio);
 
-        Events events1 = parent.GetPastEvents((long)DAOExcel.Game_balance_narrativa.Casa1_ConciertoId.Value);
+        DAO.Events events1 = parent.GetPastEvents((long)DAOExcel.Game_balance_narrativa.Casa1_ConciertoId.Value);
         if (events1.Count > 0)
         {
             // Passes whether the first concert was paid as extraSuccess, choosing the good or bad

@@ -120,7 +120,7 @@ public class PlayerPoseForPhotoState : BasePlayerState
                         mxp *= 0.20f;
 
                     Engine.Get().youtuber.AddMainExp(mxp);
-                }, YoutubersEnums.FXType.xp);
+                }, YoutubersEnums.FXType.xp, null);
 			}
 		}
         if (this.manager.currentAction != EPlayerActions.PA_Pose)

@@ -22,7 +22,7 @@ public class StoryMakeVideoCocina : Story
     {
         if (this.data == null)
         {
-            data = new Story();
+            data = new DAO.Story();
             data.Type = story_type.Id;
             data.Id_savegame = Engine.GetSavegame();
             Channel channel = ChannelDAO.getChannel();
@@ -856,7 +856,7 @@ public class StoryMakeVideoCocina : Story
             stories.GetAll();
 
             List<long> stids = new List<long>();
-            foreach (Story story in stories)
+            foreach (DAO.Story story in stories)
             {
                 stids.Add(story.Type);
             }

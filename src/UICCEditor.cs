@@ -352,7 +352,7 @@ public class UICCEditor : MonoBehaviour
             goPanelOther.SetActive(true);
 
 
-        DAO.Avatar_piece current_piece_equipped = (cc.avatar.pieces as List<DAO.Avatar_piece>).Find(p => { return p.Enum_type == type; });
+        DAO.Avatar_piece current_piece_equipped = (cc.avatar.pieces as List<DAO.Avatar_piece>).Find(p => { return p.Enum_type == (int)type; });
         if (toEquip == null)
             toEquip = new Dictionary<CustomizerDAO.ClothType, DAO.Cloth_item>();
 
@@ -531,7 +531,7 @@ public class UICCEditor : MonoBehaviour
             box.Fill(iItemNC, data =>
             {
 
-                DAO.Avatar_piece current_piece = (cc.avatar.pieces as List<DAO.Avatar_piece>).Find(p => { return p.Enum_type == type; });
+                DAO.Avatar_piece current_piece = (cc.avatar.pieces as List<DAO.Avatar_piece>).Find(p => { return p.Enum_type == (int)type; });
 
                 DAO.Cloth_item theItem_selected = (DAO.Cloth_item)data;
                 DAO.Cloth_item color_to_set = (DAO.Cloth_item)ClothDAO.dClothItems[type].Find(c => { return c.Id == current_piece.Id_cloth; });
@@ -596,7 +596,7 @@ public class UICCEditor : MonoBehaviour
 
                 // The equipped piece is looked up again on each hover, because clicks or earlier
                 // previews may have changed it since the grid was built.
-                current_piece_equipped = (cc.avatar.pieces as List<DAO.Avatar_piece>).Find(p => { return p.Enum_type == type; });
+                current_piece_equipped = (cc.avatar.pieces as List<DAO.Avatar_piece>).Find(p => { return p.Enum_type == (int)type; });
 
                 DAO.Cloth_item theItem_selected = (DAO.Cloth_item)data;
                 DAO.Cloth_item color_to_set = (DAO.Cloth_item)ClothDAO.dClothItems[type].Find(c => { return c.Id == current_piece_equipped.Id_cloth; });

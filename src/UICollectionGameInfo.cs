@@ -208,7 +208,7 @@ public class UICollectionGameInfo : MonoBehaviour
             // pixels per unit.
             Sprite mySprite = Sprite.Create((Texture2D)tex, new Rect(0, 0, tex.width, tex.height-28), new Vector2(0, 0), 128f);
             (data as Image).sprite = mySprite;
-        }, highResolution:true);
+        });
 
     }
 

@@ -111,7 +111,7 @@ public class UIHUDMissions : MonoBehaviour
             missionsData = MissionDAO.GetActiveMissionDatas();
         }
 
-        Missions missions = MissionDAO.GetActiveMissions();
+        DAO.Missions missions = MissionDAO.GetActiveMissions();
 
         UIHUDMissionsBox missionBox = missionBoxes.Find(mb => mb.type == BoxType.Mission);
 
@@ -134,10 +134,10 @@ public class UIHUDMissions : MonoBehaviour
 			if(lifeObjectivesDAO.areAllTiersCompleted(item.Key)) continue;
 			
             //No mostramos el de cursos en la casa por defecto.
-            if (item.Key == "obj_cursos" && Engine.Get().current_house == default(Youtuber.EHouse)) continue;
+            if (item.Key == "obj_cursos" && Engine.Get().current_house == (int)default(Youtuber.EHouse)) continue;
 
             //El de examen solo se muestra en la casa por defecto.
-            if (item.Key == "obj_examen" && Engine.Get().current_house != default(Youtuber.EHouse)) continue;
+            if (item.Key == "obj_examen" && Engine.Get().current_house != (int)default(Youtuber.EHouse)) continue;
 
 			Life_objective_count lifeObjectives = lifeObjectivesDAO.GetObjectiveCount(item.Key);
 			if(lifeObjectives == null) continue;

@@ -344,19 +344,19 @@ public class VideoEditManager : MonoBehaviour
 
 			EventVideoScoreUpdate evt = new EventVideoScoreUpdate();
 
-			evt.script = playerCurrentVideo.data.Score_script;
+			evt.script = (long)playerCurrentVideo.data.Score_script;
 			evt.script_target = playerCurrentVideo.getMaxPointsAttribute(max_points_attributes, VideoMaker.VideoAttribute.Script);
 			
-			evt.acting = playerCurrentVideo.data.Score_acting;
+			evt.acting = (long)playerCurrentVideo.data.Score_acting;
 			evt.acting_target = playerCurrentVideo.getMaxPointsAttribute(max_points_attributes, VideoMaker.VideoAttribute.Acting);
 			
-			evt.recording = playerCurrentVideo.data.Score_video;
+			evt.recording = (long)playerCurrentVideo.data.Score_video;
 			evt.recording_target = playerCurrentVideo.getMaxPointsAttribute(max_points_attributes, VideoMaker.VideoAttribute.Video);
 			
-			evt.audio = playerCurrentVideo.data.Score_audio;
+			evt.audio = (long)playerCurrentVideo.data.Score_audio;
 			evt.audio_target = playerCurrentVideo.getMaxPointsAttribute(max_points_attributes, VideoMaker.VideoAttribute.Audio);
 			
-			evt.edit = playerCurrentVideo.data.Score_edition;
+			evt.edit = (long)playerCurrentVideo.data.Score_edition;
 
 			evt.edit_target = playerCurrentVideo.getMaxPointsAttribute(max_points_attributes, VideoMaker.VideoAttribute.Edition);
 			
