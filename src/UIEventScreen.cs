@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using Event = DAO.Event;
 using UnityEngine.EventSystems;
 
 /// <summary>
