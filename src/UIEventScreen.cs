@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using System;
 using Event = DAO.Event;
+using System;
 using UnityEngine.EventSystems;
 
 /// <summary>
