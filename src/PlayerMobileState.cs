@@ -26,7 +26,7 @@ public class PlayerMobileState : BasePlayerState
 				obj is TMobile
 				&& !Game.instance.CheckIfAnyPlayerIsWillBeUsing(obj as TObject, manager)
 				&& (gpo.Find(p =>
-				p.Id_group == (obj as BaseGameObject).GetGroup() && p.Id_platform == (int)(obj as TMobile).platform) != null
+				p.Id_group == (obj as TObject).GetGroup() && p.Id_platform == (int)(obj as TMobile).platform) != null
 				)
 			) as TGenericConsole;
 

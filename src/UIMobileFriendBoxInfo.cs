@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using DAO;
 using UnityEngine.UI;
 
 public class UIMobileFriendBoxInfo : MonoBehaviour {
