@@ -2011,7 +2011,7 @@ public class Game : MonoBehaviour {
 					long mine = YoutuberController.getExperienciePerLevel(instance.GetEngine().youtuber.GetLevel());
 					long next = YoutuberController.getExperienciePerLevel(instance.GetEngine().youtuber.GetLevel() + 1);
 					instance.GetEngine().youtuber.AddMainExp(next - mine);
-				}, YoutubersEnums.FXType.xp);
+				}, YoutubersEnums.FXType.xp, null);
             
             if (GUI.Button(new Rect(x + w, y + h * 2, w2, h2), "$$"))
 				UISpawner.StartExpFX(instance.player [0].gameObject.GetComponentInChildren<BipedBones>().transform.position + Vector3.up * 0.6f, () =>  {
@@ -2301,11 +2301,11 @@ public class Game : MonoBehaviour {
                     restaurantEvent1.Friends_ids = string.Empty;
 					restaurantEvent1.Day = Engine.Get().current_day + 4.0f;
                     restaurantEvent1.Dresscode = -1;
-                    long desafioId = DesafioDAO.OrganizeDesafio(restaurantEvent1, 0);
+                    long desafioId = DesafioDAO.OrganizeDesafio(restaurantEvent1, 0, true);
                     UnityEngine.Debug.Log("ID = " + desafioId);
                     Cocina_desafio_data desafio = DesafioDAO.GetDesafioById((int)desafioId);
                     UnityEngine.Debug.Log("ID DESFIO = " + desafio.Id);
-                    DesafioDAO.UpdateDesafioData(desafio, new int[]{2, -1, -1}, new int[]{3,5,4}, true);
+                    DesafioDAO.UpdateDesafioData(desafio, new int[]{2, -1, -1}, new int[]{3,5,4}, true, 0L);
                     DesafioCocina.m_isThereRival = true;
                     restaurantEvent1.Param1 = desafioId;
                     restaurantEvent1.Save();
@@ -2325,11 +2325,11 @@ public class Game : MonoBehaviour {
                     restaurantEvent1.Friends_ids = string.Empty;
 					restaurantEvent1.Day = Engine.Get().current_day + 4.0f;
                     restaurantEvent1.Dresscode = -1;
-                    long desafioId = DesafioDAO.OrganizeDesafio(restaurantEvent1, 0);
+                    long desafioId = DesafioDAO.OrganizeDesafio(restaurantEvent1, 0, true);
                     UnityEngine.Debug.Log("ID = " + desafioId);
                     Cocina_desafio_data desafio = DesafioDAO.GetDesafioById((int)desafioId);
                     UnityEngine.Debug.Log("ID DESFIO = " + desafio.Id);
-                    DesafioDAO.UpdateDesafioData(desafio, new int[]{2, -1, -1}, new int[]{3,5,4}, true);
+                    DesafioDAO.UpdateDesafioData(desafio, new int[]{2, -1, -1}, new int[]{3,5,4}, true, 0L);
                     DesafioCocina.m_isThereRival = true;
 					restaurantEvent1.Param1 = desafioId;
 					restaurantEvent1.Save();
@@ -2349,11 +2349,11 @@ public class Game : MonoBehaviour {
                     restaurantEvent1.Friends_ids = string.Empty;
 					restaurantEvent1.Day = Engine.Get().current_day + 4.0f;
                     restaurantEvent1.Dresscode = -1;
-                    long desafioId = DesafioDAO.OrganizeDesafio(restaurantEvent1, 0);
+                    long desafioId = DesafioDAO.OrganizeDesafio(restaurantEvent1, 0, true);
                     UnityEngine.Debug.Log("ID = " + desafioId);
                     Cocina_desafio_data desafio = DesafioDAO.GetDesafioById((int)desafioId);
                     UnityEngine.Debug.Log("ID DESFIO = " + desafio.Id);
-                    DesafioDAO.UpdateDesafioData(desafio, new int[]{2, -1, -1}, new int[]{3,5,4}, true);
+                    DesafioDAO.UpdateDesafioData(desafio, new int[]{2, -1, -1}, new int[]{3,5,4}, true, 0L);
                     DesafioCocina.m_isThereRival = true;
 					restaurantEvent1.Param1 = desafioId;
 					restaurantEvent1.Save();
@@ -2471,7 +2471,7 @@ public class Game : MonoBehaviour {
 				DAO.Storys s = new DAO.Storys ();
 				s.GetAll ();
 				List<long> stids = new List<long> ();
-				foreach (Story item in s) {
+				foreach (DAO.Story item in s) {
 					stids.Add (item.Type);
 				}
 				string getThoseStories = null;

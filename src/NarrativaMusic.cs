@@ -586,7 +586,7 @@ public class NarrativaMusic : NarrativaDefinition
                     (long)DAOExcel.Game_balance_narrativa.Casa1_ConciertoSongId.Value,
                     yController.GetID() + "_X_X",
                     (int)DAOExcel.Game_balance_narrativa.Casa1_CostConcierto.Value,
-                    dias_concierto);
+                    dias_concierto, 0);
                 
                 feria_name = ev.Name;
 

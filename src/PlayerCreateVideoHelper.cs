@@ -1,6 +1,7 @@
 using UnityEngine;
 using ConnectionTester.DAO;
 using System;
+using DAO;
 using System.Collections.Generic;
 using ZensatoApp2;
 
@@ -239,7 +240,7 @@ public static class PlayerCreateVideoHelper
                 console = Game.instance.tObjects.Find(obj => obj is TGenericConsole && obj.GetGroup() == gv.data.Id_group_pc && (obj as TGenericConsole).platform == gv.game.Id_platform && currentPlatformsOwned.Find(p => p != null ) != null) as TGenericConsole;
             }
             else{
-                console = Game.instance.tObjects.Find(obj => obj is TGenericConsole && (obj as TGenericConsole).platform == gv.game.Id_platform && currentPlatformsOwned.Find(p => p != null) != null) as TGenericConsole;
+                console = Game.instance.tObjects.Find(obj => obj is TGenericConsole && (long)(obj as TGenericConsole).platform == gv.game.Id_platform && currentPlatformsOwned.Find(p => p != null) != null) as TGenericConsole;
             }
             
             if(console == null){

@@ -21,7 +21,7 @@ public class StoryMakeVideoCocina : Story
     {
         if (this.data == null)
         {
-            data = new Story();
+            data = new DAO.Story();
             data.Type = story_type.Id;
             data.Id_savegame = Engine.GetSavegame();
             Channel channel = ChannelDAO.getChannel();
@@ -487,7 +487,7 @@ public class StoryMakeVideoCocina : Story
         if (Engine.Get().youtuber.GetLevel() > 15)
         {
             Cocina_utensilio_data cud = UtensilioDAO.GetById(data.Param3);
-            DAO.CompanyDAO.SetCompanyAction(CompanyDAO.CompanyAction.RefuseOrder, (int)cud.Id);
+            CompanyDAO.SetCompanyAction(CompanyDAO.CompanyAction.RefuseOrder, (int)cud.Id);
         }
 
     }
@@ -754,7 +754,7 @@ public class StoryMakeVideoCocina : Story
         
     }
 
-    public override void LoadStory(Story s)
+    public override void LoadStory(DAO.Story s)
     {
         base.LoadStory(s);
         data = s;
@@ -855,7 +855,7 @@ public class StoryMakeVideoCocina : Story
             stories.GetAll();
 
             List<long> stids = new List<long>();
-            foreach (Story story in stories)
+            foreach (DAO.Story story in stories)
             {
                 stids.Add(story.Type);
             }

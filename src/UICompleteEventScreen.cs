@@ -1,4 +1,5 @@
 using DAO;
+using Event = DAO.Event;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -20,7 +21,7 @@ public class UICompleteEventComment : MonoBehaviour
 
 	public void ButtonClick()
 	{
-		Game.instance.ShowProfile(youtuber, friendship: false, fromFinishEvent: true);
+		Game.instance.ShowProfile(youtuber, contratar: false, parentScreen: true);
 	}
 }
 /// <summary>
@@ -64,7 +65,7 @@ public class UICompleteEventFriendBox : MonoBehaviour
 		{
 			YoutuberController youtuberController = new YoutuberController();
 			youtuberController.Init(youtuber);
-			Game.instance.ShowProfile(youtuberController, friendship: false, fromFinishEvent: true);
+			Game.instance.ShowProfile(youtuberController, contratar: false, parentScreen: true);
 		}
 	}
 }

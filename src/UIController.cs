@@ -436,7 +436,7 @@ public class UIController : MonoBehaviour {
             }
             // Going this way, any open circle menu is closed and there is no back screen, except
             // when opening video detail.
-            UISpawner.RemoveMenu();
+            UISpawner.RemoveMenu(-1);
             if (pop != EPopup.VdeoDetail) lastPopup = null;
 
             StartCoroutine(InternalShowScreen(pop, callback));
@@ -743,7 +743,7 @@ public class UIController : MonoBehaviour {
         globalAlertPopup.In(_message, _ok, _cancel, _callback);
     }
 
-    public void ShowAlertPopup(string _message, UIMenuConfirmation.delegate_Result _callback)
+    public void ShowAlertPopup(string _message, UIMenuConfirmation.delegate_Result _callback = null)
     {
         SoundManager.playSound("people_popup_enter");
         globalAlertPopup.In(_message, LocaleManager.getLiteral("_aceptar"), _callback);
@@ -941,7 +941,7 @@ public class UIController : MonoBehaviour {
     /// </summary>
     public void ShowPopupLevelup(int lvl, string _text, UIGenericPopup.Data.DataLevelUpItem[] _unlocks)
     {
-		UIGenericPopup.Data data = new UIGenericPopup.Data(string.Empty, UIGenericPopup.EType.LEVELUP, lvl, _unlocks);
+		UIGenericPopup.Data data = new UIGenericPopup.Data(string.Empty, UIGenericPopup.EType.LEVELUP, lvl, _unlocks, null);
         SoundManager.playSound("new_relation");
 		popLevelup.Show (data);
     }

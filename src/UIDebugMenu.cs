@@ -1,6 +1,7 @@
 using UnityEngine;
 using YoutubersEnums;
 using System;
+using Event = DAO.Event;
 using System.Collections.Generic;
 using DAO;
 using AudioVerificator;
@@ -521,7 +522,7 @@ public class UIDebugMenu : MonoBehaviour
     {
         // Schedules a cinema event two days ahead and adds an agenda row starting the day before
         // today.
-        Event event_ = Engine.Get().storyFactory.CreateReferenceEvent(EventDAO.EType.Cine, Mathf.FloorToInt(Engine.Get().current_day + 2), "X_X_X");
+        Event event_ = Engine.Get().storyFactory.CreateReferenceEvent(EventDAO.EType.Cine, Mathf.FloorToInt(Engine.Get().current_day + 2), "X_X_X", 0L, false);
         Engine.Get().agendaDAO.InsertNewRow(event_.Day, Mathf.FloorToInt(Engine.Get().current_day -1),
             "Cinecito", AgendaDAORowType.evento, event_.Id.ToString());
     }
@@ -817,7 +818,7 @@ public class UIDebugMenu : MonoBehaviour
 
         List<long> stids = new List<long>();
         // Collects story types already used so stories that cannot repeat are skipped.
-        foreach (Story st in myStorys)
+        foreach (DAO.Story st in myStorys)
         {
             stids.Add(st.Type);
         }
