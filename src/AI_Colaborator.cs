@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleSQL;
 using DAO;
 
 public class AI_Colaborator : AI_Base

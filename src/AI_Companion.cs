@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.AI;
 using System.Collections.Generic;
-using RenmeVia;
 
 /// <summary>
 /// Companion visitor: picks a free station each time it goes idle, greets once on its first pick,

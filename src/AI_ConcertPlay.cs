@@ -1,5 +1,4 @@
 using UnityEngine;
-using RenmeVia;
 
 /// <summary>
 /// Drives one musician through a concert via SetInstrument, StartPlaying and StopPlaying, in that

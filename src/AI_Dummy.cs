@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.AI;
-using RenmeVia;
 
 /// <summary>
 /// Carries only the AI_Base behaviour.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.AI;
 using System.Collections.Generic;
-using RenmeVia;
 /// <summary>
 /// Intruder visitor: greets once when idle, then keeps picking stations; it never leaves on its
 /// own.

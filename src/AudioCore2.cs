@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 [RequireComponent (typeof(AudioSource))]
 public class AudioCore2 : MonoBehaviour

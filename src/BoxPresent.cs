@@ -1,6 +1,3 @@
-using UnityEngine.UI;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine;
 using DAO;
 

@@ -1,7 +1,6 @@
 using DAO;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public static class CastigDAO
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DAO;
-using GameLogic;
 
 public class ChangeHovers : MonoBehaviour
 {

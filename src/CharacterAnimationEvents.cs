@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Receives animation events from a character's animator clips. Each handler acts on the parent

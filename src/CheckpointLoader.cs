@@ -1,7 +1,6 @@
 using System;
 using DAO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public class CheckpointLoader : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Extensions;
-using UnityEngine.Rendering;
 using DAO;
 
 public class CustomPlayerCreator : MonoBehaviour

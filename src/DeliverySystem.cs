@@ -1,10 +1,7 @@
 using DAO;
 using DAO.Requests;
-using I2.Loc;
 using System;
-using Metrics;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using System.Collections.Generic;
 
 /// <summary>

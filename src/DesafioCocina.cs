@@ -1,5 +1,3 @@
-using Drarofen.Data;
-using Drarofen.Data.ModelData;
 using System;
 using System.Collections;
 using System.Collections.Generic;

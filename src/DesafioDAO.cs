@@ -2,7 +2,6 @@ using UnityEngine;
 using DAO;
 using System;
 using System.Collections.Generic;
-using SimpleDB;
 
 /// <summary>
 /// Creates, stores and reads cooking challenges and works out their diners, room price, grade,

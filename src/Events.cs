@@ -1,5 +1,4 @@
 using DAO;
-using UnityEngine.SceneManagement;
 using System.Linq;
 using UnityEngine;
 using System;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.PostProcessing;
 public class ExampleWheelController : MonoBehaviour
 {
   public float acceleration;

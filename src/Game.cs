@@ -6,9 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
-using Assets.scripts.engine;
-using Assets.scripts.clothing_shop;
 
 public class Game : MonoBehaviour {
 

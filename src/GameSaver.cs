@@ -1,7 +1,6 @@
 // _auto_ is a reserved prefix for save name.
 using System.Collections.Generic;
 using System;
-using Prime31;
 using UnityEngine;
 using DAO;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using TouchControlsKit;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames;
-using GooglePlayGames.OurUtils;
-using UnityEngine.UI;
 
 public class GooglePlayGamesManager
 {

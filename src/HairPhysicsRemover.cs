@@ -1,5 +1,4 @@
 using UnityEngine;
-using BitStrap;
 
 public class HairPhysicsRemover : MonoBehaviour
 {

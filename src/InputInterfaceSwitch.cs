@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// Every query returns a neutral value: no button is ever pressed and every axis reads zero.

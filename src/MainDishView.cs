@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Main dish. Its raw, cooked and burned models are loaded from Resources by name.

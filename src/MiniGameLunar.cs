@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using System.Collections.Generic;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 
 using UnityEngine;
-using Helpers;
 
 public class MiniHistorias {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.Events;
 
 /// <summary>
 /// Picks world objects on a single-finger tap, ignoring taps that land on UI or happen while a

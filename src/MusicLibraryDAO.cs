@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections;
-using ChartAndGraph;
 using Random = UnityEngine.Random;
 using UnityEngine;
 

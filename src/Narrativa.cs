@@ -3,7 +3,6 @@ using System.Collections;
 using DAO;
 
 using System.Collections.Generic;
-using Upgrades;
 using YoutubersEnums;
 
 public class Narrativa

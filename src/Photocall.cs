@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.AI;
 using System.Collections.Generic;
-using Assets.NEW.Scripts.MiniHistories;
 
 /// <summary>
 /// Venue that spawns the player's friends beside the main spawn, random guests on the other spawns,

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.Video;
 
 /// <summary>
 /// Manual computer use: recording, editing, answering comments, chatting with a friend and

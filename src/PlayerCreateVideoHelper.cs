@@ -1,8 +1,6 @@
 using UnityEngine;
-using ConnectionTester.DAO;
 using System;
 using System.Collections.Generic;
-using ZensatoApp2;
 
 /// <summary>
 /// Extension methods that point a character's current order at the object needed for the next video

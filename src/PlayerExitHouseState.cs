@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Video;
 
 /// <summary>
 /// Drives a character from inside to the door and out, or to the fridge to eat when the order is

@@ -1,7 +1,4 @@
-using LitJson;
-using UI2DSuii;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Duo cooking state. The main player presents while the partner (the non-main player) runs the

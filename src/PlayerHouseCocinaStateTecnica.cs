@@ -1,6 +1,4 @@
-using UI2DSuii;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Solo technique state: one utensil, the webcam switched on at entry, and a video step advanced on

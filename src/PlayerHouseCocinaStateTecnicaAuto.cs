@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Cooking state that records on a timer: the character holds the cooking spot, keeps aligned to

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GameDataEditor;
 
 /// <summary>
 /// State for two characters sharing one console; the main player drives the partner's order and

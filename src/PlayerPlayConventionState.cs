@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameDataEditor;
 
 /// <summary>
 /// State for playing at a convention with a console instance spawned for this character.

@@ -1,4 +1,3 @@
-using Recreativa;
 using UnityEngine;
 using FriendData;
 

@@ -1,4 +1,3 @@
-using EquipoDeTucumanYBriveTro;
 using UnityEngine;
 
 public class PlayerSpawn : MonoBehaviour {

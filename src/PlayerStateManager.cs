@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using DAO;
-using SimpleLocale;
 
 public class PlayerStateManager : MonoBehaviour, IPausable
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DAO;
-using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 

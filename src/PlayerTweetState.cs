@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using DAO;
-using LitJson;
 
 /// <summary>
 /// Player state for posting a tweet from the phone: shows a phone in the left hand, waits out a

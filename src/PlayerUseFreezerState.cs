@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using DAO;
 /// <summary>
 /// Player state for eating from the fridge: hunger and energy rewards are handed out over

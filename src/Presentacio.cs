@@ -1,4 +1,3 @@
-using Rewired;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

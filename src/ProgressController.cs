@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DAO;
 using UnityEngine;
-using UnityEngine.UI;
 using Random = UnityEngine.Random;
 
 /// <summary>

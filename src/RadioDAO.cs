@@ -1,7 +1,6 @@
 using UnityEngine;
 using DAO;
 using System.Collections.Generic;
-using UnityEngine.UI;
 
 /// <summary>
 /// Static data access for radio stations, their song rotation and the player's subscriptions; every

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using SimpleJSON;
 
 public class SelfieCamera : MonoBehaviour
 {

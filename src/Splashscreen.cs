@@ -5,7 +5,6 @@
 using System.Globalization;
 using System.Threading;
 using UnityEngine;
-using SimpleJSON;
 
 public class Splashscreen : MonoBehaviour {
 

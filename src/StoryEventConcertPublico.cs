@@ -1,6 +1,5 @@
 using UnityEngine;
 using DAO;
-using MyBox;
 using System.Collections.Generic;
 using System;
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DAO;
-using UnityEngine.UI;
-using ControlsUI;
 using Random = UnityEngine.Random;
 
 public class StoryMakeVideoGaming : Story {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using DG.Tweening;
 /// <summary>
 /// Chroma screen animated by the "desplegar" and "plegar" triggers; does nothing without an
 /// Animator.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UILocalization;
 using UnityEngine;
 using static UICircularMenu;
 using static UtensilioDAO;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UILocalization;
 
 /// <summary>
 /// Both methods do nothing, so this object has no behaviour of its own.

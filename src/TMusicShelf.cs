@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using static UICircularMenu;
 
 public class TMusicShelf : TActionObject

@@ -1,4 +1,3 @@
-using SimpleSQL;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.AI;
 
 /// <summary>
 /// Bookshelf for courses, exam study and the exam preview. It also lends its book to the reading

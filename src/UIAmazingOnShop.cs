@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using UnityEngine.Events;
 
 /// <summary>
 /// Storefront tab listing up to 26 games for the console picked in the dropdown; item boxes are

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using LitJson;
 using DAO;
 using System.Collections;
 

@@ -1,10 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;
-using UIControllerHelper;
-using UnityEngine.EventSystems;
-using DG.Tweening;
 
-using TMPro;
 
 /// <summary>
 /// Base class for one tab of the channel screen. Subclasses fill themselves from a channel.

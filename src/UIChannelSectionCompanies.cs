@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DAO;
-using SimpleJSON;
 
 /// <summary>
 /// Company list screen: one item per company in CompanyDAO.Companies, with a profile panel shown

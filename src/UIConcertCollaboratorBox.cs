@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using DAO;
-using FullSerializer;
 
 /// <summary>
 /// One slot in the concert setup screen for a band member; index is the member's position, and

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DAO;
-using FullSerializer;
 
 /// <summary>
 /// One row in an instrument list, showing the member's skill and the instrument's fit with the

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DAO;
-using FullSerializer;
 
 /// <summary>
 /// End-of-concert screen: the first step shows score, chain and rank, and the second shows ticket

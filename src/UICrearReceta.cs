@@ -5,10 +5,7 @@ using System.Collections.Generic;
 using DAO;
 using UnityEngine.UI;
 using System.Linq;
-using UnityEngine.EventSystems;
 
-using Client;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Recipe creation screen in three steps: cuisine choice (gastronomyBox), ingredient placement

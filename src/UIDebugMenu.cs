@@ -3,9 +3,7 @@ using YoutubersEnums;
 using System;
 using System.Collections.Generic;
 using DAO;
-using AudioVerificator;
 using UnityEngine.UI;
-using LitJson;
 
 /// <summary>
 /// Clase encargada de mostrar el menú de opciones de debug.

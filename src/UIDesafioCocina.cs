@@ -1,9 +1,6 @@
 using DAO;
-using Data.Belt;
-using Data.CSV;
 using System;
 using System.Collections.Generic;
-using UI.GamepadIcons;
 using UnityEngine;
 using UnityEngine.UI;
 using static Data.Engine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Uses the topping view's progress bar; the per-frame update does nothing.

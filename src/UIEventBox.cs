@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using DAO;
 using DAO.Extra;
 using DAO.DAOExcel;
-using Extra;
 
 /// <summary>
 /// One event card: title art, date, relation requirement, cost, duration, dress codes, pay button

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Lists a box for each incoming event and lets the player invite a friend into one slot of an

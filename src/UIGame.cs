@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DAO;
 
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public class UIGame : MonoBehaviour {

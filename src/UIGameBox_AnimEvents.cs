@@ -1,8 +1,5 @@
 using UnityEngine;
-using GameVars;
 using DAO;
-using UnityEngine.UI;
-using UnityEngine.Video;
 
 public class BoxActionAnimEvents : MonoBehaviour
 {

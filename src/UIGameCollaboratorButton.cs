@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MalbersAnimations;
 
 /// <summary>
 /// One button per collaborator slot. It shows the slot's photo and its working or pending alerts,

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 /// <summary>
 /// One row of the shop grid: title, console logo, stars, trend arrow, genre icon, cover art and a

@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 /// <summary>
 /// Info popup that shows the old-me character portrait next to a localized title and description

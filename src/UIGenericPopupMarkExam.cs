@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 /// <summary>
 /// Exam result popup: grades the mark in bands and opens the envelope one second after showing.

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 /// <summary>
 /// Mini-story popup: a question with two shuffled answers, then an answer panel listing the stat

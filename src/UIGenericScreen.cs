@@ -1,7 +1,4 @@
 using UnityEngine;
-using YoutubersEnums;
-using UnityEngine.UI;
-using LitJson;
 using DAO;
 
 /// <summary>

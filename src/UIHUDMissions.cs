@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Reporting;
 using System.Collections.Generic;
-using Backend;
 using DAO;
 using System;
 

@@ -5,11 +5,9 @@ using DAO;
 
 
 
-using UnityEngine.Purchasing;
 
 using UnityEngine.UI;
 
-using DG.Tweening;
 
 
 

@@ -5,11 +5,9 @@ using UnityEngine.UI;
 
 
 
-using UnityEngine.Purchasing;
 
 using UnityEngine.UI;
 
-using DG.Tweening;
 
 /// <summary>
 /// Owns the main-menu screens and switches between them, playing the old screen's out animation

@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using UnityEngine.EventSystems;
 using DAO;
 using System;
-using UnityEngine.Purchasing;
 
 
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 /// <summary>
 /// Alert popup closed by OK. It listens to every joystick or only the default one, as set by

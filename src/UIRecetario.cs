@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DAO;
-using Factions;
 using UnityEngine;
 using UnityEngine.UI;
 

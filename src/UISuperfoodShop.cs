@@ -1,5 +1,4 @@
 using DAO;
-using SimpleSQL;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using DAO;
 using System.Linq;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Drives one recording session: a row of situation boxes, one per clip, and a hand of action cards

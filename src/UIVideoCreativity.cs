@@ -2,10 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.Assertions;
-using UI.Popups;
-using UnityEngine.EventSystems;
-using UI.Screens.Items.Common;
 using UnityEngine.UI;
 
 public class UIVideoCreativity : UIGenericScreen

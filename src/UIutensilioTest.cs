@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Cooking test. Builds a recipe from up to four ingredient IDs, rates it 1 to 5 stars, and saves

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Runtime;
-using SQLite4Unity3d;
-using UnityEngine.Events;
 
 /// <summary>
 /// Holds a popup alert and a sign-in request flag.

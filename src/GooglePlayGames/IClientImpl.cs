@@ -2,9 +2,6 @@ namespace GooglePlayGames
 {
     using System;
     using GooglePlayGames.BasicApi;
-    using GooglePlayGames.BasicApi.Events;
-    using GooglePlayGames.BasicApi.Multiplayer;
-    using GooglePlayGames.Native.PInvoke;
 
     /// <summary>
     /// Defines the common implementation methods provided by the various

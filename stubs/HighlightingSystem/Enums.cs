@@ -1,0 +1,8 @@
+// Stand-in for the Highlighting System asset's BlurDirections and Easing (outline blur directions and
+// the easing of a highlighter's tween).
+namespace HighlightingSystem
+{
+    public enum BlurDirections { Diagonal, Straight }
+
+    public enum Easing { Linear, OutExponential }
+}
