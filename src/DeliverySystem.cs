@@ -1,9 +1,6 @@
 using DAO;
-using I2.Loc;
 using System;
-using Metrics;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using System.Collections.Generic;
 
 /// <summary>

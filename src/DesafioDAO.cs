@@ -3,7 +3,6 @@ using DAO;
 using Event = DAO.Event;
 using System;
 using System.Collections.Generic;
-using SimpleDB;
 
 /// <summary>
 /// Creates, stores and reads cooking challenges and works out their diners, room price, grade,

@@ -4,9 +4,7 @@ using System;
 using Event = DAO.Event;
 using System.Collections.Generic;
 using DAO;
-using AudioVerificator;
 using UnityEngine.UI;
-using LitJson;
 
 /// <summary>
 /// Clase encargada de mostrar el menú de opciones de debug.

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DAO;
 using static DAO.DAOExcel;
-using Extra;
 
 /// <summary>
 /// One event card: title art, date, relation requirement, cost, duration, dress codes, pay button

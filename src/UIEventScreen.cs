@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Event = DAO.Event;
 using System;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Lists a box for each incoming event and lets the player invite a friend into one slot of an
