@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static Data.Engine;
 using static UIDesafioCocina;
 using static UIDesafioCocinaColab;
 using Event = DAO.Event;
