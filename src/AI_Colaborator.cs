@@ -200,7 +200,7 @@ public class AI_Colaborator : AI_Base
         {
             int id = manager.youtuber.GetID();
 
-			if (video.status == VideoMaker.EState.Current && Engine.Get().storyFactory.HasStoryCollab(id)) {
+			if (video.status == VideoMaker.EState.None && Engine.Get().storyFactory.HasStoryCollab(id)) {
 				//Actualizar el estado del video a next
 				video.NextStep();
 				Engine.Get().OnVideoStateChanged(id);
@@ -236,7 +236,7 @@ public class AI_Colaborator : AI_Base
         {
             long channel_type_index = video.data.Channel_type;
 
-            if (channel_type_index == (int)ChannelDAO.ChannelType.Videojuegos) {//gaming
+            if (channel_type_index == (int)ChannelDAO.ChannelType.Gaming) {//gaming
 
                 bool have_game = false;
                 bool have_console = false;
@@ -359,7 +359,7 @@ public class AI_Colaborator : AI_Base
             {
 
 
-                if (video.status == VideoMaker.EState.Current || video.status == VideoMaker.EState.WaitingNeeds)
+                if (video.status == VideoMaker.EState.None || video.status == VideoMaker.EState.WaitingNeeds)
                 {
                     //We are creating
 
@@ -515,7 +515,7 @@ public class AI_Colaborator : AI_Base
                 }
             }
         }
-        else if (Engine.GetChannelType() == ChannelDAO.ChannelType.Videojuegos)//Hay consola
+        else if (Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming)//Hay consola
         {
 
             if (manager.currentStateEnum == EPlayerStates.PS_Idle || manager.currentAction == EPlayerActions.PA_DanceFloor)

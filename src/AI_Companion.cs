@@ -144,7 +144,7 @@ public class AI_Companion : AI_Base {
 		} else if (Engine.GetChannelType () == ChannelDAO.ChannelType.Music) {
 			if (IsThereAFreeMusicSeat ())
 				canDo.Add (ECanDO.Music);
-		} else if (Engine.GetChannelType () == ChannelDAO.ChannelType.DevelFirstPerson) {
+		} else if (Engine.GetChannelType () == ChannelDAO.ChannelType.Gaming) {
 			if (IsThereAFreeConsole ())
 				canDo.Add (ECanDO.Console);
 		}
@@ -270,8 +270,8 @@ public class AI_Companion : AI_Base {
 		if(youtuber.action == YoutuberController.YoutuberAction.Thinking ||
 			youtuber.action == YoutuberController.YoutuberAction.Recording ||
 			youtuber.nextAction == YoutuberController.YoutuberAction.Recording ||
-			youtuber.action == YoutuberController.YoutuberAction.None ||
-			youtuber.nextAction == YoutuberController.YoutuberAction.None ||
+			youtuber.action == YoutuberController.YoutuberAction.Editing ||
+			youtuber.nextAction == YoutuberController.YoutuberAction.Editing ||
 			youtuber.action == YoutuberController.YoutuberAction.RespondingComments ||
 			youtuber.nextAction == YoutuberController.YoutuberAction.RespondingComments)
 			return;

@@ -134,7 +134,7 @@ public class AI_IntruderPlay : AI_Base {
 			// Each station besides cooking is offered only while idle.
 			if (manager.currentStateEnum == EPlayerStates.PS_Idle && IsThereAFreeMusicSeat ())
 				canDo.Add (ECanDO.Music);
-		} else if (Engine.GetChannelType () == ChannelDAO.ChannelType.DevelFirstPerson) {
+		} else if (Engine.GetChannelType () == ChannelDAO.ChannelType.Gaming) {
 			if (IsThereAFreeConsole () && manager.currentStateEnum == EPlayerStates.PS_Idle)
 				canDo.Add (ECanDO.Console);
 		}

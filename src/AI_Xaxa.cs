@@ -41,7 +41,7 @@ public class AI_Xaxa : MonoBehaviour
                 Game.instance.player[0].PauseAllOrders_CancelOthers();
                 UIController.instance.HideAllScreens();
 
-                if (!Engine.Get().IsManualVideoInProgress() && Engine.Get().youtuber.action != YoutuberController.YoutuberAction.Thinking && Engine.Get().youtuber.action != YoutuberController.YoutuberAction.Recording && Engine.Get().youtuber.action == YoutuberController.YoutuberAction.None)
+                if (!Engine.Get().IsManualVideoInProgress() && Engine.Get().youtuber.action != YoutuberController.YoutuberAction.Thinking && Engine.Get().youtuber.action != YoutuberController.YoutuberAction.Recording && Engine.Get().youtuber.action == YoutuberController.YoutuberAction.Editing)
                 {
                 }
 

@@ -50,7 +50,7 @@ public class AudioListenerFollower : MonoBehaviour {
 	}
 
 	private void RefreshPlayerInstance() {
-		if (Loader.ActualScene == Loader.Escenario.MainMenu) {
+		if (Loader.ActualScene == Loader.Escenario.Unknown) {
 			return;
 		}
 

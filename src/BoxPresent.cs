@@ -120,7 +120,7 @@ public class BoxPresent : MonoBehaviour
         {
             this.trDestiny = null;
 
-            if (Engine.GetChannelType() == ChannelDAO.ChannelType.Games)
+            if (Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming)
             {
                 TCollectionGames gg = ((TObject)Game.instance.tObjects.Find(
                                 o => o is TCollectionGames) as TCollectionGames);

@@ -71,7 +71,8 @@ public class CardsDAO
         Start = 1,
         Transition = 2,
         MidVideo = 3,
-        EndVideo = 4
+        EndVideo = 4,
+        Tutorial = 5
     }
 
     //card specific section

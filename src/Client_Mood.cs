@@ -66,6 +66,8 @@ public class ClientMood
     /// </summary>
     public static float[] RestoPointsModifiers = new float[] { 15, 6, 3, 0 };
     public static float[] BaseScoreMulti = new float[] { 1.5f, 1, 0.8f, 0.7f };
+    // Badge won by a dish: the index of the first BaseScoreMulti threshold its modifier reaches.
+    public enum RecipeResult { PERFECT, WELL, REGULAR, ALMOST }
     public static List<KeyValuePair<float, int>> ReactionValues = new List<KeyValuePair<float, int>>();
 }
 

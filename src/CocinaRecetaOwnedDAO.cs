@@ -53,7 +53,7 @@ public class CocinaRecetaOwnedDAO
     {
         Cocina_receta_owneds lista = new Cocina_receta_owneds();
         lista.FillData(o => o.
-        Purchase_state != (long)StoreDAO.PuchaseState.Restored, (p1, p2) =>
+        Purchase_state != (long)StoreDAO.PuchaseState.NotOwned, (p1, p2) =>
         {
             return p2.Id.CompareTo(p1.Id);
         });
@@ -67,7 +67,7 @@ public class CocinaRecetaOwnedDAO
     {
         Cocina_receta_owneds lista = new Cocina_receta_owneds();
         lista.FillData(o => o.
-        Purchase_state != (long)StoreDAO.PuchaseState.Restored, (p1, p2) =>
+        Purchase_state != (long)StoreDAO.PuchaseState.NotOwned, (p1, p2) =>
         {
             return p2.Id.CompareTo(p1.Id);
         });

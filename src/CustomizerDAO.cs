@@ -19,7 +19,8 @@ public static class CustomizerDAO
         piercing = 11,
         glasses = 12,
         hat = 13,
-        neck = 14
+        neck = 14,
+        suit = 15
     }
 
     public enum Sex

@@ -179,13 +179,13 @@ public class DecorationDAO {
 
 	public static Decoration_owneds GetOwnedPurchased() {
 		Decoration_owneds data = new Decoration_owneds();
-		data.FillData(delegate(Decoration_owned o) { return o.Id_savegame == Engine.GetSavegame() && o.Purchasestate == (long)StoreDAO.PuchaseState.PURCHASED; });
+		data.FillData(delegate(Decoration_owned o) { return o.Id_savegame == Engine.GetSavegame() && o.Purchasestate == (long)StoreDAO.PuchaseState.Purchased; });
 		return data;
 	}
 
 	public static Decoration_items GetItemsOwned() {
 		Decoration_owneds owneds = new Decoration_owneds();
-		owneds.FillData(delegate(Decoration_owned o) { return o.Id_savegame == Engine.GetSavegame() && o.Purchasestate == (long)StoreDAO.PuchaseState.PURCHASED; });
+		owneds.FillData(delegate(Decoration_owned o) { return o.Id_savegame == Engine.GetSavegame() && o.Purchasestate == (long)StoreDAO.PuchaseState.Purchased; });
 		// The list is seeded with "0" so the id string is never empty; with no owned rows it stays
 		// "0" and only an item with Id 0 could match.
 		string ids = "0";

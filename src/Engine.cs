@@ -2166,8 +2166,8 @@ public class Engine
         //HAN QUITAO CONSOLAS
         //*****************************************
         DAO.Gaming_platforms_owneds plats = new DAO.Gaming_platforms_owneds();
-        plats.FillData(o => o.Id_platform == (int)GamingPlatformDAO.GamingPlatform.ConsoleB5G5
-                          || o.Id_platform == (int)GamingPlatformDAO.GamingPlatform.ConsoleB4G4
+        plats.FillData(o => o.Id_platform == (int)GamingPlatformDAO.GamingPlatform.Old_Mobile1
+                          || o.Id_platform == (int)GamingPlatformDAO.GamingPlatform.Old_Mobile2
                           || o.Id_platform == (int)GamingPlatformDAO.GamingPlatform.ConsoleB2G2
                          || o.Id_platform == (int)GamingPlatformDAO.GamingPlatform.ConsoleB1G1
                           );
@@ -2191,21 +2191,21 @@ public class Engine
             }
         }
         plats = new DAO.Gaming_platforms_owneds();
-        plats.FillData(o => o.Id_platform == (int)GamingPlatformDAO.GamingPlatform.ConsoleC3G3
-                          || o.Id_platform == (int)GamingPlatformDAO.GamingPlatform.ConsoleC2G2);
+        plats.FillData(o => o.Id_platform == (int)GamingPlatformDAO.GamingPlatform.Old_Mobile3
+                          || o.Id_platform == (int)GamingPlatformDAO.GamingPlatform.Old_Mobile4);
         if (plats.Count > 0)
         {
             //algun replaceamiento por alli que eran tech no consola
             foreach (DAO.Gaming_platforms_owned plat in plats)
             {
-                if (plat.Id_platform == (int)GamingPlatformDAO.GamingPlatform.ConsoleC3G3)
+                if (plat.Id_platform == (int)GamingPlatformDAO.GamingPlatform.Old_Mobile3)
                 {
                     DAO.Technology_item item = TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Samsung);
                     TechnologyDAO.AddPurchaseTech(item, 0, 30, 100, true);
                     plat.Delete();
                 }
 
-                if (plat.Id_platform == (int)GamingPlatformDAO.GamingPlatform.ConsoleC2G2)
+                if (plat.Id_platform == (int)GamingPlatformDAO.GamingPlatform.Old_Mobile4)
                 {
                     DAO.Technology_item item = TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Iphone);
                     TechnologyDAO.AddPurchaseTech(item, 0, 30, 100, true);

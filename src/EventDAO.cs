@@ -20,6 +20,8 @@ public static class EventDAO
 		Restaurante1 = 14,
 		Restaurante2 = 15,
 		Restaurante3 = 16,
+		Normal=Disco, Fiesta=Disco, EventoFiesta=Disco, EventoRedAlfombra=Cine, EventosFeria=Feria1, EventosFeria2=Feria2, EventosFeria3=Feria3,
+		EventoPresentacion=Presentacion, EventoVideojuegoStand=Presentacion, EventoVisitaDesarrolladora=Presentacion,
 	}
 	
 	public enum Dresscodes

@@ -13,7 +13,7 @@ public class EventMiniGameController
     public MinigameType type;
     private int currentNum = 0;
     bool isActive = false;
-    public PlayerTalkState.ETalkSubject subject = PlayerTalkState.ETalkSubject.CHIT_CHAT;
+    public PlayerTalkState.ETalkSubject subject = PlayerTalkState.ETalkSubject.None;
     private List<int> interactedWith = new List<int>();
 
     public void SetupMinigame(MinigameType _type, int num)

@@ -168,7 +168,7 @@ public static class ExamDAO
 
 	public static void Update(float currentDay)
 	{
-		if(Loader.ActualScene != Loader.Escenario.Casa1 || Game.instance.GetEngine().youtuber.action == YoutuberController.YoutuberAction.Automatic ||  Game.instance.GetEngine().youtuber.action == YoutuberController.YoutuberAction.RespondingComments || Game.instance.GetEngine().youtuber.action == YoutuberController.YoutuberAction.Recording)
+		if(Loader.ActualScene != Loader.Escenario.Casa1 || Game.instance.GetEngine().youtuber.action == YoutuberController.YoutuberAction.Editing ||  Game.instance.GetEngine().youtuber.action == YoutuberController.YoutuberAction.RespondingComments || Game.instance.GetEngine().youtuber.action == YoutuberController.YoutuberAction.Recording)
 		{
 			return;
 		}
@@ -210,7 +210,7 @@ public static class ExamDAO
 
 		bool generateMark = false;
 		// The range check matches the -1 ungraded marker without relying on exact float equality.
-		if (examPendingToCorrect != null && Engine.Get().youtuber.action != YoutuberController.YoutuberAction.Exam && examPendingToCorrect.Mark > -1.1f && examPendingToCorrect.Mark < -0.9f && Game.instance.GetEngine().youtuber.action != YoutuberController.YoutuberAction.Thinking && Game.instance.GetEngine().youtuber.action != YoutuberController.YoutuberAction.Automatic && Game.instance.GetEngine().youtuber.action != YoutuberController.YoutuberAction.RespondingComments && Game.instance.GetEngine().youtuber.action != YoutuberController.YoutuberAction.Recording)
+		if (examPendingToCorrect != null && Engine.Get().youtuber.action != YoutuberController.YoutuberAction.Exam && examPendingToCorrect.Mark > -1.1f && examPendingToCorrect.Mark < -0.9f && Game.instance.GetEngine().youtuber.action != YoutuberController.YoutuberAction.Thinking && Game.instance.GetEngine().youtuber.action != YoutuberController.YoutuberAction.Editing && Game.instance.GetEngine().youtuber.action != YoutuberController.YoutuberAction.RespondingComments && Game.instance.GetEngine().youtuber.action != YoutuberController.YoutuberAction.Recording)
 		{
 			Debug.Log("Mark!!");
 			Debug.Log("mark EXAM " + examPendingToCorrect.Id);

@@ -947,7 +947,7 @@ public class Game : MonoBehaviour {
 		for(int i=0;i<allcomments.Length;i++) {
 			if (allcomments[i].gameObject.activeSelf && allcomments[i].Youtuber != null) {
 				if (allcomments[i].Youtuber.GetID() == youtuber.GetID() || Engine.Get().youtuber.GetID() == youtuber.GetID()) {
-					if(allcomments[i].GetBoxType != UIBoxComments.BoxType.PostLive) {
+					if(allcomments[i].GetBoxType != UIBoxComments.BoxType.Tweet) {
 						allcomments[i].endComments();
 					} else {
 						allcomments[i].Hide();
@@ -2449,7 +2449,7 @@ public class Game : MonoBehaviour {
 
 			if (GUI.Button(new Rect(x, y + h*6, w2, h2), "ENGAGE.SOMEONE")) {
 				Friend_data somebody = FriendData.GetByYoutuber (2);
-				somebody.Relation = (long)FriendData.EFriendRelation.Fiancee;
+				somebody.Relation = (long)FriendData.EFriendRelation.Engaged;
 				DAO.Event wedding = EventDAO.AddWeddingEvent ((int)somebody.Youtuber);
 				Game.instance.GetEngine ().agendaDAO.InsertNewRow (
 					Mathf.FloorToInt (Game.instance.GetEngine ().current_day) + 10.0f,

@@ -114,7 +114,7 @@ public class GamingGamesOwnedDAO
         Gaming_game_owneds list = new Gaming_game_owneds();
 
         // Installing rows are left out, so they take no storage space in FreeGamesSpace.
-        list.FillData(o => o.Id_savegame == Engine.GetSavegame() && !(o.Purchasestate == (long)StoreDAO.PuchaseState.Installing), delegate (Gaming_game_owned p1, Gaming_game_owned p2)
+        list.FillData(o => o.Id_savegame == Engine.GetSavegame() && !(o.Purchasestate == (long)StoreDAO.PuchaseState.Preordered), delegate (Gaming_game_owned p1, Gaming_game_owned p2)
         {
             int retorno = p2.Id.CompareTo(p1.Id);
             return retorno;
@@ -141,7 +141,7 @@ public class GamingGamesOwnedDAO
     public static void UpdateOwneds()
     {
         Gaming_game_owneds ownedGames = new Gaming_game_owneds();
-        ownedGames.FillData(o => o.Purchasestate == (long)StoreDAO.PuchaseState.Pending && o.Id_savegame == Engine.GetSavegame());
+        ownedGames.FillData(o => o.Purchasestate == (long)StoreDAO.PuchaseState.Preordered && o.Id_savegame == Engine.GetSavegame());
         if (ownedGames.Count > 0)
         {
             foreach (var o in ownedGames)

@@ -107,7 +107,7 @@ public class InputEventManager : MonoBehaviour
     /// ChangeGamepadControl writes it.
     /// </summary>
     public static bool IsGamePadControlled = false;					// indicates input control
-	public static GamepadPlatformType currentPlatformType = GamepadPlatformType.NONE;
+	public static GamepadPlatformType currentPlatformType = GamepadPlatformType.None;
 
 
 

@@ -44,7 +44,7 @@ public class LifeObjectivesDAO {
             foreach(Life_objective o in objectives) {
                 YoutuberDAO.Perks p = (YoutuberDAO.Perks) o.Rasgo;
                 int v = (int) p;
-                if(v == (int) YoutuberDAO.Perks.None)
+                if(v == (int) YoutuberDAO.Perks.Undefined)
                     continue;
                 if(!features.ContainsKey(v)) {
                     LifeFeature f = new LifeFeature(v);

@@ -68,7 +68,7 @@ public class NPCController
                 Engine.Get().youtuber.currentNPCResponse = npcResponseAction[0];
                 
                 // Juntar youtubers de parrandeo
-                if (action == FriendData.EFriendActions.Party){
+                if (action == FriendData.EFriendActions.InviteParty){
                     
                     // Comprobamos que el youtuber no esta quedándose contigo en tu casa.
                     PlayerStateManager[] playerStateManagers = GameObject.FindObjectsOfType<PlayerStateManager>();
@@ -380,7 +380,7 @@ public class NPCController
         List<Friend_data> friends = new List<Friend_data>();
         List<Friend_data> fList = new List<Friend_data>(FriendData.GetAll());
         // None and Hater are excluded from the related group, so Haters never make proposals.
-        List<Friend_data> fListFiltered = fList.FindAll(f => f.Relation != (int) FriendData.EFriendRelation.None && f.Relation != (int) FriendData.EFriendRelation.Hater);
+        List<Friend_data> fListFiltered = fList.FindAll(f => f.Relation != (int) FriendData.EFriendRelation.Unknown && f.Relation != (int) FriendData.EFriendRelation.Hater);
         if( fListFiltered.Count < 6 ) {
             friends.AddRange(fListFiltered);
         }else{
@@ -388,7 +388,7 @@ public class NPCController
         }
         
         
-        fListFiltered = fList.FindAll(f => f.Relation == (int) FriendData.EFriendRelation.None);
+        fListFiltered = fList.FindAll(f => f.Relation == (int) FriendData.EFriendRelation.Unknown);
         if( fListFiltered.Count < 3 ) {
             friends.AddRange(fListFiltered);
         }else{
@@ -443,7 +443,7 @@ public class NPCController
             // a value of 100 always passes and 0 passes only on a roll of 0.
             int probability = Random.Range(0, 100);
             string friendRel = ((FriendData.EFriendRelation)(int) friend.Relation).ToString();
-            if (friend.Relation == (int) FriendData.EFriendRelation.Novio){
+            if (friend.Relation == (int) FriendData.EFriendRelation.Dating){
                 // Partners in a Novio relation only get rows not flagged Only_not_engaged.
                 npcActionFiltered = proactivesALL.FindAll(p => p.Relation == friendRel && friend.Affinity >= p.Affinity_min && friend.Affinity <= p.Affinity_max && p.Probablility >= probability && p.Only_not_engaged == 0);
             }else{

@@ -330,7 +330,7 @@ public class ObjectsLoader
     /// </summary>
     public GameObject CreateTech(int groupPC, DAO.Technology_item item)
     {
-        if (item.Model == (long)TechonolgyItem.TYPE.Ghost)
+        if (item.Model == (long)TechonolgyItem.TYPE.SOFTWARE_VIDEO_EDITOR)
             return null;
 
         string techPath = GetTechPath(item);
@@ -384,35 +384,35 @@ public class ObjectsLoader
 
             Transform techDestiny = null;
 
-            if (item.Model == (long)TechonolgyItem.TYPE.Case)
+            if (item.Model == (long)TechonolgyItem.TYPE.CASE)
             {
                 techDestiny = this.computerGroups[groupPC].caseAnchor;
             }
-            else if (item.Model == (long)TechonolgyItem.TYPE.Headphones)
+            else if (item.Model == (long)TechonolgyItem.TYPE.HEADPHONES)
             {
                 techDestiny = this.computerGroups[groupPC].headsetsAnchor;
             }
-            else if (item.Model == (long)TechonolgyItem.TYPE.Keyboard)
+            else if (item.Model == (long)TechonolgyItem.TYPE.KEYBOARD)
             {
                 techDestiny = this.computerGroups[groupPC].keyboardAnchor;
             }
-            else if (item.Model == (long)TechonolgyItem.TYPE.Microphone)
+            else if (item.Model == (long)TechonolgyItem.TYPE.MICRO)
             {
                 techDestiny = this.computerGroups[groupPC].microAnchor;
             }
-            else if (item.Model == (long)TechonolgyItem.TYPE.Monitor)
+            else if (item.Model == (long)TechonolgyItem.TYPE.MONITOR)
             {
                 techDestiny = this.computerGroups[groupPC].monitorAnchor;
             }
-            else if (item.Model == (long)TechonolgyItem.TYPE.Mouse)
+            else if (item.Model == (long)TechonolgyItem.TYPE.MOUSE)
             {
                 techDestiny = this.computerGroups[groupPC].mouseAnchor;
             }
-            else if (item.Model == (long)TechonolgyItem.TYPE.Webcam)
+            else if (item.Model == (long)TechonolgyItem.TYPE.WEBCAM)
             {
                 techDestiny = this.computerGroups[groupPC].webcamAnchor;
             }
-            else if (item.Model == (long)TechonolgyItem.TYPE.Chromaphone)
+            else if (item.Model == (long)TechonolgyItem.TYPE.CROMA)
             {
                 techDestiny = this.GetChromaParent();
             }
@@ -491,35 +491,35 @@ public class ObjectsLoader
     {
         Transform techDestiny = null;
 
-        if (item.Model == (long)TechonolgyItem.TYPE.Case)
+        if (item.Model == (long)TechonolgyItem.TYPE.CASE)
         {
             techDestiny = this.computerGroups[groupPC].caseAnchor;
         }
-        else if (item.Model == (long)TechonolgyItem.TYPE.Headphones)
+        else if (item.Model == (long)TechonolgyItem.TYPE.HEADPHONES)
         {
             techDestiny = this.computerGroups[groupPC].headsetsAnchor;
         }
-        else if (item.Model == (long)TechonolgyItem.TYPE.Keyboard)
+        else if (item.Model == (long)TechonolgyItem.TYPE.KEYBOARD)
         {
             techDestiny = this.computerGroups[groupPC].keyboardAnchor;
         }
-        else if (item.Model == (long)TechonolgyItem.TYPE.Microphone)
+        else if (item.Model == (long)TechonolgyItem.TYPE.MICRO)
         {
             techDestiny = this.computerGroups[groupPC].microAnchor;
         }
-        else if (item.Model == (long)TechonolgyItem.TYPE.Monitor)
+        else if (item.Model == (long)TechonolgyItem.TYPE.MONITOR)
         {
             techDestiny = this.computerGroups[groupPC].monitorAnchor;
         }
-        else if (item.Model == (long)TechonolgyItem.TYPE.Mouse)
+        else if (item.Model == (long)TechonolgyItem.TYPE.MOUSE)
         {
             techDestiny = this.computerGroups[groupPC].mouseAnchor;
         }
-        else if (item.Model == (long)TechonolgyItem.TYPE.Webcam)
+        else if (item.Model == (long)TechonolgyItem.TYPE.WEBCAM)
         {
             techDestiny = this.computerGroups[groupPC].webcamAnchor;
         }
-        else if (item.Model == (long)TechonolgyItem.TYPE.Chromaphone)
+        else if (item.Model == (long)TechonolgyItem.TYPE.CROMA)
         {
             techDestiny = this.GetChromaParent();
         }

@@ -61,7 +61,7 @@ public class Presentacio : PlaceEvent
 				// Picks one of the first three objective values at random (0 to 2).
 				AI_Segurata.ObjectiveType obj = (AI_Segurata.ObjectiveType)Random.Range(0, 3);
 				segurata.GetComponent<AI_Segurata>().objective = obj;
-				if(obj== AI_Segurata.ObjectiveType.SubscribeAmount)
+				if(obj== AI_Segurata.ObjectiveType.NumFollowers)
 				{
 					// Lower rank means higher placed: ranks 1-5 need 100000 subscribers, 6-10 need
 					// 50000, the rest 10000.

@@ -211,7 +211,7 @@ public class SocialNetworkDAO
 					// Restaurant events are rated through their challenge score. Any event without
 					// challenge data, or with a score below Good, gets the bad result post.
 					DAO.Cocina_desafio_data cockdata = DesafioDAO.GetDesafioData(evt);
-					if (cockdata != null  && DesafioDAO.calculateDesafioMark ((int)cockdata.Puntuacion) >= DesafioDAO.DesafioMark.Good) {
+					if (cockdata != null  && DesafioDAO.calculateDesafioMark ((int)cockdata.Puntuacion) >= DesafioDAO.DesafioMark.C) {
 						// Result texts use a fixed range of 5 variants (1 to 5). Random.Range with
 						// int arguments excludes the upper bound.
 						string message = LocaleManager.getLiteral("social_brand_event_result_good_" + UnityEngine.Random.Range (1, 6), "name", Game.instance.player[0].youtuber.name);
@@ -344,7 +344,7 @@ public class SocialNetworkDAO
                             // The concert mark is computed before the null check on conc, so
                             // getConcertMark receives null when the concert is missing.
                             ConcertDAO.ConcertMark mark = ConcertDAO.getConcertMark(conc);
-						if (conc != null && mark >=ConcertDAO.ConcertMark.Good) {
+						if (conc != null && mark >=ConcertDAO.ConcertMark.C) {
 							string message = LocaleManager.getLiteral("social_brand_event_result_good_" + UnityEngine.Random.Range (1, max_event_al +1), "name", Game.instance.player[0].youtuber.name);
 							createTweet (evt, message, weight_event_check_res_good);
 							ret = true;

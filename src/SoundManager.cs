@@ -108,7 +108,7 @@ public class SoundManager : MonoBehaviour
             // matches the current season; any other duplicate is ignored.
             if (musicPool.ContainsKey(na.name))
             {
-                if (musicPool[na.name].season == SeasonCustomizer.SeasonName.NONE && na.season == currentSeason) musicPool[na.name] = na;
+                if (musicPool[na.name].season == SeasonCustomizer.SeasonName.None && na.season == currentSeason) musicPool[na.name] = na;
             }
             else
             {

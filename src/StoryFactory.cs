@@ -380,7 +380,7 @@ public class StoryFactory
                                                      s.Type == (int)StoryDAO.EStoryType.MakeVideoOutside ||
                                                      s.Type == (int)StoryDAO.EStoryType.EventPresentation ||
                                                      s.Type == (int)StoryDAO.EStoryType.EventConsolePresentation ||
-                                                     s.Type == (int)StoryDAO.EStoryType.MakeVideoWave);
+                                                     s.Type == (int)StoryDAO.EStoryType.MakeVideoMusic);
 
         if (storysFound.Count > max)
         {
@@ -397,11 +397,11 @@ public class StoryFactory
         long maxEvents = DAO.DAOExcel.Game_balance.boardquest_event_max.Value;
         // The review events count as one range of type ids, EventReview1 to EventReview6
         // inclusive. Adding a type to the enum between them would make it count toward this cap.
-        List<DAO.Story> eventsFound = storys.FindAll(s => ((s.Type >= (int)StoryDAO.EStoryType.EventReview1 && s.Type <= (int)StoryDAO.EStoryType.EventReview6) ||
-                                                      s.Type == (int)StoryDAO.EStoryType.EventStreamingParty ||
+        List<DAO.Story> eventsFound = storys.FindAll(s => ((s.Type >= (int)StoryDAO.EStoryType.EventPresentation && s.Type <= (int)StoryDAO.EStoryType.EventCinemaParty) ||
+                                                      s.Type == (int)StoryDAO.EStoryType.EventCinemaParty ||
                                                            s.Type == (int)StoryDAO.EStoryType.ConcertTelonero ||
                                                            s.Type == (int)StoryDAO.EStoryType.ConcertPublico ||
-                                                           s.Type == (int)StoryDAO.EStoryType.CoverBand ||
+                                                           s.Type == (int)StoryDAO.EStoryType.ConcertPublico ||
                                                            s.Type == (int)StoryDAO.EStoryType.DesafioCocina));
 
         if (eventsFound.Count > maxEvents)

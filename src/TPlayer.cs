@@ -379,7 +379,7 @@ public class TPlayer : TActionObject
                         // (30%), otherwise Channel (30%). Music channel uses the same split with
                         // Song and Instrument. Cocina: 70% Channel, 30% CookingChannel. Other
                         // channel types do nothing here.
-                        if (Engine.GetChannelType() == ChannelDAO.ChannelType.Game)
+                        if (Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming)
                         {
                             float random = Random.Range(0f, 1f);
                             if (random <= 0.4f)
@@ -791,7 +791,7 @@ public class TPlayer : TActionObject
                         bool actionPossible = true;
                         // Transfer needs at least 2 money. Without it the entry is still shown but
                         // disabled.
-                        if (actions[i].Action == (int)FriendData.EFriendActions.Transfer && Game.instance.GetEngine().Money < 2)
+                        if (actions[i].Action == (int)FriendData.EFriendActions.Gift && Game.instance.GetEngine().Money < 2)
                         {
                             actionPossible = false;
                         }

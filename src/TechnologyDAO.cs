@@ -80,7 +80,7 @@ public static class TechnologyDAO
         int maxGroup = -1;
         for (int i = 0; i < itemsOwneds.Count; i++)
         {
-            if (itemsOwneds[i].Purchasestate != (long)StoreDAO.PuchaseState.FROM_SELL) continue;
+            if (itemsOwneds[i].Purchasestate != (long)StoreDAO.PuchaseState.Purchased) continue;
 
             if (itemsOwneds[i].Id_group > maxGroup)
             {
@@ -95,7 +95,7 @@ public static class TechnologyDAO
 
             for (int i = 0; i < itemsOwneds.Count; i++)
             {
-                if (itemsOwneds[i].Purchasestate != (long)StoreDAO.PuchaseState.FROM_SELL) continue;
+                if (itemsOwneds[i].Purchasestate != (long)StoreDAO.PuchaseState.Purchased) continue;
 
                 if (itemsOwneds[i].Id_group != group) continue;
 
@@ -423,7 +423,7 @@ public static class TechnologyDAO
         owned.Health = health;
         // Items already at home start active with FROM_SELL. Items bought in the shop start in
         // INCART and inactive.
-        owned.Purchasestate = (long)(alreadyAtHome ? StoreDAO.PuchaseState.FROM_SELL : StoreDAO.PuchaseState.INCART);
+        owned.Purchasestate = (long)(alreadyAtHome ? StoreDAO.PuchaseState.Purchased : StoreDAO.PuchaseState.Delivering);
         owned.Last_config_selected = 0;
         owned.Active = (long)(alreadyAtHome ? 1 : 0);
         owned.Save();
@@ -732,6 +732,7 @@ public static class TechnologyDAO
         Blackberry = 1,
         Iphone = 2,
         Samsung = 3,
+        Ipad = 4,
 
     }
     public static DAO.Technology_item GetMobile(EMobiles mobile)

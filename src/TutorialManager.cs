@@ -67,7 +67,7 @@ public class TutorialManager
 
 		postTutoriales.Clear();
 
-		if(channeltype == ChannelDAO.ChannelType.Gameplays)
+		if(channeltype == ChannelDAO.ChannelType.Gaming)
 		{
 			tutorialsStart.Add(new TutorialStateMove());
 			tutorialsStart.Add(new TutorialStateVideo());

@@ -148,14 +148,14 @@ public class UIAllInstruments : UIGenericShop {
 
         //First we check if the player has the minimal talent to buy that instrument
         if (bHasTalent == false) {
-            if (instrument.Instrument_family == (long) InstrumentDAO.InstrumentFamilyType.SYMPHONIC || instrument.Instrument_family == (long) InstrumentDAO.InstrumentFamilyType.CLASSIC) {
+            if (instrument.Instrument_family == (long) InstrumentDAO.InstrumentFamilyType.Horns || instrument.Instrument_family == (long) InstrumentDAO.InstrumentFamilyType.Strings) {
                 allowedToBuy = false;
             }
         }
         bHasTalent = Engine.Get().talentController.talentTree.getProgress(TalentTree.TalentType.Modernillo);
 
         if (bHasTalent == false) {
-            if (instrument.Instrument_family == (long) InstrumentDAO.InstrumentFamilyType.MODERN || instrument.Instrument_family == (long) InstrumentDAO.InstrumentFamilyType.ROCK) {
+            if (instrument.Instrument_family == (long) InstrumentDAO.InstrumentFamilyType.Groovebox || instrument.Instrument_family == (long) InstrumentDAO.InstrumentFamilyType.Drums) {
                 allowedToBuy = false;
             }
         }
@@ -184,13 +184,13 @@ public class UIAllInstruments : UIGenericShop {
         // Each owned physical instrument that is not PIONEER takes one slot of its size. Free
         // space can go negative if the house has fewer slots.
         foreach (Instrument_data pioneer in pioneers) {
-            if (pioneer.Instrument_family != (long)InstrumentDAO.InstrumentFamilyType.PIONEER) {
+            if (pioneer.Instrument_family != (long)InstrumentDAO.InstrumentFamilyType.Micros) {
                 instrumentsArraySpaceFree[pioneer.Instrument_size]--;
             }
         }
 
         //We don't need to compute space for pioneer instruments
-        if (instrument.Instrument_family != (long)InstrumentDAO.InstrumentFamilyType.PIONEER) {
+        if (instrument.Instrument_family != (long)InstrumentDAO.InstrumentFamilyType.Micros) {
             instrumentsArraySpaceNeeded[instrument.Instrument_size]++;
             // The previous instrument is treated as replaced, so its slot counts as freed.
             // Example: 0 medium slots free with the previous instrument being medium gives 1,

@@ -40,7 +40,7 @@ public class UICCCanalesBox : MonoBehaviour
 
         // The None channel keeps only title, colour and interactable; lock icon, texts and icon
         // tint are left as the scene set them.
-        if(channel != ChannelDAO.ChannelType.None) {
+        if(channel != ChannelDAO.ChannelType.Gaming) {
             if (available) {
 
                 // Ownership is read fresh on every Fill, so calling Fill again after a purchase is
@@ -183,7 +183,7 @@ public class UICCCanalesBox : MonoBehaviour
         bool purchasedCocina = Purchaser.instance.IsChannelPurchased(ChannelDAO.ChannelType.Cocina);
 
         // Available: select channel
-        if ( ( purchasedMusic && channel == ChannelDAO.ChannelType.Music) || ( purchasedCocina  && channel == ChannelDAO.ChannelType.Cocina) || channel == ChannelDAO.ChannelType.None) {
+        if ( ( purchasedMusic && channel == ChannelDAO.ChannelType.Music) || ( purchasedCocina  && channel == ChannelDAO.ChannelType.Cocina) || channel == ChannelDAO.ChannelType.Gaming) {
             Engine.InitialChannelType = channel;
             UIccc.onChannelTypeSelected();
         }

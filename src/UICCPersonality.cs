@@ -36,7 +36,7 @@ public class UICCPersonality : MonoBehaviour
         int i = 0;
         foreach(YoutuberDAO.Perks type in System.Enum.GetValues(typeof(YoutuberDAO.Perks)))
         {
-            if(type == YoutuberDAO.Perks.NONE)
+            if(type == YoutuberDAO.Perks.Undefined)
                 continue;
 
             // Only the box for the current selection is turned on, so the boxes behave like a

@@ -161,12 +161,12 @@ public class UIChannelSectionCompanies : UIChannelScreenSection
         }
         else if (Engine.GetChannelType() == ChannelDAO.ChannelType.Cocina)
         {
-            if (companyDataSelected.Company_type == (int)CompanyDAO.CompanyType.Supermarket)
+            if (companyDataSelected.Company_type == (int)CompanyDAO.CompanyType.Ingredientes)
             {
                 IngredienteDAO.sendCompanyPresentIngredient((int)companyDataSelected.Id);
                 presentCollected = true;
             }
-            else if (companyDataSelected.Company_type == (int)CompanyDAO.CompanyType.Wholesaler || companyDataSelected.Company_type == (int)CompanyDAO.CompanyType.Provider)
+            else if (companyDataSelected.Company_type == (int)CompanyDAO.CompanyType.Utensilios || companyDataSelected.Company_type == (int)CompanyDAO.CompanyType.Recetas)
             {
                 CocinaLibraryDAO.sendCompanyPresentReceta((int)companyDataSelected.Id);
                 presentCollected = true;

@@ -50,7 +50,7 @@ public class UIClothHoverAttribute : MonoBehaviour
             // Codes with no case here leave the icon enabled with whatever sprite it held before.
             switch (value) {
                 // No dress code hides the icon but still shows the localised name.
-                case ClothDAO.Dresscode.Ninguno:
+                case ClothDAO.Dresscode.Nada:
                     imageIcon.enabled = false;
                     break;
                 case ClothDAO.Dresscode.Informal:
@@ -84,7 +84,7 @@ public class UIClothHoverAttribute : MonoBehaviour
 
             ClothDAO.DresscodeColor value = ((ClothDAO.DresscodeColor)increase);
             switch (value) {
-                case ClothDAO.DresscodeColor.Ninguno:
+                case ClothDAO.DresscodeColor.Nada:
                     imageIcon.enabled = false;
                     break;
                 case ClothDAO.DresscodeColor.Blanco:

@@ -176,10 +176,10 @@ public class UIClothPropertiesEditor : MonoBehaviour
 		string s = "Store/Cloth/" + current_temp.Store_icon_path;
 
 		// Eyes and beard icons share face paths; example: "face_01" becomes "eyes_01" for Eyes.
-		if (dropdownSelection.value == ((int) CustomizerDAO.ClothType.Eyes))
+		if (dropdownSelection.value == ((int) CustomizerDAO.ClothType.eyes))
 			s = s.Replace("face", "eyes"); 
 
-		if (dropdownSelection.value == ((int) CustomizerDAO.ClothType.Beard))
+		if (dropdownSelection.value == ((int) CustomizerDAO.ClothType.beard))
 			s = s.Replace("face", "mouth"); 
 
 		imageStore.sprite = Resources.Load<Sprite> (s);

@@ -789,7 +789,7 @@ public class UIDebugMenu : MonoBehaviour
     {
         // Always uses the friend tied to youtuber 2; a missing record makes the next line throw.
         Friend_data engaged = FriendData.GetByYoutuber(2);
-        engaged.Relation = (long)FriendData.EFriendRelation.Partner;
+        engaged.Relation = (long)FriendData.EFriendRelation.Engaged;
         Event event_ = EventDAO.AddWeddingEvent((int)engaged.Youtuber);
         // Wedding agenda row is set ten days from today.
         Engine.Get().agendaDAO.InsertNewRow(Mathf.FloorToInt(Engine.Get().current_day) + 10,

@@ -80,7 +80,7 @@ public class UIGenericPopupLevelup : UIGenericPopup {
                     item.imageTienda.sprite = spriteTiendas[0];
                     item.imageTienda.enabled = true;
                 }
-                else if (_item.iconType == Data.DataLevelUpItem.IconTypes.Asientos)
+                else if (_item.iconType == Data.DataLevelUpItem.IconTypes.Comida)
                 {
                     item.imageTienda.sprite = spriteTiendas[1];
                     item.imageTienda.enabled = true;

@@ -52,7 +52,7 @@ public class UIMain : UIMainScreen
 					// so the slot list itself must gate them.
 					string autofile = SaveGameDataManager.Instance.GetSlots()[0];
 					SaveGameDataManager.SaveMetadata metadata = SaveGameDataManager.SaveMetadata.parse(autofile);
-					if ((metadata.channel_type == ChannelDAO.ChannelType.TvSeries || metadata.channel_type == ChannelDAO.ChannelType.Music
+					if ((metadata.channel_type == ChannelDAO.ChannelType.Gaming || metadata.channel_type == ChannelDAO.ChannelType.Music
 						|| metadata.channel_type == ChannelDAO.ChannelType.Cocina))
 					{
 						OnScreenLog.Add("No continue pero partida existente: " + metadata.channel_type + " name " + metadata.channel_name);
@@ -87,7 +87,7 @@ public class UIMain : UIMainScreen
 			bool cookingPurchased=Purchaser.instance.IsChannelPurchased(ChannelDAO.ChannelType.Cocina);
 			string filename = SaveGameDataManager.Instance.GetSlots()[0];
 			SaveGameDataManager.SaveMetadata metadata = SaveGameDataManager.SaveMetadata.parse(filename);
-			if ((metadata.channel_type == ChannelDAO.ChannelType.TvSeries || (metadata.channel_type == ChannelDAO.ChannelType.Cocina && cookingPurchased)
+			if ((metadata.channel_type == ChannelDAO.ChannelType.Gaming || (metadata.channel_type == ChannelDAO.ChannelType.Cocina && cookingPurchased)
 			|| (metadata.channel_type == ChannelDAO.ChannelType.Music && musicPurchased)))
 			{
                 return true;

@@ -99,7 +99,7 @@ public class UIMainLoad : UIMainScreen
                     disabled.color = Color.white;
                 }
             }
-            else if (metadata.channel_type == ChannelDAO.ChannelType.TvSeries)
+            else if (metadata.channel_type == ChannelDAO.ChannelType.Gaming)
 			{
 				slotList[i].GetComponent<Image>().enabled = true;
 				slotList[i].GetComponent<Button>().interactable = true;

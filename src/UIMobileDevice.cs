@@ -1201,7 +1201,7 @@ public class UIMobileDevice : UIGenericScreen
     public void ShowSelfie()
     {
         // The selfie opens only while player 0 is idle. Otherwise the click does nothing.
-        if (Game.instance.player[0].currentAction == EOrderActions.OA_Idle)
+        if (Game.instance.player[0].currentAction == EPlayerActions.PA_None)
         {
             // The phone is closed first so the player can move into the selfie state.
             Out();

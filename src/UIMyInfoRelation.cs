@@ -38,7 +38,7 @@ public class UIMyInfoRelation : MonoBehaviour
 
 			// Heart and Friend labels take a sex suffix on the locale key, e.g. "Friend_" plus the
 			// sex name.
-			if (friend.Relation == (long)FriendData.EFriendRelation.Heart ||
+			if (friend.Relation == (long)FriendData.EFriendRelation.Dating ||
 				friend.Relation == (long)FriendData.EFriendRelation.Friend)
 			{
 				labelRelationType.text = LocaleManager.getLiteral(((FriendData.EFriendRelation)friend.Relation).ToString() + "_" + youtuber.avatar.sex.ToString());
@@ -55,7 +55,7 @@ public class UIMyInfoRelation : MonoBehaviour
 				imgsFriendStatus[i].SetActive(false);
 			}
 
-			if (friend.Relation == (int)FriendData.EFriendRelation.Follower)
+			if (friend.Relation == (int)FriendData.EFriendRelation.Someone)
 			{
 
 				imgsFriendStatus[1].SetActive(true); // fan
@@ -66,11 +66,11 @@ public class UIMyInfoRelation : MonoBehaviour
 				imgsFriendStatus[2].SetActive(true);
 
 			}
-			else if (friend.Relation == (int)FriendData.EFriendRelation.Crush)
+			else if (friend.Relation == (int)FriendData.EFriendRelation.More_than_friends)
 			{
 				imgsFriendStatus[4].SetActive(true);
 			}
-			else if (friend.Relation == (int)FriendData.EFriendRelation.Heart)
+			else if (friend.Relation == (int)FriendData.EFriendRelation.Dating)
 			{
 				imgsFriendStatus[5].SetActive(true);
 			}
@@ -78,19 +78,19 @@ public class UIMyInfoRelation : MonoBehaviour
 			{
 				imgsFriendStatus[6].SetActive(true);
 			}
-			else if (friend.Relation == (int)FriendData.EFriendRelation.Neutral)
+			else if (friend.Relation == (int)FriendData.EFriendRelation.Unknown)
 			{
 				imgsFriendStatus[0].SetActive(true);
 			}
-			else if (friend.Relation == (int)FriendData.EFriendRelation.Colaborador)
+			else if (friend.Relation == (int)FriendData.EFriendRelation.Colaborator)
 			{
 				imgsFriendStatus[3].SetActive(true);
 			}
-			else if (friend.Relation == (int)FriendData.EFriendRelation.Ex_Colaborador)
+			else if (friend.Relation == (int)FriendData.EFriendRelation.Colaborator)
 			{
 				imgsFriendStatus[7].SetActive(true);
 			}
-			else if (friend.Relation == (int)FriendData.EFriendRelation.Girlfriend_Boyfriend)
+			else if (friend.Relation == (int)FriendData.EFriendRelation.Engaged)
 			{
 				imgsFriendStatus[6].SetActive(true);
 			}

@@ -188,7 +188,7 @@ public class UIMyInfoScreen : UIGenericScreen, IScrollable
 	{
 		switch (op)
 		{
-			case UIGame.HUDOptions.Info: OnButtonClose(); break;
+			case UIGame.HUDOptions.Profile: OnButtonClose(); break;
 		}
 	}
 	/// <summary>
@@ -481,8 +481,8 @@ public class UIMyInfoScreen : UIGenericScreen, IScrollable
 			}
 
 			//SIN RELACION COLABORADOR O EXCOLABORADOR. SIN OPCION A CONTRATAR
-			else if (!(friendStatus == (int)FriendData.EFriendRelation.Colaborador || friendStatus == (int)FriendData.EFriendRelation.Ex_Colaborador) ||
-				(friendStatus == (int)FriendData.EFriendRelation.Colaborador && friendLevel < 95))
+			else if (!(friendStatus == (int)FriendData.EFriendRelation.Colaborator || friendStatus == (int)FriendData.EFriendRelation.Colaborator) ||
+				(friendStatus == (int)FriendData.EFriendRelation.Colaborator && friendLevel < 95))
 			{
 				//CONTRATO SIN BOTON
 				goContrato.SetActive(true);
@@ -569,7 +569,7 @@ public class UIMyInfoScreen : UIGenericScreen, IScrollable
 		} 
 		// Same gate as the contract panel: house level 2 or more and a Colaborador or
 		// Ex_Colaborador relation, else nothing happens.
-		if (Engine.Get().current_house < 2 || (friendStatus != (int)FriendData.EFriendRelation.Colaborador && friendStatus != (int)FriendData.EFriendRelation.Ex_Colaborador)) return;
+		if (Engine.Get().current_house < 2 || (friendStatus != (int)FriendData.EFriendRelation.Colaborator && friendStatus != (int)FriendData.EFriendRelation.Colaborator)) return;
 
 		PlayerStateManager psm2 = Game.instance.GetPlayerInSceneWithId(youtuber.GetID());
 

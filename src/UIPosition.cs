@@ -135,7 +135,7 @@ public class UIPosition : MonoBehaviour
             newMax = new Vector2(1, 0);
             newMin = new Vector2(1, 0);
         }
-        else if (newAnchor == Anchor.CENTER_CENTER)
+        else if (newAnchor == Anchor.CENTER)
         {
             newMax = new Vector2(0.5f, 0.5f);
             newMin = new Vector2(0.5f, 0.5f);

@@ -119,7 +119,7 @@ public class UISuperfoodShop : UIGenericShop
         {
             var iFood = foods[i];
             // Water and cola are never listed in this shop.
-            if (iFood.Type == (int)FoodData.TYPE.WATER || iFood.Type == (int)FoodData.TYPE.COLA)
+            if (iFood.Type == (int)FoodData.TYPE.WATER || iFood.Type == (int)FoodData.TYPE.REFRESCO)
                 continue;
             UIGenericShopItemBox box = this.GetItemBox();
             box.title.text = LocaleManager.getLiteral(iFood.Name);

@@ -698,7 +698,7 @@ public class VideoCaratulaGenerator : MonoBehaviour {
 
         }
 
-        if (video.Video_type == (int)VideoMaker.VideoType.InstrumentTraining)
+        if (video.Video_type == (int)VideoMaker.VideoType.Music_Lessons)
         {
             Instrument_data instrument = InstrumentDAO.GetInstrument(video.Extra_id2);
             videoNameText.text = InstrumentDAO.GetInstrumentName((InstrumentDAO.Instrument)(int)instrument.Id);
@@ -733,7 +733,7 @@ public class VideoCaratulaGenerator : MonoBehaviour {
                 entityName, extraImage, data, _callback));
         }
 
-        if (video.Video_type == (int)VideoMaker.VideoType.Ut_Training)
+        if (video.Video_type == (int)VideoMaker.VideoType.RepasandoTecnica)
         {
             Cocina_utensilio_data utensilio = UtensilioDAO.GetUtensilio(video.Extra_id2);
             videoNameText.text = UtensilioDAO.GetUtensilioName(utensilio.Id);

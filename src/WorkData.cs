@@ -24,7 +24,7 @@ public class WorkData
     {
 		// If the channel type matches none of these branches, jobs stays null and GetDailyJobs
 		// throws on its foreach.
-		if (Engine.GetChannelType() == ChannelDAO.ChannelType.Video)
+		if (Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming)
 		{
 			jobs= new Work[15];
 			jobs [0] = new Work ("work_title_1", 10f, -100f, 2, 0, "1");
