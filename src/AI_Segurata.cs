@@ -24,6 +24,7 @@ public class AI_Segurata : AI_Base
     /// </summary>
     public int valueObjective;
     public ObjectiveType objective;
+    string text;
 
     public bool mayTalkWithClient;
     private bool hasAllowedTalk;

@@ -8,6 +8,7 @@ public class BasePlayerState
 {
     public PlayerStateManager			manager;
     private float						lastRotationY;
+    protected Transform transform { get { return manager.transform; } }
 	public BasePlayerState(PlayerStateManager _manager)
 	{
 		manager = _manager; // Get the manager for our stuff

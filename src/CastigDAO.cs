@@ -9,6 +9,8 @@ public static class CastigDAO
 	private static List<int> queueCastigsToRemove = new List<int>();
 
     public static int idCastigMonitorActive;
+    // Punishment types (Castig.Enum_type): the mother's punishment 1 also forbids party invitations.
+    public enum ECastig { NO_INVITAR = 1 }
 
 
     public static void Init()

@@ -235,7 +235,7 @@ public static class ConcertDAO
     /// <returns></returns>
     public static Event GetEventFromConcert(Concert_data concert, long eventDataId)
     {
-        Events eventos = new Events();
+        DAO.Events eventos = new DAO.Events();
         eventos.FillData(o => (o.Param1 == concert.Id) && (o.Id_event == eventDataId), null);
 
         if (eventos.Count > 0)

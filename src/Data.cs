@@ -702,6 +702,8 @@ public class FriendData
     {
         Unknown, Someone, Friend, More_than_friends, Colaborator, Dating, Engaged, Hater, Married
     }
+    // Older names of the relations, still used by YoutuberController.
+    public enum Relations { Neutral = EFriendRelation.Unknown, Boo = EFriendRelation.Someone, Friend = EFriendRelation.Friend, Friend_Hate = EFriendRelation.More_than_friends, Enemy = EFriendRelation.Hater, Novio = EFriendRelation.Dating }
 
     /// <summary>
     /// Indexed by EFriendRelation value, so it must keep the same order and length as the enum.

@@ -286,7 +286,7 @@ public class DecorationDAO {
 		// added only when one is active.
 		seasons_valid.Add(0);
 
-		if(SeasonCustomizer.GetCurrentSeason() != SeasonCustomizer.Season.NONE) {
+		if(SeasonCustomizer.GetCurrentSeason() != SeasonCustomizer.SeasonName.None) {
 			seasons_valid.Add((int)SeasonCustomizer.GetCurrentSeason());
 		}
 		

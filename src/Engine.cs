@@ -1557,7 +1557,7 @@ public class Engine
         {
             ClothDAO.AddPurchaseCloth((int)item.Id);
             save();
-            if (item.Dresscode == (int)ClothDAO.TYPE.TYPE_TOP_GIRL_B) {
+            if (item.Dresscode == (int)ClothDAO.Dresscode.Disfraz) {
                 string type_color = ((ClothDAO.DresscodeColor)item.Dresscode_color).ToString();
                 if (type_color.Contains("Superhero_"))
                 {//superhero costume

@@ -42,6 +42,9 @@ public static class EventDAO
 		Verde=4
 	}
 
+	// Event_data.Type values that the youtuber's party and cinema checks name on this class.
+	public const int Cine = (int)EType.Cine, Noche_de_fiesta = (int)EType.Disco, Cumple = (int)EType.FiestaCasa, Misteriosa_Fiesta = (int)EType.Yate;
+
 
 	public static DAO.Events GetAll()
 	{

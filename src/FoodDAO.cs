@@ -11,6 +11,8 @@ public static class FoodDAO
     /// Upper bound for owned units of one product.
     /// </summary>
     public const int MAX_OWNED_PRODUCTS = 10;
+    // Badge positions of UIGenericShopItemBox.setPowerArrows: 0 hunger, any other energy.
+    public static class Rewards { public const int Hunger = 0, Energy = 1; }
 
     public static Food_datas GetAll()
 	{
@@ -148,9 +150,9 @@ public static class FoodDAO
 
     public static Sprite GetFoodSprite(Food_data iFood)
     {
-        if (iFood.Season == (int)SeasonCustomizer.SeasonType.Halloween)
+        if (iFood.Season == (int)SeasonCustomizer.SeasonName.Halloween)
             return AssetsLoader.Instance.GetImage("foods/Halloween/" + ((FoodData.TYPE)iFood.Type).ToString().ToLower(), string.Empty).sprite;
-        else if (iFood.Season == (int)SeasonCustomizer.SeasonType.Christmas)
+        else if (iFood.Season == (int)SeasonCustomizer.SeasonName.Christmas)
             return AssetsLoader.Instance.GetImage("foods/Christmas/" + ((FoodData.TYPE)iFood.Type).ToString().ToLower(), string.Empty).sprite;
         else
             return AssetsLoader.Instance.GetImage("foods/food_" + ((FoodData.TYPE)iFood.Type).ToString().ToLower(), string.Empty).sprite;

@@ -2473,7 +2473,7 @@ public class Game : MonoBehaviour {
 				DAO.Storys s = new DAO.Storys ();
 				s.GetAll ();
 				List<long> stids = new List<long> ();
-				foreach (Story item in s) {
+				foreach (DAO.Story item in s) {
 					stids.Add (item.Type);
 				}
 				string getThoseStories = null;

@@ -123,7 +123,7 @@ public class GameSaver
 		});
 
         // Delete old events
-        Events events = new Events();
+        DAO.Events events = new DAO.Events();
         events.FillData(delegate (Event o)
         {
             return o.Assisted == 1 && o.Id_savegame == Engine.GetSavegame();
@@ -157,7 +157,7 @@ public class GameSaver
             c.FillData(delegate (Channel o) {
                 return (o).Id_youtuber == 1;
             }, null, 1, false);
-            Courses courses = new Courses();
+            DAO.Courses courses = new DAO.Courses();
             courses.FillData(null, null, 1, false);
             Debug.Log("gameloaded4. Saves: " + s.Count + " Channels: " + c.Count + " Courses: " + courses.Count);
 			if (s.Count > 0 && c.Count > 0 && courses.Count > 0)

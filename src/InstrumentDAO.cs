@@ -76,6 +76,8 @@ public class InstrumentDAO
         Horns = 6,
         Strings = 7
     };
+    // Technique numbers (Tecnica_num) start at 1.
+    public enum TacticNum { First = 1 }
 
 
 

@@ -100,7 +100,7 @@ public class MusicLibraryDAO
                 _generes = new DAO.Gaming_genres();
                 _generes.FillData(delegate (DAO.Gaming_genre o)
                 {
-                    return o.Channel_type == (long)Game.Channel_type.Music;
+                    return o.Channel_type == (long)ChannelDAO.ChannelType.Music;
                 });
                 
             }
@@ -121,7 +121,7 @@ public class MusicLibraryDAO
                 _generationNames = new DAO.Gaming_name_generations();
                 _generationNames.FillData(delegate (DAO.Gaming_name_generation o)
                 {
-                    return o.Channel_type == (long)Game.Channel_type.Music;
+                    return o.Channel_type == (long)ChannelDAO.ChannelType.Music;
                 });
             }
             return _generationNames;
@@ -625,7 +625,7 @@ public class MusicLibraryDAO
 
         instruments.FillData(delegate (DAO.Instrument_data o)
         {
-            return o.Min_level <= youtuberLevel && o.Platform_type == (long)Game.Channel_type.Music && talents.Contains(o.Req_talent);
+            return o.Min_level <= youtuberLevel && o.Platform_type == (long)ChannelDAO.ChannelType.Music && talents.Contains(o.Req_talent);
         });
         return instruments;
     }
@@ -778,7 +778,7 @@ public class MusicLibraryDAO
         for(int position=0;position< numSections; position++)
         {
             // Genre 0 entries are generic and match every genre.
-            List<DAO.Gaming_name_generation> generations = GenerationNames.FindAll(gn => gn.Position == position + 1 && (gn.Genre == 0 || gn.Genre == genre) && gn.Channel_type == (long)Game.Channel_type.Music && gn.Name_type == (long)NameType.Song && gn.Group == group);
+            List<DAO.Gaming_name_generation> generations = GenerationNames.FindAll(gn => gn.Position == position + 1 && (gn.Genre == 0 || gn.Genre == genre) && gn.Channel_type == (long)ChannelDAO.ChannelType.Music && gn.Name_type == (long)NameType.Song && gn.Group == group);
             if (generations.Count > 0)
             {
                 DAO.Gaming_name_generation generation = generations[UnityEngine.Random.Range(0, generations.Count)];

@@ -8,6 +8,8 @@ using YoutubersEnums;
 
 public class Narrativa
 {
+	// First-house steps shared by the music and cooking stories (same numbers in both EPaso enums).
+	public static class Paso { public const int Componer_Musica = (int)NarrativaMusic.EPaso.Casa1_Concierto, Cambiar_Base = (int)NarrativaMusic.EPaso.Casa1_GuitarraComprada, Dibujar_Negocios = (int)NarrativaMusic.EPaso.Casa1_ConciertoFin; }
 	public enum EObjetivo
 	{
 		Casa1Congreso,
@@ -922,7 +924,7 @@ public class Narrativa
 		return EventDAO.GetLastEventByType(type);
 	}
 
-	public Events GetPastEvents(long dataid)
+	public DAO.Events GetPastEvents(long dataid)
 	{
 		return EventDAO.GetPastEventsByDataId((int)dataid, 1);
 	}

@@ -157,7 +157,7 @@ public class NarrativaGaming : NarrativaDefinition
 		{
 			if (IsPasoCompleted(EPaso.Casa1_Congreso) && parent.ImInHouse(Loader.Escenario.Casa1))
 			{
-				Events events = parent.GetPastEvents((int)DAOExcel.Game_balance_narrativa.Casa1_FeriaId.Value);
+				DAO.Events events = parent.GetPastEvents((int)DAOExcel.Game_balance_narrativa.Casa1_FeriaId.Value);
 					
 				// The fair must be strictly in the past: a fair dated today does not end the step,
 				// it fires from the next day on.
@@ -1220,7 +1220,7 @@ public class NarrativaGaming : NarrativaDefinition
 		CheckEmpezarPaso(EPaso.Casa5_Inicio);
 		CheckEmpezarPaso(EPaso.Casa6_Inicio);
 		
-		Events events = parent.GetPastEvents((int)DAOExcel.Game_balance_narrativa.Casa1_FeriaId.Value);
+		DAO.Events events = parent.GetPastEvents((int)DAOExcel.Game_balance_narrativa.Casa1_FeriaId.Value);
 		
 		// Only the first past fair event is examined; an empty list skips the congress-end check
 		// entirely on scene load.

@@ -4,6 +4,8 @@ using UnityEngine;
 
 public class NetworkDAO
 {
+    // Monthly goals returned by NetworkCondition.
+    public static class ECondition { public const int VIEWS_MONTH = 0, EVENTS_MONTH = 1, ENCARGOS_MONTH = 2; }
     static Networks _staticNetworks = null;
 
     public static Networks GetNetworks()

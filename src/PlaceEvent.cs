@@ -121,7 +121,7 @@ public class PlaceEvent : Place
         if (eventData.Type == (long)EventDAO.EType.EventoPresentacion)
         {
             DAO.Event currentEvent = Game.instance.GetEngine().youtuber.GetFutureParty();
-            if (currentEvent != null && Engine.GetChannelType() == Engine.EChannelType.NicaNeetFun && this is Photocall)
+            if (currentEvent != null && Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming && this is Photocall)
             {
                 int idCompanyLinked = 0;
                 // Param1 holds a game id when Is_game is set and a platform id otherwise.

@@ -215,7 +215,7 @@ public class PlayerCustomizer : MonoBehaviour
 
         // Female characters try the same path with " fem" appended, for example "Animator/Bip
         // Controller fem". If that asset is missing, the male path is used.
-        var animControllerPath = data.sex == AvatarData.Sex.Male ? animator_controller_to_use : animator_controller_to_use + " fem";
+        var animControllerPath = data.sex == AvatarData.ESex.Male ? animator_controller_to_use : animator_controller_to_use + " fem";
         animController = CustomizerDAO.GetObjectAtPath(animControllerPath) as RuntimeAnimatorController;
 
         if (animController == null)

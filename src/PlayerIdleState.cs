@@ -155,7 +155,7 @@ public class PlayerIdleState : BasePlayerState
 		{
       
 			// A plain Goto to idle ends the action, except for Mom, whose action is kept.
-			if(manager.currentAction == EPlayerActions.PA_Goto && manager.currentOrderQueue.wantedState == EPlayerStates.PS_Idle && manager.youtuberID != (int)Engine.YoutuberId.Mom)
+			if(manager.currentAction == EPlayerActions.PA_Goto && manager.currentOrderQueue.wantedState == EPlayerStates.PS_Idle && manager.youtuberID != (int)UnexpectedIntruders.INTRUDER_ID.MOM)
 			{
 				manager.currentAction = EPlayerActions.PA_None;
 				}

@@ -1,5 +1,5 @@
 using UnityEngine;
-using FriendData;
+using static FriendData;
 
 /// <summary>
 /// Interview interaction; the base class drives both sides through the shared active and passive

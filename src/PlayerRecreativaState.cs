@@ -1,6 +1,6 @@
 using Recreativa;
 using UnityEngine;
-using FriendData;
+using static FriendData;
 
 /// <summary>
 /// Arcade machine: turn to face the machine, then hand the player a controller and open a random

@@ -2300,7 +2300,7 @@ public class PlayerStateManager : MonoBehaviour, IPausable
         {
             // Unboxing can only be recorded in the house with a box present. Outside the house the
             // working video is cancelled.
-            if (vm.channelType == VideoMaker.ChannelType.Gaming && vm.videoType == VideoMaker.VideoType.Game_Unboxing)
+            if (vm.channelType == ChannelDAO.ChannelType.Gaming && vm.videoType == VideoMaker.VideoType.Game_Unboxing)
             {
                 if (Loader.IsInHouse())
                 {

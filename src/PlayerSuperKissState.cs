@@ -1,4 +1,4 @@
-using FriendData;
+using static FriendData;
 using UnityEngine;
 
 /// <summary>

@@ -14,7 +14,7 @@ public class ReferenceResolution : MonoBehaviour
 
     public void OnChange()
     {
-        if (Loader.ActualScene == Loader.Scene.MAINMENU)
+        if (Loader.ActualScene == Loader.Escenario.Unknown)
         {
             // Only the reference width follows the slider, with the height held at 1080, so a
             // larger value makes the interface smaller.

@@ -856,7 +856,7 @@ public class StoryMakeVideoCocina : Story
             stories.GetAll();
 
             List<long> stids = new List<long>();
-            foreach (Story story in stories)
+            foreach (DAO.Story story in stories)
             {
                 stids.Add(story.Type);
             }

@@ -21,7 +21,7 @@ public class TBoxGift : TActionObject
     public override void ClickedObject(Vector3 world)
     {
         base.ClickedObject(world);
-        if (Game.instance.GetEngine().deliverySystem.state == DeliverySystem.STATE.REWARD)
+        if (Game.instance.GetEngine().deliverySystem.state == 0)
         {
             List<UICircularMenu.MenuData> items = new List<UICircularMenu.MenuData>();
             var videoMakerPendingPost = Engine.Get().GetMyYoutuberWorkingVideo();

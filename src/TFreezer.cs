@@ -99,7 +99,7 @@ public class TFreezer : TActionObject
 
                 Game.instance.player[0].EnqueueAction((new OrderQueue(EOrderActions.OA_Eat, Game.instance.player[0], this, foods[foodIndex])));
 
-                if (foods[foodIndex].Id == (int)FoodDAO.Food.Pan)
+                if (foods[foodIndex].Id == (int)FoodData.TYPE.BREAD)
                     Statistics.UpdateStats("NumBreads", 1);
             }
         }

@@ -889,7 +889,7 @@ public class TPlayer : TActionObject
         // Collaborator management entries appear only at home for a collaborator present in the
         // house, with no manual video and no pending publish.
         if (!pendingPublish && !workingWithMe && Loader.IsInHouse() && Game.instance.IsInPlayers(targetPlayer.youtuberID) && !Engine.Get().IsManualVideoInProgress() && targetPlayer.youtuberID != Engine.Get().youtuber.GetID()
-            && friend != null && friend.Relation == (long)Friend_base.ERelationType.Collaborator)
+            && friend != null && friend.Relation == (long)FriendData.EFriendRelation.Colaborator)
         {
             items.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("_select_youtuber_click"), 801, addWorks));
 
@@ -917,7 +917,7 @@ public class TPlayer : TActionObject
         }
 
         if (Engine.Get().courses.GetIsCoursePending(targetPlayer.youtuberID) && Game.instance.IsInPlayers(targetPlayer.youtuberID) && targetPlayer.youtuberID != Engine.Get().youtuber.GetID()
-            && friend != null && friend.Relation == (long)Friend_base.ERelationType.Collaborator && !Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.SeleccionarColaborador))
+            && friend != null && friend.Relation == (long)FriendData.EFriendRelation.Colaborator && !Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.SeleccionarColaborador))
         {
             items.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("_youtuber_course_ready"), 805));
         }

@@ -172,7 +172,7 @@ public class TalkInteraction
             bool isDating = false;
             if (fd != null)
             {
-                if (fd.Relation == (int)relationship.estas_saliendo_con || fd.Relation == (int)relationship.es_tu_pareja || fd.Relation == (int)relationship.planean_casarse)
+                if (fd.Relation == (int)FriendData.EFriendRelation.Dating || fd.Relation == (int)FriendData.EFriendRelation.Married || fd.Relation == (int)FriendData.EFriendRelation.Engaged)
                 {
                     isDating = true;
                 }

@@ -252,7 +252,7 @@ public class UICCEditor : MonoBehaviour
         }
 
 
-        DAO.Avatar_piece p = (cc.avatar.pieces as List<DAO.Avatar_piece>).Find(p2 => { return p2.Enum_type == AvatarData.EPieceType.skin; });
+        DAO.Avatar_piece p = (cc.avatar.pieces as List<DAO.Avatar_piece>).Find(p2 => { return p2.Enum_type == (int)CustomizerDAO.ClothType.skin; });
         EmptyColor();
         // Skin colours are fetched for model 0, variation 0 of the current sex.
         Color[] colors = CustomizerDAO.GetColors(CustomizerDAO.ClothType.skin, cc.avatar.sex, 0, 0);
@@ -718,7 +718,7 @@ public class UICCEditor : MonoBehaviour
                         // This reassigns the captured variable to the skin piece. It is shared
                         // with the other colour boxes made in the same call, so later clicks
                         // compare against skin.
-                        current_piece_equipped = (cc.avatar.pieces as List<DAO.Avatar_piece>).Find(p => { return p.Enum_type == AvatarData.EPieceType.skin; });
+                        current_piece_equipped = (cc.avatar.pieces as List<DAO.Avatar_piece>).Find(p => { return p.Enum_type == (int)CustomizerDAO.ClothType.skin; });
                         int color = (int)((DAO.Cloth_item)dataObj).Color;
                         DAO.Cloth_item cData = ((DAO.Cloth_item)dataObj);
 

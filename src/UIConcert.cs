@@ -952,15 +952,15 @@ public class UIConcert : UIGenericScreen
 			// 26 + posToggle set above.
 			switch (index) {
                 case 0:
-				datas.FillData(o => o.Type == (int)(EventData.Type.ConciertoDos), null,-1,false);
+				datas.FillData(o => o.Type == (int)(EventDAO.EType.Concierto1), null,-1,false);
 						break;
 					case 1:
-				datas.FillData(o => o.Type == (int)(EventData.Type.ConciertoTres), null,-1,false);
+				datas.FillData(o => o.Type == (int)(EventDAO.EType.Concierto2), null,-1,false);
 						break;
 
 					case 2:
 
-				datas.FillData(o => o.Type == (int)(EventData.Type.ConciertoCuatro), null,-1,false);
+				datas.FillData(o => o.Type == (int)(EventDAO.EType.Concierto3), null,-1,false);
 						break;
                         
 					}

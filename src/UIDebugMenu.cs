@@ -817,7 +817,7 @@ public class UIDebugMenu : MonoBehaviour
 
         List<long> stids = new List<long>();
         // Collects story types already used so stories that cannot repeat are skipped.
-        foreach (Story st in myStorys)
+        foreach (DAO.Story st in myStorys)
         {
             stids.Add(st.Type);
         }

@@ -111,7 +111,7 @@ public class UIHUDMissions : MonoBehaviour
             missionsData = MissionDAO.GetActiveMissionDatas();
         }
 
-        Missions missions = MissionDAO.GetActiveMissions();
+        DAO.Missions missions = MissionDAO.GetActiveMissions();
 
         UIHUDMissionsBox missionBox = missionBoxes.Find(mb => mb.type == BoxType.Mission);
 

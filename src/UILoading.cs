@@ -66,7 +66,7 @@ public class UILoading : MonoBehaviour {
 
 		// Season values count from 1, so index idx-1 picks the arrays' entry; season 2 uses
 		// element 1.
-		if (SeasonCustomizer.GetCurrentSeason() != SeasonCustomizer.Season.None) {
+		if (SeasonCustomizer.GetCurrentSeason() != SeasonCustomizer.SeasonName.None) {
 			int idx = (int)SeasonCustomizer.GetCurrentSeason();
 			if (seasonBackgrounds.Length >= idx) {
 				Debug.Log ("loading " + seasonBackgrounds[idx-1]);

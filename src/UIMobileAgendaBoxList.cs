@@ -309,7 +309,7 @@ public class UIMobileAgendaBoxList : MonoBehaviour
         storys.FillData(o => o.Id.ToString() == ag.Extra_data);
         if (storys != null && storys.Count > 0)
         {
-          Story s = storys[0];
+          DAO.Story s = storys[0];
           if (s.Complete == 1)
           {
             second_line_message.text = LocaleManager.getLiteral("_completed");

@@ -280,7 +280,7 @@ public class UIMobileFriendBoxInfo : MonoBehaviour {
                 continue;
 
 			Debug.Log ("hay algo que activar:" + action.ToString());
-			if (action == FriendData.EFriendActions.InviteParty && CastigDAO.GetIsCastigActive((int)Castig.NO_INVITAR))
+			if (action == FriendData.EFriendActions.InviteParty && CastigDAO.GetIsCastigActive((int)CastigDAO.ECastig.NO_INVITAR))
 				continue;
 
             if (action == FriendData.EFriendActions.FollowFB && fb != null)            

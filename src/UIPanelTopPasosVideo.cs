@@ -8,6 +8,8 @@ using System.Collections;
 /// </summary>
 public class UIPanelTopPasosVideo : MonoBehaviour
 {
+    // Decimals of the score counters.
+    static class FORMAT { public const int COUNTER = 0; }
     public Animator animator;
 
     public GameObject[] stepsDoneGo;

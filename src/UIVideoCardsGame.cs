@@ -388,7 +388,7 @@ public class UIVideoCardsGame : UIGenericScreen
             // Percussion instruments are loaded with slot -1, others with slot 0. Music lessons
             // also load a second instrument into slot 1, falling back to the first instrument when
             // instrument2 is null.
-            if(instrument.Instrument_family == (long)InstrumentDAO.Instrument_family.Percusion)
+            if(instrument.Instrument_family == (long)InstrumentDAO.InstrumentFamilyType.Drums)
             {
                 Engine.Get().audioCore.CargarIntrumento(((InstrumentDAO.Instrument)instrument.Id).ToString(), -1);
             }
@@ -403,7 +403,7 @@ public class UIVideoCardsGame : UIGenericScreen
                 {
                     instrument = videoMakerSong.instrument2;
                 }
-                if (instrument.Instrument_family == (long)InstrumentDAO.Instrument_family.Percusion)
+                if (instrument.Instrument_family == (long)InstrumentDAO.InstrumentFamilyType.Drums)
                 {
                     Engine.Get().audioCore.CargarIntrumento(((InstrumentDAO.Instrument)instrument.Id).ToString(), -1);
                 }

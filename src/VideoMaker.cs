@@ -14,6 +14,9 @@ public abstract class VideoMaker {
     public enum VideoResolutions { Off, Low_Resolution, Standard_resolution, FullHD, Video_2K, Video_4K, Video_360, Video_3D_true, Holocam }
     public enum MicFilters { Off, No_filter, Pop_filter, Pop_filter_pro, Ambient_noise_reduction, Exterior_recording }
     public enum MicRecording { Monodirectional = 1, Bidirectional, Omnidirectional, Cardiod_mode, Stereo_recording }
+    // Other names of EState used where the saved Video.Status is filtered.
+    public enum VideoStatus { Published = EState.Published, End = EState.Ended, Watching = EState.Published }
+    public enum StepState { Idea = EState.Thinking, Pending = EState.Pending, View = EState.Thinking, WaitingNeeds = EState.WaitingNeeds }
     public enum StrikeResolutionStatus {
         Pending      = 0,
         Ignored      = 1,

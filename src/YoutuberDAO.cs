@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UIGenericPopup.Data;
+using static UIGenericPopup.Data;
 using UnityEngine;
 
 public class YoutuberDAO {
