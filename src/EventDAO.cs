@@ -20,6 +20,8 @@ public static class EventDAO
 		Restaurante1 = 14,
 		Restaurante2 = 15,
 		Restaurante3 = 16,
+		Normal=Disco, Fiesta=Disco, EventoFiesta=Disco, EventoRedAlfombra=Cine, EventosFeria=Feria1, EventosFeria2=Feria2, EventosFeria3=Feria3,
+		EventoPresentacion=Presentacion, EventoVideojuegoStand=Presentacion, EventoVisitaDesarrolladora=Presentacion,
 	}
 	
 	public enum Dresscodes
@@ -39,6 +41,9 @@ public static class EventDAO
 		Rojo=3,
 		Verde=4
 	}
+
+	// Event_data.Type values that the youtuber's party and cinema checks name on this class.
+	public const int Cine = (int)EType.Cine, Noche_de_fiesta = (int)EType.Disco, Cumple = (int)EType.FiestaCasa, Misteriosa_Fiesta = (int)EType.Yate;
 
 
 	public static DAO.Events GetAll()

@@ -7,6 +7,8 @@ using YoutubersEnums;
 
 public class Narrativa
 {
+	// First-house steps shared by the music and cooking stories (same numbers in both EPaso enums).
+	public static class Paso { public const int Componer_Musica = (int)NarrativaMusic.EPaso.Casa1_Concierto, Cambiar_Base = (int)NarrativaMusic.EPaso.Casa1_GuitarraComprada, Dibujar_Negocios = (int)NarrativaMusic.EPaso.Casa1_ConciertoFin; }
 	public enum EObjetivo
 	{
 		Casa1Congreso,

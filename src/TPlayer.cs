@@ -379,7 +379,7 @@ public class TPlayer : TActionObject
                         // (30%), otherwise Channel (30%). Music channel uses the same split with
                         // Song and Instrument. Cocina: 70% Channel, 30% CookingChannel. Other
                         // channel types do nothing here.
-                        if (Engine.GetChannelType() == ChannelDAO.ChannelType.Game)
+                        if (Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming)
                         {
                             float random = Random.Range(0f, 1f);
                             if (random <= 0.4f)
@@ -791,7 +791,7 @@ public class TPlayer : TActionObject
                         bool actionPossible = true;
                         // Transfer needs at least 2 money. Without it the entry is still shown but
                         // disabled.
-                        if (actions[i].Action == (int)FriendData.EFriendActions.Transfer && Game.instance.GetEngine().Money < 2)
+                        if (actions[i].Action == (int)FriendData.EFriendActions.Gift && Game.instance.GetEngine().Money < 2)
                         {
                             actionPossible = false;
                         }
@@ -889,7 +889,7 @@ public class TPlayer : TActionObject
         // Collaborator management entries appear only at home for a collaborator present in the
         // house, with no manual video and no pending publish.
         if (!pendingPublish && !workingWithMe && Loader.IsInHouse() && Game.instance.IsInPlayers(targetPlayer.youtuberID) && !Engine.Get().IsManualVideoInProgress() && targetPlayer.youtuberID != Engine.Get().youtuber.GetID()
-            && friend != null && friend.Relation == (long)Friend_base.ERelationType.Collaborator)
+            && friend != null && friend.Relation == (long)FriendData.EFriendRelation.Colaborator)
         {
             items.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("_select_youtuber_click"), 801, addWorks));
 
@@ -917,7 +917,7 @@ public class TPlayer : TActionObject
         }
 
         if (Engine.Get().courses.GetIsCoursePending(targetPlayer.youtuberID) && Game.instance.IsInPlayers(targetPlayer.youtuberID) && targetPlayer.youtuberID != Engine.Get().youtuber.GetID()
-            && friend != null && friend.Relation == (long)Friend_base.ERelationType.Collaborator && !Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.SeleccionarColaborador))
+            && friend != null && friend.Relation == (long)FriendData.EFriendRelation.Colaborator && !Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.SeleccionarColaborador))
         {
             items.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("_youtuber_course_ready"), 805));
         }
