@@ -12,6 +12,8 @@ using Event = DAO.Event;
 /// </summary>
 public class Events
 {
+	// Event_data types the story asks for by name: a release is a presentation event.
+	public enum EventType { RELEASE = EventDAO.EType.Presentacion }
 	List<Event> incomingEvents;
 	Event_datas datas;
 	bool didNotifiedEvent = false;

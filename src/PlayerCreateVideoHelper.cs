@@ -236,7 +236,7 @@ public static class PlayerCreateVideoHelper
             // For this platform the console must also belong to the video's PC group. Other
             // platforms take the first matching console anywhere.
             if(gv.game.Id_platform == (long) GamingPlatformDAO.GamingPlatform.PC){
-                console = Game.instance.tObjects.Find(obj => obj is TGenericConsole && obj.GetGroup() == gv.data.Id_group_pc && (obj as TGenericConsole).platform == gv.game.Id_platform && currentPlatformsOwned.Find(p => p != null ) != null) as TGenericConsole;
+                console = Game.instance.tObjects.Find(obj => obj is TGenericConsole && obj.GetGroup() == gv.data.Id_group_pc && (long)(obj as TGenericConsole).platform == gv.game.Id_platform && currentPlatformsOwned.Find(p => p != null ) != null) as TGenericConsole;
             }
             else{
                 console = Game.instance.tObjects.Find(obj => obj is TGenericConsole && (obj as TGenericConsole).platform == gv.game.Id_platform && currentPlatformsOwned.Find(p => p != null) != null) as TGenericConsole;

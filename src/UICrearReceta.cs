@@ -1086,7 +1086,7 @@ public class UICrearReceta : UIGenericScreen
 
             DAO.Cocina_receta_owned rec_owned = new DAO.Cocina_receta_owned();
             rec_owned.Id_receta = nuevaReceta.Id;
-            rec_owned.Purchase_state = (long)Cocina_receta_purchaseStateManager.PurchaseState.Ownned;
+            rec_owned.Purchase_state = (long)StoreDAO.PuchaseState.Purchased;
             rec_owned.Save();
         }
 
