@@ -8,6 +8,8 @@ using System.Collections.Generic;
 public class TPlayer : TActionObject
 {
     public PlayerStateManager targetPlayer;
+    // Order id a menu opened on this player belongs to; -1 (none) makes UISpawner.RemoveMenu close every menu.
+    public int orderOwner = -1;
 
     private DAO.Friend_data friend;
 

@@ -41,6 +41,8 @@ public class UICircularMenu : MonoBehaviour {
 	Button[] instances = null;
 	public UnityEngine.UI.Image imageCenter;
 	public TObject queEs;
+	// This menu shows no tutorial tips of its own, so there is nothing to remove.
+	public void DestroyTutorialTips() { }
 
 	public delegate void OnItemClicked(int index);
 	public OnItemClicked callback;
