@@ -3,6 +3,9 @@ using UnityEngine;
 
 public static class DeliveryDataDAO {
 
+    // Delivery_data.Type holds the item types of DeliverySystem.Item.
+    public enum TYPE { DECORATION = DeliverySystem.Item.TYPE.DECORATION }
+
     public static Delivery_datas GetAll() {
         Delivery_datas list = new Delivery_datas();
         list.GetAll();

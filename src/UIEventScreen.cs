@@ -54,11 +54,11 @@ public class UIEventScreen : UIGenericScreen
 
 				// While the cinema tutorial runs, only critics events are shown, and during the
 				// party tutorial only standard events are shown.
-				if (Engine.Get().tutorial.istutorialActive && Engine.Get().tutorial.actualTutorial is TutorialStateCine && eData.Type != (long)Event.type.CRITICS)
+				if (Engine.Get().tutorial.istutorialActive && Engine.Get().tutorial.actualTutorial is TutorialStateCine && eData.Type != (long)EventDAO.EType.Cine)
 				{
 					continue;
 				}
-				else if(Engine.Get().tutorial.istutorialActive && Engine.Get().tutorial.actualTutorial is TutorialStateFiesta && eData.Type != (long)Event.type.Standard){
+				else if(Engine.Get().tutorial.istutorialActive && Engine.Get().tutorial.actualTutorial is TutorialStateFiesta && eData.Type != (long)EventDAO.EType.Disco){
 					continue;
 				}
 
