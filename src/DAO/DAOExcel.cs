@@ -129,6 +129,9 @@ namespace DAO
             public static Balance.Cell<long> socialmedia_influencer_trending_low;
             public static Balance.Cell<long> socialmedia_influencer_trending_medium;
             public static Balance.Cell<int> socialmedia_publish_promo_high;
+            public static Balance.Cell<long> socialmedia_publish_score_mid;
+            public static Balance.Cell<long> socialmedia_publish_score_high;
+            public static Balance.Cell<long> socialmedia_publish_score_bonus;
             public static Balance.Cell<int> socialmedia_publish_promo_low;
             public static Balance.Cell<int> socialmedia_publish_promo_medium;
             public static Balance.Cell<long> socialmedia_trending_high;
@@ -199,7 +202,11 @@ namespace DAO
     /// <summary>Balance values: Resources/&lt;Class&gt;.csv rows (Name, Value) read into the static cells.</summary>
     public static class Balance
     {
-        public class Cell<T> { public T Value; }
+        public class Cell<T>
+        {
+            public T Value;
+            public static explicit operator long(Cell<T> c) { return Convert.ToInt64(c.Value, CultureInfo.InvariantCulture); }
+        }
 
         public static void Load(Type holder)
         {
@@ -210,11 +217,15 @@ namespace DAO
                     if (line.Length > 1) values[line[0].Trim()] = line[1];
             foreach (FieldInfo f in holder.GetFields(BindingFlags.Public | BindingFlags.Static))
             {
-                object cell = Activator.CreateInstance(f.FieldType);
-                FieldInfo v = f.FieldType.GetField("Value");
+                // A value the table leaves empty stays null: callers keep their own fallback then.
+                object cell = null;
                 string s;
                 if (values.TryGetValue(f.Name, out s) && s != "")
+                {
+                    cell = Activator.CreateInstance(f.FieldType);
+                    FieldInfo v = f.FieldType.GetField("Value");
                     v.SetValue(cell, Convert.ChangeType(s, v.FieldType, CultureInfo.InvariantCulture));
+                }
                 f.SetValue(null, cell);
             }
         }
