@@ -128,11 +128,10 @@ public static class LocaleManager
     public static string formatNumberShort(double value, int decimals = 1)
     {
         string pattern = "#,0." + new string('#', decimals);
-        double abs = Math.Abs(value);
-        if (abs >= 1e9) return (value / 1e9).ToString(pattern, inv) + "B";
-        if (abs >= 1e6) return (value / 1e6).ToString(pattern, inv) + "M";
-        if (abs >= 1e3) return (value / 1e3).ToString(pattern, inv) + "K";
-        return value.ToString(pattern, inv);
+        // The unit is chosen after rounding, so 999999 gives "1M", not "1,000K".
+        int unit = 0;
+        while (unit < 3 && Math.Abs(Math.Round(value, decimals, MidpointRounding.AwayFromZero)) >= 1000) { value /= 1000; unit++; }
+        return value.ToString(pattern, inv) + new[] { "", "K", "M", "B" }[unit];
     }
 
     /// <summary>The full number while it has at most the given digits, else the short form.</summary>

@@ -138,6 +138,7 @@ public class SaveGameDataManager : SaveGameDataManagerInterface
         try
         {
             string text = File.ReadAllText(PathOf(filename));
+            if (!text.StartsWith("@meta\n")) throw new InvalidDataException("not a save slot");
             int start = 0;
             for (int i = 0; i < 3; i++) start = text.IndexOf('\n', start) + 1;
             Db.Read(text.Substring(start));

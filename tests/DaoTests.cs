@@ -1,0 +1,94 @@
+// The data layer as the game's *DAO classes use it: fixed tables read from Resources, owned rows per savegame,
+// FillData's filter/order/limit, Save's new ids, UpdateData and DeleteData.
+using System.Collections.Generic;
+using System.Globalization;
+using DAO;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("engine")]
+    public class DaoTests
+    {
+        [Fact]
+        public void ClothDaoReadsTheRowsOfItsCsvFile()
+        {
+            SaveGameTests.NewGame();
+            ClothDAO.clothItems = null;
+            Cloth_items items = ClothDAO.GetAll();
+
+            List<string[]> csv = Csv.Parse(Resources.Load<TextAsset>("Cloth_item").text);
+            Assert.Equal(csv.Count - 1, items.Count);
+            for (int l = 1; l < csv.Count; l++)
+            {
+                Cloth_item item = items.Find(c => c.Id == long.Parse(csv[l][0]));
+                for (int c = 0; c < csv[0].Length; c++)
+                    Assert.Equal(csv[l][c], System.Convert.ToString(typeof(Cloth_item).GetField(csv[0][c]).GetValue(item), CultureInfo.InvariantCulture));
+            }
+            // GetAll orders by season (current first), then type, model, variation, colour.
+            for (int i = 1; i < items.Count; i++)
+                Assert.True(items[i - 1].Type <= items[i].Type);
+        }
+
+        [Fact]
+        public void BuyingAndRemovingClothKeepsToTheCurrentSavegame()
+        {
+            SaveGameTests.NewGame();
+            Cloth_item shirt = Cloth_item.getByid(1);
+            CustomizerDAO.ClothType type = (CustomizerDAO.ClothType)shirt.Type;
+            Engine.SetSavegame(2);
+            ClothDAO.AddPurchaseCloth(1);
+            Engine.SetSavegame(1);
+            Assert.Empty(ClothDAO.GetClothPurchased(type, false, (int)shirt.Sex, 1));
+            ClothDAO.AddPurchaseCloth(1);
+            ClothDAO.AddPurchaseCloth(2);
+            Assert.Equal(new long[] { 1, 2, 3 }, Cloth_owned.FillData(null).ConvertAll(o => o.Id));
+            Assert.Equal("Shirt", Assert.Single(ClothDAO.GetClothPurchased(type, false, (int)shirt.Sex, 1)).Title);
+
+            ClothDAO.RemoveCloth(1);
+            Assert.Empty(ClothDAO.GetClothPurchased(type, false, (int)shirt.Sex, 1));
+            Engine.SetSavegame(2);
+            Assert.Single(ClothDAO.GetClothPurchased(type, false, (int)shirt.Sex, 2));
+        }
+
+        [Fact]
+        public void BuyingAGameMovesItsStateForThisSavegameOnly()
+        {
+            SaveGameTests.NewGame();
+            Assert.Equal(StoreDAO.PuchaseState.NotOwned, GamingGamesOwnedDAO.isGameOwned(7));
+            GamingGamesOwnedDAO.AddPurchasedGame(7, StoreDAO.PuchaseState.Preordered);
+            Assert.Equal(StoreDAO.PuchaseState.Preordered, GamingGamesOwnedDAO.isGameOwned(7));
+            GamingGamesOwnedDAO.setGameOwnedState(7, StoreDAO.PuchaseState.Delivered);
+            Assert.Equal(StoreDAO.PuchaseState.Delivered, GamingGamesOwnedDAO.isGameOwned(7));
+            Engine.SetSavegame(2);
+            Assert.Equal(StoreDAO.PuchaseState.NotOwned, GamingGamesOwnedDAO.isGameOwned(7));
+        }
+
+        [Fact]
+        public void OwnedGamesListNewestPurchasesFirstWithinLimits()
+        {
+            SaveGameTests.NewGame();
+            foreach (string name in new[] { "A", "B", "C", "D" })
+            {
+                Gaming_game g = new Gaming_game { Name = name, Id_savegame = 1 };
+                g.Save();
+                GamingGamesOwnedDAO.AddPurchasedGame(g.Id, name == "C" ? StoreDAO.PuchaseState.Preordered : StoreDAO.PuchaseState.Purchased);
+            }
+            Assert.Equal(3, GamingGameLibraryDAO.GetOwnedGamesCount());
+            Assert.Equal(new[] { "D", "B" }, GamingGameLibraryDAO.GetOwnedGames(2).ConvertAll(g => g.Name));
+            Assert.Equal(new[] { "B", "A" }, GamingGameLibraryDAO.GetOwnedGames(1, 5).ConvertAll(g => g.Name));
+        }
+
+        [Theory]
+        [InlineData(100, 200, 100, 40)]
+        [InlineData(-500, 0, 0, 0)]
+        public void SubscribersChangeRescalesTheAudienceAndNeverGoBelowZero(long increment, long subscribers, long sex0, long age0)
+        {
+            SaveGameTests.NewGame();
+            Channel ch = new Channel { Id_youtuber = 99, Subscribers = 100, Sex0 = 50, Sex1 = 50 };
+            ChannelDAO.IncreaseChannelSubscribers(ch, increment);
+            Assert.Equal(new[] { subscribers, sex0, sex0, 0, age0, age0 }, new[] { ch.Subscribers, ch.Sex0, ch.Sex1, ch.Sex2, ch.Age0, ch.Age4 });
+        }
+    }
+}

@@ -1,0 +1,63 @@
+// Rules the screens rest on: LocaleManager's number, money, date and span formats; the store's unpaid answer.
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("engine")]
+    public class RulesTests
+    {
+        [Theory]
+        [InlineData(999, 1, "999")]
+        [InlineData(1234, 1, "1.2K")]
+        [InlineData(-1500, 1, "-1.5K")]
+        [InlineData(3400000, 1, "3.4M")]
+        [InlineData(999999, 1, "1M")]
+        [InlineData(2500000000, 0, "3B")]
+        public void NumberShortPicksTheUnitAfterRounding(double value, int decimals, string expected)
+        {
+            Assert.Equal(expected, LocaleManager.formatNumberShort(value, decimals));
+        }
+
+        [Theory]
+        [InlineData(1234567, LocaleManager.MoneyType.Full, "$1,234,567")]
+        [InlineData(-1234, LocaleManager.MoneyType.Full, "-$1,234")]
+        [InlineData(-1234, LocaleManager.MoneyType.Short, "-$1K")]
+        public void MoneyPutsTheSignBeforeTheDollar(double value, LocaleManager.MoneyType type, string expected)
+        {
+            Assert.Equal(expected, LocaleManager.formatMoney(value, type));
+        }
+
+        [Theory]
+        [InlineData(59, "default", false, "29/02/2000")]
+        [InlineData(0.5, "default", true, "01/01/2000 12:00")]
+        [InlineData(31, "MMMM yyyy", false, "February 2000")]
+        public void DateCountsDaysFromTheGamesFirstDay(double day, string format, bool withTime, string expected)
+        {
+            Assert.Equal(expected, LocaleManager.formatDate(day, format, withTime));
+        }
+
+        [Theory]
+        [InlineData(2.5f, "2.5d")]
+        [InlineData(0.25f, "6h")]
+        [InlineData(-0.5f, "-12h")]
+        public void SpanShowsDaysFromOneDayElseHours(float days, string expected)
+        {
+            Assert.Equal(expected, LocaleManager.formatTime(days));
+        }
+
+        [Fact]
+        public void StoreAnswersUnpaidAndAPurchaseFails()
+        {
+            TestGame.New();
+            Purchaser p = new GameObject("IAPPurchaser").AddComponent<Purchaser>();
+            p.InitializePurchasing();
+            Assert.False(p.IsChannelPurchased(ChannelDAO.ChannelType.Music));
+            Assert.False(p.IsChannelPurchased(ChannelDAO.ChannelType.Cocina));
+            bool? bought = null;
+            p.BuyNonConsumableCooking(ok => bought = ok);
+            Assert.False(bought);
+            Assert.False(Engine.CookingChannelPurchased);
+        }
+    }
+}
