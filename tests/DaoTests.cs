@@ -90,5 +90,21 @@ namespace Tests
             ChannelDAO.IncreaseChannelSubscribers(ch, increment);
             Assert.Equal(new[] { subscribers, sex0, sex0, 0, age0, age0 }, new[] { ch.Subscribers, ch.Sex0, ch.Sex1, ch.Sex2, ch.Age0, ch.Age4 });
         }
+
+        [Fact]
+        public void ClearOldSavegameDataDropsOldRowsOfThisSavegameButAssistedEvents()
+        {
+            SaveGameTests.NewGame();
+            foreach (float day in new[] { 60f, 80f })
+                new Agenda { Id_savegame = 1, Day = day, Literal = "a" + day }.Save();
+            new Agenda { Id_savegame = 2, Day = 0, Literal = "other" }.Save();
+            new Event { Id_savegame = 1, Day = 10, Assisted = 1, Name = "went" }.Save();
+            new Event { Id_savegame = 1, Day = 10, Name = "missed" }.Save();
+            new Event { Id_savegame = 1, Day = 50, Name = "recent" }.Save();
+
+            GameSaver.ClearOldSavegameData(100);
+            Assert.Equal(new[] { "a80", "other" }, Agenda.FillData(null).ConvertAll(a => a.Literal));
+            Assert.Equal(new[] { "went", "recent" }, Event.FillData(null).ConvertAll(e => e.Name));
+        }
     }
 }

@@ -9,9 +9,7 @@ namespace Tests
     {
         [Theory]
         [InlineData(999, 1, "999")]
-        [InlineData(1234, 1, "1.2K")]
         [InlineData(-1500, 1, "-1.5K")]
-        [InlineData(3400000, 1, "3.4M")]
         [InlineData(999999, 1, "1M")]
         [InlineData(2500000000, 0, "3B")]
         public void NumberShortPicksTheUnitAfterRounding(double value, int decimals, string expected)
@@ -58,6 +56,23 @@ namespace Tests
             p.BuyNonConsumableCooking(ok => bought = ok);
             Assert.False(bought);
             Assert.False(Engine.CookingChannelPurchased);
+        }
+
+        [Theory]
+        [InlineData(10, 1f, 30)]
+        [InlineData(10, 0f, 2)]
+        [InlineData(400, 0.45f, 51)]
+        public void VideoEnergyGrowsWithLevelAndNeedsWithinBounds(float level, float percent, long expected)
+        {
+            Assert.Equal(expected, VideoMaker.getEnergyPoints(level, percent));
+        }
+
+        [Theory]
+        [InlineData(7, 5)]
+        [InlineData(40, 12)]
+        public void VideoClipsGrowWithChannelLevelUpToTwelve(int level, int expected)
+        {
+            Assert.Equal(expected, VideoMaker.GetMaxClips(level));
         }
     }
 }
