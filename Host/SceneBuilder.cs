@@ -73,19 +73,100 @@ namespace Host
         static void Populate(GameObject go, Obj spec, List<GameObject> made)
         {
             if (spec.Tag != null) go.tag = spec.Tag;
+            var settings = new List<KeyValuePair<Component, string>>();
             foreach (string c in spec.Components)
             {
-                Type t = Resolve(c);
-                if (t != null) go.AddComponent(t);
+                int paren = c.IndexOf('(');
+                Type t = Resolve(paren < 0 ? c : c.Substring(0, paren));
+                Component added = t != null ? go.AddComponent(t) : null;
+                if (added != null && paren >= 0) settings.Add(new KeyValuePair<Component, string>(added, c.Substring(paren + 1).TrimEnd(')')));
             }
             foreach (Obj child in spec.Children) Create(child, go.transform, made);
+            foreach (var s in settings)
+                foreach (string assignment in s.Value.Split(','))
+                {
+                    int eq = assignment.IndexOf('=');
+                    Assign(s.Key, assignment.Substring(0, eq).Trim(), assignment.Substring(eq + 1).Trim());
+                }
+        }
+
+        /// <summary>
+        /// A value the scene gives a field (as the editor's inspector does): "@" the object itself (or its component of
+        /// the field's type), "@Path/From/Here" an object below, "*" every component of the element type below (arrays,
+        /// lists), "Type.Method[:arg]" a listener on a UnityEvent (the nearest such component upwards), else a plain value.
+        /// </summary>
+        static void Assign(Component c, string field, string value)
+        {
+            FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f == null) { Debug.LogWarning("Scene table: no field " + c.GetType().Name + "." + field); return; }
+            Type type = f.FieldType;
+            if (typeof(UnityEventBase).IsAssignableFrom(type)) { AddListener(f.GetValue(c), c.transform, value); return; }
+            if (value == "*")
+            {
+                Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                Component[] all = c.GetComponentsInChildren(element, true);
+                Array arr = Array.CreateInstance(element, all.Length);
+                Array.Copy(all, arr, all.Length);
+                f.SetValue(c, type.IsArray ? arr : Activator.CreateInstance(type, arr));
+                return;
+            }
+            if (value.StartsWith("@"))
+            {
+                Transform tr = value.Length == 1 ? c.transform : c.transform.Find(value.Substring(1));
+                f.SetValue(c, tr == null ? null : type == typeof(GameObject) ? tr.gameObject : (object)tr.GetComponent(type));
+                return;
+            }
+            f.SetValue(c, Convert(value, type));
+        }
+
+        static object Convert(string value, Type type) =>
+            type.IsEnum ? Enum.Parse(type, value, true) : type == typeof(string) ? value
+            : System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+
+        static void AddListener(object unityEvent, Transform from, string value)
+        {
+            string[] parts = value.Split(':');
+            int dot = parts[0].LastIndexOf('.');
+            Type targetType = Resolve(parts[0].Substring(0, dot));
+            Component target = null;
+            for (Transform t = from; t != null && target == null; t = t.parent) target = t.GetComponent(targetType);
+            MethodInfo m = targetType.GetMethods().First(x => x.Name == parts[0].Substring(dot + 1) && x.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
+            object[] args = parts.Length > 1 ? new[] { Convert(parts[1], m.GetParameters()[0].ParameterType) } : new object[0];
+            var call = new PersistentCall { Run = () => m.Invoke(target, args) };
+            MethodInfo add = unityEvent.GetType().GetMethod("AddListener");
+            Type actionType = add.GetParameters()[0].ParameterType;
+            MethodInfo invoke = actionType.IsGenericType
+                ? typeof(PersistentCall).GetMethod(nameof(PersistentCall.Invoke1)).MakeGenericMethod(actionType.GetGenericArguments())
+                : typeof(PersistentCall).GetMethod(nameof(PersistentCall.Invoke0));
+            add.Invoke(unityEvent, new object[] { Delegate.CreateDelegate(actionType, call, invoke) });
+        }
+
+        /// <summary>A call wired in the scene (the event's own argument is dropped, as a fixed-argument persistent call does).</summary>
+        class PersistentCall
+        {
+            public Action Run;
+            public void Invoke0() => Run();
+            public void Invoke1<T>(T ignored) => Run();
         }
 
         /// <summary>Fills the unassigned serialized fields of the project's components on these objects.</summary>
         public static void Fill(List<GameObject> scene)
         {
             var comps = scene.SelectMany(g => g.GetComponents<Component>()).ToList();
-            foreach (Component c in comps) FillObject(c, c.gameObject, scene, comps, 0);
+            foreach (Component c in comps)
+                if (IsProject(c.GetType())) FillObject(c, c.gameObject, scene, comps, 0); else FillByName(c, scene);
+        }
+
+        /// <summary>Engine components (ScrollRect.content...): an unassigned reference gets the scene object of the field's name.</summary>
+        static void FillByName(Component c, List<GameObject> scene)
+        {
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                Type type = f.FieldType;
+                if (!(type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) || f.GetValue(c) is Object uo && uo != null) continue;
+                GameObject named = scene.FirstOrDefault(g => g.name == f.Name && (type == typeof(GameObject) || g.GetComponent(type) != null));
+                if (named != null) f.SetValue(c, type == typeof(GameObject) ? named : (object)named.GetComponent(type));
+            }
         }
 
         static bool IsProject(Type t) => t.Assembly != s_Engine && !t.Assembly.GetName().Name.StartsWith("System");
@@ -117,7 +198,8 @@ namespace Host
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 bool isTransform = typeof(Transform).IsAssignableFrom(type);
-                GameObject named = scene.FirstOrDefault(g => g.name == fieldName && (type == typeof(GameObject) || g.GetComponent(type) != null));
+                GameObject named = scene.Where(g => g.name == fieldName && (type == typeof(GameObject) || g.GetComponent(type) != null))
+                    .OrderBy(g => g.transform.IsChildOf(owner.transform) ? 0 : 1).FirstOrDefault();   // the owner's own child first
                 if (named != null) return type == typeof(GameObject) ? named : (object)named.GetComponent(type);
                 if (!isTransform && type != typeof(GameObject))
                 {

@@ -42,13 +42,38 @@ namespace Host
                 O("Splashscreen", "Splashscreen"),
                 O("UISplashScreen", "UISplashScreen"),
                 O("InputEventManager", "InputEventManager",
-                    O("EventSystem", "UnityEngine.EventSystems.EventSystem", "UnityEngine.EventSystems.StandaloneInputModule")),
+                    O("EventSystem", "UnityEngine.EventSystems.EventSystem", "UnityEngine.EventSystems.StandaloneInputModule"),
+                    Inactive(O("PopupAlert", "UIPopupAlert"))),
+                // Persistent from the first scene: UIMain.Init and Loader.LoadScene use GamepadGUIController.instance,
+                // Game.Awake uses AudioListenerFollower.instance (scenes.md §1, §4).
+                O("GamepadGUIController", "GamepadGUIController"),
+                O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
+            },
+            ["Descarga"] = new[] { O("LoaderDescarga", "LoaderDescarga") },
+            // Main menu: UIMainController's screens are found by field name (uiMain, uiLoad, uiOptionsGame); each
+            // UIMainScreen plays "in"/"out" on its Animator; UIMainLoad needs its slot prefab with "DisabledMobile".
+            ["main"] = new[]
+            {
+                O("UIMainController", "UIMainController",
+                    O("uiMain", "UIMain", "UnityEngine.Animator",
+                        O("buttonContinue", "UnityEngine.UI.Button"), O("buttonNew", "UnityEngine.UI.Button"), O("buttonLoad", "UnityEngine.UI.Button")),
+                    O("uiLoad", "UIMainLoad", "UnityEngine.Animator",
+                        Inactive(O("slotPrefab", "UIMainPanelSlot", "UnityEngine.UI.Image", "UnityEngine.UI.Button",
+                            O("DisabledMobile", "UnityEngine.UI.Image"), O("buttonLoad", "UnityEngine.UI.Button"), O("buttonDelete", "UnityEngine.UI.Button"))),
+                        O("scrollRect", "UnityEngine.RectTransform", "UnityEngine.UI.ScrollRect", "ScrollOptimizer",
+                            O("content", "UnityEngine.RectTransform", "UnityEngine.UI.VerticalLayoutGroup"))),
+                    O("uiOptionsGame", "UIMainGameOptions", "UnityEngine.Animator",
+                        O("General", "UIMainOptionsPanel_General"), O("PC", "UIMainOptionsPanel_PC")),
+                    Inactive(O("uiMenuConfirmation", "UIMenuConfirmation"))),
             },
         };
 
         /// <summary>Resources path -> prefab root (same form as a scene object), for prefabs whose components the code expects.</summary>
         public static readonly Dictionary<string, Obj> Prefabs = new Dictionary<string, Obj>
         {
+            ["Prefabs/UILoading"] = O("UILoading", "UILoading"),
+            ["Prefabs/SoundManager"] = O("SoundManager", "SoundManager", "UnityEngine.AudioSource"),
+            ["Prefabs/IAPs/IAPPurchaser"] = O("IAPPurchaser", "Purchaser"),
         };
     }
 }
