@@ -26,6 +26,16 @@ namespace Host
             return o;
         }
         public static Obj Inactive(Obj o) { o.Active = false; return o; }
+        public static Obj Tagged(Obj o, string tag) { o.Tag = tag; return o; }
+
+        // An avatar skeleton as PlayerCustomizer reads it: BipedBones with the face Animator on the eye bone.
+        public static Obj Skeleton(string name) => O(name, "BipedBones", O("eyeBone", "UnityEngine.Animator"));
+
+        // Character creation: a personality box (its toggle tells UICCPersonality which box changed) and a channel card.
+        static Obj PerkBox(int i) => O("PerkBox" + i, "UICCPersonalityBox", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICCPersonalityBox.OnClick)",
+            O("toggle", "UnityEngine.UI.Toggle(onValueChanged=UICCPersonality.OnToggleChanged:" + i + ")"));
+        static Obj ChannelCard(string channel) => O(channel, "UICCCanalesBox(channel=" + channel + ", button=@)", "UnityEngine.UI.Image",
+            "UnityEngine.UI.Button(onClick=UICCCanalesBox.OnClick)", "UnityEngine.Animator", O("hoverText", "UnityEngine.UI.Text", "UnityEngine.Animator"));
 
         /// <summary>Scene names in build order (Scene.buildIndex).</summary>
         public static readonly List<string> BuildOrder = new List<string>
@@ -65,6 +75,35 @@ namespace Host
                     O("uiOptionsGame", "UIMainGameOptions", "UnityEngine.Animator",
                         O("General", "UIMainOptionsPanel_General"), O("PC", "UIMainOptionsPanel_PC")),
                     Inactive(O("uiMenuConfirmation", "UIMenuConfirmation"))),
+            },
+            // Intro: IntroCinematicController plays the clip (a blank clip is one frame long); the skip button starts hidden.
+            ["Intro Cinematic 2"] = new[]
+            {
+                O("Main Camera", "UnityEngine.Camera"),
+                O("IntroCinematic", "IntroCinematicController",
+                    O("canvas", "UnityEngine.Canvas", Inactive(O("skipButton", "UnityEngine.UI.Button")))),
+            },
+            // Character creation: the wizard UICCMain and its four step panels, the avatar ("Player", rotated by
+            // CharacterCreation; AudioListenerFollower finds it by name), one personality box per perk and one card
+            // per channel. The name step's fields are UICCMain's inputName; the channel name is the channel step's.
+            ["characterCreation"] = new[]
+            {
+                Tagged(O("Main Camera", "UnityEngine.Camera"), "MainCamera"),
+                O("Player", "CharacterCreation", O("customizer", "PlayerCustomizer", O("smc", "SkinnedMeshCombiner", Skeleton("root"), Inactive(Skeleton("originalRoot"))))),
+                O("Canvas", "UnityEngine.Canvas",
+                    O("UICCMain", "UICCMain(inputName=@uiName/inputText, inputChannel=@uiChannels/inputChannelName)",
+                        O("uiEditor", "UICCEditor",
+                            Inactive(O("originalEditorBox", "UICCEditorBox", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICCEditorBox.OnButtonClicked)",
+                                "UnityEngine.Animator", Inactive(O("selected")))),
+                            Inactive(O("originalColorBox", "UICCColorBox", "UnityEngine.UI.Button(onClick=UICCColorBox.OnButtonClick)")),
+                            Inactive(O("alertPanel", "UIBackToMenu"))),
+                        Inactive(O("uiPersonality", "UICCPersonality(boxes=*)", O("buttonNext", "UnityEngine.UI.Button"),
+                            PerkBox(0), PerkBox(1), PerkBox(2), PerkBox(3), PerkBox(4), PerkBox(5))),
+                        Inactive(O("uiChannels", "UICCCanales(boxes=*)", O("buttonNext", "UnityEngine.UI.Button"),
+                            O("inputChannelName", "UnityEngine.UI.InputField"),
+                            ChannelCard("Gaming"), ChannelCard("Music"), ChannelCard("Cocina"))),
+                        Inactive(O("uiName", "UICCName", O("buttonNext", "UnityEngine.UI.Button"),
+                            O("inputText", "UnityEngine.UI.InputField"), O("inputChannelName", "UnityEngine.UI.InputField"))))),
             },
         };
 
