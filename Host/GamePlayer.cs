@@ -1,5 +1,5 @@
 // Runs the game the way a player does: loads a scene of the table and executes typed command lines
-// (call, click, key, wait, show, quit). Program (the console start) and the tests both use this class.
+// (call, click, type, key, wait, show, quit). Program (the console start) and the tests both use this class.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -68,6 +68,14 @@ namespace Host
                     GameObject go = FindByPath(rest);
                     if (go == null) Print("click: no active object at '" + rest + "'");
                     else Run(() => { if (!EngineRuntime.Click(go)) Print("click: nothing handles a click on '" + rest + "'"); });
+                    break;
+                case "type":
+                    // type Path/To/InputField text: the player types the text into that field
+                    int cut = rest.IndexOf(' ');
+                    GameObject field = FindByPath(cut < 0 ? rest : rest.Substring(0, cut));
+                    var input = field != null ? field.GetComponent<UnityEngine.UI.InputField>() : null;
+                    if (input == null) Print("type: no active InputField at '" + rest + "'");
+                    else Run(() => input.text = cut < 0 ? "" : rest.Substring(cut + 1));
                     break;
                 case "key": EngineRuntime.PressKey(rest); break;
                 case "wait":
@@ -209,7 +217,7 @@ namespace Host
                 string kind = KindOf(c.GetType());
                 if (kind == null) continue;
                 string line = PathOf(go) + " [" + kind + "]";
-                if (kind == "Text") line += " \"" + Prop(c, "text") + "\"";
+                if (kind == "Text" || kind == "InputField") line += " \"" + Prop(c, "text") + "\"";
                 if (kind == "Toggle") line += " " + (Equals(Prop(c, "isOn"), true) ? "on" : "off");
                 if (kind != "Text" && Equals(Prop(c, "interactable"), false)) line += " (not interactable)";
                 Print(line);
@@ -220,7 +228,7 @@ namespace Host
         static string KindOf(Type t)
         {
             for (; t != null; t = t.BaseType)
-                if (t.FullName == "UnityEngine.UI.Text" || t.FullName == "UnityEngine.UI.Button" || t.FullName == "UnityEngine.UI.Toggle") return t.Name;
+                if (t.FullName == "UnityEngine.UI.Text" || t.FullName == "UnityEngine.UI.Button" || t.FullName == "UnityEngine.UI.Toggle" || t.FullName == "UnityEngine.UI.InputField") return t.Name;
             return null;
         }
         static object Prop(object o, string name) =>

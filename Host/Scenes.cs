@@ -58,6 +58,8 @@ namespace Host
                 // Game.Awake uses AudioListenerFollower.instance (scenes.md §1, §4).
                 O("GamepadGUIController", "GamepadGUIController"),
                 O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
+                // The store listener, so the store is initialised before the menu and the channel cards ask it (Purchaser.cs:286).
+                O("IAPPurchaser", "Purchaser"),
             },
             ["Descarga"] = new[] { O("LoaderDescarga", "LoaderDescarga") },
             // Main menu: UIMainController's screens are found by field name (uiMain, uiLoad, uiOptionsGame); each
@@ -95,15 +97,18 @@ namespace Host
                         O("uiEditor", "UICCEditor",
                             Inactive(O("originalEditorBox", "UICCEditorBox", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICCEditorBox.OnButtonClicked)",
                                 "UnityEngine.Animator", Inactive(O("selected")))),
-                            Inactive(O("originalColorBox", "UICCColorBox", "UnityEngine.UI.Button(onClick=UICCColorBox.OnButtonClick)")),
-                            Inactive(O("alertPanel", "UIBackToMenu"))),
+                            Inactive(O("originalColorBox", "UICCColorBox", "UnityEngine.UI.Button(onClick=UICCColorBox.OnButtonClick)"))),
                         Inactive(O("uiPersonality", "UICCPersonality(boxes=*)", O("buttonNext", "UnityEngine.UI.Button"),
                             PerkBox(0), PerkBox(1), PerkBox(2), PerkBox(3), PerkBox(4), PerkBox(5))),
                         Inactive(O("uiChannels", "UICCCanales(boxes=*)", O("buttonNext", "UnityEngine.UI.Button"),
                             O("inputChannelName", "UnityEngine.UI.InputField"),
                             ChannelCard("Gaming"), ChannelCard("Music"), ChannelCard("Cocina"))),
                         Inactive(O("uiName", "UICCName", O("buttonNext", "UnityEngine.UI.Button"),
-                            O("inputText", "UnityEngine.UI.InputField"), O("inputChannelName", "UnityEngine.UI.InputField"))))),
+                            O("inputText", "UnityEngine.UI.InputField"), O("inputChannelName", "UnityEngine.UI.InputField")))),
+                    // The confirm dialog (uiEditor.alertPanel) is shown over every step, so it is not under the editor panel.
+                    Inactive(O("alertPanel", "UIBackToMenu",
+                        O("acceptButton", "UnityEngine.UI.Button(onClick=UIBackToMenu.OnButtonAccept)"),
+                        O("cancelButton", "UnityEngine.UI.Button(onClick=UIBackToMenu.OnButtonCancel)")))),
             },
         };
 
