@@ -1,0 +1,77 @@
+// Issue 6, start of a new game: splash -> main menu -> New -> intro -> character creation -> house 0 requested,
+// played with the same command lines as the console start; and the paid channel card stays locked while unpaid.
+// Game statics survive EngineRuntime.Reset: Game.createdYoutuber, Engine.InitialChannelType,
+// InputEventManager.blockInput (left true by the splash jump until the menu has loaded), Purchaser's static store
+// controller (its listener would be the previous test's Purchaser, so the new one initialises the store again) and the
+// store's bought products (FakeStore, process-wide) are set back here.
+using System.Collections.Generic;
+using System.Reflection;
+using Host;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("engine")]
+    public class NewGameTests
+    {
+        static GamePlayer ToChannelStep()
+        {
+            Game.createdYoutuber = null;
+            InputEventManager.blockInput = false;
+            typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            GamePlayer p = TestGame.New();
+            p.Start("splashscreen");
+            p.Do("wait 2");
+            p.Do("key Space");
+            p.Do("wait 4");
+            Assert.Contains("Intro Cinematic 2", p.Do("call UIMain.OnButtonNewClicked"));
+            Assert.Contains("loadOperation finished Descarga: characterCreation", p.Do("wait 6"));
+            p.Do("call UICCMain.OnButtonNext");
+            p.Do("click Canvas/UICCMain/uiPersonality/PerkBox2");
+            Assert.Equal(YoutuberDAO.Perks.Enrollado, UnityEngine.Object.FindObjectOfType<CharacterCreation>().selectedPerks);
+            p.Do("call UICCMain.OnButtonNext");
+            return p;
+        }
+
+        [Fact]
+        public void NewGameWithGamingChannelRequestsHouse0()
+        {
+            GamePlayer p = ToChannelStep();
+            p.Do("click Canvas/UICCMain/uiChannels/Gaming");
+            Assert.Equal(ChannelDAO.ChannelType.Gaming, Engine.InitialChannelType);
+            p.Do("call UICCMain.OnButtonNext");
+            p.Do("type Canvas/UICCMain/uiName/inputText Alex Tester");
+            p.Do("wait 1");
+            p.Do("call UICCMain.OnButtonNext");
+            string shown = p.Do("click Canvas/alertPanel/acceptButton");
+            Assert.Contains("Show loading callback habitacio_marc_house0", shown);
+            Assert.Equal("Alex Tester", Game.createdYoutuber.name);
+            Assert.False(string.IsNullOrEmpty(Game.newChannelName));
+            Assert.Equal(ChannelDAO.ChannelType.Gaming, Engine.InitialChannelType);
+            p.Quit();
+        }
+
+        [Fact]
+        public void MusicCardLockedUntilBought()
+        {
+            var bought = (Dictionary<string, string>)typeof(UnityEngine.Purchasing.FakeStore)
+                .GetField("bought", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            try
+            {
+                GamePlayer p = ToChannelStep();
+                Assert.Contains("Purchase Music Channel failed", p.Do("click Canvas/UICCMain/uiChannels/Music"));
+                Assert.NotEqual(ChannelDAO.ChannelType.Music, Engine.InitialChannelType);
+                Assert.Contains("\"_NEW_EVENT\"", p.Do("show"));
+
+                UnityEngine.Purchasing.FakeStore.MarkBought(Purchaser.kProductIDNonConsumableMusic);
+                p.Do("click Canvas/UICCMain/uiChannels/Music");
+                Assert.Equal(ChannelDAO.ChannelType.Music, Engine.InitialChannelType);
+                p.Quit();
+            }
+            finally
+            {
+                bought.Remove(Purchaser.kProductIDNonConsumableMusic);   // unpaid again for the other tests
+            }
+        }
+    }
+}
