@@ -26,6 +26,16 @@ namespace Host
             return o;
         }
         public static Obj Inactive(Obj o) { o.Active = false; return o; }
+        public static Obj Tagged(Obj o, string tag) { o.Tag = tag; return o; }
+
+        // An avatar skeleton as PlayerCustomizer reads it: BipedBones with the face Animator on the eye bone.
+        public static Obj Skeleton(string name) => O(name, "BipedBones", O("eyeBone", "UnityEngine.Animator"));
+
+        // Character creation: a personality box (its toggle tells UICCPersonality which box changed) and a channel card.
+        static Obj PerkBox(int i) => O("PerkBox" + i, "UICCPersonalityBox", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICCPersonalityBox.OnClick)",
+            O("toggle", "UnityEngine.UI.Toggle(onValueChanged=UICCPersonality.OnToggleChanged:" + i + ")"));
+        static Obj ChannelCard(string channel) => O(channel, "UICCCanalesBox(channel=" + channel + ", button=@)", "UnityEngine.UI.Image",
+            "UnityEngine.UI.Button(onClick=UICCCanalesBox.OnClick)", "UnityEngine.Animator", O("hoverText", "UnityEngine.UI.Text", "UnityEngine.Animator"));
 
         /// <summary>Scene names in build order (Scene.buildIndex).</summary>
         public static readonly List<string> BuildOrder = new List<string>
@@ -42,13 +52,72 @@ namespace Host
                 O("Splashscreen", "Splashscreen"),
                 O("UISplashScreen", "UISplashScreen"),
                 O("InputEventManager", "InputEventManager",
-                    O("EventSystem", "UnityEngine.EventSystems.EventSystem", "UnityEngine.EventSystems.StandaloneInputModule")),
+                    O("EventSystem", "UnityEngine.EventSystems.EventSystem", "UnityEngine.EventSystems.StandaloneInputModule"),
+                    Inactive(O("PopupAlert", "UIPopupAlert"))),
+                // Persistent from the first scene: UIMain.Init and Loader.LoadScene use GamepadGUIController.instance,
+                // Game.Awake uses AudioListenerFollower.instance (scenes.md §1, §4).
+                O("GamepadGUIController", "GamepadGUIController"),
+                O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
+                // The store listener, so the store is initialised before the menu and the channel cards ask it (Purchaser.cs:286).
+                O("IAPPurchaser", "Purchaser"),
+            },
+            ["Descarga"] = new[] { O("LoaderDescarga", "LoaderDescarga") },
+            // Main menu: UIMainController's screens are found by field name (uiMain, uiLoad, uiOptionsGame); each
+            // UIMainScreen plays "in"/"out" on its Animator; UIMainLoad needs its slot prefab with "DisabledMobile".
+            ["main"] = new[]
+            {
+                O("UIMainController", "UIMainController",
+                    O("uiMain", "UIMain", "UnityEngine.Animator",
+                        O("buttonContinue", "UnityEngine.UI.Button"), O("buttonNew", "UnityEngine.UI.Button"), O("buttonLoad", "UnityEngine.UI.Button")),
+                    O("uiLoad", "UIMainLoad", "UnityEngine.Animator",
+                        Inactive(O("slotPrefab", "UIMainPanelSlot", "UnityEngine.UI.Image", "UnityEngine.UI.Button",
+                            O("DisabledMobile", "UnityEngine.UI.Image"), O("buttonLoad", "UnityEngine.UI.Button"), O("buttonDelete", "UnityEngine.UI.Button"))),
+                        O("scrollRect", "UnityEngine.RectTransform", "UnityEngine.UI.ScrollRect", "ScrollOptimizer",
+                            O("content", "UnityEngine.RectTransform", "UnityEngine.UI.VerticalLayoutGroup"))),
+                    O("uiOptionsGame", "UIMainGameOptions", "UnityEngine.Animator",
+                        O("General", "UIMainOptionsPanel_General"), O("PC", "UIMainOptionsPanel_PC")),
+                    Inactive(O("uiMenuConfirmation", "UIMenuConfirmation"))),
+            },
+            // Intro: IntroCinematicController plays the clip (a blank clip is one frame long); the skip button starts hidden.
+            ["Intro Cinematic 2"] = new[]
+            {
+                O("Main Camera", "UnityEngine.Camera"),
+                O("IntroCinematic", "IntroCinematicController",
+                    O("canvas", "UnityEngine.Canvas", Inactive(O("skipButton", "UnityEngine.UI.Button")))),
+            },
+            // Character creation: the wizard UICCMain and its four step panels, the avatar ("Player", rotated by
+            // CharacterCreation; AudioListenerFollower finds it by name), one personality box per perk and one card
+            // per channel. The name step's fields are UICCMain's inputName; the channel name is the channel step's.
+            ["characterCreation"] = new[]
+            {
+                Tagged(O("Main Camera", "UnityEngine.Camera"), "MainCamera"),
+                O("Player", "CharacterCreation", O("customizer", "PlayerCustomizer", O("smc", "SkinnedMeshCombiner", Skeleton("root"), Inactive(Skeleton("originalRoot"))))),
+                O("Canvas", "UnityEngine.Canvas",
+                    O("UICCMain", "UICCMain(inputName=@uiName/inputText, inputChannel=@uiChannels/inputChannelName)",
+                        O("uiEditor", "UICCEditor",
+                            Inactive(O("originalEditorBox", "UICCEditorBox", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICCEditorBox.OnButtonClicked)",
+                                "UnityEngine.Animator", Inactive(O("selected")))),
+                            Inactive(O("originalColorBox", "UICCColorBox", "UnityEngine.UI.Button(onClick=UICCColorBox.OnButtonClick)"))),
+                        Inactive(O("uiPersonality", "UICCPersonality(boxes=*)", O("buttonNext", "UnityEngine.UI.Button"),
+                            PerkBox(0), PerkBox(1), PerkBox(2), PerkBox(3), PerkBox(4), PerkBox(5))),
+                        Inactive(O("uiChannels", "UICCCanales(boxes=*)", O("buttonNext", "UnityEngine.UI.Button"),
+                            O("inputChannelName", "UnityEngine.UI.InputField"),
+                            ChannelCard("Gaming"), ChannelCard("Music"), ChannelCard("Cocina"))),
+                        Inactive(O("uiName", "UICCName", O("buttonNext", "UnityEngine.UI.Button"),
+                            O("inputText", "UnityEngine.UI.InputField"), O("inputChannelName", "UnityEngine.UI.InputField")))),
+                    // The confirm dialog (uiEditor.alertPanel) is shown over every step, so it is not under the editor panel.
+                    Inactive(O("alertPanel", "UIBackToMenu",
+                        O("acceptButton", "UnityEngine.UI.Button(onClick=UIBackToMenu.OnButtonAccept)"),
+                        O("cancelButton", "UnityEngine.UI.Button(onClick=UIBackToMenu.OnButtonCancel)")))),
             },
         };
 
         /// <summary>Resources path -> prefab root (same form as a scene object), for prefabs whose components the code expects.</summary>
         public static readonly Dictionary<string, Obj> Prefabs = new Dictionary<string, Obj>
         {
+            ["Prefabs/UILoading"] = O("UILoading", "UILoading"),
+            ["Prefabs/SoundManager"] = O("SoundManager", "SoundManager", "UnityEngine.AudioSource"),
+            ["Prefabs/IAPs/IAPPurchaser"] = O("IAPPurchaser", "Purchaser"),
         };
     }
 }
