@@ -120,8 +120,20 @@ namespace Host
         }
 
         static object Convert(string value, Type type) =>
-            type.IsEnum ? Enum.Parse(type, value, true) : type == typeof(string) ? value
+            type == typeof(RuntimeAnimatorController) ? Controller(value)
+            : type.IsEnum ? Enum.Parse(type, value, true) : type == typeof(string) ? value
             : System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+
+        /// <summary>"state>Function;...": an animator controller whose states' clips (1 s) end with an animation
+        /// event calling that function, as the editor's clips do.</summary>
+        static RuntimeAnimatorController Controller(string value) => new RuntimeAnimatorController
+        {
+            animationClips = value.Split(';').Select(x => x.Split('>')).Select(x => new AnimationClip
+            {
+                name = x[0],
+                events = x.Length > 1 ? new[] { new AnimationEvent { functionName = x[1], time = 1f } } : new AnimationEvent[0],
+            }).ToArray(),
+        };
 
         static void AddListener(object unityEvent, Transform from, string value)
         {

@@ -28,6 +28,8 @@ namespace Host
         public static Obj Inactive(Obj o) { o.Active = false; return o; }
         public static Obj Tagged(Obj o, string tag) { o.Tag = tag; return o; }
 
+        // A menu screen's Animator: its "in" and "out" clips end with the events UIMainScreen expects.
+        const string MenuAnimator = "UnityEngine.Animator(runtimeAnimatorController=in>OnAnimationFinish_In;out>OnAnimationFinish_DisableImmediately)";
         // An avatar skeleton as PlayerCustomizer reads it: BipedBones with the face Animator on the eye bone.
         public static Obj Skeleton(string name) => O(name, "BipedBones", O("eyeBone", "UnityEngine.Animator"));
 
@@ -67,14 +69,14 @@ namespace Host
             ["main"] = new[]
             {
                 O("UIMainController", "UIMainController",
-                    O("uiMain", "UIMain", "UnityEngine.Animator",
+                    O("uiMain", "UIMain", MenuAnimator,
                         O("buttonContinue", "UnityEngine.UI.Button"), O("buttonNew", "UnityEngine.UI.Button"), O("buttonLoad", "UnityEngine.UI.Button")),
-                    O("uiLoad", "UIMainLoad", "UnityEngine.Animator",
+                    O("uiLoad", "UIMainLoad", MenuAnimator,
                         Inactive(O("slotPrefab", "UIMainPanelSlot", "UnityEngine.UI.Image", "UnityEngine.UI.Button",
                             O("DisabledMobile", "UnityEngine.UI.Image"), O("buttonLoad", "UnityEngine.UI.Button"), O("buttonDelete", "UnityEngine.UI.Button"))),
                         O("scrollRect", "UnityEngine.RectTransform", "UnityEngine.UI.ScrollRect", "ScrollOptimizer",
                             O("content", "UnityEngine.RectTransform", "UnityEngine.UI.VerticalLayoutGroup"))),
-                    O("uiOptionsGame", "UIMainGameOptions", "UnityEngine.Animator",
+                    O("uiOptionsGame", "UIMainGameOptions", MenuAnimator,
                         O("General", "UIMainOptionsPanel_General"), O("PC", "UIMainOptionsPanel_PC")),
                     Inactive(O("uiMenuConfirmation", "UIMenuConfirmation"))),
             },

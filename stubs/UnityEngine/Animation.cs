@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Animator and its companions (engine): the animator keeps its parameters,
 // triggers and current state per layer; the state's normalized time advances each frame (a state's tag is
-// taken to be its name, since no state machine data exists). No clips play.
+// taken to be its name, since no state machine data exists). No clips play, but a clip's animation events
+// are sent to the object's components when the state's time passes them, as the engine does.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -201,7 +202,16 @@ namespace UnityEngine
         void Update()
         {
             if (!m_Playback) return;
-            foreach (Layer l in m_Layers.Values) l.time += Time.deltaTime * speed;
+            foreach (Layer l in m_Layers.Values)
+            {
+                float from = l.time;
+                l.time += Time.deltaTime * speed;
+                AnimationClip c = FindClip(l.name);
+                if (c == null) continue;
+                foreach (AnimationEvent e in c.events)
+                    if ((from < e.time || (from == 0f && e.time <= 0f)) && l.time >= e.time)
+                        gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+            }
         }
     }
 }
