@@ -17,6 +17,8 @@ namespace Host
         const int MaxDepth = 2;
         static readonly HashSet<string> s_Reported = new HashSet<string>();
         static readonly Assembly s_Engine = typeof(Object).Assembly;
+        /// <summary>Fields the table sets (to a value or to None): the filling leaves them as set.</summary>
+        static readonly HashSet<(Component, string)> s_Set = new HashSet<(Component, string)>();
 
         /// <summary>Hooks the table into the engine stand-in: scene builder, build order, prefab builder.</summary>
         public static void Register()
@@ -47,16 +49,19 @@ namespace Host
             return true;
         }
 
-        static Object BuildPrefab(string path)
+        static Object BuildPrefab(string path) => Scenes.Prefabs.TryGetValue(path, out Obj spec) ? (Object)AssetFor(spec, typeof(GameObject)) : null;
+
+        /// <summary>A prefab that a scene field points at (not loaded through Resources): the root object or its component of that type.</summary>
+        static object AssetFor(Obj spec, Type fieldType)
         {
-            if (!Scenes.Prefabs.TryGetValue(path, out Obj spec)) return null;
-            return EngineRuntime.CreateAsset(spec.Name, go =>
+            GameObject go = EngineRuntime.CreateAsset(spec.Name, g =>
             {
-                var made = new List<GameObject> { go };
-                Populate(go, spec, made);
+                var made = new List<GameObject> { g };
+                Populate(g, spec, made);
                 Fill(made);
-                go.SetActive(spec.Active);
+                g.SetActive(spec.Active);
             });
+            return fieldType == typeof(GameObject) || fieldType == typeof(Object) ? go : (object)go.GetComponent(fieldType);
         }
 
         static GameObject Create(Obj spec, Transform parent, List<GameObject> made)
@@ -78,6 +83,14 @@ namespace Host
                 Type t = Resolve(c);
                 if (t != null) go.AddComponent(t);
             }
+            foreach (KeyValuePair<string, object> v in spec.Values)
+                foreach (Component c in go.GetComponents<Component>())
+                {
+                    FieldInfo f = c.GetType().GetField(v.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (f == null) continue;
+                    s_Set.Add((c, v.Key));
+                    f.SetValue(c, v.Value is Obj asset ? AssetFor(asset, f.FieldType) : v.Value);
+                }
             foreach (Obj child in spec.Children) Create(child, go.transform, made);
         }
 
@@ -95,7 +108,7 @@ namespace Host
             for (Type t = target.GetType(); t != null && IsProject(t); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!Cloner.IsSerializedField(f)) continue;
+                    if (!Cloner.IsSerializedField(f) || (target is Component sc && s_Set.Contains((sc, f.Name)))) continue;
                     object v = f.GetValue(target);
                     if (v is Object uo ? uo != null : v != null)
                     {

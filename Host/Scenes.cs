@@ -13,6 +13,9 @@ namespace Host
         public string Tag;
         public List<string> Components = new List<string>();
         public List<Obj> Children = new List<Obj>();
+        /// <summary>Serialized field values set in the scene (field name -> value), on the components that have that field.</summary>
+        public Dictionary<string, object> Values = new Dictionary<string, object>();
+        public Obj With(string field, object value) { Values[field] = value; return this; }
     }
 
     public static partial class Scenes
@@ -44,11 +47,19 @@ namespace Host
                 O("InputEventManager", "InputEventManager",
                     O("EventSystem", "UnityEngine.EventSystems.EventSystem", "UnityEngine.EventSystems.StandaloneInputModule")),
             },
+            ["habitacio_marc_house0"] = House(),
+            ["habitacio_marc_house1"] = House(),
+            ["habitacio_marc_house2"] = House(),
+            ["habitacio_marc_house3"] = House(),
+            ["habitacio_marc_house4"] = House(),
+            ["habitacio_marc_house5"] = House(),
+            ["checkpoint_loader"] = new[] { O("CheckpointLoader", "CheckpointLoader") },
         };
 
         /// <summary>Resources path -> prefab root (same form as a scene object), for prefabs whose components the code expects.</summary>
         public static readonly Dictionary<string, Obj> Prefabs = new Dictionary<string, Obj>
         {
+            ["Prefabs/UILoading"] = O("UILoading", "UILoading"),
         };
     }
 }
