@@ -27,7 +27,7 @@ namespace Host
                 O("UIController", "UIController",
                     Canvas("canvasHUD", O("UIGame", "UIGame", O("userInfo", "UIUserInfo"), O("uiRec", "UIRec"))),
                     Canvas("canvasExtra", O("UIBoxCursorPad", "UIBoxCursorPad")),
-                    Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager")),
+                    Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator"))),
                     Canvas("canvasScreens"),
                     Canvas("canvasPopups"),
                     Canvas("canvasTutorial", O("UITutorial", "UITutorial"))),
@@ -35,7 +35,7 @@ namespace Host
             O("ItemsAssigner", "ItemsAssigner"),
             O("PlayerSpawn", "PlayerSpawn").With("isMainPlayer", true),
             O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator"),
-            O("CameraControllers", "CameraControllers", O("mainCamera", "UnityEngine.Camera")),
+            O("CameraControllers", "CameraControllers", O("mainCamera", "UnityEngine.Camera", "CameraMove")),
         };
     }
 }
