@@ -13,6 +13,8 @@ namespace Host
 
         /// <summary>The character prefab (Game.prefabPlayer): state manager, customizer, walking, voice and speech bubble.</summary>
         static Obj Player() => O("Player", "PlayerStateManager", "PlayerCustomizer", "CharacterMoveTo", "UnityEngine.AI.NavMeshAgent",
+            O("smc", "SkinnedMeshCombiner", "UnityEngine.Animator",
+                O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"))),
             O("soundManager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")),
             O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))));
 
