@@ -64,6 +64,19 @@ namespace Host
             return fieldType == typeof(GameObject) || fieldType == typeof(Object) ? go : (object)go.GetComponent(fieldType);
         }
 
+        /// <summary>An array field set to objects of the scene: each is made a child of go; the array holds them (or their component of the element type).</summary>
+        static Array Children(Obj[] specs, GameObject go, Type arrayType, List<GameObject> made)
+        {
+            Type e = arrayType.GetElementType();
+            Array a = Array.CreateInstance(e, specs.Length);
+            for (int i = 0; i < specs.Length; i++)
+            {
+                GameObject child = Create(specs[i], go.transform, made);
+                a.SetValue(e == typeof(GameObject) ? child : (object)child.GetComponent(e), i);
+            }
+            return a;
+        }
+
         static GameObject Create(Obj spec, Transform parent, List<GameObject> made)
         {
             var go = new GameObject(spec.Name);
@@ -89,7 +102,7 @@ namespace Host
                     FieldInfo f = c.GetType().GetField(v.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (f == null) continue;
                     s_Set.Add((c, v.Key));
-                    f.SetValue(c, v.Value is Obj asset ? AssetFor(asset, f.FieldType) : v.Value);
+                    f.SetValue(c, v.Value is Obj asset ? AssetFor(asset, f.FieldType) : v.Value is Obj[] many ? Children(many, go, f.FieldType, made) : v.Value);
                 }
             foreach (Obj child in spec.Children) Create(child, go.transform, made);
         }

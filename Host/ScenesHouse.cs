@@ -1,5 +1,7 @@
 // The house scenes (habitacio_marc_house0..5): one set of objects for all six, as the code only differs by
 // the house index. What each object is for: /work/shared/inventory/scenes.md ("habitacio_marc_house0").
+using System.Linq;
+
 namespace Host
 {
     public static partial class Scenes
@@ -18,6 +20,45 @@ namespace Host
             O("soundManager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")),
             O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))));
 
+        /// <summary>n objects made by make(i) (array fields of the scene).</summary>
+        static Obj[] Many(int n, System.Func<int, Obj> make) => System.Linq.Enumerable.Range(0, n).Select(make).ToArray();
+
+        /// <summary>The tutorial overlay: three tooltip slots (UITutorial.ShowTooltip clamps to 0..2), each with its texts,
+        /// objective box and objective template (a Text with an animator and a "TextComplete" Text).</summary>
+        static Obj Tutorial() => O("UITutorial", "UITutorial")
+            .With("tooltips", Many(3, i => O("tooltip" + i)))
+            .With("tooltipstitleBox", Many(3, i => O("tooltipTitleBox" + i)))
+            .With("tooltipstitle", Many(3, i => O("tooltipTitle" + i, "UnityEngine.UI.Text")))
+            .With("tooltipstext", Many(3, i => O("tooltipText" + i, "UnityEngine.UI.Text")))
+            .With("boxObjects", Many(3, i => O("boxObjects" + i)))
+            .With("boxObjectsContainer", Many(3, i => O("boxObjectsContainer" + i)))
+            .With("objectPrefab", Many(3, i => O("objectPrefab" + i, "UnityEngine.UI.Text", "UnityEngine.Animator", O("TextComplete", "UnityEngine.UI.Text"))))
+            .With("hintBoxes", Many(3, i => O("hintBox" + i)))
+            .With("hintTexts", Many(3, i => O("hintText" + i, "UnityEngine.UI.Text")))
+            .With("smallAvatars", Many(2, i => O("smallAvatar" + i, "UnityEngine.UI.Image")));
+
+        /// <summary>The HUD mission list: its animator and the fixed pool of boxes, split by type (UIHUDMissions.Init).</summary>
+        static Obj Missions()
+        {
+            var boxes = new System.Collections.Generic.List<Obj>();
+            void Add(UIHUDMissions.BoxType type, int n)
+            {
+                for (int i = 0; i < n; i++)
+                {
+                    Obj box = O(type + "Box" + i, "UnityEngine.Animator", "UIHUDMissionsBox").With("type", type);
+                    boxes.Add(box);
+                }
+            }
+            Add(UIHUDMissions.BoxType.Mission, 1);
+            Add(UIHUDMissions.BoxType.LifeObjective, 4);
+            Add(UIHUDMissions.BoxType.Story, 3);
+            Add(UIHUDMissions.BoxType.Network, 3);
+            Add(UIHUDMissions.BoxType.Narrativa, 3);
+            Obj o = O("uiBoxMissions", "UnityEngine.Animator", "UIHUDMissions");
+            o.Children.AddRange(boxes);
+            return o;
+        }
+
         /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD) and the house objects.</summary>
         static Obj[] House() => new[]
         {
@@ -27,12 +68,12 @@ namespace Host
                 O("Game", "Game").With("player", new PlayerStateManager[1]).With("prefabPlayer", Player())
                     .With("momReference", null).With("companionReference", null).With("loverReference", null),
                 O("UIController", "UIController",
-                    Canvas("canvasHUD", O("UIGame", "UIGame", O("userInfo", "UIUserInfo"), O("uiRec", "UIRec"))),
+                    Canvas("canvasHUD", O("UIGame", "UIGame", O("userInfo", "UIUserInfo"), O("uiRec", "UIRec"), Missions())),
                     Canvas("canvasExtra", O("UIBoxCursorPad", "UIBoxCursorPad")),
                     Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator"))),
                     Canvas("canvasScreens"),
                     Canvas("canvasPopups"),
-                    Canvas("canvasTutorial", O("UITutorial", "UITutorial"))),
+                    Canvas("canvasTutorial", Tutorial())),
                 O("UISpawner", "UnityEngine.Canvas", "UISpawner", O("originalCircularPanel", "UICircularMenu"))),
             O("ItemsAssigner", "ItemsAssigner"),
             O("PlayerSpawn", "PlayerSpawn").With("isMainPlayer", true),
