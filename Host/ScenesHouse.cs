@@ -59,6 +59,15 @@ namespace Host
             return o;
         }
 
+        /// <summary>The HUD (UIController.uiGame): user info, recording bar, missions, and one options button (and bar) per UIGame.HUDOptions.</summary>
+        static Obj HUD()
+        {
+            string[] options = System.Enum.GetNames(typeof(UIGame.HUDOptions));
+            return O("UIGame", "UIGame", O("userInfo", "UIUserInfo"), O("uiRec", "UIRec"), Missions())
+                .With("buttonBoxOptions", options.Select(n => O("button" + n, "UnityEngine.UI.Image", "UnityEngine.UI.Button")).ToArray())
+                .With("buttonBoxOptionsBar", options.Select(n => O("bar" + n, "UnityEngine.UI.Image", "UnityEngine.UI.Button")).ToArray());
+        }
+
         /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD) and the house objects.</summary>
         static Obj[] House() => new[]
         {
@@ -68,7 +77,7 @@ namespace Host
                 O("Game", "Game").With("player", new PlayerStateManager[1]).With("prefabPlayer", Player())
                     .With("momReference", null).With("companionReference", null).With("loverReference", null),
                 O("UIController", "UIController",
-                    Canvas("canvasHUD", O("UIGame", "UIGame", O("userInfo", "UIUserInfo"), O("uiRec", "UIRec"), Missions())),
+                    Canvas("canvasHUD", HUD()),
                     Canvas("canvasExtra", O("UIBoxCursorPad", "UIBoxCursorPad")),
                     Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator"))),
                     Canvas("canvasScreens"),

@@ -73,7 +73,14 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type, bool includeInactive) => EngineRuntime.FindObjects(type, includeInactive).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => EngineRuntime.FindObjects(typeof(T), false).Cast<T>().ToArray();
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => EngineRuntime.FindObjects(typeof(T), includeInactive).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) => EngineRuntime.FindObjects(type, false).ToArray();
+        /// <summary>The array is of the asked type (so callers may cast it, e.g. to GameObject[]), as the engine's is.</summary>
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            Object[] found = EngineRuntime.FindObjects(type, false).ToArray();
+            var typed = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), found.Length);
+            Array.Copy(found, typed, found.Length);
+            return typed;
+        }
     }
 
     public class Component : Object

@@ -49,7 +49,7 @@ namespace UnityEngine
         {
             string trace = exception.StackTrace ?? "";
             string[] lines = trace.Split('\n');
-            string where = lines.Length > 0 ? lines[0].Trim() : "";
+            string where = Environment.GetEnvironmentVariable("FULLSTACK") != null ? trace : lines.Length > 0 ? lines[0].Trim() : "";
             Write("Exception: ", exception.GetType().Name + ": " + exception.Message + (where.Length > 0 ? " (" + where + ")" : ""));
         }
         public static void DrawLine(Vector3 start, Vector3 end) { }
