@@ -87,6 +87,8 @@ namespace Host
             O("ItemsAssigner", "ItemsAssigner"),
             O("PlayerSpawn", "PlayerSpawn").With("isMainPlayer", true),
             O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator"),
+            O("Door", "UnityEngine.Animator", "Door"),
+            O("GenerateYoutubers", "GenerateYoutubers"),
             O("CameraControllers", "CameraControllers", O("mainCamera", "UnityEngine.Camera", "CameraMove")),
         };
     }
