@@ -102,7 +102,8 @@ namespace Host
                     FieldInfo f = c.GetType().GetField(v.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (f == null) continue;
                     s_Set.Add((c, v.Key));
-                    f.SetValue(c, v.Value is Obj asset ? AssetFor(asset, f.FieldType) : v.Value is Obj[] many ? Children(many, go, f.FieldType, made) : v.Value);
+                    f.SetValue(c, v.Value is Obj asset ? AssetFor(asset, f.FieldType) : v.Value is Obj[] many ? Children(many, go, f.FieldType, made)
+                        : v.Value is Scenes.Child one ? Children(new[] { one.Obj }, go, f.FieldType.MakeArrayType(), made).GetValue(0) : v.Value);
                 }
             foreach (Obj child in spec.Children) Create(child, go.transform, made);
         }

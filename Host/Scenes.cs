@@ -29,6 +29,9 @@ namespace Host
             return o;
         }
         public static Obj Inactive(Obj o) { o.Active = false; return o; }
+        /// <summary>A field value: this object made a child of the one holding the field (a scene reference, not a prefab).</summary>
+        public sealed class Child { public Obj Obj; }
+        public static Child In(Obj o) => new Child { Obj = o };
 
         /// <summary>Scene names in build order (Scene.buildIndex).</summary>
         public static readonly List<string> BuildOrder = new List<string>
@@ -60,6 +63,7 @@ namespace Host
         public static readonly Dictionary<string, Obj> Prefabs = new Dictionary<string, Obj>
         {
             ["Prefabs/UILoading"] = O("UILoading", "UILoading"),
+            ["New_GUI/UIOptions/UIOptions"] = PauseMenu(),
         };
     }
 }

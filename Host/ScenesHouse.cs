@@ -68,6 +68,11 @@ namespace Host
                 .With("buttonBoxOptionsBar", options.Select(n => O("bar" + n, "UnityEngine.UI.Image", "UnityEngine.UI.Button")).ToArray());
         }
 
+        /// <summary>The pause menu (UIController.ShowPause loads it from New_GUI/UIOptions/UIOptions): save, options and exit.</summary>
+        static Obj PauseMenu() => O("UIOptions", "UnityEngine.Animator", "UIOptionsScreen",
+            O("gameOptions", "UIMainGameOptions", O("panelGeneral", "UIMainOptionsPanel_General",
+                O("dropLanguage", "UnityEngine.UI.Dropdown").With("captionText", In(O("Label", "UnityEngine.UI.Text"))))));
+
         /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD) and the house objects.</summary>
         static Obj[] House() => new[]
         {
