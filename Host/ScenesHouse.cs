@@ -83,7 +83,7 @@ namespace Host
                     .With("momReference", null).With("companionReference", null).With("loverReference", null),
                 O("UIController", "UIController",
                     Canvas("canvasHUD", HUD()),
-                    Canvas("canvasExtra", O("UIBoxCursorPad", "UIBoxCursorPad")),
+                    Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad")),
                     Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator"))),
                     Canvas("canvasScreens"),
                     Canvas("canvasPopups"),
@@ -93,6 +93,7 @@ namespace Host
             O("PlayerSpawn", "PlayerSpawn").With("isMainPlayer", true),
             O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator"),
             O("Door", "UnityEngine.Animator", "Door"),
+            O("SelfieCamera", "UnityEngine.Camera", "SelfieCamera"),
             O("GenerateYoutubers", "GenerateYoutubers"),
             O("CameraControllers", "CameraControllers", O("mainCamera", "UnityEngine.Camera", "CameraMove")),
         };
