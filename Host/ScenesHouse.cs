@@ -45,7 +45,7 @@ namespace Host
             {
                 for (int i = 0; i < n; i++)
                 {
-                    Obj box = O(type + "Box" + i, "UnityEngine.Animator", "UIHUDMissionsBox").With("type", type);
+                    Obj box = O(type + "Box" + i, "UnityEngine.Animator", "UIHUDMissionsBox(type=" + type + ")");
                     boxes.Add(box);
                 }
             }
@@ -71,7 +71,7 @@ namespace Host
         /// <summary>The pause menu (UIController.ShowPause loads it from New_GUI/UIOptions/UIOptions): save, options and exit.</summary>
         static Obj PauseMenu() => O("UIOptions", "UnityEngine.Animator", "UIOptionsScreen",
             O("gameOptions", "UIMainGameOptions", O("panelGeneral", "UIMainOptionsPanel_General",
-                O("dropLanguage", "UnityEngine.UI.Dropdown").With("captionText", In(O("Label", "UnityEngine.UI.Text"))))));
+                O("dropLanguage", "UnityEngine.UI.Dropdown", O("captionText", "UnityEngine.UI.Text")))));
 
         /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD) and the house objects.</summary>
         static Obj[] House() => new[]
@@ -90,7 +90,7 @@ namespace Host
                     Canvas("canvasTutorial", Tutorial())),
                 O("UISpawner", "UnityEngine.Canvas", "UISpawner", O("originalCircularPanel", "UICircularMenu"))),
             O("ItemsAssigner", "ItemsAssigner"),
-            O("PlayerSpawn", "PlayerSpawn").With("isMainPlayer", true),
+            O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
             O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator"),
             O("Door", "UnityEngine.Animator", "Door"),
             O("SelfieCamera", "UnityEngine.Camera", "SelfieCamera"),
