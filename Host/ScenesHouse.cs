@@ -91,7 +91,10 @@ namespace Host
                 O("UISpawner", "UnityEngine.Canvas", "UISpawner", O("originalCircularPanel", "UICircularMenu"))),
             O("ItemsAssigner", "ItemsAssigner"),
             O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
-            O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator"),
+            // Portrait renders: the template instance (a camera and a customisable character), cloned per portrait.
+            O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
+                O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
+                    O("player", "PlayerCustomizer", O("smc", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
             O("Door", "UnityEngine.Animator", "Door"),
             O("SelfieCamera", "UnityEngine.Camera", "SelfieCamera"),
             O("GenerateYoutubers", "GenerateYoutubers"),
