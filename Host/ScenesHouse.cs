@@ -14,8 +14,8 @@ namespace Host
         }
 
         /// <summary>The character prefab (Game.prefabPlayer): state manager, customizer, walking, voice and speech bubble.</summary>
-        static Obj Player() => O("Player", "PlayerStateManager", "PlayerCustomizer", "CharacterMoveTo", "UnityEngine.AI.NavMeshAgent",
-            O("smc", "SkinnedMeshCombiner", "UnityEngine.Animator",
+        static Obj Player() => O("Player", "PlayerStateManager", "PlayerCustomizer(smc=@root_smr)", "CharacterMoveTo", "UnityEngine.AI.NavMeshAgent",
+            O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator",
                 O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"))),
             O("soundManager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")),
             O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))));
@@ -94,7 +94,7 @@ namespace Host
             // Portrait renders: the template instance (a camera and a customisable character), cloned per portrait.
             O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
                 O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
-                    O("player", "PlayerCustomizer", O("smc", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
+                    O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
             O("Door", "UnityEngine.Animator", "Door"),
             O("SelfieCamera", "UnityEngine.Camera", "SelfieCamera"),
             O("GenerateYoutubers", "GenerateYoutubers"),

@@ -55,6 +55,14 @@ namespace UnityEngine.Internal
 
         public static void Reset()
         {
+            // As leaving play mode does: every live behaviour gets OnDisable and OnDestroy, so static events
+            // and singletons the code clears there do not reach the next run.
+            foreach (Behaviour b in s_Behaviours.ToArray())
+                if (!b.m_Destroyed && b.m_GameObject != null && !b.m_GameObject.m_IsAsset)
+                {
+                    DisableBehaviour(b);
+                    if (b.m_Awoken) { b.m_Awoken = false; SendMessageTo(b, "OnDestroy"); }
+                }
             foreach (GameObject g in s_Live) { g.m_Destroyed = true; foreach (Component c in g.m_Components) c.m_Destroyed = true; }
             s_Live.Clear(); s_Roots.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
             s_Destroys.Clear(); s_AsyncOps.Clear(); s_PendingLoads.Clear();

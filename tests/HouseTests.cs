@@ -1,0 +1,88 @@
+// Issue 6, the house: a new gaming youtuber made through character creation plays in house 0 (the clock runs), and
+// a game saved and left through the pause menu comes back through the main menu's Continue.
+// Game statics survive EngineRuntime.Reset and are set back here as NewGameTests does (Game.createdYoutuber,
+// InputEventManager.blockInput, Purchaser's static store controller).
+using System.Reflection;
+using DAO;
+using Host;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("engine")]
+    public class HouseTests
+    {
+        /// <summary>Splash, main menu, New, character creation (Gaming, the name typed), then house 0 with the tutorial's first popup accepted.</summary>
+        static GamePlayer NewGamingYoutuberInHouse0(string name, out string channelName)
+        {
+            Game.createdYoutuber = null;
+            InputEventManager.blockInput = false;
+            typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            GamePlayer p = TestGame.New();
+            p.Start("splashscreen");
+            p.Do("wait 2");
+            p.Do("key Space");
+            p.Do("wait 4");
+            p.Do("call UIMain.OnButtonNewClicked");
+            p.Do("wait 6");
+            p.Do("call UICCMain.OnButtonNext");
+            p.Do("call UICCMain.OnButtonNext");
+            p.Do("click Canvas/UICCMain/uiChannels/Gaming");
+            p.Do("call UICCMain.OnButtonNext");
+            p.Do("type Canvas/UICCMain/uiName/inputText " + name);
+            p.Do("wait 1");
+            p.Do("call UICCMain.OnButtonNext");
+            p.Do("click Canvas/alertPanel/acceptButton");
+            channelName = Game.newChannelName;   // the name the channel step gave, read by the new game in house 0
+            Assert.Contains("loadOperation finished Descarga: habitacio_marc_house0", p.Do("wait 8"));
+            p.Do("call UITutorial.ButtonPopupOK");
+            return p;
+        }
+
+        static Channel MyChannel()
+        {
+            var channels = new Channels();
+            channels.FillData(c => c.Id_youtuber == Engine.Get().youtuber.GetID() && c.Id_savegame == Engine.GetSavegame());
+            return channels[0];
+        }
+
+        [Fact]
+        public void NewGamingYoutuberSeesTheClockRunInHouse0()
+        {
+            GamePlayer p = NewGamingYoutuberInHouse0("Alex Tester", out string channelName);
+            Assert.True(Loader.IsInHouse());
+            float before = Engine.Get().current_day;
+            string shown = p.Do("wait 20") + p.Do("show");
+            Assert.True(Engine.Get().current_day > before, "the clock did not advance");
+            Assert.DoesNotContain("Exception", shown);
+            Assert.Contains("userInfo/textName [Text] \"Alex Tester\"", shown);
+            Assert.Contains("uiRec/textDate [Text] \"01/01/2000 ", shown);
+            Assert.Equal(ChannelDAO.ChannelType.Gaming, (ChannelDAO.ChannelType)MyChannel().Type);
+            Assert.False(string.IsNullOrEmpty(channelName));
+            Assert.Equal(channelName, MyChannel().Name);
+            p.Quit();
+        }
+
+        [Fact]
+        public void SaveQuitAndContinueBringBackTheSameGame()
+        {
+            GamePlayer p = NewGamingYoutuberInHouse0("Sam Saver", out string channelName);
+            p.Do("wait 10");
+            p.Do("call UIRec.ShowPause");
+            p.Do("call UIOptionsScreen.OnButtonExit");
+            Assert.Contains("Saving ", p.Do("call UIOptionsScreen.OnAcceptExitButton"));
+            float day = Engine.Get().savegameData.Current_date, money = Engine.Get().savegameData.Money;
+            Assert.Equal(channelName, MyChannel().Name);
+            Assert.Contains("loadOperation finished Descarga: main", p.Do("wait 6"));
+
+            Assert.Contains("loadOperation finished Descarga: habitacio_marc_house0", p.Do("call UIMain.OnButtonContinueClicked") + p.Do("wait 8"));
+            Assert.Equal("Sam Saver", Engine.Get().youtuber.name);
+            Assert.Equal(channelName, MyChannel().Name);
+            Assert.Equal(ChannelDAO.ChannelType.Gaming, (ChannelDAO.ChannelType)MyChannel().Type);
+            Assert.Equal(money, Engine.Get().savegameData.Money);
+            Assert.InRange(Engine.Get().savegameData.Current_date, day - 0.01f, day + 0.05f);
+            Assert.Contains("userInfo/textName [Text] \"Sam Saver\"", p.Do("show"));
+            p.Quit();
+        }
+    }
+}
