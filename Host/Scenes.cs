@@ -127,6 +127,7 @@ namespace Host
         {
             ["Prefabs/UILoading"] = O("UILoading", "UILoading"),
             ["New_GUI/UIOptions/UIOptions"] = PauseMenu(),
+            ["Prefabs/VideoCaratulaGenerator"] = VideoCoverGenerator(),
             ["Prefabs/SoundManager"] = O("SoundManager", "SoundManager", "UnityEngine.AudioSource"),
             ["Prefabs/IAPs/IAPPurchaser"] = O("IAPPurchaser", "Purchaser"),
         };

@@ -73,6 +73,11 @@ namespace Host
             O("gameOptions", "UIMainGameOptions", O("panelGeneral", "UIMainOptionsPanel_General",
                 O("dropLanguage", "UnityEngine.UI.Dropdown", O("captionText", "UnityEngine.UI.Text")))));
 
+        /// <summary>The video cover renderer (VideoCaratulaGenerator.Instance loads it from Resources): a camera, and the
+        /// background quad whose (blank) material gets the cover's background texture.</summary>
+        static Obj VideoCoverGenerator() => O("VideoCaratulaGenerator", "UnityEngine.Camera", "VideoCaratulaGenerator",
+            O("bgRenderer", "UnityEngine.MeshRenderer").With("m_Shared", new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "blank" } }));
+
         /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD) and the house objects.</summary>
         static Obj[] House() => new[]
         {
