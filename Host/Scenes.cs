@@ -46,7 +46,8 @@ namespace Host
         public static readonly List<string> BuildOrder = new List<string>
         {
             "SceneQualityChanger", "splashscreen", "Descarga", "main", "Intro Cinematic 2", "characterCreation",
-            "habitacio_marc_house0", "habitacio_marc_house1", "habitacio_marc_house2", "habitacio_marc_house3", "checkpoint_loader",
+            "habitacio_marc_house0", "habitacio_marc_house1", "habitacio_marc_house2", "habitacio_marc_house3",
+            "habitacio_marc_house4", "habitacio_marc_house5", "checkpoint_loader",
         };
 
         /// <summary>Scene name -> root objects.</summary>

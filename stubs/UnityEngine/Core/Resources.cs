@@ -124,7 +124,8 @@ namespace UnityEngine
             else
             {
                 Object single = Load(path, systemTypeInstance);
-                if (single != null && File.Exists(FindFile(path) ?? "")) result.Add(single);
+                // Not a folder: the asset at that path (a blank placeholder where its art is missing).
+                if (single != null) result.Add(single);
             }
             return result.ToArray();
         }
