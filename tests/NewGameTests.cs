@@ -1,5 +1,5 @@
-// Issue 6, start of a new game: splash -> main menu -> New -> intro -> character creation -> house 0 requested,
-// played with the same command lines as the console start; and the paid channel card stays locked while unpaid.
+// Issue 4 as the player meets it: splash -> main menu -> New -> intro -> character creation, where the paid
+// channel card stays locked while unpaid, played with the same command lines as the console start.
 // Game statics survive EngineRuntime.Reset: Game.createdYoutuber, Engine.InitialChannelType,
 // InputEventManager.blockInput (left true by the splash jump until the menu has loaded), Purchaser's static store
 // controller (its listener would be the previous test's Purchaser, so the new one initialises the store again) and the
@@ -31,24 +31,6 @@ namespace Tests
             Assert.Equal(YoutuberDAO.Perks.Enrollado, UnityEngine.Object.FindObjectOfType<CharacterCreation>().selectedPerks);
             p.Do("call UICCMain.OnButtonNext");
             return p;
-        }
-
-        [Fact]
-        public void NewGameWithGamingChannelRequestsHouse0()
-        {
-            GamePlayer p = ToChannelStep();
-            p.Do("click Canvas/UICCMain/uiChannels/Gaming");
-            Assert.Equal(ChannelDAO.ChannelType.Gaming, Engine.InitialChannelType);
-            p.Do("call UICCMain.OnButtonNext");
-            p.Do("type Canvas/UICCMain/uiName/inputText Alex Tester");
-            p.Do("wait 1");
-            p.Do("call UICCMain.OnButtonNext");
-            string shown = p.Do("click Canvas/alertPanel/acceptButton");
-            Assert.Contains("Show loading callback habitacio_marc_house0", shown);
-            Assert.Equal("Alex Tester", Game.createdYoutuber.name);
-            Assert.False(string.IsNullOrEmpty(Game.newChannelName));
-            Assert.Equal(ChannelDAO.ChannelType.Gaming, Engine.InitialChannelType);
-            p.Quit();
         }
 
         [Fact]

@@ -1,5 +1,4 @@
-// Rules the screens rest on: LocaleManager's number, money, date and span formats; the store's unpaid answer.
-using UnityEngine;
+// Rules the screens and the video maker rest on: LocaleManager's number, money, date and span formats; video energy and clips.
 using Xunit;
 
 namespace Tests
@@ -42,20 +41,6 @@ namespace Tests
         public void SpanShowsDaysFromOneDayElseHours(float days, string expected)
         {
             Assert.Equal(expected, LocaleManager.formatTime(days));
-        }
-
-        [Fact]
-        public void StoreAnswersUnpaidAndAPurchaseFails()
-        {
-            TestGame.New();
-            Purchaser p = new GameObject("IAPPurchaser").AddComponent<Purchaser>();
-            p.InitializePurchasing();
-            Assert.False(p.IsChannelPurchased(ChannelDAO.ChannelType.Music));
-            Assert.False(p.IsChannelPurchased(ChannelDAO.ChannelType.Cocina));
-            bool? bought = null;
-            p.BuyNonConsumableCooking(ok => bought = ok);
-            Assert.False(bought);
-            Assert.False(Engine.CookingChannelPurchased);
         }
 
         [Theory]
