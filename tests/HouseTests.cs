@@ -1,8 +1,6 @@
 // Issue 6, the house: a new gaming youtuber made through character creation plays in house 0 (the clock runs), and
 // a game saved and left through the pause menu comes back through the main menu's Continue.
-// Game statics survive EngineRuntime.Reset and are set back here as NewGameTests does (Game.createdYoutuber,
-// InputEventManager.blockInput, Purchaser's static store controller).
-using System.Reflection;
+// Game statics that survive EngineRuntime.Reset are set back by TestGame.ToMainMenu.
 using DAO;
 using Host;
 using Xunit;
@@ -15,14 +13,7 @@ namespace Tests
         /// <summary>Splash, main menu, New, character creation (Gaming, the name typed), then house 0 with the tutorial's first popup accepted.</summary>
         static GamePlayer NewGamingYoutuberInHouse0(string name, out string channelName)
         {
-            Game.createdYoutuber = null;
-            InputEventManager.blockInput = false;
-            typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            GamePlayer p = TestGame.New();
-            p.Start("splashscreen");
-            p.Do("wait 2");
-            p.Do("key Space");
-            p.Do("wait 4");
+            GamePlayer p = TestGame.ToMainMenu();
             p.Do("call UIMain.OnButtonNewClicked");
             p.Do("wait 6");
             p.Do("call UICCMain.OnButtonNext");

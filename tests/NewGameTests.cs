@@ -1,9 +1,7 @@
 // Issue 4 as the player meets it: splash -> main menu -> New -> intro -> character creation, where the paid
 // channel card stays locked while unpaid, played with the same command lines as the console start.
-// Game statics survive EngineRuntime.Reset: Game.createdYoutuber, Engine.InitialChannelType,
-// InputEventManager.blockInput (left true by the splash jump until the menu has loaded), Purchaser's static store
-// controller (its listener would be the previous test's Purchaser, so the new one initialises the store again) and the
-// store's bought products (FakeStore, process-wide) are set back here.
+// Game statics that survive EngineRuntime.Reset are set back by TestGame.ToMainMenu; the store's bought products
+// (FakeStore, process-wide) are set back here.
 using System.Collections.Generic;
 using System.Reflection;
 using Host;
@@ -16,14 +14,7 @@ namespace Tests
     {
         static GamePlayer ToChannelStep()
         {
-            Game.createdYoutuber = null;
-            InputEventManager.blockInput = false;
-            typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            GamePlayer p = TestGame.New();
-            p.Start("splashscreen");
-            p.Do("wait 2");
-            p.Do("key Space");
-            p.Do("wait 4");
+            GamePlayer p = TestGame.ToMainMenu();
             Assert.Contains("Intro Cinematic 2", p.Do("call UIMain.OnButtonNewClicked"));
             Assert.Contains("loadOperation finished Descarga: characterCreation", p.Do("wait 6"));
             p.Do("call UICCMain.OnButtonNext");
