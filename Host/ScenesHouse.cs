@@ -104,6 +104,26 @@ namespace Host
             O("SelfieCamera", "UnityEngine.Camera", "SelfieCamera"),
             O("GenerateYoutubers", "GenerateYoutubers"),
             O("CameraControllers", "CameraControllers", O("mainCamera", "UnityEngine.Camera", "CameraMove")),
+            // What ObjectsLoader.InitScene finds: the channel room loader (its anchors get the channel's room prefab,
+            // ChannelRoom), the decoration anchors and the PC of group 0 (the group a new game's tech is in).
+            O("ObjectsLoaderChannel", "ObjectsLoaderChannel"),
+            O("Decorations", "ObjectsLoaderContainer"),
+            O("PC", "ObjectsLoaderComputer", "TComputer", "UnityEngine.BoxCollider", "OutlineObject").With("player", null),
         };
+
+        /// <summary>A channel's room prefab (ObjectsLoaderChannel loads it per house): the channel's objects loader and its shelf
+        /// (ObjectsLoader.InitScene finds the GameShelf in it).</summary>
+        static void ChannelRoom(string path, string loader, string shelf)
+        {
+            for (int house = 0; house < 6; house++)
+                Prefabs[path + house] = O(path.Substring(path.LastIndexOf('/') + 1) + house, loader, shelf);
+        }
+
+        static Scenes()
+        {
+            ChannelRoom("Gaming/CONSOLES_POSITIONER_HOUSE_", "ObjectsLoaderConsoles", "GameShelfGaming");
+            ChannelRoom("Musica/MusicStudioRoom_", "ObjectsLoaderMusic", "GameShelfMusic");
+            ChannelRoom("Cocina/Cocina_setsRooms/COOKING_SET_HOUSE", "ObjectsLoaderCocina", "GameShelfCocina");
+        }
     }
 }
