@@ -102,7 +102,8 @@ namespace Host
             foreach (KeyValuePair<string, object> v in spec.Values)
                 foreach (Component c in go.GetComponents<Component>())
                 {
-                    FieldInfo f = c.GetType().GetField(v.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    FieldInfo f = null;   // a private field of a base class too (Renderer.m_Shared on a MeshRenderer)
+                    for (Type t = c.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(v.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (f == null) continue;
                     s_Set.Add((c, v.Key));
                     f.SetValue(c, v.Value is Obj asset ? AssetFor(asset, f.FieldType) : v.Value is Obj[] many ? Children(many, go, f.FieldType, made) : v.Value);

@@ -123,8 +123,9 @@ namespace UnityEngine
                 }
             else
             {
-                Object single = Load(path, systemTypeInstance);
-                // Not a folder: the asset at that path (a blank placeholder where its art is missing).
+                // Not a folder: the asset at that path (a blank placeholder where its art is missing; asked untyped,
+                // a texture, as what is loaded whole is an image with its sprites).
+                Object single = Load(path, systemTypeInstance == typeof(Object) && FindFile(path) == null ? typeof(Texture2D) : systemTypeInstance);
                 if (single != null) result.Add(single);
             }
             return result.ToArray();
