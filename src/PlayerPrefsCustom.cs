@@ -4,14 +4,11 @@ using UnityEngine;
 
 public static class PlayerPrefsCustom
 {
-    static bool initialized;
-
     /// <summary>Makes the preferences ready and calls done; true once they are ready.</summary>
     public static bool Initialize(Action done = null)
     {
-        initialized = true;
         if (done != null) done();
-        return initialized;
+        return true;
     }
 
     public static int GetInt(string key, int defaultValue = 0) { return PlayerPrefs.GetInt(key, defaultValue); }
@@ -21,8 +18,6 @@ public static class PlayerPrefsCustom
     public static float GetFloat(string key, float defaultValue = 0f) { return PlayerPrefs.GetFloat(key, defaultValue); }
 
     public static void SetFloat(string key, float value) { PlayerPrefs.SetFloat(key, value); }
-
-    public static string GetString(string key, string defaultValue = "") { return PlayerPrefs.GetString(key, defaultValue); }
 
     public static void SetString(string key, string value) { PlayerPrefs.SetString(key, value); }
 
