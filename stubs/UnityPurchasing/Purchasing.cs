@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable }
+    public enum ProductType { NonConsumable }
 
     public enum AndroidStore { NotSpecified, GooglePlay }
 
@@ -62,7 +62,6 @@ namespace UnityEngine.Purchasing
     public class ConfigurationBuilder : IGooglePlayConfiguration
     {
         internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
-        internal string googlePlayPublicKey;
 
         public static ConfigurationBuilder Instance(StandardPurchasingModule module)
         {
@@ -75,9 +74,9 @@ namespace UnityEngine.Purchasing
             return this is T t ? t : default(T);
         }
 
+        // No receipt is checked against a store here, so the key is not needed.
         public void SetPublicKey(string key)
         {
-            googlePlayPublicKey = key;
         }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
