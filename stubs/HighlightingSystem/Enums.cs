@@ -2,7 +2,7 @@
 // the easing of a highlighter's tween).
 namespace HighlightingSystem
 {
-    public enum BlurDirections { Diagonal, Straight }
+    public enum BlurDirections { Straight }
 
-    public enum Easing { Linear, OutExponential }
+    public enum Easing { OutExponential }
 }

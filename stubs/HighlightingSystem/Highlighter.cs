@@ -1,5 +1,5 @@
 // Stand-in for HighlightingSystem.Highlighter (Highlighting System asset): the outline component on a
-// renderer's object. Nothing is drawn; it keeps its settings and whether it is hovered, tweening or off.
+// renderer's object. Nothing is drawn, so hovering and tweening change nothing; it keeps its settings.
 namespace HighlightingSystem
 {
     using UnityEngine;
@@ -12,29 +12,20 @@ namespace HighlightingSystem
         public Easing tweenEasing;
         public float tweenDuration = 1f;
 
-        private bool hovered;
-        private Color hoverColor;
-        private bool tweening;
-
         public void Hover(Color color)
         {
-            hovered = true;
-            hoverColor = color;
         }
 
         public void Off()
         {
-            hovered = false;
         }
 
         public void TweenStart()
         {
-            tweening = true;
         }
 
         public void TweenStop()
         {
-            tweening = false;
         }
     }
 }

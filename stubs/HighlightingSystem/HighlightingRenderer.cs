@@ -1,5 +1,5 @@
 // Stand-in for HighlightingSystem.HighlightingRenderer (Highlighting System asset): the camera component
-// that draws the outlines. Nothing is drawn; it keeps the loaded preset name and the blur directions.
+// that draws the outlines. Nothing is drawn, so a preset changes nothing; it keeps the blur directions.
 namespace HighlightingSystem
 {
     using UnityEngine;
@@ -8,11 +8,8 @@ namespace HighlightingSystem
     {
         public BlurDirections blurDirections;
 
-        private string preset;
-
         public void LoadPreset(string name)
         {
-            preset = name;
         }
     }
 }
