@@ -38,9 +38,7 @@ namespace DAO
         public static List<T> FillData(Predicate<T> where, Comparison<T> order = null, int limit = -1, bool random = false)
         {
             List<T> list = new List<T>();
-            foreach (Row r in Data.rows)
-                if (where == null || where((T)r))
-                    list.Add((T)r.CloneRow());
+            foreach (T r in Matching(where)) list.Add((T)r.CloneRow());
             if (random) Rows<T>.Shuffle(list);
             else if (order != null) list.Sort(order);
             if (limit > 0 && list.Count > limit) list.RemoveRange(limit, list.Count - limit);
@@ -51,9 +49,7 @@ namespace DAO
 
         public static void UpdateData(UpdateFunction set, Predicate<T> where)
         {
-            foreach (Row r in Data.rows)
-                if (where == null || where((T)r))
-                    set((T)r);
+            foreach (T r in Matching(where)) set(r);
             Data.dirty = true;
         }
 
@@ -66,10 +62,15 @@ namespace DAO
         public static List<long> GetIdsList(Predicate<T> where)
         {
             List<long> ids = new List<long>();
-            foreach (Row r in Data.rows)
-                if (where == null || where((T)r))
-                    ids.Add(Data.GetId(r));
+            foreach (T r in Matching(where)) ids.Add(Data.GetId(r));
             return ids;
+        }
+
+        /// <summary>The stored rows (not copies) matching where (null = all).</summary>
+        static IEnumerable<T> Matching(Predicate<T> where)
+        {
+            foreach (Row r in Data.rows)
+                if (where == null || where((T)r)) yield return (T)r;
         }
     }
 
