@@ -113,12 +113,7 @@ public class SaveGameDataManager : SaveGameDataManagerInterface
         if (done != null) done(true);
     }
 
-    public void LoadLastGame(Action<bool> done)
-    {
-        List<string> slots = GetSlots();
-        if (slots.Count == 0) { if (done != null) done(false); return; }
-        LoadSlot(slots[0], done);
-    }
+    public void LoadLastGame(Action<bool> done) { LoadMostRecentSave(null, done); }
 
     /// <summary>Loads whichever of the slot and its autosave was written last (any slot when name is null).</summary>
     public void LoadMostRecentSave(string name, Action<bool> done)
