@@ -61,8 +61,12 @@ namespace Host
                 Fill(made);
                 g.SetActive(spec.Active);
             });
-            return fieldType == typeof(GameObject) || fieldType == typeof(Object) ? go : (object)go.GetComponent(fieldType);
+            return As(go, fieldType);
         }
+
+        // What a field of that type gets from go (the object itself or its component); which scene object fits a field by name.
+        static object As(GameObject go, Type type) => go == null ? null : type == typeof(GameObject) || type == typeof(Object) ? go : (object)go.GetComponent(type);
+        static bool Fits(GameObject g, string name, Type type) => g.name == name && (type == typeof(GameObject) || g.GetComponent(type) != null);
 
         /// <summary>An array field set to objects of the scene: each is made a child of go; the array holds them (or their component of the element type).</summary>
         static Array Children(Obj[] specs, GameObject go, Type arrayType, List<GameObject> made)
@@ -72,7 +76,7 @@ namespace Host
             for (int i = 0; i < specs.Length; i++)
             {
                 GameObject child = Create(specs[i], go.transform, made);
-                a.SetValue(e == typeof(GameObject) ? child : (object)child.GetComponent(e), i);
+                a.SetValue(As(child, e), i);
             }
             return a;
         }
@@ -140,7 +144,7 @@ namespace Host
             if (value.StartsWith("@"))
             {
                 Transform tr = value.Length == 1 ? c.transform : c.transform.Find(value.Substring(1));
-                f.SetValue(c, tr == null ? null : type == typeof(GameObject) ? tr.gameObject : (object)tr.GetComponent(type));
+                f.SetValue(c, As(tr == null ? null : tr.gameObject, type));
                 return;
             }
             f.SetValue(c, Convert(value, type));
@@ -203,8 +207,8 @@ namespace Host
             {
                 Type type = f.FieldType;
                 if (!(type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) || f.GetValue(c) is Object uo && uo != null) continue;
-                GameObject named = scene.FirstOrDefault(g => g.name == f.Name && (type == typeof(GameObject) || g.GetComponent(type) != null));
-                if (named != null) f.SetValue(c, type == typeof(GameObject) ? named : (object)named.GetComponent(type));
+                GameObject named = scene.FirstOrDefault(g => Fits(g, f.Name, type));
+                if (named != null) f.SetValue(c, As(named, type));
             }
         }
 
@@ -237,9 +241,9 @@ namespace Host
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 bool isTransform = typeof(Transform).IsAssignableFrom(type);
-                GameObject named = scene.Where(g => g.name == fieldName && (type == typeof(GameObject) || g.GetComponent(type) != null))
+                GameObject named = scene.Where(g => Fits(g, fieldName, type))
                     .OrderBy(g => g.transform.IsChildOf(owner.transform) ? 0 : 1).FirstOrDefault();   // the owner's own child first
-                if (named != null) return type == typeof(GameObject) ? named : (object)named.GetComponent(type);
+                if (named != null) return As(named, type);
                 if (!isTransform && type != typeof(GameObject))
                 {
                     var found = comps.Where(c => type.IsInstanceOfType(c)).ToList();
