@@ -17,7 +17,7 @@ namespace Host
     {
         readonly TextWriter m_Echo;
         readonly StringBuilder m_Captured = new StringBuilder();
-        public int FramesAfterCommand = 1;
+        const int FramesAfterCommand = 1;
         public bool HasQuit { get; private set; }
 
         /// <param name="echo">where printed lines also go as they come (e.g. Console.Out); null: only captured</param>

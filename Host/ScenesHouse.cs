@@ -21,7 +21,7 @@ namespace Host
             O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))));
 
         /// <summary>n objects made by make(i) (array fields of the scene).</summary>
-        static Obj[] Many(int n, System.Func<int, Obj> make) => System.Linq.Enumerable.Range(0, n).Select(make).ToArray();
+        static Obj[] Many(int n, System.Func<int, Obj> make) => Enumerable.Range(0, n).Select(make).ToArray();
 
         /// <summary>The tutorial overlay: three tooltip slots (UITutorial.ShowTooltip clamps to 0..2), each with its texts,
         /// objective box and objective template (a Text with an animator and a "TextComplete" Text).</summary>
