@@ -49,16 +49,10 @@ public static class Utils
         return EAspectRatio.AR_16_9;
     }
 
-    /// <summary>Shuffles the array in place (Fisher-Yates).</summary>
+    /// <summary>Shuffles the array in place (Extensions.Shuffle).</summary>
     public static void reshuffleArray<T>(T[] array)
     {
-        for (int i = array.Length - 1; i > 0; i--)
-        {
-            int j = UnityEngine.Random.Range(0, i + 1);
-            T tmp = array[i];
-            array[i] = array[j];
-            array[j] = tmp;
-        }
+        array.Shuffle();
     }
 
     /// <summary>The scale maximum for a value: the first power of ten not below it (at least 10).</summary>
