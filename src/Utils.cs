@@ -67,38 +67,18 @@ public static class Utils
     /// <summary>Sends the pointer-enter event to the item, as the cursor entering it does.</summary>
     public static void ItemEnter(GameObject item)
     {
-        if (item == null)
-            return;
-        foreach (IPointerEnterHandler h in item.GetComponents<IPointerEnterHandler>())
-            if (Live(h)) h.OnPointerEnter(NewEvent());
+        ExecuteEvents.Execute(item, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
     }
 
     /// <summary>Sends the pointer-exit event to the item.</summary>
     public static void ItemExit(GameObject item)
     {
-        if (item == null)
-            return;
-        foreach (IPointerExitHandler h in item.GetComponents<IPointerExitHandler>())
-            if (Live(h)) h.OnPointerExit(NewEvent());
+        ExecuteEvents.Execute(item, new PointerEventData(EventSystem.current), ExecuteEvents.pointerExitHandler);
     }
 
     /// <summary>Sends the pointer-click event to the item (a Button runs its onClick).</summary>
     public static void ItemClick(GameObject item)
     {
-        if (item == null)
-            return;
-        foreach (IPointerClickHandler h in item.GetComponents<IPointerClickHandler>())
-            if (Live(h)) h.OnPointerClick(NewEvent());
-    }
-
-    static bool Live(object handler)
-    {
-        Behaviour b = handler as Behaviour;
-        return b == null || b.isActiveAndEnabled;
-    }
-
-    static PointerEventData NewEvent()
-    {
-        return new PointerEventData(EventSystem.current);
+        ExecuteEvents.Execute(item, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 }
