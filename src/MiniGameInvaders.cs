@@ -15,6 +15,7 @@ public class MiniGameInvaders : MiniGameAbstract
     const float ENEMY_SPACING = 0.8f;
     const float ROW_SPACING = 0.5f;
     const float FIRST_ROW_Y = 3f;
+    const int ENEMIES_PER_ROW = 8;
 
     public MiniGameInvadersPlayer player;
     // Enemy prefabs indexed by MiniGameInvadersEnemy.EType.
@@ -28,10 +29,9 @@ public class MiniGameInvaders : MiniGameAbstract
     public Text textScore;
     public Text textTime;
     public GameObject[] goLifes;
-    public int lifes = 3;
-    public int enemiesPerRow = 8;
     public PlayerSoundManager sound;
 
+    int lifes;
     int wave;
     List<MiniGameInvadersEnemy> enemies = new List<MiniGameInvadersEnemy>();
 
@@ -95,7 +95,7 @@ public class MiniGameInvaders : MiniGameAbstract
         int squad = 0;
         for (int t = (int)MiniGameInvadersEnemy.EType.Enemy3; t >= (int)MiniGameInvadersEnemy.EType.Enemy1; t--, squad++)
         {
-            for (int i = 0; i < enemiesPerRow; i++)
+            for (int i = 0; i < ENEMIES_PER_ROW; i++)
             {
                 Vector2 pos = new Vector2(-MAX_X + ENEMY_SPACING * (i + 1), FIRST_ROW_Y - ROW_SPACING * squad);
                 SpawnEnemy((MiniGameInvadersEnemy.EType)t, squad % 2 == 0, pos, squad);
@@ -147,7 +147,7 @@ public class MiniGameInvaders : MiniGameAbstract
 
     public void AddPartialPoints(int pts)
     {
-        totalPoints += pts;
+        AddPoints(pts);
     }
 
     public int GetLifes()
