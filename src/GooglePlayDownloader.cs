@@ -4,7 +4,7 @@ public static class GooglePlayDownloader
 {
     public static bool RunningOnAndroid()
     {
-        return false;
+        return UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android;
     }
 
     /// <summary>Folder of the expansion files; none without Android storage.</summary>
