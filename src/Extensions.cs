@@ -1,5 +1,5 @@
 // Stand-in for the project's missing Extensions helpers: picking a random free slot of a list and
-// shuffling a list in place (list.Shuffle() on plain lists; the DAO collections have their own).
+// shuffling a list in place (list.Shuffle(), the DAO collections too).
 using System.Collections.Generic;
 
 public static class Extensions

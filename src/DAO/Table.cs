@@ -39,7 +39,7 @@ namespace DAO
         {
             List<T> list = new List<T>();
             foreach (T r in Matching(where)) list.Add((T)r.CloneRow());
-            if (random) Rows<T>.Shuffle(list);
+            if (random) list.Shuffle();
             else if (order != null) list.Sort(order);
             if (limit > 0 && list.Count > limit) list.RemoveRange(limit, list.Count - limit);
             return list;
@@ -89,17 +89,6 @@ namespace DAO
         }
 
         public void GetAll() { FillData(null); }
-
-        public void Shuffle() { Shuffle(this); }
-
-        internal static void Shuffle(List<T> list)
-        {
-            for (int i = list.Count - 1; i > 0; i--)
-            {
-                int j = UnityEngine.Random.Range(0, i + 1);
-                T t = list[i]; list[i] = list[j]; list[j] = t;
-            }
-        }
     }
 
     /// <summary>The rows of one table and how to read and write its columns.</summary>
