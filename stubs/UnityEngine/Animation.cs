@@ -14,9 +14,6 @@ namespace UnityEngine
     {
         public string functionName;
         public string stringParameter;
-        public float floatParameter;
-        public int intParameter;
-        public Object objectReferenceParameter;
         public float time;
     }
 
@@ -53,8 +50,6 @@ namespace UnityEngine
         public bool IsTag(string tag) { return Animator.StringToHash(tag) == m_Tag; }
         public int shortNameHash { get { return m_Name; } }
         public int fullPathHash { get { return m_Path; } }
-        public int nameHash { get { return m_Path; } }
-        public int tagHash { get { return m_Tag; } }
         public float normalizedTime { get { return m_NormalizedTime; } }
         public float length { get { return m_Length; } }
         public float speed { get { return m_Speed; } }
@@ -64,10 +59,8 @@ namespace UnityEngine
     public abstract class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public class Animator : Behaviour
@@ -88,7 +81,6 @@ namespace UnityEngine
         public bool logWarnings = true;
         public AnimatorCullingMode cullingMode;
         public bool isInitialized { get { return runtimeAnimatorController != null && isActiveAndEnabled; } }
-        public int layerCount { get { return 1; } }
 
         // Unity's hash of a name is its CRC-32.
         public static int StringToHash(string name)

@@ -10,7 +10,6 @@ namespace UnityEngine
         public bool enableEmission = true;
         public bool isPlaying { get { return m_Playing; } }
         public bool isStopped { get { return !m_Playing; } }
-        public int particleCount { get { return m_Count; } }
 
         ParticleSystem[] Tree(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }; }
 

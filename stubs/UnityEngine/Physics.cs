@@ -42,7 +42,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public struct RaycastHit2D
@@ -70,7 +69,6 @@ namespace UnityEngine
         public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Vector2 relativeVelocity { get; set; }
     }
 
     public class Collider : Component
@@ -101,7 +99,6 @@ namespace UnityEngine
         public float maxAngularVelocity = 7f;
         public float mass = 1f;
         public bool isKinematic;
-        public bool useGravity = true;
         // No simulation: forces are taken and have no effect.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { }
         public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
@@ -112,7 +109,6 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity;
         public float mass = 1f;
-        public float gravityScale = 1f;
         public bool isKinematic;
         public Vector2 position { get { return transform.position; } set { transform.position = value; } }
         // No simulation: forces are taken and have no effect.
@@ -123,7 +119,6 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {

@@ -76,7 +76,6 @@ namespace UnityEngine
         public Texture GetTexture(string name) { return Get<Texture>(Shader.PropertyToID(name), null); }
         public void SetTextureOffset(string name, Vector2 value) { m_Props[Shader.PropertyToID(name + "_ST.offset")] = value; }
         public void SetTextureScale(string name, Vector2 value) { m_Props[Shader.PropertyToID(name + "_ST.scale")] = value; }
-        public Vector2 GetTextureScale(string name) { return Get(Shader.PropertyToID(name + "_ST.scale"), new Vector2(1f, 1f)); }
         public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
     }
@@ -243,7 +242,6 @@ namespace UnityEngine
         bool m_Instanced;
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
 
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         public Material sharedMaterial
@@ -283,7 +281,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class Cloth : Component
@@ -302,12 +299,9 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public bool orthographic;
         public float orthographicSize = 5f;
         public float depth;
-        public Color backgroundColor = Color.black;
-        public int cullingMask = -1;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture;
 
@@ -392,7 +386,6 @@ namespace UnityEngine
         public Camera worldCamera;
         public RenderMode renderMode;
         public int sortingOrder;
-        public bool overrideSorting;
         public float scaleFactor = 1f;
         public Canvas rootCanvas
         {
@@ -466,23 +459,6 @@ namespace UnityEngine
     {
         public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-
-        public Color Evaluate(float time)
-        {
-            Color c = Blend(colorKeys, k => k.time, k => k.color, time, Color.white);
-            c.a = Blend(alphaKeys, k => k.time, k => new Color(0f, 0f, 0f, k.alpha), time, Color.white).a;
-            return c;
-        }
-
-        static Color Blend<K>(K[] keys, System.Func<K, float> t, System.Func<K, Color> v, float time, Color fallback)
-        {
-            if (keys == null || keys.Length == 0) return fallback;
-            if (time <= t(keys[0])) return v(keys[0]);
-            for (int i = 1; i < keys.Length; i++)
-                if (time <= t(keys[i]))
-                    return Color.Lerp(v(keys[i - 1]), v(keys[i]), (time - t(keys[i - 1])) / Mathf.Max(1e-5f, t(keys[i]) - t(keys[i - 1])));
-            return v(keys[keys.Length - 1]);
-        }
     }
 
     public static class RenderSettings
@@ -498,7 +474,6 @@ namespace UnityEngine
         static int s_Level = 3;
         public static int vSyncCount = 1;
         public static string[] names = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-        public static int GetQualityLevel() { return s_Level; }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { s_Level = Mathf.Clamp(index, 0, names.Length - 1); }
     }
 

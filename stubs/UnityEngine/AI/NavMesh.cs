@@ -53,7 +53,6 @@ namespace UnityEngine.AI
 
     public class NavMeshObstacle : Behaviour
     {
-        public bool carving;
         public Vector3 center;
         public Vector3 size = new Vector3(1f, 1f, 1f);
     }
@@ -63,11 +62,8 @@ namespace UnityEngine.AI
         public float speed = 3.5f;
         public float angularSpeed = 120f;
         public float acceleration = 8f;
-        public float stoppingDistance;
         public float radius = 0.5f;
         public float height = 2f;
-        public float baseOffset;
-        public bool autoBraking = true;
         public bool updatePosition = true;
         public bool updateRotation = true;
         public bool isStopped;
@@ -78,7 +74,6 @@ namespace UnityEngine.AI
         bool m_HasPath;
         Vector3 m_Velocity;
 
-        public bool hasPath { get { return m_HasPath; } }
         public bool pathPending { get { return false; } }
         public bool isOnNavMesh { get { return isActiveAndEnabled; } }
         public bool isOnOffMeshLink { get { return false; } }

@@ -20,15 +20,12 @@ namespace UnityEngine
     public class Application
     {
         public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
-        public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
         public static bool isShowingSplashScreen => false;
         public static string version => "1.0";
         public static string productName => "Game";
         public static string companyName => "Company";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
 
         public static string persistentDataPath
@@ -43,7 +40,6 @@ namespace UnityEngine
         }
         public static string temporaryCachePath { get { string p = Path.Combine(persistentDataPath, "Cache"); Directory.CreateDirectory(p); return p.Replace('\\', '/'); } }
         public static string dataPath { get { string p = Path.Combine(persistentDataPath, "Data"); Directory.CreateDirectory(p); return p.Replace('\\', '/'); } }
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets").Replace('\\', '/');
 
         public static void Quit() { EngineRuntime.QuitRequested = true; }
         public static void OpenURL(string url) { EngineRuntime.Output.WriteLine("OpenURL: " + url); }
@@ -63,7 +59,6 @@ namespace UnityEngine
         public static int height { get; private set; } = 1080;
         public static float dpi => 96f;
         public static bool fullScreen { get; set; } = true;
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
         public static Resolution[] resolutions => new[]
         {
             new Resolution { width = 1280, height = 720, refreshRate = 60 },
@@ -118,9 +113,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
         public static void Save()
         {
             var sb = new StringBuilder();

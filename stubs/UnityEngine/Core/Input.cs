@@ -9,11 +9,9 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public class Input
@@ -48,21 +46,15 @@ namespace UnityEngine
         public static bool GetButtonDown(string buttonName) => s_Held.Contains(buttonName);
         public static bool GetButtonUp(string buttonName) => s_Up.Contains(buttonName);
         public static float GetAxis(string axisName) => s_Held.Contains(axisName) ? 1f : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static bool anyKey => s_Held.Count > 0;
         public static bool anyKeyDown => s_Held.Count > 0;
         public static Vector3 mousePosition => new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
         public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static bool mousePresent => true;
-        public static bool touchSupported => false;
-        public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
         public static string[] GetJoystickNames() => new string[0];
-        public static string inputString => "";
     }
 
     public enum KeyCode

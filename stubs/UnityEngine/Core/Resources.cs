@@ -146,6 +146,5 @@ namespace UnityEngine
             EngineRuntime.AddAsync(op);
             return op;
         }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine.Events
         protected void Remove(Delegate d) { m_Listeners.Remove(d); }
         protected Delegate[] Listeners => m_Listeners.ToArray();
         public void RemoveAllListeners() { m_Listeners.Clear(); }
-        public int GetPersistentEventCount() => 0;
         public override string ToString() => base.ToString() + " " + GetType().FullName;
     }
 

@@ -16,10 +16,8 @@ namespace UnityEngine.SceneManagement
         public string name => m_Name;
         public string path => m_Name == null ? null : "Assets/Scenes/" + m_Name + ".unity";
         public int buildIndex => m_Name == null ? -1 : EngineRuntime.BuildScenes.IndexOf(m_Name);
-        public bool isLoaded => m_Name != null && (m_Name == EngineRuntime.s_ActiveScene || m_Name == EngineRuntime.DontDestroyScene);
         public int handle => m_Name == null ? 0 : m_Name.GetHashCode();
         public bool IsValid() => m_Name != null;
-        public GameObject[] GetRootGameObjects() { string n = m_Name; return EngineRuntime.Roots().Where(g => g.m_Scene == n).ToArray(); }
         public static bool operator ==(Scene a, Scene b) => a.m_Name == b.m_Name;
         public static bool operator !=(Scene a, Scene b) => a.m_Name != b.m_Name;
         public override bool Equals(object o) => o is Scene s && s.m_Name == m_Name;
@@ -43,12 +41,8 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => EngineRuntime.BuildScenes.Count;
         public static Scene GetActiveScene() => new Scene(EngineRuntime.s_ActiveScene);
         public static Scene GetSceneByName(string name) => EngineRuntime.SceneKnown(name) ? new Scene(name) : default;
-        public static Scene GetSceneByBuildIndex(int buildIndex) => buildIndex >= 0 && buildIndex < EngineRuntime.BuildScenes.Count ? new Scene(EngineRuntime.BuildScenes[buildIndex]) : default;
-        public static bool SetActiveScene(Scene scene) => scene.name == EngineRuntime.s_ActiveScene;
 
         static string NameOf(int buildIndex) => buildIndex >= 0 && buildIndex < EngineRuntime.BuildScenes.Count ? EngineRuntime.BuildScenes[buildIndex] : "#" + buildIndex;
         public static void LoadScene(string sceneName) => EngineRuntime.LoadScene(sceneName, LoadSceneMode.Single);

@@ -5,14 +5,11 @@ namespace UnityEngine.UI
     public abstract class LayoutGroup : EventSystems.UIBehaviour
     {
         public RectOffset padding = new RectOffset();
-        public TextAnchor childAlignment;
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing;
-        public bool childControlWidth = true, childControlHeight = true;
-        public bool childForceExpandWidth = true, childForceExpandHeight = true;
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
@@ -29,14 +26,10 @@ namespace UnityEngine.UI
 
     public class ContentSizeFitter : EventSystems.UIBehaviour
     {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
-        public FitMode horizontalFit, verticalFit;
     }
 
     public class LayoutElement : EventSystems.UIBehaviour
     {
-        public bool ignoreLayout;
-        public float minWidth = -1f, minHeight = -1f, preferredWidth = -1f, preferredHeight = -1f, flexibleWidth = -1f, flexibleHeight = -1f;
     }
 
     public class ScrollRect : EventSystems.UIBehaviour
@@ -50,7 +43,6 @@ namespace UnityEngine.UI
         public MovementType movementType = MovementType.Elastic;
         public float elasticity = 0.1f;
         public bool inertia = true;
-        public float decelerationRate = 0.135f;
         public float scrollSensitivity = 1f;
         public Scrollbar horizontalScrollbar, verticalScrollbar;
         public Vector2 velocity;
@@ -69,7 +61,6 @@ namespace UnityEngine.UI
             }
         }
         public float horizontalNormalizedPosition { get { return m_Normalized.x; } set { normalizedPosition = new Vector2(value, m_Normalized.y); } }
-        public float verticalNormalizedPosition { get { return m_Normalized.y; } set { normalizedPosition = new Vector2(m_Normalized.x, value); } }
     }
 }
 

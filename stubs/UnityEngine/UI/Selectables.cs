@@ -32,10 +32,6 @@ namespace UnityEngine.UI
     {
         [System.Flags] public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
         public Mode mode { get; set; }
-        public Selectable selectOnUp { get; set; }
-        public Selectable selectOnDown { get; set; }
-        public Selectable selectOnLeft { get; set; }
-        public Selectable selectOnRight { get; set; }
         public static Navigation defaultNavigation { get { return new Navigation { mode = Mode.Automatic }; } }
     }
 
@@ -147,7 +143,6 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         public Direction direction;
-        public RectTransform fillRect;
         public RectTransform handleRect;
         float m_Min, m_Max = 1f, m_Value;
         bool m_Whole;
@@ -156,11 +151,6 @@ namespace UnityEngine.UI
         public float maxValue { get { return m_Max; } set { m_Max = value; Set(m_Value, true); } }
         public bool wholeNumbers { get { return m_Whole; } set { m_Whole = value; Set(m_Value, true); } }
         public float value { get { return m_Value; } set { Set(value, true); } }
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(m_Min, m_Max) ? 0f : Mathf.InverseLerp(m_Min, m_Max, m_Value); }
-            set { this.value = Mathf.Lerp(m_Min, m_Max, value); }
-        }
 
         void Set(float input, bool notify)
         {
@@ -226,7 +216,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void ActivateInputField() { m_Focused = true; }
 
         public void DeactivateInputField()
         {
@@ -253,8 +242,6 @@ namespace UnityEngine.UI
         public RectTransform template;
         public Text captionText;
         public Image captionImage;
-        public Text itemText;
-        public Image itemImage;
         List<OptionData> m_Options = new List<OptionData>();
         int m_Value;
         GameObject m_Dropdown, m_Blocker;

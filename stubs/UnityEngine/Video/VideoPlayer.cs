@@ -31,7 +31,6 @@ namespace UnityEngine.Video
         bool m_Playing, m_Prepared;
 
         public bool isPlaying { get { return m_Playing; } }
-        public bool isPrepared { get { return m_Prepared; } }
         public ulong frameCount { get { return m_Prepared && clip != null ? clip.frameCount : 0; } }
         public long frame { get { return m_Prepared && clip != null ? (long)System.Math.Min(m_Time * clip.frameRate, clip.frameCount) : -1; } }
         public double time { get { return m_Time; } set { m_Time = value; } }
