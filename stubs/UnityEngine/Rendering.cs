@@ -386,7 +386,6 @@ namespace UnityEngine
         public Camera worldCamera;
         public RenderMode renderMode;
         public int sortingOrder;
-        public float scaleFactor = 1f;
         public Canvas rootCanvas
         {
             get

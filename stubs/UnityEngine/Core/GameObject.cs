@@ -110,7 +110,6 @@ namespace UnityEngine
             }
             return EngineRuntime.LiveObjects().FirstOrDefault(g => g.m_Name == name && g.activeInHierarchy);
         }
-        public static GameObject FindGameObjectWithTag(string tag) => EngineRuntime.LiveObjects().FirstOrDefault(g => g.m_Tag == tag && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => EngineRuntime.LiveObjects().Where(g => g.m_Tag == tag && g.activeInHierarchy).ToArray();
     }
 }

@@ -62,7 +62,6 @@ namespace UnityEngine.EventSystems
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 scrollDelta { get; set; }
         public bool dragging { get; set; }
         public InputButton button { get; set; }
         public Camera pressEventCamera => null;
@@ -76,7 +75,6 @@ namespace UnityEngine.EventSystems
         public float distance, index;
         public int depth, sortingLayer, sortingOrder;
         public Vector3 worldPosition, worldNormal;
-        public Vector2 screenPosition;
         public bool isValid => module != null && gameObject != null;
         public void Clear() { this = default; }
     }

@@ -28,7 +28,6 @@ namespace UnityEngine.EventSystems
         }
         public BaseInputModule currentInputModule => GetComponent<BaseInputModule>();
         public GameObject currentSelectedGameObject => m_Selected;
-        public bool isFocused => true;
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)

@@ -62,6 +62,5 @@ namespace UnityEngine.UI
     public class CanvasScaler : UIBehaviour
     {
         public Vector2 referenceResolution = new Vector2(800f, 600f);
-        public float scaleFactor = 1f;
     }
 }

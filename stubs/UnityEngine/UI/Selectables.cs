@@ -190,16 +190,11 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public class OnChangeEvent : UnityEvent<string> { }
-        public class SubmitEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public Text textComponent;
         public Graphic placeholder;
         public int characterLimit;
         string m_Text = "";
-        bool m_Focused;
-
-        public bool isFocused { get { return m_Focused; } }
 
         public string text
         {
@@ -217,12 +212,8 @@ namespace UnityEngine.UI
         }
 
 
-        public void DeactivateInputField()
-        {
-            if (!m_Focused) return;
-            m_Focused = false;
-            onEndEdit.Invoke(m_Text);
-        }
+        // Typing sets text at once: the field never enters an editing mode, so there is none to leave.
+        public void DeactivateInputField() { }
     }
 
     public class Dropdown : Selectable, IPointerClickHandler
