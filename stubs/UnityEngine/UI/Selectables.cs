@@ -147,18 +147,18 @@ namespace UnityEngine.UI
         float m_Min, m_Max = 1f, m_Value;
         bool m_Whole;
 
-        public float minValue { get { return m_Min; } set { m_Min = value; Set(m_Value, true); } }
-        public float maxValue { get { return m_Max; } set { m_Max = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get { return m_Whole; } set { m_Whole = value; Set(m_Value, true); } }
-        public float value { get { return m_Value; } set { Set(value, true); } }
+        public float minValue { get { return m_Min; } set { m_Min = value; Set(m_Value); } }
+        public float maxValue { get { return m_Max; } set { m_Max = value; Set(m_Value); } }
+        public bool wholeNumbers { get { return m_Whole; } set { m_Whole = value; Set(m_Value); } }
+        public float value { get { return m_Value; } set { Set(value); } }
 
-        void Set(float input, bool notify)
+        void Set(float input)
         {
             float v = Mathf.Clamp(input, Mathf.Min(m_Min, m_Max), Mathf.Max(m_Min, m_Max));
             if (m_Whole) v = Mathf.Round(v);
             if (m_Value == v) return;
             m_Value = v;
-            if (notify) onValueChanged.Invoke(v);
+            onValueChanged.Invoke(v);
         }
     }
 
