@@ -225,9 +225,9 @@ namespace UnityEngine.Internal
             return s_Methods[key] = found;
         }
 
-        public static bool SendMessageTo(Object target, string name, object arg = null, bool withArg = false)
+        public static bool SendMessageTo(Object target, string name, object arg = null)
         {
-            MethodInfo m = withArg ? FindMethod(target.GetType(), name, 1) ?? FindMethod(target.GetType(), name, 0) : FindMethod(target.GetType(), name, 0);
+            MethodInfo m = arg != null ? FindMethod(target.GetType(), name, 1) ?? FindMethod(target.GetType(), name, 0) : FindMethod(target.GetType(), name, 0);
             if (m == null) return false;
             try
             {
@@ -244,7 +244,7 @@ namespace UnityEngine.Internal
             bool any = false;
             foreach (GameObject g in gos)
                 foreach (Component c in g.m_Components.ToArray())
-                    if (c is MonoBehaviour && !c.m_Destroyed) any |= SendMessageTo(c, name, value, value != null);
+                    if (c is MonoBehaviour && !c.m_Destroyed) any |= SendMessageTo(c, name, value);
             if (!any && options == SendMessageOptions.RequireReceiver && gos.Length > 0)
                 Debug.LogError("SendMessage " + name + " has no receiver!");
         }
