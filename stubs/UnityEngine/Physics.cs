@@ -73,7 +73,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
     public class BoxCollider : Collider { public Vector3 center; public Vector3 size = new Vector3(1f, 1f, 1f); }

@@ -217,17 +217,7 @@ namespace UnityEngine
         public Bounds bounds;
         public int[] GetTriangles(int submesh) { return (int[])triangles.Clone(); }
 
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = new Bounds(Vector3.zero, Vector3.zero); return; }
-            Vector3 min = vertices[0], max = vertices[0];
-            foreach (Vector3 v in vertices)
-            {
-                min = new Vector3(Mathf.Min(min.x, v.x), Mathf.Min(min.y, v.y), Mathf.Min(min.z, v.z));
-                max = new Vector3(Mathf.Max(max.x, v.x), Mathf.Max(max.y, v.y), Mathf.Max(max.z, v.z));
-            }
-            bounds = new Bounds((min + max) * 0.5f, max - min);
-        }
+        public void RecalculateBounds() { bounds = Bounds.Around(vertices); }
     }
 
     public class MeshFilter : Component
@@ -243,7 +233,20 @@ namespace UnityEngine
         public bool enabled = true;
         public int sortingOrder;
 
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+        // World box around the drawn sprite or mesh (MeshFilter), its local box's corners carried by the transform.
+        public Bounds bounds
+        {
+            get
+            {
+                MeshFilter mf = GetComponent<MeshFilter>();
+                Bounds local = this is SpriteRenderer sr && sr.sprite != null ? sr.sprite.bounds
+                    : mf != null && mf.sharedMesh != null ? mf.sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.zero);
+                var corners = new Vector3[8];
+                for (int i = 0; i < 8; i++)
+                    corners[i] = transform.TransformPoint(local.center + Vector3.Scale(local.extents, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1)));
+                return Bounds.Around(corners);
+            }
+        }
         public Material sharedMaterial
         {
             get { return m_Shared.Length > 0 ? m_Shared[0] : null; }

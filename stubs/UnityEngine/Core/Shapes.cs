@@ -95,6 +95,20 @@ namespace UnityEngine
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
         public bool Contains(Vector3 p) { Vector3 a = min, b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
+
+        // The smallest axis-aligned box holding every point (none: an empty box at the origin).
+        internal static Bounds Around(System.Collections.Generic.IEnumerable<Vector3> points)
+        {
+            bool any = false;
+            Vector3 lo = Vector3.zero, hi = Vector3.zero;
+            foreach (Vector3 v in points)
+            {
+                lo = any ? new Vector3(Mathf.Min(lo.x, v.x), Mathf.Min(lo.y, v.y), Mathf.Min(lo.z, v.z)) : v;
+                hi = any ? new Vector3(Mathf.Max(hi.x, v.x), Mathf.Max(hi.y, v.y), Mathf.Max(hi.z, v.z)) : v;
+                any = true;
+            }
+            return new Bounds((lo + hi) * 0.5f, hi - lo);
+        }
     }
 
     public struct Ray
