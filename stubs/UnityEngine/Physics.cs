@@ -42,7 +42,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public struct RaycastHit2D
@@ -60,25 +59,20 @@ namespace UnityEngine
         public Vector2 point { get; set; }
         public Vector2 normal { get; set; }
         public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
         public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Vector2 relativeVelocity { get; set; }
     }
 
     public class Collider : Component
     {
         public bool enabled = true;
         public bool isTrigger;
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
     public class BoxCollider : Collider { public Vector3 center; public Vector3 size = new Vector3(1f, 1f, 1f); }
@@ -89,7 +83,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
     }
 
     public class BoxCollider2D : Collider2D { public Vector2 size = new Vector2(1f, 1f); }
@@ -101,7 +94,6 @@ namespace UnityEngine
         public float maxAngularVelocity = 7f;
         public float mass = 1f;
         public bool isKinematic;
-        public bool useGravity = true;
         // No simulation: forces are taken and have no effect.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { }
         public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
@@ -112,7 +104,6 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity;
         public float mass = 1f;
-        public float gravityScale = 1f;
         public bool isKinematic;
         public Vector2 position { get { return transform.position; } set { transform.position = value; } }
         // No simulation: forces are taken and have no effect.
@@ -123,7 +114,6 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {

@@ -76,7 +76,6 @@ namespace UnityEngine
         public Texture GetTexture(string name) { return Get<Texture>(Shader.PropertyToID(name), null); }
         public void SetTextureOffset(string name, Vector2 value) { m_Props[Shader.PropertyToID(name + "_ST.offset")] = value; }
         public void SetTextureScale(string name, Vector2 value) { m_Props[Shader.PropertyToID(name + "_ST.scale")] = value; }
-        public Vector2 GetTextureScale(string name) { return Get(Shader.PropertyToID(name + "_ST.scale"), new Vector2(1f, 1f)); }
         public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
     }
@@ -218,17 +217,7 @@ namespace UnityEngine
         public Bounds bounds;
         public int[] GetTriangles(int submesh) { return (int[])triangles.Clone(); }
 
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = new Bounds(Vector3.zero, Vector3.zero); return; }
-            Vector3 min = vertices[0], max = vertices[0];
-            foreach (Vector3 v in vertices)
-            {
-                min = new Vector3(Mathf.Min(min.x, v.x), Mathf.Min(min.y, v.y), Mathf.Min(min.z, v.z));
-                max = new Vector3(Mathf.Max(max.x, v.x), Mathf.Max(max.y, v.y), Mathf.Max(max.z, v.z));
-            }
-            bounds = new Bounds((min + max) * 0.5f, max - min);
-        }
+        public void RecalculateBounds() { bounds = Bounds.Around(vertices); }
     }
 
     public class MeshFilter : Component
@@ -243,9 +232,21 @@ namespace UnityEngine
         bool m_Instanced;
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
 
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+        // World box around the drawn sprite or mesh (MeshFilter), its local box's corners carried by the transform.
+        public Bounds bounds
+        {
+            get
+            {
+                MeshFilter mf = GetComponent<MeshFilter>();
+                Bounds local = this is SpriteRenderer sr && sr.sprite != null ? sr.sprite.bounds
+                    : mf != null && mf.sharedMesh != null ? mf.sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.zero);
+                var corners = new Vector3[8];
+                for (int i = 0; i < 8; i++)
+                    corners[i] = transform.TransformPoint(local.center + Vector3.Scale(local.extents, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1)));
+                return Bounds.Around(corners);
+            }
+        }
         public Material sharedMaterial
         {
             get { return m_Shared.Length > 0 ? m_Shared[0] : null; }
@@ -283,7 +284,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class Cloth : Component
@@ -302,12 +302,9 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public bool orthographic;
         public float orthographicSize = 5f;
         public float depth;
-        public Color backgroundColor = Color.black;
-        public int cullingMask = -1;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture;
 
@@ -392,8 +389,6 @@ namespace UnityEngine
         public Camera worldCamera;
         public RenderMode renderMode;
         public int sortingOrder;
-        public bool overrideSorting;
-        public float scaleFactor = 1f;
         public Canvas rootCanvas
         {
             get
@@ -466,23 +461,6 @@ namespace UnityEngine
     {
         public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-
-        public Color Evaluate(float time)
-        {
-            Color c = Blend(colorKeys, k => k.time, k => k.color, time, Color.white);
-            c.a = Blend(alphaKeys, k => k.time, k => new Color(0f, 0f, 0f, k.alpha), time, Color.white).a;
-            return c;
-        }
-
-        static Color Blend<K>(K[] keys, System.Func<K, float> t, System.Func<K, Color> v, float time, Color fallback)
-        {
-            if (keys == null || keys.Length == 0) return fallback;
-            if (time <= t(keys[0])) return v(keys[0]);
-            for (int i = 1; i < keys.Length; i++)
-                if (time <= t(keys[i]))
-                    return Color.Lerp(v(keys[i - 1]), v(keys[i]), (time - t(keys[i - 1])) / Mathf.Max(1e-5f, t(keys[i]) - t(keys[i - 1])));
-            return v(keys[keys.Length - 1]);
-        }
     }
 
     public static class RenderSettings
@@ -498,7 +476,6 @@ namespace UnityEngine
         static int s_Level = 3;
         public static int vSyncCount = 1;
         public static string[] names = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-        public static int GetQualityLevel() { return s_Level; }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { s_Level = Mathf.Clamp(index, 0, names.Length - 1); }
     }
 

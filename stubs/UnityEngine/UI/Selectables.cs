@@ -32,10 +32,6 @@ namespace UnityEngine.UI
     {
         [System.Flags] public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
         public Mode mode { get; set; }
-        public Selectable selectOnUp { get; set; }
-        public Selectable selectOnDown { get; set; }
-        public Selectable selectOnLeft { get; set; }
-        public Selectable selectOnRight { get; set; }
         public static Navigation defaultNavigation { get { return new Navigation { mode = Mode.Automatic }; } }
     }
 
@@ -147,28 +143,22 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         public Direction direction;
-        public RectTransform fillRect;
         public RectTransform handleRect;
         float m_Min, m_Max = 1f, m_Value;
         bool m_Whole;
 
-        public float minValue { get { return m_Min; } set { m_Min = value; Set(m_Value, true); } }
-        public float maxValue { get { return m_Max; } set { m_Max = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get { return m_Whole; } set { m_Whole = value; Set(m_Value, true); } }
-        public float value { get { return m_Value; } set { Set(value, true); } }
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(m_Min, m_Max) ? 0f : Mathf.InverseLerp(m_Min, m_Max, m_Value); }
-            set { this.value = Mathf.Lerp(m_Min, m_Max, value); }
-        }
+        public float minValue { get { return m_Min; } set { m_Min = value; Set(m_Value); } }
+        public float maxValue { get { return m_Max; } set { m_Max = value; Set(m_Value); } }
+        public bool wholeNumbers { get { return m_Whole; } set { m_Whole = value; Set(m_Value); } }
+        public float value { get { return m_Value; } set { Set(value); } }
 
-        void Set(float input, bool notify)
+        void Set(float input)
         {
             float v = Mathf.Clamp(input, Mathf.Min(m_Min, m_Max), Mathf.Max(m_Min, m_Max));
             if (m_Whole) v = Mathf.Round(v);
             if (m_Value == v) return;
             m_Value = v;
-            if (notify) onValueChanged.Invoke(v);
+            onValueChanged.Invoke(v);
         }
     }
 
@@ -200,16 +190,11 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public class OnChangeEvent : UnityEvent<string> { }
-        public class SubmitEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public Text textComponent;
         public Graphic placeholder;
         public int characterLimit;
         string m_Text = "";
-        bool m_Focused;
-
-        public bool isFocused { get { return m_Focused; } }
 
         public string text
         {
@@ -226,14 +211,9 @@ namespace UnityEngine.UI
             }
         }
 
-        public void ActivateInputField() { m_Focused = true; }
 
-        public void DeactivateInputField()
-        {
-            if (!m_Focused) return;
-            m_Focused = false;
-            onEndEdit.Invoke(m_Text);
-        }
+        // Typing sets text at once: the field never enters an editing mode, so there is none to leave.
+        public void DeactivateInputField() { }
     }
 
     public class Dropdown : Selectable, IPointerClickHandler
@@ -253,8 +233,6 @@ namespace UnityEngine.UI
         public RectTransform template;
         public Text captionText;
         public Image captionImage;
-        public Text itemText;
-        public Image itemImage;
         List<OptionData> m_Options = new List<OptionData>();
         int m_Value;
         GameObject m_Dropdown, m_Blocker;
