@@ -42,6 +42,11 @@ namespace Host
         static Obj ChannelCard(string channel) => O(channel, "UICCCanalesBox(channel=" + channel + ", button=@)", "UnityEngine.UI.Image",
             "UnityEngine.UI.Button(onClick=UICCCanalesBox.OnClick)", "UnityEngine.Animator", O("hoverText", "UnityEngine.UI.Text", "UnityEngine.Animator"));
 
+        /// <summary>The pause menu (UIController.ShowPause loads it from New_GUI/UIOptions/UIOptions): save, options and exit.</summary>
+        static Obj PauseMenu() => O("UIOptions", "UnityEngine.Animator", "UIOptionsScreen",
+            O("gameOptions", "UIMainGameOptions", O("panelGeneral", "UIMainOptionsPanel_General",
+                O("dropLanguage", "UnityEngine.UI.Dropdown", O("captionText", "UnityEngine.UI.Text")))));
+
         /// <summary>Scene names in build order (Scene.buildIndex).</summary>
         public static readonly List<string> BuildOrder = new List<string>
         {

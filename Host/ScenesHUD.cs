@@ -1,5 +1,5 @@
 // The persistent interface root of the houses (CommonClon: Game, UIController with the HUD, tutorial and screen
-// canvases, UISpawner) and the HUD's parts; the pause menu prefab.
+// canvases, UISpawner) and the HUD's parts.
 using System.Linq;
 
 namespace Host
@@ -58,11 +58,6 @@ namespace Host
                 .With("buttonBoxOptionsBar", options.Select(n => O("bar" + n, "UnityEngine.UI.Image", "UnityEngine.UI.Button")).ToArray());
         }
 
-        /// <summary>The pause menu (UIController.ShowPause loads it from New_GUI/UIOptions/UIOptions): save, options and exit.</summary>
-        static Obj PauseMenu() => O("UIOptions", "UnityEngine.Animator", "UIOptionsScreen",
-            O("gameOptions", "UIMainGameOptions", O("panelGeneral", "UIMainOptionsPanel_General",
-                O("dropLanguage", "UnityEngine.UI.Dropdown", O("captionText", "UnityEngine.UI.Text")))));
-
         /// <summary>The persistent interface root (CommonClon with Game, the HUD and UISpawner).</summary>
         static Obj Common() => O("Common", "CommonClon",
             O("Game", "Game").With("player", new PlayerStateManager[1]).With("prefabPlayer", Player())
@@ -74,6 +69,6 @@ namespace Host
                 Canvas("canvasScreens"),
                 Canvas("canvasPopups"),
                 Canvas("canvasTutorial", Tutorial())),
-            O("UISpawner", "UnityEngine.Canvas", "UISpawner", O("originalCircularPanel", "UICircularMenu")));
+            Spawner());
     }
 }

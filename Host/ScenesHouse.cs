@@ -21,6 +21,9 @@ namespace Host
         static Obj VideoCoverGenerator() => O("VideoCaratulaGenerator", "UnityEngine.Camera", "VideoCaratulaGenerator",
             O("bgRenderer", "UnityEngine.MeshRenderer").With("m_Shared", new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "blank" } }));
 
+        /// <summary>The radial menu spawner (UISpawner.CreateMenu clones its circular panel).</summary>
+        static Obj Spawner() => O("UISpawner", "UnityEngine.Canvas", "UISpawner", O("originalCircularPanel", "UICircularMenu"));
+
         /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD) and the house objects.</summary>
         static Obj[] House() => new[]
         {
