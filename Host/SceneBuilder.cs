@@ -175,21 +175,7 @@ namespace Host
             for (Transform t = from; t != null && target == null; t = t.parent) target = t.GetComponent(targetType);
             MethodInfo m = targetType.GetMethods().First(x => x.Name == parts[0].Substring(dot + 1) && x.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
             object[] args = parts.Length > 1 ? new[] { Convert(parts[1], m.GetParameters()[0].ParameterType) } : new object[0];
-            var call = new PersistentCall { Run = () => m.Invoke(target, args) };
-            MethodInfo add = unityEvent.GetType().GetMethod("AddListener");
-            Type actionType = add.GetParameters()[0].ParameterType;
-            MethodInfo invoke = actionType.IsGenericType
-                ? typeof(PersistentCall).GetMethod(nameof(PersistentCall.Invoke1)).MakeGenericMethod(actionType.GetGenericArguments())
-                : typeof(PersistentCall).GetMethod(nameof(PersistentCall.Invoke0));
-            add.Invoke(unityEvent, new object[] { Delegate.CreateDelegate(actionType, call, invoke) });
-        }
-
-        /// <summary>A call wired in the scene (the event's own argument is dropped, as a fixed-argument persistent call does).</summary>
-        class PersistentCall
-        {
-            public Action Run;
-            public void Invoke0() => Run();
-            public void Invoke1<T>(T ignored) => Run();
+            EngineRuntime.AddPersistentCall((UnityEventBase)unityEvent, target, m, args);
         }
 
         /// <summary>Fills the unassigned serialized fields of the project's components on these objects.</summary>

@@ -105,7 +105,12 @@ namespace UnityEngine.Internal
                 for (int i = 0; i < arr.Length; i++) n.SetValue(CloneValue(arr.GetValue(i), map, depth + 1), i);
                 return n;
             }
-            if (v is UnityEventBase) return Activator.CreateInstance(t, true);
+            if (v is UnityEventBase)
+            {
+                object e = Activator.CreateInstance(t, true);   // without the runtime listeners; the persistent calls are copied
+                CopyFields(v, e, map, depth + 1);
+                return e;
+            }
             if (t.IsGenericType && v is IList list && t.GetConstructor(Type.EmptyTypes) != null)
             {
                 var n = (IList)Activator.CreateInstance(t);

@@ -13,6 +13,7 @@
 //   CreateAsset(name, build)   a prefab-like GameObject outside the scene (no messages) built by `build`
 //   PressKey(name)             hold a KeyCode (by name) or an input button/axis name down for the next frame
 //   Click(go)                  pointer down, up and click on go through ExecuteEvents (true if handled)
+//   AddPersistentCall(e, target, method, args)  wire a call on a UnityEvent as the editor does (kept by copies)
 //   Output                     where Debug.* prints (default Console.Out)
 //   QuitRequested, Quit()      Application.Quit was called / send OnApplicationQuit
 //   FindType(name)             a type by (full) name from Assembly-CSharp, then UnityEngine
@@ -463,6 +464,9 @@ namespace UnityEngine.Internal
 
         // Input and clicks --------------------------------------------------------------------
         public static void PressKey(string name) => Input.Feed(name);
+
+        public static void AddPersistentCall(UnityEngine.Events.UnityEventBase e, Object target, MethodInfo method, object[] args) =>
+            e.m_PersistentCalls.Add(new UnityEngine.Events.PersistentCall { m_Target = target, m_Method = method, m_Arguments = args });
 
         public static bool Click(GameObject go)
         {

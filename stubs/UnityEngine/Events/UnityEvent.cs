@@ -1,7 +1,9 @@
-// Stand-in for UnityEngine.Events (engine): UnityAction delegates and UnityEvent, which calls its runtime
+// Stand-in for UnityEngine.Events (engine): UnityAction delegates and UnityEvent, which calls the calls wired in the
+// editor (persistent: serialized with the event, so a copied object's event calls the copied target), then its runtime
 // listeners in the order they were added.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -15,6 +17,8 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [NonSerialized] internal readonly List<Delegate> m_Listeners = new List<Delegate>();
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+        protected void InvokePersistent() { foreach (PersistentCall c in m_PersistentCalls.ToArray()) c.Invoke(); }
         protected void Add(Delegate d) { m_Listeners.Add(d); }
         protected void Remove(Delegate d) { m_Listeners.Remove(d); }
         protected Delegate[] Listeners => m_Listeners.ToArray();
@@ -27,7 +31,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => Add(call);
         public void RemoveListener(UnityAction call) => Remove(call);
-        public void Invoke() { foreach (UnityAction a in Listeners) a(); }
+        public void Invoke() { InvokePersistent(); foreach (UnityAction a in Listeners) a(); }
     }
 
     [Serializable]
@@ -35,7 +39,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Listeners) a(arg0); }
+        public void Invoke(T0 arg0) { InvokePersistent(); foreach (UnityAction<T0> a in Listeners) a(arg0); }
     }
 
     [Serializable]
@@ -43,7 +47,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1> call) => Add(call);
         public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in Listeners) a(arg0, arg1); }
+        public void Invoke(T0 arg0, T1 arg1) { InvokePersistent(); foreach (UnityAction<T0, T1> a in Listeners) a(arg0, arg1); }
     }
 
     [Serializable]
@@ -51,7 +55,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
         public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> a in Listeners) a(arg0, arg1, arg2); }
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { InvokePersistent(); foreach (UnityAction<T0, T1, T2> a in Listeners) a(arg0, arg1, arg2); }
     }
 
     [Serializable]
@@ -59,6 +63,17 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1, T2, T3> call) => Add(call);
         public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { foreach (UnityAction<T0, T1, T2, T3> a in Listeners) a(arg0, arg1, arg2, arg3); }
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { InvokePersistent(); foreach (UnityAction<T0, T1, T2, T3> a in Listeners) a(arg0, arg1, arg2, arg3); }
+    }
+
+    // A call wired in the editor: a method of the target with no argument or with its fixed argument (the event's own
+    // arguments are not passed). A target that is gone (destroyed) is skipped.
+    [Serializable]
+    internal class PersistentCall
+    {
+        public Object m_Target;
+        public MethodInfo m_Method;
+        public object[] m_Arguments;
+        internal void Invoke() { if (m_Target != null) m_Method.Invoke(m_Target, m_Arguments); }
     }
 }
