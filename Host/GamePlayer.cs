@@ -82,6 +82,7 @@ namespace Host
                     EngineRuntime.RunSeconds(float.Parse(rest, CultureInfo.InvariantCulture));
                     break;
                 case "show": Show(); break;
+                case "set": case "gui": Run(() => Menus(cmd, rest)); break;
                 case "quit": Quit(); return TakeOutput();
                 default: Print("unknown command: " + cmd); return TakeOutput();
             }
@@ -173,6 +174,28 @@ namespace Host
             return true;
         }
 
+        // set / gui -------------------------------------------------------------------------------
+        // set Path/To/Slider value: the player drags the slider to that value.
+        // gui TEXT: the next OnGUI pass answers true for the GUI button drawn with that text; gui alone lists those drawn.
+        void Menus(string cmd, string rest)
+        {
+            if (cmd == "set")
+            {
+                int cut = rest.LastIndexOf(' ');
+                GameObject go = cut < 0 ? null : FindByPath(rest.Substring(0, cut));
+                var slider = go != null ? go.GetComponent<UnityEngine.UI.Slider>() : null;
+                if (slider == null) Print("set: no active Slider at '" + rest + "'");
+                else slider.value = float.Parse(rest.Substring(cut + 1), CultureInfo.InvariantCulture);
+            }
+            else if (rest.Length == 0) foreach (string text in EngineRuntime.GUIButtons) Print("[GUI.Button] \"" + text + "\"");
+            else
+            {
+                EngineRuntime.PressGUIButton(rest);
+                EngineRuntime.Frame();
+                if (!EngineRuntime.GUIPressAnswered) Print("gui: no GUI button '" + rest + "' was drawn");
+            }
+        }
+
         // click / show ----------------------------------------------------------------------------
         public static GameObject FindByPath(string path)
         {
@@ -219,6 +242,7 @@ namespace Host
                 string line = PathOf(go) + " [" + kind + "]";
                 if (kind == "Text" || kind == "InputField") line += " \"" + Prop(c, "text") + "\"";
                 if (kind == "Toggle") line += " " + (Equals(Prop(c, "isOn"), true) ? "on" : "off");
+                if (kind == "Slider") line += " " + Convert.ToString(Prop(c, "value"), CultureInfo.InvariantCulture);
                 if (kind != "Text" && Equals(Prop(c, "interactable"), false)) line += " (not interactable)";
                 Print(line);
             }
@@ -228,7 +252,7 @@ namespace Host
         static string KindOf(Type t)
         {
             for (; t != null; t = t.BaseType)
-                if (t.FullName == "UnityEngine.UI.Text" || t.FullName == "UnityEngine.UI.Button" || t.FullName == "UnityEngine.UI.Toggle" || t.FullName == "UnityEngine.UI.InputField") return t.Name;
+                if (t.FullName == "UnityEngine.UI.Text" || t.FullName == "UnityEngine.UI.Button" || t.FullName == "UnityEngine.UI.Toggle" || t.FullName == "UnityEngine.UI.InputField" || t.FullName == "UnityEngine.UI.Slider") return t.Name;
             return null;
         }
         static object Prop(object o, string name) =>

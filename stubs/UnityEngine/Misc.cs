@@ -1,5 +1,6 @@
 // Stand-in for assorted UnityEngine types (engine): immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin:
-// no drawing, buttons are never pressed), Handheld movies (nothing plays), Cursor, the on-screen keyboard,
+// no drawing; EngineRuntime calls OnGUI once a frame and a button answers true in the pass after the host pressed
+// its text), Handheld movies (nothing plays), Cursor, the on-screen keyboard,
 // WWW/WWWForm (never reach a network: a request fails at once) and UnityException.
 using System.Collections.Generic;
 
@@ -67,16 +68,40 @@ namespace UnityEngine
     public static class GUI
     {
         static GUISkin s_Skin;
+        // The text of the button the host pressed (answered by the next pass), and the button texts drawn in this pass.
+        static string s_Press;
+        static List<string> s_Drawing = new List<string>();
+        internal static string s_Unanswered;
+        internal static List<string> s_Drawn = new List<string>();
+
         public static GUISkin skin { get { return s_Skin ?? (s_Skin = ScriptableObject.CreateInstance<GUISkin>()); } set { s_Skin = value; } }
-        public static bool Button(Rect position, string text) { return false; }
-        public static bool Button(Rect position, string text, GUIStyle style) { return false; }
+        public static bool Button(Rect position, string text) { return Draw(text); }
+        public static bool Button(Rect position, string text, GUIStyle style) { return Draw(text); }
         public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
+
+        internal static bool Draw(string text)
+        {
+            s_Drawing.Add(text);
+            if (s_Press == null || s_Press != text) return false;
+            s_Press = null;
+            return true;
+        }
+        internal static void Press(string text) { s_Press = text; }
+        internal static void Reset() { s_Press = s_Unanswered = null; s_Drawing.Clear(); s_Drawn = new List<string>(); }
+        // After every OnGUI of the frame: a press no button answered is dropped (kept in s_Unanswered).
+        internal static void EndPass()
+        {
+            s_Drawn = s_Drawing;
+            s_Drawing = new List<string>();
+            s_Unanswered = s_Press;
+            s_Press = null;
+        }
     }
 
     public static class GUILayout
     {
-        public static bool Button(string text) { return false; }
+        public static bool Button(string text) { return GUI.Draw(text); }
     }
 
     public class WWWForm

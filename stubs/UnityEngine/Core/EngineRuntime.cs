@@ -13,6 +13,8 @@
 //   CreateAsset(name, build)   a prefab-like GameObject outside the scene (no messages) built by `build`
 //   PressKey(name)             hold a KeyCode (by name) or an input button/axis name down for the next frame
 //   Click(go)                  pointer down, up and click on go through ExecuteEvents (true if handled)
+//   PressGUIButton(text)       the next OnGUI pass answers true for the GUI button drawn with that text;
+//                              GUIButtons: the texts drawn in the last pass; GUIPressAnswered: whether it was drawn
 //   AddPersistentCall(e, target, method, args)  wire a call on a UnityEvent as the editor does (kept by copies)
 //   Output                     where Debug.* prints (default Console.Out)
 //   QuitRequested, Quit()      Application.Quit was called / send OnApplicationQuit
@@ -69,6 +71,7 @@ namespace UnityEngine.Internal
             s_Destroys.Clear(); s_AsyncOps.Clear(); s_PendingLoads.Clear();
             s_ActiveScene = ""; s_LevelLoadTime = 0; s_InFrame = false; QuitRequested = false;
             Time.Reset(); Input.Reset(); SceneManager.ClearEvents(); Resources.ClearCache(); PlayerPrefs.ClearCache();
+            GUI.Reset();
         }
 
         // Registration ------------------------------------------------------------------------
@@ -448,6 +451,8 @@ namespace UnityEngine.Internal
                 RunInvokes();
                 RunCoroutines(1);
                 Broadcast("LateUpdate", b => b.m_Started);
+                Broadcast("OnGUI", b => b.m_Started);
+                GUI.EndPass();
                 RunCoroutines(2);
                 RunDestroys();
                 RunAsyncOps();
@@ -467,6 +472,10 @@ namespace UnityEngine.Internal
 
         public static void AddPersistentCall(UnityEngine.Events.UnityEventBase e, Object target, MethodInfo method, object[] args) =>
             e.m_PersistentCalls.Add(new UnityEngine.Events.PersistentCall { m_Target = target, m_Method = method, m_Arguments = args });
+
+        public static void PressGUIButton(string text) => GUI.Press(text);
+        public static IEnumerable<string> GUIButtons => GUI.s_Drawn;
+        public static bool GUIPressAnswered => GUI.s_Unanswered == null;
 
         public static bool Click(GameObject go)
         {
