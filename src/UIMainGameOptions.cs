@@ -74,14 +74,12 @@ public class UIMainGameOptions : UIMainScreen
 
 		UILoading.instance.ShowLoading(null);
 		Debug.Log("esperando 1 segs");
-		yield return new WaitForSeconds(1);
+		yield return new WaitForSecondsRealtime(1);
 
 		if (callback != null)
 		{
 			callback();
 		}
-
-		yield return null;
 
         Loader.LoadScene ("splashscreen");
 
