@@ -44,8 +44,34 @@ namespace Host
 
         /// <summary>The pause menu (UIController.ShowPause loads it from New_GUI/UIOptions/UIOptions): save, options and exit.</summary>
         static Obj PauseMenu() => O("UIOptions", "UnityEngine.Animator", "UIOptionsScreen",
-            O("gameOptions", "UIMainGameOptions", O("panelGeneral", "UIMainOptionsPanel_General",
-                O("dropLanguage", "UnityEngine.UI.Dropdown", O("captionText", "UnityEngine.UI.Text")))));
+            O("gameOptions", "UIMainGameOptions", GeneralOptions(), PCOptions()));
+
+        // Options (UIMainGameOptions finds both panels among its children). A dropdown shows its own caption and lists its
+        // options from its own template (an item Toggle with its label), which the player clicks.
+        static Obj Dropdown(string name) => O(name, "UnityEngine.UI.Dropdown(captionText=@captionText, template=@Template)", O("captionText", "UnityEngine.UI.Text"),
+            Inactive(O("Template", "UnityEngine.RectTransform", O("Item", "UnityEngine.UI.Toggle", O("Item Label", "UnityEngine.UI.Text")))));
+        static Obj Slider(string name, string handler, float max = 1f) =>
+            O(name, "UnityEngine.UI.Slider(onValueChanged=UIMainOptionsPanel_General." + handler + ")").With("m_Max", max);
+
+        /// <summary>Volumes (0-1) and cursor speed, each slider wired to its handler; the language list (its handler added by Init).</summary>
+        static Obj GeneralOptions() => O("General", "UIMainOptionsPanel_General",
+            Slider("sliderGeneral", "OnSliderGeneralChanged"), Slider("sliderMusic", "OnSliderMusicChanged"),
+            Slider("sliderEffects", "OnSliderEffectChanged"), Slider("sliderCursor", "OnSliderSpeedCursorChanged", 100f), Dropdown("dropLanguage"))
+            .With("sliderGeneral_mobile", null).With("sliderMusic_mobile", null).With("sliderEffects_mobile", null);
+
+        /// <summary>Resolution list, quality (levels 0-2 of GameSettings), fullscreen and the keyboard/gamepad input toggles (handlers added by Init).</summary>
+        static Obj PCOptions() => O("PC", "UIMainOptionsPanel_PC", Dropdown("dropResolution"),
+            O("sliderGraphics", "UnityEngine.UI.Slider").With("m_Max", 2f).With("m_Whole", true), O("toggleFullscreen", "UnityEngine.UI.Toggle"),
+            O("toggleInputGroup", "UnityEngine.UI.ToggleGroup"), O("toggleInputKeyboard", "UnityEngine.UI.Toggle"), O("toggleInputGamepad", "UnityEngine.UI.Toggle"));
+
+        /// <summary>The channel store panel (UIShopIAPsScreen, on the main screen: a purchase refreshes UIMainController's
+        /// screen): a box per paid channel with its buy button, price and text; OnEnable hides the owned.</summary>
+        static Obj ShopBox(string name, string handler) => O(name, O("buttonBuy", "UnityEngine.UI.Button(onClick=UIShopIAPsScreen." + handler + ")"),
+            O(name.Replace("Box", "PriceText"), "UnityEngine.UI.Text"), O(name.Replace("Box", "InfoText"), "UnityEngine.UI.Text"));
+
+        /// <summary>The debug overlay of the houses (Game.CheckDebug shows its button for the debug save; the button shows Game's debug panel).</summary>
+        static Obj DebugPanel() => O("DebugInfoManager", "DebugInfoManager",
+            Inactive(O("debugButton", "UnityEngine.UI.Button(onClick=DebugInfoManager.OnDebugButton)")));
 
         /// <summary>Scene names in build order (Scene.buildIndex).</summary>
         public static readonly List<string> BuildOrder = new List<string>
@@ -79,14 +105,17 @@ namespace Host
             {
                 O("UIMainController", "UIMainController",
                     O("uiMain", "UIMain", MenuAnimator,
-                        O("buttonContinue", "UnityEngine.UI.Button"), O("buttonNew", "UnityEngine.UI.Button"), O("buttonLoad", "UnityEngine.UI.Button")),
+                        O("buttonContinue", "UnityEngine.UI.Button"), O("buttonNew", "UnityEngine.UI.Button"), O("buttonLoad", "UnityEngine.UI.Button"),
+                        // Google Play: the sign-in button (its label shows the state) and the achievements button.
+                        O("buttonGoogle", "UnityEngine.UI.Button(onClick=UIMainController.OnSignIn)", O("infoButtonGoogle", "UnityEngine.UI.Text")),
+                        O("buttonAchievements", "UnityEngine.UI.Button(onClick=UIMainController.OnAchievements)"),
+                        O("uiShopIAPs", "UIShopIAPsScreen", O("parentBox", ShopBox("musicBox", "OnButtonMusicChannel"), ShopBox("cookingBox", "OnButtonCookingChannel")))),
                     O("uiLoad", "UIMainLoad", MenuAnimator,
                         Inactive(O("slotPrefab", "UIMainPanelSlot", "UnityEngine.UI.Image", "UnityEngine.UI.Button",
                             O("DisabledMobile", "UnityEngine.UI.Image"), O("buttonLoad", "UnityEngine.UI.Button"), O("buttonDelete", "UnityEngine.UI.Button"))),
                         O("scrollRect", "UnityEngine.RectTransform", "UnityEngine.UI.ScrollRect", "ScrollOptimizer",
                             O("content", "UnityEngine.RectTransform", "UnityEngine.UI.VerticalLayoutGroup"))),
-                    O("uiOptionsGame", "UIMainGameOptions", MenuAnimator,
-                        O("General", "UIMainOptionsPanel_General"), O("PC", "UIMainOptionsPanel_PC")),
+                    O("uiOptionsGame", "UIMainGameOptions", MenuAnimator, GeneralOptions(), PCOptions()),
                     Inactive(O("uiMenuConfirmation", "UIMenuConfirmation"))),
             },
             // Intro: IntroCinematicController plays the clip (a blank clip is one frame long); the skip button starts hidden.
@@ -98,13 +127,14 @@ namespace Host
             },
             // Character creation: the wizard UICCMain and its four step panels, the avatar ("Player", rotated by
             // CharacterCreation; AudioListenerFollower finds it by name), one personality box per perk and one card
-            // per channel. The name step's fields are UICCMain's inputName; the channel name is the channel step's.
+            // per channel. The name step's two fields are UICCMain's inputName and inputChannel and the channel step's
+            // inputChannelName (UICCMain copies between them as if they were two, and StartGame reads what the name step holds).
             ["characterCreation"] = new[]
             {
                 Tagged(O("Main Camera", "UnityEngine.Camera"), "MainCamera"),
                 O("Player", "CharacterCreation", O("customizer", "PlayerCustomizer", O("smc", "SkinnedMeshCombiner", Skeleton("root"), Inactive(Skeleton("originalRoot"))))),
                 O("Canvas", "UnityEngine.Canvas",
-                    O("UICCMain", "UICCMain(inputName=@uiName/inputText, inputChannel=@uiChannels/inputChannelName)",
+                    O("UICCMain", "UICCMain(inputName=@uiName/inputText, inputChannel=@uiName/inputChannelName)",
                         O("uiEditor", "UICCEditor",
                             Inactive(O("originalEditorBox", "UICCEditorBox", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICCEditorBox.OnButtonClicked)",
                                 "UnityEngine.Animator", Inactive(O("selected")))),
@@ -112,7 +142,6 @@ namespace Host
                         Inactive(O("uiPersonality", "UICCPersonality(boxes=*)", O("buttonNext", "UnityEngine.UI.Button"),
                             PerkBox(0), PerkBox(1), PerkBox(2), PerkBox(3), PerkBox(4), PerkBox(5))),
                         Inactive(O("uiChannels", "UICCCanales(boxes=*)", O("buttonNext", "UnityEngine.UI.Button"),
-                            O("inputChannelName", "UnityEngine.UI.InputField"),
                             ChannelCard("Gaming"), ChannelCard("Music"), ChannelCard("Cocina"))),
                         Inactive(O("uiName", "UICCName", O("buttonNext", "UnityEngine.UI.Button"),
                             O("inputText", "UnityEngine.UI.InputField"), O("inputChannelName", "UnityEngine.UI.InputField")))),
