@@ -45,6 +45,7 @@ namespace Host
             O("ObjectsLoaderChannel", "ObjectsLoaderChannel"),
             O("Decorations", "ObjectsLoaderContainer"),
             O("PC", "ObjectsLoaderComputer", "TComputer", "UnityEngine.BoxCollider", "OutlineObject").With("player", null),
+            DebugPanel(),
         };
 
         /// <summary>A channel's room prefab (ObjectsLoaderChannel loads it per house): the channel's objects loader and its shelf
