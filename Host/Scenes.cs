@@ -127,8 +127,9 @@ namespace Host
             },
             // Character creation: the wizard UICCMain and its four step panels, the avatar ("Player", rotated by
             // CharacterCreation; AudioListenerFollower finds it by name), one personality box per perk and one card
-            // per channel. The name step's two fields are UICCMain's inputName and inputChannel and the channel step's
-            // inputChannelName (UICCMain copies between them as if they were two, and StartGame reads what the name step holds).
+            // per channel. UICCMain's inputName and inputChannel are the name step's two fields, and the channel step's
+            // inputChannelName is that same channel field (the copies between the steps change nothing; StartGame reads
+            // what the player typed at the name step).
             ["characterCreation"] = new[]
             {
                 Tagged(O("Main Camera", "UnityEngine.Camera"), "MainCamera"),
