@@ -1,5 +1,5 @@
-// Stand-in for the Android expansion-file (OBB) downloader the project calls: this build never runs
-// on Android, so no expansion file is looked for or fetched.
+// Stand-in for the Android expansion-file (OBB) downloader the project calls: there is no Android
+// external storage on this machine, so no expansion file is looked for or fetched.
 public static class GooglePlayDownloader
 {
     public static bool RunningOnAndroid()
@@ -22,6 +22,6 @@ public static class GooglePlayDownloader
     /// <summary>Starts the download of the expansion file; there is no store to fetch from here.</summary>
     public static void FetchOBB()
     {
-        UnityEngine.Debug.Log("GooglePlayDownloader: no expansion file download outside Android");
+        UnityEngine.Debug.Log("GooglePlayDownloader: no store to download the expansion file from");
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Application, Screen and PlayerPrefs (engine): paths on this machine
-// (UNITY_PERSISTENT_DATA_PATH may point elsewhere), a fixed screen, preferences kept in a file.
+// Stand-in for UnityEngine.Application, Screen and PlayerPrefs (engine): the Android player that the code is
+// built for (UNITY_ANDROID), paths on this machine (UNITY_PERSISTENT_DATA_PATH may point elsewhere), a fixed
+// screen, preferences kept in a file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,7 +20,7 @@ namespace UnityEngine
 
     public class Application
     {
-        public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isPlaying => true;
         public static bool isShowingSplashScreen => false;
         public static string version => "1.0";
