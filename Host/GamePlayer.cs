@@ -1,5 +1,6 @@
 // Runs the game the way a player does: loads a scene of the table and executes typed command lines
-// (call, click, type, key, wait, show, quit). Program (the console start) and the tests both use this class.
+// (call, click, type, key, tap, drag, twist, pinch, wait, show, quit). Program (the console start) and the tests
+// both use this class.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -18,6 +19,9 @@ namespace Host
         readonly TextWriter m_Echo;
         readonly StringBuilder m_Captured = new StringBuilder();
         const int FramesAfterCommand = 1;
+        // Frames over which a drag, twist or pinch moves the fingers; fingers of a twist or pinch this far from its centre.
+        const int GestureFrames = 10;
+        const float FingerSpread = 200f;
         public bool HasQuit { get; private set; }
 
         /// <param name="echo">where printed lines also go as they come (e.g. Console.Out); null: only captured</param>
@@ -27,6 +31,9 @@ namespace Host
             EngineRuntime.Reset();
             EngineRuntime.Output = new Tee(this);
             SceneBuilder.Register();
+            // The project's input settings: the Action button (InputEventManager.OnAction, a tap on the world) is the
+            // left mouse button, which the first finger stands for on a touch screen.
+            EngineRuntime.BindButton("Action", "mouse 0");
         }
 
         class Tee : TextWriter
@@ -78,6 +85,10 @@ namespace Host
                     else Run(() => input.text = cut < 0 ? "" : rest.Substring(cut + 1));
                     break;
                 case "key": EngineRuntime.PressKey(rest); break;
+                case "tap": Run(() => Tap(rest)); break;
+                case "drag": Run(() => Drag(rest)); break;
+                case "twist": Run(() => TwoFingers(rest, "twist DEGREES [X Y]", (deg, f) => Rotate(new Vector2(FingerSpread, 0f), deg * f))); break;
+                case "pinch": Run(() => TwoFingers(rest, "pinch FACTOR [X Y]", (factor, f) => new Vector2(FingerSpread * (1f + (factor - 1f) * f), 0f))); break;
                 case "wait":
                     EngineRuntime.RunSeconds(float.Parse(rest, CultureInfo.InvariantCulture));
                     break;
@@ -171,6 +182,86 @@ namespace Host
             }
             values = result;
             return true;
+        }
+
+        // tap / drag / twist / pinch: fingers on the screen, frame by frame ---------------------------
+
+        /// <summary>Runs a gesture: each frame the fingers' positions (the last frame lifts them).</summary>
+        static void Fingers(List<Vector2[]> frames)
+        {
+            EngineRuntime.Touch(frames);
+            EngineRuntime.Frames(frames.Count);
+        }
+
+        static float[] Numbers(string rest, int min, int max)
+        {
+            string[] parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            var values = new float[parts.Length];
+            for (int i = 0; i < parts.Length; i++)
+                if (!float.TryParse(parts[i], NumberStyles.Float, CultureInfo.InvariantCulture, out values[i])) return null;
+            return parts.Length >= min && parts.Length <= max ? values : null;
+        }
+
+        // tap X Y: one finger down and up at that screen point; tap Path/To/Object: at the object's point on screen
+        // (its collider's centre, else its position) as the main camera shows it.
+        void Tap(string rest)
+        {
+            float[] xy = Numbers(rest, 2, 2);
+            Vector2 point;
+            if (xy != null) point = new Vector2(xy[0], xy[1]);
+            else
+            {
+                GameObject go = FindByPath(rest);
+                if (go == null) { Print("tap: no active object at '" + rest + "' (or expected tap X Y)"); return; }
+                Camera cam = Camera.main;
+                if (cam == null) { Print("tap: no main camera"); return; }
+                Collider col = go.GetComponent<Collider>();
+                Vector3 centre = col is BoxCollider b ? b.center : col is SphereCollider sc ? sc.center : col is CapsuleCollider cc ? cc.center : Vector3.zero;
+                Vector3 screen = cam.WorldToScreenPoint(go.transform.TransformPoint(centre));
+                if (screen.z <= 0f || screen.x < 0f || screen.y < 0f || screen.x > Screen.width || screen.y > Screen.height)
+                {
+                    Print("tap: '" + rest + "' is out of the camera's view (screen point " + screen + ")");
+                    return;
+                }
+                point = screen;
+                Print("tap: " + rest + " at " + point);
+            }
+            Fingers(new List<Vector2[]> { new[] { point }, new[] { point } });
+        }
+
+        // drag X Y DX DY: one finger down at (X, Y), moved by (DX, DY) over the gesture's frames, then lifted.
+        void Drag(string rest)
+        {
+            float[] a = Numbers(rest, 4, 4);
+            if (a == null) { Print("drag: expected drag X Y DX DY"); return; }
+            var frames = new List<Vector2[]>();
+            for (int i = 0; i <= GestureFrames; i++) frames.Add(new[] { new Vector2(a[0] + a[2] * i / GestureFrames, a[1] + a[3] * i / GestureFrames) });
+            frames.Add(frames[frames.Count - 1]);
+            Fingers(frames);
+        }
+
+        static Vector2 Rotate(Vector2 v, float degrees)
+        {
+            float r = degrees * Mathf.Deg2Rad, c = Mathf.Cos(r), s = Mathf.Sin(r);
+            return new Vector2(v.x * c - v.y * s, v.x * s + v.y * c);
+        }
+
+        // twist DEGREES [X Y] / pinch FACTOR [X Y]: two fingers on either side of the point (the screen's centre by
+        // default), turned by the angle (counter-clockwise) or moved apart by the factor over the gesture's frames.
+        // offsetAt(value, f): the second finger's offset from the point when the fraction f (0..1) of the gesture is done.
+        void TwoFingers(string rest, string usage, Func<float, float, Vector2> offsetAt)
+        {
+            float[] a = Numbers(rest, 1, 3);
+            if (a == null || a.Length == 2) { Print(usage.Substring(0, usage.IndexOf(' ')) + ": expected " + usage); return; }
+            Vector2 centre = a.Length == 3 ? new Vector2(a[1], a[2]) : new Vector2(Screen.width / 2f, Screen.height / 2f);
+            var frames = new List<Vector2[]>();
+            for (int i = 0; i <= GestureFrames; i++)
+            {
+                Vector2 off = offsetAt(a[0], i / (float)GestureFrames);
+                frames.Add(new[] { centre - off, centre + off });
+            }
+            frames.Add(frames[frames.Count - 1]);
+            Fingers(frames);
         }
 
         // click / show ----------------------------------------------------------------------------

@@ -1,5 +1,10 @@
-// Stand-in for UnityEngine physics (engine): colliders and rigidbodies hold their settings, and the queries
-// find nothing, since no physics world is simulated. Plane does its real arithmetic.
+// Stand-in for UnityEngine physics (engine): colliders and rigidbodies hold their settings; nothing is
+// simulated. Raycasts test the ray against the boxes of the enabled colliders of active objects (a sphere or
+// capsule by the box around it, a mesh by its mesh's bounds), carried by their transforms. Plane does its real
+// arithmetic.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
@@ -73,12 +78,75 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
+
+        // The collider's box in its object's local space (none: nothing to hit).
+        internal virtual Bounds? LocalBox() => null;
+
+        // Where the ray enters the box (the ray carried into local space, where the box is axis-aligned).
+        internal bool Raycast(Ray ray, float maxDistance, out RaycastHit hit)
+        {
+            hit = default(RaycastHit);
+            Bounds? box = LocalBox();
+            if (box == null) return false;
+            Transform t = transform;
+            Vector3 s = t.lossyScale;
+            if (s.x == 0f || s.y == 0f || s.z == 0f) return false;
+            Quaternion inv = Quaternion.Inverse(t.rotation);
+            Vector3 o = Vector3.Scale(inv * (ray.origin - t.position), new Vector3(1f / s.x, 1f / s.y, 1f / s.z));
+            Vector3 d = Vector3.Scale(inv * ray.direction, new Vector3(1f / s.x, 1f / s.y, 1f / s.z));
+            Vector3 lo = box.Value.min, hi = box.Value.max;
+            float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
+            int axis = -1;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Mathf.Abs(d[i]) < 1e-9f)
+                {
+                    if (o[i] < lo[i] || o[i] > hi[i]) return false;
+                    continue;
+                }
+                float a = (lo[i] - o[i]) / d[i], b = (hi[i] - o[i]) / d[i];
+                if (a > b) { float x = a; a = b; b = x; }
+                if (a > enter) { enter = a; axis = i; }
+                exit = Mathf.Min(exit, b);
+            }
+            // As in the engine, a ray that starts inside the collider does not hit it.
+            if (axis < 0 || enter > exit || enter < 0f || enter > maxDistance) return false;
+            Vector3 n = Vector3.zero;
+            n[axis] = d[axis] > 0f ? -1f : 1f;
+            hit = new RaycastHit
+            {
+                collider = this, distance = enter, point = ray.GetPoint(enter),
+                normal = (t.rotation * new Vector3(n.x / s.x, n.y / s.y, n.z / s.z)).normalized
+            };
+            return true;
+        }
     }
 
-    public class BoxCollider : Collider { public Vector3 center; public Vector3 size = new Vector3(1f, 1f, 1f); }
-    public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
-    public class CapsuleCollider : Collider { public Vector3 center; public float radius = 0.5f; public float height = 2f; public int direction = 1; }
-    public class MeshCollider : Collider { public Mesh sharedMesh; }
+    public class BoxCollider : Collider
+    {
+        public Vector3 center; public Vector3 size = new Vector3(1f, 1f, 1f);
+        internal override Bounds? LocalBox() => new Bounds(center, size);
+    }
+    public class SphereCollider : Collider
+    {
+        public Vector3 center; public float radius = 0.5f;
+        internal override Bounds? LocalBox() => new Bounds(center, Vector3.one * radius * 2f);
+    }
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center; public float radius = 0.5f; public float height = 2f; public int direction = 1;
+        internal override Bounds? LocalBox()
+        {
+            Vector3 size = Vector3.one * radius * 2f;
+            size[direction] = Mathf.Max(height, radius * 2f);
+            return new Bounds(center, size);
+        }
+    }
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh;
+        internal override Bounds? LocalBox() => sharedMesh != null ? sharedMesh.bounds : (Bounds?)null;
+    }
 
     public class Collider2D : Behaviour
     {
@@ -117,8 +185,9 @@ namespace UnityEngine
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
-            hitInfo = default(RaycastHit);
-            return false;
+            RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+            hitInfo = hits.Length > 0 ? hits.OrderBy(h => h.distance).First() : default(RaycastHit);
+            return hits.Length > 0;
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
@@ -132,9 +201,14 @@ namespace UnityEngine
             return Raycast(ray, out hit, maxDistance, layerMask);
         }
 
+        // Every enabled collider of an active object on a layer of the mask that the ray meets within maxDistance.
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
-            return new RaycastHit[0];
+            var hits = new List<RaycastHit>();
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, maxDistance, out RaycastHit hit))
+                    hits.Add(hit);
+            return hits.ToArray();
         }
     }
 

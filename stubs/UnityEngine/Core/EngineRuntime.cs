@@ -12,6 +12,9 @@
 //   PrefabBuilder              Func<string,Object>: what Resources.Load(path) gives when the host knows it
 //   CreateAsset(name, build)   a prefab-like GameObject outside the scene (no messages) built by `build`
 //   PressKey(name)             hold a KeyCode (by name) or an input button/axis name down for the next frame
+//   Touch(frames)              the fingers on the screen in the next frames: one array of finger positions a
+//                              frame (Began on a finger's first frame, Ended on its last, Moved or Stationary)
+//   BindButton(name, keys)     the project's input settings: the button is down while one of its keys is
 //   Click(go)                  pointer down, up and click on go through ExecuteEvents (true if handled)
 //   Output                     where Debug.* prints (default Console.Out)
 //   QuitRequested, Quit()      Application.Quit was called / send OnApplicationQuit
@@ -463,6 +466,8 @@ namespace UnityEngine.Internal
 
         // Input and clicks --------------------------------------------------------------------
         public static void PressKey(string name) => Input.Feed(name);
+        public static void Touch(IEnumerable<Vector2[]> frames) => Input.FeedTouches(frames);
+        public static void BindButton(string name, params string[] keys) => Input.s_Buttons[name] = keys;
 
         public static bool Click(GameObject go)
         {

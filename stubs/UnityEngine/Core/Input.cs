@@ -1,7 +1,11 @@
 // Stand-in for UnityEngine.Input, KeyCode, Touch and TouchPhase (engine): answers from what the host feeds
-// (EngineRuntime.PressKey): a key or button held down for one frame; no touches, a still mouse.
+// (EngineRuntime.PressKey, EngineRuntime.Touch): a key or button held down for one frame, and the fingers on
+// the screen frame by frame. As on a touch device, the first finger moves the mouse position and stands for
+// the left mouse button; a button of the project's input settings (EngineRuntime.BindButton) is down while
+// one of its keys is.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -19,10 +23,20 @@ namespace UnityEngine
         static readonly HashSet<string> s_Next = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         static HashSet<string> s_Held = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         static HashSet<string> s_Up = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        internal static readonly Dictionary<string, string[]> s_Buttons = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
+        // Fed frames of finger positions (index = finger), the current frame's, and the touches they make.
+        static readonly Queue<Vector2[]> s_TouchFrames = new Queue<Vector2[]>();
+        static Vector2[] s_Fingers = new Vector2[0];
+        static Touch[] s_Touches = new Touch[0];
+        static Vector2? s_Mouse;
 
         internal static void Feed(string name)
         {
             s_Next.Add(Enum.TryParse(name, true, out KeyCode k) ? k.ToString() : name);
+        }
+        internal static void FeedTouches(IEnumerable<Vector2[]> frames)
+        {
+            foreach (Vector2[] f in frames) s_TouchFrames.Enqueue(f);
         }
         internal static void BeginFrame()
         {
@@ -30,30 +44,55 @@ namespace UnityEngine
             s_Up.ExceptWith(s_Next);
             s_Held = new HashSet<string>(s_Next, StringComparer.OrdinalIgnoreCase);
             s_Next.Clear();
+
+            // A finger begins on the frame it comes down, ends on its last frame, and between moves or stays.
+            Vector2[] prev = s_Fingers;
+            s_Fingers = s_TouchFrames.Count > 0 ? s_TouchFrames.Dequeue() : new Vector2[0];
+            Vector2[] next = s_TouchFrames.Count > 0 ? s_TouchFrames.Peek() : new Vector2[0];
+            s_Touches = new Touch[s_Fingers.Length];
+            for (int i = 0; i < s_Fingers.Length; i++)
+            {
+                bool began = i >= prev.Length;
+                Vector2 delta = began ? Vector2.zero : s_Fingers[i] - prev[i];
+                TouchPhase phase = began ? TouchPhase.Began : i >= next.Length ? TouchPhase.Ended
+                    : delta != Vector2.zero ? TouchPhase.Moved : TouchPhase.Stationary;
+                s_Touches[i] = new Touch { position = s_Fingers[i], deltaPosition = delta, phase = phase };
+            }
+            if (s_Fingers.Length > 0) s_Mouse = s_Fingers[0];
         }
-        internal static void Reset() { s_Next.Clear(); s_Held.Clear(); s_Up.Clear(); }
+        internal static void Reset() { s_Next.Clear(); s_Held.Clear(); s_Up.Clear(); s_TouchFrames.Clear(); s_Fingers = new Vector2[0]; s_Touches = new Touch[0]; s_Mouse = null; }
 
         static string Name(KeyCode k) => k.ToString();
         static string Name(string key) => Enum.TryParse(key.Replace(" ", ""), true, out KeyCode k) ? k.ToString() : key;
 
-        public static bool GetKey(KeyCode key) => s_Held.Contains(Name(key));
-        public static bool GetKeyDown(KeyCode key) => s_Held.Contains(Name(key));
-        public static bool GetKeyUp(KeyCode key) => s_Up.Contains(Name(key));
-        public static bool GetKey(string name) => s_Held.Contains(Name(name));
-        public static bool GetKeyDown(string name) => s_Held.Contains(Name(name));
-        public static bool GetKeyUp(string name) => s_Up.Contains(Name(name));
-        public static bool GetButton(string buttonName) => s_Held.Contains(buttonName);
-        public static bool GetButtonDown(string buttonName) => s_Held.Contains(buttonName);
-        public static bool GetButtonUp(string buttonName) => s_Up.Contains(buttonName);
+        // The first finger stands for the left mouse button: down as it begins, up as it ends.
+        static bool FingerMouse(string name, TouchPhase? phase) =>
+            name == "Mouse0" && s_Touches.Length > 0 && (phase == null || s_Touches[0].phase == phase);
+        static bool Held(string name) => s_Held.Contains(name) || FingerMouse(name, null);
+        static bool Down(string name) => s_Held.Contains(name) || FingerMouse(name, TouchPhase.Began);
+        static bool Up(string name) => s_Up.Contains(name) || FingerMouse(name, TouchPhase.Ended);
+        static bool Button(string button, Func<string, bool> state) =>
+            state(button) || s_Buttons.TryGetValue(button, out string[] keys) && keys.Any(k => state(Name(k)));
+
+        public static bool GetKey(KeyCode key) => Held(Name(key));
+        public static bool GetKeyDown(KeyCode key) => Down(Name(key));
+        public static bool GetKeyUp(KeyCode key) => Up(Name(key));
+        public static bool GetKey(string name) => Held(Name(name));
+        public static bool GetKeyDown(string name) => Down(Name(name));
+        public static bool GetKeyUp(string name) => Up(Name(name));
+        public static bool GetButton(string buttonName) => Button(buttonName, Held);
+        public static bool GetButtonDown(string buttonName) => Button(buttonName, Down);
+        public static bool GetButtonUp(string buttonName) => Button(buttonName, Up);
         public static float GetAxis(string axisName) => s_Held.Contains(axisName) ? 1f : 0f;
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static bool anyKeyDown => s_Held.Count > 0;
-        public static Vector3 mousePosition => new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        public static bool anyKeyDown => s_Held.Count > 0 || FingerMouse("Mouse0", TouchPhase.Began);
+        // Where the first finger is or was last; the screen's centre before any touch.
+        public static Vector3 mousePosition => s_Mouse.HasValue ? (Vector3)s_Mouse.Value : new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
         public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static Touch[] touches => new Touch[0];
-        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
+        public static Touch[] touches => (Touch[])s_Touches.Clone();
+        public static Touch GetTouch(int index) => index >= 0 && index < s_Touches.Length ? s_Touches[index] : throw new ArgumentException("Index out of bounds.");
         public static string[] GetJoystickNames() => new string[0];
     }
 
