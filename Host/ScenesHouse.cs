@@ -39,7 +39,7 @@ namespace Host
             O("Door", "UnityEngine.Animator", "Door"),
             O("SelfieCamera", "UnityEngine.Camera", "SelfieCamera"),
             O("GenerateYoutubers", "GenerateYoutubers"),
-            O("CameraControllers", "CameraControllers", Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove").With("target", null), "MainCamera")),
+            O("CameraControllers", "CameraControllers", Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove").With("target", null).With("m_LocalRotation", UnityEngine.Quaternion.Euler(45f, 0f, 0f)), "MainCamera")),
             // What ObjectsLoader.InitScene finds: the channel room loader (its anchors get the channel's room prefab,
             // ChannelRoom), the decoration anchors and the PC of group 0 (the group a new game's tech is in).
             O("ObjectsLoaderChannel", "ObjectsLoaderChannel"),

@@ -3,7 +3,6 @@
 // graphics that take raycasts, by their rects laid out on the screen from their anchors, pivot, anchored
 // position, size and scale under a screen-space canvas that covers the screen, topmost first.
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
@@ -46,23 +45,20 @@ namespace UnityEngine.EventSystems
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
-            Vector2 p = eventData.position;
-            var hits = new List<(Graphic g, Canvas root, int[] depth)>();
-            foreach (Graphic g in FindObjectsOfType<Graphic>())
-            {
-                if (!g.isActiveAndEnabled || !g.raycastTarget || !BlocksRaycasts(g.transform)) continue;
-                Canvas canvas = g.canvas;
-                if (canvas == null || !canvas.isActiveAndEnabled) continue;
-                Canvas root = canvas.rootCanvas;
-                if (root.renderMode == RenderMode.WorldSpace || !(ScreenRect(g.transform, root.transform, out Vector2 o, out Vector2 k) is Rect local)) continue;
-                if (p.x >= o.x + k.x * local.xMin && p.x <= o.x + k.x * local.xMax && p.y >= o.y + k.y * local.yMin && p.y <= o.y + k.y * local.yMax)
-                    hits.Add((g, root, Depth(g.transform, root.transform)));
-            }
+            var hits = new List<(GameObject go, int sortingOrder, int order)>();
+            int order = 0;
+            foreach (Canvas canvas in FindObjectsOfType<Canvas>())
+                if (canvas.isActiveAndEnabled && canvas.rootCanvas == canvas && canvas.renderMode != RenderMode.WorldSpace)
+                {
+                    Vector2 half = new Vector2(Screen.width / 2f, Screen.height / 2f);
+                    Under(canvas.transform, new Rect(-half.x, -half.y, Screen.width, Screen.height), half, Vector2.one, true, canvas.sortingOrder, eventData.position, hits, ref order);
+                }
             // Topmost first: the canvas sorted last, then what is drawn last (later in the hierarchy).
-            hits.Sort((a, b) => a.root.sortingOrder != b.root.sortingOrder ? b.root.sortingOrder.CompareTo(a.root.sortingOrder) : -Compare(a.depth, b.depth));
+            hits.Sort((a, b) => a.sortingOrder != b.sortingOrder ? b.sortingOrder.CompareTo(a.sortingOrder) : b.order.CompareTo(a.order));
             for (int i = 0; i < hits.Count; i++)
-                raycastResults.Add(new RaycastResult { gameObject = hits[i].g.gameObject, index = i, depth = hits[i].depth.Length, sortingOrder = hits[i].root.sortingOrder, worldPosition = p });
+                raycastResults.Add(new RaycastResult { gameObject = hits[i].go, index = i, depth = hits[i].order, sortingOrder = hits[i].sortingOrder, worldPosition = eventData.position });
         }
+
         // Whether the pointer (the mouse, or on a touch screen the first finger) is over UI.
         public bool IsPointerOverGameObject()
         {
@@ -71,49 +67,34 @@ namespace UnityEngine.EventSystems
             return results.Count > 0;
         }
 
-        // The rect in its own units (pivot at 0) and its mapping to the screen (origin of the pivot, scale), the root
-        // canvas covering the screen (an object without a RectTransform lays out as a default one); null when it is
-        // not under the canvas.
-        static Rect? ScreenRect(Transform t, Transform root, out Vector2 origin, out Vector2 scale)
+        // Walks the active objects under a canvas in drawing order, each laid out in its parent's rect (its rect in its
+        // own units, pivot at 0, mapped to the screen by origin + scale * point; an object without a RectTransform lays
+        // out as a default one), and gathers the graphics that take raycasts and hold the point.
+        static void Under(Transform t, Rect rect, Vector2 origin, Vector2 scale, bool blocks, int sortingOrder, Vector2 p,
+            List<(GameObject, int, int)> hits, ref int order)
         {
-            origin = scale = Vector2.one;
-            if (t == null) return null;
-            if (t == root)
+            List<Component> comps = t.gameObject.m_Components;
+            foreach (Component c in comps)
+                if (c is CanvasGroup group && !c.m_Destroyed && group.enabled) blocks = group.blocksRaycasts && (blocks || group.ignoreParentGroups);
+            bool inside = p.x >= origin.x + scale.x * rect.xMin && p.x <= origin.x + scale.x * rect.xMax
+                && p.y >= origin.y + scale.y * rect.yMin && p.y <= origin.y + scale.y * rect.yMax;
+            order++;
+            if (blocks && inside)
+                foreach (Component c in comps)
+                    if (c is Graphic g && !c.m_Destroyed && g.enabled && g.raycastTarget) hits.Add((t.gameObject, sortingOrder, order));
+            for (int i = 0; i < t.childCount; i++)
             {
-                origin = new Vector2(Screen.width / 2f, Screen.height / 2f);
-                return new Rect(-origin.x, -origin.y, Screen.width, Screen.height);
+                Transform c = t.GetChild(i);
+                if (!c.gameObject.activeSelf) continue;
+                RectTransform rt = c as RectTransform;
+                Vector2 half = new Vector2(0.5f, 0.5f), anchorMin = rt != null ? rt.anchorMin : half, anchorMax = rt != null ? rt.anchorMax : half;
+                Vector2 pivot = rt != null ? rt.pivot : half, sizeDelta = rt != null ? rt.sizeDelta : new Vector2(100f, 100f);
+                Vector2 amin = rect.min + Vector2.Scale(rect.size, anchorMin), amax = rect.min + Vector2.Scale(rect.size, anchorMax);
+                Vector2 size = sizeDelta + (amax - amin);
+                Vector2 at = amin + Vector2.Scale(amax - amin, pivot) + (Vector2)c.localPosition;
+                Under(c, new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y), origin + Vector2.Scale(scale, at), Vector2.Scale(scale, c.localScale),
+                    blocks, sortingOrder, p, hits, ref order);
             }
-            if (!(ScreenRect(t.parent, root, out Vector2 po, out Vector2 pk) is Rect pr)) return null;
-            RectTransform rt = t as RectTransform;
-            Vector2 half = new Vector2(0.5f, 0.5f), anchorMin = rt != null ? rt.anchorMin : half, anchorMax = rt != null ? rt.anchorMax : half;
-            Vector2 pivot = rt != null ? rt.pivot : half, sizeDelta = rt != null ? rt.sizeDelta : new Vector2(100f, 100f);
-            Vector2 amin = pr.min + Vector2.Scale(pr.size, anchorMin), amax = pr.min + Vector2.Scale(pr.size, anchorMax);
-            Vector2 size = sizeDelta + (amax - amin);
-            Vector2 at = amin + Vector2.Scale(amax - amin, pivot) + (Vector2)t.localPosition;
-            origin = po + Vector2.Scale(pk, at);
-            scale = Vector2.Scale(pk, t.localScale);
-            return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
-        }
-        static bool BlocksRaycasts(Transform t)
-        {
-            for (; t != null; t = t.parent)
-            {
-                CanvasGroup g = t.GetComponent<CanvasGroup>();
-                if (g != null && g.enabled && !g.blocksRaycasts) return false;
-                if (g != null && g.enabled && g.ignoreParentGroups) return true;
-            }
-            return true;
-        }
-        static int[] Depth(Transform t, Transform root)
-        {
-            var path = new List<int>();
-            for (; t != null && t != root; t = t.parent) path.Insert(0, t.GetSiblingIndex());
-            return path.ToArray();
-        }
-        static int Compare(int[] a, int[] b)
-        {
-            for (int i = 0; i < a.Length && i < b.Length; i++) if (a[i] != b[i]) return a[i].CompareTo(b[i]);
-            return a.Length.CompareTo(b.Length);
         }
 
         protected override void OnEnable() { base.OnEnable(); s_Systems.Remove(this); s_Systems.Add(this); }
