@@ -43,7 +43,9 @@ namespace Host
         {
             if (!Scenes.Table.TryGetValue(name, out Obj[] roots)) return false;
             var made = new List<GameObject>();
+            s_Depth++;
             var rootObjects = roots.Select(r => Create(r, null, made)).ToList();
+            Built();
             Fill(made);
             for (int i = 0; i < roots.Length; i++) rootObjects[i].SetActive(roots[i].Active);
             return true;
@@ -57,7 +59,9 @@ namespace Host
             GameObject go = EngineRuntime.CreateAsset(spec.Name, g =>
             {
                 var made = new List<GameObject> { g };
+                s_Depth++;
                 Populate(g, spec, made);
+                Built();
                 Fill(made);
                 g.SetActive(spec.Active);
             });
@@ -124,7 +128,8 @@ namespace Host
         /// <summary>
         /// A value the scene gives a field (as the editor's inspector does): "@" the object itself (or its component of
         /// the field's type), "@Path/From/Here" an object below, "*" every component of the element type below (arrays,
-        /// lists), "Type.Method[:arg]" a listener on a UnityEvent (the nearest such component upwards), else a plain value.
+        /// lists), "Type.Method[:arg]" a listener on a UnityEvent (the nearest such component upwards, else the first under
+        /// the same root), else a plain value.
         /// </summary>
         static void Assign(Component c, string field, string value)
         {
@@ -166,6 +171,18 @@ namespace Host
             }).ToArray(),
         };
 
+        // A listener whose target is not above its event's owner targets that component elsewhere under the same root (as the
+        // editor may wire any object of the scene or prefab): it is wired once the outermost scene or prefab is built.
+        static int s_Depth;
+        static readonly List<Action> s_Late = new List<Action>();
+        static void Built()
+        {
+            if (--s_Depth > 0) return;
+            List<Action> late = new List<Action>(s_Late);
+            s_Late.Clear();
+            foreach (Action a in late) a();
+        }
+
         static void AddListener(object unityEvent, Transform from, string value)
         {
             string[] parts = value.Split(':');
@@ -173,6 +190,8 @@ namespace Host
             Type targetType = Resolve(parts[0].Substring(0, dot));
             Component target = null;
             for (Transform t = from; t != null && target == null; t = t.parent) target = t.GetComponent(targetType);
+            if (target == null && s_Depth > 0) { s_Late.Add(() => AddListener(unityEvent, from, value)); return; }
+            if (target == null) target = from.root.GetComponentInChildren(targetType, true);
             MethodInfo m = targetType.GetMethods().First(x => x.Name == parts[0].Substring(dot + 1) && x.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
             object[] args = parts.Length > 1 ? new[] { Convert(parts[1], m.GetParameters()[0].ParameterType) } : new object[0];
             var call = new PersistentCall { Run = () => m.Invoke(target, args) };

@@ -1,5 +1,5 @@
-// The persistent interface root of the houses (CommonClon: Game, UIController with the HUD, tutorial and screen
-// canvases, UISpawner) and the HUD's parts.
+// The persistent interface root (CommonClon: Game, UIController with the HUD, tutorial and screen canvases, UISpawner),
+// a copy of which stands in the main menu and in each house, and the HUD's parts.
 using System.Linq;
 
 namespace Host
@@ -13,9 +13,16 @@ namespace Host
             return o;
         }
 
+        /// <summary>A screen prefab (a UIGenericScreen that UIController loads from "New_GUI/..."): closing it reopens its
+        /// parentScreen, Empty here; a screen with a parent sets it after, e.g. <c>.With("parentScreen", UIController.EPopup.Channel)</c>.</summary>
+        public static Obj Screen(string name, params object[] parts) => O(name, parts).With("parentScreen", UIController.EPopup.Empty);
+
         /// <summary>The tutorial overlay: three tooltip slots (UITutorial.ShowTooltip clamps to 0..2), each with its texts,
-        /// objective box and objective template (a Text with an animator and a "TextComplete" Text).</summary>
-        static Obj Tutorial() => O("UITutorial", "UITutorial")
+        /// objective box and objective template (a Text with an animator and a "TextComplete" Text); the popup holds its
+        /// title, text and accept button, so they hide with it.</summary>
+        static Obj Tutorial() => O("UITutorial", "UITutorial",
+                Inactive(O("popup", O("popuptitleBox", O("popuptitle", "UnityEngine.UI.Text")), O("popupText", "UnityEngine.UI.Text"),
+                    O("buttonAccept", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UITutorial.ButtonPopupOK)"))))
             .With("tooltips", Many(3, i => O("tooltip" + i)))
             .With("tooltipstitleBox", Many(3, i => O("tooltipTitleBox" + i)))
             .With("tooltipstitle", Many(3, i => O("tooltipTitle" + i, "UnityEngine.UI.Text")))
@@ -49,26 +56,74 @@ namespace Host
             return o;
         }
 
-        /// <summary>The HUD (UIController.uiGame): user info, recording bar, missions, and one options button (and bar) per UIGame.HUDOptions.</summary>
+        /// <summary>UIBubble's emoticons (blank), one for each index the code shows (UIBubble.SPRITE_*, 0..22).</summary>
+        static UnityEngine.Sprite[] BubbleSprites() =>
+            Enumerable.Range(0, UIBubble.SPRITE_HEART_BREAK + 1).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder("emoticon" + i, typeof(UnityEngine.Sprite))).ToArray();
+
+        /// <summary>A HUD flash that the code triggers ("Good"/"Bad") when a value changes.</summary>
+        static Obj Effect(string name) => O(name, "UnityEngine.Animator");
+
+        /// <summary>The floating number of a money, views or subscriber change (the UIHUDEffectText prefab, cloned under the value's text).</summary>
+        static Obj EffectText() => O("UIHUDEffectText", "UnityEngine.UI.Text", "UIHUDEffectText(numberLabel=@)");
+
+        /// <summary>The HUD (UIController.uiGame): user info, recording bar (its pause button opens the pause menu), value
+        /// flashes, the video box (cards cloned from originalBoxVideo), missions, and one options button (and bar button) per
+        /// UIGame.HUDOptions, each calling its UIUserInfo handler.</summary>
         static Obj HUD()
         {
+            string[] handlers = { "OnButtonStatsClicked", "OnButtonTalentsClicked", "OnButtonCardsClicked", "OnMyChannelButtonClicked",
+                "OnButtonWeeklyExpensesClicked", "OpenMissions", "OpenNetworks" };   // Profile, Talents, Cards, Channel, Money, Missions, Bussiness
             string[] options = System.Enum.GetNames(typeof(UIGame.HUDOptions));
-            return O("UIGame", "UIGame", O("userInfo", "UIUserInfo"), O("uiRec", "UIRec"), Missions())
-                .With("buttonBoxOptions", options.Select(n => O("button" + n, "UnityEngine.UI.Image", "UnityEngine.UI.Button")).ToArray())
-                .With("buttonBoxOptionsBar", options.Select(n => O("bar" + n, "UnityEngine.UI.Image", "UnityEngine.UI.Button")).ToArray());
+            Obj[] Buttons(string prefix) => options.Select((n, i) =>
+                O(prefix + n, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIUserInfo." + handlers[i] + ")")).ToArray();
+            return O("UIGame", "UIGame",
+                    O("userInfo", "UIUserInfo", Effect("animMoneyEffect"), Effect("animEffectEXP")).With("UIHUDEffectText", EffectText()),
+                    O("uiRec", "UIRec", Effect("subsEffect"), Effect("viewsEffect"),
+                        O("buttonPause", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRec.ShowPause)")).With("UIHUDEffectText", EffectText()),
+                    Effect("animEffectContent"), Effect("animEffectPublications"), Effect("animEffectEvents"),
+                    O("goBoxVideos", O("uiBoxVideos", "UIGameBoxVideosControl", O("trContent"), Inactive(O("originalBoxVideo", "UIGameBoxVideo")))),
+                    O("uiBoxMobile", "UIGameBoxMobile", O("content")),
+                    Missions())
+                .With("buttonBoxOptions", Buttons("button")).With("buttonBoxOptionsBar", Buttons("bar"));
         }
 
-        /// <summary>The persistent interface root (CommonClon with Game, the HUD and UISpawner).</summary>
+        /// <summary>The popups of UIController, hidden until shown.</summary>
+        static Obj[] Popups() => new[]
+        {
+            Inactive(O("popBi", "UIGenericPopup")), Inactive(O("popupMark", "UIGenericPopup")), Inactive(O("popLevelup", "UIGenericPopupLevelup", O("content"))),
+            Inactive(O("popRival", "UIGenericPopupRival", O("content"))), Inactive(O("popMiniHistorias", "UIGenericPopupMiniHistoria")),
+            Inactive(O("globalAlertPopup", "UIMenuConfirmation")),
+        };
+
+        /// <summary>The radial menu spawner with the reward icons that fly to the HUD (UIExpParticlesFX pools copies of its
+        /// originalPrefab) and the relationship box.</summary>
+        static Obj SpawnerWithEffects()
+        {
+            Obj spawner = Spawner();
+            spawner.Children.Add(O("uiExpParticles", "UnityEngine.RectTransform", "UIExpParticlesFX",
+                O("originalPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.Animator", "ParticleFX")));
+            spawner.Children.Add(O("uiBoxRelacioStatus", "UIBoxRelacioStatus", O("content")));
+            spawner.Children.First(c => c.Name == "originalCircularPanel").With("queEs", null);
+            return spawner;
+        }
+
+        /// <summary>
+        /// The persistent interface root (CommonClon with Game, the HUD and UISpawner). It is a prefab, so it refers to nothing
+        /// of the scene it stands in: what Game finds while loading (door, cameras, ...) is None, the selfie camera is its own
+        /// (hidden until a selfie). Game carries the event manager, which the HUD's Awake subscribes to when the root wakes.
+        /// </summary>
         static Obj Common() => O("Common", "CommonClon",
-            O("Game", "Game").With("player", new PlayerStateManager[1]).With("prefabPlayer", Player())
-                .With("momReference", null).With("companionReference", null).With("loverReference", null),
+            O("Game", "Game", "EventMessagingManager").With("player", new PlayerStateManager[1]).With("prefabPlayer", Player())
+                .With("momReference", null).With("companionReference", null).With("loverReference", null)
+                .With("door", null).With("youtubeGen", null).With("cameras", null).With("itemsAssigner", null).With("box", null),
             O("UIController", "UIController",
                 Canvas("canvasHUD", HUD()),
                 Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad")),
                 Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator"))),
                 Canvas("canvasScreens"),
-                Canvas("canvasPopups"),
-                Canvas("canvasTutorial", Tutorial())),
-            Spawner());
+                Canvas("canvasPopups", Popups()),
+                Canvas("canvasTutorial", Tutorial()),
+                Inactive(O("selfieCamera", "UnityEngine.Camera", "SelfieCamera"))),
+            SpawnerWithEffects());
     }
 }

@@ -11,7 +11,7 @@ namespace Host
             O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator",
                 O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"))),
             O("soundManager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")),
-            O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))));
+            O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))).With("sprites", BubbleSprites()));
 
         /// <summary>n objects made by make(i) (array fields of the scene).</summary>
         static Obj[] Many(int n, System.Func<int, Obj> make) => Enumerable.Range(0, n).Select(make).ToArray();
@@ -37,7 +37,6 @@ namespace Host
                 O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
                     O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
             O("Door", "UnityEngine.Animator", "Door"),
-            O("SelfieCamera", "UnityEngine.Camera", "SelfieCamera"),
             O("GenerateYoutubers", "GenerateYoutubers"),
             O("CameraControllers", "CameraControllers", O("mainCamera", "UnityEngine.Camera", "CameraMove")),
             // What ObjectsLoader.InitScene finds: the channel room loader (its anchors get the channel's room prefab,
