@@ -43,7 +43,7 @@ namespace Host
             "UnityEngine.UI.Button(onClick=UICCCanalesBox.OnClick)", "UnityEngine.Animator", O("hoverText", "UnityEngine.UI.Text", "UnityEngine.Animator"));
 
         /// <summary>The pause menu (UIController.ShowPause loads it from New_GUI/UIOptions/UIOptions): save, options and exit.</summary>
-        static Obj PauseMenu() => O("UIOptions", "UnityEngine.Animator", "UIOptionsScreen",
+        static Obj PauseMenu() => Screen("UIOptions", "UnityEngine.Animator", "UIOptionsScreen",
             O("gameOptions", "UIMainGameOptions", O("panelGeneral", "UIMainOptionsPanel_General",
                 O("dropLanguage", "UnityEngine.UI.Dropdown", O("captionText", "UnityEngine.UI.Text")))));
 
@@ -77,6 +77,7 @@ namespace Host
             // UIMainScreen plays "in"/"out" on its Animator; UIMainLoad needs its slot prefab with "DisabledMobile".
             ["main"] = new[]
             {
+                Common(),   // its CommonClon.Check hides the persistent root's children (HUD, Game: the clock) in the menu
                 O("UIMainController", "UIMainController",
                     O("uiMain", "UIMain", MenuAnimator,
                         O("buttonContinue", "UnityEngine.UI.Button"), O("buttonNew", "UnityEngine.UI.Button"), O("buttonLoad", "UnityEngine.UI.Button")),
