@@ -1,0 +1,75 @@
+// Issue 9, the HUD: money, XP and subscriber changes complete and show on the HUD, its buttons reach their handlers,
+// its pause button pauses until Continue, and quitting to the menu leaves no house HUD or clock running under it.
+using DAO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("engine")]
+    public class HudTests
+    {
+        [Fact]
+        public void ValueChangesCompleteOnTheHudAndItsButtonsReachTheirHandlers()
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Hud Tester", out _);
+            string log = p.Do("wait 1");
+            // A reward as the game gives it: the icon flies to the money box, then the money is added.
+            UISpawner.StartExpFX(Game.instance.player[0].transform.position, () => Engine.Get().AddMoney(50),
+                YoutubersEnums.FXType.money, UIController.instance.uiGame.uiMoneyBox, true);
+            log += p.Do("wait 3");
+            Engine.Get().youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(2));
+            ChannelDAO.IncreaseChannelSubscribers(ChannelDAO.getChannel(), 30);
+            string shown = p.Do("wait 3") + p.Do("show");
+            Assert.DoesNotContain("Exception", log + shown);
+            Assert.Contains("userInfo/textMoney [Text] \"$150\"", shown);
+            Assert.Contains("userInfo/textLevel [Text] \"2\"", shown);
+            Assert.Contains("uiRec/subscribers [Text] \"30\"", shown);
+            Assert.DoesNotContain("UITutorial/popup", shown);   // the accepted welcome popup hides with its text and button
+
+            // The money button of the HUD's bar opens the weekly expenses screen (the screen itself comes with its job).
+            p.Do("click Common/UIController/canvasHUD/UIGame/barMoney");
+            Assert.True(UIController.instance.screenTimeTable.ContainsKey(UIController.EPopup.WeeklyExpenses));
+            p.Quit();
+        }
+
+        [Fact]
+        public void TheHudPauseButtonPausesUntilContinueTwiceInARow()
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Pause Tester", out _);
+            p.Do("wait 1");
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.Contains("UIREC showpause", p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause"));
+                float day = Engine.Get().current_day;
+                p.Do("wait 5");
+                Assert.True(UIController.instance.IsPauseActive(), "the pause menu closed by itself");
+                Assert.Equal(day, Engine.Get().current_day);
+                p.Do("call UIOptionsScreen.OnButtonContinue");
+                Assert.False(UIController.instance.IsPauseActive());
+                p.Do("wait 2");
+                Assert.True(Engine.Get().current_day > day, "the clock did not run after Continue");
+            }
+            p.Quit();
+        }
+
+        [Fact]
+        public void QuittingToTheMenuLeavesNoHudAndStopsTheClock()
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Menu Tester", out _);
+            p.Do("wait 2");
+            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause");
+            p.Do("call UIOptionsScreen.OnButtonExit");
+            p.Do("call UIOptionsScreen.OnAcceptExitButton");
+            Assert.Contains("loadOperation finished Descarga: main", p.Do("wait 6"));
+            float day = Engine.Get().current_day;
+            string shown = p.Do("wait 10") + p.Do("show");
+            Assert.Contains("UIMainController/uiMain/buttonContinue", shown);
+            Assert.DoesNotContain("Common/", shown);
+            Assert.Null(Object.FindObjectOfType<UIGame>());
+            Assert.Equal(day, Engine.Get().current_day);
+            p.Quit();
+        }
+    }
+}
