@@ -103,7 +103,7 @@ namespace Host
             spawner.Children.Add(O("uiExpParticles", "UnityEngine.RectTransform", "UIExpParticlesFX",
                 O("originalPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.Animator", "ParticleFX")));
             spawner.Children.Add(O("uiBoxRelacioStatus", "UIBoxRelacioStatus", O("content")));
-            spawner.Children.First(c => c.Name == "originalCircularPanel").With("queEs", null);
+            spawner.Children.FirstOrDefault(c => c.Name == "originalCircularPanel")?.With("queEs", null);   // a prefab has no scene object to point at
             return spawner;
         }
 
