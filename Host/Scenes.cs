@@ -47,6 +47,29 @@ namespace Host
             O("gameOptions", "UIMainGameOptions", O("panelGeneral", "UIMainOptionsPanel_General",
                 O("dropLanguage", "UnityEngine.UI.Dropdown", O("captionText", "UnityEngine.UI.Text")))));
 
+        /// <summary>
+        /// The parts of the table, one file a part: each adds its house objects to HouseObjects (after the house's own,
+        /// ScenesHouse.cs), its prefabs to Prefabs and its scenes to Table; then the six houses are built.
+        /// </summary>
+        static Scenes()
+        {
+            ChannelRooms();
+            AddVideo(); AddChannel(); AddCollections(); AddCooking(); AddDaily(); AddHome(); AddSocial(); AddEvents(); AddProgress();
+            for (int house = 0; house < 6; house++) Table["habitacio_marc_house" + house] = House();
+        }
+        static partial void AddVideo();
+        static partial void AddChannel();
+        static partial void AddCollections();
+        static partial void AddCooking();
+        static partial void AddDaily();
+        static partial void AddHome();
+        static partial void AddSocial();
+        static partial void AddEvents();
+        static partial void AddProgress();
+
+        /// <summary>House objects that the parts add.</summary>
+        static readonly List<Obj> HouseObjects = new List<Obj>();
+
         /// <summary>Scene names in build order (Scene.buildIndex).</summary>
         public static readonly List<string> BuildOrder = new List<string>
         {
@@ -122,12 +145,6 @@ namespace Host
                         O("acceptButton", "UnityEngine.UI.Button(onClick=UIBackToMenu.OnButtonAccept)"),
                         O("cancelButton", "UnityEngine.UI.Button(onClick=UIBackToMenu.OnButtonCancel)")))),
             },
-            ["habitacio_marc_house0"] = House(),
-            ["habitacio_marc_house1"] = House(),
-            ["habitacio_marc_house2"] = House(),
-            ["habitacio_marc_house3"] = House(),
-            ["habitacio_marc_house4"] = House(),
-            ["habitacio_marc_house5"] = House(),
             ["checkpoint_loader"] = new[] { O("CheckpointLoader", "CheckpointLoader") },
         };
 

@@ -24,7 +24,7 @@ namespace Host
         /// <summary>The radial menu spawner (UISpawner.CreateMenu clones its circular panel).</summary>
         static Obj Spawner() => O("UISpawner", "UnityEngine.Canvas", "UISpawner", O("originalCircularPanel", "UICircularMenu"));
 
-        /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD) and the house objects.</summary>
+        /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD), the house objects, then those the parts add.</summary>
         static Obj[] House() => new[]
         {
             O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
@@ -44,7 +44,7 @@ namespace Host
             O("ObjectsLoaderChannel", "ObjectsLoaderChannel"),
             O("Decorations", "ObjectsLoaderContainer"),
             O("PC", "ObjectsLoaderComputer", "TComputer", "UnityEngine.BoxCollider", "OutlineObject").With("player", null),
-        };
+        }.Concat(HouseObjects).ToArray();
 
         /// <summary>A channel's room prefab (ObjectsLoaderChannel loads it per house): the channel's objects loader and its shelf
         /// (ObjectsLoader.InitScene finds the GameShelf in it).</summary>
@@ -54,7 +54,7 @@ namespace Host
                 Prefabs[path + house] = O(path.Substring(path.LastIndexOf('/') + 1) + house, loader, shelf);
         }
 
-        static Scenes()
+        static void ChannelRooms()
         {
             ChannelRoom("Gaming/CONSOLES_POSITIONER_HOUSE_", "ObjectsLoaderConsoles", "GameShelfGaming");
             ChannelRoom("Musica/MusicStudioRoom_", "ObjectsLoaderMusic", "GameShelfMusic");
