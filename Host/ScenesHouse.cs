@@ -11,7 +11,7 @@ namespace Host
             O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator",
                 O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"))),
             O("soundManager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")),
-            O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))));
+            O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))).With("sprites", BubbleSprites()));
 
         /// <summary>n objects made by make(i) (array fields of the scene).</summary>
         static Obj[] Many(int n, System.Func<int, Obj> make) => Enumerable.Range(0, n).Select(make).ToArray();
@@ -24,7 +24,7 @@ namespace Host
         /// <summary>The radial menu spawner (UISpawner.CreateMenu clones its circular panel).</summary>
         static Obj Spawner() => O("UISpawner", "UnityEngine.Canvas", "UISpawner", O("originalCircularPanel", "UICircularMenu"));
 
-        /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD) and the house objects.</summary>
+        /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD), the house objects, then those the parts add.</summary>
         static Obj[] House() => new[]
         {
             O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
@@ -37,16 +37,14 @@ namespace Host
                 O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
                     O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
             O("Door", "UnityEngine.Animator", "Door"),
-            O("SelfieCamera", "UnityEngine.Camera", "SelfieCamera"),
             O("GenerateYoutubers", "GenerateYoutubers"),
-            O("CameraControllers", "CameraControllers", O("mainCamera", "UnityEngine.Camera", "CameraMove")),
+            O("CameraControllers", "CameraControllers", Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove").With("target", null).With("m_LocalRotation", UnityEngine.Quaternion.Euler(45f, 0f, 0f)), "MainCamera")),
             // What ObjectsLoader.InitScene finds: the channel room loader (its anchors get the channel's room prefab,
             // ChannelRoom), the decoration anchors and the PC of group 0 (the group a new game's tech is in).
             O("ObjectsLoaderChannel", "ObjectsLoaderChannel"),
             O("Decorations", "ObjectsLoaderContainer"),
             O("PC", "ObjectsLoaderComputer", "TComputer", "UnityEngine.BoxCollider", "OutlineObject").With("player", null),
-            DebugPanel(),
-        };
+        }.Concat(HouseObjects).ToArray();
 
         /// <summary>A channel's room prefab (ObjectsLoaderChannel loads it per house): the channel's objects loader and its shelf
         /// (ObjectsLoader.InitScene finds the GameShelf in it).</summary>
@@ -56,7 +54,7 @@ namespace Host
                 Prefabs[path + house] = O(path.Substring(path.LastIndexOf('/') + 1) + house, loader, shelf);
         }
 
-        static Scenes()
+        static void ChannelRooms()
         {
             ChannelRoom("Gaming/CONSOLES_POSITIONER_HOUSE_", "ObjectsLoaderConsoles", "GameShelfGaming");
             ChannelRoom("Musica/MusicStudioRoom_", "ObjectsLoaderMusic", "GameShelfMusic");
