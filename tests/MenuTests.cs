@@ -110,6 +110,12 @@ namespace Tests
             Assert.Contains("[GUI.Button] \"SUBS+\"", p.Do("gui"));
             p.Do("gui SUBS+");
             Assert.Equal(25, ChannelDAO.getChannel().Subscribers);
+            float money = Engine.Get().Money, xp = Engine.Get().youtuber.GetCurrentMainExp();
+            p.Do("gui $$");   // half the money, once its effect reaches the HUD
+            p.Do("gui XP!");   // the experience up to the next level, once its effect ends
+            p.Do("wait 3");
+            Assert.Equal(money * 1.5f, Engine.Get().Money);
+            Assert.True(Engine.Get().youtuber.GetCurrentMainExp() > xp);
             p.Quit();
         }
 
