@@ -16,6 +16,9 @@
 //                              frame (Began on a finger's first frame, Ended on its last, Moved or Stationary)
 //   BindButton(name, keys)     the project's input settings: the button is down while one of its keys is
 //   Click(go)                  pointer down, up and click on go through ExecuteEvents (true if handled)
+//   PressGUIButton(text)       the next OnGUI pass answers true for the GUI button drawn with that text;
+//                              GUIButtons: the texts drawn in the last pass; GUIPressAnswered: whether it was drawn
+//   AddPersistentCall(e, target, method, args)  wire a call on a UnityEvent as the editor does (kept by copies)
 //   Output                     where Debug.* prints (default Console.Out)
 //   QuitRequested, Quit()      Application.Quit was called / send OnApplicationQuit
 //   FindType(name)             a type by (full) name from Assembly-CSharp, then UnityEngine
@@ -71,6 +74,7 @@ namespace UnityEngine.Internal
             s_Destroys.Clear(); s_AsyncOps.Clear(); s_PendingLoads.Clear();
             s_ActiveScene = ""; s_LevelLoadTime = 0; s_InFrame = false; QuitRequested = false;
             Time.Reset(); Input.Reset(); SceneManager.ClearEvents(); Resources.ClearCache(); PlayerPrefs.ClearCache();
+            GUI.Reset();
         }
 
         // Registration ------------------------------------------------------------------------
@@ -450,6 +454,8 @@ namespace UnityEngine.Internal
                 RunInvokes();
                 RunCoroutines(1);
                 Broadcast("LateUpdate", b => b.m_Started);
+                Broadcast("OnGUI", b => b.m_Started);
+                GUI.EndPass();
                 RunCoroutines(2);
                 RunDestroys();
                 RunAsyncOps();
@@ -468,6 +474,13 @@ namespace UnityEngine.Internal
         public static void PressKey(string name) => Input.Feed(name);
         public static void Touch(IEnumerable<Vector2[]> frames) => Input.FeedTouches(frames);
         public static void BindButton(string name, params string[] keys) => Input.s_Buttons[name] = keys;
+
+        public static void AddPersistentCall(UnityEngine.Events.UnityEventBase e, Object target, MethodInfo method, object[] args) =>
+            e.m_PersistentCalls.Add(new UnityEngine.Events.PersistentCall { m_Target = target, m_Method = method, m_Arguments = args });
+
+        public static void PressGUIButton(string text) => GUI.Press(text);
+        public static IEnumerable<string> GUIButtons => GUI.s_Drawn;
+        public static bool GUIPressAnswered => GUI.s_Unanswered == null;
 
         public static bool Click(GameObject go)
         {
