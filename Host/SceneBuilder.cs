@@ -49,7 +49,8 @@ namespace Host
             return true;
         }
 
-        static Object BuildPrefab(string path) => Scenes.Prefabs.TryGetValue(path, out Obj spec) ? (Object)AssetFor(spec, typeof(GameObject)) : null;
+        static Object BuildPrefab(string path) => Scenes.Prefabs.TryGetValue(path, out Obj spec) ? (Object)AssetFor(spec, typeof(GameObject))
+            : Scenes.Controllers.TryGetValue(path, out string controller) ? Controller(controller) : null;
 
         /// <summary>A prefab that a scene field points at (not loaded through Resources): the root object or its component of that type.</summary>
         static object AssetFor(Obj spec, Type fieldType)
@@ -156,14 +157,15 @@ namespace Host
             : System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
 
         /// <summary>"state>Function;...": an animator controller whose states' clips (1 s) end with an animation
-        /// event calling that function, as the editor's clips do.</summary>
+        /// event calling that function, as the editor's clips do; "state<trigger": the trigger leads to that state.</summary>
         static RuntimeAnimatorController Controller(string value) => new RuntimeAnimatorController
         {
-            animationClips = value.Split(';').Select(x => x.Split('>')).Select(x => new AnimationClip
+            animationClips = value.Split(';').Where(x => !x.Contains('<')).Select(x => x.Split('>')).Select(x => new AnimationClip
             {
                 name = x[0],
                 events = x.Length > 1 ? new[] { new AnimationEvent { functionName = x[1], time = 1f } } : new AnimationEvent[0],
             }).ToArray(),
+            transitions = value.Split(';').Where(x => x.Contains('<')).Select(x => x.Split('<')).ToDictionary(x => x[1], x => x[0]),
         };
 
         static void AddListener(object unityEvent, Transform from, string value)

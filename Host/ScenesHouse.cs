@@ -6,12 +6,28 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>The character prefab (Game.prefabPlayer): state manager, customizer, walking, voice and speech bubble.</summary>
+        /// <summary>The character prefab (Game.prefabPlayer): state manager, customizer, walking, voice and speech bubble. Its root
+        /// animator is root_smr's (found by name); what it targets, uses and is driven by is set at run time.</summary>
         static Obj Player() => O("Player", "PlayerStateManager", "PlayerCustomizer(smc=@root_smr)", "CharacterMoveTo", "UnityEngine.AI.NavMeshAgent",
             O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator",
                 O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"))),
             O("soundManager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")),
-            O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))));
+            O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))))
+            .With("_root_animator_player", null).With("targetPlayer", null).With("currentObject", null).With("currentAI", null);
+
+        /// <summary>The object placed at (x, y, z) in its parent, turned by the Euler angles (pitch, yaw).</summary>
+        static Obj At(Obj o, float x, float y, float z, float pitch = 0f, float yaw = 0f) =>
+            o.With("m_LocalPosition", new UnityEngine.Vector3(x, y, z)).With("m_LocalRotation", UnityEngine.Quaternion.Euler(pitch, yaw, 0f));
+
+        /// <summary>A box collider of that size whose base sits on the object's origin.</summary>
+        static Obj Box(Obj o, float x, float y, float z) { o.Components.Add("UnityEngine.BoxCollider"); return o.With("center", new UnityEngine.Vector3(0f, y / 2f, 0f)).With("size", new UnityEngine.Vector3(x, y, z)); }
+
+        /// <summary>Animator controllers loaded from Resources (path -> states; see SceneBuilder.Controller). The character's
+        /// (PlayerCustomizer.animator_controller_to_use): the triggers its states set lead to the states tagged as they wait for.</summary>
+        public static readonly System.Collections.Generic.Dictionary<string, string> Controllers = new System.Collections.Generic.Dictionary<string, string>
+        {
+            ["Animator/Bip Controller"] = "idle<idle;walk<walk",
+        };
 
         /// <summary>n objects made by make(i) (array fields of the scene).</summary>
         static Obj[] Many(int n, System.Func<int, Obj> make) => Enumerable.Range(0, n).Select(make).ToArray();
@@ -21,8 +37,16 @@ namespace Host
         static Obj VideoCoverGenerator() => O("VideoCaratulaGenerator", "UnityEngine.Camera", "VideoCaratulaGenerator",
             O("bgRenderer", "UnityEngine.MeshRenderer").With("m_Shared", new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "blank" } }));
 
-        /// <summary>The radial menu spawner (UISpawner.CreateMenu clones its circular panel).</summary>
-        static Obj Spawner() => O("UISpawner", "UnityEngine.Canvas", "UISpawner", O("originalCircularPanel", "UICircularMenu"));
+        /// <summary>The radial menu spawner (UISpawner.CreateMenu places a clone of its circular panel on its canvas). The panel's
+        /// item button (cloned into a pool of 20) forwards its click with the item id; the centre one cancels (-1); its centre
+        /// icon is one of 22 (UICircularMenu.Create indexes 0..21 by the object's type).</summary>
+        static Obj Spawner() => O("UISpawner", "UnityEngine.RectTransform", "UnityEngine.Canvas", "UISpawner",
+            O("originalCircularPanel", "UnityEngine.RectTransform", "UICircularMenu",
+                O("originalButton", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UICircularMenuButton",
+                    "UnityEngine.UI.Button(onClick=UICircularMenuButton.OnButtonClicked)", O("title", "UnityEngine.UI.Text")),
+                O("originalButtonCentre", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICircularMenu.ItemClicked:-1)"),
+                O("imageCenter", "UnityEngine.UI.Image"))
+                .With("spriteIcons", Enumerable.Range(0, 22).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder("icon" + i, typeof(UnityEngine.Sprite))).ToArray()));
 
         /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD) and the house objects.</summary>
         static Obj[] House() => new[]
@@ -39,12 +63,21 @@ namespace Host
             O("Door", "UnityEngine.Animator", "Door"),
             O("SelfieCamera", "UnityEngine.Camera", "SelfieCamera"),
             O("GenerateYoutubers", "GenerateYoutubers"),
-            O("CameraControllers", "CameraControllers", O("mainCamera", "UnityEngine.Camera", "CameraMove")),
+            // The main camera orbits the room's centre (CameraMove takes its pitch and yaw from its rotation, 6 m away) and
+            // picks what a tap hits (MousePick, MousePickerOutline beside CameraMove). No other camera is active at start.
+            O("CameraControllers", "CameraControllers", At(Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove", "MousePick", "MousePickerOutline").With("mask", (UnityEngine.LayerMask)(-1)),
+                "MainCamera"), 0f, 4.24f, -4.24f, 45f).With("target", null)).With("ActiveCamera", null).With("PreviousCamera", null),
+            O("GameCursorController", "GameCursorController"),
+            O("FXPool", "FXPool"),
+            // The room's floor (a tap on it walks there), 8 m square around the origin, its top at y = 0.
+            At(Box(O("Floor", "TFloor"), 8f, 0.1f, 8f), 0f, -0.1f, 0f),
             // What ObjectsLoader.InitScene finds: the channel room loader (its anchors get the channel's room prefab,
             // ChannelRoom), the decoration anchors and the PC of group 0 (the group a new game's tech is in).
             O("ObjectsLoaderChannel", "ObjectsLoaderChannel"),
             O("Decorations", "ObjectsLoaderContainer"),
-            O("PC", "ObjectsLoaderComputer", "TComputer", "UnityEngine.BoxCollider", "OutlineObject").With("player", null),
+            // The PC stands at its own spot, the player uses it from trStart in front of it; a PC's platform is PC (not for sale).
+            At(Box(O("PC", "ObjectsLoaderComputer", "TComputer(platform=PC)", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1f, 1f, 1f), 2f, 0f, 2f)
+                .With("player", null),
         };
 
         /// <summary>A channel's room prefab (ObjectsLoaderChannel loads it per house): the channel's objects loader and its shelf
@@ -57,6 +90,12 @@ namespace Host
 
         static Scenes()
         {
+            // The basic PC's parts (ObjectsLoader.CreateTech loads PC_PARTS/TYPE/TYPE_level); the loader sets their computer.
+            foreach (string part in new[] { "CASE:TCase", "KEYBOARD:TKeyboard", "MONITOR:TMonitor", "MOUSE:TMouse", "WEBCAM:TWebcam", "MICRO:TMicro" })
+            {
+                string[] p = part.Split(':');
+                Prefabs["PC_PARTS/" + p[0] + "/" + p[0] + "_0"] = O(p[0] + "_0", p[1]).With("computer", null);
+            }
             ChannelRoom("Gaming/CONSOLES_POSITIONER_HOUSE_", "ObjectsLoaderConsoles", "GameShelfGaming");
             ChannelRoom("Musica/MusicStudioRoom_", "ObjectsLoaderMusic", "GameShelfMusic");
             ChannelRoom("Cocina/Cocina_setsRooms/COOKING_SET_HOUSE", "ObjectsLoaderCocina", "GameShelfCocina");

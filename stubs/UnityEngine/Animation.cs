@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Animator and its companions (engine): the animator keeps its parameters,
 // triggers and current state per layer; the state's normalized time advances each frame (a state's tag is
-// taken to be its name, since no state machine data exists). No clips play, but a clip's animation events
-// are sent to the object's components when the state's time passes them, as the engine does.
+// taken to be its name, since no state machine data exists). A trigger that the controller's transitions
+// name takes the base layer to that state on the next update, as an Any State transition does. No clips
+// play, but a clip's animation events are sent to the object's components when the state's time passes them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,6 +28,8 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips = new AnimationClip[0];
+        /// <summary>Transitions from any state: trigger name -> the state it leads to.</summary>
+        public Dictionary<string, string> transitions = new Dictionary<string, string>();
     }
 
     public class AnimatorOverrideController : RuntimeAnimatorController
@@ -193,6 +196,9 @@ namespace UnityEngine
 
         void Update()
         {
+            if (runtimeAnimatorController != null)
+                foreach (KeyValuePair<string, string> t in runtimeAnimatorController.transitions)
+                    if (GetBool(t.Key)) { ResetTrigger(t.Key); Play(t.Value, 0); }
             if (!m_Playback) return;
             foreach (Layer l in m_Layers.Values)
             {
