@@ -81,11 +81,11 @@ namespace Host
         };
 
         /// <summary>A channel's room prefab (ObjectsLoaderChannel loads it per house): the channel's objects loader and its shelf
-        /// (ObjectsLoader.InitScene finds the GameShelf in it).</summary>
-        static void ChannelRoom(string path, string loader, string shelf)
+        /// (ObjectsLoader.InitScene finds the GameShelf in it), and the channel's objects.</summary>
+        static void ChannelRoom(string path, string loader, string shelf, params Obj[] objects)
         {
             for (int house = 0; house < 6; house++)
-                Prefabs[path + house] = O(path.Substring(path.LastIndexOf('/') + 1) + house, loader, shelf);
+                Prefabs[path + house] = O(path.Substring(path.LastIndexOf('/') + 1) + house, new object[] { loader, shelf }.Concat(objects).ToArray());
         }
 
         static Scenes()
@@ -96,7 +96,9 @@ namespace Host
                 string[] p = part.Split(':');
                 Prefabs["PC_PARTS/" + p[0] + "/" + p[0] + "_0"] = O(p[0] + "_0", p[1]).With("computer", null);
             }
-            ChannelRoom("Gaming/CONSOLES_POSITIONER_HOUSE_", "ObjectsLoaderConsoles", "GameShelfGaming");
+            // The gaming room's games collection stands at its own spot (the tutorial's video step leads the player to it).
+            ChannelRoom("Gaming/CONSOLES_POSITIONER_HOUSE_", "ObjectsLoaderConsoles", "GameShelfGaming",
+                At(Box(O("GamesCollection", "TCollectionGames", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), -2f, 0f, 2.5f).With("player", null));
             ChannelRoom("Musica/MusicStudioRoom_", "ObjectsLoaderMusic", "GameShelfMusic");
             ChannelRoom("Cocina/Cocina_setsRooms/COOKING_SET_HOUSE", "ObjectsLoaderCocina", "GameShelfCocina");
         }
