@@ -10,26 +10,6 @@ namespace Tests
     [Collection("engine")]
     public class HouseTests
     {
-        /// <summary>Splash, main menu, New, character creation (Gaming, the name typed), then house 0 with the tutorial's first popup accepted.</summary>
-        static GamePlayer NewGamingYoutuberInHouse0(string name, out string channelName)
-        {
-            GamePlayer p = TestGame.ToMainMenu();
-            p.Do("call UIMain.OnButtonNewClicked");
-            p.Do("wait 6");
-            p.Do("call UICCMain.OnButtonNext");
-            p.Do("call UICCMain.OnButtonNext");
-            p.Do("click Canvas/UICCMain/uiChannels/Gaming");
-            p.Do("call UICCMain.OnButtonNext");
-            p.Do("type Canvas/UICCMain/uiName/inputText " + name);
-            p.Do("wait 1");
-            p.Do("call UICCMain.OnButtonNext");
-            p.Do("click Canvas/alertPanel/acceptButton");
-            channelName = Game.newChannelName;   // the name the channel step gave, read by the new game in house 0
-            Assert.Contains("loadOperation finished Descarga: habitacio_marc_house0", p.Do("wait 8"));
-            p.Do("call UITutorial.ButtonPopupOK");
-            return p;
-        }
-
         static Channel MyChannel()
         {
             var channels = new Channels();
@@ -40,7 +20,7 @@ namespace Tests
         [Fact]
         public void NewGamingYoutuberSeesTheClockRunInHouse0()
         {
-            GamePlayer p = NewGamingYoutuberInHouse0("Alex Tester", out string channelName);
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Alex Tester", out string channelName);
             Assert.True(Loader.IsInHouse());
             float before = Engine.Get().current_day;
             string shown = p.Do("wait 20") + p.Do("show");
@@ -57,7 +37,7 @@ namespace Tests
         [Fact]
         public void SaveQuitAndContinueBringBackTheSameGame()
         {
-            GamePlayer p = NewGamingYoutuberInHouse0("Sam Saver", out string channelName);
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Sam Saver", out string channelName);
             p.Do("wait 10");
             p.Do("call UIRec.ShowPause");
             p.Do("call UIOptionsScreen.OnButtonExit");
