@@ -64,7 +64,7 @@ namespace Host
                 .With("momReference", null).With("companionReference", null).With("loverReference", null),
             O("UIController", "UIController",
                 Canvas("canvasHUD", HUD()),
-                Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad")),
+                Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad", "UnityEngine.Animator")),
                 Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator"))),
                 Canvas("canvasScreens"),
                 Canvas("canvasPopups"),

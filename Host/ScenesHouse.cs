@@ -90,11 +90,12 @@ namespace Host
 
         static Scenes()
         {
-            // The basic PC's parts (ObjectsLoader.CreateTech loads PC_PARTS/TYPE/TYPE_level); the loader sets their computer.
+            // The basic PC's parts (ObjectsLoader.CreateTech loads PC_PARTS/TYPE/TYPE_level); the loader sets their computer, the
+            // monitor takes its shop and editor screens from UIController when it first shows them.
             foreach (string part in new[] { "CASE:TCase", "KEYBOARD:TKeyboard", "MONITOR:TMonitor", "MOUSE:TMouse", "WEBCAM:TWebcam", "MICRO:TMicro" })
             {
                 string[] p = part.Split(':');
-                Prefabs["PC_PARTS/" + p[0] + "/" + p[0] + "_0"] = O(p[0] + "_0", p[1]).With("computer", null);
+                Prefabs["PC_PARTS/" + p[0] + "/" + p[0] + "_0"] = O(p[0] + "_0", p[1]).With("computer", null).With("shopScreen", null).With("editorScreen", null);
             }
             // The gaming room's games collection stands at its own spot (the tutorial's video step leads the player to it).
             ChannelRoom("Gaming/CONSOLES_POSITIONER_HOUSE_", "ObjectsLoaderConsoles", "GameShelfGaming",
