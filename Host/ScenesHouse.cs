@@ -12,7 +12,7 @@ namespace Host
             O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator",
                 O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"))),
             O("soundManager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")),
-            O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))))
+            O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))).With("sprites", BubbleSprites()))
             .With("_root_animator_player", null).With("targetPlayer", null).With("currentObject", null).With("currentAI", null);
 
         /// <summary>The object placed at (x, y, z) in its parent, turned by the Euler angles (pitch, yaw).</summary>
@@ -48,7 +48,7 @@ namespace Host
                 O("imageCenter", "UnityEngine.UI.Image"))
                 .With("spriteIcons", Enumerable.Range(0, 22).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder("icon" + i, typeof(UnityEngine.Sprite))).ToArray()));
 
-        /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD) and the house objects.</summary>
+        /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD), the house objects, then those the parts add.</summary>
         static Obj[] House() => new[]
         {
             O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
@@ -61,7 +61,6 @@ namespace Host
                 O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
                     O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
             O("Door", "UnityEngine.Animator", "Door"),
-            O("SelfieCamera", "UnityEngine.Camera", "SelfieCamera"),
             O("GenerateYoutubers", "GenerateYoutubers"),
             // The main camera orbits the room's centre (CameraMove takes its pitch and yaw from its rotation, 6 m away) and
             // picks what a tap hits (MousePick, MousePickerOutline beside CameraMove). No other camera is active at start.
@@ -78,7 +77,7 @@ namespace Host
             // The PC stands at its own spot, the player uses it from trStart in front of it; a PC's platform is PC (not for sale).
             At(Box(O("PC", "ObjectsLoaderComputer", "TComputer(platform=PC)", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1f, 1f, 1f), 2f, 0f, 2f)
                 .With("player", null),
-        };
+        }.Concat(HouseObjects).ToArray();
 
         /// <summary>A channel's room prefab (ObjectsLoaderChannel loads it per house): the channel's objects loader and its shelf
         /// (ObjectsLoader.InitScene finds the GameShelf in it), and the channel's objects.</summary>
@@ -88,7 +87,8 @@ namespace Host
                 Prefabs[path + house] = O(path.Substring(path.LastIndexOf('/') + 1) + house, new object[] { loader, shelf }.Concat(objects).ToArray());
         }
 
-        static Scenes()
+        /// <summary>The prefabs that the house objects load: the basic PC's parts and each channel's room.</summary>
+        static void ChannelRooms()
         {
             // The basic PC's parts (ObjectsLoader.CreateTech loads PC_PARTS/TYPE/TYPE_level); the loader sets their computer, the
             // monitor takes its shop and editor screens from UIController when it first shows them.

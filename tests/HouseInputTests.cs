@@ -78,7 +78,7 @@ namespace Tests
 
             string shown = p.Do("wait 3") + p.Do("show");
             Assert.IsType<TutorialStateVideo>(tutorial.actualTutorial);
-            Assert.Contains("UITutorial/popupText [Text] \"tutorial_introduction_creation_gaming\"", shown);
+            Assert.Contains("/popupText [Text] \"tutorial_introduction_creation_gaming\"", shown);
             Assert.DoesNotContain("Exception", shown);
             p.Quit();
         }
