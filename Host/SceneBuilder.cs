@@ -230,8 +230,11 @@ namespace Host
                     object v = f.GetValue(target);
                     if (v is Object uo ? uo != null : v != null)
                     {
-                        if (depth < 4 && v != null && !(v is Object) && !(v is string) && !(v is IEnumerable) && !f.FieldType.IsValueType && IsProject(f.FieldType))
+                        if (depth < 4 && v != null && !(v is Object) && !(v is string) && !(v is IEnumerable) && !f.FieldType.IsEnum && IsProject(f.FieldType))
+                        {
                             FillObject(v, owner, scene, comps, depth + 1);
+                            if (f.FieldType.IsValueType) f.SetValue(target, v);   // a serializable struct is filled in its boxed copy
+                        }
                         continue;
                     }
                     object filled = Make(f.FieldType, f.Name, owner, scene, comps, depth);

@@ -93,6 +93,7 @@ namespace Host
             Inactive(O("popBi", "UIGenericPopup")), Inactive(O("popupMark", "UIGenericPopup")), Inactive(O("popLevelup", "UIGenericPopupLevelup", O("content"))),
             Inactive(O("popRival", "UIGenericPopupRival", O("content"))), Inactive(O("popMiniHistorias", "UIGenericPopupMiniHistoria")),
             Inactive(O("globalAlertPopup", "UIMenuConfirmation")),
+            AssignEncargoPopup(),   // the channel part's (ScenesChannel.cs)
         };
 
         /// <summary>The radial menu spawner with the reward icons that fly to the HUD (UIExpParticlesFX pools copies of its

@@ -21,6 +21,8 @@ public class UIChannelScreen : UIGenericScreen, IScrollable
     public static int current_tab;
 
     public string old_name;
+    // The channel's name, which the player edits; its end of editing calls ChannelNameChangedEnd.
+    public InputField channelName;
 
     bool[] tabs_init;
 
@@ -40,18 +42,20 @@ public class UIChannelScreen : UIGenericScreen, IScrollable
     }
 
     /// <summary>
-    /// After a rename, every tab is flagged with force_update and the screen is refilled. Nothing
-    /// here reads that flag, and FillData only refills a tab whose tabs_init entry is false.
+    /// The typed name becomes the channel's. After a rename, every tab is flagged with force_update
+    /// and unbuilt, and the screen is refilled, so the visible tab shows the new name.
     /// </summary>
     public void ChannelNameChangedEnd()
     {
+        channel.Name = channelName.text;
         Debug.Log("ChannelNameChangedEnd " + old_name + " " + channel.Name);
         if (channel.Name != old_name)
         {
-
+            channel.Save();
             for (int i = 0; i < tabs.Length; i++)
             {
                 tabs[i].force_update = true;
+                tabs_init[i] = false;
             }
 
             FillData();
@@ -74,6 +78,7 @@ public class UIChannelScreen : UIGenericScreen, IScrollable
         channel = lc[current_section];
 
         old_name = channel.Name;
+        channelName.text = channel.Name;
 
         // tabs and ButtonsTabs are indexed together, so ButtonsTabs needs at least as many entries
         // as tabs.

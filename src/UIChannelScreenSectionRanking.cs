@@ -46,12 +46,11 @@ public class UIChannelScreenSectionRanking : UIChannelScreenSection
 			DeleteChildren(rankingContainer);
 			
 			
-			StartCoroutine(cFillRankingItems());
-			
 			// The list stays hidden behind the loading box until the coroutine has filled every
-			// entry.
+			// entry (it may do so at once, so it starts after them).
 			rankingContainer.gameObject.SetActive(false);
 			boxLoading.SetActive(true);
+			StartCoroutine(cFillRankingItems());
 			force_update=false;
 			last_day_update=cur_day;
 		}

@@ -95,7 +95,7 @@ namespace UnityEngine.Internal
 
         static object CloneValue(object v, Dictionary<object, object> map, int depth)
         {
-            if (v == null || v is string || v.GetType().IsValueType) return v;
+            if (v == null || v is string || v.GetType().IsValueType && (v.GetType().IsPrimitive || v.GetType().IsEnum || v.GetType().Assembly == s_Engine)) return v;
             if (v is Object o) return map.TryGetValue(o, out object c) ? c : o;
             if (depth > 7) return v;
             Type t = v.GetType();
