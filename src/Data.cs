@@ -48,11 +48,11 @@ public class FriendData
         result.Affinity = Random.Range(10, 50);
         result.Orders_failed = 0;
 
-        result.Save();
-
         // Added to the cache as well as saved, so later lookups in this session see it without
-        // reloading.
+        // reloading. The cache is filled before the save, else its first fill would hold the row twice.
         FriendsALL.Add(result);
+
+        result.Save();
 
         return result;
     }
