@@ -90,7 +90,7 @@ namespace Host
         /// <summary>The popups of UIController, hidden until shown.</summary>
         static Obj[] Popups() => new[]
         {
-            Inactive(O("popBi", "UIGenericPopup")), Inactive(O("popupMark", "UIGenericPopup")), Inactive(O("popLevelup", "UIGenericPopupLevelup", O("content"))),
+            Inactive(O("popBi", "UIGenericPopupBi", Btn("buttonOk", "UIGenericPopupBi.OnButtonOk"), Btn("buttonCancel", "UIGenericPopupBi.OnButtonCancel"))), Inactive(O("popupMark", "UIGenericPopup")), Inactive(O("popLevelup", "UIGenericPopupLevelup", O("content"))),
             Inactive(O("popRival", "UIGenericPopupRival", O("content"))), Inactive(O("popMiniHistorias", "UIGenericPopupMiniHistoria")),
             Inactive(O("globalAlertPopup", "UIMenuConfirmation")),
         };

@@ -9,7 +9,7 @@ namespace Host
         /// <summary>The character prefab (Game.prefabPlayer): state manager, customizer, walking, voice and speech bubble.</summary>
         static Obj Player() => O("Player", "PlayerStateManager", "PlayerCustomizer(smc=@root_smr)", "CharacterMoveTo", "UnityEngine.AI.NavMeshAgent",
             O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator",
-                O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"))),
+                O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"), SpineBone())),
             O("soundManager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")),
             O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))).With("sprites", BubbleSprites()));
 

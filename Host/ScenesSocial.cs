@@ -15,6 +15,11 @@ namespace Host
             Prefabs["New_GUI/UIFriends/UIFriends"] = FriendsRanking();
         }
 
+        /// <summary>The character's spine bone with the body's collider (a capsule from the feet to the head), to which
+        /// BipedBones.AddColliders gives the TPlayer a tap on the character reaches.</summary>
+        static Obj SpineBone() => O("spine", "UnityEngine.CapsuleCollider")
+            .With("center", new UnityEngine.Vector3(0f, 0.9f, 0f)).With("radius", 0.3f).With("height", 1.8f);
+
         static UnityEngine.Sprite[] Sprites(string name, int n) =>
             Enumerable.Range(0, n).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder(name + i, typeof(UnityEngine.Sprite))).ToArray();
 
@@ -35,7 +40,7 @@ namespace Host
                 Btn("chatButton", "UIMobileFriendBox.OnButtonInfoPressed"), Btn("profileButton", "UIMobileFriendBox.ButtonViewPerfil"),
                 Btn("inviteButton", "UIMobileFriendBox.OnButtonInvite"),
                 Img("imageFace"), Txt("textName"), Img("friendBar"), Img("background"), O("hoverRelations", "HoverRelations"), Txt("hoverText"))
-            .With("relationImages", Many(7, i => Img("relation" + i)));
+            .With("relationImages", Many(7, i => Img("relation" + i))).With("agenda_event", null);
 
         /// <summary>A friend's card (UIMobileFriendBoxInfo): skills, personality and channel icons, relation status (8 images);
         /// chat over the PC and invite home.</summary>
@@ -66,8 +71,9 @@ namespace Host
                 Btn("notificationsButton", "UIMobileDevice.ButtonOpenNotifications"), Btn("buttonBack", "UIMobileDevice.HideMobile"),
                 Inactive(O("mainScreen")),
                 Inactive(O("wallScreen",
+                    Btn("buttonNewPost", "UIMobileDevice.OnClickOpenPostScreen"),
                     Inactive(O("RecentScreen", Txt("TitleDestacados"), WallBox("destacado1"), WallBox("destacado2"), WallBox("destacado3"),
-                        Btn("buttonNewPost", "UIMobileDevice.OnClickOpenPostScreen"), Btn("buttonAll", "UIMobileDevice.LoadWallAll"))),
+                        Btn("buttonAll", "UIMobileDevice.LoadWallAll"))),
                     Inactive(O("AllScreen", Txt("filterText"), O("wallContainer", "UnityEngine.RectTransform"),
                         Btn("buttonAll", "UIMobileDevice.LoadWallAll"), Btn("buttonFans", "UIMobileDevice.LoadWallFans"),
                         Btn("buttonBrand", "UIMobileDevice.LoadWallBrand"), Btn("buttonInfluencers", "UIMobileDevice.LoadWallInfluencers"),
