@@ -77,7 +77,7 @@ namespace Host
             Obj[] Buttons(string prefix) => options.Select((n, i) =>
                 O(prefix + n, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIUserInfo." + handlers[i] + ")")).ToArray();
             return O("UIGame", "UIGame",
-                    O("userInfo", "UIUserInfo", Effect("animMoneyEffect"), Effect("animEffectEXP")).With("UIHUDEffectText", EffectText()),
+                    O("userInfo", "UIUserInfo", Effect("animMoneyEffect"), Effect("animEffectEXP")).With("UIHUDEffectText", EffectText()).With("collaboratorButtons", CollaboratorButtons()),
                     O("uiRec", "UIRec", Effect("subsEffect"), Effect("viewsEffect"),
                         O("buttonPause", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRec.ShowPause)")).With("UIHUDEffectText", EffectText()),
                     Effect("animEffectContent"), Effect("animEffectPublications"), Effect("animEffectEvents"),
@@ -90,7 +90,7 @@ namespace Host
         /// <summary>The popups of UIController, hidden until shown.</summary>
         static Obj[] Popups() => new[]
         {
-            Inactive(O("popBi", "UIGenericPopupBi", Btn("buttonOk", "UIGenericPopupBi.OnButtonOk"), Btn("buttonCancel", "UIGenericPopupBi.OnButtonCancel"))), Inactive(O("popupMark", "UIGenericPopup")), Inactive(O("popLevelup", "UIGenericPopupLevelup", O("content"))),
+            Inactive(O("popBi", "UIGenericPopup")), Inactive(O("popupMark", "UIGenericPopup")), Inactive(O("popLevelup", "UIGenericPopupLevelup", O("content"))),
             Inactive(O("popRival", "UIGenericPopupRival", O("content"))), Inactive(O("popMiniHistorias", "UIGenericPopupMiniHistoria")),
             Inactive(O("globalAlertPopup", "UIMenuConfirmation")),
         };
@@ -102,7 +102,8 @@ namespace Host
             Obj spawner = Spawner();
             spawner.Children.Add(O("uiExpParticles", "UnityEngine.RectTransform", "UIExpParticlesFX",
                 O("originalPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.Animator", "ParticleFX")));
-            spawner.Children.Add(O("uiBoxRelacioStatus", "UIBoxRelacioStatus", O("content")));
+            spawner.Children.Add(O("uiBoxRelacioStatus", "UnityEngine.RectTransform", "UIBoxRelacioStatus", O("content")));
+            spawner.Children.Add(O("uiBoxComments", "UnityEngine.RectTransform", "UIBoxComments"));   // over a character who tweets or answers comments
             spawner.Children.FirstOrDefault(c => c.Name == "originalCircularPanel")?.With("queEs", null);   // a prefab has no scene object to point at
             return spawner;
         }
@@ -123,7 +124,7 @@ namespace Host
                 Canvas("canvasScreens"),
                 Canvas("canvasPopups", Popups()),
                 Canvas("canvasTutorial", Tutorial()),
-                Inactive(O("selfieCamera", "UnityEngine.Camera", "SelfieCamera"))),
+                Inactive(O("selfieCamera", "UnityEngine.Camera", "SelfieCamera", SelfieScreen()))).With("activePopup", null).With("lastPopup", null),
             SpawnerWithEffects());
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for UnityEngine.Animator and its companions (engine): the animator keeps its parameters,
 // triggers and current state per layer; the state's normalized time advances each frame (a state's tag is
 // taken to be its name, since no state machine data exists). A trigger that the controller's transitions
-// name takes the base layer to that state on the next update, as an Any State transition does. No clips
-// play, but a clip's animation events are sent to the object's components when the state's time passes them.
+// name takes the base layer to that state on the next update, as an Any State transition does; a state the
+// controller's exits name leads on to the next one when its clip has played once (an exit-time transition). No
+// clips play, but a clip's animation events are sent to the object's components when the state's time passes them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -30,6 +31,8 @@ namespace UnityEngine
         public AnimationClip[] animationClips = new AnimationClip[0];
         /// <summary>Transitions from any state: trigger name -> the state it leads to.</summary>
         public Dictionary<string, string> transitions = new Dictionary<string, string>();
+        /// <summary>Transitions at the end of a state's clip: state name -> the state that follows.</summary>
+        public Dictionary<string, string> exits = new Dictionary<string, string>();
     }
 
     public class AnimatorOverrideController : RuntimeAnimatorController
@@ -210,6 +213,11 @@ namespace UnityEngine
                     if ((from < e.time || (from == 0f && e.time <= 0f)) && l.time >= e.time)
                         gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
             }
+            Layer b = GetLayer(0);
+            string next;
+            if (runtimeAnimatorController != null && b.name != null && runtimeAnimatorController.exits.TryGetValue(b.name, out next)
+                && b.time >= ClipLength(b.name))
+                Play(next, 0);
         }
     }
 }
