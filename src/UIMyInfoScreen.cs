@@ -481,8 +481,8 @@ public class UIMyInfoScreen : UIGenericScreen, IScrollable
 			}
 
 			//SIN RELACION COLABORADOR O EXCOLABORADOR. SIN OPCION A CONTRATAR
-			else if (!(friendStatus == (int)FriendData.EFriendRelation.Colaborator || friendStatus == (int)FriendData.EFriendRelation.Colaborator) ||
-				(friendStatus == (int)FriendData.EFriendRelation.Colaborator && friendLevel < 95))
+			else if (!(friendStatus == (int)FriendData.EFriendRelation.Friend || friendStatus == (int)FriendData.EFriendRelation.Colaborator) ||
+				(friendStatus == (int)FriendData.EFriendRelation.Friend && friendLevel < 95))
 			{
 				//CONTRATO SIN BOTON
 				goContrato.SetActive(true);
@@ -567,9 +567,9 @@ public class UIMyInfoScreen : UIGenericScreen, IScrollable
 		{
 			friendStatus = f.Relation;
 		} 
-		// Same gate as the contract panel: house level 2 or more and a Colaborador or
-		// Ex_Colaborador relation, else nothing happens.
-		if (Engine.Get().current_house < 2 || (friendStatus != (int)FriendData.EFriendRelation.Colaborator && friendStatus != (int)FriendData.EFriendRelation.Colaborator)) return;
+		// Same gate as the contract panel: house level 2 or more and a Friend (to hire) or
+		// Colaborator (to fire) relation, else nothing happens.
+		if (Engine.Get().current_house < 2 || (friendStatus != (int)FriendData.EFriendRelation.Friend && friendStatus != (int)FriendData.EFriendRelation.Colaborator)) return;
 
 		PlayerStateManager psm2 = Game.instance.GetPlayerInSceneWithId(youtuber.GetID());
 
