@@ -127,7 +127,7 @@ namespace Host
 
         /// <summary>
         /// A value the scene gives a field (as the editor's inspector does): "@" the object itself (or its component of
-        /// the field's type), "@Path/From/Here" an object below, "*" every component of the element type below (arrays,
+        /// the field's type), "@Path/From/Here" an object below (an array: "@A|@B"), "*" every component of the element type below (arrays,
         /// lists), "Type.Method[:arg]" a listener on a UnityEvent (the nearest such component upwards, else the first under
         /// the same root), else a plain value.
         /// </summary>
@@ -137,10 +137,11 @@ namespace Host
             if (f == null) { Debug.LogWarning("Scene table: no field " + c.GetType().Name + "." + field); return; }
             Type type = f.FieldType;
             if (typeof(UnityEventBase).IsAssignableFrom(type)) { AddListener(f.GetValue(c), c.transform, value); return; }
-            if (value == "*")
+            if (value == "*" || value.StartsWith("@") && (type.IsArray || type.IsGenericType))   // "@A|@B": those objects below, in order
             {
                 Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                Component[] all = c.GetComponentsInChildren(element, true);
+                object[] all = value == "*" ? c.GetComponentsInChildren(element, true)
+                    : value.Split('|').Select(p => As(c.transform.Find(p.Substring(1))?.gameObject, element)).ToArray();
                 Array arr = Array.CreateInstance(element, all.Length);
                 Array.Copy(all, arr, all.Length);
                 f.SetValue(c, type.IsArray ? arr : Activator.CreateInstance(type, arr));

@@ -1,0 +1,149 @@
+// The daily part of the table (issue 12, jobs 21-25): the door, bed, fridge, closet and bookshelf in the houses, the
+// decoration anchors, and the screens of daily life: the monitor's shop with its tabs, food, closet, courses, the exam
+// preview and course result, work, the time-wait screen and the PC's info.
+using System.Linq;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static Obj Text(string name) => O(name, "UnityEngine.UI.Text");
+        static Obj Img(string name) => O(name, "UnityEngine.UI.Image");
+        static Obj Button(string name, string onClick) => O(name, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + onClick + ")");
+
+        /// <summary>n blank sprites (sprite arrays the code indexes).</summary>
+        static UnityEngine.Sprite[] Sprites(string name, int n) =>
+            Enumerable.Range(0, n).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder(name + i, typeof(UnityEngine.Sprite))).ToArray();
+
+        /// <summary>A shop's item box (UIGenericShopItemBox): its texts, five quality stars and its purchase button.</summary>
+        static Obj ShopItemBox(string name) => Inactive(O(name, "UnityEngine.UI.Image", "UIGenericShopItemBox",
+            Img("imageItem"), Text("title"), Text("textPrice"), Img("imageBackground"), Text("renderPoints"), Text("ownedNumber"),
+            O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGenericShopItemBox.ButtonPressed)", "UIGenericShopItemBoxButton",
+                Text("textButton")))
+            .With("starsQuality", Many(5, i => Img("star" + i))));
+
+        /// <summary>A shop tab (New_GUI/UIShop/Tiendas/...): its loading mark, legend, filter tabs (each a button calling its
+        /// handler, beside its focus mark, under its own holder), its item box template and the content the boxes go into.</summary>
+        static Obj ShopTab(string name, string type, string[] tabHandlers, params object[] parts)
+        {
+            string Paths(string leaf) => string.Join("|", tabHandlers.Select((h, i) => "@tabs/tab" + i + "/" + leaf));
+            Obj tabs = O("tabs", tabHandlers.Select((h, i) => (object)O("tab" + i, Button("button", h), Img("focus"))).ToArray());
+            return O(name, new object[] { tabHandlers.Length == 0 ? type : type + "(tabs=" + Paths("button") + ", focusImages=" + Paths("focus") + ")",
+                O("loading"), Text("actionButtonText"), tabs }.Concat(parts).ToArray());
+        }
+
+        /// <summary>The shop's store icons, one per UIWebShopScreen.StoreType (Games..Utensilios), each under its own holder
+        /// (hidden when the channel has no such store) beside its blocker (shown while progress locks it).</summary>
+        static readonly string[] Stores = Enumerable.Range(0, 11).Select(i => ((UIWebShopScreen.StoreType)i).ToString()).ToArray();
+
+        static Obj MonitorShop()
+        {
+            Obj icons = O("stores", Stores.Select((s, i) => (object)O(s,
+                O("icon", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIWebShopScreen.ShowShop:" + i + ")"), Inactive(Img("blocker")))).ToArray());
+            return Screen("UIMonitorShop", "UIWebShopScreen(shopIconsActive=" + string.Join("|", Stores.Select(s => "@stores/" + s + "/icon"))
+                    + ", shopIconsBlocker=" + string.Join("|", Stores.Select(s => "@stores/" + s + "/blocker")) + ")",
+                O("uiMain", icons), Inactive(O("uiPanelTextResults", Text("textResults"), Inactive(Img("imageResults")))),
+                O("searchBar", "UnityEngine.UI.InputField"), Text("actionButtonUIMainText"),
+                Button("buttonHome", "UIWebShopScreen.OnButtonHome"), Button("buttonBack", "UIWebShopScreen.OnButtonBack"),
+                Button("buttonForward", "UIWebShopScreen.OnButtonForward"), Button("buttonClose", "UIWebShopScreen.OnButtonClose"));
+        }
+
+        static void ShopTabs()
+        {
+            const string Tiendas = "New_GUI/UIShop/Tiendas/";
+            Prefabs[Tiendas + "UIIdea"] = ShopTab("UIIdea", "UIIdeaShop", new string[0], ShopItemBox("originalItemBox"), O("trIdeaContent"),
+                O("ideaConsole", "UnityEngine.UI.Dropdown"), O("animCarritoText", "UnityEngine.Animator"));
+            Prefabs[Tiendas + "UINewejj"] = ShopTab("UINewejj", "UINewejjShop", new string[0], ShopItemBox("originalItemBox"), O("trNewejjContent"),
+                O("newejjConsole", "UnityEngine.UI.Dropdown"), O("animCarritoText", "UnityEngine.Animator"), O("chromaFilter"));
+            Prefabs[Tiendas + "UISuperFood"] = ShopTab("UISuperFood", "UISuperfoodShop", new string[0], ShopItemBox("originalItemBox"), O("trSuperfoodContent"),
+                O("animCarritoText", "UnityEngine.Animator"));
+            Prefabs[Tiendas + "UITobby"] = ShopTab("UITobby", "UITobbyShop",
+                Enumerable.Range(0, 6).Select(i => "UITobbyShop.SetFilter:" + i).ToArray(), ShopItemBox("originalItemBox"), O("trTobbyContent"),
+                O("tobbyConsole", "UnityEngine.UI.Dropdown"));
+        }
+
+        // Work: one box per daily job (UIWork.workboxPrefab, its image one of the jobs' pictures), the accept button queues the job.
+        static Obj WorkScreen() => Screen("UIWork", "UIWork", O("workContainer"), O("GotoText"),
+            Inactive(O("workboxPrefab", "UIWorkBox", Text("nombre"), Text("reward"), Text("time"), Text("energy"), Img("img"),
+                Button("buttonAccept", "UIWorkBox.ButtonAcceptJob")).With("works", Sprites("work", 23))),
+            Button("buttonClose", "UIWork.ButtonClose"));
+
+        // The time-wait screen shown while the player is out (job, exam): its animator and its sound.
+        static Obj TimeScreen() => Screen("UITime", "UnityEngine.Animator", "UITime",
+            O("sound", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")));
+
+        // The fridge's screen: a box per food (its eat button), the store button and close.
+        static Obj FoodScreen() => Screen("UIFood", "UIFoodScreen",
+            O("trContent"), Button("shopButton", "UIFoodScreen.OnButtonStore"), Button("buttonClose", "UIFoodScreen.OnButtonClose"),
+            Inactive(O("origianlBoxItem", "UIFreezerItemBox", Img("itemImg"), Text("title"), Text("num"),
+                Button("btn", "UIFreezerItemBox.OnEatButton"),
+                O("hungryGo", O("currentHungrySlider", "UnityEngine.UI.Slider"), O("addHungrySlider", "UnityEngine.UI.Slider")), Text("hungryValue"),
+                O("energyGo", O("currentEnergySlider", "UnityEngine.UI.Slider"), O("addEnergySlider", "UnityEngine.UI.Slider")), Text("energyValue"))));
+
+        // The closet: a section button per piece type (hat .. piercing), the owned pieces' boxes (a click wears the piece), the
+        // dress code and colour totals (four each), their bars, and accept, close and the store.
+        static Obj ClosetScreen()
+        {
+            string[] bars = { "WhiteBar", "BlackBar", "GreenBar", "RedBar", "FormalBar", "InformalBar", "DisfrazBar", "SportBar" };
+            string[] lists = { "dresscodeTotals", "dresscolorTotals", "dresscodeSums", "dresscolorSums" };
+            Obj o = Screen("UICloset", "UIClosetScreen(" + string.Join(", ", lists.Select(l => l + "=" + string.Join("|", Enumerable.Range(0, 4).Select(i => "@" + l + "/" + l + i)))) + ")",
+                O("scrollParent", "UnityEngine.UI.ScrollRect", O("trContent")), Text("sectionTitle"),
+                Button("shopButton", "UIClosetScreen.OnButtonStore"), Button("buttonStore", "UIClosetScreen.OnButtonStore"),
+                Button("buttonAccept", "UIClosetScreen.OnButtonAccept"), Button("buttonClose", "UIClosetScreen.OnButtonClose"),
+                Inactive(Button("buttonParty", "UIClosetScreen.OnButtonAccept")), Inactive(Button("buttonCancelParty", "UIClosetScreen.OnButtonCancelParty")),
+                O("shophint"), O("eventhint"),
+                Inactive(O("prefabEditorBoxItem", "UICCEditorBox", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICCEditorBox.OnButtonClicked)",
+                    "UnityEngine.Animator", Img("image"), Inactive(O("selected"))).With("button", null)));
+            foreach (string list in lists) o.Children.Add(O(list, Many(4, i => Text(list + i)).Cast<object>().ToArray()));
+            o.With("sectionsButtonsSelected", Many(7, i => Button("section" + i, "UIClosetScreen.OnButtonSectionClicked:" + i)));
+            foreach (string bar in bars) o.With(bar, Many(3, i => Img(bar + i)));
+            return o;
+        }
+
+        // Courses: a box per course the youtuber may take (its start button starts it), and close.
+        static Obj CoursesScreen() => Screen("UICourse", "UICorusesScreen", O("trContent"), Button("buttonClose", "UICorusesScreen.OnButtonClose"),
+            Inactive(O("origianlBoxItem", "UICourseItem", Img("imageIcon"), Text("labelTitle"), Text("labelDuration"), Text("labelPrice"),
+                Button("buttonStartCourse", "UICourseItem.ButtonClick"), Text("buttonLabel"), Text("labelStars"))
+                .With("imageAttributes", Many(3, i => Img("attribute" + i))).With("iconFrameImage", Many(3, i => Img("frame" + i)))
+                .With("labelAttributes", Many(3, i => Text("attributeValue" + i))).With("BgAttributes", Many(3, i => Img("attributeBg" + i)))
+                .With("stars", Many(3, i => O("star" + i)))
+                .With("colorAttributes", new UnityEngine.Color32[5]).With("colorAttributesFrame", new UnityEngine.Color32[5])))
+            .With("spriteAttributes", Sprites("attribute", 5));
+
+        // The next exam's preview (the bookshelf's _info_examen_title): the expected mark and the study this week and month.
+        static Obj ExamPreviewScreen() => Screen("UIInfoExamen", "UIGenericPopupExam", O("slider", "UnityEngine.UI.Slider"),
+            Text("labelWeek"), Text("labelMonth"), Button("buttonClose", "UIGenericPopupExam.OnButtonClose"));
+
+        // A finished course: the skills before and after (their texts, bars and animators), the course's stars and icon.
+        static Obj CourseResultScreen()
+        {
+            Obj o = Screen("UIResultadoCurso", "UICourseResult", Text("titulo"), Img("imageIcon"), Text("labelStars"),
+                Button("goButton", "UICourseResult.OnButtonClose"), Button("buttonClose", "UICourseResult.OnButtonClose"));
+            foreach (string skill in new[] { "guion", "interpretacion", "edicionVideo", "sonido", "postpo" })
+                o.Children.Add(O(skill + "Skill", Text(skill), O(skill + "Animator", "UnityEngine.Animator"), Img(skill + "Bar1"), Img(skill + "Bar2")));
+            return o.With("stars", Many(3, i => O("star" + i))).With("spriteCourseIcons", Sprites("course", 9));
+        }
+
+        // The PC's info (its menu's _info): the case's title, rendering and speed, its health bar, and upgrade (the
+        // technology shop) and repair.
+        static Obj InfoPcScreen() => Screen("UIInfoPc", "UIInfoPC", Text("mainTitle"), Text("mainRendering"), Img("mainImg"), Text("pcspeed"),
+            O("damage", "UICustomBar", Img("imgGreen"), Img("imgBlue"), Text("label")),
+            O("shopButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIInfoPC.onButtonUpgrade)"),
+            O("repairButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIInfoPC.OnButtonRepair)", Text("repairText")),
+            Button("buttonClose", "UIInfoPC.OnButtonClose"));
+
+        static partial void AddDaily()
+        {
+            Prefabs["New_GUI/UICloset/UICloset"] = ClosetScreen();
+            Prefabs["New_GUI/UICourse/UICourse"] = CoursesScreen();
+            Prefabs["New_GUI/UIInfoExamen/UIInfoExamen"] = ExamPreviewScreen();
+            Prefabs["New_GUI/UIResultadoVideo/UIResultadoCurso"] = CourseResultScreen();
+            Prefabs["New_GUI/UIInfoPc/UIInfoPc"] = InfoPcScreen();
+            Prefabs["New_GUI/UIShop/UIMonitorShop"] = MonitorShop();
+            ShopTabs();
+            Prefabs["New_GUI/UIWork/UIWork"] = WorkScreen();
+            Prefabs["New_GUI/UITime/UITime"] = TimeScreen();
+            Prefabs["New_GUI/UIFood/UIFood"] = FoodScreen();
+        }
+    }
+}
