@@ -74,7 +74,7 @@ namespace UnityEngine.Internal
             s_Destroys.Clear(); s_AsyncOps.Clear(); s_PendingLoads.Clear();
             s_ActiveScene = ""; s_LevelLoadTime = 0; s_InFrame = false; QuitRequested = false;
             Time.Reset(); Input.Reset(); SceneManager.ClearEvents(); Resources.ClearCache(); PlayerPrefs.ClearCache();
-            GUI.Reset();
+            GUI.Reset(); Screen.SetResolution(1920, 1080, true);
         }
 
         // Registration ------------------------------------------------------------------------
