@@ -299,11 +299,13 @@ namespace Host
             }
             return null;
         }
+        // A part "Name[n]" is the n-th (from 0) active child of that name, e.g. the fourth of a list's boxes: "Box(Clone)[3]".
         static GameObject Descend(GameObject go, string[] parts, int i)
         {
             if (i == parts.Length) return go;
+            int bracket = parts[i].EndsWith("]") ? parts[i].LastIndexOf('[') : -1, n = bracket < 0 ? -1 : int.Parse(parts[i].Substring(bracket + 1).TrimEnd(']'));
             foreach (Transform c in go.transform)
-                if (c.gameObject.activeInHierarchy && c.name == parts[i])
+                if (c.gameObject.activeInHierarchy && (bracket < 0 ? c.name == parts[i] : c.name == parts[i].Substring(0, bracket) && n-- == 0))
                 {
                     GameObject found = Descend(c.gameObject, parts, i + 1);
                     if (found != null) return found;

@@ -40,8 +40,8 @@ namespace Host
         {
             Obj icons = O("stores", Stores.Select((s, i) => (object)O(s,
                 O("icon", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIWebShopScreen.ShowShop:" + i + ")"), Inactive(Img("blocker")))).ToArray());
-            return Screen("UIMonitorShop", "UIWebShopScreen(shopIconsActive=" + string.Join("|", Stores.Select(s => "@stores/" + s + "/icon"))
-                    + ", shopIconsBlocker=" + string.Join("|", Stores.Select(s => "@stores/" + s + "/blocker")) + ")",
+            return Screen("UIMonitorShop", "UIWebShopScreen(shopIconsActive=" + string.Join("|", Stores.Select(s => "@uiMain/stores/" + s + "/icon"))
+                    + ", shopIconsBlocker=" + string.Join("|", Stores.Select(s => "@uiMain/stores/" + s + "/blocker")) + ")",
                 O("uiMain", icons), Inactive(O("uiPanelTextResults", Text("textResults"), Inactive(Img("imageResults")))),
                 O("searchBar", "UnityEngine.UI.InputField"), Text("actionButtonUIMainText"),
                 Button("buttonHome", "UIWebShopScreen.OnButtonHome"), Button("buttonBack", "UIWebShopScreen.OnButtonBack"),
@@ -60,6 +60,34 @@ namespace Host
             Prefabs[Tiendas + "UITobby"] = ShopTab("UITobby", "UITobbyShop",
                 Enumerable.Range(0, 6).Select(i => "UITobbyShop.SetFilter:" + i).ToArray(), ShopItemBox("originalItemBox"), O("trTobbyContent"),
                 O("tobbyConsole", "UnityEngine.UI.Dropdown"));
+            // The other channels' stores: games (a box per game, its digital edition's buy button), consoles and tablets,
+            // instruments, ingredients and cooking utensils, each filter tab calling its handler.
+            Prefabs[Tiendas + "UIAmazon"] = ShopTab("UIAmazon", "UIAmazingOnShop", new[] { "UIAmazingOnShop.SelectGamesSortNone",
+                    "UIAmazingOnShop.SelectGamesSortVentas", "UIAmazingOnShop.SelectGamesSortEstrellas", "UIAmazingOnShop.SelectGamesSortDate" },
+                Text("filterButtonText"), O("trAmazingOnContent"), O("goGames"), Button("btnGames", "UIAmazingOnShop.SelectGamesSortNone"),
+                O("amazingOnConsole", "UnityEngine.UI.Dropdown(onValueChanged=UIAmazingOnShop.OnDropdownConsoleChanged)", Text("captionText")),
+                Inactive(O("originalGameItemBox", "UIGameItemBox", Img("imageItem"), Text("title"), Img("imagePlatform"), Img("mercadoLow"),
+                    Img("mercadoMid"), Img("mercadoHigh"), O("stars", Many(5, i => Img("star" + i)).Cast<object>().ToArray()), Img("category"),
+                    Text("textLaunchDate"), O("button", "UnityEngine.UI.Button"),
+                    O("boxDigital", "UIGameEditionBox", Text("titlePrice"), Text("textPrice"), Img("imageBackground"), Text("textButton"),
+                        O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameEditionBox.OnButtonClicked)"), O("ownedItemGo")))
+                    .With("myTransform", null)));
+            Prefabs[Tiendas + "UIAllConsoles"] = ShopTab("UIAllConsoles", "UIAllConsoles", new[] { "UIAllConsoles.OnConsoleFilter", "UIAllConsoles.OnPortableFilter" },
+                ShopItemBox("originalConsoleItemBox"), O("trConsolesContent"));
+            Prefabs[Tiendas + "UIAllInstruments"] = ShopTab("UIAllInstruments", "UIAllInstruments",
+                Enumerable.Range(0, System.Enum.GetValues(typeof(InstrumentDAO.InstrumentFamilyType)).Length).Select(i => "UIAllInstruments.OnFilter:" + i).ToArray(),
+                ShopItemBox("originalConsoleItemBox"), O("trConsolesContent"));
+            Prefabs[Tiendas + "Cocina/UIMarketChef"] = ShopTab("UIMarketChef", "UIMarketChef",
+                new[] { -1, 0, 1, 2, 3 }.Select(i => "UIMarketChef.OnFilter:" + i).ToArray(), O("trMarketContent"),
+                Inactive(O("originalMarketItemBox", "UIMarketChefItemBox", Img("imageItem"), Text("title"), Text("textPrice"), Img("imageBackground"),
+                    O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIMarketChefItemBox.ButtonPressed)", Text("textButton")),
+                    Text("stockText"), Img("qualityImage")).With("weightImages", Many(4, i => Img("weight" + i)))));
+            Prefabs[Tiendas + "Cocina/UICookingGadgets"] = ShopTab("UICookingGadgets", "UICookingGadgets",
+                new[] { -1, 0, 1, 2 }.Select(i => "UICookingGadgets.OnFilter:" + i).ToArray(), O("trConsolesContent"),
+                Inactive(O("originalGadgetItemBox", "UICookingGadgetBox(skillsGO=@skill0|@skill1|@skill2, skillsImages=@skill0/image|@skill1/image|@skill2/image, "
+                        + "skillsBonus=@skill0/bonus|@skill1/bonus|@skill2/bonus)", Img("imageItem"), Text("title"), Text("textPrice"), Img("imageBackground"),
+                    Img("useImage"), O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICookingGadgetBox.ButtonPressed)", "UIGenericShopItemBoxButton", Text("textButton")),
+                    O("ownedGo"), O("skill0", Img("image"), Text("bonus")), O("skill1", Img("image"), Text("bonus")), O("skill2", Img("image"), Text("bonus")))));
         }
 
         // Work: one box per daily job (UIWork.workboxPrefab, its image one of the jobs' pictures), the accept button queues the job.
@@ -132,8 +160,45 @@ namespace Host
             O("repairButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIInfoPC.OnButtonRepair)", Text("repairText")),
             Button("buttonClose", "UIInfoPC.OnButtonClose"));
 
+        /// <summary>The spot (dx, dz) away from an object where the player uses it, facing it.</summary>
+        static Obj UseSpot(float dx, float dz) => At(O("trStart"), dx, 0f, dz, 0f, UnityEngine.Mathf.Atan2(-dx, -dz) * UnityEngine.Mathf.Rad2Deg);
+
+        /// <summary>An object of daily life at its spot on the floor (x, z), its box collider of that size, the spot the player uses
+        /// it from (trStart) and its outline.</summary>
+        static Obj Furniture(string name, string type, float x, float z, float sx, float sy, float sz, Obj trStart, params object[] parts) =>
+            At(Box(O(name, new object[] { type, "OutlineObject", trStart }.Concat(parts).ToArray()), sx, sy, sz), x, 0f, z).With("player", null);
+
+        /// <summary>The house objects of daily life, each at its own spot: the front door on the left wall (the player leaves to
+        /// trEndPosition, outside, and comes back from trStartOuter to trStart, facing the room), the fridge, the closet, the bed, the bookshelf (its book and
+        /// the book's inner page are lent to the reader), the events panel on the back wall, and the decoration anchors (one per
+        /// Decoration_item prefab: a bought decoration is placed there).</summary>
+        static void DailyHouseObjects()
+        {
+            HouseObjects.Add(Furniture("FrontDoor", "TDoor", -3.6f, 0f, 0.3f, 2f, 1.2f, At(O("trStart"), 1f, 0f, 0f, 0f, 90f),
+                At(O("trEndPosition"), -0.6f, 0f, 0f), At(O("trStartOuter"), -1.6f, 0f, 0f)));
+            HouseObjects.Add(Furniture("Fridge", "TFreezer", -3.5f, 2.2f, 0.8f, 1.8f, 0.8f, UseSpot(1f, 0f)));
+            HouseObjects.Add(Furniture("Closet", "TClothCloset", -3.3f, -2f, 0.8f, 2f, 1f, UseSpot(1f, 0f)));
+            HouseObjects.Add(Furniture("Bed", "TBed", 3f, -1.8f, 1.2f, 0.6f, 2f, UseSpot(-1f, 0f)));
+            HouseObjects.Add(Furniture("Bookshelf", "TShelvesBooks", 3.5f, 0.5f, 0.5f, 2f, 1.5f, UseSpot(-1f, 0f), O("book", O("pages"))));
+            HouseObjects.Add(Furniture("EventsPanel", "TChangeDecoration", -0.4f, 3.7f, 1.4f, 1.6f, 0.2f, UseSpot(0f, -1f)));
+            HouseObjects.Add(O("DecorationAnchors", "ObjectsLoaderContainer", At(O("plant"), 0.9f, 0f, 3.3f)));
+        }
+
+        /// <summary>The character's trigger that leads to that state (unless another part's table already leads it somewhere).</summary>
+        static void Transition(string state, string trigger)
+        {
+            const string Character = "Animator/Bip Controller";
+            if (!Controllers[Character].Split(';').Any(t => t.EndsWith("<" + trigger))) Controllers[Character] += ";" + state + "<" + trigger;
+        }
+
         static partial void AddDaily()
         {
+            DailyHouseObjects();
+            // The character's states on these chains: freezer_in leads to eating at the fridge, freezer_out back to idle, sit to
+            // sitting at the PC (where the shop opens).
+            Transition("anim_nevera_eat_idle", "freezer_in");
+            Transition("idle", "freezer_out");
+            Transition("sit_idle", "sit");
             Prefabs["New_GUI/UICloset/UICloset"] = ClosetScreen();
             Prefabs["New_GUI/UICourse/UICourse"] = CoursesScreen();
             Prefabs["New_GUI/UIInfoExamen/UIInfoExamen"] = ExamPreviewScreen();
