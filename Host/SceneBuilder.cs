@@ -128,7 +128,7 @@ namespace Host
 
         /// <summary>
         /// A value the scene gives a field (as the editor's inspector does): "@" the object itself (or its component of
-        /// the field's type), "@Path/From/Here" an object below, "*" every component of the element type below (arrays,
+        /// the field's type), "@Path/From/Here" an object below (an array: "@A|@B"), "*" every component of the element type below (arrays,
         /// lists), "Type.Method[:arg]" a listener on a UnityEvent (the nearest such component upwards, else the first under
         /// the same root), else a plain value.
         /// </summary>
@@ -138,10 +138,11 @@ namespace Host
             if (f == null) { Debug.LogWarning("Scene table: no field " + c.GetType().Name + "." + field); return; }
             Type type = f.FieldType;
             if (typeof(UnityEventBase).IsAssignableFrom(type)) { AddListener(f.GetValue(c), c.transform, value); return; }
-            if (value == "*")
+            if (value == "*" || value.StartsWith("@") && (type.IsArray || type.IsGenericType))   // "@A|@B": those objects below, in order
             {
                 Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                Component[] all = c.GetComponentsInChildren(element, true);
+                object[] all = value == "*" ? c.GetComponentsInChildren(element, true)
+                    : value.Split('|').Select(p => As(c.transform.Find(p.Substring(1))?.gameObject, element)).ToArray();
                 Array arr = Array.CreateInstance(element, all.Length);
                 Array.Copy(all, arr, all.Length);
                 f.SetValue(c, type.IsArray ? arr : Activator.CreateInstance(type, arr));
@@ -162,15 +163,18 @@ namespace Host
             : System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
 
         /// <summary>"state>Function;...": an animator controller whose states' clips (1 s) end with an animation
-        /// event calling that function, as the editor's clips do; "state<trigger": the trigger leads to that state.</summary>
+        /// event calling that function, as the editor's clips do; "state<trigger": the trigger leads to that state;
+        /// "state=>next": once its clip has played, the state leads to the next.</summary>
         static RuntimeAnimatorController Controller(string value) => new RuntimeAnimatorController
         {
-            animationClips = value.Split(';').Where(x => !x.Contains('<')).Select(x => x.Split('>')).Select(x => new AnimationClip
+            animationClips = value.Split(';').Where(x => !x.Contains('<')).Select(x => x.Split(new[] { "=>" }, StringSplitOptions.None)[0].Split('>'))
+                .Select(x => new AnimationClip
             {
                 name = x[0],
                 events = x.Length > 1 ? new[] { new AnimationEvent { functionName = x[1], time = 1f } } : new AnimationEvent[0],
             }).ToArray(),
             transitions = value.Split(';').Where(x => x.Contains('<')).Select(x => x.Split('<')).ToDictionary(x => x[1], x => x[0]),
+            exits = value.Split(';').Where(x => x.Contains("=>")).Select(x => x.Split(new[] { "=>" }, StringSplitOptions.None)).ToDictionary(x => x[0], x => x[1]),
         };
 
         // A listener whose target is not above its event's owner targets that component elsewhere under the same root (as the

@@ -10,7 +10,7 @@ namespace Host
         /// animator is root_smr's (found by name); what it targets, uses and is driven by is set at run time.</summary>
         static Obj Player() => O("Player", "PlayerStateManager", "PlayerCustomizer(smc=@root_smr)", "CharacterMoveTo", "UnityEngine.AI.NavMeshAgent",
             O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator",
-                O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"))),
+                O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"), SpineBone())),
             O("soundManager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")),
             O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))).With("sprites", BubbleSprites()))
             .With("_root_animator_player", null).With("targetPlayer", null).With("currentObject", null).With("currentAI", null);
