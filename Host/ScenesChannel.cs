@@ -50,13 +50,21 @@ namespace Host
         }
 
         /// <summary>The networks screen (N): one tab, the network section: the list of networks (a box each, its join button),
-        /// the joined network's view (a box per member) and its leave and "your network" buttons.</summary>
-        static Obj NetworksScreen() => TabbedScreen("UINetworks", UIGame.HUDOptions.Bussiness,
-            O("network", "UIChannelScreenSectionNetwork",
-                    O("panelAbandonNetworkButton", ChannelButton("UIChannelScreenSectionNetwork.ButtonAbandonarNetwork")),
-                    O("YourNetWorkButton", ChannelButton("UIChannelScreenSectionNetwork.FillPanel:false")))
-                .With("boxNetworkPrefab", O("boxNetwork", "UIBoxNetwork", O("buttonJoin", ChannelButton("UIBoxNetwork.OnJoinButton"))))
-                .With("boxMemberPrefab", O("boxMember", "UIBoxMember")).With("network_icons", ChannelIcons("network", 1)));
+        /// the joined network's view (its terms, this month's stats, a box per member) and its leave and "your network" buttons.</summary>
+        static Obj NetworksScreen()
+        {
+            Obj view = O("panelNetwork", O("membersContainer"), O("icon", "UnityEngine.UI.Image"), O("events"), O("encargos"));
+            foreach (string text in new[] { "title", "cpm", "strike_protection", "stats_views", "stats_subs", "stats_videos", "stats_money" })
+                view.Children.Add(O(text, "UnityEngine.UI.Text"));
+            foreach (string condition in new[] { "cond_views", "cond_subs", "cond_events", "cond_encargos" })
+                view.Children.Add(O(condition, O(condition + "_num", "UnityEngine.UI.Text")));
+            return TabbedScreen("UINetworks", UIGame.HUDOptions.Bussiness,
+                O("network", "UIChannelScreenSectionNetwork", O("panelList", O("networksContainer")), view,
+                        O("panelAbandonNetworkButton", ChannelButton("UIChannelScreenSectionNetwork.ButtonAbandonarNetwork")),
+                        O("YourNetWorkButton", ChannelButton("UIChannelScreenSectionNetwork.FillPanel:false")))
+                    .With("boxNetworkPrefab", O("boxNetwork", "UIBoxNetwork", O("buttonJoin", ChannelButton("UIBoxNetwork.OnJoinButton"))))
+                    .With("boxMemberPrefab", O("boxMember", "UIBoxMember")).With("network_icons", ChannelIcons("network", 1)));
+        }
 
         /// <summary>The commissions screen (the board's menu): the events and commissions tabs (a box each per pending story,
         /// cloned from baseEncargoBox), the selected one's panel (its CanvasGroup dims it), take (OnOk), assign (AssignStory), close.</summary>
@@ -64,7 +72,9 @@ namespace Host
             O("leftButtonTab", ChannelButton("UIEncargos.LBClick")), O("rightButtonTab", ChannelButton("UIEncargos.RBClick")),
             O("eventosPanel", O("eventosParentAnchor")), O("encargosPanel", O("encargosParentAnchor")),
             O("baseEncargoBox", "UIEncargosBox", O("mainButton", "UnityEngine.UI.Button")),
-            O("gameObject", "UnityEngine.CanvasGroup", O("infoContent")),   // RightInfoPanel.gameObject
+            O("gameObject", "UnityEngine.CanvasGroup", O("infoContent", O("title", "UnityEngine.UI.Text"), O("description", "UnityEngine.UI.Text"),   // RightInfoPanel
+                O("durationTime", "UnityEngine.UI.Text"), O("rewardExperiencePanel", O("rewardExperienceText", "UnityEngine.UI.Text")),
+                O("rewardMoneyPanel", O("rewardMoneyText", "UnityEngine.UI.Text")))),
             O("buttonOk", ChannelButton("UIEncargos.OnOk")), O("buttonAssign", ChannelButton("UIEncargos.AssignStory")), O("buttonClose", ChannelButton("UIEncargos.OnButtonClose")));
 
         /// <summary>UIController.assignEncargo: a button per collaborator (choosing one assigns the commission) and close.</summary>
@@ -72,9 +82,9 @@ namespace Host
             .With("collaboratorButtons", Many(3, i => O("collaborator" + i, "UIAssignEncargoCollaboratorButton",
                 O("button", ChannelButton("UIAssignEncargoCollaboratorButton.OnSelectButton"))))));
 
-        /// <summary>The commissions board at its own spot by the left wall: its menu opens the commissions screen; a paper
-        /// shows for each pending commission, and an alert for a new one.</summary>
+        /// <summary>The commissions board at its own spot on the right wall, behind the bookshelf: its menu opens the commissions
+        /// screen; a paper shows for each pending commission, and an alert for a new one.</summary>
         static Obj WhiteBoard() => At(Box(O("WhiteBoard", "TWhiteBoard", "OutlineObject", O("papersParent", O("paper0"), O("paper1"), O("paper2"))),
-            0.2f, 1.5f, 1.2f), -3.5f, 0f, -1f).With("player", null);
+            0.2f, 1.5f, 1.2f), 3.7f, 0f, 2.6f).With("player", null);
     }
 }

@@ -124,6 +124,7 @@ public class StoryFactory
         // Marking the story started takes it out of the pending offers, which are selected by
         // Started == 0, so accepted stories never count toward the caps.
         s.data.Started = 1;
+        s.data.Save();
         activeStories.Add(s);
 
         EventMessagingManager.TriggerEvent(new EventStoryRefresh());

@@ -256,6 +256,7 @@ public class StoryMakeVideoCocina : Story
                 }
 
                 this.data.Network = network.Id;
+                this.data.Save();   // the offer waits on the board with its recipe, type and rewards
                 EventNetworkStory MyEvent = new EventNetworkStory(this, textTitle, textcontent, news_card_sprite);
                 EventMessagingManager.TriggerEvent(MyEvent);
 

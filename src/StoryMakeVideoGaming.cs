@@ -321,6 +321,7 @@ public class StoryMakeVideoGaming : Story {
                 var sp = NetworkDAO.GetNetworkSprite(myNetwork);
                 
 				data.Network = myNetwork.Id;
+                data.Save();   // the offer waits on the board with its game, type and rewards
                 EventNetworkStory npce = new EventNetworkStory(this, textTitle, textcontent, sp);
                 EventMessagingManager.TriggerEvent(npce);
             }

@@ -486,9 +486,10 @@ namespace UnityEngine.Internal
         {
             if (go == null || !go.activeInHierarchy) return false;
             var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerPress = go, pointerEnter = go, rawPointerPress = go };
-            bool any = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) != null;
-            any |= ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler) != null;
-            any |= ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler) != null;
+            // A handler may destroy the object it was clicked on (a list rebuilt): it still handled the click.
+            bool any = (object)ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) != null;
+            any |= (object)ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler) != null;
+            any |= (object)ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler) != null;
             return any;
         }
     }

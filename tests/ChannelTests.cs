@@ -1,0 +1,97 @@
+// Issue 10, jobs 14 and 15: the channel screen shows the channel's stats and the ranking and takes a new name; a network
+// is joined from the business screen, a commission of the network is taken from the board, and the network is left.
+using System.Reflection;
+using DAO;
+using Host;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("engine")]
+    public class ChannelTests
+    {
+        const string ChannelScreen = "Common/UIController/screenscontainer/UIChannel(Clone)/";
+        const string NetworksScreen = "Common/UIController/screenscontainer/UINetworks(Clone)/";
+        const string Commissions = "Common/UIController/screenscontainer/UIEncargos(Clone)/";
+
+        // The portraits of the new game's hand-made characters fail on their clothes (not this part's: Cloth_item lacks their ids).
+        static void NoException(string log) =>
+            Assert.DoesNotContain(log.Split('\n'), line => line.StartsWith("Exception") && !line.Contains("AvatarData.GetGenericPartAndTexture"));
+
+        [Fact]
+        public void TheChannelScreenShowsStatsAndRankingAndTakesANewName()
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("UPLAY", out _, "NORVELIANS");
+            p.Do("click DebugInfoManager/debugButton");
+            p.Do("gui SUBS+");
+            p.Do("click DebugInfoManager/debugButton");
+            p.Do("click Common/UIController/canvasHUD/UIGame/buttonChannel");
+            string info = p.Do("wait 1") + p.Do("show");
+            Assert.Contains(ChannelScreen + "info/subs [Text] \"25\"", info);
+            Assert.Contains(ChannelScreen + "channelName [InputField] \"NORVELIANS\"", info);
+
+            // The ranking is shown once filled (it was hidden after its filling); a rename refills the visible tab.
+            p.Do("click " + ChannelScreen + "buttonTab3");
+            string ranking = p.Do("wait 1") + p.Do("show");
+            Assert.Contains("ranking/rankingContainer/boxRanking(Clone)/nombreCanal [Text] \"NORVELIANS\"", ranking);
+            p.Do("type " + ChannelScreen + "channelName Canal Nuevo");
+            string renamed = p.Do("wait 1") + p.Do("show");
+            Assert.Contains("ranking/rankingContainer/boxRanking(Clone)/nombreCanal [Text] \"Canal Nuevo\"", renamed);
+            Assert.DoesNotContain("NORVELIANS", renamed);
+            Assert.Equal("Canal Nuevo", DAOExcel.Channel.getByid(ChannelDAO.getChannel().Id).Name);
+            NoException(info + ranking + renamed);
+            p.Quit();
+        }
+
+        [Fact]
+        public void ANetworkIsJoinedACommissionTakenFromTheBoardAndTheNetworkLeft()
+        {
+            // A new run of the app: no network offer scheduled yet (the schedule is static).
+            typeof(StoryMakeVideoGaming).GetField("nextStory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("call UITutorial.SkipTutorial");
+            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            // Networks open from house 3 on and ask for subscribers: the debug panel's CASA++ and SUBS+ bring them.
+            p.Do("click DebugInfoManager/debugButton");
+            for (int i = 0; i < 3; i++) { p.Do("gui CASA++"); p.Do("wait 10"); }
+            for (int i = 0; i < 8; i++) p.Do("gui SUBS+");
+            p.Do("gui x100");
+            p.Do("click DebugInfoManager/debugButton");
+            Assert.Equal(3, Engine.Get().current_house);
+            for (int i = 0; i < 5 && GamePlayer.FindByPath("Common/UIController/canvasPopups/popRival") != null; i++)
+                p.Do("call UIGenericPopupRival.OnButtonClose");
+
+            string log = p.Do("click Common/UIController/canvasHUD/UIGame/buttonBussiness") + p.Do("wait 1");
+            log += p.Do("click " + NetworksScreen + "network/panelList/networksContainer/boxNetwork(Clone)/ButtonFalta0");
+            Assert.Contains(NetworksScreen + "network/panelNetwork/title [Text] \"Network 1\"", p.Do("show"));
+            Channel channel = ChannelDAO.getChannel();
+            Assert.NotNull(NetworkDAO.GetNetworkChannel(channel.Id));
+            p.Do("click " + NetworksScreen + "buttonClose");
+
+            // The network's offers come within days and wait on the board with their game (saved when made).
+            log += p.Do("wait 40");
+            int pending = Engine.Get().storyFactory.GetPendingNetworkStoriesCount();
+            Assert.True(pending > 0, "no commission came");
+            log += p.Do("tap WhiteBoard") + p.Do("click Common/UISpawner/originalCircularPanel/1") + p.Do("wait 1");
+            log += p.Do("click " + Commissions + "rightButtonTab") + p.Do("wait 1");
+            string box = Commissions + "encargosPanel/encargosParentAnchor/baseEncargoBox(Clone)/";
+            Assert.Contains(box + "titleText [Text] \"story_gameplay1_title_network\"", p.Do("show"));
+            log += p.Do("click " + box + "mainButton");
+            Assert.Contains(Commissions + "gameObject/infoContent/description [Text] \"story_gameplay1_network\"", p.Do("show"));
+            Assert.Contains("Accept story!!", p.Do("click " + Commissions + "buttonOk"));
+            // Taken, it leaves the board and stays started (saved).
+            Story taken = Assert.Single(Engine.Get().storyFactory.activeStories);
+            Assert.Equal(1, DAO.Story.getByid(taken.data.Id).Started);
+            Assert.Equal(pending - 1, Engine.Get().storyFactory.GetPendingNetworkStoriesCount());
+
+            float money = Engine.Get().Money;
+            log += p.Do("click Common/UIController/canvasHUD/UIGame/buttonBussiness") + p.Do("wait 1");
+            log += p.Do("click " + NetworksScreen + "network/panelAbandonNetworkButton");
+            log += p.Do("click Common/UIController/canvasPopups/globalAlertPopup/acceptButton");
+            Assert.Null(NetworkDAO.GetNetworkChannel(channel.Id));
+            Assert.Equal(money - 5000f, Engine.Get().Money);   // a network with commissions asks 5000 to leave
+            NoException(log);
+            p.Quit();
+        }
+    }
+}
