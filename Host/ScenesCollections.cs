@@ -66,6 +66,36 @@ namespace Host
                 .With("player", null));
         }
 
+        /// <summary>The instruments the data sells or gives (Instrument_data.csv: the microphone every music game starts with, a
+        /// keyboard), named as their InstrumentDAO.Instrument (ObjectsLoaderMusic loads Musica/Instruments/NAME).</summary>
+        static readonly string[] Instruments = { "Micro1", "Piano2" };
+
+        /// <summary>An instrument: its first child holds the pose it takes on its anchor; its menu sells it.</summary>
+        static Obj Instrument(string instrument) => Solid(Mesh(instrument, "TGenericInstrument(instrument=" + instrument + ")", "OutlineObject", O("pose")), 0.6f, 1f, 0.6f)
+            .With("player", null).With("trStart", null).With("trDuoPassive", null).With("goCameraWhenUsed", null).With("cameraWebRT", null)
+            .With("assignedPlaySeat", null);
+
+        /// <summary>Adds the music room's parts to its prefab (ChannelRoom): the song boxes, a playing seat with its camera spots,
+        /// the instrument anchors by size (the microphone's and the chroma's own), the duet's second seat, the cameras and the
+        /// music shelf at its own spot.</summary>
+        static void MusicRoom(Obj room)
+        {
+            room.Children.Add(O("boxesShelfParent", Many(4, i => Mesh("box" + i))));
+            room.Children.Add(Spot(O("seat0", "ObjectsLoaderMusic_SeatDefinition(positionActive=@positionActive)", O("positionActive"),
+                O("cameraPositionSmallInstruments"), O("cameraPositionBigInstruments")), 0.5f, 0f, 2.6f).With("positionPasive", null).With("isBeingUsed", null));
+            room.Children.Add(Spot(O("dueto", "ObjectsLoaderMusic_PasiveSeat", O("actionPosition"), O("taburete"), O("peana"), O("anchorMedium"), O("anchorBig"),
+                O("cameraPositionSmallInstruments"), O("cameraPositionBigInstruments")), 1.2f, 0f, 2.6f));
+            room.Children.Add(Spot(O("anchorMicro"), -1.6f, 0f, 3.4f));
+            room.Children.Add(Spot(O("anchorCroma"), -2.6f, 0f, 3.4f));
+            room.Children.Add(Inactive(O("cameraInstrument", "UnityEngine.Camera")));
+            room.Children.Add(Inactive(O("webCameraInstrument", "UnityEngine.Camera", "CameraWebCamRealtimeRT")));
+            room.Children.Add(Spot(Solid(O("MusicShelf", "TMusicShelf", "OutlineObject", Spot(O("trStart"), 0f, 0f, -1f)), 1f, 2f, 0.5f), -3.4f, 0f, 1.2f)
+                .With("player", null));
+            room.Components[room.Components.IndexOf("ObjectsLoaderMusic")] = "ObjectsLoaderMusic(instrumentStartActions=*, duetoSpot=@dueto)";
+            room.With("anchorsSmall", new[] { Spot(O("small0"), 0.5f, 0f, 3.4f) }).With("anchorsMedium", new[] { Spot(O("medium0"), -0.5f, 0f, 3.4f) })
+                .With("anchorsBig", new[] { Spot(O("big0"), 3.2f, 0f, 3.4f) });
+        }
+
         static Obj Button(string name, string handler, params object[] parts) =>
             O(name, new object[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")" }.Concat(parts).ToArray());
         static Obj Label(string name) => O(name, "UnityEngine.UI.Text");
@@ -85,7 +115,12 @@ namespace Host
             Prefabs["New_GUI/UISellItem/UISellItem"] = SellScreen();
             Prefabs["Prefabs/GameCaratulaGenerator"] = CoverGenerator();
             foreach (string c in Consoles) Prefabs["Gaming/GamingPlatforms/" + c] = Console(c);
-            for (int house = 0; house < 6; house++) GamingRoom(Prefabs["Gaming/CONSOLES_POSITIONER_HOUSE_" + house]);
+            foreach (string i in Instruments) Prefabs["Musica/Instruments/" + i] = Instrument(i);
+            for (int house = 0; house < 6; house++)
+            {
+                GamingRoom(Prefabs["Gaming/CONSOLES_POSITIONER_HOUSE_" + house]);
+                MusicRoom(Prefabs["Musica/MusicStudioRoom_" + house]);
+            }
         }
     }
 }
