@@ -51,7 +51,8 @@ namespace Host
             return true;
         }
 
-        static Object BuildPrefab(string path) => Scenes.Prefabs.TryGetValue(path, out Obj spec) ? (Object)AssetFor(spec, typeof(GameObject)) : null;
+        static Object BuildPrefab(string path) => Scenes.Prefabs.TryGetValue(path, out Obj spec) ? (Object)AssetFor(spec, typeof(GameObject))
+            : Scenes.Assets.TryGetValue(path, out Object asset) ? asset : null;
 
         /// <summary>A prefab that a scene field points at (not loaded through Resources): the root object or its component of that type.</summary>
         static object AssetFor(Obj spec, Type fieldType)
@@ -114,7 +115,8 @@ namespace Host
                     for (Type t = c.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(v.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (f == null) continue;
                     s_Set.Add((c, v.Key));
-                    f.SetValue(c, v.Value is Obj asset ? AssetFor(asset, f.FieldType) : v.Value is Obj[] many ? Children(many, go, f.FieldType, made) : v.Value);
+                    f.SetValue(c, v.Value is Obj asset ? AssetFor(asset, f.FieldType) : v.Value is Obj[] many ? Children(many, go, f.FieldType, made)
+                        : v.Value is Func<object> make ? make() : v.Value);   // made when built: a value holding loaded assets
                 }
             foreach (Obj child in spec.Children) Create(child, go.transform, made);
             foreach (var s in settings)

@@ -8,6 +8,10 @@ namespace Host
 {
     public static partial class Scenes
     {
+        /// <summary>Other assets that Resources.Load gives (SceneBuilder.BuildPrefab): the songs' clips (blank sound of their
+        /// length; the rhythm minigame reads its notes from Midis/CLIP_1 beside them).</summary>
+        public static readonly System.Collections.Generic.Dictionary<string, UnityEngine.Object> Assets = new System.Collections.Generic.Dictionary<string, UnityEngine.Object>();
+
         /// <summary>The object placed at (x, y, z) in its parent.</summary>
         static Obj Spot(Obj o, float x, float y, float z) => o.With("m_LocalPosition", new UnityEngine.Vector3(x, y, z));
 
@@ -96,6 +100,11 @@ namespace Host
                 .With("anchorsBig", new[] { Spot(O("big0"), 3.2f, 0f, 3.4f) });
         }
 
+        /// <summary>The items characters hold (ItemsAssigner's pool, by the names the code asks for: the notebook and pen of
+        /// composing), blank objects loaded when the house is built.</summary>
+        static object FactoryItems() => new[] { "llibreta", "boli" }
+            .Select(n => new ItemsAssigner.FactoryItem { name = n, go = UnityEngine.Resources.Load<UnityEngine.GameObject>("FactoryItems/" + n), quantity = 1 }).ToList();
+
         static Obj Button(string name, string handler, params object[] parts) =>
             O(name, new object[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")" }.Concat(parts).ToArray());
         static Obj Label(string name) => O(name, "UnityEngine.UI.Text");
@@ -109,8 +118,130 @@ namespace Host
         static Obj SellScreen() => Screen("UISellItem", "UISellItem", Label("textSell"), Label("reward"), Label("initialCost"),
             Picture("sellPhoto"), Picture("sellLogo"), Button("buttonSell", "UISellItem.ButtonConfirmSell"), Button("buttonCancel", "UISellItem.ButtonCancel"));
 
+        /// <summary>A dropdown (Scenes.Dropdown) whose changes call the handler.</summary>
+        static Obj Dropdown(string name, string handler)
+        {
+            Obj d = Dropdown(name);
+            d.Components[0] = d.Components[0].TrimEnd(')') + ", onValueChanged=" + handler + ")";
+            return d;
+        }
+
+        /// <summary>Composing a song (the player's own menu opens it once the OriginalSong talent is there): the name (typed or
+        /// random), the style, melody and rhythm (1-10), create; then the result with its stars, save or discard.</summary>
+        static Obj CompositionScreen() => Screen("UIComposition", "UIComposition",
+                O("settingsBox", O("songNameInputField", "UnityEngine.UI.InputField(onValueChanged=UIComposition.Check)"),
+                    Dropdown("musicalStyleDropdown", "UIComposition.Check"),
+                    O("melodySlider", "UnityEngine.UI.Slider").With("m_Min", 1f).With("m_Max", 10f).With("m_Whole", true),
+                    O("rhythmSlider", "UnityEngine.UI.Slider").With("m_Min", 1f).With("m_Max", 10f).With("m_Whole", true),
+                    Picture("BackGroundSlider1"), Picture("BackGroundSlider2"),
+                    Button("randomButton", "UIComposition.OnClickGenerateRandomName"), Button("crearButton", "UIComposition.StartThinking"),
+                    Button("closeButton", "UIComposition.ButtonClose")),
+                Inactive(O("resultBox", Label("songNameText"), Picture("songImage"), Picture("musicalStyleImage"), Label("musicalStyleText"),
+                    Button("discardSongButton", "UIComposition.DiscardSong"), Button("saveSongButton", "UIComposition.SaveSong"))))
+            .With("rateSong", Many(5, i => O("star" + i, "UnityEngine.UI.Image", "UnityEngine.Animator")))
+            .With("imageGenere", Sprites("genre", 11));
+
+        /// <summary>A band member's box of the concert planner: the member (disabled, selectable or selected) and the button that
+        /// opens the list of owned instruments (one box cloned per instrument, its button picks it).</summary>
+        static Obj BandBox(int i) => O("member" + i, "UIConcertCollaboratorBox", O("disabledBoxObject"), O("selectableBoxObject"),
+            O("selectedBoxObject", Label("nameText"), Picture("avatarImage"), Label("levelText"), Label("instrumentNameText"), Picture("instrumentImage"),
+                Button("instrumentSelectButton", "UIConcertCollaboratorBox.ShowInstrumentsBox")),
+            Inactive(O("instrumentsListBoxObject", O("contentInstrumentsBoxObject"), Button("closeButton", "UIConcertCollaboratorBox.HideInstrumentsBox"))))
+            .With("instrumentBoxPrefab", O("instrument", "UIConcertInstrumentBox", O("instrumentObject"), Picture("instrumentImage"), O("instrumentFavObject"),
+                Label("instrumentNameText"), Label("instrumentLevelText"), O("instrumentLevelSlider", "UnityEngine.UI.Slider"), O("instrumentSelectedObject"),
+                Button("instrumentButton", "UIConcertInstrumentBox.AddInstrument")));
+
+        /// <summary>The concert planner (the door's "_door_create_concert"): step one the venue (tabs by ranking; its toggles),
+        /// the genre, song, date and ticket price, next; step two each member's instrument (the player's first), next; step
+        /// three the name (typed or random) and create. The venue toggles and the members' boxes stand beside the steps.</summary>
+        static Obj ConcertScreen()
+        {
+            Obj[] venues = Many(3, i => O("typeConcert" + i, "UnityEngine.UI.Toggle(onValueChanged=UIConcert.concertTypeSelected:" + i + ")"));
+            return Screen("UIConcert", "UIConcert(paso1=@StepOneObject, paso2=@StepTwoObject)",
+                    O("StepOneObject", Label("TabTitle"), Picture("PlaceImage"), Label("MusicosText"), Label("AforoText"), Label("AlquilerText"),
+                        Button("tabLeft", "UIConcert.LBClick"), Button("tabRight", "UIConcert.RBClick"),
+                        Dropdown("musicSongGenreDropdown", "UIConcert.FiltroCancionPorGenero"), Dropdown("musicSongsDropdown", "UIConcert.CheckStepOne"),
+                        Dropdown("dateDropdown", "UIConcert.CheckStepOne"), Dropdown("priceDropdown", "UIConcert.CheckStepOne"), Dropdown("preorderDropdown"),
+                        O("recConcertToggle", "UnityEngine.UI.Toggle"), Label("recConcertText"), Inactive(O("recHover")), Label("dificultadText"),
+                        O("dificulty1"), O("dificulty2"), O("dificulty3"), O("difficultySlider", "UnityEngine.UI.Slider"),
+                        Button("nextButton", "UIConcert.Next"), Button("closeButton", "UIConcert.ButtonClose")),
+                    Inactive(O("StepTwoObject", Button("createButton", "UIConcert.Next2"), Button("backButton", "UIConcert.Back"))),
+                    Inactive(O("paso3", O("nameConcertInputField", "UnityEngine.UI.InputField(onValueChanged=UIConcert.OnChangeValues)"),
+                        Button("randomNameConcertButton", "UIConcert.OnClickGenerateRandomName"), O("randomButton"),
+                        Button("CreateButton2", "UIConcert.ConcertCreate"), Button("backButton", "UIConcert.Back"))))
+                .With("typeConcertToggle", venues).With("activeDropdown", Many(6, i => O("activeDropdown" + i))).With("localesImages", Sprites("venue", 3))
+                .With("infoCollaboratorBox", Many(5, BandBox));
+        }
+
+        /// <summary>The concert's results (the minigame's end shows it): score, hits of each kind, chain and mark, next; then the
+        /// tickets, subscribers and money, and ready, which goes home.</summary>
+        static Obj ConcertResultScreen() => Screen("UIConcertResult", "UIConcertResult", Label("titleConcert"), Label("nameConcertHall"), Label("nameTypeConcert"),
+                O("stepSkillsBox", Label("totalScoreText"), Label("chainText"), Picture("resultRankImage"), Button("nextStepButton", "UIConcertResult.Next")),
+                Inactive(O("stepEconomicBox", O("teloneroBox"), Label("subsResultText"), Label("resultTaquillaText"), Label("preOrderResultText"),
+                    Label("totalSellResultText"), Label("expenseResultText"), Label("ticketOfficeResultText"), Label("merchandisingResultText"),
+                    Label("totalResultText"), Button("readyButton", "UIConcertResult.ButtonClose"))))
+            .With("scoreMiniGameText", Many(5, i => Label("hits" + i))).With("listRankSprites", Sprites("mark", 8));
+
+        /// <summary>A note of the rhythm minigame (cloned along the track): its looks, normal and in a combo, held or not, and
+        /// one arrow per direction (1 right, 2 left, 3 up, 4 down, 5 the action button).</summary>
+        static Obj Note() => O("bola", "bola", O("notaEstadoNormal"), Inactive(O("notaEstadoCombo")), Inactive(O("notaPequeEstadoNormal")),
+                Inactive(O("notaPequeEstadoCombo")), Inactive(O("barraEstadoNormal", "UnityEngine.SpriteRenderer")),
+                Inactive(O("barraEstadoCombo", "UnityEngine.SpriteRenderer")), O("actionButton", "UnityEngine.SpriteRenderer"))
+            .With("direcciones", Many(5, i => O("direccion" + (i + 1), "UnityEngine.SpriteRenderer")));
+
+        /// <summary>The concert's rhythm minigame (Concierto.minigameMusica): the notes' track (spawner) moves past the
+        /// pulsador with the song; its intro animator ends its countdown by starting the game (Inicializar); the tutorial waits
+        /// for any key or tap; the on-screen buttons are the player's fingers (left, right, up, down, action).</summary>
+        static Obj MiniGame() => O("MiniJuegoConcierto", "UnityEngine.Animator(runtimeAnimatorController=CuentaAtras<CuentaAtras;CuentaAtras>Inicializar)",
+                "MiniJuego(animaIntroController=@)", O("spawner"), O("pulsador"), O("linea"), O("cam", "UnityEngine.Camera"),
+                O("soundConcert", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")), O("clipMaker", "ClipMaker"),
+                Canvas("canvasMinigame", Inactive(O("canvasTutorial", Label("textTutorial"))),
+                    O("uiTopObject", Label("puntosTxt"), Label("aciertosSeguidosTxt"), O("barraDeTiempo", "UnityEngine.UI.Slider")),
+                    O("uiCenterObject", Label("contadorAtras"), O("feedbackTextAnim", "UnityEngine.Animator"), O("feedbackCircleAnim", "UnityEngine.Animator"),
+                        O("estadoNormal")),
+                    O("uiBottomObject", Pad("buttonLeft", HandlerButtonType.HBT_LEFT), Pad("buttonRight", HandlerButtonType.HBT_RIGHT),
+                        Pad("buttonUp", HandlerButtonType.HBT_UP), Pad("buttonDown", HandlerButtonType.HBT_DOWN), Pad("buttonAction", HandlerButtonType.HBT_FIRE))))
+            .With("bola", Note()).With("concertDats", null);
+
+        /// <summary>An on-screen button of the minigame: pressing it plays that direction.</summary>
+        static Obj Pad(string name, HandlerButtonType type) => O(name, "UnityEngine.UI.Image", "MinigameConciertoHandler(buttonType=" + type + ")");
+
+        /// <summary>A concert hall (Sala_Conciertos_00..02; Game.OnPlayerExitDoor loads it for a concert of that venue): the
+        /// persistent root, the player's spawn, the cameras, an instruments loader (the band's instruments are its copies),
+        /// and the stage (Concierto): an instrument spot per member, the audience's and friends' places, the concert cameras
+        /// and the minigame.</summary>
+        static Obj[] ConcertHall() => new[]
+        {
+            O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
+            O("GamepadGUIController", "GamepadGUIController"),
+            Common(),
+            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)FactoryItems),
+            O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
+            O("GenerateYoutubers", "GenerateYoutubers"),
+            O("CameraControllers", "CameraControllers", Tagged(Spot(O("mainCamera", "UnityEngine.Camera", "CameraMove"), 0f, 4.24f, -4.24f)
+                .With("m_LocalRotation", UnityEngine.Quaternion.Euler(45f, 0f, 0f)).With("target", null), "MainCamera")),
+            O("ObjectsLoaderMusic", "ObjectsLoaderMusic").With("duetoSpot", null),
+            O("Concierto", "Concierto", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"),
+                    O("peoplePublicContainer"), O("peopleFriendsContainer"),
+                    O("instrumentSpotsContainer", Spot(O("spot0", "ConciertoInstrumentosSpot", O("spotSmall"), O("spotMedium"), O("spotBig"),
+                        O("actionSmall"), O("actionMedium"), O("actionBig"), Inactive(O("taburete")), Inactive(O("mediumStand"))), 0f, 0f, 2f)),
+                    Inactive(O("camerasAnimator", "UnityEngine.Animator", O("firstConcertCamera", "UnityEngine.Camera"))))
+                .With("minigameMusica", MiniGame()),
+        };
+
+        /// <summary>n blank sprites (an array of art the code indexes).</summary>
+        static UnityEngine.Sprite[] Sprites(string name, int n) =>
+            Enumerable.Range(0, n).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder(name + i, typeof(UnityEngine.Sprite))).ToArray();
+
         static partial void AddCollections()
         {
+            // The concert's song: the story's first (MiniJuego.cancionNarrativa) or an owned song's, one of three per genre
+            // (AudioCore2.GenerarCancion), the rock of the data's song.
+            foreach (string song in new[] { "blues_1", "rock_1", "rock_2", "rock_3" }) Assets["Midis/" + song] = new UnityEngine.AudioClip { name = song, length = 8f };
+            for (int hall = 0; hall < 3; hall++) Table["Sala_Conciertos_0" + hall] = ConcertHall();
+            Prefabs["New_GUI/Music/MusicConcert/UIConcert"] = ConcertScreen();
+            Prefabs["New_GUI/Music/MusicConcert/UIConcertResult"] = ConcertResultScreen();
+            Prefabs["New_GUI/Music/MusicComposicion/UIComposition"] = CompositionScreen();
             Prefabs["New_GUI/UIClosetConsoles/UIClosetConsoles"] = ConsolesScreen();
             Prefabs["New_GUI/UISellItem/UISellItem"] = SellScreen();
             Prefabs["Prefabs/GameCaratulaGenerator"] = CoverGenerator();

@@ -30,7 +30,7 @@ namespace Host
             O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
             O("GamepadGUIController", "GamepadGUIController"),
             Common(),
-            O("ItemsAssigner", "ItemsAssigner"),
+            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)FactoryItems),
             O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
             // Portrait renders: the template instance (a camera and a customisable character), cloned per portrait.
             O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
