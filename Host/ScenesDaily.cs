@@ -7,13 +7,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-        static Obj Text(string name) => O(name, "UnityEngine.UI.Text");
-        static Obj Img(string name) => O(name, "UnityEngine.UI.Image");
-        static Obj Button(string name, string onClick) => O(name, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + onClick + ")");
-
-        /// <summary>n blank sprites (sprite arrays the code indexes).</summary>
-        static UnityEngine.Sprite[] Sprites(string name, int n) =>
-            Enumerable.Range(0, n).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder(name + i, typeof(UnityEngine.Sprite))).ToArray();
 
         /// <summary>A shop's item box (UIGenericShopItemBox): its texts, five quality stars and its purchase button.</summary>
         static Obj ShopItemBox(string name) => Inactive(O(name, "UnityEngine.UI.Image", "UIGenericShopItemBox",
