@@ -118,7 +118,7 @@ namespace Host
                 .With("door", null).With("youtubeGen", null).With("cameras", null).With("itemsAssigner", null).With("box", null),
             O("UIController", "UIController",
                 Canvas("canvasHUD", HUD()),
-                Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad")),
+                Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad", "UnityEngine.Animator")),
                 Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator"))),
                 Canvas("canvasScreens"),
                 Canvas("canvasPopups", Popups()),
