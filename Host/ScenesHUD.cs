@@ -102,7 +102,7 @@ namespace Host
             Obj spawner = Spawner();
             spawner.Children.Add(O("uiExpParticles", "UnityEngine.RectTransform", "UIExpParticlesFX",
                 O("originalPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.Animator", "ParticleFX")));
-            spawner.Children.Add(O("uiBoxRelacioStatus", "UIBoxRelacioStatus", O("content")));
+            spawner.Children.Add(O("uiBoxRelacioStatus", "UnityEngine.RectTransform", "UIBoxRelacioStatus", O("content")));
             spawner.Children.FirstOrDefault(c => c.Name == "originalCircularPanel")?.With("queEs", null);   // a prefab has no scene object to point at
             return spawner;
         }
@@ -115,7 +115,7 @@ namespace Host
         static Obj Common() => O("Common", "CommonClon",
             O("Game", "Game", "EventMessagingManager").With("player", new PlayerStateManager[1]).With("prefabPlayer", Player())
                 .With("momReference", null).With("companionReference", null).With("loverReference", null)
-                .With("door", null).With("youtubeGen", null).With("cameras", null).With("itemsAssigner", null).With("box", null),
+                .With("door", null).With("youtubeGen", null).With("cameras", null).With("itemsAssigner", null).With("box", null).With("actionPositions", null).With("place", null),
             O("UIController", "UIController",
                 Canvas("canvasHUD", HUD()),
                 Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad", "UnityEngine.Animator")),

@@ -52,6 +52,10 @@ public class Place : MonoBehaviour
         }
         while (!can_end);
 
+        // The completion screen (the event, the comments, the new friends) shows before the player leaves; loading the next
+        // scene hides it.
+        UIController.instance.ShowScreen(UIController.EPopup.EventComplete);
+        yield return new WaitForSeconds(5f);
 
         if (Game.instanceLight != null)
         {
