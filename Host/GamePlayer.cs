@@ -279,8 +279,11 @@ namespace Host
         static GameObject Descend(GameObject go, string[] parts, int i)
         {
             if (i == parts.Length) return go;
+            // "Name[k]": the k-th (from 0) active child of that name, as copies of one template share its name.
+            int b = parts[i].EndsWith("]") ? parts[i].LastIndexOf('[') : -1, k = b > 0 ? int.Parse(parts[i].Substring(b + 1).TrimEnd(']')) : -1, n = 0;
+            string name = b > 0 ? parts[i].Substring(0, b) : parts[i];
             foreach (Transform c in go.transform)
-                if (c.gameObject.activeInHierarchy && c.name == parts[i])
+                if (c.gameObject.activeInHierarchy && c.name == name && (k < 0 || n++ == k))
                 {
                     GameObject found = Descend(c.gameObject, parts, i + 1);
                     if (found != null) return found;

@@ -72,17 +72,17 @@ namespace Host
         static object As(GameObject go, Type type) => go == null ? null : type == typeof(GameObject) || type == typeof(Object) ? go : (object)go.GetComponent(type);
         static bool Fits(GameObject g, string name, Type type) => g.name == name && (type == typeof(GameObject) || g.GetComponent(type) != null);
 
-        /// <summary>An array field set to objects of the scene: each is made a child of go; the array holds them (or their component of the element type).</summary>
-        static Array Children(Obj[] specs, GameObject go, Type arrayType, List<GameObject> made)
+        /// <summary>An array (or List) field set to objects of the scene: each is made a child of go; the array holds them (or their component of the element type).</summary>
+        static object Children(Obj[] specs, GameObject go, Type arrayType, List<GameObject> made)
         {
-            Type e = arrayType.GetElementType();
+            Type e = arrayType.IsArray ? arrayType.GetElementType() : arrayType.GetGenericArguments()[0];
             Array a = Array.CreateInstance(e, specs.Length);
             for (int i = 0; i < specs.Length; i++)
             {
                 GameObject child = Create(specs[i], go.transform, made);
                 a.SetValue(As(child, e), i);
             }
-            return a;
+            return arrayType.IsArray ? a : Activator.CreateInstance(arrayType, a);
         }
 
         static GameObject Create(Obj spec, Transform parent, List<GameObject> made)

@@ -1,0 +1,318 @@
+// The cooking channel's part of the table: its room (the utensils' anchors, the recipe shelf, the cooking seat), the
+// utensil kits and basic ingredients that ObjectsLoaderCocina loads, the cooking screens, and the restaurant scenes.
+using System.Linq;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>The object placed at (x, y, z) in its parent.</summary>
+        static Obj CookAt(Obj o, float x, float y, float z) => o.With("m_LocalPosition", new UnityEngine.Vector3(x, y, z));
+
+        /// <summary>A box collider of that size whose base sits on the object's origin.</summary>
+        static Obj CookBox(Obj o, float x, float y, float z)
+        {
+            o.Components.Add("UnityEngine.BoxCollider");
+            return o.With("center", new UnityEngine.Vector3(0f, y / 2f, 0f)).With("size", new UnityEngine.Vector3(x, y, z));
+        }
+
+        /// <summary>Blank sprites (icons the code picks by index).</summary>
+        static UnityEngine.Sprite[] CookSprites(string name, int n) =>
+            Enumerable.Range(0, n).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder(name + i, typeof(UnityEngine.Sprite))).ToArray();
+
+        /// <summary>n children named prefix0.. with those components (array fields indexed by the code).</summary>
+        static Obj[] CookMany(string prefix, int n, params string[] components) => Many(n, i => O(prefix + i, components.Cast<object>().ToArray()));
+
+        /// <summary>The kitchen's spots on the room's floor (x, z), one per utensil family (ObjectsLoaderCocina places an owned
+        /// utensil's kit on the anchor named after its family).</summary>
+        static readonly (UtensilioDAO.UtensilioFamilyType family, float x, float z)[] KitchenSpots =
+        {
+            (UtensilioDAO.UtensilioFamilyType.ChefDesk, 0f, 3f),
+            (UtensilioDAO.UtensilioFamilyType.Knife, 1f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Bowl, -1f, 3.3f),
+            (UtensilioDAO.UtensilioFamilyType.Molecular, -1.6f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Mixer, 1.6f, 3.3f),
+            (UtensilioDAO.UtensilioFamilyType.Grill, -3.4f, 1f), (UtensilioDAO.UtensilioFamilyType.Fryer, -3.4f, 0f),
+            (UtensilioDAO.UtensilioFamilyType.Microwave, -3.4f, 3.3f), (UtensilioDAO.UtensilioFamilyType.CookingPot, -3.4f, 2.2f),
+            (UtensilioDAO.UtensilioFamilyType.Pan, -3.4f, -1f), (UtensilioDAO.UtensilioFamilyType.Oven, -3.4f, -2f),
+        };
+
+        /// <summary>
+        /// The cooking room (ObjectsLoaderChannel loads COOKING_SET_HOUSE&lt;n&gt; under its cocina anchor): ObjectsLoaderCocina with
+        /// its utensil anchors (one per family, found by name), the hidden pool of ingredients, the player's cooking seat (its
+        /// positions and cameras) and the collaborators' seats, the shared recording camera; the recipe shelf (GameShelfCocina's
+        /// boxes get the owned recipes' covers) and the recipe bookcase TReceiptShelf at its own spot.
+        /// </summary>
+        static Obj CookingRoom(int house) => O("COOKING_SET_HOUSE" + house, "ObjectsLoaderCocina", "GameShelfCocina",
+            O("utilsParent", KitchenSpots.Select(s => (object)CookAt(O(s.family.ToString()), s.x, 0f, s.z)).ToArray()),
+            Inactive(O("utils_hiden_Parent")),
+            CookAt(O("startActionObject", "ObjectsLoaderCocina_StartAction", CookAt(O("positionActive"), 0f, 0f, -0.8f), CookAt(O("positionPasive"), 0.8f, 0f, -0.8f),
+                O("baseCameraPosition"), O("microwaveCameraPosition"), O("ovenCameraPosition"), O("grillCameraPosition")).With("isBeingUsed", null), 0f, 0f, 3f),
+            O("collaboratorActionsParent", CookAt(O("collaboratorSeat0", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), -0.8f, 0f, 2.2f),
+                CookAt(O("collaboratorSeat1", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), 0.8f, 0f, 2.2f)),
+            O("cameraPlace", "UnityEngine.Camera"), O("webCameraPlace", "UnityEngine.Camera", "CameraWebCamRealtimeRT"),
+            O("boxesShelfParent", CookMany("recipeBox", 4, "UnityEngine.MeshRenderer")),
+            CookAt(CookBox(O("ReceiptShelf", "TReceiptShelf", "OutlineObject", CookAt(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), -2f, 0f, 2.5f)
+                .With("player", null));
+
+        /// <summary>A utensil's kit (Cocina/Cocina_kitsUtils/kitUtils_&lt;Utensilio&gt;): its TGenericUtensilio (TChefDesk for the chef
+        /// desks) with a collider, and where the cook stands to use it.</summary>
+        static Obj UtensilKit(UtensilioDAO.Utensilio u)
+        {
+            bool desk = u.ToString().StartsWith("ChefDesk");
+            return CookBox(O("kitUtils_" + u, (desk ? "TChefDesk" : "TGenericUtensilio") + "(utensilio=" + u + ")", "OutlineObject",
+                CookAt(O("trStart"), 0f, 0f, -0.8f)), desk ? 1.5f : 0.5f, 1f, desk ? 0.8f : 0.5f).With("player", null);
+        }
+
+        const string CookImage = "UnityEngine.UI.Image", CookText = "UnityEngine.UI.Text";
+        static Obj CookButton(string name, string handler) => O(name, CookImage, "UnityEngine.UI.Button(onClick=" + handler + ")");
+
+        /// <summary>A pantry slot (UIStoreOfFoodItem, cloned HouseData.slotsDespensa times): its button, the ingredient it holds (the
+        /// dragged item: its drag handler and canvas group) and the texts and images it fills. In the recipe creator a click on the
+        /// slot puts its ingredient in the first free recipe slot; the slot itself refuses drops (tengoItemPermanente).</summary>
+        static Obj FoodSlot(string name, bool inCreator) => O(name, CookImage,
+            inCreator ? "UnityEngine.UI.Button(onClick=UIStoreOfFoodItem.OnButtonClick)" : "UnityEngine.UI.Button",
+            "UIStoreOfFoodItem(itemButton=@, ingredientItem=@ingredientItem" + (inCreator ? ", draghandler=@ingredientItem)" : ")"),
+            inCreator ? "UISlotEndDragHandlerCrearReceta(tengoItemPermanente=true)" : "UISlotEndDragHandlerDespensa",
+            O("ingredientItem", CookImage, "UnityEngine.CanvasGroup", "UnityEngine.Canvas", inCreator ? "UIDragHandlerCrearReceta" : "UIDragHandlerDespensa"),
+            O("ingredientImage", CookImage), O("nameText", CookText), O("QualityImage", CookImage), O("QuantityText", CookText), O("selectedObject"))
+            .With("draghandler", null).With("itemActual", null).With("animDelete", null).With("weightImages", CookMany("weight", 3, CookImage));
+
+        /// <summary>The pantry (TChefDesk's "_company_type_Ingredientes"): the owned ingredients in their slots.</summary>
+        static Obj PantryScreen() => Screen("UIDespensa", "UIDespensa(ingredientItem=@slotTemplate)",
+            Inactive(FoodSlot("slotTemplate", false)), O("ingredientSetParent"),
+            CookButton("buttonClose", "UIDespensa.onClickClose"), CookButton("buttonShop", "UIDespensa.onClickGoToShop"));
+
+        /// <summary>The recipe book (TReceiptShelf's "cook_open_cookbook"): one item per recipe the player created, a cuisine filter.</summary>
+        static Obj RecipeBookScreen() => Screen("UIRecetario", "UIRecetario(recetaItem=@itemTemplate)",
+            Inactive(O("itemTemplate", "UIRecetarioItem", O("categoriaImage", CookImage), O("categoriaIcon", CookImage), O("recetaImage", CookImage),
+                O("recetaNameText", CookText))
+                .With("recetaRate", CookMany("star", 5, CookImage)).With("ingredientActive", CookMany("ingredient", 4))
+                .With("ingredientQuality", CookMany("quality", 4, CookImage)).With("ingredientIcon", CookMany("icon", 4, CookImage))),
+            O("recetaSelectedSetParent"), O("sinRecetasText", CookText), O("NecesarioCurso", CookText), O("filterText", CookText),
+            CookButton("buttonClose", "UIRecetario.onClickClose"), CookButton("buttonLeft", "UIRecetario.LBClick"), CookButton("buttonRight", "UIRecetario.RBClick"));
+
+        /// <summary>A cuisine of the recipe creator: its toggle picks the cuisine (CocinaLibraryDAO.Gastronomia id), locked without its course.</summary>
+        static Obj Cuisine(string field, CocinaLibraryDAO.Gastronomia g) => O(field, "GastronomiaItem(toggle=@toggle)",
+            O("toggle", CookImage, "UnityEngine.UI.Toggle(onValueChanged=UICrearReceta.GastronomiaSelection:" + (int)g + ")", O("label", CookText)), O("lockedGO"));
+
+        /// <summary>
+        /// The recipe creator (TReceiptShelf's "cook_create_recipe_title"), three steps: the cuisine's toggles; the pantry's slots and
+        /// the four recipe slots (UISelectedIngredientItem, cloned; a click on a pantry slot fills the first free one, a click on a
+        /// recipe slot empties it) with the lines between them, "next"; the result (rating, ingredients) with the name field and save.
+        /// </summary>
+        static Obj RecipeCreatorScreen() => Screen("UICrearReceta",
+            "UICrearReceta(gastronomyToggles=*, ingredientItem=@ingredientBox/slotTemplate, ingredientSelectedBox=@ingredientBox/selectedTemplate)",
+            O("gastronomyBox", Cuisine("carnivorosBox", CocinaLibraryDAO.Gastronomia.Carnivoros), Cuisine("veggiesBox", CocinaLibraryDAO.Gastronomia.Veggies),
+                Cuisine("pastaBox", CocinaLibraryDAO.Gastronomia.Pastalovers), Cuisine("cupcakesBox", CocinaLibraryDAO.Gastronomia.PasionCupcake),
+                Cuisine("healthBox", CocinaLibraryDAO.Gastronomia.Healthies), Cuisine("creativosBox", CocinaLibraryDAO.Gastronomia.Creativos)),
+            Inactive(O("ingredientBox",
+                Inactive(FoodSlot("slotTemplate", true)), O("ingredientSetParent"), O("gastronomyColorImage", CookImage), O("gastronomyIconimage", CookImage),
+                Inactive(O("selectedTemplate", CookImage, "UnityEngine.UI.Button(onClick=UISelectedIngredientItem.OnButtonClick)", "UISlotEndDragHandlerCrearReceta",
+                    "UISelectedIngredientItem", O("ingredientImage", CookImage), O("slotBlock", CookImage), O("qualityImage", CookImage), O("nameText", CookText),
+                    O("weightBox")).With("itemActual", null).With("weightImages", CookMany("weight", 3, CookImage))),
+                O("ingredientSelectedSetParent"),
+                CookButton("buttonNext", "UICrearReceta.ResultStep"), CookButton("buttonReset", "UICrearReceta.ResetIngredientsStep"))),
+            Inactive(O("resultadoBox", O("nameInputField", CookImage, "UnityEngine.UI.InputField(onValueChanged=UICrearReceta.CheckSaveButton)"),
+                O("PADBox"), O("recetaImage", CookImage), O("gastronomyImage", CookImage), O("gastronomyIcon", CookImage), O("gastronomyText", CookText),
+                CookButton("discardRecetaButton", "UICrearReceta.onClickClose"), CookButton("saveRecetaButton", "UICrearReceta.RecetaSave"),
+                CookButton("buttonRandomName", "UICrearReceta.ButtonNewRandomName"))),
+            CookButton("buttonClose", "UICrearReceta.onClickClose"))
+            // The arrays the code indexes (weights, the lines between the recipe slots, the result's stars and ingredients).
+            .With("pesos", CookMany("peso", 7, CookImage)).With("lineas", CookMany("linea", 8, CookImage))
+            .With("rateReceta", CookMany("star", 5, CookImage, "UnityEngine.Animator"))
+            .With("resultadoRecetaIngredientes", CookMany("ingredient", 4)).With("resultadoRecetaIngredientesNames", CookMany("ingredientName", 4, CookText))
+            .With("resultadoRecetaIngredientesIcons", CookMany("ingredientIcon", 4, CookImage))
+            .With("resultadoRecetaIngredientesCalidad", CookMany("ingredientQuality", 4, CookImage))
+            .With("iconosGastronomias", CookSprites("gastronomia", 6));
+
+        /// <summary>A recipe's card (UICollectionCookingInfo): cover, cuisine, name, stars, trend, ingredients; "create" opens the video options.</summary>
+        static Obj RecipeCard(string name) => O(name, "UICollectionCookingInfo", O("imagenReceta", CookImage), O("gastronomia", CookImage),
+                O("gastronomiaFondo", CookImage), O("nombre", CookText), O("trendValue", CookText),
+                CookButton("botonCrear", "UICollectionCookingInfo.OnOK"), CookButton("sellButton", "UICollectionCookingInfo.OpenSellMenu"))
+            .With("stars", CookMany("star", 5, CookImage)).With("trend", CookMany("trend", 3))
+            .With("ingredientesGO", CookMany("ingredient", 4)).With("ingredientesIcons", CookMany("ingredientIcon", 4, CookImage))
+            .With("ingredientesRarities", CookMany("ingredientRarity", 4, CookImage));
+
+        /// <summary>One of the video options' utensil choices (preparation or cooking): its button opens the box that shows a card
+        /// (UIBoxUtensilioSelect) per owned utensil of that use; a click on a card picks it.</summary>
+        static Obj[] UtensilChoice(string kind, string Kind) => new[]
+        {
+            O("Anim" + Kind + "Boxx", "UnityEngine.Animator"), CookButton(kind + "But", "UICollectionCookingOptions.Open" + Kind + "Box"),
+            O("imageChosen" + Kind, CookImage), O("textChosen" + Kind, CookText), O("numVideosOfSelected" + Kind, CookText), O("title" + Kind, CookText),
+            O("inactive" + Kind + "Select"), O("active" + Kind + "Select"), O(kind + "RandomGO"), Inactive(O(kind + "Box")),
+        };
+
+        static Obj[] UtensilCards(string kind) => Many(4, i => Inactive(O(kind + "Item" + i, CookImage,
+            "UnityEngine.UI.Button(onClick=UIBoxUtensilioSelect.onClickUtensilio)", "UIBoxUtensilioSelect", O("selected"), O("icon", CookImage),
+            O("numText", CookText), O("utensilioText", CookText), O("disabled", CookImage), O("textRandomObj"))));
+
+        /// <summary>
+        /// The recipe collection (TReceiptShelf's "create_video_cocina", through the player's collection order): the owned recipes'
+        /// cards, five a tab; a card's "create" opens the video options (UICollectionCookingOptions): the video type (six, by
+        /// talent), a preparation and a cooking utensil, then "create" starts the cooking video.
+        /// </summary>
+        static Obj RecipeCollectionScreen()
+        {
+            var options = O("optionsPanel", "UICollectionCookingOptions", RecipeCard("info"),
+                    CookButton("botonCrear", "UICollectionCookingOptions.ButtonSelectReceta"),
+                    O("AnimVideoTypeBoxx", "UnityEngine.Animator"), CookButton("videotypeBut", "UICollectionCookingOptions.OpenBox"),
+                    Inactive(O("videoBox")),
+                    O("imageChosen", CookImage), O("textChosen", CookText), O("inactiveSelect"), O("activeSelect"), O("numVideosOfSelected", CookText))
+                .With("boxes", Many(6, i => CookButton("videoType" + i, "UICollectionCookingOptions.SelectVideoType:" + i)))
+                .With("preparacionItems", UtensilCards("preparacion")).With("coccionItems", UtensilCards("coccion"))
+                .With("numberVideos", CookMany("numberVideos", 6, CookText)).With("lockets", CookMany("locket", 6, CookImage))
+                .With("selecteds", CookMany("selected", 6)).With("veryGoods", CookMany("veryGood", 6)).With("goods", CookMany("good", 6))
+                .With("bads", CookMany("bad", 6)).With("imageTypes", CookMany("imageType", 6, CookImage)).With("textTypes", CookMany("textType", 6, CookText))
+                .With("preparacionAdecuations", CookMany("preparacionAdecuation", 5, CookImage))
+                .With("coccionAdecuations", CookMany("coccionAdecuation", 5, CookImage));
+            options.Children.AddRange(UtensilChoice("preparacion", "Preparacion"));
+            options.Children.AddRange(UtensilChoice("coccion", "Coccion"));
+            var screen = Screen("UICookingCollection", "UICookingCollection(recetaBox=@recetaBox, tab=@tab)", Inactive(RecipeCard("recetaBox")),
+                O("scrollParent"), O("loadingBox"), O("contentBox"), O("libraryPanel"), Inactive(options), O("tabs"), Inactive(O("tab", O("highlight"))),
+                CookButton("buttonClose", "UICookingCollection.OnButtonClose"));
+            return screen;
+        }
+
+        /// <summary>A dish slot of the restaurant challenge (UIDesafioCocinaColab): the dish, the collaborator who cooks it (a card per
+        /// collaborator, cloned from its template; a click picks one), buttons to open, close and empty the list.</summary>
+        static Obj ChallengeCookSlot(int i) => O("colabBox" + i, "UIDesafioCocinaColab(colabName=@contentGO/colabName, colabIcon=@contentGO/colabIcon, " +
+                "colabBoxTemplate=@CollabListGO/colabBoxTemplate, collabListParent=@CollabListGO/collabListParent)",
+            O("contentGO", O("platoIcon", CookImage), O("platoName", CookText), O("colabName", CookText), O("colabIcon", CookImage),
+                CookButton("buttonOpenList", "UIDesafioCocinaColab.onOpenSelectColab"), CookButton("buttonDelete", "UIDesafioCocinaColab.onDeleteColab")),
+            O("emptyGO"),
+            Inactive(O("CollabListGO", O("collabListParent"), CookButton("buttonCloseList", "UIDesafioCocinaColab.onCloseSelectColab"),
+                Inactive(O("colabBoxTemplate", CookImage, "UnityEngine.UI.Button(onClick=UIColabBox.onSelectColab)", "UIColabBox(colabName=@colabName, colabIcon=@colabIcon)",
+                    O("colabIcon", CookImage), O("colabName", CookText), O("colabLevel", CookText), O("skillName", CookText), O("skillIcon", CookImage),
+                    O("skillLevel", CookText), O("skillBar", "UnityEngine.UI.Slider"), O("selectedGO"))))));
+
+        /// <summary>
+        /// The restaurant challenge (TDoor's "cook_minigame_create_restaurant"), two steps: the restaurant (three, with RB/LB), up to
+        /// three dishes of the day (a slot's button opens the box of the twelve dishes, UIDesafioCocina.Platos), the date (a dropdown of
+        /// days; the day's topic follows) and recording; then the collaborator of each dish, and "create" books the event.
+        /// </summary>
+        static Obj ChallengeScreen() => Screen("UIDesafioCocina", "UIDesafioCocina(colabBoxes=*)",
+            O("boxStep1",
+                Many(3, r => CookButton("restaurant" + r, "UIDesafioCocina.onRestaurantSelected:" + r)).Concat(new[]
+                {
+                    O("dateDropdown", CookImage, "UnityEngine.UI.Dropdown(onValueChanged=UIDesafioCocina.onDateChanged)", O("captionText", CookText),
+                        Inactive(O("template", "UnityEngine.RectTransform", O("item", "UnityEngine.UI.Toggle", O("label", CookText))))),
+                    O("topicText", CookText), O("topicIcon", CookImage), O("patienceText", CookText), O("patienceIcon", CookImage),
+                    O("difficultyResultText", CookText), O("recDesafioText", CookText), O("recHover"), O("recDesafioToggle", CookImage, "UnityEngine.UI.Toggle"),
+                    O("titleRestaurant", CookText), O("playersRestaurant", CookText), O("comensalesRestaurant", CookText), O("priceRestaurant", CookText),
+                    O("ImageRestaurant", CookImage), CookButton("AguaButtonSelect", "UIDesafioCocina.onOpenWaterBox"), O("aguaIconSelected", CookImage),
+                    O("aguaTextSelected", CookText), O("AnimAguaBox", "UnityEngine.Animator"), O("aguaUnselected"), O("aguaActive"),
+                    CookButton("buttonLeft", "UIDesafioCocina.LBClick"), CookButton("buttonRight", "UIDesafioCocina.RBClick"),
+                    CookButton("nextButton", "UIDesafioCocina.onClickNextStep"),
+                }).Cast<object>().ToArray()),
+            Inactive(O("boxStep2", ChallengeCookSlot(0), ChallengeCookSlot(1), ChallengeCookSlot(2),
+                CookButton("createButton", "UIDesafioCocina.onClickCreateDesafio"), CookButton("buttonBack", "UIDesafioCocina.onClickBack"))),
+            CookButton("buttonClose", "UIDesafioCocina.ButtonClose"))
+            // The dish slots (their button opens the slot's box of dishes) and the boxes of twelve dishes (a click picks one).
+            .With("platosButtonSelect", Many(3, i => CookButton("platoSlot" + i, "UIDesafioCocina.onOpenBoxPlato:" + i)))
+            .With("BoxesPlatos", Many(3, i => Inactive(O("boxPlatos" + i, Many(12, d => CookButton("plato" + d, "UIDesafioCocina.onPlatoSelected:" + d)).Cast<object>().ToArray()))))
+            .With("platosBlockImage", CookMany("platoBlock", 3, CookImage)).With("platosUnselected", CookMany("platoUnselected", 3))
+            .With("platosActive", CookMany("platoActive", 3)).With("BoxesPlatosIconSelected", CookMany("platoIcon", 3, CookImage))
+            .With("BoxesPlatosNameSelected", CookMany("platoName", 3, CookText))
+            .With("Box1platosSelects", CookMany("box1Selected", 12)).With("Box2platosSelects", CookMany("box2Selected", 12))
+            .With("Box3platosSelects", CookMany("box3Selected", 12)).With("AguaImageSelects", CookMany("aguaSelected", 2, CookImage))
+            .With("difficultyStars", CookMany("difficultyStar", 3))
+            .With("platosSprites", CookSprites("plato", 12)).With("ImageRestaurantSprite", CookSprites("restaurant", 3)).With("AguaSprites", CookSprites("agua", 2));
+
+        const string Sound = "PlayerSoundManager";
+        /// <summary>A sound player (PlayerSoundManager reads its audio source prefab on waking).</summary>
+        static Obj SoundSource() => O("audioSourcePrefab", "UnityEngine.AudioSource");
+
+        /// <summary>A kitchen station's view (a Cocina/Views prefab, or a prefab DesafioCocina holds): the InteractableView a tap on its
+        /// collider reaches, its outline, the anchor of its UI and the UI view cloned over it (none for the dishes and the bin).</summary>
+        static Obj StationView(string name, string view, Obj ui, params object[] parts) =>
+            CookBox(O(name, new object[] { view, "OutlineObject", O("m_UIAnchor") }.Concat(parts).ToArray()), 0.5f, 0.5f, 0.5f)
+                .With("m_UIViewPrefab", ui).With("player", null);
+
+        static Obj ProgressUI(string name, string view) => O(name, "UnityEngine.RectTransform", view, O("m_progressBar", CookImage), O("m_statusIcon", CookImage));
+
+        /// <summary>A cooking station's model (Cocina/3DModels/Tools/&lt;model&gt;): its animator, sounds, working effects and burnt food.</summary>
+        static Obj ToolModel(string model) => O(model, "UnityEngine.Animator", Sound, SoundSource(), O("FX_Util"), O("Food_overcooked"));
+
+        /// <summary>A diner's view (DesafioCocina.m_clientViewPrefab): walks on its agent, shows its order (UIClientView) over a bar anchor, and
+        /// reacts to what it is served (its character's animator: idle, walk, then the reaction the "React" value picks).</summary>
+        static Obj ClientViewPrefab() => StationView("ClientView", "ClientView(m_animatorController=Idle_Normal;Walk;Idle_Angry;React Happy;React Angry)",
+                O("UIClientView", "UnityEngine.RectTransform", "UIClientView", O("m_patience", CookImage), O("m_backGround", CookImage),
+                    O("toppingBox", O("m_toppings", CookImage)), O("mainBox", O("m_main", CookImage)), O("m_cooked", CookImage), O("m_tool", CookImage))
+                    .With("m_backgrounds", CookSprites("clientBackground", 4)),
+                "UnityEngine.AI.NavMeshAgent", Sound, SoundSource())
+            .With("bubble", null).With("m_animator", null);
+
+        /// <summary>
+        /// The restaurant (CocinaMinigame, _01, _02: the three restaurants): the persistent interface root and what Game finds (spawn,
+        /// cameras, items assigner), the kitchen DesafioCocina runs: the stations' spawn points (mains, cooking tools, toppings, drink,
+        /// bin), the bar's waiting spots, where diners come in and leave, the floor, the collaborators' places, the hand-held food that
+        /// follows the cursor, and the minigame's HUD (clock, points, combo, the rival's, the diners' order anchors, the tutorial).
+        /// </summary>
+        static Obj[] Restaurant() => new[]
+        {
+            O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
+            O("GamepadGUIController", "GamepadGUIController"),
+            Common(),
+            O("ItemsAssigner", "ItemsAssigner"),
+            CookAt(O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"), 0f, 0f, 0.2f),
+            O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
+                O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
+                    O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
+            O("GenerateYoutubers", "GenerateYoutubers"),
+            O("CameraControllers", "CameraControllers", Tagged(CookAt(O("mainCamera", "UnityEngine.Camera"), 0f, 6f, -6f)
+                .With("m_LocalRotation", UnityEngine.Quaternion.Euler(45f, 0f, 0f)), "MainCamera")).With("ActiveCamera", null).With("PreviousCamera", null),
+            CookBox(O("Floor", "TFloor"), 12f, 0.1f, 10f),
+            O("DesafioCocina", "DesafioCocina(NachHackPlusSDePaciencia=3)", Sound, SoundSource(),
+                    Inactive(O("m_camerasAnimated", "UnityEngine.Animator")), O("m_feedbackText", "UnityEngine.Animator"),
+                    O("m_handsController", "HandsController", O("m_mainSprite", "UnityEngine.SpriteRenderer"), O("m_cam", "UnityEngine.Camera")),
+                    CookAt(O("m_clientSpawnPoint"), -5f, 0f, -3f), CookAt(O("m_clientUnSpawnPoint"), 5f, 0f, -3f),
+                    CookAt(O("m_drinkSpawnPoint"), 2.2f, 0f, 1f), CookAt(O("m_trashSpawnPoint"), 3f, 0f, 1f), O("m_endGameCameraPosition"),
+                    CookAt(O("m_rivalSpawnPoint"), 4f, 0f, 2f))
+                .With("m_waitingSpots", Many(4, i => CookAt(O("waitingSpot" + i), -1.5f + i, 0f, -1.5f)))
+                .With("m_mainDishesSpawnPoints", Many(3, i => CookAt(O("mainSpawn" + i), -2.5f + 0.7f * i, 0f, 1f)))
+                .With("m_cookingToolsSpawnPoints", Many(3, i => CookAt(O("toolSpawn" + i), 0f + 0.7f * i, 0f, 1f)))
+                .With("m_toppigsSpawnPoints", Many(6, i => CookAt(O("toppingSpawn" + i), -2.5f + 0.7f * i, 0f, 2.2f)))
+                .With("m_colAnchors", Many(3, i => CookAt(O("colAnchor" + i), -1f + i, 0f, 0.2f)))
+                .With("m_clientViewPrefab", ClientViewPrefab())
+                .With("m_cookingToolViewPrefab", StationView("CookingToolView", "CookingToolView", ProgressUI("UICookingToolView", "UICookingToolView"),
+                    "HighlightingSystem.Highlighter")),
+            O("MiniGameUI", "UnityEngine.RectTransform", "UnityEngine.Canvas", "UIMiniGameController", O("root"),
+                    Inactive(O("m_canvas", "UnityEngine.RectTransform", "UnityEngine.Canvas", O("m_time", CookText), O("m_points", CookText), O("m_combo", CookText),
+                        O("rivalPanel", O("m_rivalPoints", CookText), O("m_Rivalcombo", CookText)), O("m_playerPicture", CookImage), O("m_enemyPicture", CookImage))),
+                    O("m_animatorForScreen", "UnityEngine.Animator"), Inactive(O("m_tutorialCanvas")))
+                .With("m_clientsUIAnchors", Many(4, i => O("clientAnchor" + i, "UnityEngine.RectTransform"))),
+        };
+
+        /// <summary>The restaurant's result (DesafioCocina opens it at game over): score, share, combo, mark, the rival's score, earnings;
+        /// "ready" goes home.</summary>
+        static Obj ChallengeResultScreen() => Screen("UIDesafioCocinaResult", "UIDesafioCocinaResult", O("titleText", CookText), O("scoreText", CookText),
+            O("percentText", CookText), O("comboText", CookText), O("markText", CookText), O("rivalBox", O("rivalScoreText", CookText)),
+            O("moneyText", CookText), O("subscribersText", CookText), CookButton("buttonReady", "UIDesafioCocinaResult.ButtonClose"));
+
+        static partial void AddCooking()
+        {
+            for (int house = 0; house < 6; house++) Prefabs["Cocina/Cocina_setsRooms/COOKING_SET_HOUSE" + house] = CookingRoom(house);
+            foreach (UtensilioDAO.Utensilio u in System.Enum.GetValues(typeof(UtensilioDAO.Utensilio)))
+                Prefabs["Cocina/Cocina_kitsUtils/kitUtils_" + u] = UtensilKit(u);
+            // The basic ingredient the cook holds (Cocina/Cocina_basicIngredients/<family>).
+            foreach (IngredienteDAO.IngredientFamily f in System.Enum.GetValues(typeof(IngredienteDAO.IngredientFamily)))
+                Prefabs["Cocina/Cocina_basicIngredients/" + f] = O(f.ToString(), "TGenericIngrediente(ingredientFamily=" + f + ")");
+            Prefabs["New_GUI/Cocina/CookingDespensa/UIDespensa"] = PantryScreen();
+            Prefabs["New_GUI/Cocina/CookingRecetario/UIRecetario"] = RecipeBookScreen();
+            Prefabs["New_GUI/Cocina/CookingCrearReceta/UICrearReceta"] = RecipeCreatorScreen();
+            Prefabs["New_GUI/Cocina/CookingLibrary/UICookingCollection"] = RecipeCollectionScreen();
+            Prefabs["New_GUI/Cocina/CookingDesafioCocina/UIDesafioCocina"] = ChallengeScreen();
+            Prefabs["New_GUI/Cocina/CookingDesafioCocina/UIDesafioCocinaResult"] = ChallengeResultScreen();
+            // The restaurant's stations and diners (GameConfig, ClientView).
+            Prefabs["Cocina/Views/MainDishView"] = StationView("MainDishView", "MainDishView", null);
+            Prefabs["Cocina/Views/ToppingView"] = StationView("ToppingView", "ToppingView", ProgressUI("UIToppingView", "UIToppingView"));
+            Prefabs["Cocina/Views/DrinkView"] = StationView("DrinkView", "DrinkView", ProgressUI("UIDrinkView", "UIDrinkView"));
+            Prefabs["Cocina/Views/TrashView"] = StationView("TrashView", "TrashView", null);
+            foreach (string model in new[] { "grill", "fryer", "cookingpot" }) Prefabs["Cocina/3DModels/Tools/" + model] = ToolModel(model);
+            Prefabs["Cocina/3DModels/Tools/water"] = O("water", "UnityEngine.Animator", O("FX_Util"));
+            Obj diner = Player();
+            diner.Children.First(c => c.Name == "uiBubble").Name = "bubble base";
+            Prefabs["Charater Hierarchy/Player_final"] = diner;
+            foreach (string scene in new[] { "CocinaMinigame", "CocinaMinigame_01", "CocinaMinigame_02" }) Table[scene] = Restaurant();
+        }
+    }
+}
