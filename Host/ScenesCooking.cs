@@ -6,16 +6,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>The object placed at (x, y, z) in its parent.</summary>
-        static Obj CookAt(Obj o, float x, float y, float z) => o.With("m_LocalPosition", new UnityEngine.Vector3(x, y, z));
-
-        /// <summary>A box collider of that size whose base sits on the object's origin.</summary>
-        static Obj CookBox(Obj o, float x, float y, float z)
-        {
-            o.Components.Add("UnityEngine.BoxCollider");
-            return o.With("center", new UnityEngine.Vector3(0f, y / 2f, 0f)).With("size", new UnityEngine.Vector3(x, y, z));
-        }
-
         /// <summary>Blank sprites (icons the code picks by index).</summary>
         static UnityEngine.Sprite[] CookSprites(string name, int n) =>
             Enumerable.Range(0, n).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder(name + i, typeof(UnityEngine.Sprite))).ToArray();
@@ -36,30 +26,31 @@ namespace Host
         };
 
         /// <summary>
-        /// The cooking room (ObjectsLoaderChannel loads COOKING_SET_HOUSE&lt;n&gt; under its cocina anchor): ObjectsLoaderCocina with
-        /// its utensil anchors (one per family, found by name), the hidden pool of ingredients, the player's cooking seat (its
-        /// positions and cameras) and the collaborators' seats, the shared recording camera; the recipe shelf (GameShelfCocina's
-        /// boxes get the owned recipes' covers) and the recipe bookcase TReceiptShelf at its own spot.
+        /// What the cooking room holds (ObjectsLoaderChannel loads COOKING_SET_HOUSE&lt;n&gt; under its cocina anchor, ChannelRoom): the
+        /// utensils' anchors (one per family, found by name), the hidden pool of ingredients, the player's cooking seat (its positions
+        /// and cameras) and the collaborators' seats, the shared recording camera; the recipe shelf's boxes (GameShelfCocina gives
+        /// them the owned recipes' covers) and the recipe bookcase TReceiptShelf at its own spot.
         /// </summary>
-        static Obj CookingRoom(int house) => O("COOKING_SET_HOUSE" + house, "ObjectsLoaderCocina", "GameShelfCocina",
-            O("utilsParent", KitchenSpots.Select(s => (object)CookAt(O(s.family.ToString()), s.x, 0f, s.z)).ToArray()),
+        static Obj[] CookingRoom() => new[]
+        {
+            O("utilsParent", KitchenSpots.Select(s => (object)At(O(s.family.ToString()), s.x, 0f, s.z)).ToArray()),
             Inactive(O("utils_hiden_Parent")),
-            CookAt(O("startActionObject", "ObjectsLoaderCocina_StartAction", CookAt(O("positionActive"), 0f, 0f, -0.8f), CookAt(O("positionPasive"), 0.8f, 0f, -0.8f),
+            At(O("startActionObject", "ObjectsLoaderCocina_StartAction", At(O("positionActive"), 0f, 0f, -0.8f), At(O("positionPasive"), 0.8f, 0f, -0.8f),
                 O("baseCameraPosition"), O("microwaveCameraPosition"), O("ovenCameraPosition"), O("grillCameraPosition")).With("isBeingUsed", null), 0f, 0f, 3f),
-            O("collaboratorActionsParent", CookAt(O("collaboratorSeat0", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), -0.8f, 0f, 2.2f),
-                CookAt(O("collaboratorSeat1", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), 0.8f, 0f, 2.2f)),
+            O("collaboratorActionsParent", At(O("collaboratorSeat0", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), -0.8f, 0f, 2.2f),
+                At(O("collaboratorSeat1", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), 0.8f, 0f, 2.2f)),
             O("cameraPlace", "UnityEngine.Camera"), O("webCameraPlace", "UnityEngine.Camera", "CameraWebCamRealtimeRT"),
             O("boxesShelfParent", CookMany("recipeBox", 4, "UnityEngine.MeshRenderer")),
-            CookAt(CookBox(O("ReceiptShelf", "TReceiptShelf", "OutlineObject", CookAt(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), -2f, 0f, 2.5f)
-                .With("player", null));
+            At(Box(O("ReceiptShelf", "TReceiptShelf", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), -2f, 0f, 2.5f).With("player", null),
+        };
 
         /// <summary>A utensil's kit (Cocina/Cocina_kitsUtils/kitUtils_&lt;Utensilio&gt;): its TGenericUtensilio (TChefDesk for the chef
         /// desks) with a collider, and where the cook stands to use it.</summary>
         static Obj UtensilKit(UtensilioDAO.Utensilio u)
         {
             bool desk = u.ToString().StartsWith("ChefDesk");
-            return CookBox(O("kitUtils_" + u, (desk ? "TChefDesk" : "TGenericUtensilio") + "(utensilio=" + u + ")", "OutlineObject",
-                CookAt(O("trStart"), 0f, 0f, -0.8f)), desk ? 1.5f : 0.5f, 1f, desk ? 0.8f : 0.5f).With("player", null);
+            return Box(O("kitUtils_" + u, (desk ? "TChefDesk" : "TGenericUtensilio") + "(utensilio=" + u + ")", "OutlineObject",
+                At(O("trStart"), 0f, 0f, -0.8f)), desk ? 1.5f : 0.5f, 1f, desk ? 0.8f : 0.5f).With("player", null);
         }
 
         const string CookImage = "UnityEngine.UI.Image", CookText = "UnityEngine.UI.Text";
@@ -224,7 +215,7 @@ namespace Host
         /// <summary>A kitchen station's view (a Cocina/Views prefab, or a prefab DesafioCocina holds): the InteractableView a tap on its
         /// collider reaches, its outline, the anchor of its UI and the UI view cloned over it (none for the dishes and the bin).</summary>
         static Obj StationView(string name, string view, Obj ui, params object[] parts) =>
-            CookBox(O(name, new object[] { view, "OutlineObject", O("m_UIAnchor") }.Concat(parts).ToArray()), 0.5f, 0.5f, 0.5f)
+            Box(O(name, new object[] { view, "OutlineObject", O("m_UIAnchor") }.Concat(parts).ToArray()), 0.5f, 0.5f, 0.5f)
                 .With("m_UIViewPrefab", ui).With("player", null);
 
         static Obj ProgressUI(string name, string view) => O(name, "UnityEngine.RectTransform", view, O("m_progressBar", CookImage), O("m_statusIcon", CookImage));
@@ -234,7 +225,7 @@ namespace Host
 
         /// <summary>A diner's view (DesafioCocina.m_clientViewPrefab): walks on its agent, shows its order (UIClientView) over a bar anchor, and
         /// reacts to what it is served (its character's animator: idle, walk, then the reaction the "React" value picks).</summary>
-        static Obj ClientViewPrefab() => StationView("ClientView", "ClientView(m_animatorController=Idle_Normal;Walk;Idle_Angry;React Happy;React Angry)",
+        static Obj ClientViewPrefab() => StationView("ClientView", "ClientView(m_animatorController=Idle_Normal<Idle_Normal;Walk<Walk;Idle_Angry<Idle_Angry;React Happy<React=0;React Angry<React=1)",
                 O("UIClientView", "UnityEngine.RectTransform", "UIClientView", O("m_patience", CookImage), O("m_backGround", CookImage),
                     O("toppingBox", O("m_toppings", CookImage)), O("mainBox", O("m_main", CookImage)), O("m_cooked", CookImage), O("m_tool", CookImage))
                     .With("m_backgrounds", CookSprites("clientBackground", 4)),
@@ -253,25 +244,24 @@ namespace Host
             O("GamepadGUIController", "GamepadGUIController"),
             Common(),
             O("ItemsAssigner", "ItemsAssigner"),
-            CookAt(O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"), 0f, 0f, 0.2f),
+            At(O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"), 0f, 0f, 0.2f),
             O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
                 O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
                     O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
             O("GenerateYoutubers", "GenerateYoutubers"),
-            O("CameraControllers", "CameraControllers", Tagged(CookAt(O("mainCamera", "UnityEngine.Camera"), 0f, 6f, -6f)
-                .With("m_LocalRotation", UnityEngine.Quaternion.Euler(45f, 0f, 0f)), "MainCamera")).With("ActiveCamera", null).With("PreviousCamera", null),
-            CookBox(O("Floor", "TFloor"), 12f, 0.1f, 10f),
+            O("CameraControllers", "CameraControllers", Tagged(At(O("mainCamera", "UnityEngine.Camera"), 0f, 6f, -6f, 45f), "MainCamera")).With("ActiveCamera", null).With("PreviousCamera", null),
+            Box(O("Floor", "TFloor"), 12f, 0.1f, 10f),
             O("DesafioCocina", "DesafioCocina(NachHackPlusSDePaciencia=3)", Sound, SoundSource(),
                     Inactive(O("m_camerasAnimated", "UnityEngine.Animator")), O("m_feedbackText", "UnityEngine.Animator"),
                     O("m_handsController", "HandsController", O("m_mainSprite", "UnityEngine.SpriteRenderer"), O("m_cam", "UnityEngine.Camera")),
-                    CookAt(O("m_clientSpawnPoint"), -5f, 0f, -3f), CookAt(O("m_clientUnSpawnPoint"), 5f, 0f, -3f),
-                    CookAt(O("m_drinkSpawnPoint"), 2.2f, 0f, 1f), CookAt(O("m_trashSpawnPoint"), 3f, 0f, 1f), O("m_endGameCameraPosition"),
-                    CookAt(O("m_rivalSpawnPoint"), 4f, 0f, 2f))
-                .With("m_waitingSpots", Many(4, i => CookAt(O("waitingSpot" + i), -1.5f + i, 0f, -1.5f)))
-                .With("m_mainDishesSpawnPoints", Many(3, i => CookAt(O("mainSpawn" + i), -2.5f + 0.7f * i, 0f, 1f)))
-                .With("m_cookingToolsSpawnPoints", Many(3, i => CookAt(O("toolSpawn" + i), 0f + 0.7f * i, 0f, 1f)))
-                .With("m_toppigsSpawnPoints", Many(6, i => CookAt(O("toppingSpawn" + i), -2.5f + 0.7f * i, 0f, 2.2f)))
-                .With("m_colAnchors", Many(3, i => CookAt(O("colAnchor" + i), -1f + i, 0f, 0.2f)))
+                    At(O("m_clientSpawnPoint"), -5f, 0f, -3f), At(O("m_clientUnSpawnPoint"), 5f, 0f, -3f),
+                    At(O("m_drinkSpawnPoint"), 2.2f, 0f, 1f), At(O("m_trashSpawnPoint"), 3f, 0f, 1f), O("m_endGameCameraPosition"),
+                    At(O("m_rivalSpawnPoint"), 4f, 0f, 2f))
+                .With("m_waitingSpots", Many(4, i => At(O("waitingSpot" + i), -1.5f + i, 0f, -1.5f)))
+                .With("m_mainDishesSpawnPoints", Many(3, i => At(O("mainSpawn" + i), -2.5f + 0.7f * i, 0f, 1f)))
+                .With("m_cookingToolsSpawnPoints", Many(3, i => At(O("toolSpawn" + i), 0f + 0.7f * i, 0f, 1f)))
+                .With("m_toppigsSpawnPoints", Many(6, i => At(O("toppingSpawn" + i), -2.5f + 0.7f * i, 0f, 2.2f)))
+                .With("m_colAnchors", Many(3, i => At(O("colAnchor" + i), -1f + i, 0f, 0.2f)))
                 .With("m_clientViewPrefab", ClientViewPrefab())
                 .With("m_cookingToolViewPrefab", StationView("CookingToolView", "CookingToolView", ProgressUI("UICookingToolView", "UICookingToolView"),
                     "HighlightingSystem.Highlighter")),
@@ -290,7 +280,7 @@ namespace Host
 
         static partial void AddCooking()
         {
-            for (int house = 0; house < 6; house++) Prefabs["Cocina/Cocina_setsRooms/COOKING_SET_HOUSE" + house] = CookingRoom(house);
+            ChannelRoom("Cocina/Cocina_setsRooms/COOKING_SET_HOUSE", "ObjectsLoaderCocina", "GameShelfCocina", CookingRoom());
             foreach (UtensilioDAO.Utensilio u in System.Enum.GetValues(typeof(UtensilioDAO.Utensilio)))
                 Prefabs["Cocina/Cocina_kitsUtils/kitUtils_" + u] = UtensilKit(u);
             // The basic ingredient the cook holds (Cocina/Cocina_basicIngredients/<family>).

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Animator and its companions (engine): the animator keeps its parameters,
 // triggers and current state per layer; the state's normalized time advances each frame (a state's tag is
 // taken to be its name, since no state machine data exists). A trigger that the controller's transitions
-// name takes the base layer to that state on the next update, as an Any State transition does. No clips
+// name takes the base layer to that state on the next update, as an Any State transition does (an integer set to a
+// value works as the trigger "name=value"). No clips
 // play, but a clip's animation events are sent to the object's components when the state's time passes them.
 using System.Collections.Generic;
 
@@ -110,7 +111,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { float v; return m_Floats.TryGetValue(id, out v) ? v : 0f; }
-        public void SetInteger(string name, int value) { m_Ints[StringToHash(name)] = value; }
+        public void SetInteger(string name, int value) { m_Ints[StringToHash(name)] = value; SetTrigger(name + "=" + value); }
         public void SetInteger(int id, int value) { m_Ints[id] = value; }
         public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
         public int GetInteger(int id) { int v; return m_Ints.TryGetValue(id, out v) ? v : 0; }
