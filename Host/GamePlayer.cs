@@ -299,14 +299,13 @@ namespace Host
             }
             return null;
         }
+        // A part "Name[n]" is the n-th (from 0) active child of that name, e.g. the fourth of a list's boxes: "Box(Clone)[3]".
         static GameObject Descend(GameObject go, string[] parts, int i)
         {
             if (i == parts.Length) return go;
-            // "Name[k]": the k-th (from 0) active child of that name, as copies of one template share its name.
-            int b = parts[i].EndsWith("]") ? parts[i].LastIndexOf('[') : -1, k = b > 0 ? int.Parse(parts[i].Substring(b + 1).TrimEnd(']')) : -1, n = 0;
-            string name = b > 0 ? parts[i].Substring(0, b) : parts[i];
+            int bracket = parts[i].EndsWith("]") ? parts[i].LastIndexOf('[') : -1, n = bracket < 0 ? -1 : int.Parse(parts[i].Substring(bracket + 1).TrimEnd(']'));
             foreach (Transform c in go.transform)
-                if (c.gameObject.activeInHierarchy && c.name == name && (k < 0 || n++ == k))
+                if (c.gameObject.activeInHierarchy && (bracket < 0 ? c.name == parts[i] : c.name == parts[i].Substring(0, bracket) && n-- == 0))
                 {
                     GameObject found = Descend(c.gameObject, parts, i + 1);
                     if (found != null) return found;
