@@ -14,15 +14,15 @@ namespace Host
         static Obj[] CookMany(string prefix, int n, params string[] components) => Many(n, i => O(prefix + i, components.Cast<object>().ToArray()));
 
         /// <summary>The kitchen's spots on the room's floor (x, z), one per utensil family (ObjectsLoaderCocina places an owned
-        /// utensil's kit on the anchor named after its family).</summary>
+        /// utensil's kit on the anchor named after its family): the chef desk in the middle of the back wall, the others along it.</summary>
         static readonly (UtensilioDAO.UtensilioFamilyType family, float x, float z)[] KitchenSpots =
         {
             (UtensilioDAO.UtensilioFamilyType.ChefDesk, 0f, 3f),
-            (UtensilioDAO.UtensilioFamilyType.Knife, 1f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Bowl, -1f, 3.3f),
-            (UtensilioDAO.UtensilioFamilyType.Molecular, -1.6f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Mixer, 1.6f, 3.3f),
-            (UtensilioDAO.UtensilioFamilyType.Grill, -3.4f, 1f), (UtensilioDAO.UtensilioFamilyType.Fryer, -3.4f, 0f),
-            (UtensilioDAO.UtensilioFamilyType.Microwave, -3.4f, 3.3f), (UtensilioDAO.UtensilioFamilyType.CookingPot, -3.4f, 2.2f),
-            (UtensilioDAO.UtensilioFamilyType.Pan, -3.4f, -1f), (UtensilioDAO.UtensilioFamilyType.Oven, -3.4f, -2f),
+            (UtensilioDAO.UtensilioFamilyType.CookingPot, -3.3f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Microwave, -2.7f, 3.3f),
+            (UtensilioDAO.UtensilioFamilyType.Molecular, -1.6f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Bowl, -1f, 3.3f),
+            (UtensilioDAO.UtensilioFamilyType.Knife, 1f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Mixer, 1.6f, 3.3f),
+            (UtensilioDAO.UtensilioFamilyType.Grill, 2.2f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Fryer, 2.8f, 3.3f),
+            (UtensilioDAO.UtensilioFamilyType.Pan, 3.4f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Oven, 3.3f, 2.4f),
         };
 
         /// <summary>
@@ -41,7 +41,8 @@ namespace Host
                 At(O("collaboratorSeat1", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), 0.8f, 0f, 2.2f)),
             O("cameraPlace", "UnityEngine.Camera"), O("webCameraPlace", "UnityEngine.Camera", "CameraWebCamRealtimeRT"),
             O("boxesShelfParent", CookMany("recipeBox", 4, "UnityEngine.MeshRenderer")),
-            At(Box(O("ReceiptShelf", "TReceiptShelf", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), -2f, 0f, 2.5f).With("player", null),
+            // The recipe bookcase by the front wall, facing the room (the tutorial's camera looks at it from the back of the room).
+            At(Box(O("ReceiptShelf", "TReceiptShelf", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), -1.5f, 0f, -3.3f, 0f, 180f).With("player", null),
         };
 
         /// <summary>A utensil's kit (Cocina/Cocina_kitsUtils/kitUtils_&lt;Utensilio&gt;): its TGenericUtensilio (TChefDesk for the chef
