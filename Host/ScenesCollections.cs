@@ -1,0 +1,250 @@
+// The channels' collections (issue 11, jobs 16-18): the cover generator, the gaming room's shelf (game boxes, console
+// anchors, the consoles collection) and its consoles, the music room's shelf and instruments, their screens (consoles
+// collection, selling, songs collection, composing, the music video's creativity, the concert and its result) and the
+// concert halls.
+using System.Linq;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>Other assets that Resources.Load gives (SceneBuilder.BuildPrefab): the songs' clips (blank sound of their
+        /// length; the rhythm minigame reads its notes from Midis/CLIP_1 beside them).</summary>
+        public static readonly System.Collections.Generic.Dictionary<string, UnityEngine.Object> Assets = new System.Collections.Generic.Dictionary<string, UnityEngine.Object>();
+
+        /// <summary>The object placed at (x, y, z) in its parent.</summary>
+        static Obj Spot(Obj o, float x, float y, float z) => o.With("m_LocalPosition", new UnityEngine.Vector3(x, y, z));
+
+        /// <summary>A box collider of that size whose base sits on the object's origin.</summary>
+        static Obj Solid(Obj o, float x, float y, float z)
+        {
+            o.Components.Add("UnityEngine.BoxCollider");
+            return o.With("center", new UnityEngine.Vector3(0f, y / 2f, 0f)).With("size", new UnityEngine.Vector3(x, y, z));
+        }
+
+        /// <summary>A blank material (a renderer whose material the code reads or copies).</summary>
+        static UnityEngine.Material[] Blank() => new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "blank" } };
+
+        /// <summary>A mesh renderer with its material.</summary>
+        static Obj Mesh(string name, params object[] parts) => O(name, new object[] { "UnityEngine.MeshRenderer" }.Concat(parts).ToArray()).With("m_Shared", Blank());
+
+        /// <summary>The game/song/recipe cover renderer (CaratulaGenerator.Instance loads it from Resources): a camera, the
+        /// background and side strip quads (their materials are copied in Awake), the title and the channel's groups.</summary>
+        static Obj CoverGenerator() => O("GameCaratulaGenerator", "UnityEngine.Camera", "CaratulaGenerator",
+            Mesh("bgRenderer"), Mesh("conRenderer"), O("titleText", "UnityEngine.UI.Text", "UnityEngine.UI.Outline"),
+            O("gamingGroup"), O("musicGroup"), O("cocinaGroup", O("cocina_ingrediente1", "UnityEngine.SpriteRenderer"),
+                O("cocina_ingrediente2", "UnityEngine.SpriteRenderer"), O("cocina_ingrediente3", "UnityEngine.SpriteRenderer"),
+                O("cocina_ingrediente_special", "UnityEngine.SpriteRenderer")));
+
+        /// <summary>The gaming platforms the data sells (Gaming_platform.csv), but the PC, which ObjectsLoaderComputer places.</summary>
+        static readonly string[] Consoles = { "ConsoleB1G4" };
+
+        /// <summary>A console (ObjectsLoaderConsoles.CreateConsole loads Gaming/GamingPlatforms/NAME): its menu sells it; its
+        /// renderer's size lays it on the shelf.</summary>
+        static Obj Console(string platform) => Solid(Mesh(platform, "TConsole(platform=" + platform + ")", "OutlineObject"), 0.5f, 0.3f, 0.4f)
+            .With("associatedTelevision", null).With("player", null).With("trStart", null).With("trDuoPassive", null).With("goCameraWhenUsed", null).With("cameraWebRT", null);
+
+        /// <summary>Adds the collections' parts to the gaming room prefab (ChannelRoom): the game boxes (GameShelf fills one
+        /// per owned game), the console anchors on the shelf (consolesRefs, the loader's shelfConsoles) and in use (each
+        /// named as its platform), where the player plays, the cameras, and the consoles collection at its own spot.</summary>
+        static void GamingRoom(Obj room)
+        {
+            room.Components[room.Components.IndexOf("ObjectsLoaderConsoles")] = "ObjectsLoaderConsoles(shelfConsoles=@consolesRefs)";
+            room.Components[room.Components.IndexOf("GameShelfGaming")] = "GameShelfGaming(colliderSecondShelves=@ConsolesCollection)";
+            room.Children.Add(O("boxesShelfParent", Many(4, i => Mesh("box" + i))));
+            room.Children.Add(Spot(O("consolesRefs", Consoles.Select(c => O(c)).ToArray()), -3.4f, 1f, 1.2f));
+            room.Children.Add(Spot(O("consolesActive", Consoles.Select(c => O(c)).ToArray()), 0.5f, 0.5f, 3.4f));
+            foreach (string spot in new[] { "consoleStartAction", "portableStartAction", "tabletStartAction" })
+            {
+                room.Children.Add(Spot(O(spot), 0.5f, 0f, 2.6f));
+                room.Children.Add(Spot(O(spot + "Pasive"), 1.1f, 0f, 2.6f));
+            }
+            room.Children.Add(Inactive(O("cameraConsolesAndMobile", "UnityEngine.Camera")));
+            room.Children.Add(Inactive(O("cameraPortablesAndTablets", "UnityEngine.Camera")));
+            room.Children.Add(Inactive(O("webCameraConsolesAndMobile", "UnityEngine.Camera", "CameraWebCamRealtimeRT")));
+            room.Children.Add(Inactive(O("webCameraPortablesAndTablets", "UnityEngine.Camera", "CameraWebCamRealtimeRT")));
+            room.Children.Add(Inactive(O("movingCamera", "UnityEngine.Camera")));
+            room.Children.Add(Spot(O("endFirstCameraTransform"), -2f, 1.5f, 1f));
+            room.Children.Add(Spot(O("endSecondCameraTransform"), -3.4f, 1.5f, 0f));
+            room.Children.Add(Spot(Solid(O("ConsolesCollection", "TCollectionConsoles", "OutlineObject", Spot(O("trStart"), 0f, 0f, -1f)), 1f, 2f, 0.5f), -3.4f, 0f, 1.2f)
+                .With("player", null));
+        }
+
+        /// <summary>The instruments the data sells or gives (Instrument_data.csv: the microphone every music game starts with, a
+        /// keyboard), named as their InstrumentDAO.Instrument (ObjectsLoaderMusic loads Musica/Instruments/NAME).</summary>
+        static readonly string[] Instruments = { "Micro1", "Piano2" };
+
+        /// <summary>An instrument: its first child holds the pose it takes on its anchor; its menu sells it.</summary>
+        static Obj Instrument(string instrument) => Solid(Mesh(instrument, "TGenericInstrument(instrument=" + instrument + ")", "OutlineObject", O("pose")), 0.6f, 1f, 0.6f)
+            .With("player", null).With("trStart", null).With("trDuoPassive", null).With("goCameraWhenUsed", null).With("cameraWebRT", null)
+            .With("assignedPlaySeat", null);
+
+        /// <summary>Adds the music room's parts to its prefab (ChannelRoom): the song boxes, a playing seat with its camera spots,
+        /// the instrument anchors by size (the microphone's and the chroma's own), the duet's second seat, the cameras and the
+        /// music shelf at its own spot.</summary>
+        static void MusicRoom(Obj room)
+        {
+            room.Children.Add(O("boxesShelfParent", Many(4, i => Mesh("box" + i))));
+            room.Children.Add(Spot(O("seat0", "ObjectsLoaderMusic_SeatDefinition(positionActive=@positionActive)", O("positionActive"),
+                O("cameraPositionSmallInstruments"), O("cameraPositionBigInstruments")), 0.5f, 0f, 2.6f).With("positionPasive", null).With("isBeingUsed", null));
+            room.Children.Add(Spot(O("dueto", "ObjectsLoaderMusic_PasiveSeat", O("actionPosition"), O("taburete"), O("peana"), O("anchorMedium"), O("anchorBig"),
+                O("cameraPositionSmallInstruments"), O("cameraPositionBigInstruments")), 1.2f, 0f, 2.6f));
+            room.Children.Add(Spot(O("anchorMicro"), -1.6f, 0f, 3.4f));
+            room.Children.Add(Spot(O("anchorCroma"), -2.6f, 0f, 3.4f));
+            room.Children.Add(Inactive(O("cameraInstrument", "UnityEngine.Camera")));
+            room.Children.Add(Inactive(O("webCameraInstrument", "UnityEngine.Camera", "CameraWebCamRealtimeRT")));
+            room.Children.Add(Spot(Solid(O("MusicShelf", "TMusicShelf", "OutlineObject", Spot(O("trStart"), 0f, 0f, -1f)), 1f, 2f, 0.5f), -3.4f, 0f, 1.2f)
+                .With("player", null));
+            room.Components[room.Components.IndexOf("ObjectsLoaderMusic")] = "ObjectsLoaderMusic(instrumentStartActions=*, duetoSpot=@dueto)";
+            room.With("anchorsSmall", new[] { Spot(O("small0"), 0.5f, 0f, 3.4f) }).With("anchorsMedium", new[] { Spot(O("medium0"), -0.5f, 0f, 3.4f) })
+                .With("anchorsBig", new[] { Spot(O("big0"), 3.2f, 0f, 3.4f) });
+        }
+
+        /// <summary>The items characters hold (ItemsAssigner's pool, by the names the code asks for: the notebook and pen of
+        /// composing), blank objects loaded when the house is built.</summary>
+        static object FactoryItems() => new[] { "llibreta", "boli" }
+            .Select(n => new ItemsAssigner.FactoryItem { name = n, go = UnityEngine.Resources.Load<UnityEngine.GameObject>("FactoryItems/" + n), quantity = 1 }).ToList();
+
+
+        /// <summary>The consoles collection (the camera's zoom to the consoles shelf opens it): close, and the shop.</summary>
+        static Obj ConsolesScreen() => Screen("UIClosetConsoles", "UIConsolesCollection",
+            Button("closeButton", "UIConsolesCollection.OnButtonClose"), Button("shopButton", "UIConsolesCollection.OnButtonShop"));
+
+        /// <summary>Selling a console, game, song, instrument or recipe: what it is, the price paid back, confirm or cancel.</summary>
+        static Obj SellScreen() => Screen("UISellItem", "UISellItem", Text("textSell"), Text("reward"), Text("initialCost"),
+            Img("sellPhoto"), Img("sellLogo"), Button("buttonSell", "UISellItem.ButtonConfirmSell"), Button("buttonCancel", "UISellItem.ButtonCancel"));
+
+        /// <summary>A dropdown (Scenes.Dropdown) whose changes call the handler.</summary>
+        static Obj Dropdown(string name, string handler)
+        {
+            Obj d = Dropdown(name);
+            d.Components[0] = d.Components[0].TrimEnd(')') + ", onValueChanged=" + handler + ")";
+            return d;
+        }
+
+        /// <summary>Composing a song (the player's own menu opens it once the OriginalSong talent is there): the name (typed or
+        /// random), the style, melody and rhythm (1-10), create; then the result with its stars, save or discard.</summary>
+        static Obj CompositionScreen() => Screen("UIComposition", "UIComposition",
+                O("settingsBox", O("songNameInputField", "UnityEngine.UI.InputField(onValueChanged=UIComposition.Check)"),
+                    Dropdown("musicalStyleDropdown", "UIComposition.Check"),
+                    O("melodySlider", "UnityEngine.UI.Slider").With("m_Min", 1f).With("m_Max", 10f).With("m_Whole", true),
+                    O("rhythmSlider", "UnityEngine.UI.Slider").With("m_Min", 1f).With("m_Max", 10f).With("m_Whole", true),
+                    Img("BackGroundSlider1"), Img("BackGroundSlider2"),
+                    Button("randomButton", "UIComposition.OnClickGenerateRandomName"), Button("crearButton", "UIComposition.StartThinking"),
+                    Button("closeButton", "UIComposition.ButtonClose")),
+                Inactive(O("resultBox", Text("songNameText"), Img("songImage"), Img("musicalStyleImage"), Text("musicalStyleText"),
+                    Button("discardSongButton", "UIComposition.DiscardSong"), Button("saveSongButton", "UIComposition.SaveSong"))))
+            .With("rateSong", Many(5, i => O("star" + i, "UnityEngine.UI.Image", "UnityEngine.Animator")))
+            .With("imageGenere", Sprites("genre", 11));
+
+        /// <summary>A band member's box of the concert planner: the member (disabled, selectable or selected) and the button that
+        /// opens the list of owned instruments (one box cloned per instrument, its button picks it).</summary>
+        static Obj BandBox(int i) => O("member" + i, "UIConcertCollaboratorBox", O("disabledBoxObject"), O("selectableBoxObject"),
+            O("selectedBoxObject", Text("nameText"), Img("avatarImage"), Text("levelText"), Text("instrumentNameText"), Img("instrumentImage"),
+                Button("instrumentSelectButton", "UIConcertCollaboratorBox.ShowInstrumentsBox")),
+            Inactive(O("instrumentsListBoxObject", O("contentInstrumentsBoxObject"), Button("closeButton", "UIConcertCollaboratorBox.HideInstrumentsBox"))))
+            .With("instrumentBoxPrefab", O("instrument", "UIConcertInstrumentBox", O("instrumentObject"), Img("instrumentImage"), O("instrumentFavObject"),
+                Text("instrumentNameText"), Text("instrumentLevelText"), O("instrumentLevelSlider", "UnityEngine.UI.Slider"), O("instrumentSelectedObject"),
+                Button("instrumentButton", "UIConcertInstrumentBox.AddInstrument")));
+
+        /// <summary>The concert planner (the door's "_door_create_concert"): step one the venue (tabs by ranking; its toggles),
+        /// the genre, song, date and ticket price, next; step two each member's instrument (the player's first), next; step
+        /// three the name (typed or random) and create. The venue toggles and the members' boxes stand beside the steps.</summary>
+        static Obj ConcertScreen()
+        {
+            Obj[] venues = Many(3, i => O("typeConcert" + i, "UnityEngine.UI.Toggle(onValueChanged=UIConcert.concertTypeSelected:" + i + ")"));
+            return Screen("UIConcert", "UIConcert(paso1=@StepOneObject, paso2=@StepTwoObject)",
+                    O("StepOneObject", Text("TabTitle"), Img("PlaceImage"), Text("MusicosText"), Text("AforoText"), Text("AlquilerText"),
+                        Button("tabLeft", "UIConcert.LBClick"), Button("tabRight", "UIConcert.RBClick"),
+                        Dropdown("musicSongGenreDropdown", "UIConcert.FiltroCancionPorGenero"), Dropdown("musicSongsDropdown", "UIConcert.CheckStepOne"),
+                        Dropdown("dateDropdown", "UIConcert.CheckStepOne"), Dropdown("priceDropdown", "UIConcert.CheckStepOne"), Dropdown("preorderDropdown"),
+                        O("recConcertToggle", "UnityEngine.UI.Toggle"), Text("recConcertText"), Inactive(O("recHover")), Text("dificultadText"),
+                        O("dificulty1"), O("dificulty2"), O("dificulty3"), O("difficultySlider", "UnityEngine.UI.Slider"),
+                        Button("nextButton", "UIConcert.Next"), Button("closeButton", "UIConcert.ButtonClose")),
+                    Inactive(O("StepTwoObject", Button("createButton", "UIConcert.Next2"), Button("backButton", "UIConcert.Back"))),
+                    Inactive(O("paso3", O("nameConcertInputField", "UnityEngine.UI.InputField(onValueChanged=UIConcert.OnChangeValues)"),
+                        Button("randomNameConcertButton", "UIConcert.OnClickGenerateRandomName"), O("randomButton"),
+                        Button("CreateButton2", "UIConcert.ConcertCreate"), Button("backButton", "UIConcert.Back"))))
+                .With("typeConcertToggle", venues).With("activeDropdown", Many(6, i => O("activeDropdown" + i))).With("localesImages", Sprites("venue", 3))
+                .With("infoCollaboratorBox", Many(5, BandBox));
+        }
+
+        /// <summary>The concert's results (the minigame's end shows it): score, hits of each kind, chain and mark, next; then the
+        /// tickets, subscribers and money, and ready, which goes home.</summary>
+        static Obj ConcertResultScreen() => Screen("UIConcertResult", "UIConcertResult", Text("titleConcert"), Text("nameConcertHall"), Text("nameTypeConcert"),
+                O("stepSkillsBox", Text("totalScoreText"), Text("chainText"), Img("resultRankImage"), Button("nextStepButton", "UIConcertResult.Next")),
+                Inactive(O("stepEconomicBox", O("teloneroBox"), Text("subsResultText"), Text("resultTaquillaText"), Text("preOrderResultText"),
+                    Text("totalSellResultText"), Text("expenseResultText"), Text("ticketOfficeResultText"), Text("merchandisingResultText"),
+                    Text("totalResultText"), Button("readyButton", "UIConcertResult.ButtonClose"))))
+            .With("scoreMiniGameText", Many(5, i => Text("hits" + i))).With("listRankSprites", Sprites("mark", 8));
+
+        /// <summary>A note of the rhythm minigame (cloned along the track): its looks, normal and in a combo, held or not, and
+        /// one arrow per direction (1 right, 2 left, 3 up, 4 down, 5 the action button).</summary>
+        static Obj Note() => O("bola", "bola", O("notaEstadoNormal"), Inactive(O("notaEstadoCombo")), Inactive(O("notaPequeEstadoNormal")),
+                Inactive(O("notaPequeEstadoCombo")), Inactive(O("barraEstadoNormal", "UnityEngine.SpriteRenderer")),
+                Inactive(O("barraEstadoCombo", "UnityEngine.SpriteRenderer")), O("actionButton", "UnityEngine.SpriteRenderer"))
+            .With("direcciones", Many(5, i => O("direccion" + (i + 1), "UnityEngine.SpriteRenderer")));
+
+        /// <summary>The concert's rhythm minigame (Concierto.minigameMusica): the notes' track (spawner) moves past the
+        /// pulsador with the song; its intro animator ends its countdown by starting the game (Inicializar); the tutorial waits
+        /// for any key or tap; the on-screen buttons are the player's fingers (left, right, up, down, action).</summary>
+        static Obj MiniGame() => O("MiniJuegoConcierto", "UnityEngine.Animator(runtimeAnimatorController=CuentaAtras<CuentaAtras;CuentaAtras>Inicializar)",
+                "MiniJuego(animaIntroController=@)", O("spawner"), O("pulsador"), O("linea"), O("cam", "UnityEngine.Camera"),
+                O("soundConcert", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")), O("clipMaker", "ClipMaker"),
+                Canvas("canvasMinigame", Inactive(O("canvasTutorial", Text("textTutorial"))),
+                    O("uiTopObject", Text("puntosTxt"), Text("aciertosSeguidosTxt"), O("barraDeTiempo", "UnityEngine.UI.Slider")),
+                    O("uiCenterObject", Text("contadorAtras"), O("feedbackTextAnim", "UnityEngine.Animator"), O("feedbackCircleAnim", "UnityEngine.Animator"),
+                        O("estadoNormal")),
+                    O("uiBottomObject", Pad("buttonLeft", HandlerButtonType.HBT_LEFT), Pad("buttonRight", HandlerButtonType.HBT_RIGHT),
+                        Pad("buttonUp", HandlerButtonType.HBT_UP), Pad("buttonDown", HandlerButtonType.HBT_DOWN), Pad("buttonAction", HandlerButtonType.HBT_FIRE))))
+            .With("bola", Note()).With("concertDats", null);
+
+        /// <summary>An on-screen button of the minigame: pressing it plays that direction.</summary>
+        static Obj Pad(string name, HandlerButtonType type) => O(name, "UnityEngine.UI.Image", "MinigameConciertoHandler(buttonType=" + type + ")");
+
+        /// <summary>A concert hall (Sala_Conciertos_00..02; Game.OnPlayerExitDoor loads it for a concert of that venue): the
+        /// persistent root, the player's spawn, the cameras, an instruments loader (the band's instruments are its copies),
+        /// and the stage (Concierto): an instrument spot per member, the audience's and friends' places, the concert cameras
+        /// and the minigame.</summary>
+        static Obj[] ConcertHall() => new[]
+        {
+            O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
+            O("GamepadGUIController", "GamepadGUIController"),
+            Common(),
+            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)FactoryItems),
+            O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
+            O("GenerateYoutubers", "GenerateYoutubers"),
+            O("CameraControllers", "CameraControllers", Tagged(Spot(O("mainCamera", "UnityEngine.Camera", "CameraMove"), 0f, 4.24f, -4.24f)
+                .With("m_LocalRotation", UnityEngine.Quaternion.Euler(45f, 0f, 0f)).With("target", null), "MainCamera")),
+            O("ObjectsLoaderMusic", "ObjectsLoaderMusic").With("duetoSpot", null),
+            O("Concierto", "Concierto", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"),
+                    O("peoplePublicContainer"), O("peopleFriendsContainer"),
+                    O("instrumentSpotsContainer", Spot(O("spot0", "ConciertoInstrumentosSpot", O("spotSmall"), O("spotMedium"), O("spotBig"),
+                        O("actionSmall"), O("actionMedium"), O("actionBig"), Inactive(O("taburete")), Inactive(O("mediumStand"))), 0f, 0f, 2f)),
+                    Inactive(O("camerasAnimator", "UnityEngine.Animator", O("firstConcertCamera", "UnityEngine.Camera"))))
+                .With("minigameMusica", MiniGame()),
+        };
+
+
+        static partial void AddCollections()
+        {
+            // The concert's song: the story's first (MiniJuego.cancionNarrativa) or an owned song's, one of three per genre
+            // (AudioCore2.GenerarCancion), the rock of the data's song.
+            foreach (string song in new[] { "blues_1", "rock_1", "rock_2", "rock_3" }) Assets["Midis/" + song] = new UnityEngine.AudioClip { name = song, length = 8f };
+            for (int hall = 0; hall < 3; hall++) Table["Sala_Conciertos_0" + hall] = ConcertHall();
+            Prefabs["New_GUI/Music/MusicConcert/UIConcert"] = ConcertScreen();
+            Prefabs["New_GUI/Music/MusicConcert/UIConcertResult"] = ConcertResultScreen();
+            Prefabs["New_GUI/Music/MusicComposicion/UIComposition"] = CompositionScreen();
+            Prefabs["New_GUI/UIClosetConsoles/UIClosetConsoles"] = ConsolesScreen();
+            Prefabs["New_GUI/UISellItem/UISellItem"] = SellScreen();
+            Prefabs["Prefabs/GameCaratulaGenerator"] = CoverGenerator();
+            foreach (string c in Consoles) Prefabs["Gaming/GamingPlatforms/" + c] = Console(c);
+            foreach (string i in Instruments) Prefabs["Musica/Instruments/" + i] = Instrument(i);
+            for (int house = 0; house < 6; house++)
+            {
+                GamingRoom(Prefabs["Gaming/CONSOLES_POSITIONER_HOUSE_" + house]);
+                MusicRoom(Prefabs["Musica/MusicStudioRoom_" + house]);
+            }
+        }
+    }
+}
