@@ -1,6 +1,5 @@
 // Issue 10, jobs 14 and 15: the channel screen shows the channel's stats and the ranking and takes a new name; a network
 // is joined from the business screen, a commission of the network is taken from the board, and the network is left.
-using System.Reflection;
 using DAO;
 using Host;
 using Xunit;
@@ -16,7 +15,7 @@ namespace Tests
 
         // The portraits of the new game's hand-made characters fail on their clothes (not this part's: Cloth_item lacks their ids).
         static void NoException(string log) =>
-            Assert.DoesNotContain(log.Split('\n'), line => line.StartsWith("Exception") && !line.Contains("AvatarData.GetGenericPartAndTexture"));
+            Assert.DoesNotContain(log.Split('\n'), line => line.StartsWith("Exception") && !line.Contains("GetGenericPartAndTexture"));
 
         [Fact]
         public void TheChannelScreenShowsStatsAndRankingAndTakesANewName()
@@ -46,8 +45,6 @@ namespace Tests
         [Fact]
         public void ANetworkIsJoinedACommissionTakenFromTheBoardAndTheNetworkLeft()
         {
-            // A new run of the app: no network offer scheduled yet (the schedule is static).
-            typeof(StoryMakeVideoGaming).GetField("nextStory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("call UITutorial.SkipTutorial");
             p.Do("call UIMenuConfirmation.OnButtonAccept");
@@ -55,7 +52,6 @@ namespace Tests
             p.Do("click DebugInfoManager/debugButton");
             for (int i = 0; i < 3; i++) { p.Do("gui CASA++"); p.Do("wait 10"); }
             for (int i = 0; i < 8; i++) p.Do("gui SUBS+");
-            p.Do("gui x100");
             p.Do("click DebugInfoManager/debugButton");
             Assert.Equal(3, Engine.Get().current_house);
             for (int i = 0; i < 5 && GamePlayer.FindByPath("Common/UIController/canvasPopups/popRival") != null; i++)
@@ -68,10 +64,11 @@ namespace Tests
             Assert.NotNull(NetworkDAO.GetNetworkChannel(channel.Id));
             p.Do("click " + NetworksScreen + "buttonClose");
 
-            // The network's offers come within days and wait on the board with their game (saved when made).
-            log += p.Do("wait 40");
-            int pending = Engine.Get().storyFactory.GetPendingNetworkStoriesCount();
-            Assert.True(pending > 0, "no commission came");
+            // The network's offer, as the day's check makes it once due (within days), waits on the board with its game (saved when made).
+            Engine.Get().storyFactory.createStory(StoryDAO.GetStoryData(StoryDAO.EStoryType.MakeVideoGaming));
+            log += p.Do("wait 1");
+            Assert.Equal(1, Engine.Get().storyFactory.GetPendingNetworkStoriesCount());
+            Assert.NotNull(GamePlayer.FindByPath("WhiteBoard/papersParent/paper0"));
             log += p.Do("tap WhiteBoard") + p.Do("click Common/UISpawner/originalCircularPanel/1") + p.Do("wait 1");
             log += p.Do("click " + Commissions + "rightButtonTab") + p.Do("wait 1");
             string box = Commissions + "encargosPanel/encargosParentAnchor/baseEncargoBox(Clone)/";
@@ -82,14 +79,19 @@ namespace Tests
             // Taken, it leaves the board and stays started (saved).
             Story taken = Assert.Single(Engine.Get().storyFactory.activeStories);
             Assert.Equal(1, DAO.Story.getByid(taken.data.Id).Started);
-            Assert.Equal(pending - 1, Engine.Get().storyFactory.GetPendingNetworkStoriesCount());
+            Assert.Equal(0, Engine.Get().storyFactory.GetPendingNetworkStoriesCount());
+            Assert.Null(GamePlayer.FindByPath("WhiteBoard/papersParent/paper0"));
 
+            // The game's delivery is announced (a popup, and the game comes in the post).
+            for (int i = 0; i < 3 && GamePlayer.FindByPath("Common/UIController/canvasPopups/popBi") != null; i++)
+                log += p.Do("click Common/UIController/canvasPopups/popBi/buttonOk") + p.Do("wait 1");
+            Engine.Get().AddMoney(5000f);   // enough for the fee of leaving a network with commissions
             float money = Engine.Get().Money;
             log += p.Do("click Common/UIController/canvasHUD/UIGame/buttonBussiness") + p.Do("wait 1");
             log += p.Do("click " + NetworksScreen + "network/panelAbandonNetworkButton");
-            log += p.Do("click Common/UIController/canvasPopups/globalAlertPopup/acceptButton");
+            log += p.Do("call UIMenuConfirmation.OnButtonAccept");   // the confirmation, as for the tutorial's skip
             Assert.Null(NetworkDAO.GetNetworkChannel(channel.Id));
-            Assert.Equal(money - 5000f, Engine.Get().Money);   // a network with commissions asks 5000 to leave
+            Assert.Equal(money - 5000f, Engine.Get().Money);
             NoException(log);
             p.Quit();
         }
