@@ -1,5 +1,6 @@
-// Issue 10, jobs 14 and 15: the channel screen shows the channel's stats and the ranking and takes a new name; a network
-// is joined from the business screen, a commission of the network is taken from the board, and the network is left.
+// Issue 10, jobs 14 and 15: the channel screen shows the channel's stats and the ranking, takes a new name and shows a
+// company's profile and gift; a network is joined from the business screen, a commission of the network is taken from the
+// board, and the network is left.
 using DAO;
 using Host;
 using Xunit;
@@ -39,6 +40,27 @@ namespace Tests
             Assert.DoesNotContain("NORVELIANS", renamed);
             Assert.Equal("Canal Nuevo", DAOExcel.Channel.getByid(ChannelDAO.getChannel().Id).Name);
             NoException(info + ranking + renamed);
+            p.Quit();
+        }
+
+        [Fact]
+        public void AnUnlockedCompanyShowsItsProfileAndSendsItsGift()
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Company Tester", out _);
+            // A company unlocks with its first order and levels up with the player's deeds (level 3: its monthly gift).
+            CompanyDAO.UnlockCompany(1);
+            for (int i = 0; i < 20; i++) CompanyDAO.SetCompanyAction(CompanyDAO.CompanyAction.AssistToEvent, 1);
+            string log = p.Do("wait 1") + p.Do("click Common/UIController/canvasHUD/UIGame/buttonChannel") + p.Do("wait 1");
+            log += p.Do("click " + ChannelScreen + "buttonTab4") + p.Do("wait 1");
+            log += p.Do("click " + ChannelScreen + "companies/listContent/company(Clone)/companyButton");
+            string profile = p.Do("show");
+            Assert.Contains(ChannelScreen + "companies/nextRank [Text] \"60/149\"", profile);   // its rival lines read "no rival" (0)
+            Assert.Contains(ChannelScreen + "companies/collectReward [Button]\n", profile);
+            log += p.Do("click " + ChannelScreen + "companies/collectReward");
+            Assert.Equal(1, CompanyDAO.getUnlockedCompanyById(1).Present_collected);
+            Assert.Contains(DeliveryDataDAO.GetAll(), d => d.Type == 2 && d.Delivered == 0);   // a game on its way
+            Assert.Contains(ChannelScreen + "companies/collectReward [Button] (not interactable)", p.Do("show"));
+            NoException(log);
             p.Quit();
         }
 
