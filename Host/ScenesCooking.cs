@@ -231,7 +231,8 @@ namespace Host
                     O("toppingBox", O("m_toppings", CookImage)), O("mainBox", O("m_main", CookImage)), O("m_cooked", CookImage), O("m_tool", CookImage))
                     .With("m_backgrounds", CookSprites("clientBackground", 4)),
                 "UnityEngine.AI.NavMeshAgent", Sound, SoundSource())
-            .With("bubble", null).With("m_animator", null);
+            .With("bubble", null).With("m_animator", null)
+            .With("center", new UnityEngine.Vector3(0f, 0.9f, 0f)).With("size", new UnityEngine.Vector3(0.6f, 1.8f, 0.6f));   // the diner's body
 
         /// <summary>
         /// The restaurant (CocinaMinigame, _01, _02: the three restaurants): the persistent interface root and what Game finds (spawn,
@@ -300,8 +301,12 @@ namespace Host
             Prefabs["Cocina/Views/TrashView"] = StationView("TrashView", "TrashView", null);
             foreach (string model in new[] { "grill", "fryer", "cookingpot" }) Prefabs["Cocina/3DModels/Tools/" + model] = ToolModel(model);
             Prefabs["Cocina/3DModels/Tools/water"] = O("water", "UnityEngine.Animator", O("FX_Util"));
+            // A diner's look (ClientView builds it from the character, keeping its looks and animator): a tap on the diner is its
+            // view's, so its bones take none.
             Obj diner = Player();
             diner.Children.First(c => c.Name == "uiBubble").Name = "bubble base";
+            foreach (Obj bone in diner.Children.First(c => c.Name == "root_smr").Children.First(c => c.Name == "root").Children)
+                bone.Components.RemoveAll(c => c.EndsWith("Collider"));
             Prefabs["Charater Hierarchy/Player_final"] = diner;
             foreach (string scene in new[] { "CocinaMinigame", "CocinaMinigame_01", "CocinaMinigame_02" }) Table[scene] = Restaurant();
         }
