@@ -90,8 +90,8 @@ namespace Host
         /// <summary>The popups of UIController, hidden until shown.</summary>
         static Obj[] Popups() => new[]
         {
-            Inactive(O("popBi", "UIGenericPopup")), Inactive(O("popupMark", "UIGenericPopup")), Inactive(O("popLevelup", "UIGenericPopupLevelup", O("content"))),
-            Inactive(O("popRival", "UIGenericPopupRival", O("content"))), Inactive(O("popMiniHistorias", "UIGenericPopupMiniHistoria")),
+            PopupBi(), Inactive(O("popupMark", "UIGenericPopup")), Inactive(O("popLevelup", "UIGenericPopupLevelup", O("content"))),
+            PopupRival(), PopupMiniHistoria(),   // ScenesEvents.cs
             Inactive(O("globalAlertPopup", "UIMenuConfirmation")),
         };
 
@@ -116,7 +116,7 @@ namespace Host
         static Obj Common() => O("Common", "CommonClon",
             O("Game", "Game", "EventMessagingManager").With("player", new PlayerStateManager[1]).With("prefabPlayer", Player())
                 .With("momReference", null).With("companionReference", null).With("loverReference", null)
-                .With("door", null).With("place", null).With("youtubeGen", null).With("cameras", null).With("itemsAssigner", null).With("box", null),
+                .With("door", null).With("youtubeGen", null).With("cameras", null).With("itemsAssigner", null).With("box", null).With("actionPositions", null).With("place", null),
             O("UIController", "UIController",
                 Canvas("canvasHUD", HUD()),
                 Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad", "UnityEngine.Animator")),
