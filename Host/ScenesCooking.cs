@@ -14,15 +14,16 @@ namespace Host
         static Obj[] CookMany(string prefix, int n, params string[] components) => Many(n, i => O(prefix + i, components.Cast<object>().ToArray()));
 
         /// <summary>The kitchen's spots on the room's floor (x, z), one per utensil family (ObjectsLoaderCocina places an owned
-        /// utensil's kit on the anchor named after its family): the chef desk in the middle of the back wall, the others along it.</summary>
+        /// utensil's kit on the anchor named after its family): the chef desk and most others along the back wall (the desk to the left of
+        /// the room's middle, which the player stands in), the pan and oven by the right wall.</summary>
         static readonly (UtensilioDAO.UtensilioFamilyType family, float x, float z)[] KitchenSpots =
         {
-            (UtensilioDAO.UtensilioFamilyType.ChefDesk, 0f, 3f),
+            (UtensilioDAO.UtensilioFamilyType.ChefDesk, -1.3f, 3f),
             (UtensilioDAO.UtensilioFamilyType.CookingPot, -3.3f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Microwave, -2.7f, 3.3f),
-            (UtensilioDAO.UtensilioFamilyType.Molecular, -1.6f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Bowl, -1f, 3.3f),
-            (UtensilioDAO.UtensilioFamilyType.Knife, 1f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Mixer, 1.6f, 3.3f),
-            (UtensilioDAO.UtensilioFamilyType.Grill, 2.2f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Fryer, 2.8f, 3.3f),
-            (UtensilioDAO.UtensilioFamilyType.Pan, 3.4f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Oven, 3.3f, 2.4f),
+            (UtensilioDAO.UtensilioFamilyType.Bowl, 0.1f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Knife, 0.7f, 3.3f),
+            (UtensilioDAO.UtensilioFamilyType.Molecular, 1.3f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Mixer, 1.9f, 3.3f),
+            (UtensilioDAO.UtensilioFamilyType.Grill, 2.5f, 3.3f), (UtensilioDAO.UtensilioFamilyType.Fryer, 3.1f, 3.3f),
+            (UtensilioDAO.UtensilioFamilyType.Pan, 3.3f, 2.4f), (UtensilioDAO.UtensilioFamilyType.Oven, 3.3f, 1.8f),
         };
 
         /// <summary>
@@ -36,9 +37,9 @@ namespace Host
             O("utilsParent", KitchenSpots.Select(s => (object)At(O(s.family.ToString()), s.x, 0f, s.z)).ToArray()),
             Inactive(O("utils_hiden_Parent")),
             At(O("startActionObject", "ObjectsLoaderCocina_StartAction", At(O("positionActive"), 0f, 0f, -0.8f), At(O("positionPasive"), 0.8f, 0f, -0.8f),
-                O("baseCameraPosition"), O("microwaveCameraPosition"), O("ovenCameraPosition"), O("grillCameraPosition")).With("isBeingUsed", null), 0f, 0f, 3f),
-            O("collaboratorActionsParent", At(O("collaboratorSeat0", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), -0.8f, 0f, 2.2f),
-                At(O("collaboratorSeat1", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), 0.8f, 0f, 2.2f)),
+                O("baseCameraPosition"), O("microwaveCameraPosition"), O("ovenCameraPosition"), O("grillCameraPosition")).With("isBeingUsed", null), -1.3f, 0f, 3f),
+            O("collaboratorActionsParent", At(O("collaboratorSeat0", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), -2.1f, 0f, 2.2f),
+                At(O("collaboratorSeat1", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), -0.5f, 0f, 2.2f)),
             O("cameraPlace", "UnityEngine.Camera"), O("webCameraPlace", "UnityEngine.Camera", "CameraWebCamRealtimeRT"),
             O("boxesShelfParent", CookMany("recipeBox", 4, "UnityEngine.MeshRenderer")),
             // The recipe bookcase by the front wall, facing the room (the tutorial's camera looks at it from the back of the room).

@@ -1,6 +1,6 @@
 // Issue 11, the cooking channel (jobs 19 and 20), which the test buys (FakeStore.MarkBought, set back after each test):
 // the tutorial's recipe step creates a recipe at the recipe bookcase, the pantry, book and collection show it and the
-// utensils' shop sells a pan; a restaurant challenge booked at the door is played in the kitchen by taps and its result
+// desk's shops sell pasta and a pan; a restaurant challenge booked at the door is played in the kitchen by taps and its result
 // brings the player home. Game statics that survive EngineRuntime.Reset are set back by TestGame.ToMainMenu.
 using System;
 using System.Collections.Generic;
@@ -80,14 +80,16 @@ namespace Tests
             Assert.Contains(Screens + "UIDespensa(Clone)/ingredientSetParent/slotTemplate(Clone)/nameText [Text] \"ing/onion\"", shown);
             Assert.DoesNotContain("\"ing/tomato\"", shown);
 
-            // The utensils' shop (the desk's "update_pc") sells the pan the kitchen lacks.
-            Do(p, "click " + Screens + "UIDespensa(Clone)/buttonClose", "wait 1", "tap " + Desk, "click " + Menu + "3", "wait 8");
+            // The desk's shops (on the PC's monitor): the ingredients' sells pasta, the utensils' ("update_pc") the pan the kitchen lacks.
+            string shop = "PC/monitorAnchor/MONITOR_0(Clone)/uiScaler/UIMonitorShop(Clone)/";
             float money = Engine.Get().Money;
-            Do(p, "click PC/monitorAnchor/MONITOR_0(Clone)/uiScaler/UIMonitorShop(Clone)/UICookingGadgets(Clone)/trConsolesContent/originalGadgetItemBox(Clone)[2]/button",
-                "wait 1");
-            Assert.Equal(money - 20f, Engine.Get().Money);
-            Assert.Contains((long)UtensilioDAO.Utensilio.Pan1, UtensilioDAO.GetOwnedIds());
-            Assert.Equal(4, UtensilioDAO.GetOwnedIds().Count);
+            Do(p, "click " + Screens + "UIDespensa(Clone)/buttonClose", "wait 1", "tap " + Desk, "click " + Menu + "2", "wait 8",
+                "click " + shop + "UIMarketChef(Clone)/trMarketContent/originalMarketItemBox(Clone)[1]/button", "wait 1");
+            Assert.Equal(1L, IngredienteDAO.getOwnedById(2).Cantidad);   // the pasta
+            Do(p, "click " + shop + "buttonClose", "wait 1", "tap " + Desk, "click " + Menu + "3", "wait 8",
+                "click " + shop + "UICookingGadgets(Clone)/trConsolesContent/originalGadgetItemBox(Clone)[2]/button", "wait 1");
+            Assert.Equal(money - 1f - 20f, Engine.Get().Money);
+            Assert.Equal(new long[] { 23, 1, 12, 17 }, UtensilioDAO.GetOwnedIds());   // the first three, and the pan
             p.Quit();
         }
 
