@@ -94,6 +94,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ARecipeNeedsTwoIngredientsAndARecipeSlotGivesItsIngredientBack()
+        {
+            GamePlayer p = NewCook();
+            string creator = Screens + "UICrearReceta(Clone)/ingredientBox/";
+            Do(p, "call UITutorial.SkipTutorial", "call UIMenuConfirmation.OnButtonAccept", "wait 1", "tap " + Shelf, "click " + Menu + "27", "wait 1",
+                "click " + Screens + "UICrearReceta(Clone)/gastronomyBox/carnivorosBox/toggle", "click " + creator + "ingredientSetParent/slotTemplate(Clone)[0]");
+            string shown = Do(p, "click " + creator + "buttonNext", "wait 1", "show");
+            Assert.Contains("canvasPopups/globalAlertPopup", shown);   // "cook_create_recipe_ingredient_minimum_text"
+            Assert.Contains(creator + "buttonNext [Button]", shown);   // still choosing ingredients
+            Assert.Contains("slotTemplate(Clone)/QuantityText [Text] \"0/5\"", shown);
+            shown = Do(p, "click " + creator + "ingredientSelectedSetParent/Box_0", "show");
+            Assert.DoesNotContain("\"0/5\"", shown);   // the tomato is back in the pantry's slot
+            Assert.Empty(CocinaLibraryDAO.GetUserRecetas());
+            p.Quit();
+        }
+
+        [Fact]
         public void TheRestaurantBookedAtTheDoorIsPlayedAndItsResultBringsThePlayerHome()
         {
             GamePlayer p = NewCook();
