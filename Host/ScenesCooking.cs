@@ -6,10 +6,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>Blank sprites (icons the code picks by index).</summary>
-        static UnityEngine.Sprite[] CookSprites(string name, int n) =>
-            Enumerable.Range(0, n).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder(name + i, typeof(UnityEngine.Sprite))).ToArray();
-
         /// <summary>n children named prefix0.. with those components (array fields indexed by the code).</summary>
         static Obj[] CookMany(string prefix, int n, params string[] components) => Many(n, i => O(prefix + i, components.Cast<object>().ToArray()));
 
@@ -56,7 +52,6 @@ namespace Host
         }
 
         const string CookImage = "UnityEngine.UI.Image", CookText = "UnityEngine.UI.Text";
-        static Obj CookButton(string name, string handler) => O(name, CookImage, "UnityEngine.UI.Button(onClick=" + handler + ")");
 
         /// <summary>A pantry slot (UIStoreOfFoodItem, cloned HouseData.slotsDespensa times): its button, the ingredient it holds (the
         /// dragged item: its drag handler and canvas group) and the texts and images it fills. In the recipe creator a click on the
@@ -66,26 +61,26 @@ namespace Host
             "UIStoreOfFoodItem(itemButton=@, ingredientItem=@ingredientItem" + (inCreator ? ", draghandler=@ingredientItem)" : ")"),
             inCreator ? "UISlotEndDragHandlerCrearReceta(tengoItemPermanente=true)" : "UISlotEndDragHandlerDespensa",
             O("ingredientItem", CookImage, "UnityEngine.CanvasGroup", "UnityEngine.Canvas", inCreator ? "UIDragHandlerCrearReceta" : "UIDragHandlerDespensa"),
-            O("ingredientImage", CookImage), O("nameText", CookText), O("QualityImage", CookImage), O("QuantityText", CookText), O("selectedObject"))
+            Img("ingredientImage"), Text("nameText"), Img("QualityImage"), Text("QuantityText"), O("selectedObject"))
             .With("draghandler", null).With("itemActual", null).With("animDelete", null).With("weightImages", CookMany("weight", 3, CookImage));
 
         /// <summary>The pantry (TChefDesk's "_company_type_Ingredientes"): the owned ingredients in their slots.</summary>
         static Obj PantryScreen() => Screen("UIDespensa", "UIDespensa(ingredientItem=@slotTemplate)",
             Inactive(FoodSlot("slotTemplate", false)), O("ingredientSetParent"),
-            CookButton("buttonClose", "UIDespensa.onClickClose"), CookButton("buttonShop", "UIDespensa.onClickGoToShop"));
+            Button("buttonClose", "UIDespensa.onClickClose"), Button("buttonShop", "UIDespensa.onClickGoToShop"));
 
         /// <summary>The recipe book (TReceiptShelf's "cook_open_cookbook"): one item per recipe the player created, a cuisine filter.</summary>
         static Obj RecipeBookScreen() => Screen("UIRecetario", "UIRecetario(recetaItem=@itemTemplate)",
-            Inactive(O("itemTemplate", "UIRecetarioItem", O("categoriaImage", CookImage), O("categoriaIcon", CookImage), O("recetaImage", CookImage),
-                O("recetaNameText", CookText))
+            Inactive(O("itemTemplate", "UIRecetarioItem", Img("categoriaImage"), Img("categoriaIcon"), Img("recetaImage"),
+                Text("recetaNameText"))
                 .With("recetaRate", CookMany("star", 5, CookImage)).With("ingredientActive", CookMany("ingredient", 4))
                 .With("ingredientQuality", CookMany("quality", 4, CookImage)).With("ingredientIcon", CookMany("icon", 4, CookImage))),
-            O("recetaSelectedSetParent"), O("sinRecetasText", CookText), O("NecesarioCurso", CookText), O("filterText", CookText),
-            CookButton("buttonClose", "UIRecetario.onClickClose"), CookButton("buttonLeft", "UIRecetario.LBClick"), CookButton("buttonRight", "UIRecetario.RBClick"));
+            O("recetaSelectedSetParent"), Text("sinRecetasText"), Text("NecesarioCurso"), Text("filterText"),
+            Button("buttonClose", "UIRecetario.onClickClose"), Button("buttonLeft", "UIRecetario.LBClick"), Button("buttonRight", "UIRecetario.RBClick"));
 
         /// <summary>A cuisine of the recipe creator: its toggle picks the cuisine (CocinaLibraryDAO.Gastronomia id), locked without its course.</summary>
         static Obj Cuisine(string field, CocinaLibraryDAO.Gastronomia g) => O(field, "GastronomiaItem(toggle=@toggle)",
-            O("toggle", CookImage, "UnityEngine.UI.Toggle(onValueChanged=UICrearReceta.GastronomiaSelection:" + (int)g + ")", O("label", CookText)), O("lockedGO"));
+            O("toggle", CookImage, "UnityEngine.UI.Toggle(onValueChanged=UICrearReceta.GastronomiaSelection:" + (int)g + ")", Text("label")), O("lockedGO"));
 
         /// <summary>
         /// The recipe creator (TReceiptShelf's "cook_create_recipe_title"), three steps: the cuisine's toggles; the pantry's slots and
@@ -98,29 +93,29 @@ namespace Host
                 Cuisine("pastaBox", CocinaLibraryDAO.Gastronomia.Pastalovers), Cuisine("cupcakesBox", CocinaLibraryDAO.Gastronomia.PasionCupcake),
                 Cuisine("healthBox", CocinaLibraryDAO.Gastronomia.Healthies), Cuisine("creativosBox", CocinaLibraryDAO.Gastronomia.Creativos)),
             Inactive(O("ingredientBox",
-                Inactive(FoodSlot("slotTemplate", true)), O("ingredientSetParent"), O("gastronomyColorImage", CookImage), O("gastronomyIconimage", CookImage),
+                Inactive(FoodSlot("slotTemplate", true)), O("ingredientSetParent"), Img("gastronomyColorImage"), Img("gastronomyIconimage"),
                 Inactive(O("selectedTemplate", CookImage, "UnityEngine.UI.Button(onClick=UISelectedIngredientItem.OnButtonClick)", "UISlotEndDragHandlerCrearReceta",
-                    "UISelectedIngredientItem", O("ingredientImage", CookImage), O("slotBlock", CookImage), O("qualityImage", CookImage), O("nameText", CookText),
+                    "UISelectedIngredientItem", Img("ingredientImage"), Img("slotBlock"), Img("qualityImage"), Text("nameText"),
                     O("weightBox")).With("itemActual", null).With("weightImages", CookMany("weight", 3, CookImage))),
                 O("ingredientSelectedSetParent"),
-                CookButton("buttonNext", "UICrearReceta.ResultStep"), CookButton("buttonReset", "UICrearReceta.ResetIngredientsStep"))),
+                Button("buttonNext", "UICrearReceta.ResultStep"), Button("buttonReset", "UICrearReceta.ResetIngredientsStep"))),
             Inactive(O("resultadoBox", O("nameInputField", CookImage, "UnityEngine.UI.InputField(onValueChanged=UICrearReceta.CheckSaveButton)"),
-                O("PADBox"), O("recetaImage", CookImage), O("gastronomyImage", CookImage), O("gastronomyIcon", CookImage), O("gastronomyText", CookText),
-                CookButton("discardRecetaButton", "UICrearReceta.onClickClose"), CookButton("saveRecetaButton", "UICrearReceta.RecetaSave"),
-                CookButton("buttonRandomName", "UICrearReceta.ButtonNewRandomName"))),
-            CookButton("buttonClose", "UICrearReceta.onClickClose"))
+                O("PADBox"), Img("recetaImage"), Img("gastronomyImage"), Img("gastronomyIcon"), Text("gastronomyText"),
+                Button("discardRecetaButton", "UICrearReceta.onClickClose"), Button("saveRecetaButton", "UICrearReceta.RecetaSave"),
+                Button("buttonRandomName", "UICrearReceta.ButtonNewRandomName"))),
+            Button("buttonClose", "UICrearReceta.onClickClose"))
             // The arrays the code indexes (weights, the lines between the recipe slots, the result's stars and ingredients).
             .With("pesos", CookMany("peso", 7, CookImage)).With("lineas", CookMany("linea", 8, CookImage))
             .With("rateReceta", CookMany("star", 5, CookImage, "UnityEngine.Animator"))
             .With("resultadoRecetaIngredientes", CookMany("ingredient", 4)).With("resultadoRecetaIngredientesNames", CookMany("ingredientName", 4, CookText))
             .With("resultadoRecetaIngredientesIcons", CookMany("ingredientIcon", 4, CookImage))
             .With("resultadoRecetaIngredientesCalidad", CookMany("ingredientQuality", 4, CookImage))
-            .With("iconosGastronomias", CookSprites("gastronomia", 6));
+            .With("iconosGastronomias", Sprites("gastronomia", 6));
 
         /// <summary>A recipe's card (UICollectionCookingInfo): cover, cuisine, name, stars, trend, ingredients; "create" opens the video options.</summary>
-        static Obj RecipeCard(string name) => O(name, "UICollectionCookingInfo", O("imagenReceta", CookImage), O("gastronomia", CookImage),
-                O("gastronomiaFondo", CookImage), O("nombre", CookText), O("trendValue", CookText),
-                CookButton("botonCrear", "UICollectionCookingInfo.OnOK"), CookButton("sellButton", "UICollectionCookingInfo.OpenSellMenu"))
+        static Obj RecipeCard(string name) => O(name, "UICollectionCookingInfo", Img("imagenReceta"), Img("gastronomia"),
+                Img("gastronomiaFondo"), Text("nombre"), Text("trendValue"),
+                Button("botonCrear", "UICollectionCookingInfo.OnOK"), Button("sellButton", "UICollectionCookingInfo.OpenSellMenu"))
             .With("stars", CookMany("star", 5, CookImage)).With("trend", CookMany("trend", 3))
             .With("ingredientesGO", CookMany("ingredient", 4)).With("ingredientesIcons", CookMany("ingredientIcon", 4, CookImage))
             .With("ingredientesRarities", CookMany("ingredientRarity", 4, CookImage));
@@ -129,14 +124,14 @@ namespace Host
         /// (UIBoxUtensilioSelect) per owned utensil of that use; a click on a card picks it.</summary>
         static Obj[] UtensilChoice(string kind, string Kind) => new[]
         {
-            O("Anim" + Kind + "Boxx", "UnityEngine.Animator"), CookButton(kind + "But", "UICollectionCookingOptions.Open" + Kind + "Box"),
+            O("Anim" + Kind + "Boxx", "UnityEngine.Animator"), Button(kind + "But", "UICollectionCookingOptions.Open" + Kind + "Box"),
             O("imageChosen" + Kind, CookImage), O("textChosen" + Kind, CookText), O("numVideosOfSelected" + Kind, CookText), O("title" + Kind, CookText),
             O("inactive" + Kind + "Select"), O("active" + Kind + "Select"), O(kind + "RandomGO"), Inactive(O(kind + "Box")),
         };
 
         static Obj[] UtensilCards(string kind) => Many(4, i => Inactive(O(kind + "Item" + i, CookImage,
-            "UnityEngine.UI.Button(onClick=UIBoxUtensilioSelect.onClickUtensilio)", "UIBoxUtensilioSelect", O("selected"), O("icon", CookImage),
-            O("numText", CookText), O("utensilioText", CookText), O("disabled", CookImage), O("textRandomObj"))));
+            "UnityEngine.UI.Button(onClick=UIBoxUtensilioSelect.onClickUtensilio)", "UIBoxUtensilioSelect", O("selected"), Img("icon"),
+            Text("numText"), Text("utensilioText"), Img("disabled"), O("textRandomObj"))));
 
         /// <summary>
         /// The recipe collection (TReceiptShelf's "create_video_cocina", through the player's collection order): the owned recipes'
@@ -146,11 +141,11 @@ namespace Host
         static Obj RecipeCollectionScreen()
         {
             var options = O("optionsPanel", "UICollectionCookingOptions", RecipeCard("info"),
-                    CookButton("botonCrear", "UICollectionCookingOptions.ButtonSelectReceta"),
-                    O("AnimVideoTypeBoxx", "UnityEngine.Animator"), CookButton("videotypeBut", "UICollectionCookingOptions.OpenBox"),
+                    Button("botonCrear", "UICollectionCookingOptions.ButtonSelectReceta"),
+                    O("AnimVideoTypeBoxx", "UnityEngine.Animator"), Button("videotypeBut", "UICollectionCookingOptions.OpenBox"),
                     Inactive(O("videoBox")),
-                    O("imageChosen", CookImage), O("textChosen", CookText), O("inactiveSelect"), O("activeSelect"), O("numVideosOfSelected", CookText))
-                .With("boxes", Many(6, i => CookButton("videoType" + i, "UICollectionCookingOptions.SelectVideoType:" + i)))
+                    Img("imageChosen"), Text("textChosen"), O("inactiveSelect"), O("activeSelect"), Text("numVideosOfSelected"))
+                .With("boxes", Many(6, i => Button("videoType" + i, "UICollectionCookingOptions.SelectVideoType:" + i)))
                 .With("preparacionItems", UtensilCards("preparacion")).With("coccionItems", UtensilCards("coccion"))
                 .With("numberVideos", CookMany("numberVideos", 6, CookText)).With("lockets", CookMany("locket", 6, CookImage))
                 .With("selecteds", CookMany("selected", 6)).With("veryGoods", CookMany("veryGood", 6)).With("goods", CookMany("good", 6))
@@ -161,7 +156,7 @@ namespace Host
             options.Children.AddRange(UtensilChoice("coccion", "Coccion"));
             var screen = Screen("UICookingCollection", "UICookingCollection(recetaBox=@recetaBox, tab=@tab)", Inactive(RecipeCard("recetaBox")),
                 O("scrollParent"), O("loadingBox"), O("contentBox"), O("libraryPanel"), Inactive(options), O("tabs"), Inactive(O("tab", O("highlight"))),
-                CookButton("buttonClose", "UICookingCollection.OnButtonClose"));
+                Button("buttonClose", "UICookingCollection.OnButtonClose"));
             return screen;
         }
 
@@ -169,13 +164,13 @@ namespace Host
         /// collaborator, cloned from its template; a click picks one), buttons to open, close and empty the list.</summary>
         static Obj ChallengeCookSlot(int i) => O("colabBox" + i, "UIDesafioCocinaColab(colabName=@contentGO/colabName, colabIcon=@contentGO/colabIcon, " +
                 "colabBoxTemplate=@CollabListGO/colabBoxTemplate, collabListParent=@CollabListGO/collabListParent)",
-            O("contentGO", O("platoIcon", CookImage), O("platoName", CookText), O("colabName", CookText), O("colabIcon", CookImage),
-                CookButton("buttonOpenList", "UIDesafioCocinaColab.onOpenSelectColab"), CookButton("buttonDelete", "UIDesafioCocinaColab.onDeleteColab")),
+            O("contentGO", Img("platoIcon"), Text("platoName"), Text("colabName"), Img("colabIcon"),
+                Button("buttonOpenList", "UIDesafioCocinaColab.onOpenSelectColab"), Button("buttonDelete", "UIDesafioCocinaColab.onDeleteColab")),
             O("emptyGO"),
-            Inactive(O("CollabListGO", O("collabListParent"), CookButton("buttonCloseList", "UIDesafioCocinaColab.onCloseSelectColab"),
+            Inactive(O("CollabListGO", O("collabListParent"), Button("buttonCloseList", "UIDesafioCocinaColab.onCloseSelectColab"),
                 Inactive(O("colabBoxTemplate", CookImage, "UnityEngine.UI.Button(onClick=UIColabBox.onSelectColab)", "UIColabBox(colabName=@colabName, colabIcon=@colabIcon)",
-                    O("colabIcon", CookImage), O("colabName", CookText), O("colabLevel", CookText), O("skillName", CookText), O("skillIcon", CookImage),
-                    O("skillLevel", CookText), O("skillBar", "UnityEngine.UI.Slider"), O("selectedGO"))))));
+                    Img("colabIcon"), Text("colabName"), Text("colabLevel"), Text("skillName"), Img("skillIcon"),
+                    Text("skillLevel"), O("skillBar", "UnityEngine.UI.Slider"), O("selectedGO"))))));
 
         /// <summary>
         /// The restaurant challenge (TDoor's "cook_minigame_create_restaurant"), two steps: the restaurant (three, with RB/LB), up to
@@ -184,31 +179,31 @@ namespace Host
         /// </summary>
         static Obj ChallengeScreen() => Screen("UIDesafioCocina", "UIDesafioCocina(colabBoxes=*)",
             O("boxStep1",
-                Many(3, r => CookButton("restaurant" + r, "UIDesafioCocina.onRestaurantSelected:" + r)).Concat(new[]
+                Many(3, r => Button("restaurant" + r, "UIDesafioCocina.onRestaurantSelected:" + r)).Concat(new[]
                 {
-                    O("dateDropdown", CookImage, "UnityEngine.UI.Dropdown(onValueChanged=UIDesafioCocina.onDateChanged)", O("captionText", CookText),
-                        Inactive(O("template", "UnityEngine.RectTransform", O("item", "UnityEngine.UI.Toggle", O("label", CookText))))),
-                    O("topicText", CookText), O("topicIcon", CookImage), O("patienceText", CookText), O("patienceIcon", CookImage),
-                    O("difficultyResultText", CookText), O("recDesafioText", CookText), O("recHover"), O("recDesafioToggle", CookImage, "UnityEngine.UI.Toggle"),
-                    O("titleRestaurant", CookText), O("playersRestaurant", CookText), O("comensalesRestaurant", CookText), O("priceRestaurant", CookText),
-                    O("ImageRestaurant", CookImage), CookButton("AguaButtonSelect", "UIDesafioCocina.onOpenWaterBox"), O("aguaIconSelected", CookImage),
-                    O("aguaTextSelected", CookText), O("AnimAguaBox", "UnityEngine.Animator"), O("aguaUnselected"), O("aguaActive"),
-                    CookButton("buttonLeft", "UIDesafioCocina.LBClick"), CookButton("buttonRight", "UIDesafioCocina.RBClick"),
-                    CookButton("nextButton", "UIDesafioCocina.onClickNextStep"),
+                    O("dateDropdown", CookImage, "UnityEngine.UI.Dropdown(onValueChanged=UIDesafioCocina.onDateChanged)", Text("captionText"),
+                        Inactive(O("template", "UnityEngine.RectTransform", O("item", "UnityEngine.UI.Toggle", Text("label"))))),
+                    Text("topicText"), Img("topicIcon"), Text("patienceText"), Img("patienceIcon"),
+                    Text("difficultyResultText"), Text("recDesafioText"), O("recHover"), O("recDesafioToggle", CookImage, "UnityEngine.UI.Toggle"),
+                    Text("titleRestaurant"), Text("playersRestaurant"), Text("comensalesRestaurant"), Text("priceRestaurant"),
+                    Img("ImageRestaurant"), Button("AguaButtonSelect", "UIDesafioCocina.onOpenWaterBox"), Img("aguaIconSelected"),
+                    Text("aguaTextSelected"), O("AnimAguaBox", "UnityEngine.Animator"), O("aguaUnselected"), O("aguaActive"),
+                    Button("buttonLeft", "UIDesafioCocina.LBClick"), Button("buttonRight", "UIDesafioCocina.RBClick"),
+                    Button("nextButton", "UIDesafioCocina.onClickNextStep"),
                 }).Cast<object>().ToArray()),
             Inactive(O("boxStep2", ChallengeCookSlot(0), ChallengeCookSlot(1), ChallengeCookSlot(2),
-                CookButton("createButton", "UIDesafioCocina.onClickCreateDesafio"), CookButton("buttonBack", "UIDesafioCocina.onClickBack"))),
-            CookButton("buttonClose", "UIDesafioCocina.ButtonClose"))
+                Button("createButton", "UIDesafioCocina.onClickCreateDesafio"), Button("buttonBack", "UIDesafioCocina.onClickBack"))),
+            Button("buttonClose", "UIDesafioCocina.ButtonClose"))
             // The dish slots (their button opens the slot's box of dishes) and the boxes of twelve dishes (a click picks one).
-            .With("platosButtonSelect", Many(3, i => CookButton("platoSlot" + i, "UIDesafioCocina.onOpenBoxPlato:" + i)))
-            .With("BoxesPlatos", Many(3, i => Inactive(O("boxPlatos" + i, Many(12, d => CookButton("plato" + d, "UIDesafioCocina.onPlatoSelected:" + d)).Cast<object>().ToArray()))))
+            .With("platosButtonSelect", Many(3, i => Button("platoSlot" + i, "UIDesafioCocina.onOpenBoxPlato:" + i)))
+            .With("BoxesPlatos", Many(3, i => Inactive(O("boxPlatos" + i, Many(12, d => Button("plato" + d, "UIDesafioCocina.onPlatoSelected:" + d)).Cast<object>().ToArray()))))
             .With("platosBlockImage", CookMany("platoBlock", 3, CookImage)).With("platosUnselected", CookMany("platoUnselected", 3))
             .With("platosActive", CookMany("platoActive", 3)).With("BoxesPlatosIconSelected", CookMany("platoIcon", 3, CookImage))
             .With("BoxesPlatosNameSelected", CookMany("platoName", 3, CookText))
             .With("Box1platosSelects", CookMany("box1Selected", 12)).With("Box2platosSelects", CookMany("box2Selected", 12))
             .With("Box3platosSelects", CookMany("box3Selected", 12)).With("AguaImageSelects", CookMany("aguaSelected", 2, CookImage))
             .With("difficultyStars", CookMany("difficultyStar", 3))
-            .With("platosSprites", CookSprites("plato", 12)).With("ImageRestaurantSprite", CookSprites("restaurant", 3)).With("AguaSprites", CookSprites("agua", 2));
+            .With("platosSprites", Sprites("plato", 12)).With("ImageRestaurantSprite", Sprites("restaurant", 3)).With("AguaSprites", Sprites("agua", 2));
 
         const string Sound = "PlayerSoundManager";
         /// <summary>A sound player (PlayerSoundManager reads its audio source prefab on waking).</summary>
@@ -220,7 +215,7 @@ namespace Host
             Box(O(name, new object[] { view, "OutlineObject", O("m_UIAnchor") }.Concat(parts).ToArray()), 0.5f, 0.5f, 0.5f)
                 .With("m_UIViewPrefab", ui).With("player", null);
 
-        static Obj ProgressUI(string name, string view) => O(name, "UnityEngine.RectTransform", view, O("m_progressBar", CookImage), O("m_statusIcon", CookImage));
+        static Obj ProgressUI(string name, string view) => O(name, "UnityEngine.RectTransform", view, Img("m_progressBar"), Img("m_statusIcon"));
 
         /// <summary>A cooking station's model (Cocina/3DModels/Tools/&lt;model&gt;): its animator, sounds, working effects and burnt food.</summary>
         static Obj ToolModel(string model) => O(model, "UnityEngine.Animator", Sound, SoundSource(), O("FX_Util"), O("Food_overcooked"));
@@ -228,9 +223,9 @@ namespace Host
         /// <summary>A diner's view (DesafioCocina.m_clientViewPrefab): walks on its agent, shows its order (UIClientView) over a bar anchor, and
         /// reacts to what it is served (its character's animator: idle, walk, then the reaction the "React" value picks).</summary>
         static Obj ClientViewPrefab() => StationView("ClientView", "ClientView(m_animatorController=Idle_Normal<Idle_Normal;Walk<Walk;Idle_Angry<Idle_Angry;React Happy<React=0;React Angry<React=1)",
-                O("UIClientView", "UnityEngine.RectTransform", "UIClientView", O("m_patience", CookImage), O("m_backGround", CookImage),
-                    O("toppingBox", O("m_toppings", CookImage)), O("mainBox", O("m_main", CookImage)), O("m_cooked", CookImage), O("m_tool", CookImage))
-                    .With("m_backgrounds", CookSprites("clientBackground", 4)),
+                O("UIClientView", "UnityEngine.RectTransform", "UIClientView", Img("m_patience"), Img("m_backGround"),
+                    O("toppingBox", Img("m_toppings")), O("mainBox", Img("m_main")), Img("m_cooked"), Img("m_tool"))
+                    .With("m_backgrounds", Sprites("clientBackground", 4)),
                 "UnityEngine.AI.NavMeshAgent", Sound, SoundSource())
             .With("bubble", null).With("m_animator", null)
             .With("center", new UnityEngine.Vector3(0f, 0.9f, 0f)).With("size", new UnityEngine.Vector3(0.6f, 1.8f, 0.6f));   // the diner's body
@@ -253,7 +248,7 @@ namespace Host
                     O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
             O("GenerateYoutubers", "GenerateYoutubers"),
             O("CameraControllers", "CameraControllers", Tagged(At(O("mainCamera", "UnityEngine.Camera"), 0f, 6f, -6f, 45f), "MainCamera")).With("ActiveCamera", null).With("PreviousCamera", null),
-            Box(O("Floor", "TFloor"), 12f, 0.1f, 10f),
+            At(Box(O("Floor", "TFloor"), 12f, 0.1f, 10f), 0f, -0.1f, 0f),
             O("DesafioCocina", "DesafioCocina(NachHackPlusSDePaciencia=3)", Sound, SoundSource(),
                     Inactive(O("m_camerasAnimated", "UnityEngine.Animator")), O("m_feedbackText", "UnityEngine.Animator"),
                     O("m_handsController", "HandsController", O("m_mainSprite", "UnityEngine.SpriteRenderer"), O("m_cam", "UnityEngine.Camera")),
@@ -269,17 +264,17 @@ namespace Host
                 .With("m_cookingToolViewPrefab", StationView("CookingToolView", "CookingToolView", ProgressUI("UICookingToolView", "UICookingToolView"),
                     "HighlightingSystem.Highlighter")),
             O("MiniGameUI", "UnityEngine.RectTransform", "UnityEngine.Canvas", "UIMiniGameController", O("root"),
-                    Inactive(O("m_canvas", "UnityEngine.RectTransform", "UnityEngine.Canvas", O("m_time", CookText), O("m_points", CookText), O("m_combo", CookText),
-                        O("rivalPanel", O("m_rivalPoints", CookText), O("m_Rivalcombo", CookText)), O("m_playerPicture", CookImage), O("m_enemyPicture", CookImage))),
+                    Inactive(O("m_canvas", "UnityEngine.RectTransform", "UnityEngine.Canvas", Text("m_time"), Text("m_points"), Text("m_combo"),
+                        O("rivalPanel", Text("m_rivalPoints"), Text("m_Rivalcombo")), Img("m_playerPicture"), Img("m_enemyPicture"))),
                     O("m_animatorForScreen", "UnityEngine.Animator"), Inactive(O("m_tutorialCanvas")))
                 .With("m_clientsUIAnchors", Many(4, i => O("clientAnchor" + i, "UnityEngine.RectTransform"))),
         };
 
         /// <summary>The restaurant's result (DesafioCocina opens it at game over): score, share, combo, mark, the rival's score, earnings;
         /// "ready" goes home.</summary>
-        static Obj ChallengeResultScreen() => Screen("UIDesafioCocinaResult", "UIDesafioCocinaResult", O("titleText", CookText), O("scoreText", CookText),
-            O("percentText", CookText), O("comboText", CookText), O("markText", CookText), O("rivalBox", O("rivalScoreText", CookText)),
-            O("moneyText", CookText), O("subscribersText", CookText), CookButton("buttonReady", "UIDesafioCocinaResult.ButtonClose"));
+        static Obj ChallengeResultScreen() => Screen("UIDesafioCocinaResult", "UIDesafioCocinaResult", Text("titleText"), Text("scoreText"),
+            Text("percentText"), Text("comboText"), Text("markText"), O("rivalBox", Text("rivalScoreText")),
+            Text("moneyText"), Text("subscribersText"), Button("buttonReady", "UIDesafioCocinaResult.ButtonClose"));
 
         static partial void AddCooking()
         {
