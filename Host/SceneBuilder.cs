@@ -81,9 +81,17 @@ namespace Host
             for (int i = 0; i < specs.Length; i++)
             {
                 GameObject child = Create(specs[i], go.transform, made);
-                a.SetValue(As(child, e), i);
+                a.SetValue(typeof(Object).IsAssignableFrom(e) ? As(child, e) : Element(e, child, made), i);
             }
             return a;
+        }
+
+        /// <summary>An element of a serializable struct or class (a row of a screen): its fields get the objects of their names below the child.</summary>
+        static object Element(Type e, GameObject child, List<GameObject> made)
+        {
+            object o = Activator.CreateInstance(e);
+            FillObject(o, child, made, made.SelectMany(g => g.GetComponents<Component>()).ToList(), 0);
+            return o;
         }
 
         static GameObject Create(Obj spec, Transform parent, List<GameObject> made)

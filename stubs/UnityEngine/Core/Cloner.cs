@@ -95,10 +95,11 @@ namespace UnityEngine.Internal
 
         static object CloneValue(object v, Dictionary<object, object> map, int depth)
         {
-            if (v == null || v is string || v.GetType().IsValueType) return v;
+            Type vt = v?.GetType();   // a serializable struct of the project is copied field by field (its references into the clone)
+            if (v == null || v is string || vt.IsValueType && (vt.IsEnum || !vt.IsSerializable || vt.Assembly == s_Engine || vt.Namespace?.StartsWith("System") == true)) return v;
             if (v is Object o) return map.TryGetValue(o, out object c) ? c : o;
             if (depth > 7) return v;
-            Type t = v.GetType();
+            Type t = vt;
             if (v is Array arr)
             {
                 Array n = Array.CreateInstance(t.GetElementType(), arr.Length);

@@ -1,0 +1,58 @@
+// The home part of the table (issue 12, jobs 26-28): the parcel that deliveries bring into the houses, the intro played
+// after a move, the next-house and expenses screens, and the ending's scene.
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>The parcel (Game.box, DeliverySystem shows it): BoxPresent scales its animator's object to zero while no
+        /// delivery is shown, so the box (TBoxGift, its collider, tapped to open it) hides with it; the item opened rises from
+        /// trDummy. An unboxing copy (goUnboxing) is none until a video makes one; its outline has no player.</summary>
+        static Obj Parcel() => At(O("Parcel", "BoxPresent(animator=@anim_box, mycollider=@anim_box/box, trDummy=@trDummy)",
+                O("anim_box", "UnityEngine.Animator", Box(O("box", "TBoxGift", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 0.6f, 0.5f, 0.6f).With("player", null)),
+                O("trDummy"), Inactive(O("goChasFX")), Inactive(O("fXAppear")), Inactive(O("fxDissapear")), Inactive(O("fxOpenBox")))
+            .With("goUnboxing", null), -1.5f, 0f, -2f);
+
+        /// <summary>The entrance after a move (Game starts it when UIInfoHouse.changeHouse): its camera, hidden until then, and
+        /// the "intro" clip whose end gives the main camera back.</summary>
+        static Obj IntroStartHouse() => O("IntroStartHouse", "UnityEngine.Animator(runtimeAnimatorController=intro>OnAnimationEnd)",
+            "IntroStartHouseController", Inactive(O("introCamera", "UnityEngine.Camera")));
+
+        static Obj HomeText(string name) => O(name, "UnityEngine.UI.Text");
+        static Obj HomeButton(string name, string handler) => O(name, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")");
+
+        /// <summary>The door's "_info_house_title": this house and the next (hidden in the last house), its requirement and the
+        /// move button.</summary>
+        static Obj InfoHouseScreen() => Screen("UIInfoHouse", "UIInfoHouse",
+            O("left_house", HomeText("titleCasa_izq"), HomeText("precioAlq_izq"), HomeText("numColab_izq"), HomeText("cocina_izq"), HomeText("estudiar_izq"),
+                HomeText("cursos_izq"), HomeText("companeros_izq"), HomeText("velInter_izq"), O("imageIzq", "UnityEngine.UI.Image")),
+            O("right_house", HomeText("titleCasa_der"), HomeText("precioAlq_der"), HomeText("numColab_der"), HomeText("numInv_der"), HomeText("cocina_der"),
+                HomeText("estudiar_der"), HomeText("cursos_der"), HomeText("asistenta_der"), HomeText("companeros_der"), HomeText("velInter_der"),
+                HomeText("req_text"), O("imageDer", "UnityEngine.UI.Image")),
+            HomeButton("move_button", "UIInfoHouse.OnMoveButton"), HomeButton("buttonClose", "UIInfoHouse.OnButtonClose"));
+
+        /// <summary>The HUD's money button: this house's rent, and four collaborator slots (a hired one's name, salary and
+        /// photo, else the house it unlocks at), the totals.</summary>
+        static Obj ExpensesScreen() => Screen("UIInfoGastos", "UIWeeklyExpenses", HomeText("houseName"), O("houseImage", "UnityEngine.UI.Image"),
+                HomeText("housePrice"), HomeText("salaryTotals"), HomeText("totalExpenses"), HomeButton("buttonClose", "UIWeeklyExpenses.OnButtonClose"))
+            .With("infoColabs", Many(4, i => O("colab" + i, O("unavailablePanel", HomeText("unlock_text")),
+                O("availablePanel", HomeText("colabsName"), HomeText("colabsSalary"), O("colabsImage", "UnityEngine.UI.Image")))));
+
+        /// <summary>The credits (FinalCinematicController): its camera and canvas with the credits' text; the player skips them
+        /// (three times the skip button) back to the house.</summary>
+        static Obj[] FinalCinematic() => new[]
+        {
+            O("FinalCinematic", "UnityEngine.Animator", "FinalCinematicController", O("cam", "UnityEngine.Camera"),
+                O("canvas", "UnityEngine.Canvas", HomeText("localization_credits")),
+                O("sound_manager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"))),
+        };
+
+        static partial void AddHome()
+        {
+            HouseObjects.Add(Parcel());
+            HouseObjects.Add(IntroStartHouse());
+            Prefabs["New_GUI/UIInfoHouse/UIInfoHouse"] = InfoHouseScreen();
+            Prefabs["New_GUI/UIInfoGastos/UIInfoGastos"] = ExpensesScreen();
+            Table["Final Cinematic"] = FinalCinematic();
+        }
+    }
+}
