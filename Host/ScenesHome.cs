@@ -10,39 +10,36 @@ namespace Host
         static Obj Parcel() => At(O("Parcel", "BoxPresent(animator=@anim_box, mycollider=@anim_box/box, trDummy=@trDummy)",
                 O("anim_box", "UnityEngine.Animator", Box(O("box", "TBoxGift", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 0.6f, 0.5f, 0.6f).With("player", null)),
                 O("trDummy"), Inactive(O("goChasFX")), Inactive(O("fXAppear")), Inactive(O("fxDissapear")), Inactive(O("fxOpenBox")))
-            .With("goUnboxing", null), -1.5f, 0f, -2f);
+            .With("goUnboxing", null), 1.2f, 0f, -1.4f);
 
         /// <summary>The entrance after a move (Game starts it when UIInfoHouse.changeHouse): its camera, hidden until then, and
         /// the "intro" clip whose end gives the main camera back.</summary>
         static Obj IntroStartHouse() => O("IntroStartHouse", "UnityEngine.Animator(runtimeAnimatorController=intro>OnAnimationEnd)",
             "IntroStartHouseController", Inactive(O("introCamera", "UnityEngine.Camera")));
 
-        static Obj HomeText(string name) => O(name, "UnityEngine.UI.Text");
-        static Obj HomeButton(string name, string handler) => O(name, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")");
-
         /// <summary>The door's "_info_house_title": this house and the next (hidden in the last house), its requirement and the
         /// move button.</summary>
         static Obj InfoHouseScreen() => Screen("UIInfoHouse", "UIInfoHouse",
-            O("left_house", HomeText("titleCasa_izq"), HomeText("precioAlq_izq"), HomeText("numColab_izq"), HomeText("cocina_izq"), HomeText("estudiar_izq"),
-                HomeText("cursos_izq"), HomeText("companeros_izq"), HomeText("velInter_izq"), O("imageIzq", "UnityEngine.UI.Image")),
-            O("right_house", HomeText("titleCasa_der"), HomeText("precioAlq_der"), HomeText("numColab_der"), HomeText("numInv_der"), HomeText("cocina_der"),
-                HomeText("estudiar_der"), HomeText("cursos_der"), HomeText("asistenta_der"), HomeText("companeros_der"), HomeText("velInter_der"),
-                HomeText("req_text"), O("imageDer", "UnityEngine.UI.Image")),
-            HomeButton("move_button", "UIInfoHouse.OnMoveButton"), HomeButton("buttonClose", "UIInfoHouse.OnButtonClose"));
+            O("left_house", Text("titleCasa_izq"), Text("precioAlq_izq"), Text("numColab_izq"), Text("cocina_izq"), Text("estudiar_izq"),
+                Text("cursos_izq"), Text("companeros_izq"), Text("velInter_izq"), Img("imageIzq")),
+            O("right_house", Text("titleCasa_der"), Text("precioAlq_der"), Text("numColab_der"), Text("numInv_der"), Text("cocina_der"),
+                Text("estudiar_der"), Text("cursos_der"), Text("asistenta_der"), Text("companeros_der"), Text("velInter_der"),
+                Text("req_text"), Img("imageDer")),
+            Button("move_button", "UIInfoHouse.OnMoveButton"), Button("buttonClose", "UIInfoHouse.OnButtonClose"));
 
         /// <summary>The HUD's money button: this house's rent, and four collaborator slots (a hired one's name, salary and
         /// photo, else the house it unlocks at), the totals.</summary>
-        static Obj ExpensesScreen() => Screen("UIInfoGastos", "UIWeeklyExpenses", HomeText("houseName"), O("houseImage", "UnityEngine.UI.Image"),
-                HomeText("housePrice"), HomeText("salaryTotals"), HomeText("totalExpenses"), HomeButton("buttonClose", "UIWeeklyExpenses.OnButtonClose"))
-            .With("infoColabs", Many(4, i => O("colab" + i, O("unavailablePanel", HomeText("unlock_text")),
-                O("availablePanel", HomeText("colabsName"), HomeText("colabsSalary"), O("colabsImage", "UnityEngine.UI.Image")))));
+        static Obj ExpensesScreen() => Screen("UIInfoGastos", "UIWeeklyExpenses", Text("houseName"), Img("houseImage"),
+                Text("housePrice"), Text("salaryTotals"), Text("totalExpenses"), Button("buttonClose", "UIWeeklyExpenses.OnButtonClose"))
+            .With("infoColabs", Many(4, i => O("colab" + i, O("unavailablePanel", Text("unlock_text")),
+                O("availablePanel", Text("colabsName"), Text("colabsSalary"), Img("colabsImage")))));
 
         /// <summary>The credits (FinalCinematicController): its camera and canvas with the credits' text; the player skips them
         /// (three times the skip button) back to the house.</summary>
         static Obj[] FinalCinematic() => new[]
         {
-            O("FinalCinematic", "UnityEngine.Animator", "FinalCinematicController", O("cam", "UnityEngine.Camera"),
-                O("canvas", "UnityEngine.Canvas", HomeText("localization_credits")),
+            O("FinalCinematic", "FinalCinematicController", O("cam", "UnityEngine.Camera"),
+                O("canvas", "UnityEngine.Canvas", Text("localization_credits")),
                 O("sound_manager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"))),
         };
 

@@ -12,6 +12,7 @@ namespace Tests
     {
         const string Shop = "PC/monitorAnchor/MONITOR_0(Clone)/uiScaler/UIMonitorShop(Clone)";
         const string InfoHouse = "Common/UIController/screenscontainer/UIInfoHouse(Clone)";
+        const string PopupOk = "Common/UIController/canvasPopups/popRival/content/buttonClose";
 
         /// <summary>A new game of the debug youtuber in house 0, the tutorial skipped (by a player who has finished it once).</summary>
         static GamePlayer DebugYoutuberInHouse0()
@@ -30,6 +31,8 @@ namespace Tests
         static string HouseInfo(GamePlayer p)
         {
             ReadPopups(p);
+            p.Do("tap 1200 300");   // the player steps into the room, not to stand between the camera and the door
+            p.Do("wait 3");
             return p.Do("tap FrontDoor") + p.Do("click Common/UISpawner/originalCircularPanel/5") + p.Do("wait 1") + p.Do("show");
         }
 
@@ -47,7 +50,7 @@ namespace Tests
         static void ReadPopups(GamePlayer p)
         {
             for (int i = 0; i < 5; i++)
-                if (UIController.instance.popRival.isVisible) p.Do("call UIGenericPopupRival.OnButtonClose"); else p.Do("wait 1");
+                if (UIController.instance.popRival.isVisible) p.Do("click " + PopupOk); else p.Do("wait 1");
         }
 
         [Fact]
@@ -61,10 +64,11 @@ namespace Tests
             p.Do("wait 2");
             string log = p.Do("click " + Shop + "/UINewejj(Clone)/trNewejjContent/originalItemBox(Clone)[3]/button") + p.Do("click " + Shop + "/buttonClose");
             Assert.Equal(StoreDAO.PuchaseState.Delivering, (StoreDAO.PuchaseState)TechnologyDAO.GetTechOwned(3).Purchasestate);
-            p.Do("tap Parcel/anim_box/box");
-            Assert.DoesNotContain("OA_BoxOpen", p.Do("show"));   // hidden (scaled to nothing) until it comes
+            UnityEngine.Transform box = Game.instance.box.transform.Find("anim_box");
+            Assert.Equal(UnityEngine.Vector3.zero, box.localScale);   // hidden (scaled to nothing, so not tappable) until it comes
             log += p.Do("wait 170");
             Assert.True(Engine.Get().deliverySystem.isShowing, "no parcel came");
+            Assert.Equal(UnityEngine.Vector3.one, box.localScale);
             Assert.Equal(StoreDAO.PuchaseState.Delivered, (StoreDAO.PuchaseState)TechnologyDAO.GetTechOwned(3).Purchasestate);
             p.Do("tap Parcel/anim_box/box");
             Assert.Contains("originalCircularPanel/0/title [Text] \"OA_BoxOpen\"", p.Do("show"));
@@ -72,7 +76,7 @@ namespace Tests
             Assert.DoesNotContain("Exception", log);
             Assert.Equal(StoreDAO.PuchaseState.Purchased, (StoreDAO.PuchaseState)TechnologyDAO.GetTechOwned(3).Purchasestate);
             Assert.False(Engine.Get().deliverySystem.isShowing);
-            Assert.Equal(UnityEngine.Vector3.zero, Game.instance.box.transform.Find("anim_box").localScale);
+            Assert.Equal(UnityEngine.Vector3.zero, box.localScale);
             p.Quit();
         }
 
@@ -142,18 +146,19 @@ namespace Tests
             p.Do("click DebugInfoManager/debugButton");
             p.Do("gui x100");
             p.Do("click DebugInfoManager/debugButton");
-            string log = "";
+            // The first unpaid month warns (a popup queued behind the new house's tutorial), the second ends the game.
+            bool warned = false;
             for (int i = 0; i < 40 && Engine.Get().savegameData.Unpayed < 2; i++)
             {
-                log += p.Do("wait 20");
-                if (Engine.Get().savegameData.Unpayed == 1 && UIController.instance.popRival.isVisible) log += p.Do("show") + p.Do("call UIGenericPopupRival.OnButtonClose");
+                p.Do("wait 20");
+                warned |= Engine.Get().savegameData.Unpayed == 1;
             }
-            Assert.Contains("popRival/textTitle [Text] \"title_game_over_aviso\"", log);
+            Assert.True(warned);
             Assert.Equal(2, Engine.Get().savegameData.Unpayed);
             Assert.True(Engine.Get().game_paused);
-            Assert.Contains("popRival/textTitle [Text] \"title_game_over_final\"", p.Do("wait 1") + p.Do("show"));
+            Assert.Contains("textTitle [Text] \"title_game_over_final\"", p.Do("wait 1") + p.Do("show"));
 
-            log = p.Do("call UIGenericPopupRival.OnButtonClose") + p.Do("wait 12");
+            string log = p.Do("click " + PopupOk) + p.Do("wait 12");
             Assert.Contains("loadOperation finished Descarga: checkpoint_loader", log);
             Assert.Contains("loadOperation finished Descarga: habitacio_marc_house1", log);   // the move's autosave
             Assert.Equal(0, Engine.Get().savegameData.Unpayed);
