@@ -115,7 +115,8 @@ namespace Host
                     for (Type t = c.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(v.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (f == null) continue;
                     s_Set.Add((c, v.Key));
-                    f.SetValue(c, v.Value is Obj asset ? AssetFor(asset, f.FieldType) : v.Value is Obj[] many ? Children(many, go, f.FieldType, made) : v.Value);
+                    f.SetValue(c, v.Value is Obj asset ? AssetFor(asset, f.FieldType) : v.Value is Obj[] many ? Children(many, go, f.FieldType, made)
+                        : v.Value is Func<object> make ? make() : v.Value);
                 }
             foreach (Obj child in spec.Children) Create(child, go.transform, made);
             foreach (var s in settings)
@@ -129,7 +130,7 @@ namespace Host
         /// <summary>
         /// A value the scene gives a field (as the editor's inspector does): "@" the object itself (or its component of
         /// the field's type), "@Path/From/Here" an object below, "*" every component of the element type below (arrays,
-        /// lists), "Type.Method[:arg]" a listener on a UnityEvent (the nearest such component upwards, else the first under
+        /// lists; "@Path/*": below that object), "Type.Method[:arg]" a listener on a UnityEvent (the nearest such component upwards, else the first under
         /// the same root), else a plain value.
         /// </summary>
         static void Assign(Component c, string field, string value)
@@ -138,10 +139,10 @@ namespace Host
             if (f == null) { Debug.LogWarning("Scene table: no field " + c.GetType().Name + "." + field); return; }
             Type type = f.FieldType;
             if (typeof(UnityEventBase).IsAssignableFrom(type)) { AddListener(f.GetValue(c), c.transform, value); return; }
-            if (value == "*")
+            if (value == "*" || value.StartsWith("@") && value.EndsWith("/*"))
             {
                 Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                Component[] all = c.GetComponentsInChildren(element, true);
+                Component[] all = (value == "*" ? c.transform : c.transform.Find(value.Substring(1, value.Length - 3))).GetComponentsInChildren(element, true);
                 Array arr = Array.CreateInstance(element, all.Length);
                 Array.Copy(all, arr, all.Length);
                 f.SetValue(c, type.IsArray ? arr : Activator.CreateInstance(type, arr));

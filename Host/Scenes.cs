@@ -13,7 +13,8 @@ namespace Host
         public string Tag;
         public List<string> Components = new List<string>();
         public List<Obj> Children = new List<Obj>();
-        /// <summary>Serialized field values set in the scene (field name -> value), on the components that have that field.</summary>
+        /// <summary>Serialized field values set in the scene (field name -> value), on the components that have that field (a
+        /// Func&lt;object&gt; makes the value each time the object is built).</summary>
         public Dictionary<string, object> Values = new Dictionary<string, object>();
         public Obj With(string field, object value) { Values[field] = value; return this; }
     }

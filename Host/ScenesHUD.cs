@@ -120,7 +120,7 @@ namespace Host
                 Canvas("canvasHUD", HUD()),
                 Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad", "UnityEngine.Animator")),
                 Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator"))),
-                Canvas("canvasScreens"),
+                Canvas("canvasScreens"), Canvas("screenscontainer"),   // the screens are loaded under screenscontainer, a canvas of its own
                 Canvas("canvasPopups", Popups()),
                 Canvas("canvasTutorial", Tutorial()),
                 Inactive(O("selfieCamera", "UnityEngine.Camera", "SelfieCamera"))),

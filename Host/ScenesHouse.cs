@@ -29,6 +29,11 @@ namespace Host
             ["Animator/Bip Controller"] = "idle<idle;walk<walk",
         };
 
+        /// <summary>The props that the characters' states take from ItemsAssigner's pool (a blank object each), by the names the parts add.</summary>
+        static readonly System.Collections.Generic.List<string> FactoryItemNames = new System.Collections.Generic.List<string>();
+        static object FactoryItems() => FactoryItemNames.Select(n => new ItemsAssigner.FactoryItem
+            { name = n, go = (UnityEngine.GameObject)UnityEngine.Resources.Placeholder(n, typeof(UnityEngine.GameObject)), quantity = 1 }).ToList();
+
         /// <summary>n objects made by make(i) (array fields of the scene).</summary>
         static Obj[] Many(int n, System.Func<int, Obj> make) => Enumerable.Range(0, n).Select(make).ToArray();
 
@@ -54,7 +59,7 @@ namespace Host
             O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
             O("GamepadGUIController", "GamepadGUIController"),
             Common(),
-            O("ItemsAssigner", "ItemsAssigner"),
+            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)FactoryItems),
             O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
             // Portrait renders: the template instance (a camera and a customisable character), cloned per portrait.
             O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
@@ -74,8 +79,10 @@ namespace Host
             // ChannelRoom), the decoration anchors and the PC of group 0 (the group a new game's tech is in).
             O("ObjectsLoaderChannel", "ObjectsLoaderChannel"),
             O("Decorations", "ObjectsLoaderContainer"),
-            // The PC stands at its own spot, the player uses it from trStart in front of it; a PC's platform is PC (not for sale).
-            At(Box(O("PC", "ObjectsLoaderComputer", "TComputer(platform=PC)", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1f, 1f, 1f), 2f, 0f, 2f)
+            // The PC stands at its own spot, the player uses it from trStart in front of it; a PC's platform is PC (not for sale); its
+            // webcam's camera films the player recording.
+            At(Box(O("PC", "ObjectsLoaderComputer", "TComputer(platform=PC, cameraWebcamRT=@cameraWebRT)", "OutlineObject", At(O("trStart"), 0f, 0f, -1f),
+                O("cameraWebRT", "UnityEngine.Camera", "CameraWebCamRealtimeRT").With("childCam", null)), 1f, 1f, 1f), 2f, 0f, 2f)
                 .With("player", null),
         }.Concat(HouseObjects).ToArray();
 

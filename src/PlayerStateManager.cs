@@ -2246,7 +2246,7 @@ public class PlayerStateManager : MonoBehaviour, IPausable
     }
 
     /// <summary>
-    /// This runs the next step of the youtuber's working video: None leads to think, Recording to
+    /// This runs the next step of the youtuber's working video: Thinking leads to think, Recording to
     /// record, Editing to edit. The return value reports whether a step started, and false is also
     /// returned for a missing youtuber, engine, video or data. The order is rebuilt here when it
     /// did not come from the queue.
@@ -2291,7 +2291,7 @@ public class PlayerStateManager : MonoBehaviour, IPausable
             currentOrderQueue = orqueue;
         }
 
-        if (vm.status == VideoMaker.EState.None)
+        if (vm.status == VideoMaker.EState.Thinking)
         {
             return PlayerCreateVideoHelper.GoThink(this);
         }

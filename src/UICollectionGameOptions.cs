@@ -55,8 +55,7 @@ public class UICollectionGameOptions : MonoBehaviour
         // Refreshes the info panel before the boxes, so the shared game and buttons are current.
         info.Init(parent,game);
 
-        // Box index to video type. Other code indexes boxes with (int)VideoType, so this order
-        // must match the enum order.
+        // Box index to video type; the other code finds a type's box through BoxOf.
         dropdownRelations = new Dictionary<int, VideoMaker.VideoType>();
         dropdownRelations.Clear();
         dropdownRelations.Add(0, VideoMaker.VideoType.FirstImpressions);
@@ -85,8 +84,8 @@ public class UICollectionGameOptions : MonoBehaviour
             }
             // Outside a pending multiplayer game the friend video box is always locked, even when
             // its talent is unlocked.
-            boxes[(int)VideoMaker.VideoType.Live_GamingWFriends].interactable = false;
-            selecteds[(int)VideoMaker.VideoType.Live_GamingWFriends].SetActive(false);
+            boxes[BoxOf(VideoMaker.VideoType.Live_GamingWFriends)].interactable = false;
+            selecteds[BoxOf(VideoMaker.VideoType.Live_GamingWFriends)].SetActive(false);
         }
 
         // Count of videos already made per type for this game; missing pairs show 0.
@@ -162,6 +161,11 @@ public class UICollectionGameOptions : MonoBehaviour
         gameObject.SetActive(true);
     }
 
+    private int BoxOf(VideoMaker.VideoType type)
+    {
+        return dropdownRelations.First(r => r.Value == type).Key;
+    }
+
     /// <summary>
     /// Locks every box and leaves only the friend video selectable and selected.
     /// </summary>
@@ -172,10 +176,10 @@ public class UICollectionGameOptions : MonoBehaviour
             boxes[i].interactable = false;
             selecteds[i].SetActive(false);
         }
-        videoTypeEnabling((int)VideoMaker.VideoType.Live_GamingWFriends, true);
+        videoTypeEnabling(BoxOf(VideoMaker.VideoType.Live_GamingWFriends), true);
         videoSelected = VideoMaker.VideoType.Live_GamingWFriends;
-        selecteds[(int)VideoMaker.VideoType.Live_GamingWFriends].SetActive(true);
-        SelectVideoType((int)VideoMaker.VideoType.Live_GamingWFriends);
+        selecteds[BoxOf(VideoMaker.VideoType.Live_GamingWFriends)].SetActive(true);
+        SelectVideoType(BoxOf(VideoMaker.VideoType.Live_GamingWFriends));
     }
 
     /// <summary>
@@ -230,23 +234,23 @@ public class UICollectionGameOptions : MonoBehaviour
 
         if (!talentTree.GetUnlockedValue(TalentTree.TalentType.PrimerasImpresiones))
         {
-            videoTypeEnabling((int)VideoMaker.VideoType.FirstImpressions, false);
+            videoTypeEnabling(BoxOf(VideoMaker.VideoType.FirstImpressions), false);
         }
         if (!talentTree.GetUnlockedValue(TalentTree.TalentType.Review))
         {
-            videoTypeEnabling((int)VideoMaker.VideoType.Review, false);
+            videoTypeEnabling(BoxOf(VideoMaker.VideoType.Review), false);
         }
         if (!talentTree.GetUnlockedValue(TalentTree.TalentType.Tutorial))
         {
-            videoTypeEnabling((int)VideoMaker.VideoType.Tutorial, false);
+            videoTypeEnabling(BoxOf(VideoMaker.VideoType.Tutorial), false);
         }
         if (!talentTree.GetUnlockedValue(TalentTree.TalentType.LiveGamingFriend))
         {
-            videoTypeEnabling((int)VideoMaker.VideoType.Live_GamingWFriends, false);
+            videoTypeEnabling(BoxOf(VideoMaker.VideoType.Live_GamingWFriends), false);
         }
         if (!talentTree.GetUnlockedValue(TalentTree.TalentType.SpeedRun))
         {
-            videoTypeEnabling((int)VideoMaker.VideoType.Proeza, false);
+            videoTypeEnabling(BoxOf(VideoMaker.VideoType.Proeza), false);
         }
     }
 

@@ -1,0 +1,129 @@
+// The video part of the scene table (issue 10, jobs 11-13): the PC's parts, the games shelf, and the screens of the
+// video chain (collection, creativity, recording card game, editor, result, details, comments, promotion).
+using System.Linq;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>Sets an array field of a screen to n children named field0..field(n-1), each with the field's element
+        /// component (a GameObject array gets plain objects).</summary>
+        static Obj Arrays(Obj o, System.Type type, int n, params string[] fields)
+        {
+            foreach (string field in fields)
+            {
+                System.Type e = type.GetField(field).FieldType.GetElementType();
+                o.With(field, Many(n, i => e == typeof(UnityEngine.GameObject) ? O(field + i) : O(field + i, e.FullName)));
+            }
+            return o;
+        }
+
+        /// <summary>A game's box in the collection (UICollectionGameInfo: five rating stars, three trend arrows, its record button).</summary>
+        static Obj GameInfo(string name) => Arrays(Arrays(O(name, "UICollectionGameInfo",
+            O("botonCrear", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionGameInfo.OnOK)")), typeof(UICollectionGameInfo), 5, "stars"),
+            typeof(UICollectionGameInfo), 3, "trend");
+
+        /// <summary>The games collection (UIGamesCollection): a tab per page (its child 0 marks the current one), the game boxes
+        /// cloned into the scroll, and the options panel where a video type is picked (a box per type, UICollectionGameOptions'
+        /// order) and the game chosen; the combo row shows the first videos made of the game.</summary>
+        static Obj GamesCollection()
+        {
+            Obj options = O("optionsPanel", "UICollectionGameOptions", GameInfo("info"),
+                O("botonCrear", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionGameOptions.ButtonSelectGame)"));
+            Arrays(options, typeof(UICollectionGameOptions), 6, "numberVideos", "lockets", "selecteds", "veryGoods", "goods", "bads", "imageTypes", "textTypes");
+            Arrays(options, typeof(UICollectionGameOptions), 3, "focusBox", "interrogationText", "filledImage", "successBox", "failBox", "videotypeText");
+            options.With("boxes", Many(6, i => O("box" + i, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionGameOptions.SelectVideoType:" + i + ")")));
+            return Screen("UIGameCollection", "UIGamesCollection", O("tabs"), Inactive(O("tab", O("selected"))), Inactive(GameInfo("videoEntryPrefab")),
+                O("loadingBox"), O("contentBox", O("scrollParent")), O("libraryPanel"), Inactive(options));
+        }
+
+        /// <summary>A renderer whose (blank) material a cover generator draws into.</summary>
+        static Obj CoverQuad(string name) => O(name, "UnityEngine.MeshRenderer").With("m_Shared", new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "blank" } });
+
+        /// <summary>n blank sprites (art the code indexes, e.g. a skill's icon).</summary>
+        static UnityEngine.Sprite[] Sprites(string name, int n) =>
+            Enumerable.Range(0, n).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder(name + i, typeof(UnityEngine.Sprite))).ToArray();
+
+        /// <summary>A list of the recording setup (DropDownImproved) wired to its handler: its caption, and the template whose
+        /// item (a Toggle with its label and DropDownItemImproved's counts) is cloned per option.</summary>
+        static Obj SetupDrop(string name, string handler) => O(name, "UnityEngine.UI.Image",
+            "DropDownImproved(captionText=@captionText, template=@Template, onValueChanged=UIVideoCreativity." + handler + ")", O("captionText", "UnityEngine.UI.Text"),
+            Inactive(O("Template", "UnityEngine.RectTransform", O("Item", "UnityEngine.UI.Toggle", "DropDownItemImproved", O("Item Label", "UnityEngine.UI.Text")))));
+
+        /// <summary>The recording setup of gaming and cooking videos (UIVideoCreativity): the PC group, resolution, microphone
+        /// filter and pattern lists (the chroma list is the music screen's); Next (or Auto) opens the name popup, whose Start
+        /// records.</summary>
+        static Obj Creativity() => Screen("UICreativity", "UIVideoCreativity",
+            SetupDrop("dropPCGroups", "changedPCGroup"), SetupDrop("dropResolution", "ChangedResolution"), SetupDrop("dropMicFilter", "ChangedFilter"),
+            SetupDrop("dropMicRecording", "ChangedOrient"),
+            O("buttonNext", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoCreativity.ButtonNext:false)", O("continuarButton", "UnityEngine.UI.Text")),
+            O("buttonAuto", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoCreativity.ButtonNext:true)"),
+            O("mejorarButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoCreativity.UpdatePCButton)"),
+            Inactive(O("goPopupName", O("inputNameVideo", "UnityEngine.UI.InputField"),
+                O("buttonStart", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoCreativity.StartVideoButton)"))))
+            .With("dropCroma", null).With("textDropCromaScript", null).With("textDropCromaActing", null);
+
+        /// <summary>A clip (ClipMaker, dragged in the editor): its in and out transition labels, three each in their own box.</summary>
+        static Obj Clip(string name) => O(name, "UnityEngine.RectTransform", "UnityEngine.UI.Image", "ClipMaker(labels_in=@labelsIn/*, labels_out=@labelsOut/*)",
+            "DragHandler", "UnityEngine.CanvasGroup", O("labelsIn", Many(3, i => O("in" + i, "UnityEngine.UI.Image"))), O("labelsOut", Many(3, i => O("out" + i, "UnityEngine.UI.Image"))));
+
+        /// <summary>The recording card game (UIVideoCardsGame): its clip animator (the states it plays and waits for), a row of
+        /// situations and a hand of cards cloned from their prefabs (a card's click plays AddCard, whose end picks it), the clip
+        /// being made, a counter dot per clip (at most ClipMaker.MAX_CLIPS_IN_VIDEO) and a score bar per attribute.</summary>
+        static Obj CardsGame()
+        {
+            Obj card = Arrays(O("cardPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UICardBox",
+                "UnityEngine.Animator(runtimeAnimatorController=AddCard>EndCardDestroy;Selected;Idle)",
+                "UnityEngine.UI.Button(onClick=UICardBox.AnimAddCard, onClick=UICardBox.CardClicked)"), typeof(UICardBox), 2, "skillImageColor")
+                .With("skillIcons", Sprites("skill", 5)).With("skillColor", Sprites("skillColor", 5)).With("album", null);
+            Obj clip = Arrays(Clip("clipBox"), typeof(ClipMaker), 2, "skillImageColor")
+                .With("skillIcons", Sprites("skill", 5)).With("skillColor", Sprites("skillColor", 5)).With("videoManager", null).With("dragHandlerClip", null);
+            Obj game = Screen("UIVideoCardsGame", "UIVideoCardsGame",
+                O("anima", "UnityEngine.Animator(runtimeAnimatorController=ClipIdle;ClipIn;ClipIconSuccess;ClipIconError;AnimNum;ShowClipTransition;ProcessComplete;SkillIconSuccess;SkillIconError)"),
+                O("situationsContainer", "UnityEngine.RectTransform"), clip, Inactive(card),
+                Inactive(O("situationPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UISituationBox", O("anim", "UnityEngine.Animator"))),
+                Inactive(O("emptySlotPrefab", "UnityEngine.RectTransform")), O("cardContainer", "UnityEngine.RectTransform"),
+                O("clipsCounterContainer", Many(ClipMaker.MAX_CLIPS_IN_VIDEO, i => O("clip" + i, "UnityEngine.UI.Image"))),
+                O("nextButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoCardsGame.ButtonNext)"),
+                O("newhandButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoCardsGame.ButtonNewHand)"));
+            return Arrays(game, typeof(UIVideoCardsGame), 4, "barAnims", "totalScores", "totalScoresFillAmount");
+        }
+
+        /// <summary>The video's steps and scores over the HUD (UIPanelTopPasosVideo): its animator, a title and marker per step
+        /// (five), the stacked score bars (five) and a pair of bubbles per attribute that a card's skill animates.</summary>
+        static Obj VideoSteps()
+        {
+            Obj panel = O("UIPanelTopPasosVideo", "UnityEngine.Animator", "UIPanelTopPasosVideo(animator=@)", O("panel"), O("Background"));
+            Arrays(panel, typeof(UIPanelTopPasosVideo), 5, "stepsDoneGo", "stepsCurrentGo", "step_titles", "name_titles", "scoreBars");
+            foreach (string colour in new[] { "Green", "Orange", "Brown", "Purple" })
+                panel.With("anim" + colour + "Boxes", Many(2, i => O(colour + i, "UnityEngine.Animator")));
+            return Canvas("canvasVideoSteps", panel);
+        }
+
+        static partial void AddVideo()
+        {
+            HouseObjects.Add(VideoSteps());
+            // The notebook and pen of the thinking pose, the interviewer's microphone.
+            FactoryItemNames.AddRange(new[] { "llibreta", "boli", "micro" });
+            // The character's states of the video chain: thinking up the video, sitting at the PC and playing on it.
+            Controllers["Animator/Bip Controller"] += ";think_idle<stand_think;sit_idle<sit;playing_pc<play_pc";
+            // The covers of games, songs and recipes (CaratulaGenerator.Instance loads it): its camera renders the background
+            // and console quads under the title. (The collections part's; the collection screens need it.)
+            Prefabs["Prefabs/GameCaratulaGenerator"] = O("GameCaratulaGenerator", "UnityEngine.Camera", "CaratulaGenerator",
+                CoverQuad("bgRenderer"), CoverQuad("conRenderer"), O("titleText", "UnityEngine.UI.Text", "UnityEngine.UI.Outline"));
+            Prefabs["New_GUI/UIClosetGames/UIGameCollection"] = GamesCollection();
+            Prefabs["New_GUI/UICreativity/UICreativity"] = Creativity();
+            Prefabs["New_GUI/UIVideoCardsGame/UIVideoCardsGame"] = CardsGame();
+
+            // The gaming room's games shelf (GameShelfGaming): a box per owned game; the games collection's collider is off while
+            // the camera zooms in on it.
+            for (int house = 0; house < 6; house++)
+            {
+                Obj room = Prefabs["Gaming/CONSOLES_POSITIONER_HOUSE_" + house];
+                int shelf = room.Components.IndexOf("GameShelfGaming");
+                room.Components[shelf] = "GameShelfGaming(colliderFirstShelves=@GamesCollection)";
+                room.Children.Add(O("boxesShelfParent", Many(10, i => Inactive(O("box" + i, "UnityEngine.MeshRenderer")))));
+            }
+        }
+    }
+}
