@@ -76,6 +76,7 @@ namespace Host
                     if (go == null) Print("click: no active object at '" + rest + "'");
                     else Run(() => { if (!EngineRuntime.Click(go)) Print("click: nothing handles a click on '" + rest + "'"); });
                     break;
+                case "drop": Run(() => Drop(rest)); break;
                 case "type":
                     // type Path/To/InputField text: the player types the text into that field
                     int cut = rest.IndexOf(' ');
@@ -285,6 +286,22 @@ namespace Host
             }
             frames.Add(frames[frames.Count - 1]);
             Fingers(frames);
+        }
+
+        // drop From/Path > To/Path: one finger drags that UI object onto the other: its begin-drag and drag handlers, the
+        // drop handler found upwards from the target, then its end-drag handlers.
+        void Drop(string rest)
+        {
+            string[] paths = rest.Split(" > ");
+            GameObject from = paths.Length == 2 ? FindByPath(paths[0]) : null, to = paths.Length == 2 ? FindByPath(paths[1]) : null;
+            if (from == null || to == null) { Print("drop: expected drop From/Path > To/Path, both active"); return; }
+            var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current)
+                { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left, pointerEnter = to, dragging = true };
+            foreach (var h in from.GetComponents<UnityEngine.EventSystems.IBeginDragHandler>()) h.OnBeginDrag(data);
+            foreach (var h in from.GetComponents<UnityEngine.EventSystems.IDragHandler>()) h.OnDrag(data);
+            var drop = to.GetComponentInParent<UnityEngine.EventSystems.IDropHandler>();
+            if (drop == null) Print("drop: nothing takes a drop on '" + paths[1] + "'"); else drop.OnDrop(data);
+            foreach (var h in from.GetComponents<UnityEngine.EventSystems.IEndDragHandler>()) h.OnEndDrag(data);
         }
 
         // click / show ----------------------------------------------------------------------------

@@ -115,7 +115,7 @@ namespace Host
         static Obj Common() => O("Common", "CommonClon",
             O("Game", "Game", "EventMessagingManager").With("player", new PlayerStateManager[1]).With("prefabPlayer", Player())
                 .With("momReference", null).With("companionReference", null).With("loverReference", null)
-                .With("door", null).With("youtubeGen", null).With("cameras", null).With("itemsAssigner", null).With("box", null),
+                .With("door", null).With("place", null).With("youtubeGen", null).With("cameras", null).With("itemsAssigner", null).With("box", null),
             O("UIController", "UIController",
                 Canvas("canvasHUD", HUD()),
                 Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad", "UnityEngine.Animator")),

@@ -100,6 +100,30 @@ namespace Host
             return Canvas("canvasVideoSteps", panel);
         }
 
+        /// <summary>The video editor (UIVideoEditor, shown on the monitor): the recorded clips (cloned from defaultClip) and the
+        /// effects are dragged onto the timeline (a Slot over the editor's VideoEditManager); Publish asks to confirm.</summary>
+        static Obj Editor()
+        {
+            Obj clip = Arrays(Clip("defaultClip"), typeof(ClipMaker), 2, "skillImageColor")
+                .With("skillIcons", Sprites("skill", 5)).With("skillColor", Sprites("skillColor", 5)).With("videoManager", null).With("dragHandlerClip", null);
+            Obj effect = O("effectsItemsPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.UI.Button", "UIVideoEditorEffectsItem",
+                "DragHandler", "UnityEngine.CanvasGroup").With("skillIcons", Sprites("skill", 5)).With("skillColor", new UnityEngine.Color[5]).With("editor", null);
+            return Screen("UICreateVideo", "UnityEngine.RectTransform", "UIVideoEditor(editor=@timeline/editor)", O("effectsContainer", "UnityEngine.RectTransform"),
+                Inactive(effect), Inactive(clip), O("clipsContainer", "UnityEngine.RectTransform"),
+                O("timeline", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "Slot(videoManager=@editor)",
+                    O("editor", "UnityEngine.RectTransform", "VideoEditManager", O("separator"))),
+                O("publishButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoEditor.OnPublishButton)"),
+                O("buttonClose", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoEditor.closeButton)"), O("video_preview", "UnityEngine.UI.RawImage"));
+        }
+
+        /// <summary>The video's result before publishing (UIVideoResult, which stops the clock while it shows): its scores and skill
+        /// bars (cooking's three utensil bars among them), then Publish.</summary>
+        static Obj Result() => Arrays(Screen("UIResultadoVideo", "UIVideoResult",
+                O("goButtonPublish", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoResult.publishButton)"),
+                O("goButtonCancel", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoResult.OnButtonClose)")).With("StopsTime", true),
+            typeof(UIVideoResult), 3, "skillCocinaNameTexts", "skillCocinaLvlTexts", "skillCocinaIcons", "hoverCocinaTexts", "cocinaBarListGO",
+            "skillCocinaAnimators", "skillLevelUpCocinaAnimators", "skillBarCocinaImages", "skillBar2CocinaImages");
+
         static partial void AddVideo()
         {
             HouseObjects.Add(VideoSteps());
@@ -114,6 +138,10 @@ namespace Host
             Prefabs["New_GUI/UIClosetGames/UIGameCollection"] = GamesCollection();
             Prefabs["New_GUI/UICreativity/UICreativity"] = Creativity();
             Prefabs["New_GUI/UIVideoCardsGame/UIVideoCardsGame"] = CardsGame();
+            Prefabs["New_GUI/UIcreateVideo/UICreateVideo"] = Editor();
+            Prefabs["New_GUI/UIResultadoVideo/UIResultadoVideo"] = Result();
+            // The monitor shows the editor (and the shop) on its own canvas, under uiScaler.
+            Prefabs["PC_PARTS/MONITOR/MONITOR_0"].Children.Add(Inactive(Canvas("ui", O("uiScaler", "UnityEngine.RectTransform"))));
 
             // The gaming room's games shelf (GameShelfGaming): a box per owned game; the games collection's collider is off while
             // the camera zooms in on it.
