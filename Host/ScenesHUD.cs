@@ -81,7 +81,7 @@ namespace Host
                     O("uiRec", "UIRec", Effect("subsEffect"), Effect("viewsEffect"),
                         O("buttonPause", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRec.ShowPause)")).With("UIHUDEffectText", EffectText()),
                     Effect("animEffectContent"), Effect("animEffectPublications"), Effect("animEffectEvents"),
-                    O("goBoxVideos", O("uiBoxVideos", "UIGameBoxVideosControl", O("trContent"), Inactive(O("originalBoxVideo", "UIGameBoxVideo")))),
+                    O("goBoxVideos", O("uiBoxVideos", "UIGameBoxVideosControl", O("trContent"), Inactive(O("originalBoxVideo", "UIGameBoxVideo", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameBoxVideo.OnClickButton)")))),
                     O("uiBoxMobile", "UIGameBoxMobile", O("content")),
                     Missions())
                 .With("buttonBoxOptions", Buttons("button")).With("buttonBoxOptionsBar", Buttons("bar"));
@@ -93,6 +93,11 @@ namespace Host
             Inactive(O("popBi", "UIGenericPopup")), Inactive(O("popupMark", "UIGenericPopup")), Inactive(O("popLevelup", "UIGenericPopupLevelup", O("content"))),
             Inactive(O("popRival", "UIGenericPopupRival", O("content"))), Inactive(O("popMiniHistorias", "UIGenericPopupMiniHistoria")),
             Inactive(O("globalAlertPopup", "UIMenuConfirmation")),
+            // A struck video's choices: delete it, pay the fine or let the network answer (its alpha shows whether it can).
+            Inactive(O("popup_resolve", "UIStrikeResolvePopup", O("button_delete_video", "UnityEngine.UI.Button(onClick=UIStrikeResolvePopup.ButtonDelete)"),
+                O("button_pay", "UnityEngine.UI.Button(onClick=UIStrikeResolvePopup.ButtonPay)"),
+                O("button_network", "UnityEngine.CanvasGroup", "UnityEngine.UI.Button(onClick=UIStrikeResolvePopup.ButtonNetwork)"),
+                O("buttonClose", "UnityEngine.UI.Button(onClick=UIStrikeResolvePopup.Close)"))),
         };
 
         /// <summary>The radial menu spawner with the reward icons that fly to the HUD (UIExpParticlesFX pools copies of its
@@ -103,6 +108,7 @@ namespace Host
             spawner.Children.Add(O("uiExpParticles", "UnityEngine.RectTransform", "UIExpParticlesFX",
                 O("originalPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.Animator", "ParticleFX")));
             spawner.Children.Add(O("uiBoxRelacioStatus", "UIBoxRelacioStatus", O("content")));
+            spawner.Children.Add(O("uiBoxComments", "UnityEngine.RectTransform", "UIBoxComments", O("container")));   // cloned over a character replying to comments
             spawner.Children.FirstOrDefault(c => c.Name == "originalCircularPanel")?.With("queEs", null);   // a prefab has no scene object to point at
             return spawner;
         }

@@ -124,6 +124,30 @@ namespace Host
             typeof(UIVideoResult), 3, "skillCocinaNameTexts", "skillCocinaLvlTexts", "skillCocinaIcons", "hoverCocinaTexts", "cocinaBarListGO",
             "skillCocinaAnimators", "skillLevelUpCocinaAnimators", "skillBarCocinaImages", "skillBar2CocinaImages");
 
+        /// <summary>A comment (UICommentBox) of the details and comments screens, with its animator.</summary>
+        static Obj Comment(string name) => O(name, "UnityEngine.UI.Image", "UICommentBox", "UnityEngine.Animator");
+
+        /// <summary>A video's details (UIVideoDetailsScreen): its figures and the video type, genre, console or instrument boxes
+        /// (four) on the first tab, its comments (five) on the second, and the strike's resolve button.</summary>
+        static Obj Details() => Arrays(Screen("UIVideoDetails",
+                "UIVideoDetailsScreen(ButtonsTabs=@tabs/*, commentsGO=@box2/*)", O("box1"), O("box2", Many(5, i => Comment("comment" + i))),
+                O("tabs", O("tabInfo", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoDetailsScreen.onClickBox:0)"),
+                    O("tabComments", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoDetailsScreen.onClickBox:1)")),
+                O("buttonResolve", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoDetailsScreen.OnButtonResolveStrike)"),
+                O("buttonClose", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoDetailsScreen.OnButtonClose)")),
+            typeof(UIVideoDetailsScreen), 4, "ParamChannelGOs", "TitlesParamChannel", "NamesParamChannel", "IconsParamChannel");
+
+        /// <summary>A video's comments (UIVideoComments, shown as a popup): a row per comment (five), then its close button.</summary>
+        static Obj Comments() => Screen("UIComentarios", "UIVideoComments(commentRows=@rows/*)", O("rows", Many(5, i => Comment("comment" + i))),
+            O("buttonobject", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoComments.OnButtonClose)"));
+
+        /// <summary>Promoting a published video (UIPromocionar): three promotions, each unlocked by its progress element.</summary>
+        static Obj Promote() => Screen("UIPromocionar", "UIPromocionar",
+            O("buttonPromo1", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIPromocionar.onButtonPromo:0)"),
+            O("buttonPromo2", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIPromocionar.onButtonPromo:1)"),
+            O("buttonPromo3", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIPromocionar.onButtonPromo:2)"),
+            O("buttonClose", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIPromocionar.OnButtonClose)"));
+
         static partial void AddVideo()
         {
             HouseObjects.Add(VideoSteps());
@@ -140,6 +164,9 @@ namespace Host
             Prefabs["New_GUI/UIVideoCardsGame/UIVideoCardsGame"] = CardsGame();
             Prefabs["New_GUI/UIcreateVideo/UICreateVideo"] = Editor();
             Prefabs["New_GUI/UIResultadoVideo/UIResultadoVideo"] = Result();
+            Prefabs["New_GUI/UIVideoDetails/UIVideoDetails"] = Details();
+            Prefabs["New_GUI/UIComentarios/UIComentarios"] = Comments();
+            Prefabs["New_GUI/UIPromocionar/UIPromocionar"] = Promote();
             // The monitor shows the editor (and the shop) on its own canvas, under uiScaler.
             Prefabs["PC_PARTS/MONITOR/MONITOR_0"].Children.Add(Inactive(Canvas("ui", O("uiScaler", "UnityEngine.RectTransform"))));
 

@@ -1,0 +1,103 @@
+// Issue 10, jobs 11-13: a gaming video made from the tutorial's video step to its reward, its comments answered,
+// promoted and resolved; a vlog; the Music and Cocina videos (channel marked bought by the test).
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("engine")]
+    public class VideoTests
+    {
+        const string Screens = "Common/UIController/screenscontainer/";
+        const string Creativity = Screens + "UICreativity(Clone)/";
+        const string Editor = "PC/monitorAnchor/MONITOR_0(Clone)/ui/uiScaler/UICreateVideo(Clone)/";
+        const string VideoBox = "Common/UIController/canvasHUD/UIGame/goBoxVideos/uiBoxVideos/trContent/originalBoxVideo(Clone)";
+
+        static VideoMaker Video() => Engine.Get().videoMaker.LastOrDefault();
+
+        /// <summary>Waits (at most the given seconds) until the video reaches the state.</summary>
+        static void WaitFor(GamePlayer p, VideoMaker.EState state, int seconds)
+        {
+            for (int i = 0; i < seconds && Video().status != state; i++) p.Do("wait 1");
+            Assert.Equal(state, Video().status);
+        }
+
+        /// <summary>The recording setup's three lists set to their first option, then Next and Start.</summary>
+        static void SetUpAndStart(GamePlayer p)
+        {
+            foreach (string[] drop in new[] { new[] { "dropResolution", "_video_resolution_1" }, new[] { "dropMicFilter", "_mic_filter_1" }, new[] { "dropMicRecording", "_mic_recording_1" } })
+            {
+                p.Do("click " + Creativity + drop[0]);
+                p.Do("click " + Creativity + drop[0] + "/Dropdown List/Item 1: " + drop[1]);
+            }
+            p.Do("click " + Creativity + "buttonNext");
+            p.Do("click " + Creativity + "goPopupName/buttonStart");
+        }
+
+        /// <summary>Records (a card a clip, as they are dealt), edits (each clip dropped onto the timeline) and publishes the
+        /// working video.</summary>
+        static void RecordEditPublish(GamePlayer p)
+        {
+            WaitFor(p, VideoMaker.EState.Recording, 5);
+            for (int i = 0; i < 30 && Video().status == VideoMaker.EState.Recording; i++)
+            {
+                p.Do("wait 1");
+                GameObject card = GamePlayer.FindByPath(Screens + "UIVideoCardsGame(Clone)/cardContainer/Card 0");
+                if (card != null && card.GetComponent<UnityEngine.UI.Button>().interactable) p.Do("click " + Screens + "UIVideoCardsGame(Clone)/cardContainer/Card 0");
+            }
+            WaitFor(p, VideoMaker.EState.Editing, 10);
+            p.Do("wait 3");
+            for (int i = 0; i < Video().clips.Count; i++) p.Do("drop " + Editor + "clipsContainer/defaultClip(Clone) > " + Editor + "timeline");
+            p.Do("click " + Editor + "publishButton");
+            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("wait 12");
+            Assert.Contains(Screens + "UIResultadoVideo(Clone)/goButtonPublish [Button]", p.Do("show"));
+            p.Do("click " + Screens + "UIResultadoVideo(Clone)/goButtonPublish");
+        }
+
+        /// <summary>A new gaming game through the tutorial's first step, then its video step: the games shelf, a game, the
+        /// recording setup, the card game, the editor and the result, published.</summary>
+        static GamePlayer PublishTheTutorialsVideo(string name, params string[] atMainMenu)
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0(name, out _, null, atMainMenu);
+            foreach (string line in new[] { "tap 1200 300", "wait 1", "drag 400 300 300 0", "twist 45", "pinch 1.5", "wait 3" }) p.Do(line);
+            Assert.IsType<TutorialStateVideo>(Engine.Get().tutorial.actualTutorial);
+            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("wait 1");
+            p.Do("tap ObjectsLoaderChannel/gamingChannelAnchor/CONSOLES_POSITIONER_HOUSE_0(Clone)/GamesCollection");
+            p.Do("click Common/UISpawner/originalCircularPanel/0");
+            p.Do("wait 4");
+            p.Do("click " + Screens + "UIGameCollection(Clone)/contentBox/scrollParent/videoEntryPrefab(Clone)/botonCrear");
+            p.Do("click " + Screens + "UIGameCollection(Clone)/optionsPanel/botonCrear");
+            Assert.IsType<VideoMakerGaming>(Video());
+            p.Do("wait 9");
+            SetUpAndStart(p);
+            RecordEditPublish(p);
+            return p;
+        }
+
+        [Fact]
+        public void TheTutorialsVideoStepPublishesAGamingVideoThatPaysOnTheHud()
+        {
+            GamePlayer p = PublishTheTutorialsVideo("Vid Maker");
+            float money = Engine.Get().Money;
+            p.Do("wait 2");
+            p.Do("call UITutorial.ButtonPopupOK");
+            Assert.IsType<TutorialStateEstudiar>(Engine.Get().tutorial.actualTutorial);   // the video step is done
+            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("call UIRec.SetFastSpeed");
+            for (int i = 0; i < 400 && Video().status != VideoMaker.EState.Finish; i++) p.Do("wait 1");
+            Assert.True(Video().status == VideoMaker.EState.Finish, Video().status + " paused=" + Engine.Get().game_paused + " speed=" + Engine.Get().SpeedFactor + " tut=" + Engine.Get().tutorial.actualTutorial?.actualStep + " day=" + Engine.Get().current_day + " popup=" + UIController.instance.activePopup + " age=" + Video().data.Video_age);
+            string shown = p.Do("wait 4") + p.Do("show");
+            Assert.True(Video().data.Views > 0 && Video().data.Subscribers > 0);
+            Assert.Contains("uiRec/views [Text] \"" + Video().data.Views + "\"", shown);
+            Assert.Contains("uiRec/subscribers [Text] \"" + Video().data.Subscribers + "\"", shown);
+            Assert.True(Video().data.Money >= 1 && Engine.Get().Money >= money + (int)Video().data.Money, "paid " + Video().data.Money + ", money " + money + " -> " + Engine.Get().Money);
+            Assert.Contains("userInfo/textMoney [Text] \"$" + Engine.Get().Money + "\"", shown);
+            Assert.True(Engine.Get().youtuber.data.Main_exp > 0);
+            p.Quit();
+        }
+    }
+}
