@@ -99,5 +99,57 @@ namespace Tests
             Assert.True(Engine.Get().youtuber.data.Main_exp > 0);
             p.Quit();
         }
+
+        [Fact]
+        public void APublishedVideosCommentsAreAnsweredItIsPromotedAndItsDetailsAndStrikeShow()
+        {
+            // A player who has finished the tutorial once skips the rest of it after the video step.
+            GamePlayer p = PublishTheTutorialsVideo("Vid Replier", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("wait 2");
+            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("call UITutorial.SkipTutorial");
+            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            Assert.False(Engine.Get().tutorial.istutorialActive);
+            WaitFor(p, VideoMaker.EState.Comments, 60);
+
+            // The video box's menu: its comments are answered at the PC, one a notification.
+            p.Do("click " + VideoBox);
+            p.Do("click Common/UISpawner/originalCircularPanel/10");
+            Assert.Equal(VideoMaker.EState.Published, Video().status);
+            p.Do("wait 3");
+            Assert.Equal(YoutuberController.YoutuberAction.RespondingComments, Engine.Get().youtuber.action);
+            string log = "";
+            for (int i = 0; i < 60 && Video().data.Reply_comments == 0; i++) log += p.Do("wait 1");
+            Assert.Contains("notification/textDes [Text] \"comment_", log + p.Do("show"));
+            Assert.Equal(1, Video().data.Reply_comments);
+
+            // Promotion comes at level 2: the first costs 5 a level.
+            Engine.Get().youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(2));
+            float money = Engine.Get().Money;
+            p.Do("click " + VideoBox);
+            p.Do("click Common/UISpawner/originalCircularPanel/20");
+            p.Do("wait 1");
+            p.Do("click " + Screens + "UIPromocionar(Clone)/buttonPromo1");
+            Assert.False(Video().isPromobable);
+            Assert.Equal(money - 10, Engine.Get().Money);
+
+            // Once ended, the box shows the result for a while: its details screen.
+            p.Do("call UIRec.SetFastSpeed");
+            WaitFor(p, VideoMaker.EState.Ended, 600);
+            p.Do("click " + VideoBox);
+            p.Do("click Common/UISpawner/originalCircularPanel/30");
+            string details = p.Do("wait 1") + p.Do("show");
+            Assert.Contains(Screens + "UIVideoDetails(Clone)/title [Text] \"" + Video().data.Title + "\"", details);
+
+            // The comments screen (UIController.ShowVideoComments queues it) and the strike popup, paid.
+            DAO.Video video = Video().data;
+            p.Do("click " + Screens + "UIVideoDetails(Clone)/buttonClose");
+            UIController.instance.ShowVideoComments(video);
+            Assert.Contains(Screens + "UIComentarios(Clone)/title [Text]", p.Do("wait 3") + p.Do("show"));
+            UIController.instance.popup_resolve.Fill(video.Id, 0, null);
+            p.Do("click Common/UIController/canvasPopups/popup_resolve/button_pay");
+            Assert.Equal(3, DAO.DAOExcel.Video.getByid(video.Id).Strike_fixed);
+            p.Quit();
+        }
     }
 }
