@@ -10,7 +10,7 @@ namespace Host
         /// animator is root_smr's (found by name); what it targets, uses and is driven by is set at run time.</summary>
         static Obj Player() => O("Player", "PlayerStateManager", "PlayerCustomizer(smc=@root_smr)", "CharacterMoveTo", "UnityEngine.AI.NavMeshAgent",
             O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator",
-                O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"))),
+                O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"), SpineBone())),
             O("soundManager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")),
             O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))).With("sprites", BubbleSprites()))
             .With("_root_animator_player", null).With("targetPlayer", null).With("currentObject", null).With("currentAI", null);
@@ -31,7 +31,7 @@ namespace Host
 
         /// <summary>The props that the characters' states take from ItemsAssigner's pool (a blank object each), by the names the parts add.</summary>
         static readonly System.Collections.Generic.List<string> FactoryItemNames = new System.Collections.Generic.List<string>();
-        static object FactoryItems() => FactoryItemNames.Select(n => new ItemsAssigner.FactoryItem
+        static object HouseProps() => FactoryItemNames.Select(n => new ItemsAssigner.FactoryItem
             { name = n, go = (UnityEngine.GameObject)UnityEngine.Resources.Placeholder(n, typeof(UnityEngine.GameObject)), quantity = 1 }).ToList();
 
         /// <summary>n objects made by make(i) (array fields of the scene).</summary>
@@ -59,7 +59,7 @@ namespace Host
             O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
             O("GamepadGUIController", "GamepadGUIController"),
             Common(),
-            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)FactoryItems),
+            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)HouseProps),
             O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
             // Portrait renders: the template instance (a camera and a customisable character), cloned per portrait.
             O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",

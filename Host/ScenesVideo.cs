@@ -1,4 +1,4 @@
-// The video part of the scene table (issue 10, jobs 11-13): the PC's parts, the games shelf, and the screens of the
+// The video part of the scene table (issue 10, jobs 11-13): the PC's monitor canvas, and the screens of the
 // video chain (collection, creativity, recording card game, editor, result, details, comments, promotion).
 using System.Linq;
 
@@ -37,12 +37,10 @@ namespace Host
                 O("loadingBox"), O("contentBox", O("scrollParent")), O("libraryPanel"), Inactive(options));
         }
 
-        /// <summary>A renderer whose (blank) material a cover generator draws into.</summary>
-        static Obj CoverQuad(string name) => O(name, "UnityEngine.MeshRenderer").With("m_Shared", new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "blank" } });
 
-        /// <summary>n blank sprites (art the code indexes, e.g. a skill's icon).</summary>
-        static UnityEngine.Sprite[] Sprites(string name, int n) =>
-            Enumerable.Range(0, n).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder(name + i, typeof(UnityEngine.Sprite))).ToArray();
+        /// <summary>The objects path0..path(n-1) below, as an array field's value ("@path0|@path1|...").</summary>
+        static string Each(string path, int n) => string.Join("|", Enumerable.Range(0, n).Select(i => "@" + path + i));
+
 
         /// <summary>A list of the recording setup (DropDownImproved) wired to its handler: its caption, and the template whose
         /// item (a Toggle with its label and DropDownItemImproved's counts) is cloned per option.</summary>
@@ -64,7 +62,7 @@ namespace Host
             .With("dropCroma", null).With("textDropCromaScript", null).With("textDropCromaActing", null);
 
         /// <summary>A clip (ClipMaker, dragged in the editor): its in and out transition labels, three each in their own box.</summary>
-        static Obj Clip(string name) => O(name, "UnityEngine.RectTransform", "UnityEngine.UI.Image", "ClipMaker(labels_in=@labelsIn/*, labels_out=@labelsOut/*)",
+        static Obj Clip(string name) => O(name, "UnityEngine.RectTransform", "UnityEngine.UI.Image", "ClipMaker(labels_in=" + Each("labelsIn/in", 3) + ", labels_out=" + Each("labelsOut/out", 3) + ")",
             "DragHandler", "UnityEngine.CanvasGroup", O("labelsIn", Many(3, i => O("in" + i, "UnityEngine.UI.Image"))), O("labelsOut", Many(3, i => O("out" + i, "UnityEngine.UI.Image"))));
 
         /// <summary>The recording card game (UIVideoCardsGame): its clip animator (the states it plays and waits for), a row of
@@ -130,7 +128,7 @@ namespace Host
         /// <summary>A video's details (UIVideoDetailsScreen): its figures and the video type, genre, console or instrument boxes
         /// (four) on the first tab, its comments (five) on the second, and the strike's resolve button.</summary>
         static Obj Details() => Arrays(Screen("UIVideoDetails",
-                "UIVideoDetailsScreen(ButtonsTabs=@tabs/*, commentsGO=@box2/*)", O("box1"), O("box2", Many(5, i => Comment("comment" + i))),
+                "UIVideoDetailsScreen(ButtonsTabs=@tabs/tabInfo|@tabs/tabComments, commentsGO=" + Each("box2/comment", 5) + ")", O("box1"), O("box2", Many(5, i => Comment("comment" + i))),
                 O("tabs", O("tabInfo", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoDetailsScreen.onClickBox:0)"),
                     O("tabComments", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoDetailsScreen.onClickBox:1)")),
                 O("buttonResolve", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoDetailsScreen.OnButtonResolveStrike)"),
@@ -138,7 +136,7 @@ namespace Host
             typeof(UIVideoDetailsScreen), 4, "ParamChannelGOs", "TitlesParamChannel", "NamesParamChannel", "IconsParamChannel");
 
         /// <summary>A video's comments (UIVideoComments, shown as a popup): a row per comment (five), then its close button.</summary>
-        static Obj Comments() => Screen("UIComentarios", "UIVideoComments(commentRows=@rows/*)", O("rows", Many(5, i => Comment("comment" + i))),
+        static Obj Comments() => Screen("UIComentarios", "UIVideoComments(commentRows=" + Each("rows/comment", 5) + ")", O("rows", Many(5, i => Comment("comment" + i))),
             O("buttonobject", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoComments.OnButtonClose)"));
 
         /// <summary>Promoting a published video (UIPromocionar): three promotions, each unlocked by its progress element.</summary>
@@ -155,10 +153,6 @@ namespace Host
             FactoryItemNames.AddRange(new[] { "llibreta", "boli", "micro" });
             // The character's states of the video chain: thinking up the video, sitting at the PC and playing on it.
             Controllers["Animator/Bip Controller"] += ";think_idle<stand_think;sit_idle<sit;playing_pc<play_pc";
-            // The covers of games, songs and recipes (CaratulaGenerator.Instance loads it): its camera renders the background
-            // and console quads under the title. (The collections part's; the collection screens need it.)
-            Prefabs["Prefabs/GameCaratulaGenerator"] = O("GameCaratulaGenerator", "UnityEngine.Camera", "CaratulaGenerator",
-                CoverQuad("bgRenderer"), CoverQuad("conRenderer"), O("titleText", "UnityEngine.UI.Text", "UnityEngine.UI.Outline"));
             Prefabs["New_GUI/UIClosetGames/UIGameCollection"] = GamesCollection();
             Prefabs["New_GUI/UICreativity/UICreativity"] = Creativity();
             Prefabs["New_GUI/UIVideoCardsGame/UIVideoCardsGame"] = CardsGame();
@@ -167,18 +161,8 @@ namespace Host
             Prefabs["New_GUI/UIVideoDetails/UIVideoDetails"] = Details();
             Prefabs["New_GUI/UIComentarios/UIComentarios"] = Comments();
             Prefabs["New_GUI/UIPromocionar/UIPromocionar"] = Promote();
-            // The monitor shows the editor (and the shop) on its own canvas, under uiScaler.
-            Prefabs["PC_PARTS/MONITOR/MONITOR_0"].Children.Add(Inactive(Canvas("ui", O("uiScaler", "UnityEngine.RectTransform"))));
-
-            // The gaming room's games shelf (GameShelfGaming): a box per owned game; the games collection's collider is off while
-            // the camera zooms in on it.
-            for (int house = 0; house < 6; house++)
-            {
-                Obj room = Prefabs["Gaming/CONSOLES_POSITIONER_HOUSE_" + house];
-                int shelf = room.Components.IndexOf("GameShelfGaming");
-                room.Components[shelf] = "GameShelfGaming(colliderFirstShelves=@GamesCollection)";
-                room.Children.Add(O("boxesShelfParent", Many(10, i => Inactive(O("box" + i, "UnityEngine.MeshRenderer")))));
-            }
+            // The monitor shows the editor (and the shop) on its own canvas, uiScaler.
+            Prefabs["PC_PARTS/MONITOR/MONITOR_0"].Children.Add(Canvas("uiScaler"));
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Tests
     {
         const string Screens = "Common/UIController/screenscontainer/";
         const string Creativity = Screens + "UICreativity(Clone)/";
-        const string Editor = "PC/monitorAnchor/MONITOR_0(Clone)/ui/uiScaler/UICreateVideo(Clone)/";
+        const string Editor = "PC/monitorAnchor/MONITOR_0(Clone)/uiScaler/UICreateVideo(Clone)/";
         const string VideoBox = "Common/UIController/canvasHUD/UIGame/goBoxVideos/uiBoxVideos/trContent/originalBoxVideo(Clone)";
 
         static VideoMaker Video() => Engine.Get().videoMaker.LastOrDefault();
@@ -112,15 +112,15 @@ namespace Tests
             Assert.False(Engine.Get().tutorial.istutorialActive);
             WaitFor(p, VideoMaker.EState.Comments, 60);
 
-            // The video box's menu: its comments are answered at the PC, one a notification.
+            // The video box's menu: its comments are answered at the PC (the box over the player).
             p.Do("click " + VideoBox);
             p.Do("click Common/UISpawner/originalCircularPanel/10");
             Assert.Equal(VideoMaker.EState.Published, Video().status);
             p.Do("wait 3");
             Assert.Equal(YoutuberController.YoutuberAction.RespondingComments, Engine.Get().youtuber.action);
-            string log = "";
-            for (int i = 0; i < 60 && Video().data.Reply_comments == 0; i++) log += p.Do("wait 1");
-            Assert.Contains("notification/textDes [Text] \"comment_", log + p.Do("show"));
+            string shown = "";
+            for (int i = 0; i < 60 && Video().data.Reply_comments == 0; i++) shown += p.Do("wait 1") + p.Do("show");
+            Assert.Contains("Common/UISpawner/uiBoxComments(Clone)/nameText [Text] \"ui_ResponseComents\"", shown);
             Assert.Equal(1, Video().data.Reply_comments);
 
             // Promotion comes at level 2: the first costs 5 a level.
