@@ -12,7 +12,8 @@ namespace Host
             O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator",
                 O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"), SpineBone())),
             O("soundManager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")),
-            O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))).With("sprites", BubbleSprites()))
+            O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))).With("sprites", BubbleSprites()),
+            Inactive(Webcam("cameraWebVlog")), Inactive(Webcam("cameraWebInterview")))   // the cameras that film a vlog and an interview
             .With("_root_animator_player", null).With("targetPlayer", null).With("currentObject", null).With("currentAI", null);
 
         /// <summary>The object placed at (x, y, z) in its parent, turned by the Euler angles (pitch, yaw).</summary>
@@ -82,7 +83,7 @@ namespace Host
             // The PC stands at its own spot, the player uses it from trStart in front of it; a PC's platform is PC (not for sale); its
             // webcam's camera films the player recording.
             At(Box(O("PC", "ObjectsLoaderComputer", "TComputer(platform=PC, cameraWebcamRT=@cameraWebRT)", "OutlineObject", At(O("trStart"), 0f, 0f, -1f),
-                O("cameraWebRT", "UnityEngine.Camera", "CameraWebCamRealtimeRT").With("childCam", null)), 1f, 1f, 1f), 2f, 0f, 2f)
+                Webcam("cameraWebRT")), 1f, 1f, 1f), 2f, 0f, 2f)
                 .With("player", null),
         }.Concat(HouseObjects).ToArray();
 

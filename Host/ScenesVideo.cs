@@ -38,6 +38,9 @@ namespace Host
         }
 
 
+        /// <summary>A camera that films the player recording (CameraWebCamRealtimeRT makes its own render camera below it).</summary>
+        static Obj Webcam(string name) => O(name, "UnityEngine.Camera", "CameraWebCamRealtimeRT").With("childCam", null);
+
         /// <summary>The objects path0..path(n-1) below, as an array field's value ("@path0|@path1|...").</summary>
         static string Each(string path, int n) => string.Join("|", Enumerable.Range(0, n).Select(i => "@" + path + i));
 
@@ -151,8 +154,8 @@ namespace Host
             HouseObjects.Add(VideoSteps());
             // The notebook and pen of the thinking pose, the interviewer's microphone.
             FactoryItemNames.AddRange(new[] { "llibreta", "boli", "micro" });
-            // The character's states of the video chain: thinking up the video, sitting at the PC and playing on it.
-            Controllers["Animator/Bip Controller"] += ";think_idle<stand_think;sit_idle<sit;playing_pc<play_pc";
+            // The character's states of the video chain: thinking up the video, sitting at the PC and playing on it, recording a vlog.
+            Controllers["Animator/Bip Controller"] += ";think_idle<stand_think;sit_idle<sit;playing_pc<play_pc;record_vlog<vlog";
             Prefabs["New_GUI/UIClosetGames/UIGameCollection"] = GamesCollection();
             Prefabs["New_GUI/UICreativity/UICreativity"] = Creativity();
             Prefabs["New_GUI/UIVideoCardsGame/UIVideoCardsGame"] = CardsGame();

@@ -36,9 +36,8 @@ namespace Tests
             p.Do("click " + Creativity + "goPopupName/buttonStart");
         }
 
-        /// <summary>Records (a card a clip, as they are dealt), edits (each clip dropped onto the timeline) and publishes the
-        /// working video.</summary>
-        static void RecordEditPublish(GamePlayer p)
+        /// <summary>Records the working video: a card a clip, as they are dealt.</summary>
+        static void Record(GamePlayer p)
         {
             WaitFor(p, VideoMaker.EState.Recording, 5);
             for (int i = 0; i < 30 && Video().status == VideoMaker.EState.Recording; i++)
@@ -47,6 +46,11 @@ namespace Tests
                 GameObject card = GamePlayer.FindByPath(Screens + "UIVideoCardsGame(Clone)/cardContainer/Card 0");
                 if (card != null && card.GetComponent<UnityEngine.UI.Button>().interactable) p.Do("click " + Screens + "UIVideoCardsGame(Clone)/cardContainer/Card 0");
             }
+        }
+
+        /// <summary>Edits the working video at the PC (each clip dropped onto the timeline) and publishes it.</summary>
+        static void EditAndPublish(GamePlayer p)
+        {
             WaitFor(p, VideoMaker.EState.Editing, 10);
             p.Do("wait 3");
             for (int i = 0; i < Video().clips.Count; i++) p.Do("drop " + Editor + "clipsContainer/defaultClip(Clone) > " + Editor + "timeline");
@@ -74,7 +78,8 @@ namespace Tests
             Assert.IsType<VideoMakerGaming>(Video());
             p.Do("wait 9");
             SetUpAndStart(p);
-            RecordEditPublish(p);
+            Record(p);
+            EditAndPublish(p);
             return p;
         }
 
@@ -149,6 +154,42 @@ namespace Tests
             UIController.instance.popup_resolve.Fill(video.Id, 0, null);
             p.Do("click Common/UIController/canvasPopups/popup_resolve/button_pay");
             Assert.Equal(3, DAO.DAOExcel.Video.getByid(video.Id).Strike_fixed);
+            p.Quit();
+        }
+
+        [Fact]
+        public void AQueuedTweetIsPostedAndAVlogIsRecordedThoughtUpEditedAndPublished()
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Vlog Maker", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("call UITutorial.SkipTutorial");
+            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            PlayerStateManager player = Game.instance.player[0];
+
+            // The phone's wall queues a tweet as UIMobileDevice.Publicar does: the player tweets, then it is posted.
+            player.EnqueueAction(new OrderQueue(EOrderActions.OA_Tweeting, player, new PlayerTweetState.StateData { literal = "tweet", motivacion = 5 }));
+            string log = p.Do("wait 1");
+            Assert.Equal(EPlayerStates.PS_Tweet, player.currentStateEnum);
+            Assert.Contains("uiBoxComments(Clone)/nameText [Text] \"ui_tweet\"", p.Do("show"));
+            log += p.Do("wait 30");
+            Assert.Contains("Publicando Tweet", log);
+            Assert.Equal(EPlayerStates.PS_Idle, player.currentStateEnum);
+
+            // A vlog as the self menu's "_record_vlog" (TPlayer.RecordVLog) starts it: recorded on the spot, thought up, edited.
+            VideoMaker vlog = new VideoMakerGeneric(VideoMaker.VideoType.Vlog, (int)ChannelDAO.getChannel().Id, Engine.Get().youtuber.GetID());
+            Engine.Get().pendingWorkingVideoMaker = vlog;
+            vlog.CreateVideo(1, 1, -1, -1, -1, -1);
+            Engine.Get().videoMaker.Add(vlog);
+            vlog.NextStep();
+            Assert.True(player.EnqueueAction(new OrderQueue(EOrderActions.OA_CreateVideo, player, player.GetComponentInChildren<TPlayer>())));
+            p.Do("wait 2");
+            Assert.Equal(EPlayerStates.PS_RecordVlog, player.currentStateEnum);
+            Record(p);
+            WaitFor(p, VideoMaker.EState.Thinking, 10);
+            p.Do("wait 4");
+            SetUpAndStart(p);
+            EditAndPublish(p);
+            WaitFor(p, VideoMaker.EState.Comments, 60);
+            Assert.Contains(VideoBox + " [Button]", p.Do("show"));
             p.Quit();
         }
     }
