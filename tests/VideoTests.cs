@@ -1,6 +1,8 @@
 // Issue 10, jobs 11-13: a gaming video made from the tutorial's video step to its reward, its comments answered,
 // promoted and resolved; a vlog; the Music and Cocina videos (channel marked bought by the test).
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -82,6 +84,23 @@ namespace Tests
             EditAndPublish(p);
             return p;
         }
+
+        /// <summary>A new youtuber of a paid channel, bought by the test before character creation (set back unpaid by the
+        /// caller), in house 0 through the tutorial's first step by touch.</summary>
+        static GamePlayer NewBoughtChannel(string channel, string product)
+        {
+            UnityEngine.Purchasing.FakeStore.MarkBought(product);
+            GamePlayer p = TestGame.ToMainMenu();
+            foreach (string line in new[] { "call UIMain.OnButtonNewClicked", "wait 6", "call UICCMain.OnButtonNext", "call UICCMain.OnButtonNext",
+                "click Canvas/UICCMain/uiChannels/" + channel, "call UICCMain.OnButtonNext", "type Canvas/UICCMain/uiName/inputText Paid Maker", "wait 1",
+                "call UICCMain.OnButtonNext", "click Canvas/alertPanel/acceptButton", "wait 8", "call UITutorial.ButtonPopupOK",
+                "tap 1200 300", "wait 1", "drag 400 300 300 0", "twist 45", "pinch 1.5", "wait 3" })
+                p.Do(line);
+            return p;
+        }
+
+        static void Unbuy(string product) => ((Dictionary<string, string>)typeof(UnityEngine.Purchasing.FakeStore)
+            .GetField("bought", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Remove(product);
 
         [Fact]
         public void TheTutorialsVideoStepPublishesAGamingVideoThatPaysOnTheHud()
@@ -191,6 +210,38 @@ namespace Tests
             WaitFor(p, VideoMaker.EState.Comments, 60);
             Assert.Contains(VideoBox + " [Button]", p.Do("show"));
             p.Quit();
+        }
+
+        [Fact]
+        public void TheCookingTutorialsVideoOfItsRecipeIsPublished()
+        {
+            try
+            {
+                GamePlayer p = NewBoughtChannel("Cocina", Purchaser.kProductIDNonConsumableCooking);
+                string shelf = "ObjectsLoaderChannel/cocinaChannelAnchor/COOKING_SET_HOUSE0(Clone)/ReceiptShelf", creator = Screens + "UICrearReceta(Clone)/";
+                string options = Screens + "UICookingCollection(Clone)/optionsPanel/";
+                // The recipe step (the cooking part's lines), then the video step at the same bookcase.
+                foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "wait 2", "tap " + shelf, "click Common/UISpawner/originalCircularPanel/27", "wait 1",
+                    "click " + creator + "gastronomyBox/carnivorosBox/toggle", "click " + creator + "ingredientBox/ingredientSetParent/slotTemplate(Clone)[0]",
+                    "click " + creator + "ingredientBox/ingredientSetParent/slotTemplate(Clone)[1]", "click " + creator + "ingredientBox/buttonNext", "wait 3",
+                    "type " + creator + "resultadoBox/nameInputField Tomato Rice", "click " + creator + "resultadoBox/saveRecetaButton", "wait 2",
+                    "call UITutorial.ButtonPopupOK", "wait 2", "tap " + shelf, "click Common/UISpawner/originalCircularPanel/0", "wait 4",
+                    "click " + Screens + "UICookingCollection(Clone)/scrollParent/recetaBox(Clone)/botonCrear", "click " + options + "videoType0",
+                    "click " + options + "preparacionBut", "click " + options + "preparacionItem0", "click " + options + "coccionBut",
+                    "click " + options + "coccionItem0", "click " + options + "botonCrear", "wait 9" })
+                    p.Do(line);
+                Assert.IsType<VideoMakerCocina>(Video());
+                SetUpAndStart(p);
+                Record(p);
+                EditAndPublish(p);
+                p.Do("wait 2");
+                p.Do("call UITutorial.ButtonPopupOK");
+                Assert.IsType<TutorialStateEstudiar>(Engine.Get().tutorial.actualTutorial);   // the video step is done
+                p.Do("call UITutorial.ButtonPopupOK");
+                WaitFor(p, VideoMaker.EState.Comments, 60);
+                p.Quit();
+            }
+            finally { Unbuy(Purchaser.kProductIDNonConsumableCooking); }
         }
     }
 }
