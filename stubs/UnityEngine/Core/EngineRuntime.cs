@@ -51,7 +51,7 @@ namespace UnityEngine.Internal
         static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
         static readonly List<KeyValuePair<AsyncOperation, int>> s_AsyncOps = new List<KeyValuePair<AsyncOperation, int>>();
         static readonly List<Action> s_PendingLoads = new List<Action>();
-        static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
         static int s_BuildingAsset;
         static bool s_InFrame;
         internal static string s_ActiveScene = "";
@@ -114,10 +114,13 @@ namespace UnityEngine.Internal
 
         internal static IEnumerable<Object> FindObjects(Type type, bool includeInactive)
         {
+            bool objects = type == typeof(GameObject) || type == typeof(Object);
             foreach (GameObject g in LiveObjects())
             {
+                // the type is checked before the (parent-walking) activity, which only matters for a match
+                if (!objects && !g.m_Components.Exists(c => !c.m_Destroyed && type.IsInstanceOfType(c))) continue;
                 if (!includeInactive && !g.activeInHierarchy) continue;
-                if (type == typeof(GameObject) || type == typeof(Object)) { yield return g; if (type == typeof(GameObject)) continue; }
+                if (objects) { yield return g; if (type == typeof(GameObject)) continue; }
                 foreach (Component c in g.m_Components.ToArray()) if (!c.m_Destroyed && type.IsInstanceOfType(c)) yield return c;
             }
         }
@@ -224,7 +227,7 @@ namespace UnityEngine.Internal
         // Messages ----------------------------------------------------------------------------
         public static MethodInfo FindMethod(Type type, string name, int args)
         {
-            string key = type.AssemblyQualifiedName + ":" + name + ":" + args;
+            var key = (type, name, args);
             if (s_Methods.TryGetValue(key, out MethodInfo found)) return found;
             for (Type t = type; t != null && found == null; t = t.BaseType)
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -259,7 +262,7 @@ namespace UnityEngine.Internal
         static void Broadcast(string message, Func<Behaviour, bool> filter = null)
         {
             foreach (Behaviour b in s_Behaviours.ToArray())
-                if (b.m_Enabled && b.m_Awoken && b.IsAlive && b.m_GameObject.activeInHierarchy && (filter == null || filter(b)))
+                if (b.m_Enabled && b.m_Awoken && (filter == null || filter(b)) && FindMethod(b.GetType(), message, 0) != null && b.IsAlive && b.m_GameObject.activeInHierarchy)
                     SendMessageTo(b, message);
         }
 

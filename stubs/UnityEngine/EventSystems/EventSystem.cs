@@ -60,11 +60,18 @@ namespace UnityEngine.EventSystems
         }
 
         // Whether the pointer (the mouse, or on a touch screen the first finger) is over UI.
+        // As the engine's, the answer is the input module's for this frame: the UI is looked at once a frame and point.
+        int m_OverFrame = -1;
+        Vector2 m_OverPoint;
+        bool m_Over;
         public bool IsPointerOverGameObject()
         {
+            Vector2 point = Input.mousePosition;
+            if (m_OverFrame == Time.frameCount && m_OverPoint == point) return m_Over;
             var results = new List<RaycastResult>();
-            RaycastAll(new PointerEventData(this) { position = Input.mousePosition }, results);
-            return results.Count > 0;
+            RaycastAll(new PointerEventData(this) { position = point }, results);
+            m_OverFrame = Time.frameCount; m_OverPoint = point;
+            return m_Over = results.Count > 0;
         }
 
         // Walks the active objects under a canvas in drawing order, each laid out in its parent's rect (its rect in its
