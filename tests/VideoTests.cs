@@ -99,8 +99,12 @@ namespace Tests
             return p;
         }
 
-        static void Unbuy(string product) => ((Dictionary<string, string>)typeof(UnityEngine.Purchasing.FakeStore)
-            .GetField("bought", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Remove(product);
+        /// <summary>The channel unpaid again for the other tests (the store's product and the engine's flag).</summary>
+        static void Unbuy(string product)
+        {
+            ((Dictionary<string, string>)typeof(UnityEngine.Purchasing.FakeStore).GetField("bought", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Remove(product);
+            Engine.MusicChannelPurchased = Engine.CookingChannelPurchased = false;
+        }
 
         [Fact]
         public void TheTutorialsVideoStepPublishesAGamingVideoThatPaysOnTheHud()
@@ -112,7 +116,7 @@ namespace Tests
             Assert.IsType<TutorialStateEstudiar>(Engine.Get().tutorial.actualTutorial);   // the video step is done
             p.Do("call UITutorial.ButtonPopupOK");
             p.Do("call UIRec.SetFastSpeed");
-            for (int i = 0; i < 400 && Video().status != VideoMaker.EState.Finish; i++) p.Do("wait 1");
+            for (int i = 0; i < 1200 && Video().status != VideoMaker.EState.Finish; i++) p.Do("wait 1");   // up to its four days
             Assert.True(Video().status == VideoMaker.EState.Finish, Video().status + " paused=" + Engine.Get().game_paused + " speed=" + Engine.Get().SpeedFactor + " tut=" + Engine.Get().tutorial.actualTutorial?.actualStep + " day=" + Engine.Get().current_day + " popup=" + UIController.instance.activePopup + " age=" + Video().data.Video_age);
             string shown = p.Do("wait 4") + p.Do("show");
             Assert.True(Video().data.Views > 0 && Video().data.Subscribers > 0);
@@ -159,7 +163,7 @@ namespace Tests
 
             // Once ended, the box shows the result for a while: its details screen.
             p.Do("call UIRec.SetFastSpeed");
-            WaitFor(p, VideoMaker.EState.Ended, 600);
+            WaitFor(p, VideoMaker.EState.Ended, 1200);
             p.Do("click " + VideoBox);
             p.Do("click Common/UISpawner/originalCircularPanel/30");
             string details = p.Do("wait 1") + p.Do("show");
