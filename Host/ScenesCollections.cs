@@ -77,7 +77,7 @@ namespace Host
         /// <summary>An instrument: its first child holds the pose it takes on its anchor; its menu sells it.</summary>
         static Obj Instrument(string instrument) => Solid(Mesh(instrument, "TGenericInstrument(instrument=" + instrument + ")", "OutlineObject", O("pose")), 0.6f, 1f, 0.6f)
             .With("player", null).With("trStart", null).With("trDuoPassive", null).With("goCameraWhenUsed", null).With("cameraWebRT", null)
-            .With("assignedPlaySeat", null);
+            .With("assignedPlaySeat", null).With("requiredPlaySeat", null);
 
         /// <summary>Adds the music room's parts to its prefab (ChannelRoom): the song boxes, a playing seat with its camera spots,
         /// the instrument anchors by size (the microphone's and the chroma's own), the duet's second seat, the cameras and the

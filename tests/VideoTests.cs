@@ -13,7 +13,6 @@ namespace Tests
     public class VideoTests
     {
         const string Screens = "Common/UIController/screenscontainer/";
-        const string Creativity = Screens + "UICreativity(Clone)/";
         const string Editor = "PC/monitorAnchor/MONITOR_0(Clone)/uiScaler/UICreateVideo(Clone)/";
         const string VideoBox = "Common/UIController/canvasHUD/UIGame/goBoxVideos/uiBoxVideos/trContent/originalBoxVideo(Clone)";
 
@@ -27,15 +26,16 @@ namespace Tests
         }
 
         /// <summary>The recording setup's three lists set to their first option, then Next and Start.</summary>
-        static void SetUpAndStart(GamePlayer p)
+        static void SetUpAndStart(GamePlayer p, string screen = "UICreativity")
         {
+            string creativity = Screens + screen + "(Clone)/";
             foreach (string[] drop in new[] { new[] { "dropResolution", "_video_resolution_1" }, new[] { "dropMicFilter", "_mic_filter_1" }, new[] { "dropMicRecording", "_mic_recording_1" } })
             {
-                p.Do("click " + Creativity + drop[0]);
-                p.Do("click " + Creativity + drop[0] + "/Dropdown List/Item 1: " + drop[1]);
+                p.Do("click " + creativity + drop[0]);
+                p.Do("click " + creativity + drop[0] + "/Dropdown List/Item 1: " + drop[1]);
             }
-            p.Do("click " + Creativity + "buttonNext");
-            p.Do("click " + Creativity + "goPopupName/buttonStart");
+            p.Do("click " + creativity + "buttonNext");
+            p.Do("click " + creativity + "goPopupName/buttonStart");
         }
 
         /// <summary>Records the working video: a card a clip, as they are dealt.</summary>
@@ -246,6 +246,33 @@ namespace Tests
                 p.Quit();
             }
             finally { Unbuy(Purchaser.kProductIDNonConsumableCooking); }
+        }
+
+        [Fact]
+        public void TheMusicTutorialsVideoOfASongIsPublished()
+        {
+            try
+            {
+                GamePlayer p = NewBoughtChannel("Music", Purchaser.kProductIDNonConsumableMusic);
+                string options = Screens + "UIMusicCollection(Clone)/optionsPanel/";
+                // The music shelf's collection: a song, then a cover of it with the microphone, in rock.
+                foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "wait 2", "tap ObjectsLoaderChannel/musicChannelAnchor/MusicStudioRoom_0(Clone)/MusicShelf",
+                    "click Common/UISpawner/originalCircularPanel/0", "wait 4", "click " + Screens + "UIMusicCollection(Clone)/contentBox/scrollParent/videoEntryPrefab(Clone)/botonCrear",
+                    "click " + options + "box0", "click " + options + "instrumentBut", "click " + options + "instrument0", "click " + options + "genreBut",
+                    "click " + options + "genre0", "click " + options + "botonCrear", "wait 9" })
+                    p.Do(line);
+                Assert.IsType<VideoMakerMusic>(Video());
+                SetUpAndStart(p, "UICreativityMusic");
+                Record(p);
+                EditAndPublish(p);
+                p.Do("wait 2");
+                p.Do("call UITutorial.ButtonPopupOK");
+                Assert.IsType<TutorialStateEstudiar>(Engine.Get().tutorial.actualTutorial);   // the video step is done
+                p.Do("call UITutorial.ButtonPopupOK");
+                WaitFor(p, VideoMaker.EState.Comments, 60);
+                p.Quit();
+            }
+            finally { Unbuy(Purchaser.kProductIDNonConsumableMusic); }
         }
     }
 }
