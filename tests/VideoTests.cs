@@ -13,7 +13,6 @@ namespace Tests
     public class VideoTests
     {
         const string Screens = "Common/UIController/screenscontainer/";
-        const string Creativity = Screens + "UICreativity(Clone)/";
         const string Editor = "PC/monitorAnchor/MONITOR_0(Clone)/uiScaler/UICreateVideo(Clone)/";
         const string VideoBox = "Common/UIController/canvasHUD/UIGame/goBoxVideos/uiBoxVideos/trContent/originalBoxVideo(Clone)";
 
@@ -27,15 +26,16 @@ namespace Tests
         }
 
         /// <summary>The recording setup's three lists set to their first option, then Next and Start.</summary>
-        static void SetUpAndStart(GamePlayer p)
+        static void SetUpAndStart(GamePlayer p, string screen = "UICreativity")
         {
+            string creativity = Screens + screen + "(Clone)/";
             foreach (string[] drop in new[] { new[] { "dropResolution", "_video_resolution_1" }, new[] { "dropMicFilter", "_mic_filter_1" }, new[] { "dropMicRecording", "_mic_recording_1" } })
             {
-                p.Do("click " + Creativity + drop[0]);
-                p.Do("click " + Creativity + drop[0] + "/Dropdown List/Item 1: " + drop[1]);
+                p.Do("click " + creativity + drop[0]);
+                p.Do("click " + creativity + drop[0] + "/Dropdown List/Item 1: " + drop[1]);
             }
-            p.Do("click " + Creativity + "buttonNext");
-            p.Do("click " + Creativity + "goPopupName/buttonStart");
+            p.Do("click " + creativity + "buttonNext");
+            p.Do("click " + creativity + "goPopupName/buttonStart");
         }
 
         /// <summary>Records the working video: a card a clip, as they are dealt.</summary>
@@ -99,8 +99,12 @@ namespace Tests
             return p;
         }
 
-        static void Unbuy(string product) => ((Dictionary<string, string>)typeof(UnityEngine.Purchasing.FakeStore)
-            .GetField("bought", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Remove(product);
+        /// <summary>The channel unpaid again for the other tests (the store's product and the engine's flag).</summary>
+        static void Unbuy(string product)
+        {
+            ((Dictionary<string, string>)typeof(UnityEngine.Purchasing.FakeStore).GetField("bought", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Remove(product);
+            Engine.MusicChannelPurchased = Engine.CookingChannelPurchased = false;
+        }
 
         [Fact]
         public void TheTutorialsVideoStepPublishesAGamingVideoThatPaysOnTheHud()
@@ -112,7 +116,7 @@ namespace Tests
             Assert.IsType<TutorialStateEstudiar>(Engine.Get().tutorial.actualTutorial);   // the video step is done
             p.Do("call UITutorial.ButtonPopupOK");
             p.Do("call UIRec.SetFastSpeed");
-            for (int i = 0; i < 400 && Video().status != VideoMaker.EState.Finish; i++) p.Do("wait 1");
+            for (int i = 0; i < 1200 && Video().status != VideoMaker.EState.Finish; i++) p.Do("wait 1");   // up to its four days
             Assert.True(Video().status == VideoMaker.EState.Finish, Video().status + " paused=" + Engine.Get().game_paused + " speed=" + Engine.Get().SpeedFactor + " tut=" + Engine.Get().tutorial.actualTutorial?.actualStep + " day=" + Engine.Get().current_day + " popup=" + UIController.instance.activePopup + " age=" + Video().data.Video_age);
             string shown = p.Do("wait 4") + p.Do("show");
             Assert.True(Video().data.Views > 0 && Video().data.Subscribers > 0);
@@ -159,7 +163,7 @@ namespace Tests
 
             // Once ended, the box shows the result for a while: its details screen.
             p.Do("call UIRec.SetFastSpeed");
-            WaitFor(p, VideoMaker.EState.Ended, 600);
+            WaitFor(p, VideoMaker.EState.Ended, 1200);
             p.Do("click " + VideoBox);
             p.Do("click Common/UISpawner/originalCircularPanel/30");
             string details = p.Do("wait 1") + p.Do("show");
@@ -242,6 +246,33 @@ namespace Tests
                 p.Quit();
             }
             finally { Unbuy(Purchaser.kProductIDNonConsumableCooking); }
+        }
+
+        [Fact]
+        public void TheMusicTutorialsVideoOfASongIsPublished()
+        {
+            try
+            {
+                GamePlayer p = NewBoughtChannel("Music", Purchaser.kProductIDNonConsumableMusic);
+                string options = Screens + "UIMusicCollection(Clone)/optionsPanel/";
+                // The music shelf's collection: a song, then a cover of it with the microphone, in rock.
+                foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "wait 2", "tap ObjectsLoaderChannel/musicChannelAnchor/MusicStudioRoom_0(Clone)/MusicShelf",
+                    "click Common/UISpawner/originalCircularPanel/0", "wait 4", "click " + Screens + "UIMusicCollection(Clone)/contentBox/scrollParent/videoEntryPrefab(Clone)/botonCrear",
+                    "click " + options + "box0", "click " + options + "instrumentBut", "click " + options + "instrument0", "click " + options + "genreBut",
+                    "click " + options + "genre0", "click " + options + "botonCrear", "wait 9" })
+                    p.Do(line);
+                Assert.IsType<VideoMakerMusic>(Video());
+                SetUpAndStart(p, "UICreativityMusic");
+                Record(p);
+                EditAndPublish(p);
+                p.Do("wait 2");
+                p.Do("call UITutorial.ButtonPopupOK");
+                Assert.IsType<TutorialStateEstudiar>(Engine.Get().tutorial.actualTutorial);   // the video step is done
+                p.Do("call UITutorial.ButtonPopupOK");
+                WaitFor(p, VideoMaker.EState.Comments, 60);
+                p.Quit();
+            }
+            finally { Unbuy(Purchaser.kProductIDNonConsumableMusic); }
         }
     }
 }
