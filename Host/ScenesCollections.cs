@@ -95,18 +95,13 @@ namespace Host
         static object FactoryItems() => new[] { "llibreta", "boli" }
             .Select(n => new ItemsAssigner.FactoryItem { name = n, go = UnityEngine.Resources.Load<UnityEngine.GameObject>("FactoryItems/" + n), quantity = 1 }).ToList();
 
-        static Obj Button(string name, string handler, params object[] parts) =>
-            O(name, new object[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")" }.Concat(parts).ToArray());
-        static Obj Label(string name) => O(name, "UnityEngine.UI.Text");
-        static Obj Picture(string name) => O(name, "UnityEngine.UI.Image");
-
         /// <summary>The consoles collection (the camera's zoom to the consoles shelf opens it): close, and the shop.</summary>
         static Obj ConsolesScreen() => Screen("UIClosetConsoles", "UIConsolesCollection",
             Button("closeButton", "UIConsolesCollection.OnButtonClose"), Button("shopButton", "UIConsolesCollection.OnButtonShop"));
 
         /// <summary>Selling a console, game, song, instrument or recipe: what it is, the price paid back, confirm or cancel.</summary>
-        static Obj SellScreen() => Screen("UISellItem", "UISellItem", Label("textSell"), Label("reward"), Label("initialCost"),
-            Picture("sellPhoto"), Picture("sellLogo"), Button("buttonSell", "UISellItem.ButtonConfirmSell"), Button("buttonCancel", "UISellItem.ButtonCancel"));
+        static Obj SellScreen() => Screen("UISellItem", "UISellItem", Text("textSell"), Text("reward"), Text("initialCost"),
+            Img("sellPhoto"), Img("sellLogo"), Button("buttonSell", "UISellItem.ButtonConfirmSell"), Button("buttonCancel", "UISellItem.ButtonCancel"));
 
         /// <summary>A dropdown (Scenes.Dropdown) whose changes call the handler.</summary>
         static Obj Dropdown(string name, string handler)
@@ -123,10 +118,10 @@ namespace Host
                     Dropdown("musicalStyleDropdown", "UIComposition.Check"),
                     O("melodySlider", "UnityEngine.UI.Slider").With("m_Min", 1f).With("m_Max", 10f).With("m_Whole", true),
                     O("rhythmSlider", "UnityEngine.UI.Slider").With("m_Min", 1f).With("m_Max", 10f).With("m_Whole", true),
-                    Picture("BackGroundSlider1"), Picture("BackGroundSlider2"),
+                    Img("BackGroundSlider1"), Img("BackGroundSlider2"),
                     Button("randomButton", "UIComposition.OnClickGenerateRandomName"), Button("crearButton", "UIComposition.StartThinking"),
                     Button("closeButton", "UIComposition.ButtonClose")),
-                Inactive(O("resultBox", Label("songNameText"), Picture("songImage"), Picture("musicalStyleImage"), Label("musicalStyleText"),
+                Inactive(O("resultBox", Text("songNameText"), Img("songImage"), Img("musicalStyleImage"), Text("musicalStyleText"),
                     Button("discardSongButton", "UIComposition.DiscardSong"), Button("saveSongButton", "UIComposition.SaveSong"))))
             .With("rateSong", Many(5, i => O("star" + i, "UnityEngine.UI.Image", "UnityEngine.Animator")))
             .With("imageGenere", Sprites("genre", 11));
@@ -134,11 +129,11 @@ namespace Host
         /// <summary>A band member's box of the concert planner: the member (disabled, selectable or selected) and the button that
         /// opens the list of owned instruments (one box cloned per instrument, its button picks it).</summary>
         static Obj BandBox(int i) => O("member" + i, "UIConcertCollaboratorBox", O("disabledBoxObject"), O("selectableBoxObject"),
-            O("selectedBoxObject", Label("nameText"), Picture("avatarImage"), Label("levelText"), Label("instrumentNameText"), Picture("instrumentImage"),
+            O("selectedBoxObject", Text("nameText"), Img("avatarImage"), Text("levelText"), Text("instrumentNameText"), Img("instrumentImage"),
                 Button("instrumentSelectButton", "UIConcertCollaboratorBox.ShowInstrumentsBox")),
             Inactive(O("instrumentsListBoxObject", O("contentInstrumentsBoxObject"), Button("closeButton", "UIConcertCollaboratorBox.HideInstrumentsBox"))))
-            .With("instrumentBoxPrefab", O("instrument", "UIConcertInstrumentBox", O("instrumentObject"), Picture("instrumentImage"), O("instrumentFavObject"),
-                Label("instrumentNameText"), Label("instrumentLevelText"), O("instrumentLevelSlider", "UnityEngine.UI.Slider"), O("instrumentSelectedObject"),
+            .With("instrumentBoxPrefab", O("instrument", "UIConcertInstrumentBox", O("instrumentObject"), Img("instrumentImage"), O("instrumentFavObject"),
+                Text("instrumentNameText"), Text("instrumentLevelText"), O("instrumentLevelSlider", "UnityEngine.UI.Slider"), O("instrumentSelectedObject"),
                 Button("instrumentButton", "UIConcertInstrumentBox.AddInstrument")));
 
         /// <summary>The concert planner (the door's "_door_create_concert"): step one the venue (tabs by ranking; its toggles),
@@ -148,11 +143,11 @@ namespace Host
         {
             Obj[] venues = Many(3, i => O("typeConcert" + i, "UnityEngine.UI.Toggle(onValueChanged=UIConcert.concertTypeSelected:" + i + ")"));
             return Screen("UIConcert", "UIConcert(paso1=@StepOneObject, paso2=@StepTwoObject)",
-                    O("StepOneObject", Label("TabTitle"), Picture("PlaceImage"), Label("MusicosText"), Label("AforoText"), Label("AlquilerText"),
+                    O("StepOneObject", Text("TabTitle"), Img("PlaceImage"), Text("MusicosText"), Text("AforoText"), Text("AlquilerText"),
                         Button("tabLeft", "UIConcert.LBClick"), Button("tabRight", "UIConcert.RBClick"),
                         Dropdown("musicSongGenreDropdown", "UIConcert.FiltroCancionPorGenero"), Dropdown("musicSongsDropdown", "UIConcert.CheckStepOne"),
                         Dropdown("dateDropdown", "UIConcert.CheckStepOne"), Dropdown("priceDropdown", "UIConcert.CheckStepOne"), Dropdown("preorderDropdown"),
-                        O("recConcertToggle", "UnityEngine.UI.Toggle"), Label("recConcertText"), Inactive(O("recHover")), Label("dificultadText"),
+                        O("recConcertToggle", "UnityEngine.UI.Toggle"), Text("recConcertText"), Inactive(O("recHover")), Text("dificultadText"),
                         O("dificulty1"), O("dificulty2"), O("dificulty3"), O("difficultySlider", "UnityEngine.UI.Slider"),
                         Button("nextButton", "UIConcert.Next"), Button("closeButton", "UIConcert.ButtonClose")),
                     Inactive(O("StepTwoObject", Button("createButton", "UIConcert.Next2"), Button("backButton", "UIConcert.Back"))),
@@ -165,12 +160,12 @@ namespace Host
 
         /// <summary>The concert's results (the minigame's end shows it): score, hits of each kind, chain and mark, next; then the
         /// tickets, subscribers and money, and ready, which goes home.</summary>
-        static Obj ConcertResultScreen() => Screen("UIConcertResult", "UIConcertResult", Label("titleConcert"), Label("nameConcertHall"), Label("nameTypeConcert"),
-                O("stepSkillsBox", Label("totalScoreText"), Label("chainText"), Picture("resultRankImage"), Button("nextStepButton", "UIConcertResult.Next")),
-                Inactive(O("stepEconomicBox", O("teloneroBox"), Label("subsResultText"), Label("resultTaquillaText"), Label("preOrderResultText"),
-                    Label("totalSellResultText"), Label("expenseResultText"), Label("ticketOfficeResultText"), Label("merchandisingResultText"),
-                    Label("totalResultText"), Button("readyButton", "UIConcertResult.ButtonClose"))))
-            .With("scoreMiniGameText", Many(5, i => Label("hits" + i))).With("listRankSprites", Sprites("mark", 8));
+        static Obj ConcertResultScreen() => Screen("UIConcertResult", "UIConcertResult", Text("titleConcert"), Text("nameConcertHall"), Text("nameTypeConcert"),
+                O("stepSkillsBox", Text("totalScoreText"), Text("chainText"), Img("resultRankImage"), Button("nextStepButton", "UIConcertResult.Next")),
+                Inactive(O("stepEconomicBox", O("teloneroBox"), Text("subsResultText"), Text("resultTaquillaText"), Text("preOrderResultText"),
+                    Text("totalSellResultText"), Text("expenseResultText"), Text("ticketOfficeResultText"), Text("merchandisingResultText"),
+                    Text("totalResultText"), Button("readyButton", "UIConcertResult.ButtonClose"))))
+            .With("scoreMiniGameText", Many(5, i => Text("hits" + i))).With("listRankSprites", Sprites("mark", 8));
 
         /// <summary>A note of the rhythm minigame (cloned along the track): its looks, normal and in a combo, held or not, and
         /// one arrow per direction (1 right, 2 left, 3 up, 4 down, 5 the action button).</summary>
@@ -185,9 +180,9 @@ namespace Host
         static Obj MiniGame() => O("MiniJuegoConcierto", "UnityEngine.Animator(runtimeAnimatorController=CuentaAtras<CuentaAtras;CuentaAtras>Inicializar)",
                 "MiniJuego(animaIntroController=@)", O("spawner"), O("pulsador"), O("linea"), O("cam", "UnityEngine.Camera"),
                 O("soundConcert", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")), O("clipMaker", "ClipMaker"),
-                Canvas("canvasMinigame", Inactive(O("canvasTutorial", Label("textTutorial"))),
-                    O("uiTopObject", Label("puntosTxt"), Label("aciertosSeguidosTxt"), O("barraDeTiempo", "UnityEngine.UI.Slider")),
-                    O("uiCenterObject", Label("contadorAtras"), O("feedbackTextAnim", "UnityEngine.Animator"), O("feedbackCircleAnim", "UnityEngine.Animator"),
+                Canvas("canvasMinigame", Inactive(O("canvasTutorial", Text("textTutorial"))),
+                    O("uiTopObject", Text("puntosTxt"), Text("aciertosSeguidosTxt"), O("barraDeTiempo", "UnityEngine.UI.Slider")),
+                    O("uiCenterObject", Text("contadorAtras"), O("feedbackTextAnim", "UnityEngine.Animator"), O("feedbackCircleAnim", "UnityEngine.Animator"),
                         O("estadoNormal")),
                     O("uiBottomObject", Pad("buttonLeft", HandlerButtonType.HBT_LEFT), Pad("buttonRight", HandlerButtonType.HBT_RIGHT),
                         Pad("buttonUp", HandlerButtonType.HBT_UP), Pad("buttonDown", HandlerButtonType.HBT_DOWN), Pad("buttonAction", HandlerButtonType.HBT_FIRE))))
@@ -221,14 +216,14 @@ namespace Host
 
         /// <summary>A song's box of the music collection (one cloned per owned song): its cover, name, stars, trend and licence
         /// views; create a video of it, sell it, and its licence window (open, renew, close).</summary>
-        static Obj SongBox(string name) => O(name, "UICollectionSongInfo", Picture("caratula"), Picture("genero"), Label("nombre"), Label("discografica"),
-                Label("trendValue"), Button("botonCrear", "UICollectionSongInfo.OnOK"), Button("sellButton", "UICollectionSongInfo.OpenSellMenu"),
-                O("conLicencia", Label("remainingViews"), Picture("remainingViewsBar")), O("sinLicencia"),
-                Inactive(O("licenciaWindow", Label("licenciaTitle"), Label("licenciaName"), Label("licenciaVisualizaciones"), Label("licenciaButtonText"),
-                    Picture("licenciaIcon"))),
+        static Obj SongBox(string name) => O(name, "UICollectionSongInfo", Img("caratula"), Img("genero"), Text("nombre"), Text("discografica"),
+                Text("trendValue"), Button("botonCrear", "UICollectionSongInfo.OnOK"), Button("sellButton", "UICollectionSongInfo.OpenSellMenu"),
+                O("conLicencia", Text("remainingViews"), Img("remainingViewsBar")), O("sinLicencia"),
+                Inactive(O("licenciaWindow", Text("licenciaTitle"), Text("licenciaName"), Text("licenciaVisualizaciones"), Text("licenciaButtonText"),
+                    Img("licenciaIcon"))),
                 Button("openLicenceGo", "UICollectionSongInfo.onClickOpenLicence"), Inactive(Button("renewLicenceGo", "UICollectionSongInfo.onClickRenoveLicence")),
                 Inactive(Button("closeLicenceGo", "UICollectionSongInfo.onClickCloseLicence")))
-            .With("stars", Many(5, i => Picture("star" + i))).With("trend", Many(3, i => O("trend" + i)))
+            .With("stars", Many(5, i => Img("star" + i))).With("trend", Many(3, i => O("trend" + i)))
             .With("licenseColors", new[] { UnityEngine.Color.green, UnityEngine.Color.yellow, UnityEngine.Color.red }).With("barviewColors", Sprites("bar", 3));
 
         /// <summary>A choice box of the song video's options (a video type, an owned instrument, a genre): picking it calls the
@@ -245,29 +240,29 @@ namespace Host
             Obj panel = O("optionsPanel", "UICollectionSongOptions(info=@info, botonCrear=@botonCrear)", SongBox("info"),
                     Button("botonCrear", "UICollectionSongOptions.ButtonSelectSong"),
                     Button("videotypeBut", "UICollectionSongOptions.OpenBox"), O("AnimVideoTypeBoxx", "UnityEngine.Animator"), O("inactiveSelect"),
-                    O("activeSelect", Picture("imageChosen"), Label("textChosen"), Label("numVideosOfSelected")),
+                    O("activeSelect", Img("imageChosen"), Text("textChosen"), Text("numVideosOfSelected")),
                     Button("instrumentBut", "UICollectionSongOptions.OpenInstrumentBox"), O("AnimInstrumentBoxx", "UnityEngine.Animator"),
-                    O("inactiveInstrumentSelect"), O("activeInstrumentSelect", Picture("imageChosenInstr"), Label("textChosenInstr"), Label("numVideosOfSelectedInstr")),
-                    Label("titleInstrument"),
+                    O("inactiveInstrumentSelect"), O("activeInstrumentSelect", Img("imageChosenInstr"), Text("textChosenInstr"), Text("numVideosOfSelectedInstr")),
+                    Text("titleInstrument"),
                     Button("genreBut", "UICollectionSongOptions.OpenGenreBox"), O("AnimGenreBoxx", "UnityEngine.Animator"), O("inactiveGenreSelect"),
-                    O("activeGenreSelect", Picture("imageChosenGenre"), Label("textChosenGenre"), Label("numVideosOfSelectedGenre")), Label("titleGenre"),
+                    O("activeGenreSelect", Img("imageChosenGenre"), Text("textChosenGenre"), Text("numVideosOfSelectedGenre")), Text("titleGenre"),
                     Inactive(O("colabPanel", Button("colabBut", "UICollectionSongOptions.OpenInstrumentColabBox"), O("AnimColabBoxx", "UnityEngine.Animator"),
-                        O("inactiveColabSelect"), O("activeColabSelect", Picture("imageChosenColab"), Label("textChosenColab"), Label("numVideosOfSelectedColab")),
-                        Label("titleColab"))),
+                        O("inactiveColabSelect"), O("activeColabSelect", Img("imageChosenColab"), Text("textChosenColab"), Text("numVideosOfSelectedColab")),
+                        Text("titleColab"))),
                     Inactive(O("colabBox")), Inactive(O("videoBox")), Inactive(O("instrumentBox")), Inactive(O("genreBox")))
                 .With("boxes", Many(5, i => O("type" + i, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionSongOptions.SelectVideoType:" + i + ")")))
-                .With("numberVideos", Many(5, i => Label("numVideos" + i))).With("lockets", Many(5, i => Picture("locket" + i)))
-                .With("selecteds", Many(5, i => O("selected" + i))).With("imageTypes", Many(5, i => Picture("imageType" + i)))
-                .With("textTypes", Many(5, i => Label("textType" + i))).With("veryGoods", Many(5, i => O("veryGood" + i))).With("goods", Many(5, i => O("good" + i)))
+                .With("numberVideos", Many(5, i => Text("numVideos" + i))).With("lockets", Many(5, i => Img("locket" + i)))
+                .With("selecteds", Many(5, i => O("selected" + i))).With("imageTypes", Many(5, i => Img("imageType" + i)))
+                .With("textTypes", Many(5, i => Text("textType" + i))).With("veryGoods", Many(5, i => O("veryGood" + i))).With("goods", Many(5, i => O("good" + i)))
                 .With("bads", Many(5, i => O("bad" + i)))
-                .With("focusBox", Many(5, i => O("focus" + i))).With("interrogationText", Many(5, i => Label("interrogation" + i)))
-                .With("filledImage", Many(5, i => Picture("filled" + i))).With("successBox", Many(5, i => O("success" + i))).With("failBox", Many(5, i => O("fail" + i)))
-                .With("videotypeText", Many(5, i => Label("videotype" + i)))
+                .With("focusBox", Many(5, i => O("focus" + i))).With("interrogationText", Many(5, i => Text("interrogation" + i)))
+                .With("filledImage", Many(5, i => Img("filled" + i))).With("successBox", Many(5, i => O("success" + i))).With("failBox", Many(5, i => O("fail" + i)))
+                .With("videotypeText", Many(5, i => Text("videotype" + i)))
                 .With("instrumentItems", Many(Instruments.Length, i => Choice("instrument" + i, "UIBoxInstrumentSelect",
-                    "UIBoxInstrumentSelect.onClickInstrument", O("selected"), Picture("icon"), Label("numText"), Label("instrumentText"), Picture("disabled"), Picture("iconFab"))))
+                    "UIBoxInstrumentSelect.onClickInstrument", O("selected"), Img("icon"), Text("numText"), Text("instrumentText"), Img("disabled"), Img("iconFab"))))
                 .With("colabInstruments", Many(Instruments.Length, i => Choice("colabInstrument" + i, "UIBoxInstrumentSelect", "UIBoxInstrumentSelect.onClickInstrument")))
                 .With("genreItems", Many(genres.Length, i => Choice(genres[i], "UIBoxMusicGenre", "UIBoxMusicGenre.onClickGenre",
-                    O("selected"), Picture("icon"), Label("numText"), Label("genreText"), Label("hoverText"), Picture("disabled"))))
+                    O("selected"), Img("icon"), Text("numText"), Text("genreText"), Text("hoverText"), Img("disabled"))))
                 .With("genreImages", Sprites("genre", genres.Length));
             return Inactive(panel);
         }
@@ -278,10 +273,6 @@ namespace Host
                 O("contentBox", O("scrollParent")), O("libraryPanel"), O("tabs"), Button("storeButton", "UISongsCollection.OnButtonStore"),
                 Button("closeButton", "UISongsCollection.OnButtonClose"), O("PADBox"), Inactive(O("renovarLicenciaPAD")), SongOptions(), Inactive(SongBox("songBox")))
             .With("tab", O("tab", "UnityEngine.UI.Button", O("highlight")));
-
-        /// <summary>n blank sprites (an array of art the code indexes).</summary>
-        static UnityEngine.Sprite[] Sprites(string name, int n) =>
-            Enumerable.Range(0, n).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder(name + i, typeof(UnityEngine.Sprite))).ToArray();
 
         static partial void AddCollections()
         {

@@ -1,0 +1,214 @@
+// Issue 11, the channels' collections (jobs 16-18): a Gaming player buys a console and a game, gets them, sees them on
+// the shelf and sells the console; a Music player (the channel marked bought, as the store stand-in never sells it)
+// composes a song, and organises a concert, plays its rhythm minigame and sees its result; and the rules these rest on.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DAO;
+using Host;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("engine")]
+    public class CollectionTests
+    {
+        const string Shop = "PC/monitorAnchor/MONITOR_0(Clone)/uiScaler/UIMonitorShop(Clone)/";
+        const string Screens = "Common/UIController/screenscontainer/";
+        const string GamingRoom = "ObjectsLoaderChannel/gamingChannelAnchor/CONSOLES_POSITIONER_HOUSE_0(Clone)/";
+
+        /// <summary>A new game of that channel in house 0, its first tutorial skipped (as by a player who has done it once).</summary>
+        static GamePlayer NewGame(string channel, string name = "Alex Tester", string channelName = null)
+        {
+            GamePlayer p = TestGame.NewYoutuberInHouse0(channel, name, out _, channelName, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("call UITutorial.SkipTutorial");
+            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            return p;
+        }
+
+        /// <summary>Runs a test as a Music player: the channel marked bought for it, unpaid again after.</summary>
+        static void AsMusicPlayer(System.Action test)
+        {
+            UnityEngine.Purchasing.FakeStore.MarkBought(Purchaser.kProductIDNonConsumableMusic);
+            try { test(); }
+            finally
+            {
+                ((Dictionary<string, string>)typeof(UnityEngine.Purchasing.FakeStore).GetField("bought", BindingFlags.NonPublic | BindingFlags.Static)
+                    .GetValue(null)).Remove(Purchaser.kProductIDNonConsumableMusic);
+            }
+        }
+
+        /// <summary>
+        /// Opens the parcels that are due, as the delivery box does once shown (DeliverySystem.ShowExpress, BoxPresent's
+        /// opening): the item's Complete call, then DeliverySystem.FinishDelivery. The box is the home part's and is not in
+        /// the houses yet.
+        /// </summary>
+        static void OpenParcels(GamePlayer p)
+        {
+            p.Do("wait 6");   // the delivery time, a fifth of a day
+            Engine e = Engine.Get();
+            MethodInfo item = typeof(DeliverySystem).GetMethod("GetItem", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (Delivery_data d in DeliveryDataDAO.GetNotDelivered())
+            {
+                var it = (DeliverySystem.Item)item.Invoke(e.deliverySystem, new object[] { d });
+                e.deliverySystem.currentItem = it;
+                if (it.type == DeliverySystem.Item.TYPE.CONSOLE) e.CompleteConsole();
+                if (it.type == DeliverySystem.Item.TYPE.GAME) e.CompleteGame();
+                if (it.type == DeliverySystem.Item.TYPE.SONG) e.CompleteSong();
+                if (it.type == DeliverySystem.Item.TYPE.INSTRUMENT)
+                {
+                    e.objectsLoader.GetInstrument((InstrumentDAO.Instrument)it.referenceInstrument);
+                    e.CompleteInstrument();
+                }
+                e.deliverySystem.FinishDelivery();
+                p.Do("wait 1");
+            }
+        }
+
+        [Fact]
+        public void GamingConsoleAndGameBoughtDeliveredShelvedAndTheConsoleSold()
+        {
+            GamePlayer p = NewGame("Gaming");
+            Engine e = Engine.Get();
+            e.AddMoney(1000, true);
+            p.Do("tap " + GamingRoom + "ConsolesCollection");
+            p.Do("click Common/UISpawner/originalCircularPanel/1");   // OA_Shop: the consoles' store
+            p.Do("wait 6");
+            p.Do("click " + Shop + "UIAllConsoles(Clone)/trConsolesContent/originalConsoleItemBox(Clone)/button");
+            p.Do("click " + Shop + "buttonHome");
+            p.Do("click " + Shop + "uiMain/stores/Games/icon");
+            p.Do("wait 1");
+            p.Do("click " + Shop + "UIAmazon(Clone)/trAmazingOnContent/game_box_2/boxDigital/button");
+            Assert.Equal(1100f - 299f - 50f, e.Money, 0);
+            p.Do("click " + Shop + "buttonClose");
+
+            OpenParcels(p);
+            TConsole console = UnityEngine.Object.FindObjectOfType<TConsole>();
+            Assert.Equal(GamingPlatformDAO.GamingPlatform.ConsoleB1G4, console.platform);
+            Assert.Equal("ConsoleB1G4", console.transform.parent.name);   // the anchor of the console in use
+            Assert.Equal(2, e.gamesShelf.GetInitializedGameBoxesNumber());
+            Assert.Contains("\"OA_Collection\"", p.Do("tap " + GamingRoom + "GamesCollection") + p.Do("show"));   // the games' shelf has boxes
+            p.Do("click Common/UISpawner/originalCircularPanel/-1");
+
+            p.Do("tap " + GamingRoom + "ConsolesCollection");
+            p.Do("click Common/UISpawner/originalCircularPanel/0");   // the collection: the camera zooms to the consoles' shelf
+            Assert.Contains(Screens + "UIClosetConsoles(Clone)/closeButton [Button]", p.Do("wait 3") + p.Do("show"));
+            p.Do("click " + Screens + "UIClosetConsoles(Clone)/closeButton");
+
+            p.Do("tap " + GamingRoom + "consolesActive/ConsoleB1G4/ConsoleB1G4(Clone)");
+            p.Do("click Common/UISpawner/originalCircularPanel/0");   // _sell
+            string sell = p.Do("wait 1") + p.Do("show");
+            Assert.Contains(Screens + "UISellItem(Clone)/reward [Text] \"$75\"", sell);
+            p.Do("click " + Screens + "UISellItem(Clone)/buttonSell");
+            Assert.Equal(751f + 75f, e.Money, 0);
+            Assert.False(console.gameObject.activeInHierarchy);
+            p.Quit();
+        }
+
+        [Fact]
+        public void MusicInstrumentBoughtAndPlacedThenASongComposedOnceTheTalentIsThere() => AsMusicPlayer(() =>
+        {
+            GamePlayer p = NewGame("Music", "Mia Tester");
+            Engine e = Engine.Get();
+            e.AddMoney(1000, true);
+            p.Do("tap PC");
+            p.Do("click Common/UISpawner/originalCircularPanel/123");   // OA_Shop
+            p.Do("wait 6");
+            p.Do("click " + Shop + "uiMain/stores/Instruments/icon");
+            p.Do("click " + Shop + "UIAllInstruments(Clone)/tabs/tab4/button");   // keyboards
+            p.Do("wait 1");
+            p.Do("click " + Shop + "UIAllInstruments(Clone)/trConsolesContent/originalConsoleItemBox(Clone)/button");
+            p.Do("click " + Shop + "buttonClose");
+            // The shop's music store (songs, licences, radios) is the daily part's and not in the shop yet: what it calls.
+            Assert.Equal(1100f - 150f, e.Money, 0);
+            Music_song song = MusicLibraryDAO.GetActiveSongs(e.current_day).Find(s => MusicSongsOwnedDAO.IsSongOwned((int)s.Id) == StoreDAO.PuchaseState.NotOwned);
+            e.purchaseSong(song);
+            e.purchaseLicenseUpgrade(MusicLibraryDAO.getRoyaltyData(2));
+            RadioDAO.subscribeToRadio(RadioDAO.GetActiveRadios(e.current_day)[0]);
+            Assert.Equal(950f - song.Price - 50f, e.Money, 1);
+            Assert.Equal(2, MusicLibraryDAO.getRoyaltyLevel());
+            Assert.Single(RadioDAO.getSubscribedRadios());
+
+            OpenParcels(p);
+            TGenericInstrument piano = UnityEngine.Object.FindObjectsOfType<TGenericInstrument>().Single(i => i.instrument == InstrumentDAO.Instrument.Piano2);
+            Assert.Equal("medium0", piano.transform.parent.name);
+            Assert.Equal(2, MusicLibraryDAO.GetOwnedSongs(0, -1, -1).Count);
+
+            const string C = Screens + "UIComposition(Clone)/settingsBox/";
+            string player = "Youtuber_Mia Tester/root_smr/root/spine";
+            Assert.DoesNotContain("_crear_composicion", p.Do("tap " + player) + p.Do("show"));
+            p.Do("click Common/UISpawner/originalCircularPanel/-1");
+            Assert.True(e.talentController.rankUp((int)TalentTree.TalentType.OriginalSong, true));   // as the talents screen does with a point
+            p.Do("tap " + player);
+            p.Do("click Common/UISpawner/originalCircularPanel/1");   // _crear_composicion
+            p.Do("wait 1");
+            p.Do("type " + C + "songNameInputField My Song");
+            p.Do("click " + C + "musicalStyleDropdown");
+            p.Do("click " + C + "musicalStyleDropdown/Dropdown List/Item 1: song_genre_rock");
+            p.Do("set " + C + "rhythmSlider 3");   // rock's melody 6 and rhythm 8 (the sliders run the other way)
+            p.Do("click " + C + "crearButton");
+            p.Do("call UIRec.SetFastSpeed");
+            Assert.Contains("resultBox/songNameText [Text] \"My Song\"", p.Do("wait 150") + p.Do("show"));
+            p.Do("click " + Screens + "UIComposition(Clone)/resultBox/saveSongButton");
+            Music_song composed = MusicLibraryDAO.GetOwnedSongs(0, -1, -1).Single(s => s.Composed == 1);
+            Assert.Equal("My Song", composed.Name);
+            Assert.Equal(10, composed.Rating);
+            p.Quit();
+        });
+
+        [Fact]
+        public void ConcertOrganisedAtTheDoorPlayedInTheHallWithItsResultThenHome() => AsMusicPlayer(() =>
+        {
+            GamePlayer p = NewGame("Music", "UPLAY", "NORVELIANS");   // the debug panel's save (its speed)
+            Engine e = Engine.Get();
+            e.AddMoney(1000, true);
+            // The story step that opens concerts (NarrativaMusic.Casa2_CrearConcierto, reached in the second house with 500
+            // subscribers) as its start does: completed, and its post tutorial started.
+            e.narrativa.CompletarPaso((int)NarrativaMusic.EPaso.Casa2_CrearConcierto);
+            e.tutorial.StartPostTutorial(TutorialManager.PostTutorial.CrearConcierto);
+            p.Do("tap FrontDoor");
+            p.Do("click Common/UISpawner/originalCircularPanel/6");   // _door_create_concert
+            p.Do("wait 2");
+            const string C = Screens + "UIConcert(Clone)/";
+            foreach (string line in new[] { "StepOneObject/musicSongGenreDropdown", "StepOneObject/musicSongGenreDropdown/Dropdown List/Item 1: song_genre_rock",
+                "StepOneObject/musicSongsDropdown", "StepOneObject/musicSongsDropdown/Dropdown List/Item 1: Song 1",
+                "StepOneObject/dateDropdown", "StepOneObject/dateDropdown/Dropdown List/Item 1: _concert_date_weeks",
+                "StepOneObject/priceDropdown", "StepOneObject/priceDropdown/Dropdown List/Item 1: $5", "StepOneObject/nextButton",
+                "member0/selectedBoxObject/instrumentSelectButton", "member0/instrumentsListBoxObject/contentInstrumentsBoxObject/instrument(Clone)/instrumentButton",
+                "StepTwoObject/createButton" })
+                p.Do("click " + C + line);
+            p.Do("type " + C + "paso3/nameConcertInputField Big Night");
+            p.Do("click " + C + "paso3/CreateButton2");
+            Assert.Equal(1100f - ConcertDAO.concertSalaPrice[0], e.Money, 0);
+            Assert.Contains("\"narrativa_crear_concierto_4\"", p.Do("wait 1") + p.Do("show"));
+            p.Do("call UITutorial.ButtonPopupOK");
+            Assert.True(e.tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.CrearConcierto));
+
+            // A week on (the debug panel's speed), the concert's day: dress at the closet, then out of the door to the hall.
+            p.Do("click DebugInfoManager/debugButton");
+            p.Do("gui x100");
+            for (int i = 0; i < 100 && GamePlayer.FindByPath(Screens + "UICloset(Clone)/buttonParty") == null; i++) p.Do("wait 1");
+            p.Do("click " + Screens + "UICloset(Clone)/buttonParty");
+            Assert.Contains("loadOperation finished Descarga: Sala_Conciertos_00", string.Concat(Enumerable.Range(0, 30).Select(i => p.Do("wait 1"))));
+            Assert.Equal(EPlayerStates.PS_PlayMusic, Game.instance.player[0].currentStateEnum);
+
+            // The rhythm minigame: any key ends its tutorial, its countdown starts the song; each note is pressed on its
+            // button (the arrow it shows) as it reaches the line, a second apart from the third second on.
+            p.Do("key Space");
+            string[] pads = { null, "buttonRight", "buttonLeft", "buttonUp", "buttonDown", "buttonAction" };
+            p.Do("wait 4");
+            for (int note = 0; note < 4; note++)
+            {
+                p.Do("click MiniJuegoConcierto(Clone)/canvasMinigame/uiBottomObject/" + pads[MiniJuego.instance.bolas[0].direccion]);
+                p.Do("wait 0.95");
+            }
+            Assert.Equal(4, MiniJuego.instance.perfect);
+            string result = p.Do("wait 2") + p.Do("show");
+            Assert.Contains(Screens + "UIConcertResult(Clone)/hits0 [Text] \"4\"", result);
+            Assert.Contains(Screens + "UIConcertResult(Clone)/nameConcertHall [Text] \"Big Night\"", result);
+            p.Do("click " + Screens + "UIConcertResult(Clone)/stepSkillsBox/nextStepButton");
+            Assert.Contains("loadOperation finished Descarga: habitacio_marc_house0", p.Do("click " + Screens + "UIConcertResult(Clone)/stepEconomicBox/readyButton") + p.Do("wait 8"));
+            p.Quit();
+        });
+    }
+}
