@@ -2,6 +2,7 @@
 // each, given by type name (resolved from Assembly-CSharp, then UnityEngine; a missing type is reported once
 // and skipped). See /work/shared/inventory/scenes.md for what each scene needs.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Host
 {
@@ -41,6 +42,15 @@ namespace Host
             O("toggle", "UnityEngine.UI.Toggle(onValueChanged=UICCPersonality.OnToggleChanged:" + i + ")"));
         static Obj ChannelCard(string channel) => O(channel, "UICCCanalesBox(channel=" + channel + ", button=@)", "UnityEngine.UI.Image",
             "UnityEngine.UI.Button(onClick=UICCCanalesBox.OnClick)", "UnityEngine.Animator", O("hoverText", "UnityEngine.UI.Text", "UnityEngine.Animator"));
+
+        // Plain UI pieces that every part's entries use: a text, an image, a button wired to its handler, blank sprites.
+        static Obj Text(string name) => O(name, "UnityEngine.UI.Text");
+        static Obj Img(string name) => O(name, "UnityEngine.UI.Image");
+        static Obj Button(string name, string handler, params object[] parts) =>
+            O(name, new object[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")" }.Concat(parts).ToArray());
+        /// <summary>n blank sprites (sprite arrays the code indexes).</summary>
+        static UnityEngine.Sprite[] Sprites(string name, int n) =>
+            Enumerable.Range(0, n).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder(name + i, typeof(UnityEngine.Sprite))).ToArray();
 
         /// <summary>The pause menu (UIController.ShowPause loads it from New_GUI/UIOptions/UIOptions): save, options and exit.</summary>
         static Obj PauseMenu() => Screen("UIOptions", "UnityEngine.Animator", "UIOptionsScreen",
