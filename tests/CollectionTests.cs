@@ -157,6 +157,26 @@ namespace Tests
         });
 
         [Fact]
+        public void TheMicrophoneIsNotForSaleAnInstrumentSellsForAQuarterAndLeavesTheRoom() => AsMusicPlayer(() =>
+        {
+            GamePlayer p = NewGame("Music", "Mia Tester");
+            Engine e = Engine.Get();
+            e.AddMoney(1000, true);
+            e.purchaseInstrument(InstrumentDAO.GetInstrument((long)InstrumentDAO.Instrument.Piano2));   // what the instruments' store calls
+            OpenParcels(p);
+            const string Room = "ObjectsLoaderChannel/musicChannelAnchor/MusicStudioRoom_0(Clone)/";
+            Assert.DoesNotContain("\"_sell\"", p.Do("tap " + Room + "anchorMicro/Micro1(Clone)") + p.Do("show"));
+            p.Do("tap " + Room + "medium0/Piano2(Clone)");
+            p.Do("click Common/UISpawner/originalCircularPanel/1001");   // _sell
+            Assert.Contains(Screens + "UISellItem(Clone)/reward [Text] \"$38\"", p.Do("wait 1") + p.Do("show"));
+            p.Do("click " + Screens + "UISellItem(Clone)/buttonSell");
+            Assert.Equal(1100f - 150f + 38f, e.Money, 0);
+            Assert.False(InstrumentDAO.IsInstrumentOwned((int)InstrumentDAO.Instrument.Piano2));
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<TGenericInstrument>(), i => i.instrument == InstrumentDAO.Instrument.Piano2);
+            p.Quit();
+        });
+
+        [Fact]
         public void ConcertOrganisedAtTheDoorPlayedInTheHallWithItsResultThenHome() => AsMusicPlayer(() =>
         {
             GamePlayer p = NewGame("Music", "UPLAY", "NORVELIANS");   // the debug panel's save (its speed)
@@ -183,6 +203,8 @@ namespace Tests
             Assert.Contains("\"narrativa_crear_concierto_4\"", p.Do("wait 1") + p.Do("show"));
             p.Do("call UITutorial.ButtonPopupOK");
             Assert.True(e.tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.CrearConcierto));
+            Assert.DoesNotContain("_door_create_concert", p.Do("tap FrontDoor") + p.Do("show"));   // one concert in 15 days
+            p.Do("click Common/UISpawner/originalCircularPanel/-1");
 
             // A week on (the debug panel's speed), the concert's day: dress at the closet, then out of the door to the hall.
             p.Do("click DebugInfoManager/debugButton");
