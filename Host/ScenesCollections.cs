@@ -1,7 +1,7 @@
 // The channels' collections (issue 11, jobs 16-18): the cover generator, the gaming room's shelf (game boxes, console
 // anchors, the consoles collection) and its consoles, the music room's shelf and instruments, their screens (consoles
-// collection, selling, songs collection, composing, the music video's creativity, the concert and its result) and the
-// concert halls.
+// collection, selling, songs collection and a song video's options, composing, the concert and its result) and the concert
+// halls with their rhythm minigame.
 using System.Linq;
 
 namespace Host
@@ -43,11 +43,11 @@ namespace Host
             room.Components[room.Components.IndexOf("GameShelfGaming")] = "GameShelfGaming(colliderFirstShelves=@GamesCollection, colliderSecondShelves=@ConsolesCollection)";
             room.Children.Add(O("boxesShelfParent", Many(4, i => Mesh("box" + i))));
             room.Children.Add(At(O("consolesRefs", Consoles.Select(c => O(c)).ToArray()), -3.4f, 1f, 1.2f));
-            room.Children.Add(At(O("consolesActive", Consoles.Select(c => O(c)).ToArray()), 0.5f, 0.5f, 3.4f));
+            room.Children.Add(At(O("consolesActive", Consoles.Select(c => O(c)).ToArray()), 0.9f, 0.5f, 3.2f));
             foreach (string spot in new[] { "consoleStartAction", "portableStartAction", "tabletStartAction" })
             {
-                room.Children.Add(At(O(spot), 0.5f, 0f, 2.6f));
-                room.Children.Add(At(O(spot + "Pasive"), 1.1f, 0f, 2.6f));
+                room.Children.Add(At(O(spot), 0.9f, 0f, 2.5f));
+                room.Children.Add(At(O(spot + "Pasive"), 0.3f, 0f, 2.5f));
             }
             room.Children.Add(Inactive(O("cameraConsolesAndMobile", "UnityEngine.Camera")));
             room.Children.Add(Inactive(O("cameraPortablesAndTablets", "UnityEngine.Camera")));
@@ -86,7 +86,7 @@ namespace Host
             room.Children.Add(At(Box(O("MusicShelf", "TMusicShelf", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1f, 2f, 0.5f), -3.4f, 0f, 1.2f)
                 .With("player", null));
             room.Components[room.Components.IndexOf("ObjectsLoaderMusic")] = "ObjectsLoaderMusic(instrumentStartActions=*, duetoSpot=@dueto)";
-            room.With("anchorsSmall", new[] { At(O("small0"), 0.5f, 0f, 3.4f) }).With("anchorsMedium", new[] { At(O("medium0"), -0.5f, 0f, 3.4f) })
+            room.With("anchorsSmall", new[] { At(O("small0"), 0.9f, 0f, 3.0f) }).With("anchorsMedium", new[] { At(O("medium0"), -0.4f, 0f, 2.9f) })
                 .With("anchorsBig", new[] { At(O("big0"), 3.2f, 0f, 3.4f) });
         }
 
