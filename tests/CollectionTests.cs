@@ -38,31 +38,19 @@ namespace Tests
             }
         }
 
-        /// <summary>
-        /// Opens the parcels that are due, as the delivery box does once shown (DeliverySystem.ShowExpress, BoxPresent's
-        /// opening): the item's Complete call, then DeliverySystem.FinishDelivery. The box is the home part's and is not in
-        /// the houses yet.
-        /// </summary>
+        /// <summary>Waits for each parcel (a fifth of a day, at the fast speed) and opens it: tap the box, OA_BoxOpen.</summary>
         static void OpenParcels(GamePlayer p)
         {
-            p.Do("wait 6");   // the delivery time, a fifth of a day
-            Engine e = Engine.Get();
-            MethodInfo item = typeof(DeliverySystem).GetMethod("GetItem", BindingFlags.NonPublic | BindingFlags.Instance);
-            foreach (Delivery_data d in DeliveryDataDAO.GetNotDelivered())
+            p.Do("call UIRec.SetFastSpeed");
+            while (DeliveryDataDAO.GetNotDelivered().Count > 0)
             {
-                var it = (DeliverySystem.Item)item.Invoke(e.deliverySystem, new object[] { d });
-                e.deliverySystem.currentItem = it;
-                if (it.type == DeliverySystem.Item.TYPE.CONSOLE) e.CompleteConsole();
-                if (it.type == DeliverySystem.Item.TYPE.GAME) e.CompleteGame();
-                if (it.type == DeliverySystem.Item.TYPE.SONG) e.CompleteSong();
-                if (it.type == DeliverySystem.Item.TYPE.INSTRUMENT)
-                {
-                    e.objectsLoader.GetInstrument((InstrumentDAO.Instrument)it.referenceInstrument);
-                    e.CompleteInstrument();
-                }
-                e.deliverySystem.FinishDelivery();
-                p.Do("wait 1");
+                for (int i = 0; i < 20 && !Engine.Get().deliverySystem.isShowing; i++) p.Do("wait 5");
+                Assert.True(Engine.Get().deliverySystem.isShowing, "no parcel came");
+                p.Do("tap Parcel/anim_box/box");
+                p.Do("click Common/UISpawner/originalCircularPanel/0");
+                p.Do("wait 4");
             }
+            p.Do("call UIRec.NormalSpeed");
         }
 
         [Fact]
