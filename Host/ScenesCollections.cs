@@ -90,11 +90,6 @@ namespace Host
                 .With("anchorsBig", new[] { At(O("big0"), 3.2f, 0f, 3.4f) });
         }
 
-        /// <summary>The items characters hold (ItemsAssigner's pool, by the names the code asks for: the notebook and pen of
-        /// composing), blank objects loaded when the house is built.</summary>
-        static object FactoryItems() => new[] { "llibreta", "boli" }
-            .Select(n => new ItemsAssigner.FactoryItem { name = n, go = UnityEngine.Resources.Load<UnityEngine.GameObject>("FactoryItems/" + n), quantity = 1 }).ToList();
-
         /// <summary>The consoles collection (the camera's zoom to the consoles shelf opens it): close, and the shop.</summary>
         static Obj ConsolesScreen() => Screen("UIClosetConsoles", "UIConsolesCollection",
             Button("closeButton", "UIConsolesCollection.OnButtonClose"), Button("shopButton", "UIConsolesCollection.OnButtonShop"));
@@ -200,7 +195,7 @@ namespace Host
             O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
             O("GamepadGUIController", "GamepadGUIController"),
             Common(),
-            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)FactoryItems),
+            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)HouseProps),
             O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
             O("GenerateYoutubers", "GenerateYoutubers"),
             O("CameraControllers", "CameraControllers", At(Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove"), "MainCamera"), 0f, 4.24f, -4.24f, 45f)
