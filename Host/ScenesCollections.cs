@@ -67,7 +67,7 @@ namespace Host
         /// <summary>An instrument: its first child holds the pose it takes on its anchor; its menu sells it.</summary>
         static Obj Instrument(string instrument) => Box(Mesh(instrument, "TGenericInstrument(instrument=" + instrument + ")", "OutlineObject", O("pose")), 0.6f, 1f, 0.6f)
             .With("player", null).With("trStart", null).With("trDuoPassive", null).With("goCameraWhenUsed", null).With("cameraWebRT", null)
-            .With("assignedPlaySeat", null);
+            .With("assignedPlaySeat", null).With("requiredPlaySeat", null);
 
         /// <summary>Adds the music room's parts to its prefab (ChannelRoom): the song boxes, a playing seat with its camera spots,
         /// the instrument anchors by size (the microphone's and the chroma's own), the duet's second seat, the cameras and the
@@ -269,9 +269,21 @@ namespace Host
                 Button("closeButton", "UISongsCollection.OnButtonClose"), O("PADBox"), Inactive(O("renovarLicenciaPAD")), SongOptions(), Inactive(SongBox("songBox")))
             .With("tab", O("tab", "UnityEngine.UI.Button", O("highlight")));
 
+        /// <summary>The recording setup of a music video (UIController.ShowCreativityScreen for the music channel): the video
+        /// part's setup (ScenesVideo.cs) with the chroma's list and its bonuses, and the marks of no chroma or no videoclip.</summary>
+        static Obj CreativityMusic()
+        {
+            Obj o = Creativity();
+            o.Name = "UICreativityMusic";
+            foreach (string field in new[] { "dropCroma", "textDropCromaScript", "textDropCromaActing" }) o.Values.Remove(field);
+            o.Children.AddRange(new[] { SetupDrop("dropCroma", "ChangedCroma"), Text("textDropCromaScript"), Text("textDropCromaActing"),
+                O("sinCroma"), Text("textoCroma"), Inactive(O("noVideoclip")) });
+            return o;
+        }
+
         static partial void AddCollections()
         {
-            Controllers["Animator/Bip Controller"] += ";think_idle<stand_think";   // composing: the notebook pose
+            Prefabs["New_GUI/Music/MusicCreativity/UICreativityMusic"] = CreativityMusic();
             // The concert's song: the story's first (MiniJuego.cancionNarrativa) or an owned song's, one of three per genre
             // (AudioCore2.GenerarCancion), the rock of the data's song.
             foreach (string song in new[] { "blues_1", "rock_1", "rock_2", "rock_3" }) Assets["Midis/" + song] = new UnityEngine.AudioClip { name = song, length = 8f };

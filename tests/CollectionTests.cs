@@ -53,12 +53,23 @@ namespace Tests
             p.Do("call UIRec.NormalSpeed");
         }
 
-        [Fact]
-        public void GamingConsoleAndGameBoughtDeliveredShelvedAndTheConsoleSold()
+        /// <summary>A video's recording setup (UIVideoCreativity): its three lists at their first option, Next and Start.</summary>
+        static void SetUpAndStart(GamePlayer p, string screen)
         {
-            GamePlayer p = NewGame("Gaming");
-            Engine e = Engine.Get();
-            e.AddMoney(1000, true);
+            string c = Screens + screen + "(Clone)/";
+            foreach (string[] drop in new[] { new[] { "dropResolution", "_video_resolution_1" }, new[] { "dropMicFilter", "_mic_filter_1" }, new[] { "dropMicRecording", "_mic_recording_1" } })
+            {
+                p.Do("click " + c + drop[0]);
+                p.Do("click " + c + drop[0] + "/Dropdown List/Item 1: " + drop[1]);
+            }
+            p.Do("click " + c + "buttonNext");
+            p.Do("click " + c + "goPopupName/buttonStart");
+        }
+
+        /// <summary>The consoles' shelf's shop: the console bought, then from the shop's home the games' store: Game 2 (the console's).</summary>
+        static void BuyConsoleAndItsGame(GamePlayer p)
+        {
+            Engine.Get().AddMoney(1000, true);
             p.Do("tap " + GamingRoom + "ConsolesCollection");
             p.Do("click Common/UISpawner/originalCircularPanel/1");   // OA_Shop: the consoles' store
             p.Do("wait 6");
@@ -67,8 +78,16 @@ namespace Tests
             p.Do("click " + Shop + "uiMain/stores/Games/icon");
             p.Do("wait 1");
             p.Do("click " + Shop + "UIAmazon(Clone)/trAmazingOnContent/game_box_2/boxDigital/button");
-            Assert.Equal(1100f - 299f - 50f, e.Money, 0);
             p.Do("click " + Shop + "buttonClose");
+        }
+
+        [Fact]
+        public void GamingConsoleAndGameBoughtDeliveredShelvedAndTheConsoleSold()
+        {
+            GamePlayer p = NewGame("Gaming");
+            Engine e = Engine.Get();
+            BuyConsoleAndItsGame(p);
+            Assert.Equal(1100f - 299f - 50f, e.Money, 0);
 
             OpenParcels(p);
             TConsole console = UnityEngine.Object.FindObjectOfType<TConsole>();
@@ -92,6 +111,46 @@ namespace Tests
             Assert.False(console.gameObject.activeInHierarchy);
             p.Quit();
         }
+
+        [Fact]
+        public void AGameOfTheConsoleIsPlayedOnIt()
+        {
+            GamePlayer p = NewGame("Gaming");
+            BuyConsoleAndItsGame(p);
+            OpenParcels(p);
+            p.Do("tap " + GamingRoom + "GamesCollection");
+            p.Do("click Common/UISpawner/originalCircularPanel/0");   // OA_Collection
+            p.Do("wait 4");
+            Assert.Contains("videoEntryPrefab(Clone)/nombre [Text] \"Game 2\"", p.Do("show"));   // the first box
+            p.Do("click " + Screens + "UIGameCollection(Clone)/contentBox/scrollParent/videoEntryPrefab(Clone)/botonCrear");
+            p.Do("click " + Screens + "UIGameCollection(Clone)/optionsPanel/botonCrear");
+            p.Do("wait 9");
+            SetUpAndStart(p, "UICreativity");
+            p.Do("wait 3");
+            Assert.Equal(EPlayerStates.PS_ConsoleUse, Game.instance.player[0].currentStateEnum);
+            Assert.Same(UnityEngine.Object.FindObjectOfType<TConsole>(), Game.instance.player[0].currentOrderQueue.targetObject);
+            p.Quit();
+        }
+
+        [Fact]
+        public void AMusicVideoOfAnOwnedSongIsPlayedOnTheInstrument() => AsMusicPlayer(() =>
+        {
+            GamePlayer p = NewGame("Music", "Mia Tester");
+            p.Do("tap ObjectsLoaderChannel/musicChannelAnchor/MusicStudioRoom_0(Clone)/MusicShelf");
+            p.Do("click Common/UISpawner/originalCircularPanel/0");   // _open_music_collection
+            p.Do("wait 2");
+            const string M = Screens + "UIMusicCollection(Clone)/";
+            Assert.Contains(M + "contentBox/scrollParent/songBox(Clone)/nombre [Text] \"Song 1\"", p.Do("show"));
+            p.Do("click " + M + "contentBox/scrollParent/songBox(Clone)/botonCrear");
+            foreach (string option in new[] { "type0", "instrumentBut", "instrument0", "genreBut", "Rock", "botonCrear" })   // a cover, the microphone, rock
+                p.Do("click " + M + "optionsPanel/" + option);
+            p.Do("wait 9");
+            SetUpAndStart(p, "UICreativityMusic");
+            p.Do("wait 5");
+            Assert.Equal(EPlayerStates.PS_PlayMusic, Game.instance.player[0].currentStateEnum);
+            Assert.Equal(InstrumentDAO.Instrument.Micro1, ((TGenericInstrument)Game.instance.player[0].currentOrderQueue.targetObject).instrument);
+            p.Quit();
+        });
 
         [Fact]
         public void MusicInstrumentBoughtAndPlacedThenASongComposedOnceTheTalentIsThere() => AsMusicPlayer(() =>
