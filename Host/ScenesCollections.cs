@@ -1,7 +1,7 @@
 // The channels' collections (issue 11, jobs 16-18): the cover generator, the gaming room's shelf (game boxes, console
 // anchors, the consoles collection) and its consoles, the music room's shelf and instruments, their screens (consoles
-// collection, selling, songs collection, composing, the music video's creativity, the concert and its result) and the
-// concert halls.
+// collection, selling, songs collection and a song video's options, composing, the concert and its result) and the concert
+// halls with their rhythm minigame.
 using System.Linq;
 
 namespace Host
@@ -11,16 +11,6 @@ namespace Host
         /// <summary>Other assets that Resources.Load gives (SceneBuilder.BuildPrefab): the songs' clips (blank sound of their
         /// length; the rhythm minigame reads its notes from Midis/CLIP_1 beside them).</summary>
         public static readonly System.Collections.Generic.Dictionary<string, UnityEngine.Object> Assets = new System.Collections.Generic.Dictionary<string, UnityEngine.Object>();
-
-        /// <summary>The object placed at (x, y, z) in its parent.</summary>
-        static Obj Spot(Obj o, float x, float y, float z) => o.With("m_LocalPosition", new UnityEngine.Vector3(x, y, z));
-
-        /// <summary>A box collider of that size whose base sits on the object's origin.</summary>
-        static Obj Solid(Obj o, float x, float y, float z)
-        {
-            o.Components.Add("UnityEngine.BoxCollider");
-            return o.With("center", new UnityEngine.Vector3(0f, y / 2f, 0f)).With("size", new UnityEngine.Vector3(x, y, z));
-        }
 
         /// <summary>A blank material (a renderer whose material the code reads or copies).</summary>
         static UnityEngine.Material[] Blank() => new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "blank" } };
@@ -41,7 +31,7 @@ namespace Host
 
         /// <summary>A console (ObjectsLoaderConsoles.CreateConsole loads Gaming/GamingPlatforms/NAME): its menu sells it; its
         /// renderer's size lays it on the shelf.</summary>
-        static Obj Console(string platform) => Solid(Mesh(platform, "TConsole(platform=" + platform + ")", "OutlineObject"), 0.5f, 0.3f, 0.4f)
+        static Obj Console(string platform) => Box(Mesh(platform, "TConsole(platform=" + platform + ")", "OutlineObject"), 0.5f, 0.3f, 0.4f)
             .With("associatedTelevision", null).With("player", null).With("trStart", null).With("trDuoPassive", null).With("goCameraWhenUsed", null).With("cameraWebRT", null);
 
         /// <summary>Adds the collections' parts to the gaming room prefab (ChannelRoom): the game boxes (GameShelf fills one
@@ -52,21 +42,21 @@ namespace Host
             room.Components[room.Components.IndexOf("ObjectsLoaderConsoles")] = "ObjectsLoaderConsoles(shelfConsoles=@consolesRefs)";
             room.Components[room.Components.IndexOf("GameShelfGaming")] = "GameShelfGaming(colliderFirstShelves=@GamesCollection, colliderSecondShelves=@ConsolesCollection)";
             room.Children.Add(O("boxesShelfParent", Many(4, i => Mesh("box" + i))));
-            room.Children.Add(Spot(O("consolesRefs", Consoles.Select(c => O(c)).ToArray()), -3.4f, 1f, 1.2f));
-            room.Children.Add(Spot(O("consolesActive", Consoles.Select(c => O(c)).ToArray()), 0.5f, 0.5f, 3.4f));
+            room.Children.Add(At(O("consolesRefs", Consoles.Select(c => O(c)).ToArray()), -3.4f, 1f, 1.2f));
+            room.Children.Add(At(O("consolesActive", Consoles.Select(c => O(c)).ToArray()), 0.9f, 0.5f, 3.2f));
             foreach (string spot in new[] { "consoleStartAction", "portableStartAction", "tabletStartAction" })
             {
-                room.Children.Add(Spot(O(spot), 0.5f, 0f, 2.6f));
-                room.Children.Add(Spot(O(spot + "Pasive"), 1.1f, 0f, 2.6f));
+                room.Children.Add(At(O(spot), 0.9f, 0f, 2.5f));
+                room.Children.Add(At(O(spot + "Pasive"), 0.3f, 0f, 2.5f));
             }
             room.Children.Add(Inactive(O("cameraConsolesAndMobile", "UnityEngine.Camera")));
             room.Children.Add(Inactive(O("cameraPortablesAndTablets", "UnityEngine.Camera")));
             room.Children.Add(Inactive(O("webCameraConsolesAndMobile", "UnityEngine.Camera", "CameraWebCamRealtimeRT")));
             room.Children.Add(Inactive(O("webCameraPortablesAndTablets", "UnityEngine.Camera", "CameraWebCamRealtimeRT")));
             room.Children.Add(Inactive(O("movingCamera", "UnityEngine.Camera")));
-            room.Children.Add(Spot(O("endFirstCameraTransform"), -2f, 1.5f, 1f));
-            room.Children.Add(Spot(O("endSecondCameraTransform"), -3.4f, 1.5f, 0f));
-            room.Children.Add(Spot(Solid(O("ConsolesCollection", "TCollectionConsoles", "OutlineObject", Spot(O("trStart"), 0f, 0f, -1f)), 1f, 2f, 0.5f), -3.4f, 0f, 1.2f)
+            room.Children.Add(At(O("endFirstCameraTransform"), -2f, 1.5f, 1f));
+            room.Children.Add(At(O("endSecondCameraTransform"), -3.4f, 1.5f, 0f));
+            room.Children.Add(At(Box(O("ConsolesCollection", "TCollectionConsoles", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1f, 2f, 0.5f), -3.4f, 0f, 1.2f)
                 .With("player", null));
         }
 
@@ -75,7 +65,7 @@ namespace Host
         static readonly string[] Instruments = { "Micro1", "Piano2" };
 
         /// <summary>An instrument: its first child holds the pose it takes on its anchor; its menu sells it.</summary>
-        static Obj Instrument(string instrument) => Solid(Mesh(instrument, "TGenericInstrument(instrument=" + instrument + ")", "OutlineObject", O("pose")), 0.6f, 1f, 0.6f)
+        static Obj Instrument(string instrument) => Box(Mesh(instrument, "TGenericInstrument(instrument=" + instrument + ")", "OutlineObject", O("pose")), 0.6f, 1f, 0.6f)
             .With("player", null).With("trStart", null).With("trDuoPassive", null).With("goCameraWhenUsed", null).With("cameraWebRT", null)
             .With("assignedPlaySeat", null).With("requiredPlaySeat", null);
 
@@ -85,26 +75,20 @@ namespace Host
         static void MusicRoom(Obj room)
         {
             room.Children.Add(O("boxesShelfParent", Many(4, i => Mesh("box" + i))));
-            room.Children.Add(Spot(O("seat0", "ObjectsLoaderMusic_SeatDefinition(positionActive=@positionActive)", O("positionActive"),
+            room.Children.Add(At(O("seat0", "ObjectsLoaderMusic_SeatDefinition(positionActive=@positionActive)", O("positionActive"),
                 O("cameraPositionSmallInstruments"), O("cameraPositionBigInstruments")), 0.5f, 0f, 2.6f).With("positionPasive", null).With("isBeingUsed", null));
-            room.Children.Add(Spot(O("dueto", "ObjectsLoaderMusic_PasiveSeat", O("actionPosition"), O("taburete"), O("peana"), O("anchorMedium"), O("anchorBig"),
+            room.Children.Add(At(O("dueto", "ObjectsLoaderMusic_PasiveSeat", O("actionPosition"), O("taburete"), O("peana"), O("anchorMedium"), O("anchorBig"),
                 O("cameraPositionSmallInstruments"), O("cameraPositionBigInstruments")), 1.2f, 0f, 2.6f));
-            room.Children.Add(Spot(O("anchorMicro"), -1.6f, 0f, 3.4f));
-            room.Children.Add(Spot(O("anchorCroma"), -2.6f, 0f, 3.4f));
+            room.Children.Add(At(O("anchorMicro"), -1.6f, 0f, 3.4f));
+            room.Children.Add(At(O("anchorCroma"), -2.6f, 0f, 3.4f));
             room.Children.Add(Inactive(O("cameraInstrument", "UnityEngine.Camera")));
             room.Children.Add(Inactive(O("webCameraInstrument", "UnityEngine.Camera", "CameraWebCamRealtimeRT")));
-            room.Children.Add(Spot(Solid(O("MusicShelf", "TMusicShelf", "OutlineObject", Spot(O("trStart"), 0f, 0f, -1f)), 1f, 2f, 0.5f), -3.4f, 0f, 1.2f)
+            room.Children.Add(At(Box(O("MusicShelf", "TMusicShelf", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1f, 2f, 0.5f), -3.4f, 0f, 1.2f)
                 .With("player", null));
             room.Components[room.Components.IndexOf("ObjectsLoaderMusic")] = "ObjectsLoaderMusic(instrumentStartActions=*, duetoSpot=@dueto)";
-            room.With("anchorsSmall", new[] { Spot(O("small0"), 0.5f, 0f, 3.4f) }).With("anchorsMedium", new[] { Spot(O("medium0"), -0.5f, 0f, 3.4f) })
-                .With("anchorsBig", new[] { Spot(O("big0"), 3.2f, 0f, 3.4f) });
+            room.With("anchorsSmall", new[] { At(O("small0"), 0.9f, 0f, 3.0f) }).With("anchorsMedium", new[] { At(O("medium0"), -0.4f, 0f, 2.9f) })
+                .With("anchorsBig", new[] { At(O("big0"), 3.2f, 0f, 3.4f) });
         }
-
-        /// <summary>The items characters hold (ItemsAssigner's pool, by the names the code asks for: the notebook and pen of
-        /// composing), blank objects loaded when the house is built.</summary>
-        static object FactoryItems() => new[] { "llibreta", "boli" }
-            .Select(n => new ItemsAssigner.FactoryItem { name = n, go = UnityEngine.Resources.Load<UnityEngine.GameObject>("FactoryItems/" + n), quantity = 1 }).ToList();
-
 
         /// <summary>The consoles collection (the camera's zoom to the consoles shelf opens it): close, and the shop.</summary>
         static Obj ConsolesScreen() => Screen("UIClosetConsoles", "UIConsolesCollection",
@@ -211,23 +195,95 @@ namespace Host
             O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
             O("GamepadGUIController", "GamepadGUIController"),
             Common(),
-            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)FactoryItems),
+            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)HouseProps),
             O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
             O("GenerateYoutubers", "GenerateYoutubers"),
-            O("CameraControllers", "CameraControllers", Tagged(Spot(O("mainCamera", "UnityEngine.Camera", "CameraMove"), 0f, 4.24f, -4.24f)
-                .With("m_LocalRotation", UnityEngine.Quaternion.Euler(45f, 0f, 0f)).With("target", null), "MainCamera")),
+            O("CameraControllers", "CameraControllers", At(Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove"), "MainCamera"), 0f, 4.24f, -4.24f, 45f)
+                .With("target", null)).With("ActiveCamera", null).With("PreviousCamera", null),
             O("ObjectsLoaderMusic", "ObjectsLoaderMusic").With("duetoSpot", null),
             O("Concierto", "Concierto", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"),
                     O("peoplePublicContainer"), O("peopleFriendsContainer"),
-                    O("instrumentSpotsContainer", Spot(O("spot0", "ConciertoInstrumentosSpot", O("spotSmall"), O("spotMedium"), O("spotBig"),
+                    O("instrumentSpotsContainer", At(O("spot0", "ConciertoInstrumentosSpot", O("spotSmall"), O("spotMedium"), O("spotBig"),
                         O("actionSmall"), O("actionMedium"), O("actionBig"), Inactive(O("taburete")), Inactive(O("mediumStand"))), 0f, 0f, 2f)),
                     Inactive(O("camerasAnimator", "UnityEngine.Animator", O("firstConcertCamera", "UnityEngine.Camera"))))
                 .With("minigameMusica", MiniGame()),
         };
 
+        /// <summary>A song's box of the music collection (one cloned per owned song): its cover, name, stars, trend and licence
+        /// views; create a video of it, sell it, and its licence window (open, renew, close).</summary>
+        static Obj SongBox(string name) => O(name, "UICollectionSongInfo", Img("caratula"), Img("genero"), Text("nombre"), Text("discografica"),
+                Text("trendValue"), Button("botonCrear", "UICollectionSongInfo.OnOK"), Button("sellButton", "UICollectionSongInfo.OpenSellMenu"),
+                O("conLicencia", Text("remainingViews"), Img("remainingViewsBar")), O("sinLicencia"),
+                Inactive(O("licenciaWindow", Text("licenciaTitle"), Text("licenciaName"), Text("licenciaVisualizaciones"), Text("licenciaButtonText"),
+                    Img("licenciaIcon"))),
+                Button("openLicenceGo", "UICollectionSongInfo.onClickOpenLicence"), Inactive(Button("renewLicenceGo", "UICollectionSongInfo.onClickRenoveLicence")),
+                Inactive(Button("closeLicenceGo", "UICollectionSongInfo.onClickCloseLicence")))
+            .With("stars", Many(5, i => Img("star" + i))).With("trend", Many(3, i => O("trend" + i)))
+            .With("licenseColors", new[] { UnityEngine.Color.green, UnityEngine.Color.yellow, UnityEngine.Color.red }).With("barviewColors", Sprites("bar", 3));
+
+        /// <summary>A choice box of the song video's options (a video type, an owned instrument, a genre): picking it calls the
+        /// handler.</summary>
+        static Obj Choice(string name, string component, string handler, params object[] parts) =>
+            O(name, new object[] { component, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")" }.Concat(parts).ToArray());
+
+        /// <summary>The options of a song's video (UICollectionSongOptions, the box's create opens it): the video type (cover,
+        /// original song, lesson, videoclip, duet: each box locked by its talent), the instrument (one box per owned one), the
+        /// genre, the duet's partner, the last videos' results, and create.</summary>
+        static Obj SongOptions()
+        {
+            string[] genres = System.Enum.GetNames(typeof(MusicLibraryDAO.MusicSongGenre));
+            Obj panel = O("optionsPanel", "UICollectionSongOptions(info=@info, botonCrear=@botonCrear)", SongBox("info"),
+                    Button("botonCrear", "UICollectionSongOptions.ButtonSelectSong"),
+                    Button("videotypeBut", "UICollectionSongOptions.OpenBox"), O("AnimVideoTypeBoxx", "UnityEngine.Animator"), O("inactiveSelect"),
+                    O("activeSelect", Img("imageChosen"), Text("textChosen"), Text("numVideosOfSelected")),
+                    Button("instrumentBut", "UICollectionSongOptions.OpenInstrumentBox"), O("AnimInstrumentBoxx", "UnityEngine.Animator"),
+                    O("inactiveInstrumentSelect"), O("activeInstrumentSelect", Img("imageChosenInstr"), Text("textChosenInstr"), Text("numVideosOfSelectedInstr")),
+                    Text("titleInstrument"),
+                    Button("genreBut", "UICollectionSongOptions.OpenGenreBox"), O("AnimGenreBoxx", "UnityEngine.Animator"), O("inactiveGenreSelect"),
+                    O("activeGenreSelect", Img("imageChosenGenre"), Text("textChosenGenre"), Text("numVideosOfSelectedGenre")), Text("titleGenre"),
+                    Inactive(O("colabPanel", Button("colabBut", "UICollectionSongOptions.OpenInstrumentColabBox"), O("AnimColabBoxx", "UnityEngine.Animator"),
+                        O("inactiveColabSelect"), O("activeColabSelect", Img("imageChosenColab"), Text("textChosenColab"), Text("numVideosOfSelectedColab")),
+                        Text("titleColab"))),
+                    Inactive(O("colabBox")), Inactive(O("videoBox")), Inactive(O("instrumentBox")), Inactive(O("genreBox")))
+                .With("boxes", Many(5, i => O("type" + i, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionSongOptions.SelectVideoType:" + i + ")")))
+                .With("numberVideos", Many(5, i => Text("numVideos" + i))).With("lockets", Many(5, i => Img("locket" + i)))
+                .With("selecteds", Many(5, i => O("selected" + i))).With("imageTypes", Many(5, i => Img("imageType" + i)))
+                .With("textTypes", Many(5, i => Text("textType" + i))).With("veryGoods", Many(5, i => O("veryGood" + i))).With("goods", Many(5, i => O("good" + i)))
+                .With("bads", Many(5, i => O("bad" + i)))
+                .With("focusBox", Many(5, i => O("focus" + i))).With("interrogationText", Many(5, i => Text("interrogation" + i)))
+                .With("filledImage", Many(5, i => Img("filled" + i))).With("successBox", Many(5, i => O("success" + i))).With("failBox", Many(5, i => O("fail" + i)))
+                .With("videotypeText", Many(5, i => Text("videotype" + i)))
+                .With("instrumentItems", Many(Instruments.Length, i => Choice("instrument" + i, "UIBoxInstrumentSelect",
+                    "UIBoxInstrumentSelect.onClickInstrument", O("selected"), Img("icon"), Text("numText"), Text("instrumentText"), Img("disabled"), Img("iconFab"))))
+                .With("colabInstruments", Many(Instruments.Length, i => Choice("colabInstrument" + i, "UIBoxInstrumentSelect", "UIBoxInstrumentSelect.onClickInstrument")))
+                .With("genreItems", Many(genres.Length, i => Choice(genres[i], "UIBoxMusicGenre", "UIBoxMusicGenre.onClickGenre",
+                    O("selected"), Img("icon"), Text("numText"), Text("genreText"), Text("hoverText"), Img("disabled"))))
+                .With("genreImages", Sprites("genre", genres.Length));
+            return Inactive(panel);
+        }
+
+        /// <summary>The music collection (the music shelf's "_open_music_collection"): a tab of song boxes, the store, close, and
+        /// the options of the song picked for a video.</summary>
+        static Obj MusicCollectionScreen() => Screen("UIMusicCollection", "UISongsCollection(videoEntryPrefab=@songBox)", O("loadingBox"),
+                O("contentBox", O("scrollParent")), O("libraryPanel"), O("tabs"), Button("storeButton", "UISongsCollection.OnButtonStore"),
+                Button("closeButton", "UISongsCollection.OnButtonClose"), O("PADBox"), Inactive(O("renovarLicenciaPAD")), SongOptions(), Inactive(SongBox("songBox")))
+            .With("tab", O("tab", "UnityEngine.UI.Button", O("highlight")));
+
+        /// <summary>The recording setup of a music video (UIController.ShowCreativityScreen for the music channel): the video
+        /// part's setup (ScenesVideo.cs) with the chroma's list and its bonuses, and the marks of no chroma or no videoclip.</summary>
+        static Obj CreativityMusic()
+        {
+            Obj o = Creativity();
+            o.Name = "UICreativityMusic";
+            foreach (string field in new[] { "dropCroma", "textDropCromaScript", "textDropCromaActing" }) o.Values.Remove(field);
+            o.Children.AddRange(new[] { SetupDrop("dropCroma", "ChangedCroma"), Text("textDropCromaScript"), Text("textDropCromaActing"),
+                O("sinCroma"), Text("textoCroma"), Inactive(O("noVideoclip")) });
+            return o;
+        }
 
         static partial void AddCollections()
         {
+            Prefabs["New_GUI/Music/MusicCreativity/UICreativityMusic"] = CreativityMusic();
             // The concert's song: the story's first (MiniJuego.cancionNarrativa) or an owned song's, one of three per genre
             // (AudioCore2.GenerarCancion), the rock of the data's song.
             foreach (string song in new[] { "blues_1", "rock_1", "rock_2", "rock_3" }) Assets["Midis/" + song] = new UnityEngine.AudioClip { name = song, length = 8f };
@@ -235,6 +291,7 @@ namespace Host
             Prefabs["New_GUI/Music/MusicConcert/UIConcert"] = ConcertScreen();
             Prefabs["New_GUI/Music/MusicConcert/UIConcertResult"] = ConcertResultScreen();
             Prefabs["New_GUI/Music/MusicComposicion/UIComposition"] = CompositionScreen();
+            Prefabs["New_GUI/Music/MusicLibrary/UIMusicCollection"] = MusicCollectionScreen();
             Prefabs["New_GUI/UIClosetConsoles/UIClosetConsoles"] = ConsolesScreen();
             Prefabs["New_GUI/UISellItem/UISellItem"] = SellScreen();
             Prefabs["Prefabs/GameCaratulaGenerator"] = CoverGenerator();
