@@ -149,37 +149,6 @@ namespace Host
             O("buttonPromo3", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIPromocionar.onButtonPromo:2)"),
             O("buttonClose", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIPromocionar.OnButtonClose)"));
 
-        /// <summary>A song's box in the music collection (UICollectionSongInfo: five rating stars, three trend arrows, its licence
-        /// colours and bars, its record button).</summary>
-        static Obj SongInfo(string name) => Arrays(Arrays(O(name, "UICollectionSongInfo",
-                O("botonCrear", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionSongInfo.OnOK)")), typeof(UICollectionSongInfo), 5, "stars"),
-            typeof(UICollectionSongInfo), 3, "trend").With("licenseColors", new UnityEngine.Color[3]).With("barviewColors", Sprites("bar", 3));
-
-        /// <summary>An instrument or genre choice of the music options (UIBoxInstrumentSelect / UIBoxMusicGenre), its click picking it.</summary>
-        static Obj InstrumentChoice(string name) => Arrays(O(name, "UnityEngine.UI.Image", "UIBoxInstrumentSelect",
-            "UnityEngine.UI.Button(onClick=UIBoxInstrumentSelect.onClickInstrument)"), typeof(UIBoxInstrumentSelect), 5, "calidad").With("colorAdecuation", new UnityEngine.Color32[6]);
-        static Obj GenreChoice(string name) => O(name, "UnityEngine.UI.Image", "UIBoxMusicGenre", "UnityEngine.UI.Button(onClick=UIBoxMusicGenre.onClickGenre)");
-
-        /// <summary>The music collection (UISongsCollection, the music shelf's): the owned songs' boxes, and the options where a
-        /// video type (five, UICollectionSongOptions' order), an instrument (one box per owned one) and a genre (one a genre) are
-        /// picked before the song is chosen.</summary>
-        static Obj MusicCollection()
-        {
-            int genres = System.Enum.GetValues(typeof(MusicLibraryDAO.MusicSongGenre)).Length;
-            Obj options = O("optionsPanel", "UICollectionSongOptions", SongInfo("info"),
-                O("botonCrear", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionSongOptions.ButtonSelectSong)"),
-                O("videotypeBut", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionSongOptions.OpenBox)"),
-                O("instrumentBut", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionSongOptions.OpenInstrumentBox)"),
-                O("genreBut", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionSongOptions.OpenGenreBox)"));
-            Arrays(options, typeof(UICollectionSongOptions), 5, "numberVideos", "lockets", "selecteds", "veryGoods", "goods", "bads", "imageTypes", "textTypes");
-            Arrays(options, typeof(UICollectionSongOptions), 3, "focusBox", "interrogationText", "filledImage", "successBox", "failBox", "videotypeText");
-            options.With("boxes", Many(5, i => O("box" + i, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionSongOptions.SelectVideoType:" + i + ")")))
-                .With("instrumentItems", Many(4, i => InstrumentChoice("instrument" + i))).With("colabInstruments", Many(4, i => InstrumentChoice("colabInstrument" + i)))
-                .With("genreItems", Many(genres, i => GenreChoice("genre" + i))).With("genreImages", Sprites("genre", genres));
-            return Screen("UIMusicCollection", "UISongsCollection", O("tabs"), Inactive(O("tab", O("selected"))), Inactive(SongInfo("videoEntryPrefab")),
-                O("loadingBox"), O("contentBox", O("scrollParent")), O("libraryPanel"), Inactive(options));
-        }
-
         static partial void AddVideo()
         {
             HouseObjects.Add(VideoSteps());
@@ -189,13 +158,6 @@ namespace Host
             Controllers["Animator/Bip Controller"] += ";think_idle<stand_think;sit_idle<sit;playing_pc<play_pc;record_vlog<vlog";
             Prefabs["New_GUI/UIClosetGames/UIGameCollection"] = GamesCollection();
             Prefabs["New_GUI/UICreativity/UICreativity"] = Creativity();
-            // The music videos' recording setup: the gaming one with the chroma list (and its notices).
-            Obj music = Creativity();
-            music.Name = "UICreativityMusic";
-            music.Children.Add(SetupDrop("dropCroma", "ChangedCroma"));
-            music.Values.Remove("dropCroma"); music.Values.Remove("textDropCromaScript"); music.Values.Remove("textDropCromaActing");
-            Prefabs["New_GUI/Music/MusicCreativity/UICreativityMusic"] = music;
-            Prefabs["New_GUI/Music/MusicLibrary/UIMusicCollection"] = MusicCollection();
             Prefabs["New_GUI/UIVideoCardsGame/UIVideoCardsGame"] = CardsGame();
             Prefabs["New_GUI/UIcreateVideo/UICreateVideo"] = Editor();
             Prefabs["New_GUI/UIResultadoVideo/UIResultadoVideo"] = Result();

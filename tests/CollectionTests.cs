@@ -133,26 +133,6 @@ namespace Tests
         }
 
         [Fact]
-        public void AMusicVideoOfAnOwnedSongIsPlayedOnTheInstrument() => AsMusicPlayer(() =>
-        {
-            GamePlayer p = NewGame("Music", "Mia Tester");
-            p.Do("tap ObjectsLoaderChannel/musicChannelAnchor/MusicStudioRoom_0(Clone)/MusicShelf");
-            p.Do("click Common/UISpawner/originalCircularPanel/0");   // _open_music_collection
-            p.Do("wait 2");
-            const string M = Screens + "UIMusicCollection(Clone)/";
-            Assert.Contains(M + "contentBox/scrollParent/songBox(Clone)/nombre [Text] \"Song 1\"", p.Do("show"));
-            p.Do("click " + M + "contentBox/scrollParent/songBox(Clone)/botonCrear");
-            foreach (string option in new[] { "type0", "instrumentBut", "instrument0", "genreBut", "Rock", "botonCrear" })   // a cover, the microphone, rock
-                p.Do("click " + M + "optionsPanel/" + option);
-            p.Do("wait 9");
-            SetUpAndStart(p, "UICreativityMusic");
-            p.Do("wait 5");
-            Assert.Equal(EPlayerStates.PS_PlayMusic, Game.instance.player[0].currentStateEnum);
-            Assert.Equal(InstrumentDAO.Instrument.Micro1, ((TGenericInstrument)Game.instance.player[0].currentOrderQueue.targetObject).instrument);
-            p.Quit();
-        });
-
-        [Fact]
         public void MusicInstrumentBoughtAndPlacedThenASongComposedOnceTheTalentIsThere() => AsMusicPlayer(() =>
         {
             GamePlayer p = NewGame("Music", "Mia Tester");

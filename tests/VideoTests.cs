@@ -257,9 +257,9 @@ namespace Tests
                 string options = Screens + "UIMusicCollection(Clone)/optionsPanel/";
                 // The music shelf's collection: a song, then a cover of it with the microphone, in rock.
                 foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "wait 2", "tap ObjectsLoaderChannel/musicChannelAnchor/MusicStudioRoom_0(Clone)/MusicShelf",
-                    "click Common/UISpawner/originalCircularPanel/0", "wait 4", "click " + Screens + "UIMusicCollection(Clone)/contentBox/scrollParent/videoEntryPrefab(Clone)/botonCrear",
-                    "click " + options + "box0", "click " + options + "instrumentBut", "click " + options + "instrument0", "click " + options + "genreBut",
-                    "click " + options + "genre0", "click " + options + "botonCrear", "wait 9" })
+                    "click Common/UISpawner/originalCircularPanel/0", "wait 4", "click " + Screens + "UIMusicCollection(Clone)/contentBox/scrollParent/songBox(Clone)/botonCrear",
+                    "click " + options + "type0", "click " + options + "instrumentBut", "click " + options + "instrument0", "click " + options + "genreBut",
+                    "click " + options + "Rock", "click " + options + "botonCrear", "wait 9" })
                     p.Do(line);
                 Assert.IsType<VideoMakerMusic>(Video());
                 SetUpAndStart(p, "UICreativityMusic");
