@@ -15,8 +15,84 @@ namespace Host
                 Spawn("SpawnGuest0", -2f, 1f, "aiPlayer=Party"), Spawn("SpawnGuest1", 2f, 1f, "aiPlayer=Party"),
                 Spawn("SpawnGuest2", 0f, 3f, "aiPlayer=Party"), Spawn("SpawnSeller", 3f, 3f, "aiPlayer=None, sellsStuff=true"));
 
+            // The photocall before the cinema (and after a presentation, "Photocall Eventos"): guests pose at the spawns, the
+            // player poses at the photocall (TPoseFor, its camera flashes) and goes in (or out) through the door (TEventExiter).
+            Table["Photocall"] = Venue(O("Photocall", "Photocall"), PhotocallObjects());
+            Table["Photocall Eventos"] = Venue(O("Photocall", "Photocall"), PhotocallObjects());
+
+            // The cinema (CineMobile, the mobile build's): five rows of eight seats (TMovieSeat, side by side 0.6 m apart, so
+            // each finds its neighbours; up to 35 extras take seats), the entrance the friends come in by, the lights on and off.
+            Table["cinema"] = Venue(O("Cinema", "CineMobile").With("cinemaLightsOn", new AmbientCinema { objectsList = new System.Collections.Generic.List<UnityEngine.GameObject>() })
+                    .With("cinemaLightsOff", new AmbientCinema { objectsList = new System.Collections.Generic.List<UnityEngine.GameObject>() }),
+                new[] { Positions(new Obj[0], new Obj[0]) }.Concat(Many(40, i => Seat("Seat" + i, -2.1f + 0.6f * (i % 8), 0f + 1f * (i / 8)))).ToArray());
+
+            // The fairs (Presentacio): stands where guests play, interviewers and the interviewed, idle spots, friends' spots, the
+            // retro console sellers (the console on sale shows on the consoles loader's shelf), the professional's spot; the
+            // console logo's material.
+            for (int n = 1; n <= 3; n++)
+                Table["convenciones" + n] = Venue(O("Fair", "Presentacio", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"))
+                        .With("matConsoleLogo", new UnityEngine.Material((UnityEngine.Shader)null) { name = "consoleLogo" })
+                        .With("positionsIdle", new[] { Spot(-3f, 3f, "idle0"), Spot(-2f, 3f, "idle1") })
+                        .With("friendPositions", new[] { Spot(-1f, -1f, "friend0") })
+                        .With("positionsPlay", new[] { Spot(2f, 3f, "play0"), Spot(3f, 3f, "play1") })
+                        .With("positionsInterviewer", new[] { Spot(-3f, 0f, "interviewer0") })
+                        .With("positionsInterviewePassive", new[] { Spot(-3f, 1f, "interviewed0") })
+                        .With("positionsStores", new[] { Spawn("store0", 3f, 0f, "sellsConsole=true, sellsGames=true, aiPlayer=None") })
+                        .With("segurata", null),
+                    At(O("positionPro"), 0f, 0f, 4f),
+                    O("ObjectsLoaderConsoles", "ObjectsLoaderConsoles(shelfConsoles=@shelf)", At(O("shelf", O("ConsoleB1G1")), 3f, 1f, 0.5f)));
+
+            // The presentation (Actes): the presenter's stand, the extras' seats, the items shown (a console from the consoles
+            // loader); the audience stands (no seat list).
+            Table["sala_actes"] = Venue(O("Actes", "Actes(trItem=@trItem, trItemDos=@trItemDos, trItemDosGame=@trItemDosGame, trEntrance=@trEntrance, trSpeech=@trSpeech)",
+                    "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"), Spot(0f, 3f, "trItem"), Spot(1f, 3f, "trItemDos"), Spot(1f, 3f, "trItemDosGame"), Spot(0f, -4f, "trEntrance"),
+                    At(O("trSpeech", "TActionObject"), 0f, 0f, 3.5f))
+                    .With("trActesExtras", Many(6, i => At(O("extra" + i, "TActionObject"), -2.5f + i, 0f, -1.5f)))
+                    .With("lights", new Obj[0]), O("ObjectsLoaderConsoles", "ObjectsLoaderConsoles"));
+
+            // The yacht party (Barco): as the disco, with the seller's store.
+            Table["barco"] = Venue(O("Yacht", "Barco"), Positions(new[] { Spot(-1f, 2f), Spot(1f, 2f) }, new[] { Spot(-3f, 0f) }),
+                Spawn("SpawnGuest0", -2f, 1f, "aiPlayer=Party"), Spawn("SpawnGuest1", 2f, 1f, "aiPlayer=Party"),
+                Spawn("SpawnSeller", 3f, 3f, "aiPlayer=None, sellsStuff=true"));
+
+            // The award ceremony (PrizeGiveAway): the player's stand-in customised as the player, the presenter, the three
+            // trophies (100k, 1M, 10M subscribers).
+            Table["entrega premio"] = Venue(O("Awards", "PrizeGiveAway(player=@player, animChicaMona=@presenter)", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"),
+                    O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))),
+                    O("presenter", "UnityEngine.Animator"))
+                .With("prizes", Many(3, i => O("prize" + i))));
+
+            // The wedding (Wedding: a cinematic): the couple and the guests are copies of the character template, the guests
+            // seated; the camera's animator plays it; the couple's controllers.
+            Table["Cinematica Boda"] = Venue(O("Wedding", "Wedding(animatorCamera=@weddingCamera)", O("weddingCamera", "UnityEngine.Animator"))
+                .With("originalPlayer", O("originalPlayer", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))
+                .With("trSitPositions", Many(16, i => Spot(-3.5f + (i % 8), 1f + (i / 8), "sit" + i)))
+                .With("activeRuntimeController", Controller("wedding_active"))
+                .With("passiveRuntimeController", Controller("wedding_passive")));
+
+            // The console a fair's player plays (PlayerPlayConventionState grabs its pad).
+            Prefabs["Gaming/GamingPlatforms/ConsoleB3G5"] = O("ConsoleB3G5", "ConsolePlay", O("mando"));
+
             Prefabs["New_GUI/UICompleteEvent/UICompleteEvent"] = CompleteEventScreen();
         }
+
+        /// <summary>An animator controller with that one state.</summary>
+        static UnityEngine.RuntimeAnimatorController Controller(string state) => new UnityEngine.RuntimeAnimatorController
+            { name = state, animationClips = new[] { new UnityEngine.AnimationClip { name = state } } };
+
+        /// <summary>A cinema seat at (x, z), facing the screen.</summary>
+        static Obj Seat(string name, float x, float z) => At(Box(O(name, "TMovieSeat", "OutlineObject"), 0.5f, 1f, 0.5f), x, 0f, z).With("goCameraWhenUsed", null).With("associatedPlayer", null).With("player", null);
+
+        /// <summary>The photocall's objects: the guests' spawns (posing or drinking), the photocall with its flashes and the door.</summary>
+        static Obj[] PhotocallObjects() => new[]
+        {
+            Spawn("SpawnGuest0", -2f, 0f, "aiPlayer=PhotoCall, onlyPose=true"), Spawn("SpawnGuest1", 2f, 0f, "aiPlayer=PhotoCall, drink=true"),
+            Spawn("SpawnGuest2", -2f, 2f, "aiPlayer=PhotoCall"),
+            At(Box(O("Photocall", "TPoseFor(theCollider=@, animatorCameraFlash=@flashes)", "OutlineObject",
+                At(O("trStart"), 0f, 0f, -1f), Inactive(O("goFXCameraFlash")), O("flashes", "UnityEngine.Animator(runtimeAnimatorController=slow;med;high)")), 2f, 2f, 0.5f), 0f, 0f, 2f)
+                .With("associatedSecurity", null).With("goCameraWhenUsed", null).With("sound", null).With("player", null),
+            At(Box(O("Exit", "TEventExiter", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), 3f, 0f, 4f).With("goCameraWhenUsed", null).With("player", null),
+        };
 
         /// <summary>The event's completion screen (UICompleteEventScreen, shown by Place.cEnd before the player goes home; the next
         /// scene's loading hides it): the event's name, the comments (copies of the comment template, one at a time, with arrows)
@@ -31,10 +107,12 @@ namespace Host
             .With("friendBoxes", Many(3, i => O("friendBox" + i, "UICompleteEventFriendBox(imageAvatar=@imageAvatar, labelName=@labelName, labelLevel=@labelLevel)",
                 "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventFriendBox.ButtonClick)", O("imageAvatar", "UnityEngine.UI.Image"), Txt("labelName"), Txt("labelLevel"))));
 
-        /// <summary>The props that the items assigner pools (ItemsAssigner.GetFactoryItem by name): a drink in the hand, the sign
-        /// over a seller, an interviewer's microphone; two of each.</summary>
-        static System.Collections.Generic.List<ItemsAssigner.FactoryItem> Props(params string[] names) => names.Select(n => new ItemsAssigner.FactoryItem
-            { name = n, quantity = 2, go = (UnityEngine.GameObject)UnityEngine.Resources.Placeholder(n, typeof(UnityEngine.GameObject)) }).ToList();
+        /// <summary>The props pool (ItemsAssigner, GetFactoryItem by name) of the persistent interface root: Game's loading fills it
+        /// again in each scene, and what a scene's objects ask for at their start is still there from the scene before (a new copy
+        /// of a prop whose copies went with that scene). Two of each: a drink in the hand, the sign over a seller or the photocall,
+        /// an interviewer's microphone.</summary>
+        static Obj Props() => O("ItemsAssigner", "ItemsAssigner").With("factoryItems", new[] { "vasotubo", "player_alert_sign", "micro" }.Select(n => new ItemsAssigner.FactoryItem
+            { name = n, quantity = 2, go = (UnityEngine.GameObject)UnityEngine.Resources.Placeholder(n, typeof(UnityEngine.GameObject)) }).ToList());
 
         /// <summary>A spot on a venue's floor (x, z).</summary>
         static Obj Spot(float x, float z, string name = "spot") => At(O(name), x, 0f, z);
@@ -48,7 +126,7 @@ namespace Host
 
         /// <summary>
         /// A venue (an event scene that Game.OnPlayerExitDoor loads): what Game's loading finds there (the persistent interface
-        /// root, whose copy starts it, the items assigner, the cameras, the player's spawn, the portrait makers), its floor
+        /// root, whose copy starts it, the cameras, the player's spawn, the portrait makers), its floor
         /// (a tap walks there), its Place, which sets the event up, and the objects the place and its characters use.
         /// </summary>
         static Obj[] Venue(Obj place, params Obj[] objects) => new[]
@@ -56,7 +134,6 @@ namespace Host
             O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
             O("GamepadGUIController", "GamepadGUIController"),
             Common(),
-            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", Props("vasotubo", "player_alert_sign", "micro")),
             O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
                 O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
                     O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),

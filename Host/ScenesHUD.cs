@@ -124,6 +124,7 @@ namespace Host
                 Canvas("canvasPopups", Popups()),
                 Canvas("canvasTutorial", Tutorial()),
                 Inactive(O("selfieCamera", "UnityEngine.Camera", "SelfieCamera"))),
-            SpawnerWithEffects());
+            SpawnerWithEffects(),
+            Props());   // ScenesEvents.cs
     }
 }
