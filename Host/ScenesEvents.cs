@@ -107,12 +107,13 @@ namespace Host
             .With("friendBoxes", Many(3, i => O("friendBox" + i, "UICompleteEventFriendBox(imageAvatar=@imageAvatar, labelName=@labelName, labelLevel=@labelLevel)",
                 "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventFriendBox.ButtonClick)", O("imageAvatar", "UnityEngine.UI.Image"), Txt("labelName"), Txt("labelLevel"))));
 
-        /// <summary>The props pool (ItemsAssigner, GetFactoryItem by name) of the persistent interface root: Game's loading fills it
-        /// again in each scene, and what a scene's objects ask for at their start is still there from the scene before (a new copy
-        /// of a prop whose copies went with that scene). Two of each: a drink in the hand, the sign over a seller or the photocall,
-        /// an interviewer's microphone.</summary>
-        static Obj Props() => O("ItemsAssigner", "ItemsAssigner").With("factoryItems", new[] { "vasotubo", "player_alert_sign", "micro" }.Select(n => new ItemsAssigner.FactoryItem
-            { name = n, quantity = 2, go = (UnityEngine.GameObject)UnityEngine.Resources.Placeholder(n, typeof(UnityEngine.GameObject)) }).ToList());
+        /// <summary>The props pool (ItemsAssigner, GetFactoryItem by name) of the persistent interface root: Game's loading finds it
+        /// first and fills it again in each scene, and what a scene's objects ask for at their start is still there from the scene
+        /// before (a new copy of a prop whose copies went with that scene). The scenes' props (FactoryItems) and two of each of
+        /// the events': a drink in the hand, the sign over a seller or the photocall, an interviewer's microphone.</summary>
+        static Obj Props() => O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)(() =>
+            ((System.Collections.Generic.List<ItemsAssigner.FactoryItem>)FactoryItems()).Concat(new[] { "vasotubo", "player_alert_sign", "micro" }
+                .Select(n => new ItemsAssigner.FactoryItem { name = n, quantity = 2, go = (UnityEngine.GameObject)UnityEngine.Resources.Placeholder(n, typeof(UnityEngine.GameObject)) })).ToList()));
 
         /// <summary>A spot on a venue's floor (x, z).</summary>
         static Obj Spot(float x, float z, string name = "spot") => At(O(name), x, 0f, z);
