@@ -6,8 +6,18 @@ namespace Host
 {
     public static partial class Scenes
     {
+        /// <summary>The character's states that the visitors' chains wait for (SceneBuilder.Controller form): the mum's scolding
+        /// (she leaves it on her own time, the player stands humiliated until then), pocket money, congratulations, present,
+        /// taking and giving back the monitor; the technician's repair; the cupid's arrow (in, shot, out). Each but the scolding
+        /// returns to idle once played.</summary>
+        const string VisitorStates = "bronca<bronca;humiliated<humiliated;paga<paga;paga=>idle;congratulate<congratulate;congratulate=>idle;" +
+            "present<present;present=>idle;giveMonitor<give_monitor;giveMonitor=>idle;takeMonitor<take_monitor;takeMonitor=>idle;" +
+            "anim_technician_repair<repair;anim_technician_repair=>idle;anim_arrow_in<in;anim_arrow_in=>idle;anim_arrow_shot<shoot;" +
+            "anim_arrow_shot=>idle;anim_arrow_out<out;anim_arrow_out=>idle";
+
         static partial void AddEvents()
         {
+            Controllers["Animator/Bip Controller"] += ";" + VisitorStates;
             // The disco (Discoteca): friends dance beside the player, guests stand at the other spawns and one of them may sell
             // what the player lacks (goStore shows then); the dance floor and idle spots are where the party's dancers go.
             Table["discoteca"] = Venue(O("Discoteca", "Discoteca"),
@@ -74,6 +84,22 @@ namespace Host
             Prefabs["Gaming/GamingPlatforms/ConsoleB3G5"] = O("ConsoleB3G5", "ConsolePlay", O("mando"));
 
             Prefabs["New_GUI/UICompleteEvent/UICompleteEvent"] = CompleteEventScreen();
+
+            // The visitors who come through the door (Game.cLoadNeededPlayers loads them in the houses): the mum and the
+            // technician are characters like the player's, dressed as they come (not customised: their animator has the
+            // character's controller already).
+            Prefabs["Prefabs/Player_final_mom"] = Visitor("Player_final_mom");
+            Prefabs["Prefabs/Player_final_technician"] = Visitor("Player_final_technician");
+        }
+
+        /// <summary>A visitor's prefab: the character (Player) whose root animator has the character's controller.</summary>
+        static Obj Visitor(string name)
+        {
+            Obj o = Player();
+            o.Name = name;
+            o.Children.First(c => c.Name == "root_smr").With("runtimeAnimatorController",
+                (System.Func<object>)(() => UnityEngine.Resources.Load<UnityEngine.RuntimeAnimatorController>("Animator/Bip Controller")));
+            return o;
         }
 
         /// <summary>An animator controller with that one state.</summary>

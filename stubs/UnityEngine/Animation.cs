@@ -198,7 +198,9 @@ namespace UnityEngine
         public bool IsInTransition(int layerIndex) { return false; }
         public void StopPlayback() { m_Playback = false; }
 
-        void Update()
+        // The animation system updates after the scripts' Update, as the engine does: every script sees the same state in a
+        // frame, and two characters that wait for each other to be idle trigger their animations in the same frame.
+        void LateUpdate()
         {
             if (runtimeAnimatorController != null)
                 foreach (KeyValuePair<string, string> t in runtimeAnimatorController.transitions)
