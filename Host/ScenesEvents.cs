@@ -90,6 +90,12 @@ namespace Host
             // character's controller already).
             Prefabs["Prefabs/Player_final_mom"] = Visitor("Player_final_mom");
             Prefabs["Prefabs/Player_final_technician"] = Visitor("Player_final_technician");
+            // The cupid's arrow through the window (houses 0 and 1): its animation hides the HUD, shoots (the PC's health drops),
+            // shows the HUD again and ends, which gives the camera back.
+            for (int house = 0; house < 2; house++)
+                Prefabs["Prefabs/ArrowAnimationHabitacion" + house] = O("ArrowAnimationHabitacion" + house, "ArrowPrefabsEventListener",
+                    "UnityEngine.Animator(runtimeAnimatorController=>OnHideUI;=>shot;shot>OnAnimationArrowShoot;shot=>out;out>OnShowUI;out=>end;end>OnAnimationFinished)")
+                    .With("soundManager", null);
         }
 
         /// <summary>A visitor's prefab: the character (Player) whose root animator has the character's controller.</summary>

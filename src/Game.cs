@@ -776,7 +776,7 @@ public class Game : MonoBehaviour {
 			arrow.GetComponent<ArrowPrefabsEventListener>().Init(
 				delegate
 				{
-					engine.unexpectedIntruders.oneTimeArrow = false;
+					engine.unexpectedIntruders.ResetArrow();
 					cameras.GetActiveCamera().gameObject.SetActive(true);
 				});
 		}
