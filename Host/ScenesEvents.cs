@@ -118,12 +118,12 @@ namespace Host
         /// <summary>The photocall's objects: the guests' spawns (posing or drinking), the photocall with its flashes and the door.</summary>
         static Obj[] PhotocallObjects() => new[]
         {
-            Spawn("SpawnGuest0", -2f, 0f, "aiPlayer=PhotoCall, onlyPose=true"), Spawn("SpawnGuest1", 2f, 0f, "aiPlayer=PhotoCall, drink=true"),
-            Spawn("SpawnGuest2", -2f, 2f, "aiPlayer=PhotoCall"),
+            Spawn("SpawnGuest0", -3f, -1f, "aiPlayer=PhotoCall, onlyPose=true"), Spawn("SpawnGuest1", 3f, -1f, "aiPlayer=PhotoCall, drink=true"),
+            Spawn("SpawnGuest2", 0f, 2.5f, "aiPlayer=PhotoCall"),
             At(Box(O("Photocall", "TPoseFor(theCollider=@, animatorCameraFlash=@flashes)", "OutlineObject",
-                At(O("trStart"), 0f, 0f, -1f), Inactive(O("goFXCameraFlash")), O("flashes", "UnityEngine.Animator(runtimeAnimatorController=slow;med;high)")), 2f, 2f, 0.5f), 0f, 0f, 2f)
+                At(O("trStart"), 0f, 0f, -1f), Inactive(O("goFXCameraFlash")), O("flashes", "UnityEngine.Animator(runtimeAnimatorController=slow;med;high)")), 2f, 2f, 0.5f), -1.5f, 0f, 0.5f)
                 .With("associatedSecurity", null).With("goCameraWhenUsed", null).With("sound", null).With("player", null),
-            At(Box(O("Exit", "TEventExiter", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), 3f, 0f, 4f).With("goCameraWhenUsed", null).With("player", null),
+            At(Box(O("Exit", "TEventExiter", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), 1.5f, 0f, 0.5f).With("goCameraWhenUsed", null).With("player", null),
         };
 
         /// <summary>The event's completion screen (UICompleteEventScreen, shown by Place.cEnd before the player goes home; the next
@@ -186,16 +186,19 @@ namespace Host
             O(name, new object[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")" }.Concat(parts).ToArray());
 
         /// <summary>The two-button popup (UIGenericPopupBi, shown for HOMO, BI and MARKET popups: a visitor's or friend's
-        /// message with its photo): OK and Cancel answer its callback.</summary>
-        static Obj PopupBi() => Inactive(O("popBi", "UIGenericPopupBi(labelButtonOk=@buttonOk/labelButtonOk, labelButtonCancel=@buttonCancel/labelButtonCancel)",
-            O("image", "UnityEngine.UI.Image"), Txt("textTitle"), Txt("textDes"),
+        /// message with its photo): OK and Cancel answer its callback. Its children are named apart from the fields of the same
+        /// name that the root's other components (the notification's, the confirmation's) are filled with.</summary>
+        static Obj PopupBi() => Inactive(O("popBi", "UIGenericPopupBi(image=@picture, textTitle=@biTitle, textDes=@biMessage, " +
+                "labelButtonOk=@buttonOk/labelButtonOk, labelButtonCancel=@buttonCancel/labelButtonCancel)",
+            O("picture", "UnityEngine.UI.Image"), Txt("biTitle"), Txt("biMessage"),
             Btn("buttonOk", "UIGenericPopupBi.OnButtonOk", Txt("labelButtonOk")),
             Btn("buttonCancel", "UIGenericPopupBi.OnButtonCancel", Txt("labelButtonCancel"))));
 
         /// <summary>The rival's (old me's) popup: a portrait render, the title in its box (hidden when there is no title),
         /// the message and the close button.</summary>
-        static Obj PopupRival() => Inactive(O("popRival", "UIGenericPopupRival(textTitle=@content/titleBox/textTitle, textDes=@content/textDes, imagePerson=@content/imagePerson, animator=@)", "UnityEngine.Animator",
-            O("content", O("imagePerson", "UnityEngine.UI.RawImage"), O("titleBox", Txt("textTitle")), Txt("textDes"),
+        static Obj PopupRival() => Inactive(O("popRival", "UIGenericPopupRival(textTitle=@content/titleBox/rivalTitle, textDes=@content/rivalMessage, imagePerson=@content/person, animator=@)",
+            "UnityEngine.Animator",
+            O("content", O("person", "UnityEngine.UI.RawImage"), O("titleBox", Txt("rivalTitle")), Txt("rivalMessage"),
                 Btn("buttonClose", "UIGenericPopupRival.OnButtonClose"))));
 
         /// <summary>The mini-story popup: the question panel (title, question, picture, two answers) and the answer panel
