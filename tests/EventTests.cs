@@ -60,6 +60,13 @@ namespace Tests
             Assert.Contains("loadOperation finished Descarga: habitacio_marc_house0", p.Do("wait 15"));
             Assert.Equal(1, EventDAO.GetEvent(disco.Id).Assisted);
             Assert.Null(Engine.Get().youtuber.GetFutureParty());
+
+            // After a first disco the days' schedules (Events.CheckNewEventTypes, daily) plan discos too, in the agenda.
+            Assert.True(Engine.Get().progress.CheckProgressElement(ProgressController.ProgressElement.Disco));
+            for (int d = 0; d < 10 && Engine.Get().events.GetNextEvent() == null; d++) Engine.Get().events.CheckNewEventTypes();
+            DAO.Event next = Engine.Get().events.GetNextEvent();
+            Assert.Equal(EventDAO.EType.Disco, Type(next));
+            Assert.Contains(Engine.Get().agendaDAO.agendasDAO, a => a.Extra_data == next.Id.ToString());
             p.Quit();
         }
 
