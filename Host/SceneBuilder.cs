@@ -82,9 +82,17 @@ namespace Host
             for (int i = 0; i < specs.Length; i++)
             {
                 GameObject child = Create(specs[i], go.transform, made);
-                a.SetValue(As(child, e), i);
+                a.SetValue(typeof(Object).IsAssignableFrom(e) ? As(child, e) : Element(e, child, made), i);
             }
             return arrayType.IsArray ? a : Activator.CreateInstance(arrayType, a);
+        }
+
+        /// <summary>An element of a serializable struct or class (a row of a screen): its fields get the objects of their names below the child.</summary>
+        static object Element(Type e, GameObject child, List<GameObject> made)
+        {
+            object o = Activator.CreateInstance(e);
+            FillObject(o, child, made, made.SelectMany(g => g.GetComponents<Component>()).ToList(), 0);
+            return o;
         }
 
         static GameObject Create(Obj spec, Transform parent, List<GameObject> made)
@@ -236,8 +244,11 @@ namespace Host
                     object v = f.GetValue(target);
                     if (v is Object uo ? uo != null : v != null)
                     {
-                        if (depth < 4 && v != null && !(v is Object) && !(v is string) && !(v is IEnumerable) && !f.FieldType.IsValueType && IsProject(f.FieldType))
+                        if (depth < 4 && v != null && !(v is Object) && !(v is string) && !(v is IEnumerable) && !f.FieldType.IsEnum && IsProject(f.FieldType))
+                        {
                             FillObject(v, owner, scene, comps, depth + 1);
+                            if (f.FieldType.IsValueType) f.SetValue(target, v);   // a serializable struct is filled in its boxed copy
+                        }
                         continue;
                     }
                     object filled = Make(f.FieldType, f.Name, owner, scene, comps, depth);

@@ -81,7 +81,7 @@ namespace Host
                     O("uiRec", "UIRec", Effect("subsEffect"), Effect("viewsEffect"),
                         O("buttonPause", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRec.ShowPause)")).With("UIHUDEffectText", EffectText()),
                     Effect("animEffectContent"), Effect("animEffectPublications"), Effect("animEffectEvents"),
-                    O("goBoxVideos", O("uiBoxVideos", "UIGameBoxVideosControl", O("trContent"), Inactive(O("originalBoxVideo", "UIGameBoxVideo")))),
+                    O("goBoxVideos", O("uiBoxVideos", "UIGameBoxVideosControl", O("trContent"), Inactive(O("originalBoxVideo", "UIGameBoxVideo", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameBoxVideo.OnClickButton)")))),
                     O("uiBoxMobile", "UIGameBoxMobile", O("content")),
                     Missions())
                 .With("buttonBoxOptions", Buttons("button")).With("buttonBoxOptionsBar", Buttons("bar"));
@@ -93,6 +93,12 @@ namespace Host
             PopupBi(), Inactive(O("popupMark", "UIGenericPopup")), Inactive(O("popLevelup", "UIGenericPopupLevelup", O("content"))),
             PopupRival(), PopupMiniHistoria(),   // ScenesEvents.cs
             Inactive(O("globalAlertPopup", "UIMenuConfirmation")),
+            // A struck video's choices: delete it, pay the fine or let the network answer (its alpha shows whether it can).
+            Inactive(O("popup_resolve", "UIStrikeResolvePopup", O("button_delete_video", "UnityEngine.UI.Button(onClick=UIStrikeResolvePopup.ButtonDelete)"),
+                O("button_pay", "UnityEngine.UI.Button(onClick=UIStrikeResolvePopup.ButtonPay)"),
+                O("button_network", "UnityEngine.CanvasGroup", "UnityEngine.UI.Button(onClick=UIStrikeResolvePopup.ButtonNetwork)"),
+                O("buttonClose", "UnityEngine.UI.Button(onClick=UIStrikeResolvePopup.Close)"))),
+            AssignEncargoPopup(),   // the channel part's (ScenesChannel.cs)
         };
 
         /// <summary>The radial menu spawner with the reward icons that fly to the HUD (UIExpParticlesFX pools copies of its
@@ -121,7 +127,7 @@ namespace Host
                 Canvas("canvasHUD", HUD()),
                 Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad", "UnityEngine.Animator")),
                 Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator"))),
-                Canvas("canvasScreens"),
+                Canvas("canvasScreens"), Canvas("screenscontainer"),   // the screens are loaded under screenscontainer, a canvas of its own
                 Canvas("canvasPopups", Popups()),
                 Canvas("canvasTutorial", Tutorial()),
                 Inactive(O("selfieCamera", "UnityEngine.Camera", "SelfieCamera", SelfieScreen()))).With("activePopup", null).With("lastPopup", null),
