@@ -18,6 +18,8 @@ namespace Host
         static partial void AddEvents()
         {
             Controllers["Animator/Bip Controller"] += ";" + VisitorStates;
+            // A drink in the hand (party guests), the sign over a seller or the photocall.
+            FactoryItemNames.AddRange(new[] { "vasotubo", "player_alert_sign" });
             // The disco (Discoteca): friends dance beside the player, guests stand at the other spawns and one of them may sell
             // what the player lacks (goStore shows then); the dance floor and idle spots are where the party's dancers go.
             Table["discoteca"] = Venue(O("Discoteca", "Discoteca"),
@@ -139,13 +141,11 @@ namespace Host
             .With("friendBoxes", Many(3, i => O("friendBox" + i, "UICompleteEventFriendBox(imageAvatar=@imageAvatar, labelName=@labelName, labelLevel=@labelLevel)",
                 "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventFriendBox.ButtonClick)", O("imageAvatar", "UnityEngine.UI.Image"), Txt("labelName"), Txt("labelLevel"))));
 
-        /// <summary>The props pool (ItemsAssigner, GetFactoryItem by name) of the persistent interface root: Game's loading finds it
-        /// first and fills it again in each scene, and what a scene's objects ask for at their start is still there from the scene
-        /// before (a new copy of a prop whose copies went with that scene). The scenes' props (FactoryItems) and two of each of
-        /// the events': a drink in the hand, the sign over a seller or the photocall, an interviewer's microphone.</summary>
-        static Obj Props() => O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)(() =>
-            ((System.Collections.Generic.List<ItemsAssigner.FactoryItem>)FactoryItems()).Concat(new[] { "vasotubo", "player_alert_sign", "micro" }
-                .Select(n => new ItemsAssigner.FactoryItem { name = n, quantity = 2, go = (UnityEngine.GameObject)UnityEngine.Resources.Placeholder(n, typeof(UnityEngine.GameObject)) })).ToList()));
+        /// <summary>The props pool (ItemsAssigner, GetFactoryItem by name) on the persistent interface root: Game's loading finds
+        /// it first and fills it again in each scene, and what a scene's objects ask for at their start (the photocall's sign) is
+        /// still there from the scene before (a new copy of a prop whose copies went with that scene). The props the parts name
+        /// (HouseProps).</summary>
+        static Obj Props() => O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)HouseProps);
 
         /// <summary>A spot on a venue's floor (x, z).</summary>
         static Obj Spot(float x, float z, string name = "spot") => At(O(name), x, 0f, z);
@@ -186,19 +186,18 @@ namespace Host
             O(name, new object[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")" }.Concat(parts).ToArray());
 
         /// <summary>The two-button popup (UIGenericPopupBi, shown for HOMO, BI and MARKET popups: a visitor's or friend's
-        /// message with its photo): OK and Cancel answer its callback. Its children are named apart from the fields of the same
-        /// name that the root's other components (the notification's, the confirmation's) are filled with.</summary>
-        static Obj PopupBi() => Inactive(O("popBi", "UIGenericPopupBi(image=@picture, textTitle=@biTitle, textDes=@biMessage, " +
+        /// message with its photo): OK and Cancel answer its callback.</summary>
+        static Obj PopupBi() => Inactive(O("popBi", "UIGenericPopupBi(" +
                 "labelButtonOk=@buttonOk/labelButtonOk, labelButtonCancel=@buttonCancel/labelButtonCancel)",
-            O("picture", "UnityEngine.UI.Image"), Txt("biTitle"), Txt("biMessage"),
+            O("image", "UnityEngine.UI.Image"), Txt("textTitle"), Txt("textDes"),
             Btn("buttonOk", "UIGenericPopupBi.OnButtonOk", Txt("labelButtonOk")),
             Btn("buttonCancel", "UIGenericPopupBi.OnButtonCancel", Txt("labelButtonCancel"))));
 
         /// <summary>The rival's (old me's) popup: a portrait render, the title in its box (hidden when there is no title),
         /// the message and the close button.</summary>
-        static Obj PopupRival() => Inactive(O("popRival", "UIGenericPopupRival(textTitle=@content/titleBox/rivalTitle, textDes=@content/rivalMessage, imagePerson=@content/person, animator=@)",
+        static Obj PopupRival() => Inactive(O("popRival", "UIGenericPopupRival(textTitle=@content/titleBox/textTitle, textDes=@content/textDes, imagePerson=@content/imagePerson, animator=@)",
             "UnityEngine.Animator",
-            O("content", O("person", "UnityEngine.UI.RawImage"), O("titleBox", Txt("rivalTitle")), Txt("rivalMessage"),
+            O("content", O("imagePerson", "UnityEngine.UI.RawImage"), O("titleBox", Txt("textTitle")), Txt("textDes"),
                 Btn("buttonClose", "UIGenericPopupRival.OnButtonClose"))));
 
         /// <summary>The mini-story popup: the question panel (title, question, picture, two answers) and the answer panel

@@ -126,7 +126,8 @@ namespace Host
             O("UIController", "UIController",
                 Canvas("canvasHUD", HUD()),
                 Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad", "UnityEngine.Animator")),
-                Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator"))),
+                Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator",
+                    O("imageBox", O("image", "UnityEngine.UI.Image")), O("textTitle", "UnityEngine.UI.Text"), O("textDes", "UnityEngine.UI.Text")))),
                 Canvas("canvasScreens"), Canvas("screenscontainer"),   // the screens are loaded under screenscontainer, a canvas of its own
                 Canvas("canvasPopups", Popups()),
                 Canvas("canvasTutorial", Tutorial()),

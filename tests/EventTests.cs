@@ -51,7 +51,7 @@ namespace Tests
             string log = "";
             for (int i = 0; i < 20 && !UIController.instance.popBi.isVisible; i++) log += p.Do("wait 10");
             Assert.Contains("End party!", log);
-            Assert.Contains("popBi/biTitle [Text] \"_event_finished_homo_title\"", p.Do("show"));
+            Assert.Contains("popBi/textTitle [Text] \"_event_finished_homo_title\"", p.Do("show"));
             p.Do("click " + Popups + "popBi/buttonOk");
             string shown = p.Do("wait 2") + p.Do("show");
             Assert.Contains("UICompleteEvent(Clone)/labelNameEvent [Text] \"" + disco.Name + "\"", shown);
