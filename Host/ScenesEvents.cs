@@ -6,8 +6,20 @@ namespace Host
 {
     public static partial class Scenes
     {
+        /// <summary>The character's states that the visitors' chains wait for (SceneBuilder.Controller form): the mum's scolding
+        /// (she leaves it on her own time, the player stands humiliated until then), pocket money, congratulations, present,
+        /// taking and giving back the monitor; the technician's repair; the cupid's arrow (in, shot, out). Each but the scolding
+        /// returns to idle once played.</summary>
+        const string VisitorStates = "bronca<bronca;humiliated<humiliated;paga<paga;paga=>idle;congratulate<congratulate;congratulate=>idle;" +
+            "present<present;present=>idle;giveMonitor<give_monitor;giveMonitor=>idle;takeMonitor<take_monitor;takeMonitor=>idle;" +
+            "anim_technician_repair<repair;anim_technician_repair=>idle;anim_arrow_in<in;anim_arrow_in=>idle;anim_arrow_shot<shoot;" +
+            "anim_arrow_shot=>idle;anim_arrow_out<out;anim_arrow_out=>idle";
+
         static partial void AddEvents()
         {
+            Controllers["Animator/Bip Controller"] += ";" + VisitorStates;
+            // A drink in the hand (party guests), the sign over a seller or the photocall.
+            FactoryItemNames.AddRange(new[] { "vasotubo", "player_alert_sign" });
             // The disco (Discoteca): friends dance beside the player, guests stand at the other spawns and one of them may sell
             // what the player lacks (goStore shows then); the dance floor and idle spots are where the party's dancers go.
             Table["discoteca"] = Venue(O("Discoteca", "Discoteca"),
@@ -15,8 +27,106 @@ namespace Host
                 Spawn("SpawnGuest0", -2f, 1f, "aiPlayer=Party"), Spawn("SpawnGuest1", 2f, 1f, "aiPlayer=Party"),
                 Spawn("SpawnGuest2", 0f, 3f, "aiPlayer=Party"), Spawn("SpawnSeller", 3f, 3f, "aiPlayer=None, sellsStuff=true"));
 
+            // The photocall before the cinema (and after a presentation, "Photocall Eventos"): guests pose at the spawns, the
+            // player poses at the photocall (TPoseFor, its camera flashes) and goes in (or out) through the door (TEventExiter).
+            Table["Photocall"] = Venue(O("Photocall", "Photocall"), PhotocallObjects());
+            Table["Photocall Eventos"] = Venue(O("Photocall", "Photocall"), PhotocallObjects());
+
+            // The cinema (CineMobile, the mobile build's): five rows of eight seats (TMovieSeat, side by side 0.6 m apart, so
+            // each finds its neighbours; up to 35 extras take seats), the entrance the friends come in by, the lights on and off.
+            Table["cinema"] = Venue(O("Cinema", "CineMobile").With("cinemaLightsOn", new AmbientCinema { objectsList = new System.Collections.Generic.List<UnityEngine.GameObject>() })
+                    .With("cinemaLightsOff", new AmbientCinema { objectsList = new System.Collections.Generic.List<UnityEngine.GameObject>() }),
+                new[] { Positions(new Obj[0], new Obj[0]) }.Concat(Many(40, i => Seat("Seat" + i, -2.1f + 0.6f * (i % 8), 0f + 1f * (i / 8)))).ToArray());
+
+            // The fairs (Presentacio): stands where guests play, interviewers and the interviewed, idle spots, friends' spots, the
+            // retro console sellers (the console on sale shows on the consoles loader's shelf), the professional's spot; the
+            // console logo's material.
+            for (int n = 1; n <= 3; n++)
+                Table["convenciones" + n] = Venue(O("Fair", "Presentacio", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"))
+                        .With("matConsoleLogo", new UnityEngine.Material((UnityEngine.Shader)null) { name = "consoleLogo" })
+                        .With("positionsIdle", new[] { Spot(-3f, 3f, "idle0"), Spot(-2f, 3f, "idle1") })
+                        .With("friendPositions", new[] { Spot(-1f, -1f, "friend0") })
+                        .With("positionsPlay", new[] { Spot(2f, 3f, "play0"), Spot(3f, 3f, "play1") })
+                        .With("positionsInterviewer", new[] { Spot(-3f, 0f, "interviewer0") })
+                        .With("positionsInterviewePassive", new[] { Spot(-3f, 1f, "interviewed0") })
+                        .With("positionsStores", new[] { Spawn("store0", 3f, 0f, "sellsConsole=true, sellsGames=true, aiPlayer=None") })
+                        .With("segurata", null),
+                    At(O("positionPro"), 0f, 0f, 4f),
+                    O("ObjectsLoaderConsoles", "ObjectsLoaderConsoles(shelfConsoles=@shelf)", At(O("shelf", O("ConsoleB1G1")), 3f, 1f, 0.5f)));
+
+            // The presentation (Actes): the presenter's stand, the extras' seats, the items shown (a console from the consoles
+            // loader); the audience stands (no seat list).
+            Table["sala_actes"] = Venue(O("Actes", "Actes(trItem=@trItem, trItemDos=@trItemDos, trItemDosGame=@trItemDosGame, trEntrance=@trEntrance, trSpeech=@trSpeech)",
+                    "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"), Spot(0f, 3f, "trItem"), Spot(1f, 3f, "trItemDos"), Spot(1f, 3f, "trItemDosGame"), Spot(0f, -4f, "trEntrance"),
+                    At(O("trSpeech", "TActionObject"), 0f, 0f, 3.5f))
+                    .With("trActesExtras", Many(6, i => At(O("extra" + i, "TActionObject"), -2.5f + i, 0f, -1.5f)))
+                    .With("lights", new Obj[0]), O("ObjectsLoaderConsoles", "ObjectsLoaderConsoles"));
+
+            // The yacht party (Barco): as the disco, with the seller's store.
+            Table["barco"] = Venue(O("Yacht", "Barco"), Positions(new[] { Spot(-1f, 2f), Spot(1f, 2f) }, new[] { Spot(-3f, 0f) }),
+                Spawn("SpawnGuest0", -2f, 1f, "aiPlayer=Party"), Spawn("SpawnGuest1", 2f, 1f, "aiPlayer=Party"),
+                Spawn("SpawnSeller", 3f, 3f, "aiPlayer=None, sellsStuff=true"));
+
+            // The award ceremony (PrizeGiveAway): the player's stand-in customised as the player, the presenter, the three
+            // trophies (100k, 1M, 10M subscribers).
+            Table["entrega premio"] = Venue(O("Awards", "PrizeGiveAway(player=@player, animChicaMona=@presenter)", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"),
+                    O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))),
+                    O("presenter", "UnityEngine.Animator"))
+                .With("prizes", Many(3, i => O("prize" + i))));
+
+            // The wedding (Wedding: a cinematic): the couple and the guests are copies of the character template, the guests
+            // seated; the camera's animator plays it; the couple's controllers.
+            Table["Cinematica Boda"] = Venue(O("Wedding", "Wedding(animatorCamera=@weddingCamera)", O("weddingCamera", "UnityEngine.Animator"))
+                .With("originalPlayer", O("originalPlayer", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))
+                .With("trSitPositions", Many(16, i => Spot(-3.5f + (i % 8), 1f + (i / 8), "sit" + i)))
+                .With("activeRuntimeController", Controller("wedding_active"))
+                .With("passiveRuntimeController", Controller("wedding_passive")));
+
+            // The console a fair's player plays (PlayerPlayConventionState grabs its pad).
+            Prefabs["Gaming/GamingPlatforms/ConsoleB3G5"] = O("ConsoleB3G5", "ConsolePlay", O("mando"));
+
             Prefabs["New_GUI/UICompleteEvent/UICompleteEvent"] = CompleteEventScreen();
+
+            // The visitors who come through the door (Game.cLoadNeededPlayers loads them in the houses): the mum and the
+            // technician are characters like the player's, dressed as they come (not customised: their animator has the
+            // character's controller already).
+            Prefabs["Prefabs/Player_final_mom"] = Visitor("Player_final_mom");
+            Prefabs["Prefabs/Player_final_technician"] = Visitor("Player_final_technician");
+            // The cupid's arrow through the window (houses 0 and 1): its animation hides the HUD, shoots (the PC's health drops),
+            // shows the HUD again and ends, which gives the camera back.
+            for (int house = 0; house < 2; house++)
+                Prefabs["Prefabs/ArrowAnimationHabitacion" + house] = O("ArrowAnimationHabitacion" + house, "ArrowPrefabsEventListener",
+                    "UnityEngine.Animator(runtimeAnimatorController=>OnHideUI;=>shot;shot>OnAnimationArrowShoot;shot=>out;out>OnShowUI;out=>end;end>OnAnimationFinished)")
+                    .With("soundManager", null);
         }
+
+        /// <summary>A visitor's prefab: the character (Player) whose root animator has the character's controller.</summary>
+        static Obj Visitor(string name)
+        {
+            Obj o = Player();
+            o.Name = name;
+            o.Children.First(c => c.Name == "root_smr").With("runtimeAnimatorController",
+                (System.Func<object>)(() => UnityEngine.Resources.Load<UnityEngine.RuntimeAnimatorController>("Animator/Bip Controller")));
+            return o;
+        }
+
+        /// <summary>An animator controller with that one state.</summary>
+        static UnityEngine.RuntimeAnimatorController Controller(string state) => new UnityEngine.RuntimeAnimatorController
+            { name = state, animationClips = new[] { new UnityEngine.AnimationClip { name = state } } };
+
+        /// <summary>A cinema seat at (x, z), facing the screen.</summary>
+        static Obj Seat(string name, float x, float z) => At(Box(O(name, "TMovieSeat", "OutlineObject"), 0.5f, 1f, 0.5f), x, 0f, z).With("goCameraWhenUsed", null).With("associatedPlayer", null).With("player", null);
+
+        /// <summary>The photocall's objects: the guests' spawns (posing or drinking), the photocall with its flashes and the door.</summary>
+        static Obj[] PhotocallObjects() => new[]
+        {
+            Spawn("SpawnGuest0", -3f, -1f, "aiPlayer=PhotoCall, onlyPose=true"), Spawn("SpawnGuest1", 3f, -1f, "aiPlayer=PhotoCall, drink=true"),
+            Spawn("SpawnGuest2", 0f, 2.5f, "aiPlayer=PhotoCall"),
+            At(Box(O("Photocall", "TPoseFor(theCollider=@, animatorCameraFlash=@flashes)", "OutlineObject",
+                At(O("trStart"), 0f, 0f, -1f), Inactive(O("goFXCameraFlash")), O("flashes", "UnityEngine.Animator(runtimeAnimatorController=slow;med;high)")), 2f, 2f, 0.5f), -1.5f, 0f, 0.5f)
+                .With("associatedSecurity", null).With("goCameraWhenUsed", null).With("sound", null).With("player", null),
+            At(Box(O("Exit", "TEventExiter", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), 1.5f, 0f, 0.5f).With("goCameraWhenUsed", null).With("player", null),
+        };
 
         /// <summary>The event's completion screen (UICompleteEventScreen, shown by Place.cEnd before the player goes home; the next
         /// scene's loading hides it): the event's name, the comments (copies of the comment template, one at a time, with arrows)
@@ -31,10 +141,11 @@ namespace Host
             .With("friendBoxes", Many(3, i => O("friendBox" + i, "UICompleteEventFriendBox(imageAvatar=@imageAvatar, labelName=@labelName, labelLevel=@labelLevel)",
                 "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventFriendBox.ButtonClick)", O("imageAvatar", "UnityEngine.UI.Image"), Txt("labelName"), Txt("labelLevel"))));
 
-        /// <summary>The props that the items assigner pools (ItemsAssigner.GetFactoryItem by name): a drink in the hand, the sign
-        /// over a seller, an interviewer's microphone; two of each.</summary>
-        static System.Collections.Generic.List<ItemsAssigner.FactoryItem> Props(params string[] names) => names.Select(n => new ItemsAssigner.FactoryItem
-            { name = n, quantity = 2, go = (UnityEngine.GameObject)UnityEngine.Resources.Placeholder(n, typeof(UnityEngine.GameObject)) }).ToList();
+        /// <summary>The props pool (ItemsAssigner, GetFactoryItem by name) on the persistent interface root: Game's loading finds
+        /// it first and fills it again in each scene, and what a scene's objects ask for at their start (the photocall's sign) is
+        /// still there from the scene before (a new copy of a prop whose copies went with that scene). The props the parts name
+        /// (HouseProps).</summary>
+        static Obj Props() => O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)HouseProps);
 
         /// <summary>A spot on a venue's floor (x, z).</summary>
         static Obj Spot(float x, float z, string name = "spot") => At(O(name), x, 0f, z);
@@ -48,7 +159,7 @@ namespace Host
 
         /// <summary>
         /// A venue (an event scene that Game.OnPlayerExitDoor loads): what Game's loading finds there (the persistent interface
-        /// root, whose copy starts it, the items assigner, the cameras, the player's spawn, the portrait makers), its floor
+        /// root, whose copy starts it, the cameras, the player's spawn, the portrait makers), its floor
         /// (a tap walks there), its Place, which sets the event up, and the objects the place and its characters use.
         /// </summary>
         static Obj[] Venue(Obj place, params Obj[] objects) => new[]
@@ -56,7 +167,6 @@ namespace Host
             O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
             O("GamepadGUIController", "GamepadGUIController"),
             Common(),
-            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", Props("vasotubo", "player_alert_sign", "micro")),
             O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
                 O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
                     O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
@@ -77,14 +187,16 @@ namespace Host
 
         /// <summary>The two-button popup (UIGenericPopupBi, shown for HOMO, BI and MARKET popups: a visitor's or friend's
         /// message with its photo): OK and Cancel answer its callback.</summary>
-        static Obj PopupBi() => Inactive(O("popBi", "UIGenericPopupBi(labelButtonOk=@buttonOk/labelButtonOk, labelButtonCancel=@buttonCancel/labelButtonCancel)",
+        static Obj PopupBi() => Inactive(O("popBi", "UIGenericPopupBi(" +
+                "labelButtonOk=@buttonOk/labelButtonOk, labelButtonCancel=@buttonCancel/labelButtonCancel)",
             O("image", "UnityEngine.UI.Image"), Txt("textTitle"), Txt("textDes"),
             Btn("buttonOk", "UIGenericPopupBi.OnButtonOk", Txt("labelButtonOk")),
             Btn("buttonCancel", "UIGenericPopupBi.OnButtonCancel", Txt("labelButtonCancel"))));
 
         /// <summary>The rival's (old me's) popup: a portrait render, the title in its box (hidden when there is no title),
         /// the message and the close button.</summary>
-        static Obj PopupRival() => Inactive(O("popRival", "UIGenericPopupRival(textTitle=@content/titleBox/textTitle, textDes=@content/textDes, imagePerson=@content/imagePerson, animator=@)", "UnityEngine.Animator",
+        static Obj PopupRival() => Inactive(O("popRival", "UIGenericPopupRival(textTitle=@content/titleBox/textTitle, textDes=@content/textDes, imagePerson=@content/imagePerson, animator=@)",
+            "UnityEngine.Animator",
             O("content", O("imagePerson", "UnityEngine.UI.RawImage"), O("titleBox", Txt("textTitle")), Txt("textDes"),
                 Btn("buttonClose", "UIGenericPopupRival.OnButtonClose"))));
 
