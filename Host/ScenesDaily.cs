@@ -63,7 +63,7 @@ namespace Host
                     Img("mercadoMid"), Img("mercadoHigh"), O("stars", Many(5, i => Img("star" + i)).Cast<object>().ToArray()), Img("category"),
                     Text("textLaunchDate"), O("button", "UnityEngine.UI.Button"),
                     O("boxDigital", "UIGameEditionBox", Text("titlePrice"), Text("textPrice"), Img("imageBackground"), Text("textButton"),
-                        O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameEditionBox.OnButtonClicked)"), O("ownedItemGo")))
+                        O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameEditionBox.OnButtonClicked)", "UIGenericShopItemBoxButton"), O("ownedItemGo")))
                     .With("myTransform", null)));
             Prefabs[Tiendas + "UIAllConsoles"] = ShopTab("UIAllConsoles", "UIAllConsoles", new[] { "UIAllConsoles.OnConsoleFilter", "UIAllConsoles.OnPortableFilter" },
                 ShopItemBox("originalConsoleItemBox"), O("trConsolesContent"));

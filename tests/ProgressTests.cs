@@ -1,0 +1,73 @@
+// Issue 14, jobs 34-39: missions and life objectives, levels and talents, the card album and a new card, the profile,
+// subscriber trophies and the arcade minigames, each from the lines a player types.
+using DAO;
+using Host;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("engine")]
+    public class ProgressTests
+    {
+        const string Screens = "Common/UIController/screenscontainer/";
+        const string Hud = "Common/UIController/canvasHUD/UIGame/";
+
+        /// <summary>A new Gaming game of the debug save (youtuber UPLAY, channel NORVELIANS: Game's debug panel) with the personality
+        /// of that box, in house 0 with the tutorial's first popup accepted; skipTutorial: as by a player who has done it once.</summary>
+        static GamePlayer NewGame(int perkBox, bool skipTutorial = false)
+        {
+            GamePlayer p = TestGame.ToMainMenu();
+            if (skipTutorial) p.Do("call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            foreach (string line in new[] { "call UIMain.OnButtonNewClicked", "wait 6", "call UICCMain.OnButtonNext",
+                "click Canvas/UICCMain/uiPersonality/PerkBox" + perkBox, "call UICCMain.OnButtonNext", "click Canvas/UICCMain/uiChannels/Gaming",
+                "call UICCMain.OnButtonNext", "type Canvas/UICCMain/uiName/inputText UPLAY", "type Canvas/UICCMain/uiName/inputChannelName NORVELIANS",
+                "wait 1", "call UICCMain.OnButtonNext", "click Canvas/alertPanel/acceptButton", "wait 8", "call UITutorial.ButtonPopupOK" })
+                p.Do(line);
+            Assert.True(Loader.IsInHouse());
+            if (skipTutorial)
+            {
+                p.Do("call UITutorial.SkipTutorial");
+                p.Do("call UIMenuConfirmation.OnButtonAccept");
+            }
+            return p;
+        }
+
+        static float Exp() => Engine.Get().youtuber.data.Main_exp;
+
+        [Fact]
+        public void AMissionAndALifeObjectiveProgressAndAreClaimed()
+        {
+            GamePlayer p = NewGame(0, true);   // Superstar: the subscribers' life objective
+            Assert.Contains(Hud + "uiBoxMissions/MissionBox0/descriptionText [Text] \"mis_buy_game_title\"", p.Do("show"));
+
+            // The mission: a game bought in the PC's shop completes it; the player's celebration claims its XP.
+            const string Shop = "PC/monitorAnchor/MONITOR_0(Clone)/uiScaler/UIMonitorShop(Clone)/";
+            p.Do("tap PC");
+            p.Do("click Common/UISpawner/originalCircularPanel/123");
+            p.Do("wait 6");
+            p.Do("click " + Shop + "uiMain/stores/Games/icon");
+            p.Do("wait 1");
+            p.Do("click " + Shop + "UIAmazon(Clone)/trAmazingOnContent/game_box_2/boxDigital/button");   // Game 3, for the PC
+            p.Do("click " + Shop + "buttonClose");
+            long gap = YoutuberController.getExperienciePerLevel(2) - YoutuberController.getExperienciePerLevel(1);
+            p.Do("wait 8");
+            Assert.Equal(gap * 10 / 100, Exp());
+            p.Do("click " + Hud + "buttonMissions");
+            p.Do("wait 1");
+            p.Do("click " + Screens + "UIMissions(Clone)/completedMissionButton");
+            string shown = p.Do("wait 1") + p.Do("show");
+            Assert.Contains("UIMissions(Clone)/completedGo/completedParent/missionBox(Clone)/missionText [Text] \"mis_buy_game_title\"", shown);
+            Assert.Contains("UIMissions(Clone)/middleGo/missionProgressText [Text] \"1 / 1\"", shown);
+            p.Do("click " + Screens + "UIMissions(Clone)/buttonClose");
+
+            // The life objective: the debug panel's LIFE.OBJECTIVE sets the subscribers past the first tiers; the HUD box pays each.
+            p.Do("click DebugInfoManager/debugButton");
+            p.Do("gui LIFE.OBJECTIVE");
+            p.Do("wait 10");
+            Assert.True(Exp() >= gap * 10 / 100 + 2 * gap * 20 / 100, "exp " + Exp());
+            Assert.Equal(2, Engine.Get().lifeObjectives.GetObjectiveTier(LifeObjectivesDAO.OBJ_SUSCRIPTORES));
+            Assert.Contains(Hud + "uiBoxMissions/LifeObjectiveBox1/progressText [Text] \"0 / 10,000\"", p.Do("show"));
+            p.Quit();
+        }
+    }
+}
