@@ -90,7 +90,7 @@ namespace Host
         /// <summary>The popups of UIController, hidden until shown.</summary>
         static Obj[] Popups() => new[]
         {
-            PopupBi(), Inactive(O("popupMark", "UIGenericPopup")), Inactive(O("popLevelup", "UIGenericPopupLevelup", O("content"))),
+            PopupBi(), Inactive(O("popupMark", "UIGenericPopup")), LevelupPopup(),   // ScenesProgress.cs
             PopupRival(), PopupMiniHistoria(),   // ScenesEvents.cs
             Inactive(O("globalAlertPopup", "UIMenuConfirmation")),
         };

@@ -69,5 +69,44 @@ namespace Tests
             Assert.Contains(Hud + "uiBoxMissions/LifeObjectiveBox1/progressText [Text] \"0 / 10,000\"", p.Do("show"));
             p.Quit();
         }
+
+        [Fact]
+        public void ALevelUpGivesATalentPointThatRanksUpTheShopsDiscount()
+        {
+            GamePlayer p = NewGame(0, true);
+            p.Do("click DebugInfoManager/debugButton");
+            for (int i = 0; i < 3; i++) { p.Do("gui XP!"); p.Do("wait 3"); }   // each gives the XP of the next level's gap
+            Assert.Equal(3, Engine.Get().youtuber.mainLevel);
+            Assert.Equal(1, Engine.Get().youtuber.talentPoints);   // odd levels give one
+            p.Do("click DebugInfoManager/debugButton");   // the panel hides (while shown, taps pick nothing)
+            p.Do("click Common/UIController/canvasPopups/popRival/content/buttonClose");   // the story's words on the new level and talent
+            p.Do("wait 1");
+            p.Do("click Common/UIController/canvasPopups/popRival/content/buttonClose");
+            p.Do("wait 1");
+            p.Do("click " + Hud + "buttonProfile");   // the level-up notice takes the profile button: the popup and its unlocks
+            string shown = p.Do("wait 1") + p.Do("show");
+            Assert.Contains("canvasPopups/popLevelup/level [Text] \"3\"", shown);
+            Assert.Contains("canvasPopups/popLevelup/content/item0/textExtra [Text] \"num_new_talents\"", shown);
+            p.Do("click Common/UIController/canvasPopups/popLevelup/buttonClose");
+
+            const string Talents = Screens + "UITalents(Clone)/";
+            p.Do("key T");
+            p.Do("wait 1");
+            p.Do("click " + Talents + "tabs/pasivesButton");
+            p.Do("click " + Talents + "pasivesGaming/OffPrice");
+            shown = p.Do("wait 1") + p.Do("show");
+            Assert.Contains(Talents + "pasivesGaming/OffPrice/rankText [Text] \"1 / 2\"", shown);
+            Assert.Contains(Talents + "pasivesGaming/talentPoints [Text] \"0\"", shown);
+            p.Do("click " + Talents + "buttonClose");
+
+            // Its value: the shops' prices 10% off (Game 3, $30).
+            const string Shop = "PC/monitorAnchor/MONITOR_0(Clone)/uiScaler/UIMonitorShop(Clone)/";
+            p.Do("tap PC");
+            p.Do("click Common/UISpawner/originalCircularPanel/123");
+            p.Do("wait 6");
+            p.Do("click " + Shop + "uiMain/stores/Games/icon");
+            Assert.Contains(Shop + "UIAmazon(Clone)/trAmazingOnContent/game_box_2/boxDigital/textPrice [Text] \"$27\"", p.Do("wait 1") + p.Do("show"));
+            p.Quit();
+        }
     }
 }
