@@ -13,6 +13,7 @@ namespace Host
             Controllers["Animator/Bip Controller"] += ";anim_stand_target_done<targetdone;anim_stand_target_done=>idle";
             Prefabs["New_GUI/UIMissions/UIMissions"] = MissionsScreen();
             Prefabs["New_GUI/UIProfile/UITalents"] = TalentsScreen();
+            Prefabs["New_GUI/UIProfile/UIMyInfo"] = ProfileScreen();
         }
 
         /// <summary>
@@ -64,5 +65,55 @@ namespace Host
                 Text("level"), Button("buttonClose", "UIGenericPopupLevelup.ButtonClose"))
             .With("listSprites", Sprites("levelupIcon", (int)UIGenericPopup.Data.DataLevelUpItem.IconTypes.None).ToList())
             .With("spriteTiendas", Sprites("shopBadge", 9)));
+
+        /// <summary>A skill bar (UICustomBar): its fill, its amount shown, and the three utensils that train it (cooking).</summary>
+        static Obj SkillBar(string name) => O(name, "UICustomBar", Img("imgBlue"), Img("imgGreen"), Img("imgDanger"), Text("label"))
+            .With("skillAffect", Many(3, i => Img("affect" + i))).With("skillAffectIcon", Many(3, i => Img("affectIcon" + i)));
+
+        /// <summary>"@path/name0|@path/name1|..." (n objects below, an array field's value).</summary>
+        static string ProgressPaths(string path, string name, int n) => string.Join("|", Enumerable.Range(0, n).Select(i => "@" + path + name + i));
+
+        /// <summary>The channel's own skills panel of the profile's second tab (UIMyInfoScreenSpecific: the instruments' skills, or the
+        /// cooking ones): its box with a bar, amount, icon, name and hovers a skill (eight, one an instrument family), and the favourite
+        /// family.</summary>
+        static Obj SpecificSkills(string name)
+        {
+            const string Box = "BoxSkillsGO/";
+            Obj box = O("BoxSkillsGO");
+            for (int i = 0; i < 8; i++)
+                box.Children.AddRange(new[] { SkillBar("skill" + i), Text("skillAmount" + i), Img("skillIcon" + i), Text("skillName" + i),
+                    O("hover" + i, "ChangeHovers").With("hovertext", Many(3, j => Text("hoverText" + j))) });
+            return O(name, "UIMyInfoScreenSpecific(skills=" + ProgressPaths(Box, "skill", 8) + ", skillAmount=" + ProgressPaths(Box, "skillAmount", 8)
+                    + ", skillIcons=" + ProgressPaths(Box, "skillIcon", 8) + ", skillName=" + ProgressPaths(Box, "skillName", 8)
+                    + ", hoversText=" + ProgressPaths(Box, "hover", 8) + ")",
+                Inactive(box), Inactive(O("boxDestacado", Img("imageDestacado"), Text("textDestacado"))));
+        }
+
+        /// <summary>
+        /// The profile (UIMyInfoScreen, the Stats screen): its two tabs (the profile; the channel's own skills), the team list (a row a
+        /// member, cloned from its template; a click shows that member), the relation with the one shown (not the player), the
+        /// personality, the channel, the five skills, the month's income (the player) or the contract (another), the inventory (the
+        /// PC's and the house's info) and close.
+        /// </summary>
+        static Obj ProfileScreen() => Screen("UIMyInfo", "UIMyInfoScreen(tabs=@tabs/tabProfile|@tabs/tabChannel, animPanelTabs=@, skills=" + ProgressPaths("boxProfile/skills/", "skill", 5) + ")", "UnityEngine.Animator",
+                O("tabs", Button("tabProfile", "UIMyInfoScreen.SelectScreen:0"), Button("tabChannel", "UIMyInfoScreen.SelectScreen:1")),
+                O("topMenu", O("menuMyTeam", "UIMyInfoMenuYoutuber", O("trContent"),
+                    Inactive(O("originalItem", "UIMyInfoMenuYoutuberItem", "UnityEngine.UI.Image", "UnityEngine.UI.Button", Img("imageAvatar"), Text("labelName"),
+                        Text("labelLevel"), O("selectedBoxGo"), Img("imageChannelIcon"))))),
+                O("relationInfo", "UIMyInfoRelation", Text("labelRelationType"), Img("imageBarRelation"), Text("imageBarLabel"))
+                    .With("imgsFriendStatus", Many(8, i => Inactive(O("status" + i)))),
+                O("boxProfile",
+                    O("personality", Img("personalidadIcon"), Text("personalidadName"), Text("personalidadHover")),
+                    O("channel", Text("tChannelName"), Text("tChannelDescription"), Img("channelImage")),
+                    O("goBalance", Text("labelBalance"), Img("imagebalance")),
+                    O("goContrato", Text("textSalaryContract"), Button("buttonContract", "UIMyInfoScreen.OnButtonContratarDespedir", Text("textButtonContract"))),
+                    O("goNoContrato", Text("textContractAlert")),
+                    O("inventary", "UIMyInfoInventary", Img("imageMobile"), Img("imagePC"), Img("imageHouse"),
+                        Button("buttonPC", "UIMyInfoInventary.ButtonPCClicked"), Button("buttonHouse", "UIMyInfoInventary.ButtonHouseClicked")),
+                    O("skills", Many(5, i => SkillBar("skill" + i)).Cast<object>().ToArray())),
+                SpecificSkills("screenSpecific"), SpecificSkills("screenSpecificCooking"),
+                Inactive(Text("fireLegend")), Button("buttonClose", "UIMyInfoScreen.OnButtonClose"))
+            .With("personalidadIcons", Sprites("perk", System.Enum.GetValues(typeof(YoutuberDAO.Perks)).Length))
+            .With("channelIcons", Sprites("channel", (int)ChannelDAO.ChannelType.Music + 1)).With("youtuberToHire", null);
     }
 }

@@ -108,5 +108,39 @@ namespace Tests
             Assert.Contains(Shop + "UIAmazon(Clone)/trAmazingOnContent/game_box_2/boxDigital/textPrice [Text] \"$27\"", p.Do("wait 1") + p.Do("show"));
             p.Quit();
         }
+
+        [Fact]
+        public void TheProfileShowsSkillsPersonalityIncomeRelationsAndInventory()
+        {
+            GamePlayer p = NewGame(2, true);   // Enrollado
+            const string Profile = Screens + "UIMyInfo(Clone)/";
+            p.Do("key P");
+            string shown = p.Do("wait 1") + p.Do("show");
+            Assert.Contains(Profile + "tabs/tabProfile [Button] (not interactable)", shown);
+            Assert.Contains(Profile + "topMenu/menuMyTeam/trContent/originalItem(Clone)/labelName [Text] \"UPLAY\"", shown);
+            Assert.Contains(Profile + "boxProfile/personality/personalidadName [Text] \"enrollado\"", shown);
+            Assert.Contains(Profile + "boxProfile/channel/tChannelName [Text] \"channel_gaming\"", shown);
+            Assert.Contains(Profile + "boxProfile/goBalance/labelBalance [Text] \"_income_per_month_n\"", shown);
+            Assert.Contains(Profile + "boxProfile/skills/skill4/label [Text] \"1\"", shown);
+            Assert.DoesNotContain("relationInfo", shown);   // the player's own profile
+            p.Do("click " + Profile + "tabs/tabChannel");
+            Assert.Contains(Profile + "tabs/tabProfile [Button]\n", p.Do("show").Replace("\r", ""));
+
+            // The inventory's PC: its info screen.
+            p.Do("click " + Profile + "tabs/tabProfile");
+            p.Do("click " + Profile + "boxProfile/inventary/buttonPC");
+            Assert.Contains(Screens + "UIInfoPc(Clone)/mainTitle [Text] \"pc_case_name_1\"", p.Do("wait 2") + p.Do("show"));
+            p.Do("click " + Screens + "UIInfoPc(Clone)/buttonClose");
+            p.Do("wait 1");
+
+            // A friend's profile as the hire path opens it (TPlayer's ask to collaborate): the relation, and no contract before house 2.
+            Friend_data friend = FriendData.GetRandomGoodFriend();
+            Game.instance.ShowProfile(YoutuberDAO.GetYoutuberController(friend.Youtuber), true);
+            shown = p.Do("wait 1") + p.Do("show");
+            Assert.Contains(Profile + "relationInfo/labelRelationType [Text] \"Friend_", shown);
+            Assert.Contains(Profile + "boxProfile/goNoContrato/textContractAlert [Text] \"_no_contratar_colaboradores\"", shown);
+            Assert.Contains(Profile + "topMenu/menuMyTeam/trContent/originalItem(Clone)/labelName [Text] \"" + YoutuberDAO.GetYoutuber((int)friend.Youtuber).Name + "\"", shown);
+            p.Quit();
+        }
     }
 }
