@@ -142,5 +142,33 @@ namespace Tests
             Assert.Contains(Profile + "topMenu/menuMyTeam/trContent/originalItem(Clone)/labelName [Text] \"" + YoutuberDAO.GetYoutuber((int)friend.Youtuber).Name + "\"", shown);
             p.Quit();
         }
+
+        [Fact]
+        public void A100kSubscribersTrophyIsDeliveredAndThe15MAchievementKept()
+        {
+            GamePlayer p = NewGame(0, true);
+            p.Do("click DebugInfoManager/debugButton");
+            for (int i = 0; i < 19; i++) p.Do("gui SUBS+");   // 25 and half as many again each: 110,192
+            Assert.True(ChannelDAO.total_subscribers >= 100000);
+            p.Do("gui x100");
+            bool Trophy() { var owned = new Decoration_owneds(); owned.FillData(o => o.Id_savegame == Engine.GetSavegame() && o.Id_decoration == 136); return owned.Count > 0; }
+            for (int i = 0; i < 15 && !Trophy(); i++) p.Do("wait 1");   // the day's check
+            Assert.True(Trophy(), "no trophy by day " + Engine.Get().current_day);
+            var delivery = new Delivery_datas();
+            delivery.FillData(o => o.Id_savegame == Engine.GetSavegame() && o.Reference_id1 == 136 && o.Delivered == 0);
+            Assert.Single(delivery);
+            Assert.Equal(System.Math.Floor(Engine.Get().current_day) + 2, delivery[0].Delivery_day, 1);
+            Assert.Equal(0, PrizeGiveAway.prize);   // the award event is booked for the silver trophy
+            p.Do("gui RESET");   // the clock at its speed again
+
+            // 15 million subscribers: the achievement, kept by the account. SUBS+ jumps from 14.3M past the window, so the rest comes
+            // as a video's new subscribers come (the game's own call).
+            for (int i = 0; i < 12; i++) p.Do("gui SUBS+");
+            ChannelDAO.IncreaseChannelSubscribers(ChannelDAO.getChannel(), 15000000 - ChannelDAO.getChannel().Subscribers);
+            p.Do("wait 1");
+            UnityEngine.Social.ShowAchievementsUI();
+            Assert.Contains("YOUR_ACHIEVEMENT_ID_08 unlocked", p.TakeOutput());
+            p.Quit();
+        }
     }
 }
