@@ -14,6 +14,17 @@ namespace Host
             Prefabs["New_GUI/UIMissions/UIMissions"] = MissionsScreen();
             Prefabs["New_GUI/UIProfile/UITalents"] = TalentsScreen();
             Prefabs["New_GUI/UIProfile/UIMyInfo"] = ProfileScreen();
+
+            // The arcade machine at its own spot, facing the room's right (the player plays in front of it, clear of the camera's view of
+            // it), the minigames' holder (its container and camera, away from the room), the pad the player holds
+            // (ObjectsLoaderConsoles.CreateConsole) and the two arcade games.
+            HouseObjects.Add(At(Box(O("Arcade", "TRecreativa", "OutlineObject", At(O("trStart"), 0f, 0f, -0.8f)), 0.8f, 1.6f, 0.6f), -1.6f, 0f, -1.4f, 0f, -90f)
+                .With("player", null));
+            HouseObjects.Add(At(O("MiniGameController", "MiniGameController(camerasUsed=@minigameCamera)", O("container"),
+                O("minigameCamera", "UnityEngine.Camera")), 0f, -50f, 0f).With("Arrow", null));
+            Prefabs["Gaming/GamingPlatforms/" + GamingPlatformDAO.GamingPlatform.ConsoleB3G5] = O("ConsoleB3G5", "ConsolePlay(mando=@mando)", O("mando"));
+            Prefabs["New_GUI/UIMiniGame/MiniGameSpaceInvaders"] = SpaceInvaders();
+            Prefabs["New_GUI/UIMiniGame/MiniGameLunar"] = Lunar();
         }
 
         /// <summary>
@@ -115,5 +126,66 @@ namespace Host
                 Inactive(Text("fireLegend")), Button("buttonClose", "UIMyInfoScreen.OnButtonClose"))
             .With("personalidadIcons", Sprites("perk", System.Enum.GetValues(typeof(YoutuberDAO.Perks)).Length))
             .With("channelIcons", Sprites("channel", (int)ChannelDAO.ChannelType.Music + 1)).With("youtuberToHire", null);
+
+        /// <summary>A minigame's sounds (PlayerSoundManager and the audio source it clones).</summary>
+        static Obj MiniGameSound(string name) => O(name, "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"));
+
+        /// <summary>A minigame's 2D piece: a box collider of that size (a trigger, or solid), on a 2D body when it moves.</summary>
+        static Obj Piece(Obj o, float x, float y, bool trigger = true, bool body = true)
+        {
+            if (body) o.Components.Add("UnityEngine.Rigidbody2D");
+            o.Components.Add("UnityEngine.BoxCollider2D");
+            return o.With("size", new UnityEngine.Vector2(x, y)).With("isTrigger", trigger);
+        }
+
+        /// <summary>The minigames' score, time and three lives.</summary>
+        static Obj[] MiniGameHud() => new[] { Text("textScore"), Text("textTime"), O("life0"), O("life1"), O("life2") };
+
+        /// <summary>
+        /// The space invaders (MiniGameInvaders, 7 units wide): the ship (hidden until the countdown ends; its shots, tagged as the
+        /// player's), the enemies of each type (their shots) and the two power-ups (prefabs), the walls that take what leaves the
+        /// field, the countdown, score, time, lives and power-up marks.
+        /// </summary>
+        static Obj SpaceInvaders()
+        {
+            Obj Shot(string name) => Piece(O(name), 0.1f, 0.3f);
+            Obj Enemy(int i) => Piece(O("Enemy" + (i + 1), "MiniGameInvadersEnemy(type=Enemy" + (i + 1) + ")", At(O("srcFire"), 0f, -0.3f, 0f)), 0.5f, 0.4f)
+                .With("prefabFire", Shot("enemyShot"));
+            Obj Wall(string name, float x, float y, float w, float h) => At(Piece(O(name, "MiniGameInvadersWalls"), w, h, true, false), x, y, 0f);
+            Obj o = O("MiniGameSpaceInvaders", "MiniGameInvaders(player=@player, goLifes=@life0|@life1|@life2)",
+                Inactive(At(Piece(O("player", "MiniGameInvadersPlayer(srcSimpleFire=@srcSimpleFire, srcDoubleFire=@srcLeft|@srcRight)",
+                    At(O("srcSimpleFire"), 0f, 0.3f, 0f), At(O("srcLeft"), -0.2f, 0.3f, 0f), At(O("srcRight"), 0.2f, 0.3f, 0f), MiniGameSound("sound")), 0.6f, 0.4f)
+                    .With("prefabFire", Tagged(Shot("playerShot"), "playerFire")), 0f, -3f, 0f)),
+                Wall("WallTop", 0f, 5f, 10f, 1f), Wall("WallBottom", 0f, -5f, 10f, 1f), Wall("WallLeft", -4.5f, 0f, 1f, 10f), Wall("WallRight", 4.5f, 0f, 1f, 10f),
+                Text("countdown"), Inactive(O("pu1")), Inactive(O("pu2")), MiniGameSound("sound"));
+            o.Children.AddRange(MiniGameHud());
+            for (int i = 0; i < 4; i++) Prefabs[Invaders + "Enemy" + (i + 1)] = Enemy(i);
+            for (int i = 0; i < 2; i++) Prefabs[Invaders + "Powerup" + (i + 1)] = Tagged(Piece(O("Powerup" + (i + 1)), 0.3f, 0.3f), "powerUp");
+            return o.With("enemyPrefabs", (System.Func<object>)(() => Enumerable.Range(1, 4).Select(i => Load(Invaders + "Enemy" + i).GetComponent<MiniGameInvadersEnemy>()).ToArray()))
+                .With("powerUpPrefabs", (System.Func<object>)(() => Enumerable.Range(1, 2).Select(i => Load(Invaders + "Powerup" + i)).ToArray()));
+        }
+
+        /// <summary>Where the invaders' enemies and power-ups are kept (prefabs the game clones), and loading one.</summary>
+        const string Invaders = "New_GUI/UIMiniGame/Invaders/";
+        static UnityEngine.GameObject Load(string path) => UnityEngine.Resources.Load<UnityEngine.GameObject>(path);
+
+        /// <summary>
+        /// The lander (MiniGameLunar): the module (hidden until a round starts; gravity 2 units/s², one thrust step 2/3 unit/s up, its flames
+        /// and explosion), a map with one landing pad (x2) below where the module starts, the start prompt, instructions, fuel, landing
+        /// and destruction marks, score, time and lives.
+        /// </summary>
+        static Obj Lunar()
+        {
+            Obj o = O("MiniGameLunar", "MiniGameLunar(module=@module, maps=@map0, goLifes=@life0|@life1|@life2, animTextLandingOrDestruction=@landingOrDestruction)",
+                Inactive(At(Piece(O("module", "MiniGameLunarModule(fxFlames=@flame0|@flame1)", "UnityEngine.SpriteRenderer",
+                    O("flame0", "UnityEngine.ParticleSystem"), O("flame1", "UnityEngine.ParticleSystem"), O("goFXExplosion"), MiniGameSound("sound")), 0.5f, 0.5f, false), 0f, 1f, 0f)
+                    .With("gravity", new UnityEngine.Vector3(0f, -2f, 0f)).With("JumpForce", 20f).With("sideForce", 10f).With("xMinSpawn", -1f).With("xMaxSpawn", 1f)),
+                Inactive(O("map0", "MiniGameLunarMap(bases=@pad)", At(Piece(O("pad", "MiniGameLunarBase(multiplicator=x2)", Text("referenceText")), 4f, 0.5f, false, false), 0f, -3f, 0f))),
+                Text("textFuel"), Text("textPressSpaceToStart"), O("goInstrucitons", "UnityEngine.UI.Text"), Inactive(O("goFuelIsLow")), Text("textPlusTime"),
+                Inactive(O("textLanding")), Inactive(O("textDestruction")), O("landingOrDestruction", "UnityEngine.Animator"), MiniGameSound("sound"))
+                .With("secondsToAddGoodLanding", 5);
+            o.Children.AddRange(MiniGameHud());
+            return o;
+        }
     }
 }

@@ -32,6 +32,8 @@ public class MiniGameInvadersPlayer : MonoBehaviour
 
     void OnEnable()
     {
+        InputEventManager.OnNavigateMinigame += OnNavigate;
+        InputEventManager.OnPressMinigame += OnAction;
         // Registers this ship with every handler in the scene, so each one can route input to it.
         MinigameSpaceInvadersHandler[] handler = FindObjectsOfType<MinigameSpaceInvadersHandler>();
         foreach(MinigameSpaceInvadersHandler player in handler)
@@ -54,6 +56,8 @@ public class MiniGameInvadersPlayer : MonoBehaviour
 
     void OnDisable()
     {
+        InputEventManager.OnNavigateMinigame -= OnNavigate;
+        InputEventManager.OnPressMinigame -= OnAction;
         if (UIController.instance.uiGame.userInfo != null)
             UIController.instance.uiGame.userInfo.gameObject.SetActive(true);
     }

@@ -58,6 +58,9 @@ public class MiniGameLunarModule : MonoBehaviour {
 	public PlayerSoundManager sound;
 
 	void OnEnable(){
+		InputEventManager.OnNavigateMinigame += OnNavigate;
+		InputEventManager.OnPressMinigame += OnAction;
+		InputEventManager.OnReleaseMinigame += OnActionUp;
 		goFXExplosion.SetActive (false);
 		// Every input handler in the scene is pointed at this module each time it is enabled.
 		MinigameLunarHandler[] handlers = FindObjectsOfType<MinigameLunarHandler> ();
@@ -76,6 +79,9 @@ public class MiniGameLunarModule : MonoBehaviour {
 	}
 
 	void OnDisable(){
+		InputEventManager.OnNavigateMinigame -= OnNavigate;
+		InputEventManager.OnPressMinigame -= OnAction;
+		InputEventManager.OnReleaseMinigame -= OnActionUp;
 		if (UIController.instance.uiGame.userInfo != null) {
 			UIController.instance.uiGame.userInfo.gameObject.SetActive (true);
 		}

@@ -170,5 +170,37 @@ namespace Tests
             Assert.Contains("YOUR_ACHIEVEMENT_ID_08 unlocked", p.TakeOutput());
             p.Quit();
         }
+
+        [Fact]
+        public void AnArcadeMinigameTakesTypedInputScoresAndCloses()
+        {
+            GamePlayer p = NewGame(0, true);
+            // A side mission as a fair's seller sets one (PlayerTalkState: play a minigame), here of 10 points.
+            var side = new EventMiniGameController();
+            side.SetupMinigame(EventMiniGameController.MinigameType.PlayeMinigame, 10);
+            try
+            {
+                p.Do("tap Arcade");
+                p.Do("click Common/UISpawner/originalCircularPanel/0");   // OA_Play: the player walks to it and takes the pad
+                p.Do("wait 4");
+                MiniGameAbstract game = MiniGameController.currentMiniGame;
+                Assert.True(game is MiniGameInvaders || game is MiniGameLunar, "no minigame");
+                Assert.Equal(EPlayerStates.PS_Recreativa, Game.instance.player[0].currentStateEnum);
+                // Submit fires (invaders) or, as the lander falls too fast, thrusts (and first starts the lander).
+                for (int i = 0; i < 3000 && MiniGameController.currentMiniGame != null; i++)
+                {
+                    bool press = !(game is MiniGameLunar lunar) || !lunar.HasStarted() || lunar.module.rigid.velocity.y < -0.5f;
+                    p.Do(press ? "key Submit" : "wait 0");
+                    if (press && game is MiniGameInvaders) p.Do("wait 0.3");
+                }
+                Assert.Null(MiniGameController.currentMiniGame);
+                p.Do("wait 1");
+                Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+                Assert.True(Game.instance.player[0].maxMinigameScoreInScene > 0, game.GetType().Name + " scored nothing");
+                Assert.True(side.IsComplete());
+            }
+            finally { side.DestroyController(); }
+            p.Quit();
+        }
     }
 }

@@ -1,5 +1,7 @@
-// Stand-in for UnityEngine physics (engine): colliders and rigidbodies hold their settings; nothing is
-// simulated. Raycasts test the ray against the boxes of the enabled colliders of active objects (a sphere or
+// Stand-in for UnityEngine physics (engine): colliders and rigidbodies hold their settings; 3D bodies are not
+// simulated. 2D bodies are (Physics2D.Step, after FixedUpdate): each moves by its velocity, a dynamic one after its
+// forces, and two box colliders (one on a body) that start to overlap send OnTriggerEnter2D or OnCollisionEnter2D to
+// both objects (none that is being destroyed); a body's gravity is what its scripts add (gravity scale 0). Raycasts test the ray against the boxes of the enabled colliders of active objects (a sphere or
 // capsule by the box around it, a mesh by its mesh's bounds), carried by their transforms. Plane does its real
 // arithmetic.
 using System.Collections.Generic;
@@ -174,8 +176,12 @@ namespace UnityEngine
         public float mass = 1f;
         public bool isKinematic;
         public Vector2 position { get { return transform.position; } set { transform.position = value; } }
-        // No simulation: forces are taken and have no effect.
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) { }
+        internal Vector2 m_Force;
+        // A force acts over the next physics step; an impulse changes the velocity at once.
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        {
+            if (mode == ForceMode2D.Impulse) velocity += force / mass; else m_Force += force;
+        }
     }
 
     public static class Physics
@@ -218,6 +224,56 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -5)
         {
             return default(RaycastHit2D);
+        }
+
+        static HashSet<(BoxCollider2D, BoxCollider2D)> s_Touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
+
+        // One step: the bodies move, then each pair of boxes that begins to overlap (a trigger: OnTriggerEnter2D with the other
+        // collider; else OnCollisionEnter2D with the contact, its normal pointing from the other into the receiver along the axis
+        // of least overlap, and the dynamic bodies stop).
+        internal static void Step(float dt)
+        {
+            foreach (Rigidbody2D rb in Object.FindObjectsOfType<Rigidbody2D>())
+            {
+                if (!rb.isKinematic) rb.velocity += rb.m_Force / rb.mass * dt;
+                rb.m_Force = Vector2.zero;
+                rb.transform.position += (Vector3)(rb.velocity * dt);
+            }
+            BoxCollider2D[] boxes = Object.FindObjectsOfType<BoxCollider2D>().Where(c => c.enabled).ToArray();
+            var touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
+            for (int i = 0; i < boxes.Length; i++)
+                for (int j = i + 1; j < boxes.Length; j++)
+                {
+                    BoxCollider2D a = boxes[i], b = boxes[j];
+                    Rigidbody2D ra = a.GetComponentInParent<Rigidbody2D>(), rbb = b.GetComponentInParent<Rigidbody2D>();
+                    if (ra == null && rbb == null || !Overlap(a, b, out Vector2 normal)) continue;
+                    touching.Add((a, b));
+                    if (s_Touching.Contains((a, b)) || Internal.EngineRuntime.Destroying(a.gameObject) || Internal.EngineRuntime.Destroying(b.gameObject)) continue;
+                    if (a.isTrigger || b.isTrigger)
+                    {
+                        a.gameObject.SendMessage("OnTriggerEnter2D", b, SendMessageOptions.DontRequireReceiver);
+                        b.gameObject.SendMessage("OnTriggerEnter2D", a, SendMessageOptions.DontRequireReceiver);
+                        continue;
+                    }
+                    foreach (Rigidbody2D r in new[] { ra, rbb })
+                        if (r != null && !r.isKinematic) r.velocity = Vector2.zero;
+                    a.gameObject.SendMessage("OnCollisionEnter2D", Contact(b, normal), SendMessageOptions.DontRequireReceiver);
+                    b.gameObject.SendMessage("OnCollisionEnter2D", Contact(a, -normal), SendMessageOptions.DontRequireReceiver);
+                }
+            s_Touching = touching;
+        }
+
+        static Collision2D Contact(BoxCollider2D other, Vector2 normal) =>
+            new Collision2D { collider = other, contacts = new[] { new ContactPoint2D { normal = normal, collider = other, point = other.transform.position } } };
+
+        // Whether the boxes (carried and scaled by their transforms) overlap; normal: from b into a.
+        static bool Overlap(BoxCollider2D a, BoxCollider2D b, out Vector2 normal)
+        {
+            Vector2 d = (Vector2)(a.transform.position - b.transform.position);
+            Vector2 sa = a.size * (Vector2)a.transform.lossyScale, sb = b.size * (Vector2)b.transform.lossyScale;
+            float ox = (Mathf.Abs(sa.x) + Mathf.Abs(sb.x)) / 2f - Mathf.Abs(d.x), oy = (Mathf.Abs(sa.y) + Mathf.Abs(sb.y)) / 2f - Mathf.Abs(d.y);
+            normal = ox < oy ? new Vector2(d.x < 0f ? -1f : 1f, 0f) : new Vector2(0f, d.y < 0f ? -1f : 1f);
+            return ox > 0f && oy > 0f;
         }
     }
 }

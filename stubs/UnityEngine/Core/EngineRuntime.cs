@@ -2,7 +2,7 @@
 // runs coroutines, Invoke, Destroy and scene loads, and advances Time by a fixed step each frame.
 //
 // Driver API for the host and tests (UnityEngine.Internal.EngineRuntime):
-//   Frame()                    run one frame (Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate,
+//   Frame()                    run one frame (Start, FixedUpdate, the 2D physics step, Update, Invoke, coroutines, LateUpdate,
 //                              end of frame, destroys, async operations and scene loads)
 //   Frames(n), RunSeconds(s)   run n frames / enough frames for s seconds at FrameStep
 //   FrameStep                  seconds per frame (default 1/30), scaled by Time.timeScale
@@ -346,6 +346,13 @@ namespace UnityEngine.Internal
         }
 
         // Destroy -----------------------------------------------------------------------------
+        // Whether the object (or one above it) is to be destroyed at the end of this frame.
+        internal static bool Destroying(GameObject go)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+                if (s_Destroys.Any(kv => ReferenceEquals(kv.Key, t.gameObject) && kv.Value <= Time.time)) return true;
+            return false;
+        }
         internal static void ScheduleDestroy(Object obj, float t) => s_Destroys.Add(new KeyValuePair<Object, float>(obj, t <= 0 ? float.MinValue : Time.time + t));
 
         internal static void DestroyNow(Object obj)
@@ -448,6 +455,7 @@ namespace UnityEngine.Internal
                 if (Time.timeScale > 0)
                 {
                     Broadcast("FixedUpdate", b => b.m_Started);
+                    Physics2D.Step(Time.deltaTime);
                     RunCoroutines(0);
                 }
                 Broadcast("Update", b => b.m_Started);
