@@ -50,7 +50,7 @@ namespace Host
         static void GamingRoom(Obj room)
         {
             room.Components[room.Components.IndexOf("ObjectsLoaderConsoles")] = "ObjectsLoaderConsoles(shelfConsoles=@consolesRefs)";
-            room.Components[room.Components.IndexOf("GameShelfGaming")] = "GameShelfGaming(colliderSecondShelves=@ConsolesCollection)";
+            room.Components[room.Components.IndexOf("GameShelfGaming")] = "GameShelfGaming(colliderFirstShelves=@GamesCollection, colliderSecondShelves=@ConsolesCollection)";
             room.Children.Add(O("boxesShelfParent", Many(4, i => Mesh("box" + i))));
             room.Children.Add(Spot(O("consolesRefs", Consoles.Select(c => O(c)).ToArray()), -3.4f, 1f, 1.2f));
             room.Children.Add(Spot(O("consolesActive", Consoles.Select(c => O(c)).ToArray()), 0.5f, 0.5f, 3.4f));
