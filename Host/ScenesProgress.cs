@@ -14,6 +14,8 @@ namespace Host
             Prefabs["New_GUI/UIMissions/UIMissions"] = MissionsScreen();
             Prefabs["New_GUI/UIProfile/UITalents"] = TalentsScreen();
             Prefabs["New_GUI/UIProfile/UIMyInfo"] = ProfileScreen();
+            Prefabs["New_GUI/UIProfile/UIAlbum"] = AlbumScreen();
+            Prefabs["New_GUI/UIProfile/UINewCard"] = NewCardScreen();
 
             // The arcade machine at its own spot, facing the room's right (the player plays in front of it, clear of the camera's view of
             // it), the minigames' holder (its container and camera, away from the room), the pad the player holds
@@ -187,5 +189,28 @@ namespace Host
             o.Children.AddRange(MiniGameHud());
             return o;
         }
+
+        /// <summary>An action card (UICardBox; a click picks it or, in the album, puts it in or out of the deck): its energy, two skills
+        /// (icon, points, coloured background), name, number, level lock, the marks of a new, unavailable or disabled card.</summary>
+        static Obj ProgressCard(string name) => O(name, "UICardBox(skillImageColor=@skillColor0|@skillColor1)", "UnityEngine.UI.Image", "UnityEngine.UI.Button",
+                "UnityEngine.Animator(runtimeAnimatorController=AddCard;Selected;Idle)",
+                Img("marco"), Text("energyPoints"), Img("energy_icon"), Img("skillColor0"), Img("skill"), Text("skillPoints"), Img("skillColor1"), Img("skill2"),
+                Text("skill2Points"), Text("desc"), Img("cardIcon"), Text("numCard"), Text("cardLevelReq"), O("copyrightGO"), Inactive(O("isNewImage")),
+                Inactive(O("blockerNotAvailable")), Inactive(O("lockImage")), Inactive(O("objDisabled")))
+            .With("skillIcons", Sprites("skill", 5)).With("skillColor", Sprites("skillColor", 5)).With("album", null);
+
+        /// <summary>
+        /// The card album (UIAlbum): a section box (cloned per card section: its title and deck count, then a copy of the card template
+        /// per card of the channel), the deck's size and average energy, the filter with its arrows, and close.
+        /// </summary>
+        static Obj AlbumScreen() => Screen("UIAlbum", "UIAlbum",
+            O("sections", Inactive(O("cardContainer", Text("Title"), O("CartasSeccion", Text("Title"))))), Inactive(ProgressCard("cardReference")),
+            Text("cards_count"), Text("bombillas_average"), Text("filtersLabel"),
+            Button("buttonLeft", "UIAlbum.LBClick"), Button("buttonRight", "UIAlbum.RBClick"), Button("buttonClose", "UIAlbum.OnButtonClose"))
+            .With("refCardBox", null).With("panel_cards", null);
+
+        /// <summary>The new cards' popup (UINewCard): its title and three cards to pick one from, and cancel.</summary>
+        static Obj NewCardScreen() => Screen("UINewCard", "UINewCard(cardBoxes=@card0|@card1|@card2)", "UnityEngine.Animator(runtimeAnimatorController=showcard)",
+            Text("textTitle"), ProgressCard("card0"), ProgressCard("card1"), ProgressCard("card2"), Button("buttonCancel", "UINewCard.OnButtonCancel"));
     }
 }

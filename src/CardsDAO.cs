@@ -317,8 +317,7 @@ public class CardsDAO
 
         for (int i = 0; i < 4; i++)
         {
-            // The count covers every owned card of the section for the current savegame, active or
-            // not.
+            // The count covers the active owned cards of the section for the current savegame.
             int numActiveCards = CardsDAO.GetNumCardsActiveSection(i + 1, idSavegame);
 
             if (numActiveCards < CardsDAO.MIN_CARDS_DECK[i])
@@ -445,7 +444,7 @@ public class CardsDAO
         }
 
         DAO.Action_card_owneds cardsOwned = new DAO.Action_card_owneds();
-        cardsOwned.FillData(delegate(DAO.Action_card_owned o) { return o.Id_savegame == Engine.GetSavegame() && acards_ids.Contains(o.Id_card); }) ;
+        cardsOwned.FillData(delegate(DAO.Action_card_owned o) { return o.Id_savegame == Engine.GetSavegame() && acards_ids.Contains(o.Id_card) && o.Active == 1; }) ;
         return cardsOwned.Count;
     }
     public static int GetNumCardsActiveSection(int section, long id_savegame){
@@ -459,7 +458,7 @@ public class CardsDAO
 
 
         DAO.Action_card_owneds cardsOwned = new DAO.Action_card_owneds();
-        cardsOwned.FillData(delegate(DAO.Action_card_owned o) { return o.Id_savegame == Engine.GetSavegame() && acards_ids.Contains(o.Id_card); }) ;
+        cardsOwned.FillData(delegate(DAO.Action_card_owned o) { return o.Id_savegame == Engine.GetSavegame() && acards_ids.Contains(o.Id_card) && o.Active == 1; }) ;
 
         return cardsOwned.Count;
     }

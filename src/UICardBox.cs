@@ -353,11 +353,18 @@ public class UICardBox : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
     }
 
 	/// <summary>
-	/// All branches call the same callback; the new badge is cleared after any click.
+	/// In the album an owned card goes in or out of the deck, as far as the album's limits allow; all branches then call the
+	/// same callback, and the new badge is cleared after any click.
 	/// </summary>
 	public void CardClicked() {
         if (isAlbum && isOwned)
         {
+            if (album.canChangeActive(this))
+            {
+                isActive = !isActive;
+                owned.Active = isActive ? 1 : 0;
+                owned.Save();
+            }
             if (callbackClick != null)
             {
                 callbackClick();

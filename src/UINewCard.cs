@@ -59,7 +59,7 @@ public class UINewCard : UIGenericScreen
 					Invoke("OnButtonOk",1f);
 					
 
-				});
+				}, false, true);
 			}
 			else
 			{

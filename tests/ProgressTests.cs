@@ -202,5 +202,35 @@ namespace Tests
             finally { side.DestroyController(); }
             p.Quit();
         }
+
+        [Fact]
+        public void ANewCardIsPickedThenPutInTheDeckInTheAlbum()
+        {
+            GamePlayer p = NewGame(0, true);
+            p.Do("click DebugInfoManager/debugButton");
+            for (int i = 0; i < 2; i++) { p.Do("gui XP!"); p.Do("wait 3"); }   // level 2: card 6 can be won
+            p.Do("click Common/UIController/canvasPopups/popRival/content/buttonClose");
+            p.Do("wait 1");
+            p.Do("gui CARTA");   // a card won, as a published video wins one (CardsDAO.rewardNewCardIfAvailable)
+            const string NewCard = Screens + "UINewCard(Clone)/", Album = Screens + "UIAlbum(Clone)/";
+            p.Do("key L");   // the cards button shows the cards won first
+            Assert.Contains(NewCard + "card0/desc [Text] \"action_card_6\"", p.Do("wait 1") + p.Do("show"));
+            p.Do("click " + NewCard + "card0");
+            p.Do("wait 2");
+            Action_card_owned Card6() { var owned = new Action_card_owneds(); owned.FillData(o => o.Id_savegame == Engine.GetSavegame() && o.Id_card == 6); return owned.Count > 0 ? owned[0] : null; }
+            Assert.Equal(0, Card6().Active);   // won, not in the deck yet
+
+            p.Do("key L");
+            string shown = p.Do("wait 3") + p.Do("show");
+            Assert.Contains(Album + "cards_count [Text] \"5<size=28>/24</size>\"", shown);   // the five first cards are the deck
+            Assert.Contains(Album + "sections/cardContainer(Clone)/cardReference(Clone)/desc [Text] \"action_card_6\"", shown);
+            p.Do("click " + Album + "sections/cardContainer(Clone)[2]/cardReference(Clone)[1]");   // the MidVideo section's second card: 6
+            shown = p.Do("wait 1") + p.Do("show");
+            Assert.Contains(Album + "cards_count [Text] \"6<size=28>/24</size>\"", shown);
+            Assert.Contains(Album + "sections/cardContainer(Clone)/CartasSeccion/Title [Text] \"num_cards_section <size=24>2</size>/8\"", shown);
+            Assert.Equal(1, Card6().Active);
+            p.Do("click " + Album + "buttonClose");
+            p.Quit();
+        }
     }
 }
