@@ -163,15 +163,17 @@ namespace Host
             : System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
 
         /// <summary>"state>Function;...": an animator controller whose states' clips (1 s) end with an animation
-        /// event calling that function, as the editor's clips do; "state<trigger": the trigger leads to that state.</summary>
+        /// event calling that function, as the editor's clips do; "state<trigger": the trigger leads to that state; "state=>next":
+        /// once its clip has played, the state leads to the next.</summary>
         static RuntimeAnimatorController Controller(string value) => new RuntimeAnimatorController
         {
-            animationClips = value.Split(';').Where(x => !x.Contains('<')).Select(x => x.Split('>')).Select(x => new AnimationClip
+            animationClips = value.Split(';').Where(x => !x.Contains('<') && !x.Contains("=>")).Select(x => x.Split('>')).Select(x => new AnimationClip
             {
                 name = x[0],
                 events = x.Length > 1 ? new[] { new AnimationEvent { functionName = x[1], time = 1f } } : new AnimationEvent[0],
             }).ToArray(),
             transitions = value.Split(';').Where(x => x.Contains('<')).Select(x => x.Split('<')).ToDictionary(x => x[1], x => x[0]),
+            exits = value.Split(';').Where(x => x.Contains("=>")).Select(x => x.Split("=>")).ToDictionary(x => x[0], x => x[1]),
         };
 
         // A listener whose target is not above its event's owner targets that component elsewhere under the same root (as the

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Animator and its companions (engine): the animator keeps its parameters,
 // triggers and current state per layer; the state's normalized time advances each frame (a state's tag is
 // taken to be its name, since no state machine data exists). A trigger that the controller's transitions
-// name takes the base layer to that state on the next update, as an Any State transition does. No clips
+// name takes the base layer to that state on the next update, as an Any State transition does, and a state whose
+// exit the controller names leads there once its clip has played (exit time). No clips
 // play, but a clip's animation events are sent to the object's components when the state's time passes them.
 using System.Collections.Generic;
 
@@ -30,6 +31,8 @@ namespace UnityEngine
         public AnimationClip[] animationClips = new AnimationClip[0];
         /// <summary>Transitions from any state: trigger name -> the state it leads to.</summary>
         public Dictionary<string, string> transitions = new Dictionary<string, string>();
+        /// <summary>Transitions on exit time: state -> the state it leads to once its clip has played.</summary>
+        public Dictionary<string, string> exits = new Dictionary<string, string>();
     }
 
     public class AnimatorOverrideController : RuntimeAnimatorController
@@ -197,8 +200,12 @@ namespace UnityEngine
         void Update()
         {
             if (runtimeAnimatorController != null)
+            {
                 foreach (KeyValuePair<string, string> t in runtimeAnimatorController.transitions)
                     if (GetBool(t.Key)) { ResetTrigger(t.Key); Play(t.Value, 0); }
+                Layer b = GetLayer(0);
+                if (b.name != null && runtimeAnimatorController.exits.TryGetValue(b.name, out string next) && b.time >= ClipLength(b.name)) Play(next, 0);
+            }
             if (!m_Playback) return;
             foreach (Layer l in m_Layers.Values)
             {
