@@ -90,7 +90,9 @@ namespace Host
         /// <summary>The popups of UIController, hidden until shown.</summary>
         static Obj[] Popups() => new[]
         {
-            Inactive(O("popBi", "UIGenericPopup")), Inactive(O("popupMark", "UIGenericPopup")), Inactive(O("popLevelup", "UIGenericPopupLevelup", O("content"))),
+            Inactive(O("popBi", "UIGenericPopup")), Inactive(O("popupMark", "UIGenericPopupMarkExam", O("labelMarktext", "UnityEngine.UI.Text"), O("labelMarkNum", "UnityEngine.UI.Text"),
+                O("animatorEnvelope", "UnityEngine.Animator"), O("buttonClose", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGenericPopupMarkExam.ButtonClose)"))),
+            Inactive(O("popLevelup", "UIGenericPopupLevelup", O("content"))),
             Inactive(O("popRival", "UIGenericPopupRival", O("content"))), Inactive(O("popMiniHistorias", "UIGenericPopupMiniHistoria")),
             Inactive(O("globalAlertPopup", "UIMenuConfirmation")),
         };
@@ -115,7 +117,7 @@ namespace Host
         static Obj Common() => O("Common", "CommonClon",
             O("Game", "Game", "EventMessagingManager").With("player", new PlayerStateManager[1]).With("prefabPlayer", Player())
                 .With("momReference", null).With("companionReference", null).With("loverReference", null)
-                .With("door", null).With("youtubeGen", null).With("cameras", null).With("itemsAssigner", null).With("box", null),
+                .With("door", null).With("place", null).With("youtubeGen", null).With("cameras", null).With("itemsAssigner", null).With("box", null),
             O("UIController", "UIController",
                 Canvas("canvasHUD", HUD()),
                 Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad", "UnityEngine.Animator")),
