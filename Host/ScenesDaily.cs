@@ -195,10 +195,21 @@ namespace Host
         {
             DailyHouseObjects();
             // The character's states on these chains: freezer_in leads to eating at the fridge, freezer_out back to idle, sit to
-            // sitting at the PC (where the shop opens).
+            // sitting at the PC (where the shop opens), repair to repairing the PC, after which it stands idle again.
             Transition("anim_nevera_eat_idle", "freezer_in");
             Transition("idle", "freezer_out");
             Transition("sit_idle", "sit");
+            Transition("anim_technician_repair", "repair");
+            Controllers["Animator/Bip Controller"] += ";anim_technician_repair=>idle";
+            // The technician who comes to repair the PC (a paid repair, or the repair tutorial's): a character like the player's,
+            // its animator driven by the character's controller.
+            if (!Prefabs.ContainsKey("Prefabs/Player_final_technician"))
+            {
+                Obj technician = Player();
+                Obj body = technician.Children.First(c => c.Name == "root_smr");
+                body.Components[body.Components.IndexOf("UnityEngine.Animator")] = "UnityEngine.Animator(runtimeAnimatorController=" + Controllers["Animator/Bip Controller"] + ")";
+                Prefabs["Prefabs/Player_final_technician"] = technician;
+            }
             Prefabs["New_GUI/UICloset/UICloset"] = ClosetScreen();
             Prefabs["New_GUI/UICourse/UICourse"] = CoursesScreen();
             Prefabs["New_GUI/UIInfoExamen/UIInfoExamen"] = ExamPreviewScreen();

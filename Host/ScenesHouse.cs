@@ -74,8 +74,8 @@ namespace Host
             // ChannelRoom), the decoration anchors and the PC of group 0 (the group a new game's tech is in).
             O("ObjectsLoaderChannel", "ObjectsLoaderChannel"),
             O("Decorations", "ObjectsLoaderContainer"),
-            // The PC stands at its own spot, the player uses it from trStart in front of it; a PC's platform is PC (not for sale).
-            At(Box(O("PC", "ObjectsLoaderComputer", "TComputer(platform=PC)", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1f, 1f, 1f), 2f, 0f, 2f)
+            // The PC stands at its own spot, the player uses it from trStart in front of it; a PC's platform is PC (not for sale), it wears and breaks.
+            At(Box(O("PC", "ObjectsLoaderComputer", "TComputer(platform=PC, canBreak=true)", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1f, 1f, 1f), 2f, 0f, 2f)
                 .With("player", null),
         }.Concat(HouseObjects).ToArray();
 
