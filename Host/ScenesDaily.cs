@@ -182,6 +182,13 @@ namespace Host
             HouseObjects.Add(Furniture("Bookshelf", "TShelvesBooks", 3.5f, 0.5f, 0.5f, 2f, 1.5f, UseSpot(-1f, 0f), O("book", O("pages"))));
             HouseObjects.Add(Furniture("EventsPanel", "TChangeDecoration", -0.4f, 3.7f, 1.4f, 1.6f, 0.2f, UseSpot(0f, -1f)));
             HouseObjects.Add(O("DecorationAnchors", "ObjectsLoaderContainer", At(O("plant"), 0.9f, 0f, 3.3f)));
+            // A second PC station (group 1), empty until a basic PC is bought for it: from the third house on, its ghost (the
+            // PC_PARTS/GHOST prefab, a TBasicPCBuyer) stands on its ghost anchor, and buying places the basic parts on its anchors.
+            HouseObjects.Add(At(Box(O("PC2", "ObjectsLoaderComputer(group=1, ghostAnchor=@ghost)", "TComputer(platform=PC, group=1, canBreak=true)", "OutlineObject",
+                At(O("trStart"), 0f, 0f, -1f), O("ghost")), 1f, 1f, 1f), -0.4f, 0f, 1.6f).With("player", null));   // its own ghost anchor, not the first PC's
+            Prefabs["PC_PARTS/GHOST"] = O("GHOST", O("ghost", "TBasicPCBuyer", "UnityEngine.BoxCollider").With("center", new UnityEngine.Vector3(0f, 0.5f, 0f)));
+            // The decoration itself (ObjectsLoader loads DecoRoom<house + 1>/<prefab>), the TDecoration of its Decoration_item id.
+            Prefabs["DecoRoom1/plant"] = O("plant", "TDecoration(type=1)");
         }
 
         /// <summary>The character's trigger that leads to that state (unless another part's table already leads it somewhere).</summary>
