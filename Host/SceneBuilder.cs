@@ -52,7 +52,8 @@ namespace Host
         }
 
         static Object BuildPrefab(string path) => Scenes.Prefabs.TryGetValue(path, out Obj spec) ? (Object)AssetFor(spec, typeof(GameObject))
-            : Scenes.Controllers.TryGetValue(path, out string controller) ? Controller(controller) : null;
+            : Scenes.Controllers.TryGetValue(path, out string controller) ? Controller(controller)
+            : Scenes.Assets.TryGetValue(path, out Object asset) ? asset : null;
 
         /// <summary>A prefab that a scene field points at (not loaded through Resources): the root object or its component of that type.</summary>
         static object AssetFor(Obj spec, Type fieldType)
@@ -73,17 +74,17 @@ namespace Host
         static object As(GameObject go, Type type) => go == null ? null : type == typeof(GameObject) || type == typeof(Object) ? go : (object)go.GetComponent(type);
         static bool Fits(GameObject g, string name, Type type) => g.name == name && (type == typeof(GameObject) || g.GetComponent(type) != null);
 
-        /// <summary>An array field set to objects of the scene: each is made a child of go; the array holds them (or their component of the element type).</summary>
-        static Array Children(Obj[] specs, GameObject go, Type arrayType, List<GameObject> made)
+        /// <summary>An array (or List) field set to objects of the scene: each is made a child of go; the array holds them (or their component of the element type).</summary>
+        static object Children(Obj[] specs, GameObject go, Type arrayType, List<GameObject> made)
         {
-            Type e = arrayType.GetElementType();
+            Type e = arrayType.IsArray ? arrayType.GetElementType() : arrayType.GetGenericArguments()[0];
             Array a = Array.CreateInstance(e, specs.Length);
             for (int i = 0; i < specs.Length; i++)
             {
                 GameObject child = Create(specs[i], go.transform, made);
                 a.SetValue(As(child, e), i);
             }
-            return a;
+            return arrayType.IsArray ? a : Activator.CreateInstance(arrayType, a);
         }
 
         static GameObject Create(Obj spec, Transform parent, List<GameObject> made)
@@ -115,7 +116,8 @@ namespace Host
                     for (Type t = c.GetType(); f == null && t != null; t = t.BaseType) f = t.GetField(v.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (f == null) continue;
                     s_Set.Add((c, v.Key));
-                    f.SetValue(c, v.Value is Obj asset ? AssetFor(asset, f.FieldType) : v.Value is Obj[] many ? Children(many, go, f.FieldType, made) : v.Value);
+                    f.SetValue(c, v.Value is Obj asset ? AssetFor(asset, f.FieldType) : v.Value is Obj[] many ? Children(many, go, f.FieldType, made)
+                        : v.Value is Func<object> make ? make() : v.Value);   // made when built: a value holding loaded assets
                 }
             foreach (Obj child in spec.Children) Create(child, go.transform, made);
             foreach (var s in settings)
@@ -163,17 +165,18 @@ namespace Host
             : System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
 
         /// <summary>"state>Function;...": an animator controller whose states' clips (1 s) end with an animation
-        /// event calling that function, as the editor's clips do; "state<trigger": the trigger leads to that state; "state=>next":
-        /// once its clip has played, the state leads to the next.</summary>
+        /// event calling that function, as the editor's clips do; "state<trigger": the trigger leads to that state;
+        /// "state=>next": once its clip has played, the state leads to the next.</summary>
         static RuntimeAnimatorController Controller(string value) => new RuntimeAnimatorController
         {
-            animationClips = value.Split(';').Where(x => !x.Contains('<') && !x.Contains("=>")).Select(x => x.Split('>')).Select(x => new AnimationClip
+            animationClips = value.Split(';').Where(x => !x.Contains('<')).Select(x => x.Split(new[] { "=>" }, StringSplitOptions.None)[0].Split('>'))
+                .Select(x => new AnimationClip
             {
                 name = x[0],
                 events = x.Length > 1 ? new[] { new AnimationEvent { functionName = x[1], time = 1f } } : new AnimationEvent[0],
             }).ToArray(),
             transitions = value.Split(';').Where(x => x.Contains('<')).Select(x => x.Split('<')).ToDictionary(x => x[1], x => x[0]),
-            exits = value.Split(';').Where(x => x.Contains("=>")).Select(x => x.Split("=>")).ToDictionary(x => x[0], x => x[1]),
+            exits = value.Split(';').Where(x => x.Contains("=>")).Select(x => x.Split(new[] { "=>" }, StringSplitOptions.None)).ToDictionary(x => x[0], x => x[1]),
         };
 
         // A listener whose target is not above its event's owner targets that component elsewhere under the same root (as the

@@ -77,7 +77,7 @@ namespace Host
             Obj[] Buttons(string prefix) => options.Select((n, i) =>
                 O(prefix + n, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIUserInfo." + handlers[i] + ")")).ToArray();
             return O("UIGame", "UIGame",
-                    O("userInfo", "UIUserInfo", Effect("animMoneyEffect"), Effect("animEffectEXP")).With("UIHUDEffectText", EffectText()),
+                    O("userInfo", "UIUserInfo", Effect("animMoneyEffect"), Effect("animEffectEXP")).With("UIHUDEffectText", EffectText()).With("collaboratorButtons", CollaboratorButtons()),
                     O("uiRec", "UIRec", Effect("subsEffect"), Effect("viewsEffect"),
                         O("buttonPause", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRec.ShowPause)")).With("UIHUDEffectText", EffectText()),
                     Effect("animEffectContent"), Effect("animEffectPublications"), Effect("animEffectEvents"),
@@ -90,10 +90,10 @@ namespace Host
         /// <summary>The popups of UIController, hidden until shown.</summary>
         static Obj[] Popups() => new[]
         {
-            Inactive(O("popBi", "UIGenericPopup")), Inactive(O("popupMark", "UIGenericPopupMarkExam", O("labelMarktext", "UnityEngine.UI.Text"), O("labelMarkNum", "UnityEngine.UI.Text"),
+            PopupBi(), Inactive(O("popupMark", "UIGenericPopupMarkExam", O("labelMarktext", "UnityEngine.UI.Text"), O("labelMarkNum", "UnityEngine.UI.Text"),
                 O("animatorEnvelope", "UnityEngine.Animator"), O("buttonClose", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGenericPopupMarkExam.ButtonClose)"))),
             Inactive(O("popLevelup", "UIGenericPopupLevelup", O("content"))),
-            Inactive(O("popRival", "UIGenericPopupRival", O("content"))), Inactive(O("popMiniHistorias", "UIGenericPopupMiniHistoria")),
+            PopupRival(), PopupMiniHistoria(),   // ScenesEvents.cs
             Inactive(O("globalAlertPopup", "UIMenuConfirmation")),
         };
 
@@ -104,7 +104,8 @@ namespace Host
             Obj spawner = Spawner();
             spawner.Children.Add(O("uiExpParticles", "UnityEngine.RectTransform", "UIExpParticlesFX",
                 O("originalPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.Animator", "ParticleFX")));
-            spawner.Children.Add(O("uiBoxRelacioStatus", "UIBoxRelacioStatus", O("content")));
+            spawner.Children.Add(O("uiBoxRelacioStatus", "UnityEngine.RectTransform", "UIBoxRelacioStatus", O("content")));
+            spawner.Children.Add(O("uiBoxComments", "UnityEngine.RectTransform", "UIBoxComments"));   // over a character who tweets or answers comments
             spawner.Children.FirstOrDefault(c => c.Name == "originalCircularPanel")?.With("queEs", null);   // a prefab has no scene object to point at
             return spawner;
         }
@@ -117,7 +118,7 @@ namespace Host
         static Obj Common() => O("Common", "CommonClon",
             O("Game", "Game", "EventMessagingManager").With("player", new PlayerStateManager[1]).With("prefabPlayer", Player())
                 .With("momReference", null).With("companionReference", null).With("loverReference", null)
-                .With("door", null).With("place", null).With("youtubeGen", null).With("cameras", null).With("itemsAssigner", null).With("box", null),
+                .With("door", null).With("youtubeGen", null).With("cameras", null).With("itemsAssigner", null).With("box", null).With("actionPositions", null).With("place", null),
             O("UIController", "UIController",
                 Canvas("canvasHUD", HUD()),
                 Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad", "UnityEngine.Animator")),
@@ -125,7 +126,7 @@ namespace Host
                 Canvas("canvasScreens"),
                 Canvas("canvasPopups", Popups()),
                 Canvas("canvasTutorial", Tutorial()),
-                Inactive(O("selfieCamera", "UnityEngine.Camera", "SelfieCamera"))),
+                Inactive(O("selfieCamera", "UnityEngine.Camera", "SelfieCamera", SelfieScreen()))).With("activePopup", null).With("lastPopup", null),
             SpawnerWithEffects());
     }
 }

@@ -1,9 +1,10 @@
 // Stand-in for UnityEngine.Animator and its companions (engine): the animator keeps its parameters,
 // triggers and current state per layer; the state's normalized time advances each frame (a state's tag is
 // taken to be its name, since no state machine data exists). A trigger that the controller's transitions
-// name takes the base layer to that state on the next update, as an Any State transition does, and a state whose
-// exit the controller names leads there once its clip has played (exit time). No clips
-// play, but a clip's animation events are sent to the object's components when the state's time passes them.
+// name takes the base layer to that state on the next update, as an Any State transition does (an integer set to a
+// value works as the trigger "name=value"); a state the controller's exits name leads on to the next one when its clip
+// has played once (an exit-time transition). No clips play, but a clip's animation events are sent to the object's
+// components when the state's time passes them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -31,7 +32,7 @@ namespace UnityEngine
         public AnimationClip[] animationClips = new AnimationClip[0];
         /// <summary>Transitions from any state: trigger name -> the state it leads to.</summary>
         public Dictionary<string, string> transitions = new Dictionary<string, string>();
-        /// <summary>Transitions on exit time: state -> the state it leads to once its clip has played.</summary>
+        /// <summary>Transitions at the end of a state's clip: state name -> the state that follows.</summary>
         public Dictionary<string, string> exits = new Dictionary<string, string>();
     }
 
@@ -113,7 +114,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { float v; return m_Floats.TryGetValue(id, out v) ? v : 0f; }
-        public void SetInteger(string name, int value) { m_Ints[StringToHash(name)] = value; }
+        public void SetInteger(string name, int value) { m_Ints[StringToHash(name)] = value; SetTrigger(name + "=" + value); }
         public void SetInteger(int id, int value) { m_Ints[id] = value; }
         public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
         public int GetInteger(int id) { int v; return m_Ints.TryGetValue(id, out v) ? v : 0; }
@@ -200,12 +201,8 @@ namespace UnityEngine
         void Update()
         {
             if (runtimeAnimatorController != null)
-            {
                 foreach (KeyValuePair<string, string> t in runtimeAnimatorController.transitions)
                     if (GetBool(t.Key)) { ResetTrigger(t.Key); Play(t.Value, 0); }
-                Layer b = GetLayer(0);
-                if (b.name != null && runtimeAnimatorController.exits.TryGetValue(b.name, out string next) && b.time >= ClipLength(b.name)) Play(next, 0);
-            }
             if (!m_Playback) return;
             foreach (Layer l in m_Layers.Values)
             {
@@ -217,6 +214,11 @@ namespace UnityEngine
                     if ((from < e.time || (from == 0f && e.time <= 0f)) && l.time >= e.time)
                         gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
             }
+            Layer b = GetLayer(0);
+            string next;
+            if (runtimeAnimatorController != null && b.name != null && runtimeAnimatorController.exits.TryGetValue(b.name, out next)
+                && b.time >= ClipLength(b.name))
+                Play(next, 0);
         }
     }
 }
