@@ -160,19 +160,19 @@ namespace Host
         static Obj Furniture(string name, string type, float x, float z, float sx, float sy, float sz, Obj trStart, params object[] parts) =>
             At(Box(O(name, new object[] { type, "OutlineObject", trStart }.Concat(parts).ToArray()), sx, sy, sz), x, 0f, z).With("player", null);
 
-        /// <summary>The house objects of daily life, each at its own spot: the front door on the left wall (the player leaves to
-        /// trEndPosition, outside, and comes back from trStartOuter to trStart, facing the room), the fridge, the closet, the bed, the bookshelf (its book and
-        /// the book's inner page are lent to the reader), the events panel on the back wall, and the decoration anchors (one per
-        /// Decoration_item prefab: a bought decoration is placed there).</summary>
+        /// <summary>The house objects of daily life, each at its own spot (in the camera's view, none hiding another from it): the
+        /// front door on the left wall (the player leaves to trEndPosition, outside, and comes back from trStartOuter to trStart, facing
+        /// the room), the fridge and the closet in front of it, the bed and the bookshelf on the right, the events panel high on the
+        /// back wall, and the decoration anchors (one per Decoration_item prefab: a bought decoration is placed there).</summary>
         static void DailyHouseObjects()
         {
-            HouseObjects.Add(Furniture("FrontDoor", "TDoor", -3.6f, 0f, 0.3f, 2f, 1.2f, At(O("trStart"), 1f, 0f, 0f, 0f, 90f),
+            HouseObjects.Add(Furniture("FrontDoor", "TDoor", -3.6f, 0f, 0.3f, 2f, 1f, At(O("trStart"), 1f, 0f, 0f, 0f, 90f),
                 At(O("trEndPosition"), -0.6f, 0f, 0f), At(O("trStartOuter"), -1.6f, 0f, 0f)));
-            HouseObjects.Add(Furniture("Fridge", "TFreezer", -3.5f, 2.2f, 0.8f, 1.8f, 0.8f, UseSpot(1f, 0f)));
-            HouseObjects.Add(Furniture("Closet", "TClothCloset", -3.3f, -2f, 0.8f, 2f, 1f, UseSpot(1f, 0f)));
+            HouseObjects.Add(Furniture("Fridge", "TFreezer", -3.5f, -1f, 0.6f, 1.8f, 0.6f, UseSpot(1f, 0f)));
+            HouseObjects.Add(Furniture("Closet", "TClothCloset", -3.5f, -2.3f, 0.6f, 2f, 0.8f, UseSpot(1f, 0f)));
             HouseObjects.Add(Furniture("Bed", "TBed", 3f, -1.8f, 1.2f, 0.6f, 2f, UseSpot(-1f, 0f)));
             HouseObjects.Add(Furniture("Bookshelf", "TShelvesBooks", 3.5f, 0.5f, 0.5f, 2f, 1.5f, UseSpot(-1f, 0f), O("book", O("pages"))));
-            HouseObjects.Add(Furniture("EventsPanel", "TChangeDecoration", -0.4f, 3.7f, 1.4f, 1.6f, 0.2f, UseSpot(0f, -1f)));
+            HouseObjects.Add(Furniture("EventsPanel", "TChangeDecoration", -0.4f, 3.7f, 1.4f, 1.6f, 0.2f, UseSpot(0f, -1f)).With("m_LocalPosition", new UnityEngine.Vector3(-0.4f, 0.7f, 3.7f)));
             HouseObjects.Add(O("DecorationAnchors", "ObjectsLoaderContainer", At(O("plant"), 0.9f, 0f, 3.3f)));
             // A second PC station (group 1), empty until a basic PC is bought for it: from the third house on, its ghost (the
             // PC_PARTS/GHOST prefab, a TBasicPCBuyer) stands on its ghost anchor, and buying places the basic parts on its anchors.
