@@ -64,6 +64,7 @@ namespace Host
                     O("boxDigital", "UIGameEditionBox", Text("titlePrice"), Text("textPrice"), Img("imageBackground"), Text("textButton"),
                         O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameEditionBox.OnButtonClicked)"), O("ownedItemGo")))
                     .With("myTransform", null)));
+            Prefabs[Tiendas + "UIRadiofy"] = RadiofyTab();
             Prefabs[Tiendas + "UIAllConsoles"] = ShopTab("UIAllConsoles", "UIAllConsoles", new[] { "UIAllConsoles.OnConsoleFilter", "UIAllConsoles.OnPortableFilter" },
                 ShopItemBox("originalConsoleItemBox"), O("trConsolesContent"));
             Prefabs[Tiendas + "UIAllInstruments"] = ShopTab("UIAllInstruments", "UIAllInstruments",
@@ -80,6 +81,44 @@ namespace Host
                         + "skillsBonus=@skill0/bonus|@skill1/bonus|@skill2/bonus)", Img("imageItem"), Text("title"), Text("textPrice"), Img("imageBackground"),
                     Img("useImage"), O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICookingGadgetBox.ButtonPressed)", "UIGenericShopItemBoxButton", Text("textButton")),
                     O("ownedGo"), O("skill0", Img("image"), Text("bonus")), O("skill1", Img("image"), Text("bonus")), O("skill2", Img("image"), Text("bonus")))));
+        }
+
+        /// <summary>The songs store (music channel): four radio slots (an empty one subscribes, a full one plays, opens or
+        /// unsubscribes), the list of radios to subscribe to, a radio's info with its songs, the song viewer and the licence panel.</summary>
+        static Obj RadiofyTab()
+        {
+            Obj Row(string name, string type, params object[] parts) => Inactive(O(name, new object[] { type }.Concat(parts).ToArray()));
+            Obj Stars(string name, int n) => O(name, Many(n, i => Img("star" + i)).Cast<object>().ToArray());
+            string StarPaths(string holder, int n) => string.Join("|", Enumerable.Range(0, n).Select(i => "@" + holder + "/star" + i));
+            Obj radioSlot = O("uiRadioPrefab", "UIRadioPrefab",   // a prefab of its own: the slots are its copies, shown as they are
+                O("emptySlot", Text("emptyText"), O("backgroundEmpty", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRadioPrefab.onClickEmptyRadio)", "UIRadioPrefabButton").With("uiRadiofyShop", null)),
+                O("fullSlot", Text("radioTitle"), Img("playingHover"), Img("currentlyPlaying"), Img("radioMusicImage"),
+                    Button("playRadioButton", "UIRadioPrefab.onClickPlay"), Button("unsubscribeRadioButton", "UIRadioPrefab.onClickUnsubscribe"),
+                    O("fullButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRadioPrefab.onClickOpenRadio)", "UIRadioPrefabButton").With("uiRadiofyShop", null)));
+            return ShopTab("UIRadiofy", "UIRadiofyShop", new string[0], O("radioGrid"),
+                O("uiSubscribe", "UIRadioSubscribeList", Inactive(O("radioWindow", O("radioListContent"), Button("buttonExit", "UIRadioSubscribeList.onClickExit"))),
+                    Row("radioPrefab", "UIRadioSubscribeHolder(starImages=" + StarPaths("stars", 5) + ", genresGO=@genre0|@genre1|@genre2, genresTexts=@genre0/text|@genre1/text|@genre2/text)",
+                        Text("textName"), Img("caratula"), Img("bgImage"), Stars("stars", 5), O("genre0", Text("text")), O("genre1", Text("text")), O("genre2", Text("text")),
+                        Button("subscribeButtonGO", "UIRadioSubscribeHolder.onClickSubscribeRadio"))),
+                O("radioInfo", "UIRadioInfo(starImages=" + StarPaths("stars", 5) + ", genres=@genre0|@genre1|@genre2, genresText=@genre0/text|@genre1/text|@genre2/text)",
+                    Inactive(O("radioInfoWindow", O("songListContent"), Button("buttonExit", "UIRadioInfo.onClickExit"))),
+                    Img("radioCaratula"), Text("radioName"), Text("radioNameTitle"), Text("radioDescription"), Text("respawnSongDaysText"), Text("maxSongsText"),
+                    O("textRandomObj"), Button("unfollowButton", "UIRadioInfo.onClickUnfollow", Text("unfollowButtonText")), Stars("stars", 5),
+                    O("genre0", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")), O("genre1", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")),
+                    O("genre2", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")),
+                    Row("songElementPrefab", "UISongListHolder(stars=" + StarPaths("stars", 5) + ")", Img("caratula"), Text("songName"), Text("songRecord"),
+                        Text("songGenre"), Img("trendingImage"), Text("price"), Img("imageBackground"), O("playImage"), O("ownedGo"), Stars("stars", 5),
+                        O("addButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UISongListHolder.onClickAddButton)", Text("addButtonText"))).With("imageButton", null)
+                        .With("trendingSprites", Sprites("trending", 3))),
+                O("viewer", "UIViewerShop(stars=" + StarPaths("stars", 5) + ")", O("viewerHolder", Text("songText"), Img("songCaratula"), Img("trendingImage"),
+                        Text("songGenre"), Text("songPrice"), O("slider", "UnityEngine.UI.Slider"), Stars("stars", 5),
+                        Button("buttonPlay", "UIViewerShop.onClickPlayPause"), Button("buttonNext", "UIViewerShop.onClickNextSong"),
+                        Button("buttonPrevious", "UIViewerShop.onClickPreviousSong"), Button("buttonAdd", "UIViewerShop.onClickAddToCart")))
+                    .With("trendingSprites", Sprites("trending", 3)),
+                Inactive(O("licencePanel", Img("licencePanelIcon"), Text("licenceName"), Text("licenceViews"), Button("licencePanelButton", "UIRadiofyShop.onClickUpgradeLicense",
+                    Text("licencePanelButtonText")), Button("buttonClose", "UIRadiofyShop.onClickCloseLicensePanel"))),
+                Img("licenceIcon"), Text("licenceDescription"), Button("upgradeLicenseButton", "UIRadiofyShop.onClickShowUpgradeLicencePanel", Text("upgradeLicenseButtonText")),
+                O("animCarritoText", "UnityEngine.Animator")).With("uiRadioPrefab", radioSlot);
         }
 
         // Work: one box per daily job (UIWork.workboxPrefab, its image one of the jobs' pictures), the accept button queues the job.
