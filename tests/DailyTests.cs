@@ -119,7 +119,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheShopSellsADecorationInItsTutorialStepAndAPcPart()
+        public void ADecorationAndACaseBoughtInTheShopArriveAndChangeTheHouseAndThePcsInfo()
         {
             GamePlayer p = SkippingTheTutorial("Shop Tester");
             p.Do("wait 1");
@@ -136,13 +136,25 @@ namespace Tests
             Assert.True(Tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.Decoracion));
             Assert.Equal((int)StoreDAO.PuchaseState.Delivering, DecorationDAO.GetOwned().Single(d => d.Id_decoration == 1).Purchasestate);
 
-            Engine.Get().AddMoney(50);
             p.Do("click " + Shop + "buttonHome");
             p.Do("click " + Shop + "uiMain/stores/Technology/icon");
-            Assert.Contains("originalItemBox(Clone)/title [Text] \"pc_monitor_name_2\"", p.Do("wait 3") + p.Do("show"));
-            p.Do("click " + Shop + "UINewejj(Clone)/trNewejjContent/originalItemBox(Clone)[3]/button");   // the next monitor
+            Assert.Contains("originalItemBox(Clone)/title [Text] \"pc_case_name_2\"", p.Do("wait 3") + p.Do("show"));
+            p.Do("click " + Shop + "UINewejj(Clone)/trNewejjContent/originalItemBox(Clone)[1]/button");   // the better case
             Assert.Equal(0f, Engine.Get().Money);
-            Assert.Contains(TechnologyDAO.GetAllOwneds(), t => t.Id_technology == 3 && t.Id_group == 0);
+            p.Do("click " + Shop + "buttonClose");
+
+            for (int parcel = 0; parcel < 2; parcel++)   // the decoration's parcel, then the case's
+            {
+                for (int i = 0; i < 30 && !Engine.Get().deliverySystem.isShowing; i++) p.Do("wait 10");
+                p.Do("tap Parcel/anim_box/box");
+                p.Do("click " + Item + 0);   // OA_BoxOpen
+                p.Do("wait 6");
+            }
+            Assert.NotNull(GameObject.Find("DecorationAnchors/plant/plant(Clone)"));   // placed at its anchor
+            TapAndPick(p, "PC", 3);   // _info
+            string info = p.Do("wait 1") + p.Do("show");
+            Assert.Contains("UIInfoPc(Clone)/mainTitle [Text] \"pc_case_name_2\"", info);
+            Assert.Contains("UIInfoPc(Clone)/mainRendering [Text] \"2\"", info);
             p.Quit();
         }
 
