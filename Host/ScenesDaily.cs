@@ -7,7 +7,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-
         /// <summary>A shop's item box (UIGenericShopItemBox): its texts, five quality stars and its purchase button.</summary>
         static Obj ShopItemBox(string name) => Inactive(O(name, "UnityEngine.UI.Image", "UIGenericShopItemBox",
             Img("imageItem"), Text("title"), Text("textPrice"), Img("imageBackground"), Text("renderPoints"), Text("ownedNumber"),
@@ -65,6 +64,7 @@ namespace Host
                     O("boxDigital", "UIGameEditionBox", Text("titlePrice"), Text("textPrice"), Img("imageBackground"), Text("textButton"),
                         O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameEditionBox.OnButtonClicked)", "UIGenericShopItemBoxButton"), O("ownedItemGo")))
                     .With("myTransform", null)));
+            Prefabs[Tiendas + "UIRadiofy"] = RadiofyTab();
             Prefabs[Tiendas + "UIAllConsoles"] = ShopTab("UIAllConsoles", "UIAllConsoles", new[] { "UIAllConsoles.OnConsoleFilter", "UIAllConsoles.OnPortableFilter" },
                 ShopItemBox("originalConsoleItemBox"), O("trConsolesContent"));
             Prefabs[Tiendas + "UIAllInstruments"] = ShopTab("UIAllInstruments", "UIAllInstruments",
@@ -81,6 +81,44 @@ namespace Host
                         + "skillsBonus=@skill0/bonus|@skill1/bonus|@skill2/bonus)", Img("imageItem"), Text("title"), Text("textPrice"), Img("imageBackground"),
                     Img("useImage"), O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICookingGadgetBox.ButtonPressed)", "UIGenericShopItemBoxButton", Text("textButton")),
                     O("ownedGo"), O("skill0", Img("image"), Text("bonus")), O("skill1", Img("image"), Text("bonus")), O("skill2", Img("image"), Text("bonus")))));
+        }
+
+        /// <summary>The songs store (music channel): four radio slots (an empty one subscribes, a full one plays, opens or
+        /// unsubscribes), the list of radios to subscribe to, a radio's info with its songs, the song viewer and the licence panel.</summary>
+        static Obj RadiofyTab()
+        {
+            Obj Row(string name, string type, params object[] parts) => Inactive(O(name, new object[] { type }.Concat(parts).ToArray()));
+            Obj Stars(string name, int n) => O(name, Many(n, i => Img("star" + i)).Cast<object>().ToArray());
+            string StarPaths(string holder, int n) => string.Join("|", Enumerable.Range(0, n).Select(i => "@" + holder + "/star" + i));
+            Obj radioSlot = O("uiRadioPrefab", "UIRadioPrefab",   // a prefab of its own: the slots are its copies, shown as they are
+                O("emptySlot", Text("emptyText"), O("backgroundEmpty", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRadioPrefab.onClickEmptyRadio)", "UIRadioPrefabButton").With("uiRadiofyShop", null)),
+                O("fullSlot", Text("radioTitle"), Img("playingHover"), Img("currentlyPlaying"), Img("radioMusicImage"),
+                    Button("playRadioButton", "UIRadioPrefab.onClickPlay"), Button("unsubscribeRadioButton", "UIRadioPrefab.onClickUnsubscribe"),
+                    O("fullButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRadioPrefab.onClickOpenRadio)", "UIRadioPrefabButton").With("uiRadiofyShop", null)));
+            return ShopTab("UIRadiofy", "UIRadiofyShop", new string[0], O("radioGrid"),
+                O("uiSubscribe", "UIRadioSubscribeList", Inactive(O("radioWindow", O("radioListContent"), Button("buttonExit", "UIRadioSubscribeList.onClickExit"))),
+                    Row("radioPrefab", "UIRadioSubscribeHolder(starImages=" + StarPaths("stars", 5) + ", genresGO=@genre0|@genre1|@genre2, genresTexts=@genre0/text|@genre1/text|@genre2/text)",
+                        Text("textName"), Img("caratula"), Img("bgImage"), Stars("stars", 5), O("genre0", Text("text")), O("genre1", Text("text")), O("genre2", Text("text")),
+                        Button("subscribeButtonGO", "UIRadioSubscribeHolder.onClickSubscribeRadio"))),
+                O("radioInfo", "UIRadioInfo(starImages=" + StarPaths("stars", 5) + ", genres=@genre0|@genre1|@genre2, genresText=@genre0/text|@genre1/text|@genre2/text)",
+                    Inactive(O("radioInfoWindow", O("songListContent"), Button("buttonExit", "UIRadioInfo.onClickExit"))),
+                    Img("radioCaratula"), Text("radioName"), Text("radioNameTitle"), Text("radioDescription"), Text("respawnSongDaysText"), Text("maxSongsText"),
+                    O("textRandomObj"), Button("unfollowButton", "UIRadioInfo.onClickUnfollow", Text("unfollowButtonText")), Stars("stars", 5),
+                    O("genre0", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")), O("genre1", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")),
+                    O("genre2", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")),
+                    Row("songElementPrefab", "UISongListHolder(stars=" + StarPaths("stars", 5) + ")", Img("caratula"), Text("songName"), Text("songRecord"),
+                        Text("songGenre"), Img("trendingImage"), Text("price"), Img("imageBackground"), O("playImage"), O("ownedGo"), Stars("stars", 5),
+                        O("addButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UISongListHolder.onClickAddButton)", Text("addButtonText"))).With("imageButton", null)
+                        .With("trendingSprites", Sprites("trending", 3))),
+                O("viewer", "UIViewerShop(stars=" + StarPaths("stars", 5) + ")", O("viewerHolder", Text("songText"), Img("songCaratula"), Img("trendingImage"),
+                        Text("songGenre"), Text("songPrice"), O("slider", "UnityEngine.UI.Slider"), Stars("stars", 5),
+                        Button("buttonPlay", "UIViewerShop.onClickPlayPause"), Button("buttonNext", "UIViewerShop.onClickNextSong"),
+                        Button("buttonPrevious", "UIViewerShop.onClickPreviousSong"), Button("buttonAdd", "UIViewerShop.onClickAddToCart")))
+                    .With("trendingSprites", Sprites("trending", 3)),
+                Inactive(O("licencePanel", Img("licencePanelIcon"), Text("licenceName"), Text("licenceViews"), Button("licencePanelButton", "UIRadiofyShop.onClickUpgradeLicense",
+                    Text("licencePanelButtonText")), Button("buttonClose", "UIRadiofyShop.onClickCloseLicensePanel"))),
+                Img("licenceIcon"), Text("licenceDescription"), Button("upgradeLicenseButton", "UIRadiofyShop.onClickShowUpgradeLicencePanel", Text("upgradeLicenseButtonText")),
+                O("animCarritoText", "UnityEngine.Animator")).With("uiRadioPrefab", radioSlot);
         }
 
         // Work: one box per daily job (UIWork.workboxPrefab, its image one of the jobs' pictures), the accept button queues the job.
@@ -161,20 +199,28 @@ namespace Host
         static Obj Furniture(string name, string type, float x, float z, float sx, float sy, float sz, Obj trStart, params object[] parts) =>
             At(Box(O(name, new object[] { type, "OutlineObject", trStart }.Concat(parts).ToArray()), sx, sy, sz), x, 0f, z).With("player", null);
 
-        /// <summary>The house objects of daily life, each at its own spot: the front door on the left wall (the player leaves to
-        /// trEndPosition, outside, and comes back from trStartOuter to trStart, facing the room), the fridge, the closet, the bed, the bookshelf (its book and
-        /// the book's inner page are lent to the reader), the events panel on the back wall, and the decoration anchors (one per
-        /// Decoration_item prefab: a bought decoration is placed there).</summary>
+        /// <summary>The house objects of daily life, each at its own spot (in the camera's view, none hiding another from it): the
+        /// front door on the left wall (the player leaves to trEndPosition, outside, and comes back from trStartOuter to trStart, facing
+        /// the room), the fridge and the closet in front of it, the bed and the bookshelf on the right, the events panel high on the
+        /// back wall, and the decoration anchors (one per Decoration_item prefab: a bought decoration is placed there).</summary>
         static void DailyHouseObjects()
         {
-            HouseObjects.Add(Furniture("FrontDoor", "TDoor", -3.6f, 0f, 0.3f, 2f, 1.2f, At(O("trStart"), 1f, 0f, 0f, 0f, 90f),
+            HouseObjects.Add(Furniture("FrontDoor", "TDoor", -3.6f, 0f, 0.3f, 2f, 1f, At(O("trStart"), 1f, 0f, 0f, 0f, 90f),
                 At(O("trEndPosition"), -0.6f, 0f, 0f), At(O("trStartOuter"), -1.6f, 0f, 0f)));
-            HouseObjects.Add(Furniture("Fridge", "TFreezer", -3.5f, 2.2f, 0.8f, 1.8f, 0.8f, UseSpot(1f, 0f)));
-            HouseObjects.Add(Furniture("Closet", "TClothCloset", -3.3f, -2f, 0.8f, 2f, 1f, UseSpot(1f, 0f)));
+            HouseObjects.Add(Furniture("Fridge", "TFreezer", -3.5f, -1f, 0.6f, 1.8f, 0.6f, UseSpot(1f, 0f)));
+            HouseObjects.Add(Furniture("Closet", "TClothCloset", -3.5f, -2.3f, 0.6f, 2f, 0.8f, UseSpot(1f, 0f)));
             HouseObjects.Add(Furniture("Bed", "TBed", 3f, -1.8f, 1.2f, 0.6f, 2f, UseSpot(-1f, 0f)));
             HouseObjects.Add(Furniture("Bookshelf", "TShelvesBooks", 3.5f, 0.5f, 0.5f, 2f, 1.5f, UseSpot(-1f, 0f), O("book", O("pages"))));
-            HouseObjects.Add(Furniture("EventsPanel", "TChangeDecoration", -0.4f, 3.7f, 1.4f, 1.6f, 0.2f, UseSpot(0f, -1f)));
+            HouseObjects.Add(Furniture("EventsPanel", "TChangeDecoration", -0.4f, 3.7f, 1.4f, 1.6f, 0.2f, UseSpot(0f, -1f)).With("m_LocalPosition", new UnityEngine.Vector3(-0.4f, 0.7f, 3.7f)));
             HouseObjects.Add(O("DecorationAnchors", "ObjectsLoaderContainer", At(O("plant"), 0.9f, 0f, 3.3f)));
+            // A second PC station (group 1), empty until a basic PC is bought for it: from the third house on, its ghost (the
+            // PC_PARTS/GHOST prefab, a TBasicPCBuyer) stands on its ghost anchor, and buying places the basic parts on its anchors.
+            HouseObjects.Add(At(Box(O("PC2", "ObjectsLoaderComputer(group=1, ghostAnchor=@ghost)", "TComputer(platform=PC, group=1, canBreak=true)", "OutlineObject",
+                At(O("trStart"), 0f, 0f, -1f), O("ghost")), 1f, 1f, 1f), 1.4f, 0f, -0.4f).With("player", null));   // its own ghost anchor, not the first PC's
+            Prefabs["PC_PARTS/CASE/CASE_1"] = O("CASE_1", "TCase").With("computer", null);   // the better case the technology store sells
+            Prefabs["PC_PARTS/GHOST"] = O("GHOST", O("ghost", "TBasicPCBuyer", "UnityEngine.BoxCollider").With("center", new UnityEngine.Vector3(0f, 0.5f, 0f)));
+            // The decoration itself (ObjectsLoader loads DecoRoom<house + 1>/<prefab>), the TDecoration of its Decoration_item id.
+            Prefabs["DecoRoom1/plant"] = O("plant", "TDecoration(type=1)");
         }
 
         /// <summary>The character's trigger that leads to that state (unless another part's table already leads it somewhere).</summary>
@@ -188,7 +234,7 @@ namespace Host
         {
             DailyHouseObjects();
             // The character's states on these chains: freezer_in leads to eating at the fridge, freezer_out back to idle, sit to
-            // sitting at the PC (where the shop opens).
+            // sitting at the PC (where the shop opens). The technician who repairs the PC is a visitor (ScenesEvents.cs).
             Transition("anim_nevera_eat_idle", "freezer_in");
             Transition("idle", "freezer_out");
             Transition("sit_idle", "sit");

@@ -90,7 +90,9 @@ namespace Host
         /// <summary>The popups of UIController, hidden until shown.</summary>
         static Obj[] Popups() => new[]
         {
-            PopupBi(), Inactive(O("popupMark", "UIGenericPopup")), LevelupPopup(),   // ScenesProgress.cs
+            PopupBi(), Inactive(O("popupMark", "UIGenericPopupMarkExam", O("labelMarktext", "UnityEngine.UI.Text"), O("labelMarkNum", "UnityEngine.UI.Text"),
+                O("animatorEnvelope", "UnityEngine.Animator"), O("buttonClose", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGenericPopupMarkExam.ButtonClose)"))),
+            LevelupPopup(),   // ScenesProgress.cs
             PopupRival(), PopupMiniHistoria(),   // ScenesEvents.cs
             Inactive(O("globalAlertPopup", "UIMenuConfirmation")),
             // A struck video's choices: delete it, pay the fine or let the network answer (its alpha shows whether it can).

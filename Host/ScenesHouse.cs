@@ -81,8 +81,8 @@ namespace Host
             O("ObjectsLoaderChannel", "ObjectsLoaderChannel"),
             O("Decorations", "ObjectsLoaderContainer"),
             // The PC stands at its own spot, the player uses it from trStart in front of it; a PC's platform is PC (not for sale); its
-            // webcam's camera films the player recording.
-            At(Box(O("PC", "ObjectsLoaderComputer", "TComputer(platform=PC, cameraWebcamRT=@cameraWebRT)", "OutlineObject", At(O("trStart"), 0f, 0f, -1f),
+            // webcam's camera films the player recording; it wears and breaks.
+            At(Box(O("PC", "ObjectsLoaderComputer", "TComputer(platform=PC, cameraWebcamRT=@cameraWebRT, canBreak=true)", "OutlineObject", At(O("trStart"), 0f, 0f, -1f),
                 Webcam("cameraWebRT")), 1f, 1f, 1f), 2f, 0f, 2f)
                 .With("player", null),
         }.Concat(HouseObjects).ToArray();
