@@ -82,7 +82,7 @@ namespace Host
                         O("buttonPause", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRec.ShowPause)")).With("UIHUDEffectText", EffectText()),
                     Effect("animEffectContent"), Effect("animEffectPublications"), Effect("animEffectEvents"),
                     O("goBoxVideos", O("uiBoxVideos", "UIGameBoxVideosControl", O("trContent"), Inactive(O("originalBoxVideo", "UIGameBoxVideo")))),
-                    O("uiBoxMobile", "UIGameBoxMobile", O("content")),
+                    PhoneWidget(),   // ScenesSocial.cs
                     Missions())
                 .With("buttonBoxOptions", Buttons("button")).With("buttonBoxOptionsBar", Buttons("bar"));
         }

@@ -34,6 +34,14 @@ namespace Host
             Prefabs["New_GUI/UIFriends/UIFriends"] = FriendsRanking();
         }
 
+        /// <summary>The HUD's phone (UIGameBoxMobile): its date and time, and the apps' buttons, each opening the phone on its
+        /// screen (the buttons hide while the phone is open).</summary>
+        static Obj PhoneWidget() => O("uiBoxMobile", "UIGameBoxMobile", ImageOf("frame"), TextOf("textDate"), TextOf("textTime"),
+            O("content", ButtonTo("buttonSocial", "UIGameBoxMobile.OpenNetworkButton"), ButtonTo("buttonSelfie", "UIGameBoxMobile.OpenSelfieButton"),
+                ButtonTo("buttonFriends", "UIGameBoxMobile.OpenFriendsButton"), ButtonTo("buttonNews", "UIGameBoxMobile.OpenNewsButton"),
+                ButtonTo("buttonAgenda", "UIGameBoxMobile.OpenAgendaButton")),
+            O("menuBox"));
+
         /// <summary>The selfie's shutter and cancel buttons (UISelfieScreen, which answers OK and cancel while it is enabled): the
         /// screen prefab, and the overlay the selfie camera carries (SelfieCamera.ActivateSelfie switches the camera's object on).</summary>
         static Obj SelfieScreen() => Screen("UISelfie", "UnityEngine.Canvas", "UISelfieScreen",

@@ -1,0 +1,79 @@
+// Issue 13, social life: the phone (wall, selfie, friends, agenda, notifications), talking to a character and the
+// relations up to the wedding, collaborators. The start tutorial is skipped the way a player who finished it once may.
+using System.Linq;
+using DAO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("engine")]
+    public class SocialTests
+    {
+        const string Phone = "Common/UIController/screenscontainer/UIMobile(Clone)";
+        const string PhoneWidget = "Common/UIController/canvasHUD/UIGame/uiBoxMobile/content";
+
+        /// <summary>A new gaming game in house 0 with the start tutorial skipped (offered to a player who has finished it once).</summary>
+        static GamePlayer InHouse0(string name, string channelName = null)
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0(name, out _, channelName, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("call UITutorial.SkipTutorial");
+            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("wait 2");
+            return p;
+        }
+
+        /// <summary>A smartphone bought with the game's own purchase call (already at home), as the shop's delivery leaves it.</summary>
+        static void BuySmartphone() =>
+            TechnologyDAO.AddPurchaseTech(TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Samsung), 0, 30, 100, true);
+
+        static int OwnPosts() => Engine.Get().socialNetworkDAO.GetMessages(YoutubersEnums.Socialmedia_Type.own).Count;
+
+        [Fact]
+        public void ThePhonePostsOnTheWallTakesASelfieAndShowsFriendsTheAgendaAndNotifications()
+        {
+            GamePlayer p = InHouse0("Phone Tester");
+            BuySmartphone();
+            p.Do("key M");
+            p.Do("wait 1");
+            Assert.True(UIController.instance.isMobileActive(), "the M key did not open the phone");
+
+            // A post: the wall's composer publishes the message the player tweets (the phone in hand for a while).
+            p.Do("click " + Phone + "/wallButton");
+            p.Do("click " + Phone + "/wallScreen/buttonNewPost");
+            string composer = p.Do("show");
+            Assert.Contains("PublishScreen/publishText [Text] \"publish_1\"", composer);
+            p.Do("click " + Phone + "/wallScreen/PublishScreen/PublicshButton");
+            p.Do("wait 1");
+            Assert.Equal(EPlayerStates.PS_Tweet, Game.instance.player[0].currentStateEnum);
+            p.Do("wait 11");
+            Assert.Equal(1, OwnPosts());
+
+            // A selfie: the pose, the camera's shutter, then the photo is posted from the phone's new-message box.
+            p.Do("key M");
+            p.Do("wait 1");
+            p.Do("click " + Phone + "/selfieButton");
+            p.Do("wait 2");
+            Assert.Equal(EPlayerStates.PS_Selfie, Game.instance.player[0].currentStateEnum);
+            p.Do("click Common/UIController/selfieCamera/UISelfie/buttonPhoto");
+            p.Do("wait 1");
+            Assert.Contains("wallnewMessageContainer/newWallText [Text] \"_comment_selfie\"", p.Do("show"));
+            p.Do("click " + Phone + "/wallnewMessageContainer/sendWall");
+            Assert.Equal(2, OwnPosts());
+            Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+
+            // Friends (with a friend's card), the agenda (the first month's exam) and notifications from the HUD's phone.
+            p.Do("click " + PhoneWidget + "/buttonFriends");
+            p.Do("wait 1");
+            Assert.Equal(4, p.Do("show").Split('\n').Count(l => l.Contains("UIMobileFriendBox(Clone)/textName")));   // a new game's friends
+            p.Do("click " + Phone + "/friendsScreen/friendListBox/friendsContainer/UIMobileFriendBox(Clone)/buttonInfo");
+            Assert.Contains("friendInfoBox/labelRelationType [Text]", p.Do("show"));
+            p.Do("click " + Phone + "/agendaButton");
+            Assert.Contains("agendaContainer/UIMobileAgendaBoxList(Clone)/message [Text] \"progress_study_month\"", p.Do("show"));
+            p.Do("click " + Phone + "/notificationsButton");
+            Assert.Contains("notificationsButton [Button] (not interactable)", p.Do("show"));
+            p.Quit();
+        }
+    }
+}
