@@ -30,6 +30,45 @@ namespace Tests
 
         static int OwnPosts() => Engine.Get().socialNetworkDAO.GetMessages(YoutubersEnums.Socialmedia_Type.own).Count;
 
+        /// <summary>Invites the phone's first friend home (the friend's card, Invite); returns the friend once in the house.</summary>
+        static PlayerStateManager InviteFirstFriend(GamePlayer p)
+        {
+            p.Do("key M");
+            p.Do("wait 1");
+            p.Do("click " + Phone + "/friendsButton");
+            p.Do("click " + Phone + "/friendsScreen/friendListBox/friendsContainer/UIMobileFriendBox(Clone)/buttonInfo");
+            p.Do("click " + Phone + "/friendsScreen/friendInfoBox/buttonInvite");
+            p.Do("wait 5");
+            Assert.Single(Game.instance.friends);
+            return Game.instance.friends[0];
+        }
+
+        /// <summary>Taps a character (its body's collider) and returns what the radial menu then shows.</summary>
+        static string TapCharacter(GamePlayer p, PlayerStateManager who) =>
+            p.Do("tap " + GamePlayer.PathOf(who.GetComponentInChildren<TPlayer>().gameObject)) + p.Do("show");
+
+        [Fact]
+        public void AnInvitedFriendIsTappedAndTalkedToAndTheRelationChanges()
+        {
+            GamePlayer p = InHouse0("Talk Tester");
+            PlayerStateManager friend = InviteFirstFriend(p);
+            Friend_data relation = FriendData.GetByYoutuber(friend.youtuberID);
+            float level = relation.Level;
+            int affinity = relation.Affinity;
+
+            string menu = TapCharacter(p, friend);
+            Assert.Contains("originalCircularPanel/24000/title [Text] \"_talk_about_", menu);
+            Assert.Contains("originalCircularPanel/1111/title [Text] \"_ver_perfil\"", menu);
+            p.Do("click Common/UISpawner/originalCircularPanel/24000");
+            p.Do("wait 1");
+            Assert.Equal(EPlayerActions.PA_Talk_Interaction, Game.instance.player[0].currentAction);
+            p.Do("wait 4");
+            Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
+            Assert.NotEqual(level, relation.Level);   // up or down as the subject suits the friend
+            Assert.NotEqual(affinity, relation.Affinity);
+            p.Quit();
+        }
+
         [Fact]
         public void ThePhonePostsOnTheWallTakesASelfieAndShowsFriendsTheAgendaAndNotifications()
         {
