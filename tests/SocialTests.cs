@@ -70,6 +70,53 @@ namespace Tests
         }
 
         [Fact]
+        public void InHouse2AFriendIsHiredAndSelectedWithItsHudButton()
+        {
+            GamePlayer p = InHouse0("UPLAY", "NORVELIANS");
+            Assert.False(Engine.Get().collaborators.CanHireMorecollaborators());   // house 0 seats only the player
+            p.Do("click DebugInfoManager/debugButton");
+            p.Do("gui CASA++");
+            Assert.Contains("loadOperation finished Descarga: habitacio_marc_house1", p.Do("wait 10"));
+            p.Do("gui CASA++");
+            Assert.Contains("loadOperation finished Descarga: habitacio_marc_house2", p.Do("wait 10"));
+            p.Do("click DebugInfoManager/debugButton");
+            Assert.True(Engine.Get().collaborators.CanHireMorecollaborators());
+            // The story's collaborator candidate (a friend) comes home; the contract's hire walks the player to them.
+            p.Do("call UIGenericPopupRival.OnButtonClose");
+            p.Do("wait 2");
+            p.Do("call UIGenericPopupRival.OnButtonClose");
+            p.Do("wait 6");
+            PlayerStateManager candidate = Game.instance.friends.Single();
+            Assert.Equal((long)FriendData.EFriendRelation.Friend, FriendData.GetByYoutuber(candidate.youtuberID).Relation);
+            Assert.Contains("originalCircularPanel/111007/title [Text] \"OA_Talk\"", TapCharacter(p, candidate));
+            p.Do("click Common/UISpawner/originalCircularPanel/111007");
+            p.Do("wait 4");
+            Game.instance.player[0].EnqueueAction(new OrderQueue(EOrderActions.OA_AskCollaboration, candidate, candidate.GetComponentInChildren<TPlayer>(),
+                true, PlayerTalkState.ETalkSubject.None, 1));
+            p.Do("wait 5");
+            Assert.Equal((long)FriendData.EFriendRelation.Colaborator, FriendData.GetByYoutuber(candidate.youtuberID).Relation);
+            Assert.Equal(2, Engine.Get().collaborators.Number());
+            Assert.Contains(candidate, Game.instance.player);
+            Assert.Contains("userInfo/collaborator1 [Button]", p.Do("show"));
+            p.Do("key F2");
+            Assert.Equal(candidate.youtuberID, Engine.Get().youtuberSelected);
+            p.Do("click Common/UIController/canvasHUD/UIGame/userInfo/collaborator0");
+            Assert.Equal(Engine.Get().youtuber.GetID(), Engine.Get().youtuberSelected);
+            p.Quit();
+        }
+
+        [Fact]
+        public void ANewGameKnowsEveryOtherYoutuberOnce()
+        {
+            GamePlayer p = InHouse0("Count Tester");
+            var youtubers = FriendData.GetAll().Select(f => f.Youtuber).ToList();
+            Assert.Equal(YoutuberDAO.GetOtherYoutubers().Count, youtubers.Count);
+            Assert.Equal(youtubers.Count, youtubers.Distinct().Count());
+            Assert.Equal(2, FriendData.FindFriends(FriendData.EFriendRelation.Friend).Count);
+            p.Quit();
+        }
+
+        [Fact]
         public void ThePhonePostsOnTheWallTakesASelfieAndShowsFriendsTheAgendaAndNotifications()
         {
             GamePlayer p = InHouse0("Phone Tester");
