@@ -30,6 +30,17 @@ namespace Tests
 
         static int OwnPosts() => Engine.Get().socialNetworkDAO.GetMessages(YoutubersEnums.Socialmedia_Type.own).Count;
 
+        /// <summary>Answers OK to the people's popups on screen (and those queued after them).</summary>
+        static void AnswerPopups(GamePlayer p)
+        {
+            for (int i = 0; i < 5 && GamePlayer.FindByPath(PopupOk) != null; i++)
+            {
+                p.Do("click " + PopupOk);
+                p.Do("wait 1");
+            }
+        }
+        const string PopupOk = "Common/UIController/canvasPopups/popBi/buttonOk";
+
         /// <summary>Invites the phone's first friend home (the friend's card, Invite); returns the friend once in the house.</summary>
         static PlayerStateManager InviteFirstFriend(GamePlayer p)
         {
@@ -39,6 +50,7 @@ namespace Tests
             p.Do("click " + Phone + "/friendsScreen/friendListBox/friendsContainer/UIMobileFriendBox(Clone)/buttonInfo");
             p.Do("click " + Phone + "/friendsScreen/friendInfoBox/buttonInvite");
             p.Do("wait 5");
+            AnswerPopups(p);   // the friend's coming, and their greeting
             Assert.Single(Game.instance.friends);
             return Game.instance.friends[0];
         }
