@@ -36,7 +36,8 @@ namespace Host
 
         /// <summary>The HUD's phone (UIGameBoxMobile): its date and time, and the apps' buttons, each opening the phone on its
         /// screen (the buttons hide while the phone is open).</summary>
-        static Obj PhoneWidget() => O("uiBoxMobile", "UIGameBoxMobile", Img("frame"), Text("textDate"), Text("textTime"),
+        static Obj PhoneWidget() => O("uiBoxMobile", "UIGameBoxMobile(frame=@phoneFrame, textDate=@phoneDate, textTime=@phoneTime)",
+            Img("phoneFrame"), Text("phoneDate"), Text("phoneTime"),
             O("content", Button("buttonSocial", "UIGameBoxMobile.OpenNetworkButton"), Button("buttonSelfie", "UIGameBoxMobile.OpenSelfieButton"),
                 Button("buttonFriends", "UIGameBoxMobile.OpenFriendsButton"), Button("buttonNews", "UIGameBoxMobile.OpenNewsButton"),
                 Button("buttonAgenda", "UIGameBoxMobile.OpenAgendaButton")),
@@ -45,12 +46,13 @@ namespace Host
         /// <summary>The selfie's shutter and cancel buttons (UISelfieScreen, which answers OK and cancel while it is enabled): the
         /// screen prefab, and the overlay the selfie camera carries (SelfieCamera.ActivateSelfie switches the camera's object on).</summary>
         static Obj SelfieScreen() => Screen("UISelfie", "UnityEngine.Canvas", "UISelfieScreen",
-            Button("buttonPhoto", "UISelfieScreen.OnTakePhoto"), Button("buttonCancel", "UISelfieScreen.OnCancel"));
+            Button("shutter", "UISelfieScreen.OnTakePhoto"), Button("close", "UISelfieScreen.OnCancel"));
 
         /// <summary>The HUD's collaborator buttons (UIUserInfo.collaboratorButtons, F1-F5): each selects its youtuber, shows its
         /// photo, whether it works or has a result waiting, and whether it is the one selected.</summary>
-        static Obj[] CollaboratorButtons() => Many(5, i => O("collaborator" + i, "UIGameCollaboratorButton(button=@)", "UnityEngine.UI.Image",
-            "UnityEngine.UI.Button(onClick=UIGameCollaboratorButton.OnSelectButton)", Img("avatar"), O("workingbox"), O("videoEndedbox"), O("selectedImage")));
+        static Obj[] CollaboratorButtons() => Many(5, i => O("collaborator" + i,
+            "UIGameCollaboratorButton(button=@, avatar=@photo, workingbox=@working, videoEndedbox=@videoEnded, selectedImage=@selected)",
+            "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameCollaboratorButton.OnSelectButton)", Img("photo"), O("working"), O("videoEnded"), O("selected")));
 
         /// <summary>The character's spine bone with the body's collider (a capsule from the feet to the head), to which
         /// BipedBones.AddColliders gives the TPlayer a tap on the character reaches.</summary>

@@ -154,7 +154,7 @@ namespace Tests
             p.Do("click " + Phone + "/selfieButton");
             p.Do("wait 2");
             Assert.Equal(EPlayerStates.PS_Selfie, Game.instance.player[0].currentStateEnum);
-            p.Do("click Common/UIController/selfieCamera/UISelfie/buttonPhoto");
+            p.Do("click Common/UIController/selfieCamera/UISelfie/shutter");
             p.Do("wait 1");
             Assert.Contains("wallnewMessageContainer/newWallText [Text] \"_comment_selfie\"", p.Do("show"));
             p.Do("click " + Phone + "/wallnewMessageContainer/sendWall");
