@@ -118,6 +118,42 @@ namespace Tests
         }
 
         [Fact]
+        public void TheWallAndSelfieTutorialStepsEndWithTheWallOpenedAndASelfieTaken()
+        {
+            GamePlayer p = InHouse0("Tuto Tester");
+            BuySmartphone();
+            TutorialManager tutorial = Engine.Get().tutorial;
+            Assert.True(tutorial.StartPostTutorial(TutorialManager.PostTutorial.Muro));   // as the story starts it
+            p.Do("call UITutorial.ButtonPopupOK");
+            Assert.True(tutorial.IsActiveObjective(TutorialState.EObjective.AbreMuro));
+            p.Do("key M");
+            p.Do("wait 1");
+            p.Do("click " + Phone + "/wallButton");
+            p.Do("click " + Phone + "/wallScreen/AllScreen/buttonDestacados");
+            Assert.False(tutorial.IsActiveObjective(TutorialState.EObjective.AbreMuro));
+            p.Do("click " + Phone + "/buttonBack");
+            p.Do("wait 2");
+            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("wait 1");
+            p.Do("call UITutorial.ButtonPopupOK");
+            Assert.True(tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.Muro));
+
+            Assert.True(tutorial.StartPostTutorial(TutorialManager.PostTutorial.Selfie));
+            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("wait 1");
+            p.Do("click " + PhoneWidget + "/buttonSelfie");
+            p.Do("wait 2");
+            Assert.True(tutorial.IsActiveObjective(TutorialState.EObjective.CierraSelfie));
+            p.Do("click Common/UIController/selfieCamera/UISelfie/close");
+            p.Do("wait 2");
+            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("wait 1");
+            p.Do("call UITutorial.ButtonPopupOK");
+            Assert.True(tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.Selfie));
+            p.Quit();
+        }
+
+        [Fact]
         public void ANewGameKnowsEveryOtherYoutuberOnce()
         {
             GamePlayer p = InHouse0("Count Tester");
