@@ -120,7 +120,7 @@ namespace Host
             O("UIController", "UIController",
                 Canvas("canvasHUD", HUD()),
                 Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad", "UnityEngine.Animator")),
-                Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator"))),
+                Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator").With("relations", RelationIcons()))),
                 Canvas("canvasScreens"),
                 Canvas("canvasPopups", Popups()),
                 Canvas("canvasTutorial", Tutorial()),

@@ -61,7 +61,7 @@ namespace Host
                 O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
                     O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
             O("Door", "UnityEngine.Animator", "Door"),
-            O("GenerateYoutubers", "GenerateYoutubers"),
+            PortraitGenerator(),   // ScenesSocial.cs
             // The main camera orbits the room's centre (CameraMove takes its pitch and yaw from its rotation, 6 m away) and
             // picks what a tap hits (MousePick, MousePickerOutline beside CameraMove). No other camera is active at start.
             O("CameraControllers", "CameraControllers", At(Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove", "MousePick", "MousePickerOutline").With("mask", (UnityEngine.LayerMask)(-1)),

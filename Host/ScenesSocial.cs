@@ -54,6 +54,15 @@ namespace Host
             "UIGameCollaboratorButton(button=@, avatar=@photo, workingbox=@working, videoEndedbox=@videoEnded, selectedImage=@selected)",
             "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameCollaboratorButton.OnSelectButton)", Img("photo"), O("working"), O("videoEnded"), O("selected")));
 
+        /// <summary>The portraits' generator (Game.youtubeGen, whose faces the people's popups, the phone's friends and the HUD's
+        /// collaborators show) with a character of its own to dress and photograph: the one the scene's RealtimeCharacterGenerator
+        /// holds goes with it when that generator, kept from an earlier scene, destroys the scene's copy.</summary>
+        static Obj PortraitGenerator() => O("GenerateYoutubers", "GenerateYoutubers(player=@portraitModel)",
+            O("portraitModel", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))));
+
+        /// <summary>The relation icons of a relation change's notification (UINotification.relations), one per relation.</summary>
+        static Obj[] RelationIcons() => Many(System.Enum.GetValues(typeof(FriendData.EFriendRelation)).Length, i => O("relation" + i));
+
         /// <summary>The character's spine bone with the body's collider (a capsule from the feet to the head), to which
         /// BipedBones.AddColliders gives the TPlayer a tap on the character reaches.</summary>
         static Obj SpineBone() => O("spine", "UnityEngine.CapsuleCollider")
