@@ -82,38 +82,71 @@ namespace Tests
         }
 
         [Fact]
-        public void InHouse2AFriendIsHiredAndSelectedWithItsHudButton()
+        public void InHouse2TheStorysCandidateIsHiredSelectedAndFired()
         {
             GamePlayer p = InHouse0("UPLAY", "NORVELIANS");
-            Assert.False(Engine.Get().collaborators.CanHireMorecollaborators());   // house 0 seats only the player
+            Assert.Equal(0, Engine.Get().collaborators.Max());   // house 0 seats only the player
             p.Do("click DebugInfoManager/debugButton");
             p.Do("gui CASA++");
             Assert.Contains("loadOperation finished Descarga: habitacio_marc_house1", p.Do("wait 10"));
             p.Do("gui CASA++");
             Assert.Contains("loadOperation finished Descarga: habitacio_marc_house2", p.Do("wait 10"));
             p.Do("click DebugInfoManager/debugButton");
-            Assert.True(Engine.Get().collaborators.CanHireMorecollaborators());
-            // The story's collaborator candidate (a friend) comes home; the contract's hire walks the player to them.
+            Assert.Equal(1, Engine.Get().collaborators.Max());
+
+            // The story tells of a collaborator; its candidate, a friend, comes home to talk.
             p.Do("call UIGenericPopupRival.OnButtonClose");
             p.Do("wait 2");
             p.Do("call UIGenericPopupRival.OnButtonClose");
             p.Do("wait 6");
             PlayerStateManager candidate = Game.instance.friends.Single();
-            Assert.Equal((long)FriendData.EFriendRelation.Friend, FriendData.GetByYoutuber(candidate.youtuberID).Relation);
+            Friend_data relation = FriendData.GetByYoutuber(candidate.youtuberID);
+            Assert.Equal((long)FriendData.EFriendRelation.Friend, relation.Relation);
             Assert.Contains("originalCircularPanel/111007/title [Text] \"OA_Talk\"", TapCharacter(p, candidate));
             p.Do("click Common/UISpawner/originalCircularPanel/111007");
             p.Do("wait 4");
+            AnswerPopups(p);
+
+            // The contract's hire (UIMyInfoScreen.OnButtonContratarDespedir) walks the player to the candidate to ask.
             Game.instance.player[0].EnqueueAction(new OrderQueue(EOrderActions.OA_AskCollaboration, candidate, candidate.GetComponentInChildren<TPlayer>(),
                 true, PlayerTalkState.ETalkSubject.None, 1));
             p.Do("wait 5");
-            Assert.Equal((long)FriendData.EFriendRelation.Colaborator, FriendData.GetByYoutuber(candidate.youtuberID).Relation);
+            Assert.Equal((long)FriendData.EFriendRelation.Colaborator, relation.Relation);
             Assert.Equal(2, Engine.Get().collaborators.Number());
-            Assert.Contains(candidate, Game.instance.player);
-            Assert.Contains("userInfo/collaborator1 [Button]", p.Do("show"));
+            Assert.IsType<AI_Colaborator>(candidate.GetComponent<AI_Base>());
+            Assert.Equal(TutorialManager.PostTutorial.ColaboradorVideo, Engine.Get().tutorial.actualPostTutorialKey);
+
+            // The collaborator tutorial: its menu offers only the collaborator's selection (item 801, which takes both to the
+            // games collection of the video chain; the camera was centred on them). Its objectives are completed as that
+            // item, the collection's choice and the creativity screen of the video chain do.
+            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("drag 1400 300 -300 0");
+            string tutorialMenu = TapCharacter(p, candidate);
+            Assert.Contains("originalCircularPanel/801/title [Text] \"_select_youtuber_click\"", tutorialMenu);
+            Assert.DoesNotContain("originalCircularPanel/803", tutorialMenu);
+            p.Do("click Common/UISpawner/originalCircularPanel/-1");
+            Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.SeleccionarColaborador);
+            Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.EscogeJuego);
+            p.Do("wait 1");
+            Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.Creatividad);
+            p.Do("wait 1");
+            Assert.True(Engine.Get().tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.ColaboradorVideo));
+
+            // Switching control: the F2 key and the HUD's buttons.
             p.Do("key F2");
             Assert.Equal(candidate.youtuberID, Engine.Get().youtuberSelected);
             p.Do("click Common/UIController/canvasHUD/UIGame/userInfo/collaborator0");
             Assert.Equal(Engine.Get().youtuber.GetID(), Engine.Get().youtuberSelected);
+
+            // Firing: the menu's item, confirmed in the popup; the collaborator becomes a hater and leaves the team.
+            Assert.Contains("originalCircularPanel/803/title [Text] \"_fire_youtuber\"", TapCharacter(p, candidate));
+            p.Do("click Common/UISpawner/originalCircularPanel/803");
+            p.Do("wait 1");
+            Assert.Contains("popBi/textDes [Text] \"_are_you_firing_me\"", p.Do("show"));
+            AnswerPopups(p);
+            p.Do("wait 4");
+            Assert.Equal((long)FriendData.EFriendRelation.Hater, relation.Relation);
+            Assert.Equal(1, Engine.Get().collaborators.Number());
             p.Quit();
         }
 
@@ -154,13 +187,17 @@ namespace Tests
         }
 
         [Fact]
-        public void ANewGameKnowsEveryOtherYoutuberOnce()
+        public void ANewGamesOtherYoutubersAreKnownOnceAndDressedInEverySlot()
         {
             GamePlayer p = InHouse0("Count Tester");
             var youtubers = FriendData.GetAll().Select(f => f.Youtuber).ToList();
             Assert.Equal(YoutuberDAO.GetOtherYoutubers().Count, youtubers.Count);
             Assert.Equal(youtubers.Count, youtubers.Distinct().Count());
             Assert.Equal(2, FriendData.FindFriends(FriendData.EFriendRelation.Friend).Count);
+            // The custom-dressed ones (the first five) too: a slot without its piece makes dressing them throw.
+            foreach (DAO.Youtuber y in YoutuberDAO.GetOtherYoutubers())
+                Assert.Equal(CustomizerDAO.ClothDataValuesHelper.Length,
+                    YoutuberDAO.GetYoutuberController(y.Id).avatar.pieces.Select(piece => piece.Enum_type).Distinct().Count());
             p.Quit();
         }
 
