@@ -41,13 +41,15 @@ namespace Tests
         }
         const string PopupOk = "Common/UIController/canvasPopups/popBi/buttonOk";
 
-        /// <summary>Invites the phone's first friend home (the friend's card, Invite); returns the friend once in the house.</summary>
-        static PlayerStateManager InviteFirstFriend(GamePlayer p)
+        /// <summary>Invites home the phone's first friend of that relation (the list's rows follow the followers' order): the
+        /// friend's card, Invite; returns the friend once in the house.</summary>
+        static PlayerStateManager InviteFriend(GamePlayer p, FriendData.EFriendRelation relation)
         {
+            int row = Engine.Get().socialNetworkDAO.friendList.FindIndex(f => FriendData.GetByYoutuber(f.youtuber.GetID()).Relation == (long)relation);
             p.Do("key M");
             p.Do("wait 1");
             p.Do("click " + Phone + "/friendsButton");
-            p.Do("click " + Phone + "/friendsScreen/friendListBox/friendsContainer/UIMobileFriendBox(Clone)/buttonInfo");
+            p.Do("click " + Phone + "/friendsScreen/friendListBox/friendsContainer/UIMobileFriendBox(Clone)[" + row + "]/buttonInfo");
             p.Do("click " + Phone + "/friendsScreen/friendInfoBox/buttonInvite");
             p.Do("wait 5");
             AnswerPopups(p);   // the friend's coming, and their greeting
@@ -63,7 +65,7 @@ namespace Tests
         public void AnInvitedFriendIsTappedAndTalkedToAndTheRelationChanges()
         {
             GamePlayer p = InHouse0("Talk Tester");
-            PlayerStateManager friend = InviteFirstFriend(p);
+            PlayerStateManager friend = InviteFriend(p, FriendData.EFriendRelation.Someone);
             Friend_data relation = FriendData.GetByYoutuber(friend.youtuberID);
             float level = relation.Level;
             int affinity = relation.Affinity;
