@@ -30,12 +30,14 @@ namespace Tests
 
         static int OwnPosts() => Engine.Get().socialNetworkDAO.GetMessages(YoutubersEnums.Socialmedia_Type.own).Count;
 
-        /// <summary>Answers OK to the people's popups on screen (and those queued after them).</summary>
+        /// <summary>Answers OK to the people's and the story's popups on screen (and those queued after them).</summary>
         static void AnswerPopups(GamePlayer p)
         {
-            for (int i = 0; i < 5 && GamePlayer.FindByPath(PopupOk) != null; i++)
+            for (int i = 0; i < 6; i++)
             {
-                p.Do("click " + PopupOk);
+                if (GamePlayer.FindByPath(PopupOk) != null) p.Do("click " + PopupOk);
+                else if (UIController.instance.popRival.isVisible) p.Do("call UIGenericPopupRival.OnButtonClose");
+                else break;
                 p.Do("wait 1");
             }
         }
