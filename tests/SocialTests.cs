@@ -86,6 +86,44 @@ namespace Tests
         }
 
         [Fact]
+        public void AFriendAskedOnADateDatesAndFallsOutButIsNotAskedToMarryInTheFirstHouse()
+        {
+            GamePlayer p = InHouse0("Date Tester");
+            PlayerStateManager friend = InviteFriend(p, FriendData.EFriendRelation.Friend);
+            Friend_data relation = FriendData.GetByYoutuber(friend.youtuberID);
+            FriendData.IncreaseLevel(relation, FriendData.GetNextLevel(relation));   // a friendship at its full level
+            Assert.Contains("originalCircularPanel/4/title [Text] \"OA_AskDate\"", TapCharacter(p, friend));
+            p.Do("click Common/UISpawner/originalCircularPanel/4");
+            p.Do("wait 4");
+            Assert.Equal((long)FriendData.EFriendRelation.More_than_friends, relation.Relation);
+            AnswerPopups(p);
+
+            FriendData.IncreaseRelation(relation);   // as a serious relation asked at its full level
+            Assert.Equal((long)FriendData.EFriendRelation.Dating, relation.Relation);
+            AnswerPopups(p);
+            string menu = TapCharacter(p, friend);
+            Assert.Contains("originalCircularPanel/18/title [Text] \"OA_Kiss\"", menu);
+            Assert.DoesNotContain("originalCircularPanel/8/", menu);   // no engagement in house 0
+            p.Do("click Common/UISpawner/originalCircularPanel/10");   // OA_BreakRel
+            p.Do("wait 4");
+            Assert.Equal((long)FriendData.EFriendRelation.More_than_friends, relation.Relation);
+            p.Quit();
+        }
+
+        [Fact]
+        public void TheNpcsActionsNameActionsAndRelationsTheCodeKnows()
+        {
+            // NPCController parses a proactive action's name and matches its relation by name; the answers are found by name.
+            foreach (DAO.Npc_proactive_actions a in DAO.Npc_proactive_actions.fill())
+            {
+                Assert.True(System.Enum.TryParse(a.Npc_action, false, out FriendData.EFriendActions _), a.Npc_action);
+                Assert.True(System.Enum.TryParse(a.Relation, false, out FriendData.EFriendRelation _), a.Relation);
+            }
+            foreach (DAO.Npc_response_action a in DAO.Npc_response_action.fill())
+                Assert.True(System.Enum.TryParse(a.Name, false, out FriendData.EFriendActions _), a.Name);
+        }
+
+        [Fact]
         public void InHouse2TheStorysCandidateIsHiredSelectedAndFired()
         {
             GamePlayer p = InHouse0("UPLAY", "NORVELIANS");
