@@ -145,7 +145,13 @@ namespace Host
                     O("prefab", "UIFriendElement", Button("goButtonChat", "UIFriendElement.OnButtonChatPressed"), Text("textNum"), Img("imageFace"),
                         Text("textName"), Text("textRol"), Text("textLevel"), Img("friendBar"), Text("textRelation"))
                         .With("relationImages", Many(System.Enum.GetValues(typeof(FriendData.EFriendRelation)).Length, i => Img("relation" + i)))),
-                O("popuplist_friend_channel", "UIPopupList", Text("mainLabel")), O("popuplist_friend_relation", "UIPopupList", Text("mainLabel")),
-                O("scrollOpti", "ScrollOptimizer"), Button("buttonClose", "UIFriendsScreen.OnButtonClose"));
+                FilterList("popuplist_friend_channel"), FilterList("popuplist_friend_relation"),
+                O("scrollOpti", "UnityEngine.RectTransform", "UnityEngine.UI.ScrollRect", "ScrollOptimizer"),
+                Button("buttonClose", "UIFriendsScreen.OnButtonClose"));
+
+        /// <summary>A drop-down filter (UIPopupList): its label, its panel with the items' holder, and the item it clones.</summary>
+        static Obj FilterList(string name) => O(name, "UIPopupList(rectPanel=@panelList, trpanelContent=@panelList/items)", Text("mainLabel"),
+                Inactive(O("panelList", "UnityEngine.RectTransform", "UnityEngine.UI.Image", O("items", "UnityEngine.RectTransform"))))
+            .With("itemInstace", O("item", "UIPopupItem", "UnityEngine.UI.Toggle", Text("label")));
     }
 }
