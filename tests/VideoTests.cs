@@ -1,0 +1,247 @@
+// Issue 10, jobs 11-13: a gaming video made from the tutorial's video step to its reward, its comments answered,
+// promoted and resolved; a vlog; the Music and Cocina videos (channel marked bought by the test).
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("engine")]
+    public class VideoTests
+    {
+        const string Screens = "Common/UIController/screenscontainer/";
+        const string Creativity = Screens + "UICreativity(Clone)/";
+        const string Editor = "PC/monitorAnchor/MONITOR_0(Clone)/uiScaler/UICreateVideo(Clone)/";
+        const string VideoBox = "Common/UIController/canvasHUD/UIGame/goBoxVideos/uiBoxVideos/trContent/originalBoxVideo(Clone)";
+
+        static VideoMaker Video() => Engine.Get().videoMaker.LastOrDefault();
+
+        /// <summary>Waits (at most the given seconds) until the video reaches the state.</summary>
+        static void WaitFor(GamePlayer p, VideoMaker.EState state, int seconds)
+        {
+            for (int i = 0; i < seconds && Video().status != state; i++) p.Do("wait 1");
+            Assert.Equal(state, Video().status);
+        }
+
+        /// <summary>The recording setup's three lists set to their first option, then Next and Start.</summary>
+        static void SetUpAndStart(GamePlayer p)
+        {
+            foreach (string[] drop in new[] { new[] { "dropResolution", "_video_resolution_1" }, new[] { "dropMicFilter", "_mic_filter_1" }, new[] { "dropMicRecording", "_mic_recording_1" } })
+            {
+                p.Do("click " + Creativity + drop[0]);
+                p.Do("click " + Creativity + drop[0] + "/Dropdown List/Item 1: " + drop[1]);
+            }
+            p.Do("click " + Creativity + "buttonNext");
+            p.Do("click " + Creativity + "goPopupName/buttonStart");
+        }
+
+        /// <summary>Records the working video: a card a clip, as they are dealt.</summary>
+        static void Record(GamePlayer p)
+        {
+            WaitFor(p, VideoMaker.EState.Recording, 5);
+            for (int i = 0; i < 30 && Video().status == VideoMaker.EState.Recording; i++)
+            {
+                p.Do("wait 1");
+                GameObject card = GamePlayer.FindByPath(Screens + "UIVideoCardsGame(Clone)/cardContainer/Card 0");
+                if (card != null && card.GetComponent<UnityEngine.UI.Button>().interactable) p.Do("click " + Screens + "UIVideoCardsGame(Clone)/cardContainer/Card 0");
+            }
+        }
+
+        /// <summary>Edits the working video at the PC (each clip dropped onto the timeline) and publishes it.</summary>
+        static void EditAndPublish(GamePlayer p)
+        {
+            WaitFor(p, VideoMaker.EState.Editing, 10);
+            p.Do("wait 3");
+            for (int i = 0; i < Video().clips.Count; i++) p.Do("drop " + Editor + "clipsContainer/defaultClip(Clone) > " + Editor + "timeline");
+            p.Do("click " + Editor + "publishButton");
+            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("wait 12");
+            Assert.Contains(Screens + "UIResultadoVideo(Clone)/goButtonPublish [Button]", p.Do("show"));
+            p.Do("click " + Screens + "UIResultadoVideo(Clone)/goButtonPublish");
+        }
+
+        /// <summary>A new gaming game through the tutorial's first step, then its video step: the games shelf, a game, the
+        /// recording setup, the card game, the editor and the result, published.</summary>
+        static GamePlayer PublishTheTutorialsVideo(string name, params string[] atMainMenu)
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0(name, out _, null, atMainMenu);
+            foreach (string line in new[] { "tap 1200 300", "wait 1", "drag 400 300 300 0", "twist 45", "pinch 1.5", "wait 3" }) p.Do(line);
+            Assert.IsType<TutorialStateVideo>(Engine.Get().tutorial.actualTutorial);
+            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("wait 1");
+            p.Do("tap ObjectsLoaderChannel/gamingChannelAnchor/CONSOLES_POSITIONER_HOUSE_0(Clone)/GamesCollection");
+            p.Do("click Common/UISpawner/originalCircularPanel/0");
+            p.Do("wait 4");
+            p.Do("click " + Screens + "UIGameCollection(Clone)/contentBox/scrollParent/videoEntryPrefab(Clone)/botonCrear");
+            p.Do("click " + Screens + "UIGameCollection(Clone)/optionsPanel/botonCrear");
+            Assert.IsType<VideoMakerGaming>(Video());
+            p.Do("wait 9");
+            SetUpAndStart(p);
+            Record(p);
+            EditAndPublish(p);
+            return p;
+        }
+
+        /// <summary>A new youtuber of a paid channel, bought by the test before character creation (set back unpaid by the
+        /// caller), in house 0 through the tutorial's first step by touch.</summary>
+        static GamePlayer NewBoughtChannel(string channel, string product)
+        {
+            UnityEngine.Purchasing.FakeStore.MarkBought(product);
+            GamePlayer p = TestGame.ToMainMenu();
+            foreach (string line in new[] { "call UIMain.OnButtonNewClicked", "wait 6", "call UICCMain.OnButtonNext", "call UICCMain.OnButtonNext",
+                "click Canvas/UICCMain/uiChannels/" + channel, "call UICCMain.OnButtonNext", "type Canvas/UICCMain/uiName/inputText Paid Maker", "wait 1",
+                "call UICCMain.OnButtonNext", "click Canvas/alertPanel/acceptButton", "wait 8", "call UITutorial.ButtonPopupOK",
+                "tap 1200 300", "wait 1", "drag 400 300 300 0", "twist 45", "pinch 1.5", "wait 3" })
+                p.Do(line);
+            return p;
+        }
+
+        static void Unbuy(string product) => ((Dictionary<string, string>)typeof(UnityEngine.Purchasing.FakeStore)
+            .GetField("bought", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Remove(product);
+
+        [Fact]
+        public void TheTutorialsVideoStepPublishesAGamingVideoThatPaysOnTheHud()
+        {
+            GamePlayer p = PublishTheTutorialsVideo("Vid Maker");
+            float money = Engine.Get().Money;
+            p.Do("wait 2");
+            p.Do("call UITutorial.ButtonPopupOK");
+            Assert.IsType<TutorialStateEstudiar>(Engine.Get().tutorial.actualTutorial);   // the video step is done
+            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("call UIRec.SetFastSpeed");
+            for (int i = 0; i < 400 && Video().status != VideoMaker.EState.Finish; i++) p.Do("wait 1");
+            Assert.True(Video().status == VideoMaker.EState.Finish, Video().status + " paused=" + Engine.Get().game_paused + " speed=" + Engine.Get().SpeedFactor + " tut=" + Engine.Get().tutorial.actualTutorial?.actualStep + " day=" + Engine.Get().current_day + " popup=" + UIController.instance.activePopup + " age=" + Video().data.Video_age);
+            string shown = p.Do("wait 4") + p.Do("show");
+            Assert.True(Video().data.Views > 0 && Video().data.Subscribers > 0);
+            Assert.Contains("uiRec/views [Text] \"" + Video().data.Views + "\"", shown);
+            Assert.Contains("uiRec/subscribers [Text] \"" + Video().data.Subscribers + "\"", shown);
+            Assert.True(Video().data.Money >= 1 && Engine.Get().Money >= money + (int)Video().data.Money, "paid " + Video().data.Money + ", money " + money + " -> " + Engine.Get().Money);
+            Assert.Contains("userInfo/textMoney [Text] \"$" + Engine.Get().Money + "\"", shown);
+            Assert.True(Engine.Get().youtuber.data.Main_exp > 0);
+            p.Quit();
+        }
+
+        [Fact]
+        public void APublishedVideosCommentsAreAnsweredItIsPromotedAndItsDetailsAndStrikeShow()
+        {
+            // A player who has finished the tutorial once skips the rest of it after the video step.
+            GamePlayer p = PublishTheTutorialsVideo("Vid Replier", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("wait 2");
+            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("call UITutorial.SkipTutorial");
+            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            Assert.False(Engine.Get().tutorial.istutorialActive);
+            WaitFor(p, VideoMaker.EState.Comments, 60);
+
+            // The video box's menu: its comments are answered at the PC (the box over the player).
+            p.Do("click " + VideoBox);
+            p.Do("click Common/UISpawner/originalCircularPanel/10");
+            Assert.Equal(VideoMaker.EState.Published, Video().status);
+            p.Do("wait 3");
+            Assert.Equal(YoutuberController.YoutuberAction.RespondingComments, Engine.Get().youtuber.action);
+            string shown = "";
+            for (int i = 0; i < 60 && Video().data.Reply_comments == 0; i++) shown += p.Do("wait 1") + p.Do("show");
+            Assert.Contains("Common/UISpawner/uiBoxComments(Clone)/nameText [Text] \"ui_ResponseComents\"", shown);
+            Assert.Equal(1, Video().data.Reply_comments);
+
+            // Promotion comes at level 2: the first costs 5 a level.
+            Engine.Get().youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(2));
+            float money = Engine.Get().Money;
+            p.Do("click " + VideoBox);
+            p.Do("click Common/UISpawner/originalCircularPanel/20");
+            p.Do("wait 1");
+            p.Do("click " + Screens + "UIPromocionar(Clone)/buttonPromo1");
+            Assert.False(Video().isPromobable);
+            Assert.Equal(money - 10, Engine.Get().Money);
+
+            // Once ended, the box shows the result for a while: its details screen.
+            p.Do("call UIRec.SetFastSpeed");
+            WaitFor(p, VideoMaker.EState.Ended, 600);
+            p.Do("click " + VideoBox);
+            p.Do("click Common/UISpawner/originalCircularPanel/30");
+            string details = p.Do("wait 1") + p.Do("show");
+            Assert.Contains(Screens + "UIVideoDetails(Clone)/title [Text] \"" + Video().data.Title + "\"", details);
+
+            // The comments screen (UIController.ShowVideoComments queues it) and the strike popup, paid.
+            DAO.Video video = Video().data;
+            p.Do("click " + Screens + "UIVideoDetails(Clone)/buttonClose");
+            UIController.instance.ShowVideoComments(video);
+            Assert.Contains(Screens + "UIComentarios(Clone)/title [Text]", p.Do("wait 3") + p.Do("show"));
+            UIController.instance.popup_resolve.Fill(video.Id, 0, null);
+            p.Do("click Common/UIController/canvasPopups/popup_resolve/button_pay");
+            Assert.Equal(3, DAO.DAOExcel.Video.getByid(video.Id).Strike_fixed);
+            p.Quit();
+        }
+
+        [Fact]
+        public void AQueuedTweetIsPostedAndAVlogIsRecordedThoughtUpEditedAndPublished()
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Vlog Maker", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("call UITutorial.SkipTutorial");
+            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            PlayerStateManager player = Game.instance.player[0];
+
+            // The phone's wall queues a tweet as UIMobileDevice.Publicar does: the player tweets, then it is posted.
+            player.EnqueueAction(new OrderQueue(EOrderActions.OA_Tweeting, player, new PlayerTweetState.StateData { literal = "tweet", motivacion = 5 }));
+            string log = p.Do("wait 1");
+            Assert.Equal(EPlayerStates.PS_Tweet, player.currentStateEnum);
+            Assert.Contains("uiBoxComments(Clone)/nameText [Text] \"ui_tweet\"", p.Do("show"));
+            log += p.Do("wait 30");
+            Assert.Contains("Publicando Tweet", log);
+            Assert.Equal(EPlayerStates.PS_Idle, player.currentStateEnum);
+
+            // A vlog as the self menu's "_record_vlog" (TPlayer.RecordVLog) starts it: recorded on the spot, thought up, edited.
+            VideoMaker vlog = new VideoMakerGeneric(VideoMaker.VideoType.Vlog, (int)ChannelDAO.getChannel().Id, Engine.Get().youtuber.GetID());
+            Engine.Get().pendingWorkingVideoMaker = vlog;
+            vlog.CreateVideo(1, 1, -1, -1, -1, -1);
+            Engine.Get().videoMaker.Add(vlog);
+            vlog.NextStep();
+            Assert.True(player.EnqueueAction(new OrderQueue(EOrderActions.OA_CreateVideo, player, player.GetComponentInChildren<TPlayer>())));
+            p.Do("wait 2");
+            Assert.Equal(EPlayerStates.PS_RecordVlog, player.currentStateEnum);
+            Record(p);
+            WaitFor(p, VideoMaker.EState.Thinking, 10);
+            p.Do("wait 4");
+            SetUpAndStart(p);
+            EditAndPublish(p);
+            WaitFor(p, VideoMaker.EState.Comments, 60);
+            Assert.Contains(VideoBox + " [Button]", p.Do("show"));
+            p.Quit();
+        }
+
+        [Fact]
+        public void TheCookingTutorialsVideoOfItsRecipeIsPublished()
+        {
+            try
+            {
+                GamePlayer p = NewBoughtChannel("Cocina", Purchaser.kProductIDNonConsumableCooking);
+                string shelf = "ObjectsLoaderChannel/cocinaChannelAnchor/COOKING_SET_HOUSE0(Clone)/ReceiptShelf", creator = Screens + "UICrearReceta(Clone)/";
+                string options = Screens + "UICookingCollection(Clone)/optionsPanel/";
+                // The recipe step (the cooking part's lines), then the video step at the same bookcase.
+                foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "wait 2", "tap " + shelf, "click Common/UISpawner/originalCircularPanel/27", "wait 1",
+                    "click " + creator + "gastronomyBox/carnivorosBox/toggle", "click " + creator + "ingredientBox/ingredientSetParent/slotTemplate(Clone)[0]",
+                    "click " + creator + "ingredientBox/ingredientSetParent/slotTemplate(Clone)[1]", "click " + creator + "ingredientBox/buttonNext", "wait 3",
+                    "type " + creator + "resultadoBox/nameInputField Tomato Rice", "click " + creator + "resultadoBox/saveRecetaButton", "wait 2",
+                    "call UITutorial.ButtonPopupOK", "wait 2", "tap " + shelf, "click Common/UISpawner/originalCircularPanel/0", "wait 4",
+                    "click " + Screens + "UICookingCollection(Clone)/scrollParent/recetaBox(Clone)/botonCrear", "click " + options + "videoType0",
+                    "click " + options + "preparacionBut", "click " + options + "preparacionItem0", "click " + options + "coccionBut",
+                    "click " + options + "coccionItem0", "click " + options + "botonCrear", "wait 9" })
+                    p.Do(line);
+                Assert.IsType<VideoMakerCocina>(Video());
+                SetUpAndStart(p);
+                Record(p);
+                EditAndPublish(p);
+                p.Do("wait 2");
+                p.Do("call UITutorial.ButtonPopupOK");
+                Assert.IsType<TutorialStateEstudiar>(Engine.Get().tutorial.actualTutorial);   // the video step is done
+                p.Do("call UITutorial.ButtonPopupOK");
+                WaitFor(p, VideoMaker.EState.Comments, 60);
+                p.Quit();
+            }
+            finally { Unbuy(Purchaser.kProductIDNonConsumableCooking); }
+        }
+    }
+}
