@@ -158,27 +158,32 @@ namespace Tests
             Assert.IsType<AI_Colaborator>(candidate.GetComponent<AI_Base>());
             Assert.Equal(TutorialManager.PostTutorial.ColaboradorVideo, Engine.Get().tutorial.actualPostTutorialKey);
 
-            // The collaborator tutorial: its menu offers only the collaborator's selection (item 801, which takes both to the
-            // games collection of the video chain; the camera was centred on them). Its objectives are completed as that
-            // item, the collection's choice and the creativity screen of the video chain do.
-            p.Do("call UITutorial.ButtonPopupOK");
-            p.Do("drag 1400 300 -300 0");
-            string tutorialMenu = TapCharacter(p, candidate);
-            Assert.Contains("originalCircularPanel/801/title [Text] \"_select_youtuber_click\"", tutorialMenu);
-            Assert.DoesNotContain("originalCircularPanel/803", tutorialMenu);
-            p.Do("click Common/UISpawner/originalCircularPanel/-1");
-            Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.SeleccionarColaborador);
-            Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.EscogeJuego);
-            p.Do("wait 1");
-            Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.Creatividad);
-            p.Do("wait 1");
-            Assert.True(Engine.Get().tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.ColaboradorVideo));
-
             // Switching control: the F2 key and the HUD's buttons.
+            p.Do("call UITutorial.ButtonPopupOK");
             p.Do("key F2");
             Assert.Equal(candidate.youtuberID, Engine.Get().youtuberSelected);
             p.Do("click Common/UIController/canvasHUD/UIGame/userInfo/collaborator0");
             Assert.Equal(Engine.Get().youtuber.GetID(), Engine.Get().youtuberSelected);
+
+            // The collaborator tutorial: its menu offers only the collaborator's selection (the camera was centred on them),
+            // which takes both to the games collection; the game chosen there makes the collaborator's video (the video chain
+            // goes on in the creativity screen, whose start ends the step).
+            p.Do("drag 1400 300 -300 0");
+            string tutorialMenu = TapCharacter(p, candidate);
+            Assert.Contains("originalCircularPanel/801/title [Text] \"_select_youtuber_click\"", tutorialMenu);
+            Assert.DoesNotContain("originalCircularPanel/803", tutorialMenu);
+            p.Do("click Common/UISpawner/originalCircularPanel/801");
+            p.Do("wait 6");
+            p.Do("click Common/UIController/screenscontainer/UIGameCollection(Clone)/contentBox/scrollParent/videoEntryPrefab(Clone)/botonCrear");
+            p.Do("click Common/UIController/screenscontainer/UIGameCollection(Clone)/optionsPanel/botonCrear");
+            p.Do("wait 3");
+            Assert.NotNull(Engine.Get().GetCurrentWorkingVideo(candidate.youtuberID));
+            Assert.True(Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.Creatividad));
+            Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.Creatividad);
+            p.Do("wait 1");
+            Assert.True(Engine.Get().tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.ColaboradorVideo));
+            p.Do("call UIVideoCreativity.ButtonClose");
+            p.Do("wait 1");
 
             // Firing: the menu's item, confirmed in the popup; the collaborator becomes a hater and leaves the team.
             Assert.Contains("originalCircularPanel/803/title [Text] \"_fire_youtuber\"", TapCharacter(p, candidate));
