@@ -86,6 +86,39 @@ namespace Tests
         }
 
         [Fact]
+        public void AnEngagedFriendIsMarriedAtTheWedding()
+        {
+            GamePlayer p = InHouse0("UPLAY", "NORVELIANS");
+            p.Do("click DebugInfoManager/debugButton");
+            p.Do("gui ENGAGE.SOMEONE");   // engages youtuber 2 and books the wedding, as the engagement does
+            p.Do("click DebugInfoManager/debugButton");
+            Friend_data relation = FriendData.GetByYoutuber(2);
+            Assert.Equal((long)FriendData.EFriendRelation.Engaged, relation.Relation);
+            DAO.Event wedding = DAO.DAOExcel.Event.FillData(e => e.Id_savegame == Engine.GetSavegame() && e.Id_event == 21).Single();
+            Assert.Equal(Mathf.Floor(Engine.Get().current_day) + 10, wedding.Day);
+            p.Do("key M");
+            p.Do("wait 1");
+            Assert.Contains("UIMobileAgendaBoxList(Clone)/message [Text] \"event_name_wedding\"", p.Do("click " + Phone + "/agendaButton") + p.Do("show"));
+            p.Do("click " + Phone + "/buttonBack");
+            p.Do("wait 1");
+
+            // The day comes (the hourly check's call): the player dresses at the closet, leaves by the door, the wedding plays
+            // and back home the friend is the player's spouse.
+            Engine.Get().events.letsParty(wedding);
+            p.Do("wait 5");
+            Assert.IsType<UIClosetScreen>(UIController.instance.activePopup);
+            Assert.Contains("loadOperation finished Descarga: Cinematica Boda",
+                p.Do("click Common/UIController/screenscontainer/UICloset(Clone)/buttonParty") + p.Do("wait 15"));
+            Assert.IsType<Wedding>(Game.instance.place);
+            string log = "";
+            for (int i = 0; i < 12 && !log.Contains("loadOperation finished Descarga: habitacio_marc_house0"); i++) log += p.Do("wait 5");
+            Assert.Contains("loadOperation finished Descarga: habitacio_marc_house0", log);
+            p.Do("wait 2");
+            Assert.Equal((long)FriendData.EFriendRelation.Married, relation.Relation);
+            p.Quit();
+        }
+
+        [Fact]
         public void AFriendAskedOnADateDatesAndFallsOutButIsNotAskedToMarryInTheFirstHouse()
         {
             GamePlayer p = InHouse0("Date Tester");
