@@ -182,9 +182,11 @@ namespace Tests
             p.Do("wait 4");
             AnswerPopups(p);
 
-            // The contract's hire (UIMyInfoScreen.OnButtonContratarDespedir) walks the player to the candidate to ask.
-            Game.instance.player[0].EnqueueAction(new OrderQueue(EOrderActions.OA_AskCollaboration, candidate, candidate.GetComponentInChildren<TPlayer>(),
-                true, PlayerTalkState.ETalkSubject.None, 1));
+            // The menu's collaboration item opens their profile at its contract; hiring walks the player to them to ask.
+            Assert.Contains("originalCircularPanel/9/title [Text] \"OA_AskCollaboration\"", TapCharacter(p, candidate));
+            p.Do("click Common/UISpawner/originalCircularPanel/9");
+            p.Do("wait 2");
+            p.Do("click Common/UIController/screenscontainer/UIMyInfo(Clone)/boxProfile/goContrato/buttonContract");
             p.Do("wait 5");
             Assert.Equal((long)FriendData.EFriendRelation.Colaborator, relation.Relation);
             Assert.Equal(2, Engine.Get().collaborators.Number());
