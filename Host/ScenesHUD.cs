@@ -82,7 +82,7 @@ namespace Host
                         O("buttonPause", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRec.ShowPause)")).With("UIHUDEffectText", EffectText()),
                     Effect("animEffectContent"), Effect("animEffectPublications"), Effect("animEffectEvents"),
                     O("goBoxVideos", O("uiBoxVideos", "UIGameBoxVideosControl", O("trContent"), Inactive(O("originalBoxVideo", "UIGameBoxVideo", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameBoxVideo.OnClickButton)")))),
-                    O("uiBoxMobile", "UIGameBoxMobile", O("content")),
+                    PhoneWidget(),   // ScenesSocial.cs
                     Missions())
                 .With("buttonBoxOptions", Buttons("button")).With("buttonBoxOptionsBar", Buttons("bar"));
         }
@@ -129,7 +129,7 @@ namespace Host
                 Canvas("canvasHUD", HUD()),
                 Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad", "UnityEngine.Animator")),
                 Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator",
-                    O("imageBox", O("image", "UnityEngine.UI.Image")), O("textTitle", "UnityEngine.UI.Text"), O("textDes", "UnityEngine.UI.Text")))),
+                    O("imageBox", O("image", "UnityEngine.UI.Image")), O("textTitle", "UnityEngine.UI.Text"), O("textDes", "UnityEngine.UI.Text")).With("relations", RelationIcons()))),
                 Canvas("canvasScreens"), Canvas("screenscontainer"),   // the screens are loaded under screenscontainer, a canvas of its own
                 Canvas("canvasPopups", Popups()),
                 Canvas("canvasTutorial", Tutorial()),
