@@ -107,10 +107,6 @@ public class AvataDataDAO
 
             pieces.Add(p);
         }
-        // Every slot an avatar is dressed in needs its piece (dressing throws at a missing one): the slots the outfit's
-        // items leave (its 15 ids for the 16 cloth types) keep the default piece, as a new AvatarData has.
-        foreach (Avatar_piece d in new AvatarData().pieces)
-            if (!pieces.Exists(o => o.Enum_type == d.Enum_type)) { d.Id_youtuber = data.Id; d.Id_savegame = data.Id_savegame; pieces.Add(d); }
 
         Avatar_pieces ret = pieces;
 

@@ -14,9 +14,8 @@ namespace Tests
         const string NetworksScreen = "Common/UIController/screenscontainer/UINetworks(Clone)/";
         const string Commissions = "Common/UIController/screenscontainer/UIEncargos(Clone)/";
 
-        // The portraits of the new game's hand-made characters fail on their clothes (not this part's: Cloth_item lacks their ids).
         static void NoException(string log) =>
-            Assert.DoesNotContain(log.Split('\n'), line => line.StartsWith("Exception") && !line.Contains("GetGenericPartAndTexture"));
+            Assert.DoesNotContain(log.Split('\n'), line => line.StartsWith("Exception"));
 
         [Fact]
         public void TheChannelScreenShowsStatsAndRankingAndTakesANewName()

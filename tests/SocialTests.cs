@@ -269,17 +269,31 @@ namespace Tests
         }
 
         [Fact]
-        public void ANewGamesOtherYoutubersAreKnownOnceAndDressedInEverySlot()
+        public void ANewGamesOtherYoutubersAreKnownOnce()
         {
             GamePlayer p = InHouse0("Count Tester");
             var youtubers = FriendData.GetAll().Select(f => f.Youtuber).ToList();
             Assert.Equal(YoutuberDAO.GetOtherYoutubers().Count, youtubers.Count);
             Assert.Equal(youtubers.Count, youtubers.Distinct().Count());
             Assert.Equal(2, FriendData.FindFriends(FriendData.EFriendRelation.Friend).Count);
-            // The custom-dressed ones (the first five) too: a slot without its piece makes dressing them throw.
-            foreach (DAO.Youtuber y in YoutuberDAO.GetOtherYoutubers())
-                Assert.Equal(CustomizerDAO.ClothDataValuesHelper.Length,
-                    YoutuberDAO.GetYoutuberController(y.Id).avatar.pieces.Select(piece => piece.Enum_type).Distinct().Count());
+            p.Quit();
+        }
+
+        [Fact]
+        public void TheHandMadeYoutubersComeAsGuestsInTheClothesTheirListsName()
+        {
+            GamePlayer p = InHouse0("Guest Host");
+            // The first five others are the hand-made ones; each comes in as an event's guest does (dressed by the game).
+            var handMade = YoutuberDAO.GetOtherYoutubers().Take(AvataDataDAO.custom_avatars_pieces.Length).ToList();
+            foreach (DAO.Youtuber y in handMade) Game.instance.StartCoroutine(Game.instance.SpawnOtherYoutuber(y, (PlayerSpawn)null));
+            Assert.DoesNotContain("Exception", p.TakeOutput() + p.Do("wait 2"));
+            for (int i = 0; i < handMade.Count; i++)
+            {
+                Assert.Equal(AvataDataDAO.custom_avatars_names[i], handMade[i].Name);
+                AvatarData worn = Game.instance.friends.Single(f => f.youtuberID == handMade[i].Id).customizer.GetCurrentAvatar();
+                Assert.Equal(AvataDataDAO.custom_avatars_pieces[i].Split('#')[1].Split(',').Select(long.Parse).OrderBy(id => id),
+                    worn.pieces.Select(piece => piece.Id_cloth).OrderBy(id => id));
+            }
             p.Quit();
         }
 
