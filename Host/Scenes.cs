@@ -59,8 +59,8 @@ namespace Host
 
         // Options (UIMainGameOptions finds both panels among its children). A dropdown shows its own caption and lists its
         // options from its own template (an item Toggle with its label), which the player clicks.
-        static Obj Dropdown(string name) => O(name, "UnityEngine.UI.Dropdown(captionText=@captionText, template=@Template)", O("captionText", "UnityEngine.UI.Text"),
-            Inactive(O("Template", "UnityEngine.RectTransform", O("Item", "UnityEngine.UI.Toggle", O("Item Label", "UnityEngine.UI.Text")))));
+        static Obj Dropdown(string name) => O(name, "UnityEngine.UI.Dropdown(captionText=@captionText, template=@Template)", Text("captionText"),
+            Inactive(O("Template", "UnityEngine.RectTransform", O("Item", "UnityEngine.UI.Toggle", Text("Item Label")))));
         static Obj Slider(string name, string handler, float max = 1f) =>
             O(name, "UnityEngine.UI.Slider(onValueChanged=UIMainOptionsPanel_General." + handler + ")").With("m_Max", max);
 
@@ -143,12 +143,12 @@ namespace Host
                     O("uiMain", "UIMain", MenuAnimator,
                         O("buttonContinue", "UnityEngine.UI.Button"), O("buttonNew", "UnityEngine.UI.Button"), O("buttonLoad", "UnityEngine.UI.Button"),
                         // Google Play: the sign-in button (its label shows the state) and the achievements button.
-                        O("buttonGoogle", "UnityEngine.UI.Button(onClick=UIMainController.OnSignIn)", O("infoButtonGoogle", "UnityEngine.UI.Text")),
+                        O("buttonGoogle", "UnityEngine.UI.Button(onClick=UIMainController.OnSignIn)", Text("infoButtonGoogle")),
                         O("buttonAchievements", "UnityEngine.UI.Button(onClick=UIMainController.OnAchievements)"),
                         O("uiShopIAPs", "UIShopIAPsScreen", O("parentBox", ShopBox("musicBox", "OnButtonMusicChannel"), ShopBox("cookingBox", "OnButtonCookingChannel")))),
                     O("uiLoad", "UIMainLoad", MenuAnimator,
                         Inactive(O("slotPrefab", "UIMainPanelSlot", "UnityEngine.UI.Image", "UnityEngine.UI.Button",
-                            O("DisabledMobile", "UnityEngine.UI.Image"), O("buttonLoad", "UnityEngine.UI.Button"), O("buttonDelete", "UnityEngine.UI.Button"))),
+                            Img("DisabledMobile"), O("buttonLoad", "UnityEngine.UI.Button"), O("buttonDelete", "UnityEngine.UI.Button"))),
                         O("scrollRect", "UnityEngine.RectTransform", "UnityEngine.UI.ScrollRect", "ScrollOptimizer",
                             O("content", "UnityEngine.RectTransform", "UnityEngine.UI.VerticalLayoutGroup"))),
                     O("uiOptionsGame", "UIMainGameOptions", MenuAnimator, GeneralOptions(), PCOptions()),

@@ -245,7 +245,7 @@ namespace Host
                         O("inactiveColabSelect"), O("activeColabSelect", Img("imageChosenColab"), Text("textChosenColab"), Text("numVideosOfSelectedColab")),
                         Text("titleColab"))),
                     Inactive(O("colabBox")), Inactive(O("videoBox")), Inactive(O("instrumentBox")), Inactive(O("genreBox")))
-                .With("boxes", Many(5, i => O("type" + i, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionSongOptions.SelectVideoType:" + i + ")")))
+                .With("boxes", Many(5, i => Button("type" + i, "UICollectionSongOptions.SelectVideoType:" + i)))
                 .With("numberVideos", Many(5, i => Text("numVideos" + i))).With("lockets", Many(5, i => Img("locket" + i)))
                 .With("selecteds", Many(5, i => O("selected" + i))).With("imageTypes", Many(5, i => Img("imageType" + i)))
                 .With("textTypes", Many(5, i => Text("textType" + i))).With("veryGoods", Many(5, i => O("veryGood" + i))).With("goods", Many(5, i => O("good" + i)))

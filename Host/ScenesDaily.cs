@@ -10,7 +10,7 @@ namespace Host
         /// <summary>A shop's item box (UIGenericShopItemBox): its texts, five quality stars and its purchase button.</summary>
         static Obj ShopItemBox(string name) => Inactive(O(name, "UnityEngine.UI.Image", "UIGenericShopItemBox",
             Img("imageItem"), Text("title"), Text("textPrice"), Img("imageBackground"), Text("renderPoints"), Text("ownedNumber"),
-            O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGenericShopItemBox.ButtonPressed)", "UIGenericShopItemBoxButton",
+            Button("button", "UIGenericShopItemBox.ButtonPressed", "UIGenericShopItemBoxButton",
                 Text("textButton")))
             .With("starsQuality", Many(5, i => Img("star" + i))));
 
@@ -31,7 +31,7 @@ namespace Host
         static Obj MonitorShop()
         {
             Obj icons = O("stores", Stores.Select((s, i) => (object)O(s,
-                O("icon", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIWebShopScreen.ShowShop:" + i + ")"), Inactive(Img("blocker")))).ToArray());
+                Button("icon", "UIWebShopScreen.ShowShop:" + i), Inactive(Img("blocker")))).ToArray());
             return Screen("UIMonitorShop", "UIWebShopScreen(shopIconsActive=" + string.Join("|", Stores.Select(s => "@uiMain/stores/" + s + "/icon"))
                     + ", shopIconsBlocker=" + string.Join("|", Stores.Select(s => "@uiMain/stores/" + s + "/blocker")) + ")",
                 O("uiMain", icons), Inactive(O("uiPanelTextResults", Text("textResults"), Inactive(Img("imageResults")))),
@@ -62,7 +62,7 @@ namespace Host
                     Img("mercadoMid"), Img("mercadoHigh"), O("stars", Many(5, i => Img("star" + i)).Cast<object>().ToArray()), Img("category"),
                     Text("textLaunchDate"), O("button", "UnityEngine.UI.Button"),
                     O("boxDigital", "UIGameEditionBox", Text("titlePrice"), Text("textPrice"), Img("imageBackground"), Text("textButton"),
-                        O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameEditionBox.OnButtonClicked)", "UIGenericShopItemBoxButton"), O("ownedItemGo")))
+                        Button("button", "UIGameEditionBox.OnButtonClicked", "UIGenericShopItemBoxButton"), O("ownedItemGo")))
                     .With("myTransform", null)));
             Prefabs[Tiendas + "UIRadiofy"] = RadiofyTab();
             Prefabs[Tiendas + "UIAllConsoles"] = ShopTab("UIAllConsoles", "UIAllConsoles", new[] { "UIAllConsoles.OnConsoleFilter", "UIAllConsoles.OnPortableFilter" },
@@ -73,13 +73,13 @@ namespace Host
             Prefabs[Tiendas + "Cocina/UIMarketChef"] = ShopTab("UIMarketChef", "UIMarketChef",
                 new[] { -1, 0, 1, 2, 3 }.Select(i => "UIMarketChef.OnFilter:" + i).ToArray(), O("trMarketContent"),
                 Inactive(O("originalMarketItemBox", "UIMarketChefItemBox", Img("imageItem"), Text("title"), Text("textPrice"), Img("imageBackground"),
-                    O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIMarketChefItemBox.ButtonPressed)", Text("textButton")),
+                    Button("button", "UIMarketChefItemBox.ButtonPressed", Text("textButton")),
                     Text("stockText"), Img("qualityImage")).With("weightImages", Many(4, i => Img("weight" + i)))));
             Prefabs[Tiendas + "Cocina/UICookingGadgets"] = ShopTab("UICookingGadgets", "UICookingGadgets",
                 new[] { -1, 0, 1, 2 }.Select(i => "UICookingGadgets.OnFilter:" + i).ToArray(), O("trConsolesContent"),
                 Inactive(O("originalGadgetItemBox", "UICookingGadgetBox(skillsGO=@skill0|@skill1|@skill2, skillsImages=@skill0/image|@skill1/image|@skill2/image, "
                         + "skillsBonus=@skill0/bonus|@skill1/bonus|@skill2/bonus)", Img("imageItem"), Text("title"), Text("textPrice"), Img("imageBackground"),
-                    Img("useImage"), O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICookingGadgetBox.ButtonPressed)", "UIGenericShopItemBoxButton", Text("textButton")),
+                    Img("useImage"), Button("button", "UICookingGadgetBox.ButtonPressed", "UIGenericShopItemBoxButton", Text("textButton")),
                     O("ownedGo"), O("skill0", Img("image"), Text("bonus")), O("skill1", Img("image"), Text("bonus")), O("skill2", Img("image"), Text("bonus")))));
         }
 
@@ -91,10 +91,10 @@ namespace Host
             Obj Stars(string name, int n) => O(name, Many(n, i => Img("star" + i)).Cast<object>().ToArray());
             string StarPaths(string holder, int n) => string.Join("|", Enumerable.Range(0, n).Select(i => "@" + holder + "/star" + i));
             Obj radioSlot = O("uiRadioPrefab", "UIRadioPrefab",   // a prefab of its own: the slots are its copies, shown as they are
-                O("emptySlot", Text("emptyText"), O("backgroundEmpty", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRadioPrefab.onClickEmptyRadio)", "UIRadioPrefabButton").With("uiRadiofyShop", null)),
+                O("emptySlot", Text("emptyText"), Button("backgroundEmpty", "UIRadioPrefab.onClickEmptyRadio", "UIRadioPrefabButton").With("uiRadiofyShop", null)),
                 O("fullSlot", Text("radioTitle"), Img("playingHover"), Img("currentlyPlaying"), Img("radioMusicImage"),
                     Button("playRadioButton", "UIRadioPrefab.onClickPlay"), Button("unsubscribeRadioButton", "UIRadioPrefab.onClickUnsubscribe"),
-                    O("fullButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRadioPrefab.onClickOpenRadio)", "UIRadioPrefabButton").With("uiRadiofyShop", null)));
+                    Button("fullButton", "UIRadioPrefab.onClickOpenRadio", "UIRadioPrefabButton").With("uiRadiofyShop", null)));
             return ShopTab("UIRadiofy", "UIRadiofyShop", new string[0], O("radioGrid"),
                 O("uiSubscribe", "UIRadioSubscribeList", Inactive(O("radioWindow", O("radioListContent"), Button("buttonExit", "UIRadioSubscribeList.onClickExit"))),
                     Row("radioPrefab", "UIRadioSubscribeHolder(starImages=" + StarPaths("stars", 5) + ", genresGO=@genre0|@genre1|@genre2, genresTexts=@genre0/text|@genre1/text|@genre2/text)",
@@ -108,7 +108,7 @@ namespace Host
                     O("genre2", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")),
                     Row("songElementPrefab", "UISongListHolder(stars=" + StarPaths("stars", 5) + ")", Img("caratula"), Text("songName"), Text("songRecord"),
                         Text("songGenre"), Img("trendingImage"), Text("price"), Img("imageBackground"), O("playImage"), O("ownedGo"), Stars("stars", 5),
-                        O("addButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UISongListHolder.onClickAddButton)", Text("addButtonText"))).With("imageButton", null)
+                        Button("addButton", "UISongListHolder.onClickAddButton", Text("addButtonText"))).With("imageButton", null)
                         .With("trendingSprites", Sprites("trending", 3))),
                 O("viewer", "UIViewerShop(stars=" + StarPaths("stars", 5) + ")", O("viewerHolder", Text("songText"), Img("songCaratula"), Img("trendingImage"),
                         Text("songGenre"), Text("songPrice"), O("slider", "UnityEngine.UI.Slider"), Stars("stars", 5),
@@ -187,8 +187,8 @@ namespace Host
         // technology shop) and repair.
         static Obj InfoPcScreen() => Screen("UIInfoPc", "UIInfoPC", Text("mainTitle"), Text("mainRendering"), Img("mainImg"), Text("pcspeed"),
             O("damage", "UICustomBar", Img("imgGreen"), Img("imgBlue"), Text("label")),
-            O("shopButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIInfoPC.onButtonUpgrade)"),
-            O("repairButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIInfoPC.OnButtonRepair)", Text("repairText")),
+            Button("shopButton", "UIInfoPC.onButtonUpgrade"),
+            Button("repairButton", "UIInfoPC.OnButtonRepair", Text("repairText")),
             Button("buttonClose", "UIInfoPC.OnButtonClose"));
 
         /// <summary>The spot (dx, dz) away from an object where the player uses it, facing it.</summary>

@@ -82,9 +82,6 @@ namespace Host
                 .With("activeRuntimeController", Controller("wedding_active"))
                 .With("passiveRuntimeController", Controller("wedding_passive")));
 
-            // The console a fair's player plays (PlayerPlayConventionState grabs its pad).
-            Prefabs["Gaming/GamingPlatforms/ConsoleB3G5"] = O("ConsoleB3G5", "ConsolePlay", O("mando"));
-
             Prefabs["New_GUI/UICompleteEvent/UICompleteEvent"] = CompleteEventScreen();
 
             // The visitors who come through the door (Game.cLoadNeededPlayers loads them in the houses): the mum and the
@@ -132,14 +129,14 @@ namespace Host
         /// scene's loading hides it): the event's name, the comments (copies of the comment template, one at a time, with arrows)
         /// and three boxes for the new friends (arrows when there are more).</summary>
         static Obj CompleteEventScreen() => Screen("UICompleteEvent", "UICompleteEventScreen(numberComment=@BoxComments/numberComment)",
-            Txt("labelNameEvent"), O("imageIcon", "UnityEngine.UI.Image"),
-            O("BoxComments", O("trContent"), Txt("numberComment"),
+            Text("labelNameEvent"), Img("imageIcon"),
+            O("BoxComments", O("trContent"), Text("numberComment"),
                 Inactive(O("prefabComment", "UICompleteEventComment(comment=@comment, photo=@photo, user=@user)", "UnityEngine.Animator",
-                    "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventComment.ButtonClick)", Txt("comment"), O("photo", "UnityEngine.UI.Image"), Txt("user"))),
-                Btn("commentsArrowLeft", "UICompleteEventScreen.OnButtonPrevComment"), Btn("commentsArrowRight", "UICompleteEventScreen.OnButtonNextComment")),
-            Btn("friendArrowLeft", "UICompleteEventScreen.ButtonFriendPrev"), Btn("friendArrowRgiht", "UICompleteEventScreen.ButtonFriendNext"))
+                    "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventComment.ButtonClick)", Text("comment"), Img("photo"), Text("user"))),
+                Button("commentsArrowLeft", "UICompleteEventScreen.OnButtonPrevComment"), Button("commentsArrowRight", "UICompleteEventScreen.OnButtonNextComment")),
+            Button("friendArrowLeft", "UICompleteEventScreen.ButtonFriendPrev"), Button("friendArrowRgiht", "UICompleteEventScreen.ButtonFriendNext"))
             .With("friendBoxes", Many(3, i => O("friendBox" + i, "UICompleteEventFriendBox(imageAvatar=@imageAvatar, labelName=@labelName, labelLevel=@labelLevel)",
-                "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventFriendBox.ButtonClick)", O("imageAvatar", "UnityEngine.UI.Image"), Txt("labelName"), Txt("labelLevel"))));
+                "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventFriendBox.ButtonClick)", Img("imageAvatar"), Text("labelName"), Text("labelLevel"))));
 
         /// <summary>The props pool (ItemsAssigner, GetFactoryItem by name) on the persistent interface root: Game's loading finds
         /// it first and fills it again in each scene, and what a scene's objects ask for at their start (the photocall's sign) is
@@ -181,24 +178,20 @@ namespace Host
             place,
         }.Concat(objects).ToArray();
 
-        static Obj Txt(string name) => O(name, "UnityEngine.UI.Text");
-        static Obj Btn(string name, string handler, params object[] parts) =>
-            O(name, new object[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")" }.Concat(parts).ToArray());
-
         /// <summary>The two-button popup (UIGenericPopupBi, shown for HOMO, BI and MARKET popups: a visitor's or friend's
         /// message with its photo): OK and Cancel answer its callback.</summary>
         static Obj PopupBi() => Inactive(O("popBi", "UIGenericPopupBi(" +
                 "labelButtonOk=@buttonOk/labelButtonOk, labelButtonCancel=@buttonCancel/labelButtonCancel)",
-            O("image", "UnityEngine.UI.Image"), Txt("textTitle"), Txt("textDes"),
-            Btn("buttonOk", "UIGenericPopupBi.OnButtonOk", Txt("labelButtonOk")),
-            Btn("buttonCancel", "UIGenericPopupBi.OnButtonCancel", Txt("labelButtonCancel"))));
+            Img("image"), Text("textTitle"), Text("textDes"),
+            Button("buttonOk", "UIGenericPopupBi.OnButtonOk", Text("labelButtonOk")),
+            Button("buttonCancel", "UIGenericPopupBi.OnButtonCancel", Text("labelButtonCancel"))));
 
         /// <summary>The rival's (old me's) popup: a portrait render, the title in its box (hidden when there is no title),
         /// the message and the close button.</summary>
         static Obj PopupRival() => Inactive(O("popRival", "UIGenericPopupRival(textTitle=@content/titleBox/textTitle, textDes=@content/textDes, imagePerson=@content/imagePerson, animator=@)",
             "UnityEngine.Animator",
-            O("content", O("imagePerson", "UnityEngine.UI.RawImage"), O("titleBox", Txt("textTitle")), Txt("textDes"),
-                Btn("buttonClose", "UIGenericPopupRival.OnButtonClose"))));
+            O("content", O("imagePerson", "UnityEngine.UI.RawImage"), O("titleBox", Text("textTitle")), Text("textDes"),
+                Button("buttonClose", "UIGenericPopupRival.OnButtonClose"))));
 
         /// <summary>The mini-story popup: the question panel (title, question, picture, two answers) and the answer panel
         /// (response text, one box per changed value: icon, up/down arrow, change and its name; the exit button). Its animator's
@@ -210,17 +203,17 @@ namespace Host
                 "UIGenericPopupMiniHistoria(popupTitle=@panelQuestion/popupTitle, pregunta=@panelQuestion/pregunta, textOK=@panelQuestion/buttonOK/textOK, " +
                     "textNO=@panelQuestion/buttonNO/textNO, sprite=@panelQuestion/sprite, sprite2=@panelAnswer/sprite2, respuesta=@panelAnswer/respuesta, animator=@)",
                 "UnityEngine.Animator(runtimeAnimatorController=in;out>OnAnimationOutEnded)",
-                O("panelQuestion", Txt("popupTitle"), Txt("pregunta"), O("sprite", "UnityEngine.UI.Image"),
-                    Btn("buttonOK", "UIGenericPopupMiniHistoria.OnButtonOk", Txt("textOK")),
-                    Btn("buttonNO", "UIGenericPopupMiniHistoria.OnButtonCancel", Txt("textNO"))),
-                Inactive(O("panelAnswer", O("sprite2", "UnityEngine.UI.Image"), Txt("respuesta"),
-                    Btn("buttonExit", "UIGenericPopupMiniHistoria.OnButtonExit"))))
+                O("panelQuestion", Text("popupTitle"), Text("pregunta"), Img("sprite"),
+                    Button("buttonOK", "UIGenericPopupMiniHistoria.OnButtonOk", Text("textOK")),
+                    Button("buttonNO", "UIGenericPopupMiniHistoria.OnButtonCancel", Text("textNO"))),
+                Inactive(O("panelAnswer", Img("sprite2"), Text("respuesta"),
+                    Button("buttonExit", "UIGenericPopupMiniHistoria.OnButtonExit"))))
                 .With("cajas", Many(boxes, i => Inactive(O("caja" + i))))
-                .With("iconos", Many(boxes, i => O("icono" + i, "UnityEngine.UI.Image")))
+                .With("iconos", Many(boxes, i => Img("icono" + i)))
                 .With("flechasGood", Many(boxes, i => Inactive(O("flechaGood" + i))))
                 .With("flechasBad", Many(boxes, i => Inactive(O("flechaBad" + i))))
-                .With("cambios", Many(boxes, i => Txt("cambio" + i)))
-                .With("hovers", Many(boxes, i => Txt("hover" + i))));
+                .With("cambios", Many(boxes, i => Text("cambio" + i)))
+                .With("hovers", Many(boxes, i => Text("hover" + i))));
         }
     }
 }

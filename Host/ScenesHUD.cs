@@ -21,18 +21,18 @@ namespace Host
         /// objective box and objective template (a Text with an animator and a "TextComplete" Text); the popup holds its
         /// title, text and accept button, so they hide with it.</summary>
         static Obj Tutorial() => O("UITutorial", "UITutorial",
-                Inactive(O("popup", O("popuptitleBox", O("popuptitle", "UnityEngine.UI.Text")), O("popupText", "UnityEngine.UI.Text"),
-                    O("buttonAccept", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UITutorial.ButtonPopupOK)"))))
+                Inactive(O("popup", O("popuptitleBox", Text("popuptitle")), Text("popupText"),
+                    Button("buttonAccept", "UITutorial.ButtonPopupOK"))))
             .With("tooltips", Many(3, i => O("tooltip" + i)))
             .With("tooltipstitleBox", Many(3, i => O("tooltipTitleBox" + i)))
-            .With("tooltipstitle", Many(3, i => O("tooltipTitle" + i, "UnityEngine.UI.Text")))
-            .With("tooltipstext", Many(3, i => O("tooltipText" + i, "UnityEngine.UI.Text")))
+            .With("tooltipstitle", Many(3, i => Text("tooltipTitle" + i)))
+            .With("tooltipstext", Many(3, i => Text("tooltipText" + i)))
             .With("boxObjects", Many(3, i => O("boxObjects" + i)))
             .With("boxObjectsContainer", Many(3, i => O("boxObjectsContainer" + i)))
-            .With("objectPrefab", Many(3, i => O("objectPrefab" + i, "UnityEngine.UI.Text", "UnityEngine.Animator", O("TextComplete", "UnityEngine.UI.Text"))))
+            .With("objectPrefab", Many(3, i => O("objectPrefab" + i, "UnityEngine.UI.Text", "UnityEngine.Animator", Text("TextComplete"))))
             .With("hintBoxes", Many(3, i => O("hintBox" + i)))
-            .With("hintTexts", Many(3, i => O("hintText" + i, "UnityEngine.UI.Text")))
-            .With("smallAvatars", Many(2, i => O("smallAvatar" + i, "UnityEngine.UI.Image")));
+            .With("hintTexts", Many(3, i => Text("hintText" + i)))
+            .With("smallAvatars", Many(2, i => Img("smallAvatar" + i)));
 
         /// <summary>The HUD mission list: its animator and the fixed pool of boxes, split by type (UIHUDMissions.Init).</summary>
         static Obj Missions()
@@ -79,7 +79,7 @@ namespace Host
             return O("UIGame", "UIGame",
                     O("userInfo", "UIUserInfo", Effect("animMoneyEffect"), Effect("animEffectEXP")).With("UIHUDEffectText", EffectText()).With("collaboratorButtons", CollaboratorButtons()),
                     O("uiRec", "UIRec", Effect("subsEffect"), Effect("viewsEffect"),
-                        O("buttonPause", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRec.ShowPause)")).With("UIHUDEffectText", EffectText()),
+                        Button("buttonPause", "UIRec.ShowPause")).With("UIHUDEffectText", EffectText()),
                     Effect("animEffectContent"), Effect("animEffectPublications"), Effect("animEffectEvents"),
                     O("goBoxVideos", O("uiBoxVideos", "UIGameBoxVideosControl", O("trContent"), Inactive(O("originalBoxVideo", "UIGameBoxVideo", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameBoxVideo.OnClickButton)")))),
                     PhoneWidget(),   // ScenesSocial.cs
@@ -90,8 +90,8 @@ namespace Host
         /// <summary>The popups of UIController, hidden until shown.</summary>
         static Obj[] Popups() => new[]
         {
-            PopupBi(), Inactive(O("popupMark", "UIGenericPopupMarkExam", O("labelMarktext", "UnityEngine.UI.Text"), O("labelMarkNum", "UnityEngine.UI.Text"),
-                O("animatorEnvelope", "UnityEngine.Animator"), O("buttonClose", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGenericPopupMarkExam.ButtonClose)"))),
+            PopupBi(), Inactive(O("popupMark", "UIGenericPopupMarkExam", Text("labelMarktext"), Text("labelMarkNum"),
+                O("animatorEnvelope", "UnityEngine.Animator"), Button("buttonClose", "UIGenericPopupMarkExam.ButtonClose"))),
             LevelupPopup(),   // ScenesProgress.cs
             PopupRival(), PopupMiniHistoria(),   // ScenesEvents.cs
             Inactive(O("globalAlertPopup", "UIMenuConfirmation")),
@@ -129,7 +129,7 @@ namespace Host
                 Canvas("canvasHUD", HUD()),
                 Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad", "UnityEngine.Animator")),
                 Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator",
-                    O("imageBox", O("image", "UnityEngine.UI.Image")), O("textTitle", "UnityEngine.UI.Text"), O("textDes", "UnityEngine.UI.Text")).With("relations", RelationIcons()))),
+                    O("imageBox", Img("image")), Text("textTitle"), Text("textDes")).With("relations", RelationIcons()))),
                 Canvas("canvasScreens"), Canvas("screenscontainer"),   // the screens are loaded under screenscontainer, a canvas of its own
                 Canvas("canvasPopups", Popups()),
                 Canvas("canvasTutorial", Tutorial()),

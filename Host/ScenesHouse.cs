@@ -49,9 +49,9 @@ namespace Host
         static Obj Spawner() => O("UISpawner", "UnityEngine.RectTransform", "UnityEngine.Canvas", "UISpawner",
             O("originalCircularPanel", "UnityEngine.RectTransform", "UICircularMenu",
                 O("originalButton", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UICircularMenuButton",
-                    "UnityEngine.UI.Button(onClick=UICircularMenuButton.OnButtonClicked)", O("title", "UnityEngine.UI.Text")),
+                    "UnityEngine.UI.Button(onClick=UICircularMenuButton.OnButtonClicked)", Text("title")),
                 O("originalButtonCentre", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICircularMenu.ItemClicked:-1)"),
-                O("imageCenter", "UnityEngine.UI.Image"))
+                Img("imageCenter"))
                 .With("spriteIcons", Enumerable.Range(0, 22).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder("icon" + i, typeof(UnityEngine.Sprite))).ToArray()));
 
         /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD), the house objects, then those the parts add.</summary>

@@ -19,7 +19,7 @@ namespace Host
 
             // The arcade machine at its own spot, facing the room's right (the player plays in front of it, clear of the camera's view of
             // it), the minigames' holder (its container and camera, away from the room), the pad the player holds
-            // (ObjectsLoaderConsoles.CreateConsole) and the two arcade games.
+            // (ObjectsLoaderConsoles.CreateConsole; a fair's player plays with it too, PlayerPlayConventionState) and the two arcade games.
             HouseObjects.Add(At(Box(O("Arcade", "TRecreativa", "OutlineObject", At(O("trStart"), 0f, 0f, -0.8f)), 0.8f, 1.6f, 0.6f), -1.6f, 0f, -1.4f, 0f, -90f)
                 .With("player", null));
             HouseObjects.Add(At(O("MiniGameController", "MiniGameController(camerasUsed=@minigameCamera)", O("container"),
@@ -183,7 +183,7 @@ namespace Host
                     O("flame0", "UnityEngine.ParticleSystem"), O("flame1", "UnityEngine.ParticleSystem"), O("goFXExplosion"), MiniGameSound("sound")), 0.5f, 0.5f, false), 0f, 1f, 0f)
                     .With("gravity", new UnityEngine.Vector3(0f, -2f, 0f)).With("JumpForce", 20f).With("sideForce", 10f).With("xMinSpawn", -1f).With("xMaxSpawn", 1f)),
                 Inactive(O("map0", "MiniGameLunarMap(bases=@pad)", At(Piece(O("pad", "MiniGameLunarBase(multiplicator=x2)", Text("referenceText")), 4f, 0.5f, false, false), 0f, -3f, 0f))),
-                Text("textFuel"), Text("textPressSpaceToStart"), O("goInstrucitons", "UnityEngine.UI.Text"), Inactive(O("goFuelIsLow")), Text("textPlusTime"),
+                Text("textFuel"), Text("textPressSpaceToStart"), Text("goInstrucitons"), Inactive(O("goFuelIsLow")), Text("textPlusTime"),
                 Inactive(O("textLanding")), Inactive(O("textDestruction")), O("landingOrDestruction", "UnityEngine.Animator"), MiniGameSound("sound"))
                 .With("secondsToAddGoodLanding", 5);
             o.Children.AddRange(MiniGameHud());

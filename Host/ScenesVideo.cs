@@ -20,7 +20,7 @@ namespace Host
 
         /// <summary>A game's box in the collection (UICollectionGameInfo: five rating stars, three trend arrows, its record button).</summary>
         static Obj GameInfo(string name) => Arrays(Arrays(O(name, "UICollectionGameInfo",
-            O("botonCrear", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionGameInfo.OnOK)")), typeof(UICollectionGameInfo), 5, "stars"),
+            Button("botonCrear", "UICollectionGameInfo.OnOK")), typeof(UICollectionGameInfo), 5, "stars"),
             typeof(UICollectionGameInfo), 3, "trend");
 
         /// <summary>The games collection (UIGamesCollection): a tab per page (its child 0 marks the current one), the game boxes
@@ -29,10 +29,10 @@ namespace Host
         static Obj GamesCollection()
         {
             Obj options = O("optionsPanel", "UICollectionGameOptions", GameInfo("info"),
-                O("botonCrear", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionGameOptions.ButtonSelectGame)"));
+                Button("botonCrear", "UICollectionGameOptions.ButtonSelectGame"));
             Arrays(options, typeof(UICollectionGameOptions), 6, "numberVideos", "lockets", "selecteds", "veryGoods", "goods", "bads", "imageTypes", "textTypes");
             Arrays(options, typeof(UICollectionGameOptions), 3, "focusBox", "interrogationText", "filledImage", "successBox", "failBox", "videotypeText");
-            options.With("boxes", Many(6, i => O("box" + i, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionGameOptions.SelectVideoType:" + i + ")")));
+            options.With("boxes", Many(6, i => Button("box" + i, "UICollectionGameOptions.SelectVideoType:" + i)));
             return Screen("UIGameCollection", "UIGamesCollection", O("tabs"), Inactive(O("tab", O("selected"))), Inactive(GameInfo("videoEntryPrefab")),
                 O("loadingBox"), O("contentBox", O("scrollParent")), O("libraryPanel"), Inactive(options));
         }
@@ -48,8 +48,8 @@ namespace Host
         /// <summary>A list of the recording setup (DropDownImproved) wired to its handler: its caption, and the template whose
         /// item (a Toggle with its label and DropDownItemImproved's counts) is cloned per option.</summary>
         static Obj SetupDrop(string name, string handler) => O(name, "UnityEngine.UI.Image",
-            "DropDownImproved(captionText=@captionText, template=@Template, onValueChanged=UIVideoCreativity." + handler + ")", O("captionText", "UnityEngine.UI.Text"),
-            Inactive(O("Template", "UnityEngine.RectTransform", O("Item", "UnityEngine.UI.Toggle", "DropDownItemImproved", O("Item Label", "UnityEngine.UI.Text")))));
+            "DropDownImproved(captionText=@captionText, template=@Template, onValueChanged=UIVideoCreativity." + handler + ")", Text("captionText"),
+            Inactive(O("Template", "UnityEngine.RectTransform", O("Item", "UnityEngine.UI.Toggle", "DropDownItemImproved", Text("Item Label")))));
 
         /// <summary>The recording setup of gaming and cooking videos (UIVideoCreativity): the PC group, resolution, microphone
         /// filter and pattern lists (the chroma list is the music screen's); Next (or Auto) opens the name popup, whose Start
@@ -57,16 +57,16 @@ namespace Host
         static Obj Creativity() => Screen("UICreativity", "UIVideoCreativity",
             SetupDrop("dropPCGroups", "changedPCGroup"), SetupDrop("dropResolution", "ChangedResolution"), SetupDrop("dropMicFilter", "ChangedFilter"),
             SetupDrop("dropMicRecording", "ChangedOrient"),
-            O("buttonNext", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoCreativity.ButtonNext:false)", O("continuarButton", "UnityEngine.UI.Text")),
-            O("buttonAuto", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoCreativity.ButtonNext:true)"),
-            O("mejorarButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoCreativity.UpdatePCButton)"),
+            Button("buttonNext", "UIVideoCreativity.ButtonNext:false", Text("continuarButton")),
+            Button("buttonAuto", "UIVideoCreativity.ButtonNext:true"),
+            Button("mejorarButton", "UIVideoCreativity.UpdatePCButton"),
             Inactive(O("goPopupName", O("inputNameVideo", "UnityEngine.UI.InputField"),
-                O("buttonStart", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoCreativity.StartVideoButton)"))))
+                Button("buttonStart", "UIVideoCreativity.StartVideoButton"))))
             .With("dropCroma", null).With("textDropCromaScript", null).With("textDropCromaActing", null);
 
         /// <summary>A clip (ClipMaker, dragged in the editor): its in and out transition labels, three each in their own box.</summary>
         static Obj Clip(string name) => O(name, "UnityEngine.RectTransform", "UnityEngine.UI.Image", "ClipMaker(labels_in=" + Each("labelsIn/in", 3) + ", labels_out=" + Each("labelsOut/out", 3) + ")",
-            "DragHandler", "UnityEngine.CanvasGroup", O("labelsIn", Many(3, i => O("in" + i, "UnityEngine.UI.Image"))), O("labelsOut", Many(3, i => O("out" + i, "UnityEngine.UI.Image"))));
+            "DragHandler", "UnityEngine.CanvasGroup", O("labelsIn", Many(3, i => Img("in" + i))), O("labelsOut", Many(3, i => Img("out" + i))));
 
         /// <summary>The recording card game (UIVideoCardsGame): its clip animator (the states it plays and waits for), a row of
         /// situations and a hand of cards cloned from their prefabs (a card's click plays AddCard, whose end picks it), the clip
@@ -84,9 +84,9 @@ namespace Host
                 O("situationsContainer", "UnityEngine.RectTransform"), clip, Inactive(card),
                 Inactive(O("situationPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UISituationBox", O("anim", "UnityEngine.Animator"))),
                 Inactive(O("emptySlotPrefab", "UnityEngine.RectTransform")), O("cardContainer", "UnityEngine.RectTransform"),
-                O("clipsCounterContainer", Many(ClipMaker.MAX_CLIPS_IN_VIDEO, i => O("clip" + i, "UnityEngine.UI.Image"))),
-                O("nextButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoCardsGame.ButtonNext)"),
-                O("newhandButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoCardsGame.ButtonNewHand)"));
+                O("clipsCounterContainer", Many(ClipMaker.MAX_CLIPS_IN_VIDEO, i => Img("clip" + i))),
+                Button("nextButton", "UIVideoCardsGame.ButtonNext"),
+                Button("newhandButton", "UIVideoCardsGame.ButtonNewHand"));
             return Arrays(game, typeof(UIVideoCardsGame), 4, "barAnims", "totalScores", "totalScoresFillAmount");
         }
 
@@ -113,15 +113,15 @@ namespace Host
                 Inactive(effect), Inactive(clip), O("clipsContainer", "UnityEngine.RectTransform"),
                 O("timeline", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "Slot(videoManager=@editor)",
                     O("editor", "UnityEngine.RectTransform", "VideoEditManager", O("separator"))),
-                O("publishButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoEditor.OnPublishButton)"),
-                O("buttonClose", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoEditor.closeButton)"), O("video_preview", "UnityEngine.UI.RawImage"));
+                Button("publishButton", "UIVideoEditor.OnPublishButton"),
+                Button("buttonClose", "UIVideoEditor.closeButton"), O("video_preview", "UnityEngine.UI.RawImage"));
         }
 
         /// <summary>The video's result before publishing (UIVideoResult, which stops the clock while it shows): its scores and skill
         /// bars (cooking's three utensil bars among them), then Publish.</summary>
         static Obj Result() => Arrays(Screen("UIResultadoVideo", "UIVideoResult",
-                O("goButtonPublish", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoResult.publishButton)"),
-                O("goButtonCancel", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoResult.OnButtonClose)")).With("StopsTime", true),
+                Button("goButtonPublish", "UIVideoResult.publishButton"),
+                Button("goButtonCancel", "UIVideoResult.OnButtonClose")).With("StopsTime", true),
             typeof(UIVideoResult), 3, "skillCocinaNameTexts", "skillCocinaLvlTexts", "skillCocinaIcons", "hoverCocinaTexts", "cocinaBarListGO",
             "skillCocinaAnimators", "skillLevelUpCocinaAnimators", "skillBarCocinaImages", "skillBar2CocinaImages");
 
@@ -132,22 +132,22 @@ namespace Host
         /// (four) on the first tab, its comments (five) on the second, and the strike's resolve button.</summary>
         static Obj Details() => Arrays(Screen("UIVideoDetails",
                 "UIVideoDetailsScreen(ButtonsTabs=@tabs/tabInfo|@tabs/tabComments, commentsGO=" + Each("box2/comment", 5) + ")", O("box1"), O("box2", Many(5, i => Comment("comment" + i))),
-                O("tabs", O("tabInfo", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoDetailsScreen.onClickBox:0)"),
-                    O("tabComments", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoDetailsScreen.onClickBox:1)")),
-                O("buttonResolve", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoDetailsScreen.OnButtonResolveStrike)"),
-                O("buttonClose", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoDetailsScreen.OnButtonClose)")),
+                O("tabs", Button("tabInfo", "UIVideoDetailsScreen.onClickBox:0"),
+                    Button("tabComments", "UIVideoDetailsScreen.onClickBox:1")),
+                Button("buttonResolve", "UIVideoDetailsScreen.OnButtonResolveStrike"),
+                Button("buttonClose", "UIVideoDetailsScreen.OnButtonClose")),
             typeof(UIVideoDetailsScreen), 4, "ParamChannelGOs", "TitlesParamChannel", "NamesParamChannel", "IconsParamChannel");
 
         /// <summary>A video's comments (UIVideoComments, shown as a popup): a row per comment (five), then its close button.</summary>
         static Obj Comments() => Screen("UIComentarios", "UIVideoComments(commentRows=" + Each("rows/comment", 5) + ")", O("rows", Many(5, i => Comment("comment" + i))),
-            O("buttonobject", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoComments.OnButtonClose)"));
+            Button("buttonobject", "UIVideoComments.OnButtonClose"));
 
         /// <summary>Promoting a published video (UIPromocionar): three promotions, each unlocked by its progress element.</summary>
         static Obj Promote() => Screen("UIPromocionar", "UIPromocionar",
-            O("buttonPromo1", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIPromocionar.onButtonPromo:0)"),
-            O("buttonPromo2", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIPromocionar.onButtonPromo:1)"),
-            O("buttonPromo3", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIPromocionar.onButtonPromo:2)"),
-            O("buttonClose", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIPromocionar.OnButtonClose)"));
+            Button("buttonPromo1", "UIPromocionar.onButtonPromo:0"),
+            Button("buttonPromo2", "UIPromocionar.onButtonPromo:1"),
+            Button("buttonPromo3", "UIPromocionar.onButtonPromo:2"),
+            Button("buttonClose", "UIPromocionar.OnButtonClose"));
 
         static partial void AddVideo()
         {
