@@ -44,11 +44,14 @@ namespace Host
         static Obj ChannelCard(string channel) => O(channel, "UICCCanalesBox(channel=" + channel + ", button=@)", "UnityEngine.UI.Image",
             "UnityEngine.UI.Button(onClick=UICCCanalesBox.OnClick)", "UnityEngine.Animator", O("hoverText", "UnityEngine.UI.Text", "UnityEngine.Animator"));
 
-        // Plain UI pieces that every part's entries use: a text, an image, a button wired to its handler, blank sprites.
+        // Plain UI pieces that every part's entries use: a text, an image, a button wired to its handler, the objects an array
+        // field points at, blank sprites.
         static Obj Text(string name) => O(name, "UnityEngine.UI.Text");
         static Obj Img(string name) => O(name, "UnityEngine.UI.Image");
         static Obj Button(string name, string handler, params object[] parts) =>
             O(name, new object[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")" }.Concat(parts).ToArray());
+        /// <summary>The objects path0..path(n-1) below, as an array field's value ("@path0|@path1|...").</summary>
+        static string Each(string path, int n) => string.Join("|", Enumerable.Range(0, n).Select(i => "@" + path + i));
         /// <summary>n blank sprites (sprite arrays the code indexes).</summary>
         static UnityEngine.Sprite[] Sprites(string name, int n) =>
             Enumerable.Range(0, n).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder(name + i, typeof(UnityEngine.Sprite))).ToArray();

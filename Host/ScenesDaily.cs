@@ -89,7 +89,6 @@ namespace Host
         {
             Obj Row(string name, string type, params object[] parts) => Inactive(O(name, new object[] { type }.Concat(parts).ToArray()));
             Obj Stars(string name, int n) => O(name, Many(n, i => Img("star" + i)).Cast<object>().ToArray());
-            string StarPaths(string holder, int n) => string.Join("|", Enumerable.Range(0, n).Select(i => "@" + holder + "/star" + i));
             Obj radioSlot = O("uiRadioPrefab", "UIRadioPrefab",   // a prefab of its own: the slots are its copies, shown as they are
                 O("emptySlot", Text("emptyText"), Button("backgroundEmpty", "UIRadioPrefab.onClickEmptyRadio", "UIRadioPrefabButton").With("uiRadiofyShop", null)),
                 O("fullSlot", Text("radioTitle"), Img("playingHover"), Img("currentlyPlaying"), Img("radioMusicImage"),
@@ -97,20 +96,20 @@ namespace Host
                     Button("fullButton", "UIRadioPrefab.onClickOpenRadio", "UIRadioPrefabButton").With("uiRadiofyShop", null)));
             return ShopTab("UIRadiofy", "UIRadiofyShop", new string[0], O("radioGrid"),
                 O("uiSubscribe", "UIRadioSubscribeList", Inactive(O("radioWindow", O("radioListContent"), Button("buttonExit", "UIRadioSubscribeList.onClickExit"))),
-                    Row("radioPrefab", "UIRadioSubscribeHolder(starImages=" + StarPaths("stars", 5) + ", genresGO=@genre0|@genre1|@genre2, genresTexts=@genre0/text|@genre1/text|@genre2/text)",
+                    Row("radioPrefab", "UIRadioSubscribeHolder(starImages=" + Each("stars/star", 5) + ", genresGO=@genre0|@genre1|@genre2, genresTexts=@genre0/text|@genre1/text|@genre2/text)",
                         Text("textName"), Img("caratula"), Img("bgImage"), Stars("stars", 5), O("genre0", Text("text")), O("genre1", Text("text")), O("genre2", Text("text")),
                         Button("subscribeButtonGO", "UIRadioSubscribeHolder.onClickSubscribeRadio"))),
-                O("radioInfo", "UIRadioInfo(starImages=" + StarPaths("stars", 5) + ", genres=@genre0|@genre1|@genre2, genresText=@genre0/text|@genre1/text|@genre2/text)",
+                O("radioInfo", "UIRadioInfo(starImages=" + Each("stars/star", 5) + ", genres=@genre0|@genre1|@genre2, genresText=@genre0/text|@genre1/text|@genre2/text)",
                     Inactive(O("radioInfoWindow", O("songListContent"), Button("buttonExit", "UIRadioInfo.onClickExit"))),
                     Img("radioCaratula"), Text("radioName"), Text("radioNameTitle"), Text("radioDescription"), Text("respawnSongDaysText"), Text("maxSongsText"),
                     O("textRandomObj"), Button("unfollowButton", "UIRadioInfo.onClickUnfollow", Text("unfollowButtonText")), Stars("stars", 5),
                     O("genre0", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")), O("genre1", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")),
                     O("genre2", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")),
-                    Row("songElementPrefab", "UISongListHolder(stars=" + StarPaths("stars", 5) + ")", Img("caratula"), Text("songName"), Text("songRecord"),
+                    Row("songElementPrefab", "UISongListHolder(stars=" + Each("stars/star", 5) + ")", Img("caratula"), Text("songName"), Text("songRecord"),
                         Text("songGenre"), Img("trendingImage"), Text("price"), Img("imageBackground"), O("playImage"), O("ownedGo"), Stars("stars", 5),
                         Button("addButton", "UISongListHolder.onClickAddButton", Text("addButtonText"))).With("imageButton", null)
                         .With("trendingSprites", Sprites("trending", 3))),
-                O("viewer", "UIViewerShop(stars=" + StarPaths("stars", 5) + ")", O("viewerHolder", Text("songText"), Img("songCaratula"), Img("trendingImage"),
+                O("viewer", "UIViewerShop(stars=" + Each("stars/star", 5) + ")", O("viewerHolder", Text("songText"), Img("songCaratula"), Img("trendingImage"),
                         Text("songGenre"), Text("songPrice"), O("slider", "UnityEngine.UI.Slider"), Stars("stars", 5),
                         Button("buttonPlay", "UIViewerShop.onClickPlayPause"), Button("buttonNext", "UIViewerShop.onClickNextSong"),
                         Button("buttonPrevious", "UIViewerShop.onClickPreviousSong"), Button("buttonAdd", "UIViewerShop.onClickAddToCart")))
@@ -145,7 +144,7 @@ namespace Host
         {
             string[] bars = { "WhiteBar", "BlackBar", "GreenBar", "RedBar", "FormalBar", "InformalBar", "DisfrazBar", "SportBar" };
             string[] lists = { "dresscodeTotals", "dresscolorTotals", "dresscodeSums", "dresscolorSums" };
-            Obj o = Screen("UICloset", "UIClosetScreen(" + string.Join(", ", lists.Select(l => l + "=" + string.Join("|", Enumerable.Range(0, 4).Select(i => "@" + l + "/" + l + i)))) + ")",
+            Obj o = Screen("UICloset", "UIClosetScreen(" + string.Join(", ", lists.Select(l => l + "=" + Each(l + "/" + l, 4))) + ")",
                 O("scrollParent", "UnityEngine.UI.ScrollRect", O("trContent")), Text("sectionTitle"),
                 Button("shopButton", "UIClosetScreen.OnButtonStore"), Button("buttonStore", "UIClosetScreen.OnButtonStore"),
                 Button("buttonAccept", "UIClosetScreen.OnButtonAccept"), Button("buttonClose", "UIClosetScreen.OnButtonClose"),

@@ -72,7 +72,7 @@ namespace Host
         /// The level-up popup (UIController.popLevelup): the level, its eight reward rows (UILevelUpItem: icon, shop badge, texts, the
         /// count in its box), the icons by reward type and the shops' badges, and close.
         /// </summary>
-        static Obj LevelupPopup() => Inactive(O("popLevelup", "UIGenericPopupLevelup(animator=@, list=" + string.Join("|", Enumerable.Range(0, 8).Select(i => "@content/item" + i)) + ")", "UnityEngine.Animator",
+        static Obj LevelupPopup() => Inactive(O("popLevelup", "UIGenericPopupLevelup(animator=@, list=" + Each("content/item", 8) + ")", "UnityEngine.Animator",
                 O("content", Many(8, i => O("item" + i, "UILevelUpItem", Img("image"), Img("imageTienda"), Text("textup"), O("num", Text("textNum")), Text("textExtra")))
                     .Cast<object>().ToArray()),
                 Text("level"), Button("buttonClose", "UIGenericPopupLevelup.ButtonClose"))
@@ -82,9 +82,6 @@ namespace Host
         /// <summary>A skill bar (UICustomBar): its fill, its amount shown, and the three utensils that train it (cooking).</summary>
         static Obj SkillBar(string name) => O(name, "UICustomBar", Img("imgBlue"), Img("imgGreen"), Img("imgDanger"), Text("label"))
             .With("skillAffect", Many(3, i => Img("affect" + i))).With("skillAffectIcon", Many(3, i => Img("affectIcon" + i)));
-
-        /// <summary>"@path/name0|@path/name1|..." (n objects below, an array field's value).</summary>
-        static string ProgressPaths(string path, string name, int n) => string.Join("|", Enumerable.Range(0, n).Select(i => "@" + path + name + i));
 
         /// <summary>The channel's own skills panel of the profile's second tab (UIMyInfoScreenSpecific: the instruments' skills, or the
         /// cooking ones): its box with a bar, amount, icon, name and hovers a skill (eight, one an instrument family), and the favourite
@@ -96,9 +93,9 @@ namespace Host
             for (int i = 0; i < 8; i++)
                 box.Children.AddRange(new[] { SkillBar("skill" + i), Text("skillAmount" + i), Img("skillIcon" + i), Text("skillName" + i),
                     O("hover" + i, "ChangeHovers").With("hovertext", Many(3, j => Text("hoverText" + j))) });
-            return O(name, "UIMyInfoScreenSpecific(skills=" + ProgressPaths(Box, "skill", 8) + ", skillAmount=" + ProgressPaths(Box, "skillAmount", 8)
-                    + ", skillIcons=" + ProgressPaths(Box, "skillIcon", 8) + ", skillName=" + ProgressPaths(Box, "skillName", 8)
-                    + ", hoversText=" + ProgressPaths(Box, "hover", 8) + ")",
+            return O(name, "UIMyInfoScreenSpecific(skills=" + Each(Box + "skill", 8) + ", skillAmount=" + Each(Box + "skillAmount", 8)
+                    + ", skillIcons=" + Each(Box + "skillIcon", 8) + ", skillName=" + Each(Box + "skillName", 8)
+                    + ", hoversText=" + Each(Box + "hover", 8) + ")",
                 Inactive(box), Inactive(O("boxDestacado", Img("imageDestacado"), Text("textDestacado"))));
         }
 
@@ -108,7 +105,7 @@ namespace Host
         /// personality, the channel, the five skills, the month's income (the player) or the contract (another), the inventory (the
         /// PC's and the house's info) and close.
         /// </summary>
-        static Obj ProfileScreen() => Screen("UIMyInfo", "UIMyInfoScreen(tabs=@tabs/tabProfile|@tabs/tabChannel, animPanelTabs=@, skills=" + ProgressPaths("boxProfile/skills/", "skill", 5) + ")", "UnityEngine.Animator",
+        static Obj ProfileScreen() => Screen("UIMyInfo", "UIMyInfoScreen(tabs=@tabs/tabProfile|@tabs/tabChannel, animPanelTabs=@, skills=" + Each("boxProfile/skills/skill", 5) + ")", "UnityEngine.Animator",
                 O("tabs", Button("tabProfile", "UIMyInfoScreen.SelectScreen:0"), Button("tabChannel", "UIMyInfoScreen.SelectScreen:1")),
                 O("topMenu", O("menuMyTeam", "UIMyInfoMenuYoutuber", O("trContent"),
                     Inactive(O("originalItem", "UIMyInfoMenuYoutuberItem", "UnityEngine.UI.Image", "UnityEngine.UI.Button", Img("imageAvatar"), Text("labelName"),

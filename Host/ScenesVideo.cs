@@ -41,9 +41,6 @@ namespace Host
         /// <summary>A camera that films the player recording (CameraWebCamRealtimeRT makes its own render camera below it).</summary>
         static Obj Webcam(string name) => O(name, "UnityEngine.Camera", "CameraWebCamRealtimeRT").With("childCam", null);
 
-        /// <summary>The objects path0..path(n-1) below, as an array field's value ("@path0|@path1|...").</summary>
-        static string Each(string path, int n) => string.Join("|", Enumerable.Range(0, n).Select(i => "@" + path + i));
-
 
         /// <summary>A list of the recording setup (DropDownImproved) wired to its handler: its caption, and the template whose
         /// item (a Toggle with its label and DropDownItemImproved's counts) is cloned per option.</summary>
