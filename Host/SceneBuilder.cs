@@ -52,7 +52,6 @@ namespace Host
         }
 
         static Object BuildPrefab(string path) => Scenes.Prefabs.TryGetValue(path, out Obj spec) ? (Object)AssetFor(spec, typeof(GameObject))
-            : Scenes.Controllers.TryGetValue(path, out string controller) ? Controller(controller)
             : Scenes.Assets.TryGetValue(path, out Object asset) ? asset : null;
 
         /// <summary>A prefab that a scene field points at (not loaded through Resources): the root object or its component of that type.</summary>
@@ -175,7 +174,7 @@ namespace Host
         /// <summary>"state>Function;...": an animator controller whose states' clips (1 s) end with an animation
         /// event calling that function, as the editor's clips do; "state<trigger": the trigger leads to that state;
         /// "state=>next": once its clip has played, the state leads to the next.</summary>
-        static RuntimeAnimatorController Controller(string value) => new RuntimeAnimatorController
+        public static RuntimeAnimatorController Controller(string value) => new RuntimeAnimatorController
         {
             animationClips = value.Split(';').Where(x => !x.Contains('<')).Select(x => x.Split(new[] { "=>" }, StringSplitOptions.None)[0].Split('>'))
                 .Select(x => new AnimationClip

@@ -96,6 +96,7 @@ namespace Host
             ChannelRooms();
             HouseObjects.Add(DebugPanel());
             AddVideo(); AddChannel(); AddCollections(); AddCooking(); AddDaily(); AddHome(); AddSocial(); AddEvents(); AddProgress();
+            Assets["Animator/Bip Controller"] = SceneBuilder.Controller(CharacterStates);
             for (int house = 0; house < 6; house++) Table["habitacio_marc_house" + house] = House();
         }
         static partial void AddVideo();
@@ -202,5 +203,9 @@ namespace Host
             ["Prefabs/SoundManager"] = O("SoundManager", "SoundManager", "UnityEngine.AudioSource"),
             ["Prefabs/IAPs/IAPPurchaser"] = O("IAPPurchaser", "Purchaser"),
         };
+
+        /// <summary>Resources path -> another asset that Resources.Load gives (SceneBuilder.BuildPrefab): the character's animator
+        /// controller, the songs' clips.</summary>
+        public static readonly Dictionary<string, UnityEngine.Object> Assets = new Dictionary<string, UnityEngine.Object>();
     }
 }

@@ -8,10 +8,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>Other assets that Resources.Load gives (SceneBuilder.BuildPrefab): the songs' clips (blank sound of their
-        /// length; the rhythm minigame reads its notes from Midis/CLIP_1 beside them).</summary>
-        public static readonly System.Collections.Generic.Dictionary<string, UnityEngine.Object> Assets = new System.Collections.Generic.Dictionary<string, UnityEngine.Object>();
-
         /// <summary>A blank material (a renderer whose material the code reads or copies).</summary>
         static UnityEngine.Material[] Blank() => new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "blank" } };
 
@@ -285,7 +281,8 @@ namespace Host
         {
             Prefabs["New_GUI/Music/MusicCreativity/UICreativityMusic"] = CreativityMusic();
             // The concert's song: the story's first (MiniJuego.cancionNarrativa) or an owned song's, one of three per genre
-            // (AudioCore2.GenerarCancion), the rock of the data's song.
+            // (AudioCore2.GenerarCancion), the rock of the data's song: a blank sound of its length (the rhythm minigame reads its
+            // notes from Midis/CLIP_1 beside it).
             foreach (string song in new[] { "blues_1", "rock_1", "rock_2", "rock_3" }) Assets["Midis/" + song] = new UnityEngine.AudioClip { name = song, length = 8f };
             for (int hall = 0; hall < 3; hall++) Table["Sala_Conciertos_0" + hall] = ConcertHall();
             Prefabs["New_GUI/Music/MusicConcert/UIConcert"] = ConcertScreen();

@@ -222,21 +222,12 @@ namespace Host
             Prefabs["DecoRoom1/plant"] = O("plant", "TDecoration(type=1)");
         }
 
-        /// <summary>The character's trigger that leads to that state (unless another part's table already leads it somewhere).</summary>
-        static void Transition(string state, string trigger)
-        {
-            const string Character = "Animator/Bip Controller";
-            if (!Controllers[Character].Split(';').Any(t => t.EndsWith("<" + trigger))) Controllers[Character] += ";" + state + "<" + trigger;
-        }
-
         static partial void AddDaily()
         {
             DailyHouseObjects();
-            // The character's states on these chains: freezer_in leads to eating at the fridge, freezer_out back to idle, sit to
-            // sitting at the PC (where the shop opens). The technician who repairs the PC is a visitor (ScenesEvents.cs).
-            Transition("anim_nevera_eat_idle", "freezer_in");
-            Transition("idle", "freezer_out");
-            Transition("sit_idle", "sit");
+            // The character's states on these chains: freezer_in leads to eating at the fridge, freezer_out back to idle (sitting at
+            // the PC, where the shop opens, is the video part's). The technician who repairs the PC is a visitor (ScenesEvents.cs).
+            CharacterStates += ";anim_nevera_eat_idle<freezer_in;idle<freezer_out";
             Prefabs["New_GUI/UICloset/UICloset"] = ClosetScreen();
             Prefabs["New_GUI/UICourse/UICourse"] = CoursesScreen();
             Prefabs["New_GUI/UIInfoExamen/UIInfoExamen"] = ExamPreviewScreen();

@@ -17,7 +17,7 @@ namespace Host
 
         static partial void AddEvents()
         {
-            Controllers["Animator/Bip Controller"] += ";" + VisitorStates;
+            CharacterStates += ";" + VisitorStates;
             // A drink in the hand (party guests), the sign over a seller or the photocall.
             FactoryItemNames.AddRange(new[] { "vasotubo", "player_alert_sign" });
             // The disco (Discoteca): friends dance beside the player, guests stand at the other spawns and one of them may sell
@@ -79,8 +79,8 @@ namespace Host
             Table["Cinematica Boda"] = Venue(O("Wedding", "Wedding(animatorCamera=@weddingCamera)", O("weddingCamera", "UnityEngine.Animator"))
                 .With("originalPlayer", O("originalPlayer", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))
                 .With("trSitPositions", Many(16, i => Spot(-3.5f + (i % 8), 1f + (i / 8), "sit" + i)))
-                .With("activeRuntimeController", Controller("wedding_active"))
-                .With("passiveRuntimeController", Controller("wedding_passive")));
+                .With("activeRuntimeController", SceneBuilder.Controller("wedding_active"))
+                .With("passiveRuntimeController", SceneBuilder.Controller("wedding_passive")));
 
             Prefabs["New_GUI/UICompleteEvent/UICompleteEvent"] = CompleteEventScreen();
 
@@ -106,10 +106,6 @@ namespace Host
                 (System.Func<object>)(() => UnityEngine.Resources.Load<UnityEngine.RuntimeAnimatorController>("Animator/Bip Controller")));
             return o;
         }
-
-        /// <summary>An animator controller with that one state.</summary>
-        static UnityEngine.RuntimeAnimatorController Controller(string state) => new UnityEngine.RuntimeAnimatorController
-            { name = state, animationClips = new[] { new UnityEngine.AnimationClip { name = state } } };
 
         /// <summary>A cinema seat at (x, z), facing the screen.</summary>
         static Obj Seat(string name, float x, float z) => At(Box(O(name, "TMovieSeat", "OutlineObject"), 0.5f, 1f, 0.5f), x, 0f, z).With("goCameraWhenUsed", null).With("associatedPlayer", null).With("player", null);

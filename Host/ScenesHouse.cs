@@ -23,12 +23,10 @@ namespace Host
         /// <summary>A box collider of that size whose base sits on the object's origin.</summary>
         static Obj Box(Obj o, float x, float y, float z) { o.Components.Add("UnityEngine.BoxCollider"); return o.With("center", new UnityEngine.Vector3(0f, y / 2f, 0f)).With("size", new UnityEngine.Vector3(x, y, z)); }
 
-        /// <summary>Animator controllers loaded from Resources (path -> states; see SceneBuilder.Controller). The character's
-        /// (PlayerCustomizer.animator_controller_to_use): the triggers its states set lead to the states tagged as they wait for.</summary>
-        public static readonly System.Collections.Generic.Dictionary<string, string> Controllers = new System.Collections.Generic.Dictionary<string, string>
-        {
-            ["Animator/Bip Controller"] = "idle<idle;walk<walk",
-        };
+        /// <summary>The character's animator controller (PlayerCustomizer.animator_controller_to_use, Resources' "Animator/Bip
+        /// Controller"), in SceneBuilder.Controller's form: the triggers its states set lead to the states tagged as they wait for.
+        /// The parts add their states.</summary>
+        static string CharacterStates = "idle<idle;walk<walk";
 
         /// <summary>The props that the characters' states take from ItemsAssigner's pool (a blank object each), by the names the parts add.</summary>
         static readonly System.Collections.Generic.List<string> FactoryItemNames = new System.Collections.Generic.List<string>();

@@ -10,7 +10,7 @@ namespace Host
         {
             // A mission's banner waits for the character's celebration (UISpawner: the "targetdone" trigger leads to the state it
             // waits for), which then returns to idle.
-            Controllers["Animator/Bip Controller"] += ";anim_stand_target_done<targetdone;anim_stand_target_done=>idle";
+            CharacterStates += ";anim_stand_target_done<targetdone;anim_stand_target_done=>idle";
             Prefabs["New_GUI/UIMissions/UIMissions"] = MissionsScreen();
             Prefabs["New_GUI/UIProfile/UITalents"] = TalentsScreen();
             Prefabs["New_GUI/UIProfile/UIMyInfo"] = ProfileScreen();

@@ -28,7 +28,7 @@ namespace Host
 
         static partial void AddSocial()
         {
-            Controllers["Animator/Bip Controller"] += ";" + string.Join(";", SocialStates.Select(x => x.Split(':'))
+            CharacterStates += ";" + string.Join(";", SocialStates.Select(x => x.Split(':'))
                 .Select(x => string.Join(";", x[1].Split(',').Select(t => x[0] + "<" + t)) + ";" + x[0] + "=>idle"))
                 + ";anim_mobil_idle_noArm<mobile_in;anim_stand_selfie_idle<selfie_in";
             Prefabs["New_GUI/UIMobile/UIMobile"] = Phone();

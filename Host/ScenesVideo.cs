@@ -152,7 +152,7 @@ namespace Host
             // The notebook and pen of the thinking pose, the interviewer's microphone, the dish a cooking video shows.
             FactoryItemNames.AddRange(new[] { "llibreta", "boli", "micro", "cocina_plato" });
             // The character's states of the video chain: thinking up the video, sitting at the PC and playing on it, recording a vlog.
-            Controllers["Animator/Bip Controller"] += ";think_idle<stand_think;sit_idle<sit;playing_pc<play_pc;record_vlog<vlog";
+            CharacterStates += ";think_idle<stand_think;sit_idle<sit;playing_pc<play_pc;record_vlog<vlog";
             Prefabs["New_GUI/UIClosetGames/UIGameCollection"] = GamesCollection();
             Prefabs["New_GUI/UICreativity/UICreativity"] = Creativity();
             Prefabs["New_GUI/UIVideoCardsGame/UIVideoCardsGame"] = CardsGame();
