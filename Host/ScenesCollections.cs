@@ -191,7 +191,6 @@ namespace Host
             O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
             O("GamepadGUIController", "GamepadGUIController"),
             Common(),
-            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)HouseProps),
             O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
             O("GenerateYoutubers", "GenerateYoutubers"),
             O("CameraControllers", "CameraControllers", At(Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove"), "MainCamera"), 0f, 4.24f, -4.24f, 45f)

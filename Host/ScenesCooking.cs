@@ -231,8 +231,8 @@ namespace Host
             .With("center", new UnityEngine.Vector3(0f, 0.9f, 0f)).With("size", new UnityEngine.Vector3(0.6f, 1.8f, 0.6f));   // the diner's body
 
         /// <summary>
-        /// The restaurant (CocinaMinigame, _01, _02: the three restaurants): the persistent interface root and what Game finds (spawn,
-        /// cameras, items assigner), the kitchen DesafioCocina runs: the stations' spawn points (mains, cooking tools, toppings, drink,
+        /// The restaurant (CocinaMinigame, _01, _02: the three restaurants): the persistent interface root (with the props pool) and what Game finds
+        /// (spawn, cameras), the kitchen DesafioCocina runs: the stations' spawn points (mains, cooking tools, toppings, drink,
         /// bin), the bar's waiting spots, where diners come in and leave, the floor, the collaborators' places, the hand-held food that
         /// follows the cursor, and the minigame's HUD (clock, points, combo, the rival's, the diners' order anchors, the tutorial).
         /// </summary>
@@ -241,7 +241,6 @@ namespace Host
             O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
             O("GamepadGUIController", "GamepadGUIController"),
             Common(),
-            O("ItemsAssigner", "ItemsAssigner"),
             At(O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"), 0f, 0f, 0.2f),
             O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
                 O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),

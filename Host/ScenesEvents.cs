@@ -134,12 +134,6 @@ namespace Host
             .With("friendBoxes", Many(3, i => O("friendBox" + i, "UICompleteEventFriendBox(imageAvatar=@imageAvatar, labelName=@labelName, labelLevel=@labelLevel)",
                 "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventFriendBox.ButtonClick)", Img("imageAvatar"), Text("labelName"), Text("labelLevel"))));
 
-        /// <summary>The props pool (ItemsAssigner, GetFactoryItem by name) on the persistent interface root: Game's loading finds
-        /// it first and fills it again in each scene, and what a scene's objects ask for at their start (the photocall's sign) is
-        /// still there from the scene before (a new copy of a prop whose copies went with that scene). The props the parts name
-        /// (HouseProps).</summary>
-        static Obj Props() => O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)HouseProps);
-
         /// <summary>A spot on a venue's floor (x, z).</summary>
         static Obj Spot(float x, float z, string name = "spot") => At(O(name), x, 0f, z);
 

@@ -135,6 +135,6 @@ namespace Host
                 Canvas("canvasTutorial", Tutorial()),
                 Inactive(O("selfieCamera", "UnityEngine.Camera", "SelfieCamera", SelfieScreen()))).With("activePopup", null).With("lastPopup", null),
             SpawnerWithEffects(),
-            Props());   // ScenesEvents.cs
+            Props());   // ScenesHouse.cs
     }
 }

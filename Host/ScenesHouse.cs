@@ -28,10 +28,14 @@ namespace Host
         /// The parts add their states.</summary>
         static string CharacterStates = "idle<idle;walk<walk";
 
-        /// <summary>The props that the characters' states take from ItemsAssigner's pool (a blank object each), by the names the parts add.</summary>
+        /// <summary>The props that the characters' states take from the props pool (a blank object each), by the names the parts add.</summary>
         static readonly System.Collections.Generic.List<string> FactoryItemNames = new System.Collections.Generic.List<string>();
-        static object HouseProps() => FactoryItemNames.Select(n => new ItemsAssigner.FactoryItem
-            { name = n, go = (UnityEngine.GameObject)UnityEngine.Resources.Placeholder(n, typeof(UnityEngine.GameObject)), quantity = 1 }).ToList();
+
+        /// <summary>The props pool (ItemsAssigner, GetFactoryItem by name) on the persistent interface root, the one Game's loading
+        /// finds in every scene: it fills it again there, and what a scene's objects ask for at their start (the photocall's sign)
+        /// is still there from the scene before (a new copy of a prop whose copies went with that scene).</summary>
+        static Obj Props() => O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)(() => FactoryItemNames.Select(n =>
+            new ItemsAssigner.FactoryItem { name = n, go = (UnityEngine.GameObject)UnityEngine.Resources.Placeholder(n, typeof(UnityEngine.GameObject)), quantity = 1 }).ToList()));
 
         /// <summary>n objects made by make(i) (array fields of the scene).</summary>
         static Obj[] Many(int n, System.Func<int, Obj> make) => Enumerable.Range(0, n).Select(make).ToArray();
@@ -58,7 +62,6 @@ namespace Host
             O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
             O("GamepadGUIController", "GamepadGUIController"),
             Common(),
-            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)HouseProps),
             O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
             // Portrait renders: the template instance (a camera and a customisable character), cloned per portrait.
             O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
