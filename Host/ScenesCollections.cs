@@ -186,11 +186,8 @@ namespace Host
         /// persistent root, the player's spawn, the cameras, an instruments loader (the band's instruments are its copies),
         /// and the stage (Concierto): an instrument spot per member, the audience's and friends' places, the concert cameras
         /// and the minigame.</summary>
-        static Obj[] ConcertHall() => new[]
+        static Obj[] ConcertHall() => GameScene(new[]
         {
-            O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
-            O("GamepadGUIController", "GamepadGUIController"),
-            Common(),
             O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
             O("GenerateYoutubers", "GenerateYoutubers"),
             O("CameraControllers", "CameraControllers", At(Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove"), "MainCamera"), 0f, 4.24f, -4.24f, 45f)
@@ -202,7 +199,7 @@ namespace Host
                         O("actionSmall"), O("actionMedium"), O("actionBig"), Inactive(O("taburete")), Inactive(O("mediumStand"))), 0f, 0f, 2f)),
                     Inactive(O("camerasAnimator", "UnityEngine.Animator", O("firstConcertCamera", "UnityEngine.Camera"))))
                 .With("minigameMusica", MiniGame()),
-        };
+        });
 
         /// <summary>A song's box of the music collection (one cloned per owned song): its cover, name, stars, trend and licence
         /// views; create a video of it, sell it, and its licence window (open, renew, close).</summary>

@@ -236,15 +236,10 @@ namespace Host
         /// bin), the bar's waiting spots, where diners come in and leave, the floor, the collaborators' places, the hand-held food that
         /// follows the cursor, and the minigame's HUD (clock, points, combo, the rival's, the diners' order anchors, the tutorial).
         /// </summary>
-        static Obj[] Restaurant() => new[]
+        static Obj[] Restaurant() => GameScene(new[]
         {
-            O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
-            O("GamepadGUIController", "GamepadGUIController"),
-            Common(),
             At(O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"), 0f, 0f, 0.2f),
-            O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
-                O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
-                    O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
+            PortraitRenderer(),
             O("GenerateYoutubers", "GenerateYoutubers"),
             O("CameraControllers", "CameraControllers", Tagged(At(O("mainCamera", "UnityEngine.Camera"), 0f, 6f, -6f, 45f), "MainCamera")).With("ActiveCamera", null).With("PreviousCamera", null),
             At(Box(O("Floor", "TFloor"), 12f, 0.1f, 10f), 0f, -0.1f, 0f),
@@ -267,7 +262,7 @@ namespace Host
                         O("rivalPanel", Text("m_rivalPoints"), Text("m_Rivalcombo")), Img("m_playerPicture"), Img("m_enemyPicture"))),
                     O("m_animatorForScreen", "UnityEngine.Animator"), Inactive(O("m_tutorialCanvas")))
                 .With("m_clientsUIAnchors", Many(4, i => O("clientAnchor" + i, "UnityEngine.RectTransform"))),
-        };
+        });
 
         /// <summary>The restaurant's result (DesafioCocina opens it at game over): score, share, combo, mark, the rival's score, earnings;
         /// "ready" goes home.</summary>

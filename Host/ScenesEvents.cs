@@ -70,14 +70,14 @@ namespace Host
             // The award ceremony (PrizeGiveAway): the player's stand-in customised as the player, the presenter, the three
             // trophies (100k, 1M, 10M subscribers).
             Table["entrega premio"] = Venue(O("Awards", "PrizeGiveAway(player=@player, animChicaMona=@presenter)", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"),
-                    O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))),
+                    Dressed("player"),
                     O("presenter", "UnityEngine.Animator"))
                 .With("prizes", Many(3, i => O("prize" + i))));
 
             // The wedding (Wedding: a cinematic): the couple and the guests are copies of the character template, the guests
             // seated; the camera's animator plays it; the couple's controllers.
             Table["Cinematica Boda"] = Venue(O("Wedding", "Wedding(animatorCamera=@weddingCamera)", O("weddingCamera", "UnityEngine.Animator"))
-                .With("originalPlayer", O("originalPlayer", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))
+                .With("originalPlayer", Dressed("originalPlayer"))
                 .With("trSitPositions", Many(16, i => Spot(-3.5f + (i % 8), 1f + (i / 8), "sit" + i)))
                 .With("activeRuntimeController", SceneBuilder.Controller("wedding_active"))
                 .With("passiveRuntimeController", SceneBuilder.Controller("wedding_passive")));
@@ -149,24 +149,17 @@ namespace Host
         /// root, whose copy starts it, the cameras, the player's spawn, the portrait makers), its floor
         /// (a tap walks there), its Place, which sets the event up, and the objects the place and its characters use.
         /// </summary>
-        static Obj[] Venue(Obj place, params Obj[] objects) => new[]
+        static Obj[] Venue(Obj place, params Obj[] objects) => GameScene(new[]
         {
-            O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
-            O("GamepadGUIController", "GamepadGUIController"),
-            Common(),
-            O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
-                O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
-                    O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
+            PortraitRenderer(),
             O("GenerateYoutubers", "GenerateYoutubers"),
-            O("CameraControllers", "CameraControllers", At(Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove", "MousePick", "MousePickerOutline")
-                .With("mask", (UnityEngine.LayerMask)(-1)), "MainCamera"), 0f, 4.24f, -4.24f, 45f).With("target", null))
-                .With("ActiveCamera", null).With("PreviousCamera", null),
+            TapCamera(),
             O("GameCursorController", "GameCursorController"),
             O("FXPool", "FXPool"),
             At(Box(O("Floor", "TFloor"), 10f, 0.1f, 10f), 0f, -0.1f, 0f),
             Spawn("PlayerSpawn", 0f, -2f, "isMainPlayer=true"),
             place,
-        }.Concat(objects).ToArray();
+        }.Concat(objects).ToArray());
 
         /// <summary>The two-button popup (UIGenericPopupBi, shown for HOMO, BI and MARKET popups: a visitor's or friend's
         /// message with its photo): OK and Cancel answer its callback.</summary>

@@ -56,23 +56,31 @@ namespace Host
                 Img("imageCenter"))
                 .With("spriteIcons", Enumerable.Range(0, 22).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder("icon" + i, typeof(UnityEngine.Sprite))).ToArray()));
 
-        /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD), the house objects, then those the parts add.</summary>
-        static Obj[] House() => new[]
+        /// <summary>A game scene (a house, a venue, a concert hall, a restaurant): the listener, the gamepad's interface and the persistent
+        /// interface root (CommonClon with Game and the HUD; a copy of it stands in each), then the scene's objects.</summary>
+        static Obj[] GameScene(Obj[] objects) => new[] { O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
+            O("GamepadGUIController", "GamepadGUIController"), Common() }.Concat(objects).ToArray();
+
+        /// <summary>A character the code dresses (PlayerCustomizer on a skeleton).</summary>
+        static Obj Dressed(string name) => O(name, "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root")));
+
+        /// <summary>Portrait renders: the template instance (a camera and a character to dress), cloned per portrait.</summary>
+        static Obj PortraitRenderer() => O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
+            O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"), Dressed("player")));
+
+        /// <summary>The main camera: it orbits the room's centre (CameraMove takes its pitch and yaw from its rotation, 6 m away) and
+        /// picks what a tap hits (MousePick, MousePickerOutline beside CameraMove).</summary>
+        static Obj TapCamera() => O("CameraControllers", "CameraControllers", At(Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove", "MousePick", "MousePickerOutline")
+            .With("mask", (UnityEngine.LayerMask)(-1)), "MainCamera"), 0f, 4.24f, -4.24f, 45f).With("target", null)).With("ActiveCamera", null).With("PreviousCamera", null);
+
+        /// <summary>A house: the house objects, then those the parts add.</summary>
+        static Obj[] House() => GameScene(new[]
         {
-            O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
-            O("GamepadGUIController", "GamepadGUIController"),
-            Common(),
             O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
-            // Portrait renders: the template instance (a camera and a customisable character), cloned per portrait.
-            O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
-                O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
-                    O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
+            PortraitRenderer(),
             O("Door", "UnityEngine.Animator", "Door"),
             PortraitGenerator(),   // ScenesSocial.cs
-            // The main camera orbits the room's centre (CameraMove takes its pitch and yaw from its rotation, 6 m away) and
-            // picks what a tap hits (MousePick, MousePickerOutline beside CameraMove). No other camera is active at start.
-            O("CameraControllers", "CameraControllers", At(Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove", "MousePick", "MousePickerOutline").With("mask", (UnityEngine.LayerMask)(-1)),
-                "MainCamera"), 0f, 4.24f, -4.24f, 45f).With("target", null)).With("ActiveCamera", null).With("PreviousCamera", null),
+            TapCamera(),   // no other camera is active at start
             O("GameCursorController", "GameCursorController"),
             O("FXPool", "FXPool"),
             // The room's floor (a tap on it walks there), 8 m square around the origin, its top at y = 0.
@@ -86,7 +94,7 @@ namespace Host
             At(Box(O("PC", "ObjectsLoaderComputer", "TComputer(platform=PC, cameraWebcamRT=@cameraWebRT, canBreak=true)", "OutlineObject", At(O("trStart"), 0f, 0f, -1f),
                 Webcam("cameraWebRT")), 1f, 1f, 1f), 2f, 0f, 2f)
                 .With("player", null),
-        }.Concat(HouseObjects).ToArray();
+        }.Concat(HouseObjects).ToArray());
 
         /// <summary>A channel's room prefab (ObjectsLoaderChannel loads it per house): the channel's objects loader and its shelf
         /// (ObjectsLoader.InitScene finds the GameShelf in it), and the channel's objects.</summary>

@@ -60,7 +60,7 @@ namespace Host
         /// collaborators show) with a character of its own to dress and photograph: the one the scene's RealtimeCharacterGenerator
         /// holds goes with it when that generator, kept from an earlier scene, destroys the scene's copy.</summary>
         static Obj PortraitGenerator() => O("GenerateYoutubers", "GenerateYoutubers(player=@portraitModel)",
-            O("portraitModel", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))));
+            Dressed("portraitModel"));
 
         /// <summary>The relation icons of a relation change's notification (UINotification.relations), one per relation.</summary>
         static Obj[] RelationIcons() => Many(System.Enum.GetValues(typeof(FriendData.EFriendRelation)).Length, i => O("relation" + i));
