@@ -170,7 +170,7 @@ namespace Host
         /// for any key or tap; the on-screen buttons are the player's fingers (left, right, up, down, action).</summary>
         static Obj MiniGame() => O("MiniJuegoConcierto", "UnityEngine.Animator(runtimeAnimatorController=CuentaAtras<CuentaAtras;CuentaAtras>Inicializar)",
                 "MiniJuego(animaIntroController=@)", O("spawner"), O("pulsador"), O("linea"), O("cam", "UnityEngine.Camera"),
-                O("soundConcert", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")), O("clipMaker", "ClipMaker"),
+                SoundPlayer("soundConcert"), O("clipMaker", "ClipMaker"),
                 Canvas("canvasMinigame", Inactive(O("canvasTutorial", Text("textTutorial"))),
                     O("uiTopObject", Text("puntosTxt"), Text("aciertosSeguidosTxt"), O("barraDeTiempo", "UnityEngine.UI.Slider")),
                     O("uiCenterObject", Text("contadorAtras"), O("feedbackTextAnim", "UnityEngine.Animator"), O("feedbackCircleAnim", "UnityEngine.Animator"),
@@ -193,7 +193,7 @@ namespace Host
             O("CameraControllers", "CameraControllers", At(Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove"), "MainCamera"), 0f, 4.24f, -4.24f, 45f)
                 .With("target", null)).With("ActiveCamera", null).With("PreviousCamera", null),
             O("ObjectsLoaderMusic", "ObjectsLoaderMusic").With("duetoSpot", null),
-            O("Concierto", "Concierto", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"),
+            O("Concierto", "Concierto", "PlayerSoundManager", AudioSourcePrefab(),
                     O("peoplePublicContainer"), O("peopleFriendsContainer"),
                     O("instrumentSpotsContainer", At(O("spot0", "ConciertoInstrumentosSpot", O("spotSmall"), O("spotMedium"), O("spotBig"),
                         O("actionSmall"), O("actionMedium"), O("actionBig"), Inactive(O("taburete")), Inactive(O("mediumStand"))), 0f, 0f, 2f)),

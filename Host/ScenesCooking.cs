@@ -205,10 +205,6 @@ namespace Host
             .With("difficultyStars", CookMany("difficultyStar", 3))
             .With("platosSprites", Sprites("plato", 12)).With("ImageRestaurantSprite", Sprites("restaurant", 3)).With("AguaSprites", Sprites("agua", 2));
 
-        const string Sound = "PlayerSoundManager";
-        /// <summary>A sound player (PlayerSoundManager reads its audio source prefab on waking).</summary>
-        static Obj SoundSource() => O("audioSourcePrefab", "UnityEngine.AudioSource");
-
         /// <summary>A kitchen station's view (a Cocina/Views prefab, or a prefab DesafioCocina holds): the InteractableView a tap on its
         /// collider reaches, its outline, the anchor of its UI and the UI view cloned over it (none for the dishes and the bin).</summary>
         static Obj StationView(string name, string view, Obj ui, params object[] parts) =>
@@ -218,7 +214,7 @@ namespace Host
         static Obj ProgressUI(string name, string view) => O(name, "UnityEngine.RectTransform", view, Img("m_progressBar"), Img("m_statusIcon"));
 
         /// <summary>A cooking station's model (Cocina/3DModels/Tools/&lt;model&gt;): its animator, sounds, working effects and burnt food.</summary>
-        static Obj ToolModel(string model) => O(model, "UnityEngine.Animator", Sound, SoundSource(), O("FX_Util"), O("Food_overcooked"));
+        static Obj ToolModel(string model) => O(model, "UnityEngine.Animator", "PlayerSoundManager", AudioSourcePrefab(), O("FX_Util"), O("Food_overcooked"));
 
         /// <summary>A diner's view (DesafioCocina.m_clientViewPrefab): walks on its agent, shows its order (UIClientView) over a bar anchor, and
         /// reacts to what it is served (its character's animator: idle, walk, then the reaction the "React" value picks).</summary>
@@ -226,7 +222,7 @@ namespace Host
                 O("UIClientView", "UnityEngine.RectTransform", "UIClientView", Img("m_patience"), Img("m_backGround"),
                     O("toppingBox", Img("m_toppings")), O("mainBox", Img("m_main")), Img("m_cooked"), Img("m_tool"))
                     .With("m_backgrounds", Sprites("clientBackground", 4)),
-                "UnityEngine.AI.NavMeshAgent", Sound, SoundSource())
+                "UnityEngine.AI.NavMeshAgent", "PlayerSoundManager", AudioSourcePrefab())
             .With("bubble", null).With("m_animator", null)
             .With("center", new UnityEngine.Vector3(0f, 0.9f, 0f)).With("size", new UnityEngine.Vector3(0.6f, 1.8f, 0.6f));   // the diner's body
 
@@ -243,7 +239,7 @@ namespace Host
             O("GenerateYoutubers", "GenerateYoutubers"),
             O("CameraControllers", "CameraControllers", Tagged(At(O("mainCamera", "UnityEngine.Camera"), 0f, 6f, -6f, 45f), "MainCamera")).With("ActiveCamera", null).With("PreviousCamera", null),
             At(Box(O("Floor", "TFloor"), 12f, 0.1f, 10f), 0f, -0.1f, 0f),
-            O("DesafioCocina", "DesafioCocina(NachHackPlusSDePaciencia=3)", Sound, SoundSource(),
+            O("DesafioCocina", "DesafioCocina(NachHackPlusSDePaciencia=3)", "PlayerSoundManager", AudioSourcePrefab(),
                     Inactive(O("m_camerasAnimated", "UnityEngine.Animator")), O("m_feedbackText", "UnityEngine.Animator"),
                     O("m_handsController", "HandsController", O("m_mainSprite", "UnityEngine.SpriteRenderer"), O("m_cam", "UnityEngine.Camera")),
                     At(O("m_clientSpawnPoint"), -5f, 0f, -3f), At(O("m_clientUnSpawnPoint"), 5f, 0f, -3f),

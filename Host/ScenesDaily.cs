@@ -128,7 +128,7 @@ namespace Host
 
         // The time-wait screen shown while the player is out (job, exam): its animator and its sound.
         static Obj TimeScreen() => Screen("UITime", "UnityEngine.Animator", "UITime",
-            O("sound", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")));
+            SoundPlayer("sound"));
 
         // The fridge's screen: a box per food (its eat button), the store button and close.
         static Obj FoodScreen() => Screen("UIFood", "UIFoodScreen",

@@ -42,7 +42,7 @@ namespace Host
             // retro console sellers (the console on sale shows on the consoles loader's shelf), the professional's spot; the
             // console logo's material.
             for (int n = 1; n <= 3; n++)
-                Table["convenciones" + n] = Venue(O("Fair", "Presentacio", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"))
+                Table["convenciones" + n] = Venue(O("Fair", "Presentacio", "PlayerSoundManager", AudioSourcePrefab())
                         .With("matConsoleLogo", new UnityEngine.Material((UnityEngine.Shader)null) { name = "consoleLogo" })
                         .With("positionsIdle", new[] { Spot(-3f, 3f, "idle0"), Spot(-2f, 3f, "idle1") })
                         .With("friendPositions", new[] { Spot(-1f, -1f, "friend0") })
@@ -57,7 +57,7 @@ namespace Host
             // The presentation (Actes): the presenter's stand, the extras' seats, the items shown (a console from the consoles
             // loader); the audience stands (no seat list).
             Table["sala_actes"] = Venue(O("Actes", "Actes(trItem=@trItem, trItemDos=@trItemDos, trItemDosGame=@trItemDosGame, trEntrance=@trEntrance, trSpeech=@trSpeech)",
-                    "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"), Spot(0f, 3f, "trItem"), Spot(1f, 3f, "trItemDos"), Spot(1f, 3f, "trItemDosGame"), Spot(0f, -4f, "trEntrance"),
+                    "PlayerSoundManager", AudioSourcePrefab(), Spot(0f, 3f, "trItem"), Spot(1f, 3f, "trItemDos"), Spot(1f, 3f, "trItemDosGame"), Spot(0f, -4f, "trEntrance"),
                     At(O("trSpeech", "TActionObject"), 0f, 0f, 3.5f))
                     .With("trActesExtras", Many(6, i => At(O("extra" + i, "TActionObject"), -2.5f + i, 0f, -1.5f)))
                     .With("lights", new Obj[0]), O("ObjectsLoaderConsoles", "ObjectsLoaderConsoles"));
@@ -69,7 +69,7 @@ namespace Host
 
             // The award ceremony (PrizeGiveAway): the player's stand-in customised as the player, the presenter, the three
             // trophies (100k, 1M, 10M subscribers).
-            Table["entrega premio"] = Venue(O("Awards", "PrizeGiveAway(player=@player, animChicaMona=@presenter)", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"),
+            Table["entrega premio"] = Venue(O("Awards", "PrizeGiveAway(player=@player, animChicaMona=@presenter)", "PlayerSoundManager", AudioSourcePrefab(),
                     Dressed("player"),
                     O("presenter", "UnityEngine.Animator"))
                 .With("prizes", Many(3, i => O("prize" + i))));

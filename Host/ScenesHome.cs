@@ -40,7 +40,7 @@ namespace Host
         {
             O("FinalCinematic", "FinalCinematicController", O("cam", "UnityEngine.Camera"),
                 O("canvas", "UnityEngine.Canvas", Text("localization_credits")),
-                O("sound_manager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"))),
+                SoundPlayer("sound_manager")),
         };
 
         static partial void AddHome()

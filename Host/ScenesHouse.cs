@@ -11,10 +11,15 @@ namespace Host
         static Obj Player() => O("Player", "PlayerStateManager", "PlayerCustomizer(smc=@root_smr)", "CharacterMoveTo", "UnityEngine.AI.NavMeshAgent",
             O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator",
                 O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"), SpineBone())),
-            O("soundManager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")),
+            SoundPlayer("soundManager"),
             O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))).With("sprites", BubbleSprites()),
             Inactive(Webcam("cameraWebVlog")), Inactive(Webcam("cameraWebInterview")))   // the cameras that film a vlog and an interview
             .With("_root_animator_player", null).With("targetPlayer", null).With("currentObject", null).With("currentAI", null);
+
+        /// <summary>A sound player (PlayerSoundManager, which clones the audio source prefab below it when it wakes); on an object of
+        /// its own, or its parts beside the other components of the object that plays.</summary>
+        static Obj SoundPlayer(string name) => O(name, "PlayerSoundManager", AudioSourcePrefab());
+        static Obj AudioSourcePrefab() => O("audioSourcePrefab", "UnityEngine.AudioSource");
 
         /// <summary>The object placed at (x, y, z) in its parent, turned by the Euler angles (pitch, yaw).</summary>
         static Obj At(Obj o, float x, float y, float z, float pitch = 0f, float yaw = 0f) =>

@@ -126,9 +126,6 @@ namespace Host
             .With("personalidadIcons", Sprites("perk", System.Enum.GetValues(typeof(YoutuberDAO.Perks)).Length))
             .With("channelIcons", Sprites("channel", (int)ChannelDAO.ChannelType.Music + 1)).With("youtuberToHire", null);
 
-        /// <summary>A minigame's sounds (PlayerSoundManager and the audio source it clones).</summary>
-        static Obj MiniGameSound(string name) => O(name, "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"));
-
         /// <summary>A minigame's 2D piece: a box collider of that size (a trigger, or solid), on a 2D body when it moves.</summary>
         static Obj Piece(Obj o, float x, float y, bool trigger = true, bool body = true)
         {
@@ -153,10 +150,10 @@ namespace Host
             Obj Wall(string name, float x, float y, float w, float h) => At(Piece(O(name, "MiniGameInvadersWalls"), w, h, true, false), x, y, 0f);
             Obj o = O("MiniGameSpaceInvaders", "MiniGameInvaders(player=@player, goLifes=@life0|@life1|@life2)",
                 Inactive(At(Piece(O("player", "MiniGameInvadersPlayer(srcSimpleFire=@srcSimpleFire, srcDoubleFire=@srcLeft|@srcRight)",
-                    At(O("srcSimpleFire"), 0f, 0.3f, 0f), At(O("srcLeft"), -0.2f, 0.3f, 0f), At(O("srcRight"), 0.2f, 0.3f, 0f), MiniGameSound("sound")), 0.6f, 0.4f)
+                    At(O("srcSimpleFire"), 0f, 0.3f, 0f), At(O("srcLeft"), -0.2f, 0.3f, 0f), At(O("srcRight"), 0.2f, 0.3f, 0f), SoundPlayer("sound")), 0.6f, 0.4f)
                     .With("prefabFire", Tagged(Shot("playerShot"), "playerFire")), 0f, -3f, 0f)),
                 Wall("WallTop", 0f, 5f, 10f, 1f), Wall("WallBottom", 0f, -5f, 10f, 1f), Wall("WallLeft", -4.5f, 0f, 1f, 10f), Wall("WallRight", 4.5f, 0f, 1f, 10f),
-                Text("countdown"), Inactive(O("pu1")), Inactive(O("pu2")), MiniGameSound("sound"));
+                Text("countdown"), Inactive(O("pu1")), Inactive(O("pu2")), SoundPlayer("sound"));
             o.Children.AddRange(MiniGameHud());
             for (int i = 0; i < 4; i++) Prefabs[Invaders + "Enemy" + (i + 1)] = Enemy(i);
             for (int i = 0; i < 2; i++) Prefabs[Invaders + "Powerup" + (i + 1)] = Tagged(Piece(O("Powerup" + (i + 1)), 0.3f, 0.3f), "powerUp");
@@ -177,11 +174,11 @@ namespace Host
         {
             Obj o = O("MiniGameLunar", "MiniGameLunar(module=@module, maps=@map0, goLifes=@life0|@life1|@life2, animTextLandingOrDestruction=@landingOrDestruction)",
                 Inactive(At(Piece(O("module", "MiniGameLunarModule(fxFlames=@flame0|@flame1)", "UnityEngine.SpriteRenderer",
-                    O("flame0", "UnityEngine.ParticleSystem"), O("flame1", "UnityEngine.ParticleSystem"), O("goFXExplosion"), MiniGameSound("sound")), 0.5f, 0.5f, false), 0f, 1f, 0f)
+                    O("flame0", "UnityEngine.ParticleSystem"), O("flame1", "UnityEngine.ParticleSystem"), O("goFXExplosion"), SoundPlayer("sound")), 0.5f, 0.5f, false), 0f, 1f, 0f)
                     .With("gravity", new UnityEngine.Vector3(0f, -2f, 0f)).With("JumpForce", 20f).With("sideForce", 10f).With("xMinSpawn", -1f).With("xMaxSpawn", 1f)),
                 Inactive(O("map0", "MiniGameLunarMap(bases=@pad)", At(Piece(O("pad", "MiniGameLunarBase(multiplicator=x2)", Text("referenceText")), 4f, 0.5f, false, false), 0f, -3f, 0f))),
                 Text("textFuel"), Text("textPressSpaceToStart"), Text("goInstrucitons"), Inactive(O("goFuelIsLow")), Text("textPlusTime"),
-                Inactive(O("textLanding")), Inactive(O("textDestruction")), O("landingOrDestruction", "UnityEngine.Animator"), MiniGameSound("sound"))
+                Inactive(O("textLanding")), Inactive(O("textDestruction")), O("landingOrDestruction", "UnityEngine.Animator"), SoundPlayer("sound"))
                 .With("secondsToAddGoodLanding", 5);
             o.Children.AddRange(MiniGameHud());
             return o;
