@@ -213,11 +213,6 @@ namespace Host
             .With("stars", Many(5, i => Img("star" + i))).With("trend", Many(3, i => O("trend" + i)))
             .With("licenseColors", new[] { UnityEngine.Color.green, UnityEngine.Color.yellow, UnityEngine.Color.red }).With("barviewColors", Sprites("bar", 3));
 
-        /// <summary>A choice box of the song video's options (a video type, an owned instrument, a genre): picking it calls the
-        /// handler.</summary>
-        static Obj Choice(string name, string component, string handler, params object[] parts) =>
-            O(name, new object[] { component, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")" }.Concat(parts).ToArray());
-
         /// <summary>The options of a song's video (UICollectionSongOptions, the box's create opens it): the video type (cover,
         /// original song, lesson, videoclip, duet: each box locked by its talent), the instrument (one box per owned one), the
         /// genre, the duet's partner, the last videos' results, and create.</summary>
@@ -245,10 +240,10 @@ namespace Host
                 .With("focusBox", Many(5, i => O("focus" + i))).With("interrogationText", Many(5, i => Text("interrogation" + i)))
                 .With("filledImage", Many(5, i => Img("filled" + i))).With("successBox", Many(5, i => O("success" + i))).With("failBox", Many(5, i => O("fail" + i)))
                 .With("videotypeText", Many(5, i => Text("videotype" + i)))
-                .With("instrumentItems", Many(Instruments.Length, i => Choice("instrument" + i, "UIBoxInstrumentSelect",
-                    "UIBoxInstrumentSelect.onClickInstrument", O("selected"), Img("icon"), Text("numText"), Text("instrumentText"), Img("disabled"), Img("iconFab"))))
-                .With("colabInstruments", Many(Instruments.Length, i => Choice("colabInstrument" + i, "UIBoxInstrumentSelect", "UIBoxInstrumentSelect.onClickInstrument")))
-                .With("genreItems", Many(genres.Length, i => Choice(genres[i], "UIBoxMusicGenre", "UIBoxMusicGenre.onClickGenre",
+                .With("instrumentItems", Many(Instruments.Length, i => Button("instrument" + i, "UIBoxInstrumentSelect.onClickInstrument",
+                    "UIBoxInstrumentSelect", O("selected"), Img("icon"), Text("numText"), Text("instrumentText"), Img("disabled"), Img("iconFab"))))
+                .With("colabInstruments", Many(Instruments.Length, i => Button("colabInstrument" + i, "UIBoxInstrumentSelect.onClickInstrument", "UIBoxInstrumentSelect")))
+                .With("genreItems", Many(genres.Length, i => Button(genres[i], "UIBoxMusicGenre.onClickGenre", "UIBoxMusicGenre",
                     O("selected"), Img("icon"), Text("numText"), Text("genreText"), Text("hoverText"), Img("disabled"))))
                 .With("genreImages", Sprites("genre", genres.Length));
             return Inactive(panel);
