@@ -1,6 +1,6 @@
 // Runs the game the way a player does: loads a scene of the table and executes typed command lines
-// (call, click, type, key, tap, drag, twist, pinch, wait, show, quit). Program (the console start) and the tests
-// both use this class.
+// (call, click, drop, type, set, key, tap, drag, twist, pinch, gui, wait, show, quit). Program (the console start)
+// and the tests both use this class.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -94,7 +94,8 @@ namespace Host
                     EngineRuntime.RunSeconds(float.Parse(rest, CultureInfo.InvariantCulture));
                     break;
                 case "show": Show(); break;
-                case "set": case "gui": Run(() => Menus(cmd, rest)); break;
+                case "set": Run(() => Set(rest)); break;
+                case "gui": Run(() => Gui(rest)); break;
                 case "quit": Quit(); return TakeOutput();
                 default: Print("unknown command: " + cmd); return TakeOutput();
             }
@@ -189,23 +190,21 @@ namespace Host
         // set / gui -------------------------------------------------------------------------------
         // set Path/To/Slider value: the player drags the slider to that value.
         // gui TEXT: the next OnGUI pass answers true for the GUI button drawn with that text; gui alone lists those drawn.
-        void Menus(string cmd, string rest)
+        void Set(string rest)
         {
-            if (cmd == "set")
-            {
-                int cut = rest.LastIndexOf(' ');
-                GameObject go = cut < 0 ? null : FindByPath(rest.Substring(0, cut));
-                var slider = go != null ? go.GetComponent<UnityEngine.UI.Slider>() : null;
-                if (slider == null) Print("set: no active Slider at '" + rest + "'");
-                else slider.value = float.Parse(rest.Substring(cut + 1), CultureInfo.InvariantCulture);
-            }
-            else if (rest.Length == 0) foreach (string text in EngineRuntime.GUIButtons) Print("[GUI.Button] \"" + text + "\"");
-            else
-            {
-                EngineRuntime.PressGUIButton(rest);
-                EngineRuntime.Frame();
-                if (!EngineRuntime.GUIPressAnswered) Print("gui: no GUI button '" + rest + "' was drawn");
-            }
+            int cut = rest.LastIndexOf(' ');
+            GameObject go = cut < 0 ? null : FindByPath(rest.Substring(0, cut));
+            var slider = go != null ? go.GetComponent<UnityEngine.UI.Slider>() : null;
+            if (slider == null) Print("set: no active Slider at '" + rest + "'");
+            else slider.value = float.Parse(rest.Substring(cut + 1), CultureInfo.InvariantCulture);
+        }
+
+        void Gui(string rest)
+        {
+            if (rest.Length == 0) { foreach (string text in EngineRuntime.GUIButtons) Print("[GUI.Button] \"" + text + "\""); return; }
+            EngineRuntime.PressGUIButton(rest);
+            EngineRuntime.Frame();
+            if (!EngineRuntime.GUIPressAnswered) Print("gui: no GUI button '" + rest + "' was drawn");
         }
 
         // tap / drag / twist / pinch: fingers on the screen, frame by frame ---------------------------

@@ -1,5 +1,5 @@
 // The start: `dotnet run --project Host` loads "splashscreen" and runs the typed command lines of standard
-// input (call, click, type, key, wait, show, quit) through GamePlayer; end of input quits.
+// input through GamePlayer (its header lists the commands); end of input quits.
 using System;
 
 namespace Host

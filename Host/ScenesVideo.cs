@@ -72,7 +72,7 @@ namespace Host
         {
             Obj card = Arrays(O("cardPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UICardBox",
                 "UnityEngine.Animator(runtimeAnimatorController=AddCard>EndCardDestroy;Selected;Idle)",
-                "UnityEngine.UI.Button(onClick=UICardBox.AnimAddCard, onClick=UICardBox.CardClicked)"), typeof(UICardBox), 2, "skillImageColor")
+                "UnityEngine.UI.Button(onClick=UICardBox.AnimAddCard)"), typeof(UICardBox), 2, "skillImageColor")
                 .With("skillIcons", Sprites("skill", 5)).With("skillColor", Sprites("skillColor", 5)).With("album", null);
             Obj clip = Arrays(Clip("clipBox"), typeof(ClipMaker), 2, "skillImageColor")
                 .With("skillIcons", Sprites("skill", 5)).With("skillColor", Sprites("skillColor", 5)).With("videoManager", null).With("dragHandlerClip", null);
