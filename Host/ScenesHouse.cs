@@ -1,5 +1,6 @@
 // The house scenes (habitacio_marc_house0..5): one set of objects for all six, as the code only differs by
-// the house index. What each object is for: /work/shared/inventory/scenes.md ("habitacio_marc_house0").
+// the house index. What each object is for: /work/shared/inventory/scenes.md ("habitacio_marc_house0"). Also the
+// pieces every game scene shares: the character, its states and props, the scene's first roots, the tapping camera.
 using System.Linq;
 
 namespace Host
