@@ -8,12 +8,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>A blank material (a renderer whose material the code reads or copies).</summary>
-        static UnityEngine.Material[] Blank() => new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "blank" } };
-
-        /// <summary>A mesh renderer with its material.</summary>
-        static Obj Mesh(string name, params object[] parts) => O(name, new object[] { "UnityEngine.MeshRenderer" }.Concat(parts).ToArray()).With("m_Shared", Blank());
-
         /// <summary>The game/song/recipe cover renderer (CaratulaGenerator.Instance loads it from Resources): a camera, the
         /// background and side strip quads (their materials are copied in Awake), the title and the channel's groups.</summary>
         static Obj CoverGenerator() => O("GameCaratulaGenerator", "UnityEngine.Camera", "CaratulaGenerator",

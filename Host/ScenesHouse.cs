@@ -48,8 +48,11 @@ namespace Host
 
         /// <summary>The video cover renderer (VideoCaratulaGenerator.Instance loads it from Resources): a camera, and the
         /// background quad whose (blank) material gets the cover's background texture.</summary>
-        static Obj VideoCoverGenerator() => O("VideoCaratulaGenerator", "UnityEngine.Camera", "VideoCaratulaGenerator",
-            O("bgRenderer", "UnityEngine.MeshRenderer").With("m_Shared", new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "blank" } }));
+        static Obj VideoCoverGenerator() => O("VideoCaratulaGenerator", "UnityEngine.Camera", "VideoCaratulaGenerator", Mesh("bgRenderer"));
+
+        /// <summary>A mesh renderer with its (blank) material, which the code reads or copies.</summary>
+        static Obj Mesh(string name, params object[] parts) => O(name, new object[] { "UnityEngine.MeshRenderer" }.Concat(parts).ToArray())
+            .With("m_Shared", new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "blank" } });
 
         /// <summary>The radial menu spawner (UISpawner.CreateMenu places a clone of its circular panel on its canvas). The panel's
         /// item button (cloned into a pool of 20) forwards its click with the item id; the centre one cancels (-1); its centre
