@@ -120,17 +120,17 @@ namespace Host
                 O("animCarritoText", "UnityEngine.Animator")).With("uiRadioPrefab", radioSlot);
         }
 
-        // Work: one box per daily job (UIWork.workboxPrefab, its image one of the jobs' pictures), the accept button queues the job.
+        /// <summary>Work: one box per daily job (UIWork.workboxPrefab, its image one of the jobs' pictures), the accept button queues the job.</summary>
         static Obj WorkScreen() => Screen("UIWork", "UIWork", O("workContainer"), O("GotoText"),
             Inactive(O("workboxPrefab", "UIWorkBox", Text("nombre"), Text("reward"), Text("time"), Text("energy"), Img("img"),
                 Button("buttonAccept", "UIWorkBox.ButtonAcceptJob")).With("works", Sprites("work", 23))),
             Button("buttonClose", "UIWork.ButtonClose"));
 
-        // The time-wait screen shown while the player is out (job, exam): its animator and its sound.
+        /// <summary>The time-wait screen shown while the player is out (job, exam): its animator and its sound.</summary>
         static Obj TimeScreen() => Screen("UITime", "UnityEngine.Animator", "UITime",
             SoundPlayer("sound"));
 
-        // The fridge's screen: a box per food (its eat button), the store button and close.
+        /// <summary>The fridge's screen: a box per food (its eat button), the store button and close.</summary>
         static Obj FoodScreen() => Screen("UIFood", "UIFoodScreen",
             O("trContent"), Button("shopButton", "UIFoodScreen.OnButtonStore"), Button("buttonClose", "UIFoodScreen.OnButtonClose"),
             Inactive(O("origianlBoxItem", "UIFreezerItemBox", Img("itemImg"), Text("title"), Text("num"),
@@ -138,8 +138,8 @@ namespace Host
                 O("hungryGo", O("currentHungrySlider", "UnityEngine.UI.Slider"), O("addHungrySlider", "UnityEngine.UI.Slider")), Text("hungryValue"),
                 O("energyGo", O("currentEnergySlider", "UnityEngine.UI.Slider"), O("addEnergySlider", "UnityEngine.UI.Slider")), Text("energyValue"))));
 
-        // The closet: a section button per piece type (hat .. piercing), the owned pieces' boxes (a click wears the piece), the
-        // dress code and colour totals (four each), their bars, and accept, close and the store.
+        /// <summary>The closet: a section button per piece type (hat .. piercing), the owned pieces' boxes (a click wears the piece), the
+        /// dress code and colour totals (four each), their bars, and accept, close and the store.</summary>
         static Obj ClosetScreen()
         {
             string[] bars = { "WhiteBar", "BlackBar", "GreenBar", "RedBar", "FormalBar", "InformalBar", "DisfrazBar", "SportBar" };
@@ -158,7 +158,7 @@ namespace Host
             return o;
         }
 
-        // Courses: a box per course the youtuber may take (its start button starts it), and close.
+        /// <summary>Courses: a box per course the youtuber may take (its start button starts it), and close.</summary>
         static Obj CoursesScreen() => Screen("UICourse", "UICorusesScreen", O("trContent"), Button("buttonClose", "UICorusesScreen.OnButtonClose"),
             Inactive(O("origianlBoxItem", "UICourseItem", Img("imageIcon"), Text("labelTitle"), Text("labelDuration"), Text("labelPrice"),
                 Button("buttonStartCourse", "UICourseItem.ButtonClick"), Text("buttonLabel"), Text("labelStars"))
@@ -168,11 +168,11 @@ namespace Host
                 .With("colorAttributes", new UnityEngine.Color32[5]).With("colorAttributesFrame", new UnityEngine.Color32[5])))
             .With("spriteAttributes", Sprites("attribute", 5));
 
-        // The next exam's preview (the bookshelf's _info_examen_title): the expected mark and the study this week and month.
+        /// <summary>The next exam's preview (the bookshelf's _info_examen_title): the expected mark and the study this week and month.</summary>
         static Obj ExamPreviewScreen() => Screen("UIInfoExamen", "UIGenericPopupExam", O("slider", "UnityEngine.UI.Slider"),
             Text("labelWeek"), Text("labelMonth"), Button("buttonClose", "UIGenericPopupExam.OnButtonClose"));
 
-        // A finished course: the skills before and after (their texts, bars and animators), the course's stars and icon.
+        /// <summary>A finished course: the skills before and after (their texts, bars and animators), the course's stars and icon.</summary>
         static Obj CourseResultScreen()
         {
             Obj o = Screen("UIResultadoCurso", "UICourseResult", Text("titulo"), Img("imageIcon"), Text("labelStars"),
@@ -182,8 +182,8 @@ namespace Host
             return o.With("stars", Many(3, i => O("star" + i))).With("spriteCourseIcons", Sprites("course", 9));
         }
 
-        // The PC's info (its menu's _info): the case's title, rendering and speed, its health bar, and upgrade (the
-        // technology shop) and repair.
+        /// <summary>The PC's info (its menu's _info): the case's title, rendering and speed, its health bar, and upgrade (the
+        /// technology shop) and repair.</summary>
         static Obj InfoPcScreen() => Screen("UIInfoPc", "UIInfoPC", Text("mainTitle"), Text("mainRendering"), Img("mainImg"), Text("pcspeed"),
             O("damage", "UICustomBar", Img("imgGreen"), Img("imgBlue"), Text("label")),
             Button("shopButton", "UIInfoPC.onButtonUpgrade"),
