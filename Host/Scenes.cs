@@ -89,7 +89,8 @@ namespace Host
 
         /// <summary>
         /// The parts of the table, one file a part: each adds its house objects to HouseObjects (after the house's own,
-        /// ScenesHouse.cs), its prefabs to Prefabs and its scenes to Table; then the six houses are built.
+        /// ScenesHouse.cs), its prefabs to Prefabs, its scenes to Table and its character states to CharacterStates; then the
+        /// character's controller and the six houses are built.
         /// </summary>
         static Scenes()
         {
