@@ -6,9 +6,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>n children named prefix0.. with those components (array fields indexed by the code).</summary>
-        static Obj[] CookMany(string prefix, int n, params string[] components) => Many(n, i => O(prefix + i, components.Cast<object>().ToArray()));
-
         /// <summary>The kitchen's spots on the room's floor (x, z), one per utensil family (ObjectsLoaderCocina places an owned
         /// utensil's kit on the anchor named after its family): the chef desk and most others along the back wall (the desk to the left of
         /// the room's middle, which the player stands in), the pan and oven by the right wall.</summary>
@@ -37,7 +34,7 @@ namespace Host
             O("collaboratorActionsParent", At(O("collaboratorSeat0", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), -2.1f, 0f, 2.2f),
                 At(O("collaboratorSeat1", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), -0.5f, 0f, 2.2f)),
             O("cameraPlace", "UnityEngine.Camera"), O("webCameraPlace", "UnityEngine.Camera", "CameraWebCamRealtimeRT"),
-            O("boxesShelfParent", CookMany("recipeBox", 4, "UnityEngine.MeshRenderer")),
+            O("boxesShelfParent", Many(4, i => O("recipeBox" + i, "UnityEngine.MeshRenderer"))),
             // The recipe bookcase by the front wall, facing the room (the tutorial's camera looks at it from the back of the room).
             At(Box(O("ReceiptShelf", "TReceiptShelf", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), -1.5f, 0f, -3.3f, 0f, 180f).With("player", null),
         };
@@ -51,18 +48,16 @@ namespace Host
                 At(O("trStart"), 0f, 0f, -0.8f)), desk ? 1.5f : 0.5f, 1f, desk ? 0.8f : 0.5f).With("player", null);
         }
 
-        const string CookImage = "UnityEngine.UI.Image", CookText = "UnityEngine.UI.Text";
-
         /// <summary>A pantry slot (UIStoreOfFoodItem, cloned HouseData.slotsDespensa times): its button, the ingredient it holds (the
         /// dragged item: its drag handler and canvas group) and the texts and images it fills. In the recipe creator a click on the
         /// slot puts its ingredient in the first free recipe slot; the slot itself refuses drops (tengoItemPermanente).</summary>
-        static Obj FoodSlot(string name, bool inCreator) => O(name, CookImage,
+        static Obj FoodSlot(string name, bool inCreator) => O(name, "UnityEngine.UI.Image",
             inCreator ? "UnityEngine.UI.Button(onClick=UIStoreOfFoodItem.OnButtonClick)" : "UnityEngine.UI.Button",
             "UIStoreOfFoodItem(itemButton=@, ingredientItem=@ingredientItem" + (inCreator ? ", draghandler=@ingredientItem)" : ")"),
             inCreator ? "UISlotEndDragHandlerCrearReceta(tengoItemPermanente=true)" : "UISlotEndDragHandlerDespensa",
-            O("ingredientItem", CookImage, "UnityEngine.CanvasGroup", "UnityEngine.Canvas", inCreator ? "UIDragHandlerCrearReceta" : "UIDragHandlerDespensa"),
+            O("ingredientItem", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", "UnityEngine.Canvas", inCreator ? "UIDragHandlerCrearReceta" : "UIDragHandlerDespensa"),
             Img("ingredientImage"), Text("nameText"), Img("QualityImage"), Text("QuantityText"), O("selectedObject"))
-            .With("draghandler", null).With("itemActual", null).With("animDelete", null).With("weightImages", CookMany("weight", 3, CookImage));
+            .With("draghandler", null).With("itemActual", null).With("animDelete", null).With("weightImages", Many(3, i => Img("weight" + i)));
 
         /// <summary>The pantry (TChefDesk's "_company_type_Ingredientes"): the owned ingredients in their slots.</summary>
         static Obj PantryScreen() => Screen("UIDespensa", "UIDespensa(ingredientItem=@slotTemplate)",
@@ -73,14 +68,14 @@ namespace Host
         static Obj RecipeBookScreen() => Screen("UIRecetario", "UIRecetario(recetaItem=@itemTemplate)",
             Inactive(O("itemTemplate", "UIRecetarioItem", Img("categoriaImage"), Img("categoriaIcon"), Img("recetaImage"),
                 Text("recetaNameText"))
-                .With("recetaRate", CookMany("star", 5, CookImage)).With("ingredientActive", CookMany("ingredient", 4))
-                .With("ingredientQuality", CookMany("quality", 4, CookImage)).With("ingredientIcon", CookMany("icon", 4, CookImage))),
+                .With("recetaRate", Many(5, i => Img("star" + i))).With("ingredientActive", Many(4, i => O("ingredient" + i)))
+                .With("ingredientQuality", Many(4, i => Img("quality" + i))).With("ingredientIcon", Many(4, i => Img("icon" + i)))),
             O("recetaSelectedSetParent"), Text("sinRecetasText"), Text("NecesarioCurso"), Text("filterText"),
             Button("buttonClose", "UIRecetario.onClickClose"), Button("buttonLeft", "UIRecetario.LBClick"), Button("buttonRight", "UIRecetario.RBClick"));
 
         /// <summary>A cuisine of the recipe creator: its toggle picks the cuisine (CocinaLibraryDAO.Gastronomia id), locked without its course.</summary>
         static Obj Cuisine(string field, CocinaLibraryDAO.Gastronomia g) => O(field, "GastronomiaItem(toggle=@toggle)",
-            O("toggle", CookImage, "UnityEngine.UI.Toggle(onValueChanged=UICrearReceta.GastronomiaSelection:" + (int)g + ")", Text("label")), O("lockedGO"));
+            O("toggle", "UnityEngine.UI.Image", "UnityEngine.UI.Toggle(onValueChanged=UICrearReceta.GastronomiaSelection:" + (int)g + ")", Text("label")), O("lockedGO"));
 
         /// <summary>
         /// The recipe creator (TReceiptShelf's "cook_create_recipe_title"), three steps: the cuisine's toggles; the pantry's slots and
@@ -94,42 +89,42 @@ namespace Host
                 Cuisine("healthBox", CocinaLibraryDAO.Gastronomia.Healthies), Cuisine("creativosBox", CocinaLibraryDAO.Gastronomia.Creativos)),
             Inactive(O("ingredientBox",
                 Inactive(FoodSlot("slotTemplate", true)), O("ingredientSetParent"), Img("gastronomyColorImage"), Img("gastronomyIconimage"),
-                Inactive(O("selectedTemplate", CookImage, "UnityEngine.UI.Button(onClick=UISelectedIngredientItem.OnButtonClick)", "UISlotEndDragHandlerCrearReceta",
+                Inactive(Button("selectedTemplate", "UISelectedIngredientItem.OnButtonClick", "UISlotEndDragHandlerCrearReceta",
                     "UISelectedIngredientItem", Img("ingredientImage"), Img("slotBlock"), Img("qualityImage"), Text("nameText"),
-                    O("weightBox")).With("itemActual", null).With("weightImages", CookMany("weight", 3, CookImage))),
+                    O("weightBox")).With("itemActual", null).With("weightImages", Many(3, i => Img("weight" + i)))),
                 O("ingredientSelectedSetParent"),
                 Button("buttonNext", "UICrearReceta.ResultStep"), Button("buttonReset", "UICrearReceta.ResetIngredientsStep"))),
-            Inactive(O("resultadoBox", O("nameInputField", CookImage, "UnityEngine.UI.InputField(onValueChanged=UICrearReceta.CheckSaveButton)"),
+            Inactive(O("resultadoBox", O("nameInputField", "UnityEngine.UI.Image", "UnityEngine.UI.InputField(onValueChanged=UICrearReceta.CheckSaveButton)"),
                 O("PADBox"), Img("recetaImage"), Img("gastronomyImage"), Img("gastronomyIcon"), Text("gastronomyText"),
                 Button("discardRecetaButton", "UICrearReceta.onClickClose"), Button("saveRecetaButton", "UICrearReceta.RecetaSave"),
                 Button("buttonRandomName", "UICrearReceta.ButtonNewRandomName"))),
             Button("buttonClose", "UICrearReceta.onClickClose"))
             // The arrays the code indexes (weights, the lines between the recipe slots, the result's stars and ingredients).
-            .With("pesos", CookMany("peso", 7, CookImage)).With("lineas", CookMany("linea", 8, CookImage))
-            .With("rateReceta", CookMany("star", 5, CookImage, "UnityEngine.Animator"))
-            .With("resultadoRecetaIngredientes", CookMany("ingredient", 4)).With("resultadoRecetaIngredientesNames", CookMany("ingredientName", 4, CookText))
-            .With("resultadoRecetaIngredientesIcons", CookMany("ingredientIcon", 4, CookImage))
-            .With("resultadoRecetaIngredientesCalidad", CookMany("ingredientQuality", 4, CookImage))
+            .With("pesos", Many(7, i => Img("peso" + i))).With("lineas", Many(8, i => Img("linea" + i)))
+            .With("rateReceta", Many(5, i => O("star" + i, "UnityEngine.UI.Image", "UnityEngine.Animator")))
+            .With("resultadoRecetaIngredientes", Many(4, i => O("ingredient" + i))).With("resultadoRecetaIngredientesNames", Many(4, i => Text("ingredientName" + i)))
+            .With("resultadoRecetaIngredientesIcons", Many(4, i => Img("ingredientIcon" + i)))
+            .With("resultadoRecetaIngredientesCalidad", Many(4, i => Img("ingredientQuality" + i)))
             .With("iconosGastronomias", Sprites("gastronomia", 6));
 
         /// <summary>A recipe's card (UICollectionCookingInfo): cover, cuisine, name, stars, trend, ingredients; "create" opens the video options.</summary>
         static Obj RecipeCard(string name) => O(name, "UICollectionCookingInfo", Img("imagenReceta"), Img("gastronomia"),
                 Img("gastronomiaFondo"), Text("nombre"), Text("trendValue"),
                 Button("botonCrear", "UICollectionCookingInfo.OnOK"), Button("sellButton", "UICollectionCookingInfo.OpenSellMenu"))
-            .With("stars", CookMany("star", 5, CookImage)).With("trend", CookMany("trend", 3))
-            .With("ingredientesGO", CookMany("ingredient", 4)).With("ingredientesIcons", CookMany("ingredientIcon", 4, CookImage))
-            .With("ingredientesRarities", CookMany("ingredientRarity", 4, CookImage));
+            .With("stars", Many(5, i => Img("star" + i))).With("trend", Many(3, i => O("trend" + i)))
+            .With("ingredientesGO", Many(4, i => O("ingredient" + i))).With("ingredientesIcons", Many(4, i => Img("ingredientIcon" + i)))
+            .With("ingredientesRarities", Many(4, i => Img("ingredientRarity" + i)));
 
         /// <summary>One of the video options' utensil choices (preparation or cooking): its button opens the box that shows a card
         /// (UIBoxUtensilioSelect) per owned utensil of that use; a click on a card picks it.</summary>
         static Obj[] UtensilChoice(string kind, string Kind) => new[]
         {
             O("Anim" + Kind + "Boxx", "UnityEngine.Animator"), Button(kind + "But", "UICollectionCookingOptions.Open" + Kind + "Box"),
-            O("imageChosen" + Kind, CookImage), O("textChosen" + Kind, CookText), O("numVideosOfSelected" + Kind, CookText), O("title" + Kind, CookText),
+            Img("imageChosen" + Kind), Text("textChosen" + Kind), Text("numVideosOfSelected" + Kind), Text("title" + Kind),
             O("inactive" + Kind + "Select"), O("active" + Kind + "Select"), O(kind + "RandomGO"), Inactive(O(kind + "Box")),
         };
 
-        static Obj[] UtensilCards(string kind) => Many(4, i => Inactive(O(kind + "Item" + i, CookImage,
+        static Obj[] UtensilCards(string kind) => Many(4, i => Inactive(O(kind + "Item" + i, "UnityEngine.UI.Image",
             "UnityEngine.UI.Button(onClick=UIBoxUtensilioSelect.onClickUtensilio)", "UIBoxUtensilioSelect", O("selected"), Img("icon"),
             Text("numText"), Text("utensilioText"), Img("disabled"), O("textRandomObj"))));
 
@@ -147,11 +142,11 @@ namespace Host
                     Img("imageChosen"), Text("textChosen"), O("inactiveSelect"), O("activeSelect"), Text("numVideosOfSelected"))
                 .With("boxes", Many(6, i => Button("videoType" + i, "UICollectionCookingOptions.SelectVideoType:" + i)))
                 .With("preparacionItems", UtensilCards("preparacion")).With("coccionItems", UtensilCards("coccion"))
-                .With("numberVideos", CookMany("numberVideos", 6, CookText)).With("lockets", CookMany("locket", 6, CookImage))
-                .With("selecteds", CookMany("selected", 6)).With("veryGoods", CookMany("veryGood", 6)).With("goods", CookMany("good", 6))
-                .With("bads", CookMany("bad", 6)).With("imageTypes", CookMany("imageType", 6, CookImage)).With("textTypes", CookMany("textType", 6, CookText))
-                .With("preparacionAdecuations", CookMany("preparacionAdecuation", 5, CookImage))
-                .With("coccionAdecuations", CookMany("coccionAdecuation", 5, CookImage));
+                .With("numberVideos", Many(6, i => Text("numberVideos" + i))).With("lockets", Many(6, i => Img("locket" + i)))
+                .With("selecteds", Many(6, i => O("selected" + i))).With("veryGoods", Many(6, i => O("veryGood" + i))).With("goods", Many(6, i => O("good" + i)))
+                .With("bads", Many(6, i => O("bad" + i))).With("imageTypes", Many(6, i => Img("imageType" + i))).With("textTypes", Many(6, i => Text("textType" + i)))
+                .With("preparacionAdecuations", Many(5, i => Img("preparacionAdecuation" + i)))
+                .With("coccionAdecuations", Many(5, i => Img("coccionAdecuation" + i)));
             options.Children.AddRange(UtensilChoice("preparacion", "Preparacion"));
             options.Children.AddRange(UtensilChoice("coccion", "Coccion"));
             var screen = Screen("UICookingCollection", "UICookingCollection(recetaBox=@recetaBox, tab=@tab)", Inactive(RecipeCard("recetaBox")),
@@ -168,7 +163,7 @@ namespace Host
                 Button("buttonOpenList", "UIDesafioCocinaColab.onOpenSelectColab"), Button("buttonDelete", "UIDesafioCocinaColab.onDeleteColab")),
             O("emptyGO"),
             Inactive(O("CollabListGO", O("collabListParent"), Button("buttonCloseList", "UIDesafioCocinaColab.onCloseSelectColab"),
-                Inactive(O("colabBoxTemplate", CookImage, "UnityEngine.UI.Button(onClick=UIColabBox.onSelectColab)", "UIColabBox(colabName=@colabName, colabIcon=@colabIcon)",
+                Inactive(Button("colabBoxTemplate", "UIColabBox.onSelectColab", "UIColabBox(colabName=@colabName, colabIcon=@colabIcon)",
                     Img("colabIcon"), Text("colabName"), Text("colabLevel"), Text("skillName"), Img("skillIcon"),
                     Text("skillLevel"), O("skillBar", "UnityEngine.UI.Slider"), O("selectedGO"))))));
 
@@ -181,10 +176,10 @@ namespace Host
             O("boxStep1",
                 Many(3, r => Button("restaurant" + r, "UIDesafioCocina.onRestaurantSelected:" + r)).Concat(new[]
                 {
-                    O("dateDropdown", CookImage, "UnityEngine.UI.Dropdown(onValueChanged=UIDesafioCocina.onDateChanged)", Text("captionText"),
+                    O("dateDropdown", "UnityEngine.UI.Image", "UnityEngine.UI.Dropdown(onValueChanged=UIDesafioCocina.onDateChanged)", Text("captionText"),
                         Inactive(O("template", "UnityEngine.RectTransform", O("item", "UnityEngine.UI.Toggle", Text("label"))))),
                     Text("topicText"), Img("topicIcon"), Text("patienceText"), Img("patienceIcon"),
-                    Text("difficultyResultText"), Text("recDesafioText"), O("recHover"), O("recDesafioToggle", CookImage, "UnityEngine.UI.Toggle"),
+                    Text("difficultyResultText"), Text("recDesafioText"), O("recHover"), O("recDesafioToggle", "UnityEngine.UI.Image", "UnityEngine.UI.Toggle"),
                     Text("titleRestaurant"), Text("playersRestaurant"), Text("comensalesRestaurant"), Text("priceRestaurant"),
                     Img("ImageRestaurant"), Button("AguaButtonSelect", "UIDesafioCocina.onOpenWaterBox"), Img("aguaIconSelected"),
                     Text("aguaTextSelected"), O("AnimAguaBox", "UnityEngine.Animator"), O("aguaUnselected"), O("aguaActive"),
@@ -197,12 +192,12 @@ namespace Host
             // The dish slots (their button opens the slot's box of dishes) and the boxes of twelve dishes (a click picks one).
             .With("platosButtonSelect", Many(3, i => Button("platoSlot" + i, "UIDesafioCocina.onOpenBoxPlato:" + i)))
             .With("BoxesPlatos", Many(3, i => Inactive(O("boxPlatos" + i, Many(12, d => Button("plato" + d, "UIDesafioCocina.onPlatoSelected:" + d)).Cast<object>().ToArray()))))
-            .With("platosBlockImage", CookMany("platoBlock", 3, CookImage)).With("platosUnselected", CookMany("platoUnselected", 3))
-            .With("platosActive", CookMany("platoActive", 3)).With("BoxesPlatosIconSelected", CookMany("platoIcon", 3, CookImage))
-            .With("BoxesPlatosNameSelected", CookMany("platoName", 3, CookText))
-            .With("Box1platosSelects", CookMany("box1Selected", 12)).With("Box2platosSelects", CookMany("box2Selected", 12))
-            .With("Box3platosSelects", CookMany("box3Selected", 12)).With("AguaImageSelects", CookMany("aguaSelected", 2, CookImage))
-            .With("difficultyStars", CookMany("difficultyStar", 3))
+            .With("platosBlockImage", Many(3, i => Img("platoBlock" + i))).With("platosUnselected", Many(3, i => O("platoUnselected" + i)))
+            .With("platosActive", Many(3, i => O("platoActive" + i))).With("BoxesPlatosIconSelected", Many(3, i => Img("platoIcon" + i)))
+            .With("BoxesPlatosNameSelected", Many(3, i => Text("platoName" + i)))
+            .With("Box1platosSelects", Many(12, i => O("box1Selected" + i))).With("Box2platosSelects", Many(12, i => O("box2Selected" + i)))
+            .With("Box3platosSelects", Many(12, i => O("box3Selected" + i))).With("AguaImageSelects", Many(2, i => Img("aguaSelected" + i)))
+            .With("difficultyStars", Many(3, i => O("difficultyStar" + i)))
             .With("platosSprites", Sprites("plato", 12)).With("ImageRestaurantSprite", Sprites("restaurant", 3)).With("AguaSprites", Sprites("agua", 2));
 
         /// <summary>A kitchen station's view (a Cocina/Views prefab, or a prefab DesafioCocina holds): the InteractableView a tap on its
