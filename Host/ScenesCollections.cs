@@ -46,8 +46,7 @@ namespace Host
             room.Children.Add(Inactive(O("movingCamera", "UnityEngine.Camera")));
             room.Children.Add(At(O("endFirstCameraTransform"), -2f, 1.5f, 1f));
             room.Children.Add(At(O("endSecondCameraTransform"), -3.4f, 1.5f, 0f));
-            room.Children.Add(At(Box(O("ConsolesCollection", "TCollectionConsoles", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1f, 2f, 0.5f), -3.4f, 0f, 1.2f)
-                .With("player", null));
+            room.Children.Add(Furniture("ConsolesCollection", "TCollectionConsoles", -3.4f, 1.2f, 1f, 2f, 0.5f, At(O("trStart"), 0f, 0f, -1f)));
         }
 
         /// <summary>The instruments the data sells or gives (Instrument_data.csv: the microphone every music game starts with, a
@@ -73,8 +72,7 @@ namespace Host
             room.Children.Add(At(O("anchorCroma"), -2.6f, 0f, 3.4f));
             room.Children.Add(Inactive(O("cameraInstrument", "UnityEngine.Camera")));
             room.Children.Add(Inactive(O("webCameraInstrument", "UnityEngine.Camera", "CameraWebCamRealtimeRT")));
-            room.Children.Add(At(Box(O("MusicShelf", "TMusicShelf", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1f, 2f, 0.5f), -3.4f, 0f, 1.2f)
-                .With("player", null));
+            room.Children.Add(Furniture("MusicShelf", "TMusicShelf", -3.4f, 1.2f, 1f, 2f, 0.5f, At(O("trStart"), 0f, 0f, -1f)));
             room.Components[room.Components.IndexOf("ObjectsLoaderMusic")] = "ObjectsLoaderMusic(instrumentStartActions=*, duetoSpot=@dueto)";
             room.With("anchorsSmall", new[] { At(O("small0"), 0.9f, 0f, 3.0f) }).With("anchorsMedium", new[] { At(O("medium0"), -0.4f, 0f, 2.9f) })
                 .With("anchorsBig", new[] { At(O("big0"), 3.2f, 0f, 3.4f) });

@@ -193,11 +193,6 @@ namespace Host
         /// <summary>The spot (dx, dz) away from an object where the player uses it, facing it.</summary>
         static Obj UseSpot(float dx, float dz) => At(O("trStart"), dx, 0f, dz, 0f, UnityEngine.Mathf.Atan2(-dx, -dz) * UnityEngine.Mathf.Rad2Deg);
 
-        /// <summary>An object of daily life at its spot on the floor (x, z), its box collider of that size, the spot the player uses
-        /// it from (trStart) and its outline.</summary>
-        static Obj Furniture(string name, string type, float x, float z, float sx, float sy, float sz, Obj trStart, params object[] parts) =>
-            At(Box(O(name, new object[] { type, "OutlineObject", trStart }.Concat(parts).ToArray()), sx, sy, sz), x, 0f, z).With("player", null);
-
         /// <summary>The house objects of daily life, each at its own spot (in the camera's view, none hiding another from it): the
         /// front door on the left wall (the player leaves to trEndPosition, outside, and comes back from trStartOuter to trStart, facing
         /// the room), the fridge and the closet in front of it, the bed and the bookshelf on the right, the events panel high on the

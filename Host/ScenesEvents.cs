@@ -115,10 +115,10 @@ namespace Host
         {
             Spawn("SpawnGuest0", -3f, -1f, "aiPlayer=PhotoCall, onlyPose=true"), Spawn("SpawnGuest1", 3f, -1f, "aiPlayer=PhotoCall, drink=true"),
             Spawn("SpawnGuest2", 0f, 2.5f, "aiPlayer=PhotoCall"),
-            At(Box(O("Photocall", "TPoseFor(theCollider=@, animatorCameraFlash=@flashes)", "OutlineObject",
-                At(O("trStart"), 0f, 0f, -1f), Inactive(O("goFXCameraFlash")), O("flashes", "UnityEngine.Animator(runtimeAnimatorController=slow;med;high)")), 2f, 2f, 0.5f), -1.5f, 0f, 0.5f)
-                .With("associatedSecurity", null).With("goCameraWhenUsed", null).With("sound", null).With("player", null),
-            At(Box(O("Exit", "TEventExiter", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), 1.5f, 0f, 0.5f).With("goCameraWhenUsed", null).With("player", null),
+            Furniture("Photocall", "TPoseFor(theCollider=@, animatorCameraFlash=@flashes)", -1.5f, 0.5f, 2f, 2f, 0.5f, At(O("trStart"), 0f, 0f, -1f),
+                Inactive(O("goFXCameraFlash")), O("flashes", "UnityEngine.Animator(runtimeAnimatorController=slow;med;high)"))
+                .With("associatedSecurity", null).With("goCameraWhenUsed", null).With("sound", null),
+            Furniture("Exit", "TEventExiter", 1.5f, 0.5f, 1.5f, 2f, 0.5f, At(O("trStart"), 0f, 0f, -1f)).With("goCameraWhenUsed", null),
         };
 
         /// <summary>The event's completion screen (UICompleteEventScreen, shown by Place.cEnd before the player goes home; the next

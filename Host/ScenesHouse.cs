@@ -29,6 +29,11 @@ namespace Host
         /// <summary>A box collider of that size whose base sits on the object's origin.</summary>
         static Obj Box(Obj o, float x, float y, float z) { o.Components.Add("UnityEngine.BoxCollider"); return o.With("center", new UnityEngine.Vector3(0f, y / 2f, 0f)).With("size", new UnityEngine.Vector3(x, y, z)); }
 
+        /// <summary>An object the player uses, at its spot on the floor (x, z): its box collider of that size, the spot the player
+        /// uses it from (trStart) and its outline.</summary>
+        static Obj Furniture(string name, string type, float x, float z, float sx, float sy, float sz, Obj trStart, params object[] parts) =>
+            At(Box(O(name, new object[] { type, "OutlineObject", trStart }.Concat(parts).ToArray()), sx, sy, sz), x, 0f, z).With("player", null);
+
         /// <summary>The character's animator controller (PlayerCustomizer.animator_controller_to_use, Resources' "Animator/Bip
         /// Controller"), in SceneBuilder.Controller's form: the triggers its states set lead to the states tagged as they wait for.
         /// The parts add their states.</summary>
@@ -125,7 +130,7 @@ namespace Host
             }
             // The gaming room's games collection stands at its own spot (the tutorial's video step leads the player to it).
             ChannelRoom("Gaming/CONSOLES_POSITIONER_HOUSE_", "ObjectsLoaderConsoles", "GameShelfGaming",
-                At(Box(O("GamesCollection", "TCollectionGames", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), -2f, 0f, 2.5f).With("player", null));
+                Furniture("GamesCollection", "TCollectionGames", -2f, 2.5f, 1.5f, 2f, 0.5f, At(O("trStart"), 0f, 0f, -1f)));
             ChannelRoom("Musica/MusicStudioRoom_", "ObjectsLoaderMusic", "GameShelfMusic");
             ChannelRoom("Cocina/Cocina_setsRooms/COOKING_SET_HOUSE", "ObjectsLoaderCocina", "GameShelfCocina");
         }
