@@ -44,11 +44,14 @@ namespace Host
         static Obj ChannelCard(string channel) => O(channel, "UICCCanalesBox(channel=" + channel + ", button=@)", "UnityEngine.UI.Image",
             "UnityEngine.UI.Button(onClick=UICCCanalesBox.OnClick)", "UnityEngine.Animator", O("hoverText", "UnityEngine.UI.Text", "UnityEngine.Animator"));
 
-        // Plain UI pieces that every part's entries use: a text, an image, a button wired to its handler, blank sprites.
+        // Plain UI pieces that every part's entries use: a text, an image, a button wired to its handler, the objects an array
+        // field points at, blank sprites.
         static Obj Text(string name) => O(name, "UnityEngine.UI.Text");
         static Obj Img(string name) => O(name, "UnityEngine.UI.Image");
         static Obj Button(string name, string handler, params object[] parts) =>
             O(name, new object[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")" }.Concat(parts).ToArray());
+        /// <summary>The objects path0..path(n-1) below, as an array field's value ("@path0|@path1|...").</summary>
+        static string Each(string path, int n) => string.Join("|", Enumerable.Range(0, n).Select(i => "@" + path + i));
         /// <summary>n blank sprites (sprite arrays the code indexes).</summary>
         static UnityEngine.Sprite[] Sprites(string name, int n) =>
             Enumerable.Range(0, n).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder(name + i, typeof(UnityEngine.Sprite))).ToArray();
@@ -59,8 +62,8 @@ namespace Host
 
         // Options (UIMainGameOptions finds both panels among its children). A dropdown shows its own caption and lists its
         // options from its own template (an item Toggle with its label), which the player clicks.
-        static Obj Dropdown(string name) => O(name, "UnityEngine.UI.Dropdown(captionText=@captionText, template=@Template)", O("captionText", "UnityEngine.UI.Text"),
-            Inactive(O("Template", "UnityEngine.RectTransform", O("Item", "UnityEngine.UI.Toggle", O("Item Label", "UnityEngine.UI.Text")))));
+        static Obj Dropdown(string name) => O(name, "UnityEngine.UI.Dropdown(captionText=@captionText, template=@Template)", Text("captionText"),
+            Inactive(O("Template", "UnityEngine.RectTransform", O("Item", "UnityEngine.UI.Toggle", Text("Item Label")))));
         static Obj Slider(string name, string handler, float max = 1f) =>
             O(name, "UnityEngine.UI.Slider(onValueChanged=UIMainOptionsPanel_General." + handler + ")").With("m_Max", max);
 
@@ -86,13 +89,15 @@ namespace Host
 
         /// <summary>
         /// The parts of the table, one file a part: each adds its house objects to HouseObjects (after the house's own,
-        /// ScenesHouse.cs), its prefabs to Prefabs and its scenes to Table; then the six houses are built.
+        /// ScenesHouse.cs), its prefabs to Prefabs, its scenes to Table and its character states to CharacterStates; then the
+        /// character's controller and the six houses are built.
         /// </summary>
         static Scenes()
         {
             ChannelRooms();
             HouseObjects.Add(DebugPanel());
             AddVideo(); AddChannel(); AddCollections(); AddCooking(); AddDaily(); AddHome(); AddSocial(); AddEvents(); AddProgress();
+            Assets["Animator/Bip Controller"] = SceneBuilder.Controller(CharacterStates);
             for (int house = 0; house < 6; house++) Table["habitacio_marc_house" + house] = House();
         }
         static partial void AddVideo();
@@ -143,12 +148,12 @@ namespace Host
                     O("uiMain", "UIMain", MenuAnimator,
                         O("buttonContinue", "UnityEngine.UI.Button"), O("buttonNew", "UnityEngine.UI.Button"), O("buttonLoad", "UnityEngine.UI.Button"),
                         // Google Play: the sign-in button (its label shows the state) and the achievements button.
-                        O("buttonGoogle", "UnityEngine.UI.Button(onClick=UIMainController.OnSignIn)", O("infoButtonGoogle", "UnityEngine.UI.Text")),
+                        O("buttonGoogle", "UnityEngine.UI.Button(onClick=UIMainController.OnSignIn)", Text("infoButtonGoogle")),
                         O("buttonAchievements", "UnityEngine.UI.Button(onClick=UIMainController.OnAchievements)"),
                         O("uiShopIAPs", "UIShopIAPsScreen", O("parentBox", ShopBox("musicBox", "OnButtonMusicChannel"), ShopBox("cookingBox", "OnButtonCookingChannel")))),
                     O("uiLoad", "UIMainLoad", MenuAnimator,
                         Inactive(O("slotPrefab", "UIMainPanelSlot", "UnityEngine.UI.Image", "UnityEngine.UI.Button",
-                            O("DisabledMobile", "UnityEngine.UI.Image"), O("buttonLoad", "UnityEngine.UI.Button"), O("buttonDelete", "UnityEngine.UI.Button"))),
+                            Img("DisabledMobile"), O("buttonLoad", "UnityEngine.UI.Button"), O("buttonDelete", "UnityEngine.UI.Button"))),
                         O("scrollRect", "UnityEngine.RectTransform", "UnityEngine.UI.ScrollRect", "ScrollOptimizer",
                             O("content", "UnityEngine.RectTransform", "UnityEngine.UI.VerticalLayoutGroup"))),
                     O("uiOptionsGame", "UIMainGameOptions", MenuAnimator, GeneralOptions(), PCOptions()),
@@ -199,5 +204,9 @@ namespace Host
             ["Prefabs/SoundManager"] = O("SoundManager", "SoundManager", "UnityEngine.AudioSource"),
             ["Prefabs/IAPs/IAPPurchaser"] = O("IAPPurchaser", "Purchaser"),
         };
+
+        /// <summary>Resources path -> another asset that Resources.Load gives (SceneBuilder.BuildPrefab): the character's animator
+        /// controller, the songs' clips.</summary>
+        public static readonly Dictionary<string, UnityEngine.Object> Assets = new Dictionary<string, UnityEngine.Object>();
     }
 }

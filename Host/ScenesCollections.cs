@@ -8,16 +8,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>Other assets that Resources.Load gives (SceneBuilder.BuildPrefab): the songs' clips (blank sound of their
-        /// length; the rhythm minigame reads its notes from Midis/CLIP_1 beside them).</summary>
-        public static readonly System.Collections.Generic.Dictionary<string, UnityEngine.Object> Assets = new System.Collections.Generic.Dictionary<string, UnityEngine.Object>();
-
-        /// <summary>A blank material (a renderer whose material the code reads or copies).</summary>
-        static UnityEngine.Material[] Blank() => new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "blank" } };
-
-        /// <summary>A mesh renderer with its material.</summary>
-        static Obj Mesh(string name, params object[] parts) => O(name, new object[] { "UnityEngine.MeshRenderer" }.Concat(parts).ToArray()).With("m_Shared", Blank());
-
         /// <summary>The game/song/recipe cover renderer (CaratulaGenerator.Instance loads it from Resources): a camera, the
         /// background and side strip quads (their materials are copied in Awake), the title and the channel's groups.</summary>
         static Obj CoverGenerator() => O("GameCaratulaGenerator", "UnityEngine.Camera", "CaratulaGenerator",
@@ -56,8 +46,7 @@ namespace Host
             room.Children.Add(Inactive(O("movingCamera", "UnityEngine.Camera")));
             room.Children.Add(At(O("endFirstCameraTransform"), -2f, 1.5f, 1f));
             room.Children.Add(At(O("endSecondCameraTransform"), -3.4f, 1.5f, 0f));
-            room.Children.Add(At(Box(O("ConsolesCollection", "TCollectionConsoles", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1f, 2f, 0.5f), -3.4f, 0f, 1.2f)
-                .With("player", null));
+            room.Children.Add(Furniture("ConsolesCollection", "TCollectionConsoles", -3.4f, 1.2f, 1f, 2f, 0.5f, At(O("trStart"), 0f, 0f, -1f)));
         }
 
         /// <summary>The instruments the data sells or gives (Instrument_data.csv: the microphone every music game starts with, a
@@ -83,8 +72,7 @@ namespace Host
             room.Children.Add(At(O("anchorCroma"), -2.6f, 0f, 3.4f));
             room.Children.Add(Inactive(O("cameraInstrument", "UnityEngine.Camera")));
             room.Children.Add(Inactive(O("webCameraInstrument", "UnityEngine.Camera", "CameraWebCamRealtimeRT")));
-            room.Children.Add(At(Box(O("MusicShelf", "TMusicShelf", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1f, 2f, 0.5f), -3.4f, 0f, 1.2f)
-                .With("player", null));
+            room.Children.Add(Furniture("MusicShelf", "TMusicShelf", -3.4f, 1.2f, 1f, 2f, 0.5f, At(O("trStart"), 0f, 0f, -1f)));
             room.Components[room.Components.IndexOf("ObjectsLoaderMusic")] = "ObjectsLoaderMusic(instrumentStartActions=*, duetoSpot=@dueto)";
             room.With("anchorsSmall", new[] { At(O("small0"), 0.9f, 0f, 3.0f) }).With("anchorsMedium", new[] { At(O("medium0"), -0.4f, 0f, 2.9f) })
                 .With("anchorsBig", new[] { At(O("big0"), 3.2f, 0f, 3.4f) });
@@ -174,7 +162,7 @@ namespace Host
         /// for any key or tap; the on-screen buttons are the player's fingers (left, right, up, down, action).</summary>
         static Obj MiniGame() => O("MiniJuegoConcierto", "UnityEngine.Animator(runtimeAnimatorController=CuentaAtras<CuentaAtras;CuentaAtras>Inicializar)",
                 "MiniJuego(animaIntroController=@)", O("spawner"), O("pulsador"), O("linea"), O("cam", "UnityEngine.Camera"),
-                O("soundConcert", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")), O("clipMaker", "ClipMaker"),
+                SoundPlayer("soundConcert"), O("clipMaker", "ClipMaker"),
                 Canvas("canvasMinigame", Inactive(O("canvasTutorial", Text("textTutorial"))),
                     O("uiTopObject", Text("puntosTxt"), Text("aciertosSeguidosTxt"), O("barraDeTiempo", "UnityEngine.UI.Slider")),
                     O("uiCenterObject", Text("contadorAtras"), O("feedbackTextAnim", "UnityEngine.Animator"), O("feedbackCircleAnim", "UnityEngine.Animator"),
@@ -190,24 +178,20 @@ namespace Host
         /// persistent root, the player's spawn, the cameras, an instruments loader (the band's instruments are its copies),
         /// and the stage (Concierto): an instrument spot per member, the audience's and friends' places, the concert cameras
         /// and the minigame.</summary>
-        static Obj[] ConcertHall() => new[]
+        static Obj[] ConcertHall() => GameScene(new[]
         {
-            O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
-            O("GamepadGUIController", "GamepadGUIController"),
-            Common(),
-            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)HouseProps),
             O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
             O("GenerateYoutubers", "GenerateYoutubers"),
             O("CameraControllers", "CameraControllers", At(Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove"), "MainCamera"), 0f, 4.24f, -4.24f, 45f)
                 .With("target", null)).With("ActiveCamera", null).With("PreviousCamera", null),
             O("ObjectsLoaderMusic", "ObjectsLoaderMusic").With("duetoSpot", null),
-            O("Concierto", "Concierto", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"),
+            O("Concierto", "Concierto", "PlayerSoundManager", AudioSourcePrefab(),
                     O("peoplePublicContainer"), O("peopleFriendsContainer"),
                     O("instrumentSpotsContainer", At(O("spot0", "ConciertoInstrumentosSpot", O("spotSmall"), O("spotMedium"), O("spotBig"),
                         O("actionSmall"), O("actionMedium"), O("actionBig"), Inactive(O("taburete")), Inactive(O("mediumStand"))), 0f, 0f, 2f)),
                     Inactive(O("camerasAnimator", "UnityEngine.Animator", O("firstConcertCamera", "UnityEngine.Camera"))))
                 .With("minigameMusica", MiniGame()),
-        };
+        });
 
         /// <summary>A song's box of the music collection (one cloned per owned song): its cover, name, stars, trend and licence
         /// views; create a video of it, sell it, and its licence window (open, renew, close).</summary>
@@ -220,11 +204,6 @@ namespace Host
                 Inactive(Button("closeLicenceGo", "UICollectionSongInfo.onClickCloseLicence")))
             .With("stars", Many(5, i => Img("star" + i))).With("trend", Many(3, i => O("trend" + i)))
             .With("licenseColors", new[] { UnityEngine.Color.green, UnityEngine.Color.yellow, UnityEngine.Color.red }).With("barviewColors", Sprites("bar", 3));
-
-        /// <summary>A choice box of the song video's options (a video type, an owned instrument, a genre): picking it calls the
-        /// handler.</summary>
-        static Obj Choice(string name, string component, string handler, params object[] parts) =>
-            O(name, new object[] { component, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")" }.Concat(parts).ToArray());
 
         /// <summary>The options of a song's video (UICollectionSongOptions, the box's create opens it): the video type (cover,
         /// original song, lesson, videoclip, duet: each box locked by its talent), the instrument (one box per owned one), the
@@ -245,7 +224,7 @@ namespace Host
                         O("inactiveColabSelect"), O("activeColabSelect", Img("imageChosenColab"), Text("textChosenColab"), Text("numVideosOfSelectedColab")),
                         Text("titleColab"))),
                     Inactive(O("colabBox")), Inactive(O("videoBox")), Inactive(O("instrumentBox")), Inactive(O("genreBox")))
-                .With("boxes", Many(5, i => O("type" + i, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICollectionSongOptions.SelectVideoType:" + i + ")")))
+                .With("boxes", Many(5, i => Button("type" + i, "UICollectionSongOptions.SelectVideoType:" + i)))
                 .With("numberVideos", Many(5, i => Text("numVideos" + i))).With("lockets", Many(5, i => Img("locket" + i)))
                 .With("selecteds", Many(5, i => O("selected" + i))).With("imageTypes", Many(5, i => Img("imageType" + i)))
                 .With("textTypes", Many(5, i => Text("textType" + i))).With("veryGoods", Many(5, i => O("veryGood" + i))).With("goods", Many(5, i => O("good" + i)))
@@ -253,10 +232,10 @@ namespace Host
                 .With("focusBox", Many(5, i => O("focus" + i))).With("interrogationText", Many(5, i => Text("interrogation" + i)))
                 .With("filledImage", Many(5, i => Img("filled" + i))).With("successBox", Many(5, i => O("success" + i))).With("failBox", Many(5, i => O("fail" + i)))
                 .With("videotypeText", Many(5, i => Text("videotype" + i)))
-                .With("instrumentItems", Many(Instruments.Length, i => Choice("instrument" + i, "UIBoxInstrumentSelect",
-                    "UIBoxInstrumentSelect.onClickInstrument", O("selected"), Img("icon"), Text("numText"), Text("instrumentText"), Img("disabled"), Img("iconFab"))))
-                .With("colabInstruments", Many(Instruments.Length, i => Choice("colabInstrument" + i, "UIBoxInstrumentSelect", "UIBoxInstrumentSelect.onClickInstrument")))
-                .With("genreItems", Many(genres.Length, i => Choice(genres[i], "UIBoxMusicGenre", "UIBoxMusicGenre.onClickGenre",
+                .With("instrumentItems", Many(Instruments.Length, i => Button("instrument" + i, "UIBoxInstrumentSelect.onClickInstrument",
+                    "UIBoxInstrumentSelect", O("selected"), Img("icon"), Text("numText"), Text("instrumentText"), Img("disabled"), Img("iconFab"))))
+                .With("colabInstruments", Many(Instruments.Length, i => Button("colabInstrument" + i, "UIBoxInstrumentSelect.onClickInstrument", "UIBoxInstrumentSelect")))
+                .With("genreItems", Many(genres.Length, i => Button(genres[i], "UIBoxMusicGenre.onClickGenre", "UIBoxMusicGenre",
                     O("selected"), Img("icon"), Text("numText"), Text("genreText"), Text("hoverText"), Img("disabled"))))
                 .With("genreImages", Sprites("genre", genres.Length));
             return Inactive(panel);
@@ -285,7 +264,8 @@ namespace Host
         {
             Prefabs["New_GUI/Music/MusicCreativity/UICreativityMusic"] = CreativityMusic();
             // The concert's song: the story's first (MiniJuego.cancionNarrativa) or an owned song's, one of three per genre
-            // (AudioCore2.GenerarCancion), the rock of the data's song.
+            // (AudioCore2.GenerarCancion), the rock of the data's song: a blank sound of its length (the rhythm minigame reads its
+            // notes from Midis/CLIP_1 beside it).
             foreach (string song in new[] { "blues_1", "rock_1", "rock_2", "rock_3" }) Assets["Midis/" + song] = new UnityEngine.AudioClip { name = song, length = 8f };
             for (int hall = 0; hall < 3; hall++) Table["Sala_Conciertos_0" + hall] = ConcertHall();
             Prefabs["New_GUI/Music/MusicConcert/UIConcert"] = ConcertScreen();

@@ -10,7 +10,7 @@ namespace Host
         /// <summary>A shop's item box (UIGenericShopItemBox): its texts, five quality stars and its purchase button.</summary>
         static Obj ShopItemBox(string name) => Inactive(O(name, "UnityEngine.UI.Image", "UIGenericShopItemBox",
             Img("imageItem"), Text("title"), Text("textPrice"), Img("imageBackground"), Text("renderPoints"), Text("ownedNumber"),
-            O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGenericShopItemBox.ButtonPressed)", "UIGenericShopItemBoxButton",
+            Button("button", "UIGenericShopItemBox.ButtonPressed", "UIGenericShopItemBoxButton",
                 Text("textButton")))
             .With("starsQuality", Many(5, i => Img("star" + i))));
 
@@ -31,7 +31,7 @@ namespace Host
         static Obj MonitorShop()
         {
             Obj icons = O("stores", Stores.Select((s, i) => (object)O(s,
-                O("icon", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIWebShopScreen.ShowShop:" + i + ")"), Inactive(Img("blocker")))).ToArray());
+                Button("icon", "UIWebShopScreen.ShowShop:" + i), Inactive(Img("blocker")))).ToArray());
             return Screen("UIMonitorShop", "UIWebShopScreen(shopIconsActive=" + string.Join("|", Stores.Select(s => "@uiMain/stores/" + s + "/icon"))
                     + ", shopIconsBlocker=" + string.Join("|", Stores.Select(s => "@uiMain/stores/" + s + "/blocker")) + ")",
                 O("uiMain", icons), Inactive(O("uiPanelTextResults", Text("textResults"), Inactive(Img("imageResults")))),
@@ -62,7 +62,7 @@ namespace Host
                     Img("mercadoMid"), Img("mercadoHigh"), O("stars", Many(5, i => Img("star" + i)).Cast<object>().ToArray()), Img("category"),
                     Text("textLaunchDate"), O("button", "UnityEngine.UI.Button"),
                     O("boxDigital", "UIGameEditionBox", Text("titlePrice"), Text("textPrice"), Img("imageBackground"), Text("textButton"),
-                        O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameEditionBox.OnButtonClicked)", "UIGenericShopItemBoxButton"), O("ownedItemGo")))
+                        Button("button", "UIGameEditionBox.OnButtonClicked", "UIGenericShopItemBoxButton"), O("ownedItemGo")))
                     .With("myTransform", null)));
             Prefabs[Tiendas + "UIRadiofy"] = RadiofyTab();
             Prefabs[Tiendas + "UIAllConsoles"] = ShopTab("UIAllConsoles", "UIAllConsoles", new[] { "UIAllConsoles.OnConsoleFilter", "UIAllConsoles.OnPortableFilter" },
@@ -73,13 +73,13 @@ namespace Host
             Prefabs[Tiendas + "Cocina/UIMarketChef"] = ShopTab("UIMarketChef", "UIMarketChef",
                 new[] { -1, 0, 1, 2, 3 }.Select(i => "UIMarketChef.OnFilter:" + i).ToArray(), O("trMarketContent"),
                 Inactive(O("originalMarketItemBox", "UIMarketChefItemBox", Img("imageItem"), Text("title"), Text("textPrice"), Img("imageBackground"),
-                    O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIMarketChefItemBox.ButtonPressed)", Text("textButton")),
+                    Button("button", "UIMarketChefItemBox.ButtonPressed", Text("textButton")),
                     Text("stockText"), Img("qualityImage")).With("weightImages", Many(4, i => Img("weight" + i)))));
             Prefabs[Tiendas + "Cocina/UICookingGadgets"] = ShopTab("UICookingGadgets", "UICookingGadgets",
                 new[] { -1, 0, 1, 2 }.Select(i => "UICookingGadgets.OnFilter:" + i).ToArray(), O("trConsolesContent"),
                 Inactive(O("originalGadgetItemBox", "UICookingGadgetBox(skillsGO=@skill0|@skill1|@skill2, skillsImages=@skill0/image|@skill1/image|@skill2/image, "
                         + "skillsBonus=@skill0/bonus|@skill1/bonus|@skill2/bonus)", Img("imageItem"), Text("title"), Text("textPrice"), Img("imageBackground"),
-                    Img("useImage"), O("button", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICookingGadgetBox.ButtonPressed)", "UIGenericShopItemBoxButton", Text("textButton")),
+                    Img("useImage"), Button("button", "UICookingGadgetBox.ButtonPressed", "UIGenericShopItemBoxButton", Text("textButton")),
                     O("ownedGo"), O("skill0", Img("image"), Text("bonus")), O("skill1", Img("image"), Text("bonus")), O("skill2", Img("image"), Text("bonus")))));
         }
 
@@ -89,28 +89,27 @@ namespace Host
         {
             Obj Row(string name, string type, params object[] parts) => Inactive(O(name, new object[] { type }.Concat(parts).ToArray()));
             Obj Stars(string name, int n) => O(name, Many(n, i => Img("star" + i)).Cast<object>().ToArray());
-            string StarPaths(string holder, int n) => string.Join("|", Enumerable.Range(0, n).Select(i => "@" + holder + "/star" + i));
             Obj radioSlot = O("uiRadioPrefab", "UIRadioPrefab",   // a prefab of its own: the slots are its copies, shown as they are
-                O("emptySlot", Text("emptyText"), O("backgroundEmpty", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRadioPrefab.onClickEmptyRadio)", "UIRadioPrefabButton").With("uiRadiofyShop", null)),
+                O("emptySlot", Text("emptyText"), Button("backgroundEmpty", "UIRadioPrefab.onClickEmptyRadio", "UIRadioPrefabButton").With("uiRadiofyShop", null)),
                 O("fullSlot", Text("radioTitle"), Img("playingHover"), Img("currentlyPlaying"), Img("radioMusicImage"),
                     Button("playRadioButton", "UIRadioPrefab.onClickPlay"), Button("unsubscribeRadioButton", "UIRadioPrefab.onClickUnsubscribe"),
-                    O("fullButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIRadioPrefab.onClickOpenRadio)", "UIRadioPrefabButton").With("uiRadiofyShop", null)));
+                    Button("fullButton", "UIRadioPrefab.onClickOpenRadio", "UIRadioPrefabButton").With("uiRadiofyShop", null)));
             return ShopTab("UIRadiofy", "UIRadiofyShop", new string[0], O("radioGrid"),
                 O("uiSubscribe", "UIRadioSubscribeList", Inactive(O("radioWindow", O("radioListContent"), Button("buttonExit", "UIRadioSubscribeList.onClickExit"))),
-                    Row("radioPrefab", "UIRadioSubscribeHolder(starImages=" + StarPaths("stars", 5) + ", genresGO=@genre0|@genre1|@genre2, genresTexts=@genre0/text|@genre1/text|@genre2/text)",
+                    Row("radioPrefab", "UIRadioSubscribeHolder(starImages=" + Each("stars/star", 5) + ", genresGO=@genre0|@genre1|@genre2, genresTexts=@genre0/text|@genre1/text|@genre2/text)",
                         Text("textName"), Img("caratula"), Img("bgImage"), Stars("stars", 5), O("genre0", Text("text")), O("genre1", Text("text")), O("genre2", Text("text")),
                         Button("subscribeButtonGO", "UIRadioSubscribeHolder.onClickSubscribeRadio"))),
-                O("radioInfo", "UIRadioInfo(starImages=" + StarPaths("stars", 5) + ", genres=@genre0|@genre1|@genre2, genresText=@genre0/text|@genre1/text|@genre2/text)",
+                O("radioInfo", "UIRadioInfo(starImages=" + Each("stars/star", 5) + ", genres=@genre0|@genre1|@genre2, genresText=@genre0/text|@genre1/text|@genre2/text)",
                     Inactive(O("radioInfoWindow", O("songListContent"), Button("buttonExit", "UIRadioInfo.onClickExit"))),
                     Img("radioCaratula"), Text("radioName"), Text("radioNameTitle"), Text("radioDescription"), Text("respawnSongDaysText"), Text("maxSongsText"),
                     O("textRandomObj"), Button("unfollowButton", "UIRadioInfo.onClickUnfollow", Text("unfollowButtonText")), Stars("stars", 5),
                     O("genre0", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")), O("genre1", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")),
                     O("genre2", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")),
-                    Row("songElementPrefab", "UISongListHolder(stars=" + StarPaths("stars", 5) + ")", Img("caratula"), Text("songName"), Text("songRecord"),
+                    Row("songElementPrefab", "UISongListHolder(stars=" + Each("stars/star", 5) + ")", Img("caratula"), Text("songName"), Text("songRecord"),
                         Text("songGenre"), Img("trendingImage"), Text("price"), Img("imageBackground"), O("playImage"), O("ownedGo"), Stars("stars", 5),
-                        O("addButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UISongListHolder.onClickAddButton)", Text("addButtonText"))).With("imageButton", null)
+                        Button("addButton", "UISongListHolder.onClickAddButton", Text("addButtonText"))).With("imageButton", null)
                         .With("trendingSprites", Sprites("trending", 3))),
-                O("viewer", "UIViewerShop(stars=" + StarPaths("stars", 5) + ")", O("viewerHolder", Text("songText"), Img("songCaratula"), Img("trendingImage"),
+                O("viewer", "UIViewerShop(stars=" + Each("stars/star", 5) + ")", O("viewerHolder", Text("songText"), Img("songCaratula"), Img("trendingImage"),
                         Text("songGenre"), Text("songPrice"), O("slider", "UnityEngine.UI.Slider"), Stars("stars", 5),
                         Button("buttonPlay", "UIViewerShop.onClickPlayPause"), Button("buttonNext", "UIViewerShop.onClickNextSong"),
                         Button("buttonPrevious", "UIViewerShop.onClickPreviousSong"), Button("buttonAdd", "UIViewerShop.onClickAddToCart")))
@@ -121,17 +120,17 @@ namespace Host
                 O("animCarritoText", "UnityEngine.Animator")).With("uiRadioPrefab", radioSlot);
         }
 
-        // Work: one box per daily job (UIWork.workboxPrefab, its image one of the jobs' pictures), the accept button queues the job.
+        /// <summary>Work: one box per daily job (UIWork.workboxPrefab, its image one of the jobs' pictures), the accept button queues the job.</summary>
         static Obj WorkScreen() => Screen("UIWork", "UIWork", O("workContainer"), O("GotoText"),
             Inactive(O("workboxPrefab", "UIWorkBox", Text("nombre"), Text("reward"), Text("time"), Text("energy"), Img("img"),
                 Button("buttonAccept", "UIWorkBox.ButtonAcceptJob")).With("works", Sprites("work", 23))),
             Button("buttonClose", "UIWork.ButtonClose"));
 
-        // The time-wait screen shown while the player is out (job, exam): its animator and its sound.
+        /// <summary>The time-wait screen shown while the player is out (job, exam): its animator and its sound.</summary>
         static Obj TimeScreen() => Screen("UITime", "UnityEngine.Animator", "UITime",
-            O("sound", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")));
+            SoundPlayer("sound"));
 
-        // The fridge's screen: a box per food (its eat button), the store button and close.
+        /// <summary>The fridge's screen: a box per food (its eat button), the store button and close.</summary>
         static Obj FoodScreen() => Screen("UIFood", "UIFoodScreen",
             O("trContent"), Button("shopButton", "UIFoodScreen.OnButtonStore"), Button("buttonClose", "UIFoodScreen.OnButtonClose"),
             Inactive(O("origianlBoxItem", "UIFreezerItemBox", Img("itemImg"), Text("title"), Text("num"),
@@ -139,13 +138,13 @@ namespace Host
                 O("hungryGo", O("currentHungrySlider", "UnityEngine.UI.Slider"), O("addHungrySlider", "UnityEngine.UI.Slider")), Text("hungryValue"),
                 O("energyGo", O("currentEnergySlider", "UnityEngine.UI.Slider"), O("addEnergySlider", "UnityEngine.UI.Slider")), Text("energyValue"))));
 
-        // The closet: a section button per piece type (hat .. piercing), the owned pieces' boxes (a click wears the piece), the
-        // dress code and colour totals (four each), their bars, and accept, close and the store.
+        /// <summary>The closet: a section button per piece type (hat .. piercing), the owned pieces' boxes (a click wears the piece), the
+        /// dress code and colour totals (four each), their bars, and accept, close and the store.</summary>
         static Obj ClosetScreen()
         {
             string[] bars = { "WhiteBar", "BlackBar", "GreenBar", "RedBar", "FormalBar", "InformalBar", "DisfrazBar", "SportBar" };
             string[] lists = { "dresscodeTotals", "dresscolorTotals", "dresscodeSums", "dresscolorSums" };
-            Obj o = Screen("UICloset", "UIClosetScreen(" + string.Join(", ", lists.Select(l => l + "=" + string.Join("|", Enumerable.Range(0, 4).Select(i => "@" + l + "/" + l + i)))) + ")",
+            Obj o = Screen("UICloset", "UIClosetScreen(" + string.Join(", ", lists.Select(l => l + "=" + Each(l + "/" + l, 4))) + ")",
                 O("scrollParent", "UnityEngine.UI.ScrollRect", O("trContent")), Text("sectionTitle"),
                 Button("shopButton", "UIClosetScreen.OnButtonStore"), Button("buttonStore", "UIClosetScreen.OnButtonStore"),
                 Button("buttonAccept", "UIClosetScreen.OnButtonAccept"), Button("buttonClose", "UIClosetScreen.OnButtonClose"),
@@ -159,7 +158,7 @@ namespace Host
             return o;
         }
 
-        // Courses: a box per course the youtuber may take (its start button starts it), and close.
+        /// <summary>Courses: a box per course the youtuber may take (its start button starts it), and close.</summary>
         static Obj CoursesScreen() => Screen("UICourse", "UICorusesScreen", O("trContent"), Button("buttonClose", "UICorusesScreen.OnButtonClose"),
             Inactive(O("origianlBoxItem", "UICourseItem", Img("imageIcon"), Text("labelTitle"), Text("labelDuration"), Text("labelPrice"),
                 Button("buttonStartCourse", "UICourseItem.ButtonClick"), Text("buttonLabel"), Text("labelStars"))
@@ -169,11 +168,11 @@ namespace Host
                 .With("colorAttributes", new UnityEngine.Color32[5]).With("colorAttributesFrame", new UnityEngine.Color32[5])))
             .With("spriteAttributes", Sprites("attribute", 5));
 
-        // The next exam's preview (the bookshelf's _info_examen_title): the expected mark and the study this week and month.
+        /// <summary>The next exam's preview (the bookshelf's _info_examen_title): the expected mark and the study this week and month.</summary>
         static Obj ExamPreviewScreen() => Screen("UIInfoExamen", "UIGenericPopupExam", O("slider", "UnityEngine.UI.Slider"),
             Text("labelWeek"), Text("labelMonth"), Button("buttonClose", "UIGenericPopupExam.OnButtonClose"));
 
-        // A finished course: the skills before and after (their texts, bars and animators), the course's stars and icon.
+        /// <summary>A finished course: the skills before and after (their texts, bars and animators), the course's stars and icon.</summary>
         static Obj CourseResultScreen()
         {
             Obj o = Screen("UIResultadoCurso", "UICourseResult", Text("titulo"), Img("imageIcon"), Text("labelStars"),
@@ -183,21 +182,16 @@ namespace Host
             return o.With("stars", Many(3, i => O("star" + i))).With("spriteCourseIcons", Sprites("course", 9));
         }
 
-        // The PC's info (its menu's _info): the case's title, rendering and speed, its health bar, and upgrade (the
-        // technology shop) and repair.
+        /// <summary>The PC's info (its menu's _info): the case's title, rendering and speed, its health bar, and upgrade (the
+        /// technology shop) and repair.</summary>
         static Obj InfoPcScreen() => Screen("UIInfoPc", "UIInfoPC", Text("mainTitle"), Text("mainRendering"), Img("mainImg"), Text("pcspeed"),
             O("damage", "UICustomBar", Img("imgGreen"), Img("imgBlue"), Text("label")),
-            O("shopButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIInfoPC.onButtonUpgrade)"),
-            O("repairButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIInfoPC.OnButtonRepair)", Text("repairText")),
+            Button("shopButton", "UIInfoPC.onButtonUpgrade"),
+            Button("repairButton", "UIInfoPC.OnButtonRepair", Text("repairText")),
             Button("buttonClose", "UIInfoPC.OnButtonClose"));
 
         /// <summary>The spot (dx, dz) away from an object where the player uses it, facing it.</summary>
         static Obj UseSpot(float dx, float dz) => At(O("trStart"), dx, 0f, dz, 0f, UnityEngine.Mathf.Atan2(-dx, -dz) * UnityEngine.Mathf.Rad2Deg);
-
-        /// <summary>An object of daily life at its spot on the floor (x, z), its box collider of that size, the spot the player uses
-        /// it from (trStart) and its outline.</summary>
-        static Obj Furniture(string name, string type, float x, float z, float sx, float sy, float sz, Obj trStart, params object[] parts) =>
-            At(Box(O(name, new object[] { type, "OutlineObject", trStart }.Concat(parts).ToArray()), sx, sy, sz), x, 0f, z).With("player", null);
 
         /// <summary>The house objects of daily life, each at its own spot (in the camera's view, none hiding another from it): the
         /// front door on the left wall (the player leaves to trEndPosition, outside, and comes back from trStartOuter to trStart, facing
@@ -223,21 +217,12 @@ namespace Host
             Prefabs["DecoRoom1/plant"] = O("plant", "TDecoration(type=1)");
         }
 
-        /// <summary>The character's trigger that leads to that state (unless another part's table already leads it somewhere).</summary>
-        static void Transition(string state, string trigger)
-        {
-            const string Character = "Animator/Bip Controller";
-            if (!Controllers[Character].Split(';').Any(t => t.EndsWith("<" + trigger))) Controllers[Character] += ";" + state + "<" + trigger;
-        }
-
         static partial void AddDaily()
         {
             DailyHouseObjects();
-            // The character's states on these chains: freezer_in leads to eating at the fridge, freezer_out back to idle, sit to
-            // sitting at the PC (where the shop opens). The technician who repairs the PC is a visitor (ScenesEvents.cs).
-            Transition("anim_nevera_eat_idle", "freezer_in");
-            Transition("idle", "freezer_out");
-            Transition("sit_idle", "sit");
+            // The character's states on these chains: freezer_in leads to eating at the fridge, freezer_out back to idle (sitting at
+            // the PC, where the shop opens, is the video part's). The technician who repairs the PC is a visitor (ScenesEvents.cs).
+            CharacterStates += ";anim_nevera_eat_idle<freezer_in;idle<freezer_out";
             Prefabs["New_GUI/UICloset/UICloset"] = ClosetScreen();
             Prefabs["New_GUI/UICourse/UICourse"] = CoursesScreen();
             Prefabs["New_GUI/UIInfoExamen/UIInfoExamen"] = ExamPreviewScreen();

@@ -17,7 +17,7 @@ namespace Host
 
         static partial void AddEvents()
         {
-            Controllers["Animator/Bip Controller"] += ";" + VisitorStates;
+            CharacterStates += ";" + VisitorStates;
             // A drink in the hand (party guests), the sign over a seller or the photocall.
             FactoryItemNames.AddRange(new[] { "vasotubo", "player_alert_sign" });
             // The disco (Discoteca): friends dance beside the player, guests stand at the other spawns and one of them may sell
@@ -42,7 +42,7 @@ namespace Host
             // retro console sellers (the console on sale shows on the consoles loader's shelf), the professional's spot; the
             // console logo's material.
             for (int n = 1; n <= 3; n++)
-                Table["convenciones" + n] = Venue(O("Fair", "Presentacio", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"))
+                Table["convenciones" + n] = Venue(O("Fair", "Presentacio", "PlayerSoundManager", AudioSourcePrefab())
                         .With("matConsoleLogo", new UnityEngine.Material((UnityEngine.Shader)null) { name = "consoleLogo" })
                         .With("positionsIdle", new[] { Spot(-3f, 3f, "idle0"), Spot(-2f, 3f, "idle1") })
                         .With("friendPositions", new[] { Spot(-1f, -1f, "friend0") })
@@ -57,7 +57,7 @@ namespace Host
             // The presentation (Actes): the presenter's stand, the extras' seats, the items shown (a console from the consoles
             // loader); the audience stands (no seat list).
             Table["sala_actes"] = Venue(O("Actes", "Actes(trItem=@trItem, trItemDos=@trItemDos, trItemDosGame=@trItemDosGame, trEntrance=@trEntrance, trSpeech=@trSpeech)",
-                    "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"), Spot(0f, 3f, "trItem"), Spot(1f, 3f, "trItemDos"), Spot(1f, 3f, "trItemDosGame"), Spot(0f, -4f, "trEntrance"),
+                    "PlayerSoundManager", AudioSourcePrefab(), Spot(0f, 3f, "trItem"), Spot(1f, 3f, "trItemDos"), Spot(1f, 3f, "trItemDosGame"), Spot(0f, -4f, "trEntrance"),
                     At(O("trSpeech", "TActionObject"), 0f, 0f, 3.5f))
                     .With("trActesExtras", Many(6, i => At(O("extra" + i, "TActionObject"), -2.5f + i, 0f, -1.5f)))
                     .With("lights", new Obj[0]), O("ObjectsLoaderConsoles", "ObjectsLoaderConsoles"));
@@ -69,21 +69,18 @@ namespace Host
 
             // The award ceremony (PrizeGiveAway): the player's stand-in customised as the player, the presenter, the three
             // trophies (100k, 1M, 10M subscribers).
-            Table["entrega premio"] = Venue(O("Awards", "PrizeGiveAway(player=@player, animChicaMona=@presenter)", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"),
-                    O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))),
+            Table["entrega premio"] = Venue(O("Awards", "PrizeGiveAway(player=@player, animChicaMona=@presenter)", "PlayerSoundManager", AudioSourcePrefab(),
+                    Dressed("player"),
                     O("presenter", "UnityEngine.Animator"))
                 .With("prizes", Many(3, i => O("prize" + i))));
 
             // The wedding (Wedding: a cinematic): the couple and the guests are copies of the character template, the guests
             // seated; the camera's animator plays it; the couple's controllers.
             Table["Cinematica Boda"] = Venue(O("Wedding", "Wedding(animatorCamera=@weddingCamera)", O("weddingCamera", "UnityEngine.Animator"))
-                .With("originalPlayer", O("originalPlayer", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))
+                .With("originalPlayer", Dressed("originalPlayer"))
                 .With("trSitPositions", Many(16, i => Spot(-3.5f + (i % 8), 1f + (i / 8), "sit" + i)))
-                .With("activeRuntimeController", Controller("wedding_active"))
-                .With("passiveRuntimeController", Controller("wedding_passive")));
-
-            // The console a fair's player plays (PlayerPlayConventionState grabs its pad).
-            Prefabs["Gaming/GamingPlatforms/ConsoleB3G5"] = O("ConsoleB3G5", "ConsolePlay", O("mando"));
+                .With("activeRuntimeController", SceneBuilder.Controller("wedding_active"))
+                .With("passiveRuntimeController", SceneBuilder.Controller("wedding_passive")));
 
             Prefabs["New_GUI/UICompleteEvent/UICompleteEvent"] = CompleteEventScreen();
 
@@ -110,10 +107,6 @@ namespace Host
             return o;
         }
 
-        /// <summary>An animator controller with that one state.</summary>
-        static UnityEngine.RuntimeAnimatorController Controller(string state) => new UnityEngine.RuntimeAnimatorController
-            { name = state, animationClips = new[] { new UnityEngine.AnimationClip { name = state } } };
-
         /// <summary>A cinema seat at (x, z), facing the screen.</summary>
         static Obj Seat(string name, float x, float z) => At(Box(O(name, "TMovieSeat", "OutlineObject"), 0.5f, 1f, 0.5f), x, 0f, z).With("goCameraWhenUsed", null).With("associatedPlayer", null).With("player", null);
 
@@ -122,30 +115,24 @@ namespace Host
         {
             Spawn("SpawnGuest0", -3f, -1f, "aiPlayer=PhotoCall, onlyPose=true"), Spawn("SpawnGuest1", 3f, -1f, "aiPlayer=PhotoCall, drink=true"),
             Spawn("SpawnGuest2", 0f, 2.5f, "aiPlayer=PhotoCall"),
-            At(Box(O("Photocall", "TPoseFor(theCollider=@, animatorCameraFlash=@flashes)", "OutlineObject",
-                At(O("trStart"), 0f, 0f, -1f), Inactive(O("goFXCameraFlash")), O("flashes", "UnityEngine.Animator(runtimeAnimatorController=slow;med;high)")), 2f, 2f, 0.5f), -1.5f, 0f, 0.5f)
-                .With("associatedSecurity", null).With("goCameraWhenUsed", null).With("sound", null).With("player", null),
-            At(Box(O("Exit", "TEventExiter", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), 1.5f, 0f, 0.5f).With("goCameraWhenUsed", null).With("player", null),
+            Furniture("Photocall", "TPoseFor(theCollider=@, animatorCameraFlash=@flashes)", -1.5f, 0.5f, 2f, 2f, 0.5f, At(O("trStart"), 0f, 0f, -1f),
+                Inactive(O("goFXCameraFlash")), O("flashes", "UnityEngine.Animator(runtimeAnimatorController=slow;med;high)"))
+                .With("associatedSecurity", null).With("goCameraWhenUsed", null).With("sound", null),
+            Furniture("Exit", "TEventExiter", 1.5f, 0.5f, 1.5f, 2f, 0.5f, At(O("trStart"), 0f, 0f, -1f)).With("goCameraWhenUsed", null),
         };
 
         /// <summary>The event's completion screen (UICompleteEventScreen, shown by Place.cEnd before the player goes home; the next
         /// scene's loading hides it): the event's name, the comments (copies of the comment template, one at a time, with arrows)
         /// and three boxes for the new friends (arrows when there are more).</summary>
         static Obj CompleteEventScreen() => Screen("UICompleteEvent", "UICompleteEventScreen(numberComment=@BoxComments/numberComment)",
-            Txt("labelNameEvent"), O("imageIcon", "UnityEngine.UI.Image"),
-            O("BoxComments", O("trContent"), Txt("numberComment"),
+            Text("labelNameEvent"), Img("imageIcon"),
+            O("BoxComments", O("trContent"), Text("numberComment"),
                 Inactive(O("prefabComment", "UICompleteEventComment(comment=@comment, photo=@photo, user=@user)", "UnityEngine.Animator",
-                    "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventComment.ButtonClick)", Txt("comment"), O("photo", "UnityEngine.UI.Image"), Txt("user"))),
-                Btn("commentsArrowLeft", "UICompleteEventScreen.OnButtonPrevComment"), Btn("commentsArrowRight", "UICompleteEventScreen.OnButtonNextComment")),
-            Btn("friendArrowLeft", "UICompleteEventScreen.ButtonFriendPrev"), Btn("friendArrowRgiht", "UICompleteEventScreen.ButtonFriendNext"))
+                    "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventComment.ButtonClick)", Text("comment"), Img("photo"), Text("user"))),
+                Button("commentsArrowLeft", "UICompleteEventScreen.OnButtonPrevComment"), Button("commentsArrowRight", "UICompleteEventScreen.OnButtonNextComment")),
+            Button("friendArrowLeft", "UICompleteEventScreen.ButtonFriendPrev"), Button("friendArrowRgiht", "UICompleteEventScreen.ButtonFriendNext"))
             .With("friendBoxes", Many(3, i => O("friendBox" + i, "UICompleteEventFriendBox(imageAvatar=@imageAvatar, labelName=@labelName, labelLevel=@labelLevel)",
-                "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventFriendBox.ButtonClick)", O("imageAvatar", "UnityEngine.UI.Image"), Txt("labelName"), Txt("labelLevel"))));
-
-        /// <summary>The props pool (ItemsAssigner, GetFactoryItem by name) on the persistent interface root: Game's loading finds
-        /// it first and fills it again in each scene, and what a scene's objects ask for at their start (the photocall's sign) is
-        /// still there from the scene before (a new copy of a prop whose copies went with that scene). The props the parts name
-        /// (HouseProps).</summary>
-        static Obj Props() => O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)HouseProps);
+                "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventFriendBox.ButtonClick)", Img("imageAvatar"), Text("labelName"), Text("labelLevel"))));
 
         /// <summary>A spot on a venue's floor (x, z).</summary>
         static Obj Spot(float x, float z, string name = "spot") => At(O(name), x, 0f, z);
@@ -162,43 +149,32 @@ namespace Host
         /// root, whose copy starts it, the cameras, the player's spawn, the portrait makers), its floor
         /// (a tap walks there), its Place, which sets the event up, and the objects the place and its characters use.
         /// </summary>
-        static Obj[] Venue(Obj place, params Obj[] objects) => new[]
+        static Obj[] Venue(Obj place, params Obj[] objects) => GameScene(new[]
         {
-            O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
-            O("GamepadGUIController", "GamepadGUIController"),
-            Common(),
-            O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
-                O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
-                    O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
+            PortraitRenderer(),
             O("GenerateYoutubers", "GenerateYoutubers"),
-            O("CameraControllers", "CameraControllers", At(Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove", "MousePick", "MousePickerOutline")
-                .With("mask", (UnityEngine.LayerMask)(-1)), "MainCamera"), 0f, 4.24f, -4.24f, 45f).With("target", null))
-                .With("ActiveCamera", null).With("PreviousCamera", null),
+            TapCamera(),
             O("GameCursorController", "GameCursorController"),
             O("FXPool", "FXPool"),
             At(Box(O("Floor", "TFloor"), 10f, 0.1f, 10f), 0f, -0.1f, 0f),
             Spawn("PlayerSpawn", 0f, -2f, "isMainPlayer=true"),
             place,
-        }.Concat(objects).ToArray();
-
-        static Obj Txt(string name) => O(name, "UnityEngine.UI.Text");
-        static Obj Btn(string name, string handler, params object[] parts) =>
-            O(name, new object[] { "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=" + handler + ")" }.Concat(parts).ToArray());
+        }.Concat(objects).ToArray());
 
         /// <summary>The two-button popup (UIGenericPopupBi, shown for HOMO, BI and MARKET popups: a visitor's or friend's
         /// message with its photo): OK and Cancel answer its callback.</summary>
         static Obj PopupBi() => Inactive(O("popBi", "UIGenericPopupBi(" +
                 "labelButtonOk=@buttonOk/labelButtonOk, labelButtonCancel=@buttonCancel/labelButtonCancel)",
-            O("image", "UnityEngine.UI.Image"), Txt("textTitle"), Txt("textDes"),
-            Btn("buttonOk", "UIGenericPopupBi.OnButtonOk", Txt("labelButtonOk")),
-            Btn("buttonCancel", "UIGenericPopupBi.OnButtonCancel", Txt("labelButtonCancel"))));
+            Img("image"), Text("textTitle"), Text("textDes"),
+            Button("buttonOk", "UIGenericPopupBi.OnButtonOk", Text("labelButtonOk")),
+            Button("buttonCancel", "UIGenericPopupBi.OnButtonCancel", Text("labelButtonCancel"))));
 
         /// <summary>The rival's (old me's) popup: a portrait render, the title in its box (hidden when there is no title),
         /// the message and the close button.</summary>
         static Obj PopupRival() => Inactive(O("popRival", "UIGenericPopupRival(textTitle=@content/titleBox/textTitle, textDes=@content/textDes, imagePerson=@content/imagePerson, animator=@)",
             "UnityEngine.Animator",
-            O("content", O("imagePerson", "UnityEngine.UI.RawImage"), O("titleBox", Txt("textTitle")), Txt("textDes"),
-                Btn("buttonClose", "UIGenericPopupRival.OnButtonClose"))));
+            O("content", O("imagePerson", "UnityEngine.UI.RawImage"), O("titleBox", Text("textTitle")), Text("textDes"),
+                Button("buttonClose", "UIGenericPopupRival.OnButtonClose"))));
 
         /// <summary>The mini-story popup: the question panel (title, question, picture, two answers) and the answer panel
         /// (response text, one box per changed value: icon, up/down arrow, change and its name; the exit button). Its animator's
@@ -210,17 +186,17 @@ namespace Host
                 "UIGenericPopupMiniHistoria(popupTitle=@panelQuestion/popupTitle, pregunta=@panelQuestion/pregunta, textOK=@panelQuestion/buttonOK/textOK, " +
                     "textNO=@panelQuestion/buttonNO/textNO, sprite=@panelQuestion/sprite, sprite2=@panelAnswer/sprite2, respuesta=@panelAnswer/respuesta, animator=@)",
                 "UnityEngine.Animator(runtimeAnimatorController=in;out>OnAnimationOutEnded)",
-                O("panelQuestion", Txt("popupTitle"), Txt("pregunta"), O("sprite", "UnityEngine.UI.Image"),
-                    Btn("buttonOK", "UIGenericPopupMiniHistoria.OnButtonOk", Txt("textOK")),
-                    Btn("buttonNO", "UIGenericPopupMiniHistoria.OnButtonCancel", Txt("textNO"))),
-                Inactive(O("panelAnswer", O("sprite2", "UnityEngine.UI.Image"), Txt("respuesta"),
-                    Btn("buttonExit", "UIGenericPopupMiniHistoria.OnButtonExit"))))
+                O("panelQuestion", Text("popupTitle"), Text("pregunta"), Img("sprite"),
+                    Button("buttonOK", "UIGenericPopupMiniHistoria.OnButtonOk", Text("textOK")),
+                    Button("buttonNO", "UIGenericPopupMiniHistoria.OnButtonCancel", Text("textNO"))),
+                Inactive(O("panelAnswer", Img("sprite2"), Text("respuesta"),
+                    Button("buttonExit", "UIGenericPopupMiniHistoria.OnButtonExit"))))
                 .With("cajas", Many(boxes, i => Inactive(O("caja" + i))))
-                .With("iconos", Many(boxes, i => O("icono" + i, "UnityEngine.UI.Image")))
+                .With("iconos", Many(boxes, i => Img("icono" + i)))
                 .With("flechasGood", Many(boxes, i => Inactive(O("flechaGood" + i))))
                 .With("flechasBad", Many(boxes, i => Inactive(O("flechaBad" + i))))
-                .With("cambios", Many(boxes, i => Txt("cambio" + i)))
-                .With("hovers", Many(boxes, i => Txt("hover" + i))));
+                .With("cambios", Many(boxes, i => Text("cambio" + i)))
+                .With("hovers", Many(boxes, i => Text("hover" + i))));
         }
     }
 }

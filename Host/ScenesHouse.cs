@@ -1,5 +1,6 @@
 // The house scenes (habitacio_marc_house0..5): one set of objects for all six, as the code only differs by
-// the house index. What each object is for: /work/shared/inventory/scenes.md ("habitacio_marc_house0").
+// the house index. What each object is for: /work/shared/inventory/scenes.md ("habitacio_marc_house0"). Also the
+// pieces every game scene shares: the character, its states and props, the scene's first roots, the tapping camera.
 using System.Linq;
 
 namespace Host
@@ -11,10 +12,15 @@ namespace Host
         static Obj Player() => O("Player", "PlayerStateManager", "PlayerCustomizer(smc=@root_smr)", "CharacterMoveTo", "UnityEngine.AI.NavMeshAgent",
             O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator",
                 O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"), SpineBone())),
-            O("soundManager", "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource")),
+            SoundPlayer("soundManager"),
             O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))).With("sprites", BubbleSprites()),
             Inactive(Webcam("cameraWebVlog")), Inactive(Webcam("cameraWebInterview")))   // the cameras that film a vlog and an interview
             .With("_root_animator_player", null).With("targetPlayer", null).With("currentObject", null).With("currentAI", null);
+
+        /// <summary>A sound player (PlayerSoundManager, which clones the audio source prefab below it when it wakes); on an object of
+        /// its own, or its parts beside the other components of the object that plays.</summary>
+        static Obj SoundPlayer(string name) => O(name, "PlayerSoundManager", AudioSourcePrefab());
+        static Obj AudioSourcePrefab() => O("audioSourcePrefab", "UnityEngine.AudioSource");
 
         /// <summary>The object placed at (x, y, z) in its parent, turned by the Euler angles (pitch, yaw).</summary>
         static Obj At(Obj o, float x, float y, float z, float pitch = 0f, float yaw = 0f) =>
@@ -23,25 +29,35 @@ namespace Host
         /// <summary>A box collider of that size whose base sits on the object's origin.</summary>
         static Obj Box(Obj o, float x, float y, float z) { o.Components.Add("UnityEngine.BoxCollider"); return o.With("center", new UnityEngine.Vector3(0f, y / 2f, 0f)).With("size", new UnityEngine.Vector3(x, y, z)); }
 
-        /// <summary>Animator controllers loaded from Resources (path -> states; see SceneBuilder.Controller). The character's
-        /// (PlayerCustomizer.animator_controller_to_use): the triggers its states set lead to the states tagged as they wait for.</summary>
-        public static readonly System.Collections.Generic.Dictionary<string, string> Controllers = new System.Collections.Generic.Dictionary<string, string>
-        {
-            ["Animator/Bip Controller"] = "idle<idle;walk<walk",
-        };
+        /// <summary>An object the player uses, at its spot on the floor (x, z): its box collider of that size, the spot the player
+        /// uses it from (trStart) and its outline.</summary>
+        static Obj Furniture(string name, string type, float x, float z, float sx, float sy, float sz, Obj trStart, params object[] parts) =>
+            At(Box(O(name, new object[] { type, "OutlineObject", trStart }.Concat(parts).ToArray()), sx, sy, sz), x, 0f, z).With("player", null);
 
-        /// <summary>The props that the characters' states take from ItemsAssigner's pool (a blank object each), by the names the parts add.</summary>
+        /// <summary>The character's animator controller (PlayerCustomizer.animator_controller_to_use, Resources' "Animator/Bip
+        /// Controller"), in SceneBuilder.Controller's form: the triggers its states set lead to the states tagged as they wait for.
+        /// The parts add their states.</summary>
+        static string CharacterStates = "idle<idle;walk<walk";
+
+        /// <summary>The props that the characters' states take from the props pool (a blank object each), by the names the parts add.</summary>
         static readonly System.Collections.Generic.List<string> FactoryItemNames = new System.Collections.Generic.List<string>();
-        static object HouseProps() => FactoryItemNames.Select(n => new ItemsAssigner.FactoryItem
-            { name = n, go = (UnityEngine.GameObject)UnityEngine.Resources.Placeholder(n, typeof(UnityEngine.GameObject)), quantity = 1 }).ToList();
+
+        /// <summary>The props pool (ItemsAssigner, GetFactoryItem by name) on the persistent interface root, the one Game's loading
+        /// finds in every scene: it fills it again there, and what a scene's objects ask for at their start (the photocall's sign)
+        /// is still there from the scene before (a new copy of a prop whose copies went with that scene).</summary>
+        static Obj Props() => O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)(() => FactoryItemNames.Select(n =>
+            new ItemsAssigner.FactoryItem { name = n, go = (UnityEngine.GameObject)UnityEngine.Resources.Placeholder(n, typeof(UnityEngine.GameObject)), quantity = 1 }).ToList()));
 
         /// <summary>n objects made by make(i) (array fields of the scene).</summary>
         static Obj[] Many(int n, System.Func<int, Obj> make) => Enumerable.Range(0, n).Select(make).ToArray();
 
         /// <summary>The video cover renderer (VideoCaratulaGenerator.Instance loads it from Resources): a camera, and the
         /// background quad whose (blank) material gets the cover's background texture.</summary>
-        static Obj VideoCoverGenerator() => O("VideoCaratulaGenerator", "UnityEngine.Camera", "VideoCaratulaGenerator",
-            O("bgRenderer", "UnityEngine.MeshRenderer").With("m_Shared", new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "blank" } }));
+        static Obj VideoCoverGenerator() => O("VideoCaratulaGenerator", "UnityEngine.Camera", "VideoCaratulaGenerator", Mesh("bgRenderer"));
+
+        /// <summary>A mesh renderer with its (blank) material, which the code reads or copies.</summary>
+        static Obj Mesh(string name, params object[] parts) => O(name, new object[] { "UnityEngine.MeshRenderer" }.Concat(parts).ToArray())
+            .With("m_Shared", new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "blank" } });
 
         /// <summary>The radial menu spawner (UISpawner.CreateMenu places a clone of its circular panel on its canvas). The panel's
         /// item button (cloned into a pool of 20) forwards its click with the item id; the centre one cancels (-1); its centre
@@ -49,29 +65,36 @@ namespace Host
         static Obj Spawner() => O("UISpawner", "UnityEngine.RectTransform", "UnityEngine.Canvas", "UISpawner",
             O("originalCircularPanel", "UnityEngine.RectTransform", "UICircularMenu",
                 O("originalButton", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UICircularMenuButton",
-                    "UnityEngine.UI.Button(onClick=UICircularMenuButton.OnButtonClicked)", O("title", "UnityEngine.UI.Text")),
+                    "UnityEngine.UI.Button(onClick=UICircularMenuButton.OnButtonClicked)", Text("title")),
                 O("originalButtonCentre", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICircularMenu.ItemClicked:-1)"),
-                O("imageCenter", "UnityEngine.UI.Image"))
+                Img("imageCenter"))
                 .With("spriteIcons", Enumerable.Range(0, 22).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder("icon" + i, typeof(UnityEngine.Sprite))).ToArray()));
 
-        /// <summary>A house: the persistent interface root (CommonClon with Game and the HUD), the house objects, then those the parts add.</summary>
-        static Obj[] House() => new[]
+        /// <summary>A game scene (a house, a venue, a concert hall, a restaurant): the listener, the gamepad's interface and the persistent
+        /// interface root (CommonClon with Game and the HUD; a copy of it stands in each), then the scene's objects.</summary>
+        static Obj[] GameScene(Obj[] objects) => new[] { O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
+            O("GamepadGUIController", "GamepadGUIController"), Common() }.Concat(objects).ToArray();
+
+        /// <summary>A character the code dresses (PlayerCustomizer on a skeleton).</summary>
+        static Obj Dressed(string name) => O(name, "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root")));
+
+        /// <summary>Portrait renders: the template instance (a camera and a character to dress), cloned per portrait.</summary>
+        static Obj PortraitRenderer() => O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
+            O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"), Dressed("player")));
+
+        /// <summary>The main camera: it orbits the room's centre (CameraMove takes its pitch and yaw from its rotation, 6 m away) and
+        /// picks what a tap hits (MousePick, MousePickerOutline beside CameraMove).</summary>
+        static Obj TapCamera() => O("CameraControllers", "CameraControllers", At(Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove", "MousePick", "MousePickerOutline")
+            .With("mask", (UnityEngine.LayerMask)(-1)), "MainCamera"), 0f, 4.24f, -4.24f, 45f).With("target", null)).With("ActiveCamera", null).With("PreviousCamera", null);
+
+        /// <summary>A house: the house objects, then those the parts add.</summary>
+        static Obj[] House() => GameScene(new[]
         {
-            O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
-            O("GamepadGUIController", "GamepadGUIController"),
-            Common(),
-            O("ItemsAssigner", "ItemsAssigner").With("factoryItems", (System.Func<object>)HouseProps),
             O("PlayerSpawn", "PlayerSpawn(isMainPlayer=true)"),
-            // Portrait renders: the template instance (a camera and a customisable character), cloned per portrait.
-            O("RealtimeCharacterGenerator", "RealtimeCharacterGenerator",
-                O("prefabInstance", "RealtimeCharacterInstance", O("Camera", "UnityEngine.Camera"),
-                    O("player", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))))),
+            PortraitRenderer(),
             O("Door", "UnityEngine.Animator", "Door"),
             PortraitGenerator(),   // ScenesSocial.cs
-            // The main camera orbits the room's centre (CameraMove takes its pitch and yaw from its rotation, 6 m away) and
-            // picks what a tap hits (MousePick, MousePickerOutline beside CameraMove). No other camera is active at start.
-            O("CameraControllers", "CameraControllers", At(Tagged(O("mainCamera", "UnityEngine.Camera", "CameraMove", "MousePick", "MousePickerOutline").With("mask", (UnityEngine.LayerMask)(-1)),
-                "MainCamera"), 0f, 4.24f, -4.24f, 45f).With("target", null)).With("ActiveCamera", null).With("PreviousCamera", null),
+            TapCamera(),   // no other camera is active at start
             O("GameCursorController", "GameCursorController"),
             O("FXPool", "FXPool"),
             // The room's floor (a tap on it walks there), 8 m square around the origin, its top at y = 0.
@@ -85,7 +108,7 @@ namespace Host
             At(Box(O("PC", "ObjectsLoaderComputer", "TComputer(platform=PC, cameraWebcamRT=@cameraWebRT, canBreak=true)", "OutlineObject", At(O("trStart"), 0f, 0f, -1f),
                 Webcam("cameraWebRT")), 1f, 1f, 1f), 2f, 0f, 2f)
                 .With("player", null),
-        }.Concat(HouseObjects).ToArray();
+        }.Concat(HouseObjects).ToArray());
 
         /// <summary>A channel's room prefab (ObjectsLoaderChannel loads it per house): the channel's objects loader and its shelf
         /// (ObjectsLoader.InitScene finds the GameShelf in it), and the channel's objects.</summary>
@@ -107,7 +130,7 @@ namespace Host
             }
             // The gaming room's games collection stands at its own spot (the tutorial's video step leads the player to it).
             ChannelRoom("Gaming/CONSOLES_POSITIONER_HOUSE_", "ObjectsLoaderConsoles", "GameShelfGaming",
-                At(Box(O("GamesCollection", "TCollectionGames", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), -2f, 0f, 2.5f).With("player", null));
+                Furniture("GamesCollection", "TCollectionGames", -2f, 2.5f, 1.5f, 2f, 0.5f, At(O("trStart"), 0f, 0f, -1f)));
             ChannelRoom("Musica/MusicStudioRoom_", "ObjectsLoaderMusic", "GameShelfMusic");
             ChannelRoom("Cocina/Cocina_setsRooms/COOKING_SET_HOUSE", "ObjectsLoaderCocina", "GameShelfCocina");
         }

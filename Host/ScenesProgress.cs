@@ -10,7 +10,7 @@ namespace Host
         {
             // A mission's banner waits for the character's celebration (UISpawner: the "targetdone" trigger leads to the state it
             // waits for), which then returns to idle.
-            Controllers["Animator/Bip Controller"] += ";anim_stand_target_done<targetdone;anim_stand_target_done=>idle";
+            CharacterStates += ";anim_stand_target_done<targetdone;anim_stand_target_done=>idle";
             Prefabs["New_GUI/UIMissions/UIMissions"] = MissionsScreen();
             Prefabs["New_GUI/UIProfile/UITalents"] = TalentsScreen();
             Prefabs["New_GUI/UIProfile/UIMyInfo"] = ProfileScreen();
@@ -19,7 +19,7 @@ namespace Host
 
             // The arcade machine at its own spot, facing the room's right (the player plays in front of it, clear of the camera's view of
             // it), the minigames' holder (its container and camera, away from the room), the pad the player holds
-            // (ObjectsLoaderConsoles.CreateConsole) and the two arcade games.
+            // (ObjectsLoaderConsoles.CreateConsole; a fair's player plays with it too, PlayerPlayConventionState) and the two arcade games.
             HouseObjects.Add(At(Box(O("Arcade", "TRecreativa", "OutlineObject", At(O("trStart"), 0f, 0f, -0.8f)), 0.8f, 1.6f, 0.6f), -1.6f, 0f, -1.4f, 0f, -90f)
                 .With("player", null));
             HouseObjects.Add(At(O("MiniGameController", "MiniGameController(camerasUsed=@minigameCamera)", O("container"),
@@ -72,7 +72,7 @@ namespace Host
         /// The level-up popup (UIController.popLevelup): the level, its eight reward rows (UILevelUpItem: icon, shop badge, texts, the
         /// count in its box), the icons by reward type and the shops' badges, and close.
         /// </summary>
-        static Obj LevelupPopup() => Inactive(O("popLevelup", "UIGenericPopupLevelup(animator=@, list=" + string.Join("|", Enumerable.Range(0, 8).Select(i => "@content/item" + i)) + ")", "UnityEngine.Animator",
+        static Obj LevelupPopup() => Inactive(O("popLevelup", "UIGenericPopupLevelup(animator=@, list=" + Each("content/item", 8) + ")", "UnityEngine.Animator",
                 O("content", Many(8, i => O("item" + i, "UILevelUpItem", Img("image"), Img("imageTienda"), Text("textup"), O("num", Text("textNum")), Text("textExtra")))
                     .Cast<object>().ToArray()),
                 Text("level"), Button("buttonClose", "UIGenericPopupLevelup.ButtonClose"))
@@ -82,9 +82,6 @@ namespace Host
         /// <summary>A skill bar (UICustomBar): its fill, its amount shown, and the three utensils that train it (cooking).</summary>
         static Obj SkillBar(string name) => O(name, "UICustomBar", Img("imgBlue"), Img("imgGreen"), Img("imgDanger"), Text("label"))
             .With("skillAffect", Many(3, i => Img("affect" + i))).With("skillAffectIcon", Many(3, i => Img("affectIcon" + i)));
-
-        /// <summary>"@path/name0|@path/name1|..." (n objects below, an array field's value).</summary>
-        static string ProgressPaths(string path, string name, int n) => string.Join("|", Enumerable.Range(0, n).Select(i => "@" + path + name + i));
 
         /// <summary>The channel's own skills panel of the profile's second tab (UIMyInfoScreenSpecific: the instruments' skills, or the
         /// cooking ones): its box with a bar, amount, icon, name and hovers a skill (eight, one an instrument family), and the favourite
@@ -96,9 +93,9 @@ namespace Host
             for (int i = 0; i < 8; i++)
                 box.Children.AddRange(new[] { SkillBar("skill" + i), Text("skillAmount" + i), Img("skillIcon" + i), Text("skillName" + i),
                     O("hover" + i, "ChangeHovers").With("hovertext", Many(3, j => Text("hoverText" + j))) });
-            return O(name, "UIMyInfoScreenSpecific(skills=" + ProgressPaths(Box, "skill", 8) + ", skillAmount=" + ProgressPaths(Box, "skillAmount", 8)
-                    + ", skillIcons=" + ProgressPaths(Box, "skillIcon", 8) + ", skillName=" + ProgressPaths(Box, "skillName", 8)
-                    + ", hoversText=" + ProgressPaths(Box, "hover", 8) + ")",
+            return O(name, "UIMyInfoScreenSpecific(skills=" + Each(Box + "skill", 8) + ", skillAmount=" + Each(Box + "skillAmount", 8)
+                    + ", skillIcons=" + Each(Box + "skillIcon", 8) + ", skillName=" + Each(Box + "skillName", 8)
+                    + ", hoversText=" + Each(Box + "hover", 8) + ")",
                 Inactive(box), Inactive(O("boxDestacado", Img("imageDestacado"), Text("textDestacado"))));
         }
 
@@ -108,7 +105,7 @@ namespace Host
         /// personality, the channel, the five skills, the month's income (the player) or the contract (another), the inventory (the
         /// PC's and the house's info) and close.
         /// </summary>
-        static Obj ProfileScreen() => Screen("UIMyInfo", "UIMyInfoScreen(tabs=@tabs/tabProfile|@tabs/tabChannel, animPanelTabs=@, skills=" + ProgressPaths("boxProfile/skills/", "skill", 5) + ")", "UnityEngine.Animator",
+        static Obj ProfileScreen() => Screen("UIMyInfo", "UIMyInfoScreen(tabs=@tabs/tabProfile|@tabs/tabChannel, animPanelTabs=@, skills=" + Each("boxProfile/skills/skill", 5) + ")", "UnityEngine.Animator",
                 O("tabs", Button("tabProfile", "UIMyInfoScreen.SelectScreen:0"), Button("tabChannel", "UIMyInfoScreen.SelectScreen:1")),
                 O("topMenu", O("menuMyTeam", "UIMyInfoMenuYoutuber", O("trContent"),
                     Inactive(O("originalItem", "UIMyInfoMenuYoutuberItem", "UnityEngine.UI.Image", "UnityEngine.UI.Button", Img("imageAvatar"), Text("labelName"),
@@ -128,9 +125,6 @@ namespace Host
                 Inactive(Text("fireLegend")), Button("buttonClose", "UIMyInfoScreen.OnButtonClose"))
             .With("personalidadIcons", Sprites("perk", System.Enum.GetValues(typeof(YoutuberDAO.Perks)).Length))
             .With("channelIcons", Sprites("channel", (int)ChannelDAO.ChannelType.Music + 1)).With("youtuberToHire", null);
-
-        /// <summary>A minigame's sounds (PlayerSoundManager and the audio source it clones).</summary>
-        static Obj MiniGameSound(string name) => O(name, "PlayerSoundManager", O("audioSourcePrefab", "UnityEngine.AudioSource"));
 
         /// <summary>A minigame's 2D piece: a box collider of that size (a trigger, or solid), on a 2D body when it moves.</summary>
         static Obj Piece(Obj o, float x, float y, bool trigger = true, bool body = true)
@@ -156,10 +150,10 @@ namespace Host
             Obj Wall(string name, float x, float y, float w, float h) => At(Piece(O(name, "MiniGameInvadersWalls"), w, h, true, false), x, y, 0f);
             Obj o = O("MiniGameSpaceInvaders", "MiniGameInvaders(player=@player, goLifes=@life0|@life1|@life2)",
                 Inactive(At(Piece(O("player", "MiniGameInvadersPlayer(srcSimpleFire=@srcSimpleFire, srcDoubleFire=@srcLeft|@srcRight)",
-                    At(O("srcSimpleFire"), 0f, 0.3f, 0f), At(O("srcLeft"), -0.2f, 0.3f, 0f), At(O("srcRight"), 0.2f, 0.3f, 0f), MiniGameSound("sound")), 0.6f, 0.4f)
+                    At(O("srcSimpleFire"), 0f, 0.3f, 0f), At(O("srcLeft"), -0.2f, 0.3f, 0f), At(O("srcRight"), 0.2f, 0.3f, 0f), SoundPlayer("sound")), 0.6f, 0.4f)
                     .With("prefabFire", Tagged(Shot("playerShot"), "playerFire")), 0f, -3f, 0f)),
                 Wall("WallTop", 0f, 5f, 10f, 1f), Wall("WallBottom", 0f, -5f, 10f, 1f), Wall("WallLeft", -4.5f, 0f, 1f, 10f), Wall("WallRight", 4.5f, 0f, 1f, 10f),
-                Text("countdown"), Inactive(O("pu1")), Inactive(O("pu2")), MiniGameSound("sound"));
+                Text("countdown"), Inactive(O("pu1")), Inactive(O("pu2")), SoundPlayer("sound"));
             o.Children.AddRange(MiniGameHud());
             for (int i = 0; i < 4; i++) Prefabs[Invaders + "Enemy" + (i + 1)] = Enemy(i);
             for (int i = 0; i < 2; i++) Prefabs[Invaders + "Powerup" + (i + 1)] = Tagged(Piece(O("Powerup" + (i + 1)), 0.3f, 0.3f), "powerUp");
@@ -180,11 +174,11 @@ namespace Host
         {
             Obj o = O("MiniGameLunar", "MiniGameLunar(module=@module, maps=@map0, goLifes=@life0|@life1|@life2, animTextLandingOrDestruction=@landingOrDestruction)",
                 Inactive(At(Piece(O("module", "MiniGameLunarModule(fxFlames=@flame0|@flame1)", "UnityEngine.SpriteRenderer",
-                    O("flame0", "UnityEngine.ParticleSystem"), O("flame1", "UnityEngine.ParticleSystem"), O("goFXExplosion"), MiniGameSound("sound")), 0.5f, 0.5f, false), 0f, 1f, 0f)
+                    O("flame0", "UnityEngine.ParticleSystem"), O("flame1", "UnityEngine.ParticleSystem"), O("goFXExplosion"), SoundPlayer("sound")), 0.5f, 0.5f, false), 0f, 1f, 0f)
                     .With("gravity", new UnityEngine.Vector3(0f, -2f, 0f)).With("JumpForce", 20f).With("sideForce", 10f).With("xMinSpawn", -1f).With("xMaxSpawn", 1f)),
                 Inactive(O("map0", "MiniGameLunarMap(bases=@pad)", At(Piece(O("pad", "MiniGameLunarBase(multiplicator=x2)", Text("referenceText")), 4f, 0.5f, false, false), 0f, -3f, 0f))),
-                Text("textFuel"), Text("textPressSpaceToStart"), O("goInstrucitons", "UnityEngine.UI.Text"), Inactive(O("goFuelIsLow")), Text("textPlusTime"),
-                Inactive(O("textLanding")), Inactive(O("textDestruction")), O("landingOrDestruction", "UnityEngine.Animator"), MiniGameSound("sound"))
+                Text("textFuel"), Text("textPressSpaceToStart"), Text("goInstrucitons"), Inactive(O("goFuelIsLow")), Text("textPlusTime"),
+                Inactive(O("textLanding")), Inactive(O("textDestruction")), O("landingOrDestruction", "UnityEngine.Animator"), SoundPlayer("sound"))
                 .With("secondsToAddGoodLanding", 5);
             o.Children.AddRange(MiniGameHud());
             return o;

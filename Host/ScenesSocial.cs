@@ -28,7 +28,7 @@ namespace Host
 
         static partial void AddSocial()
         {
-            Controllers["Animator/Bip Controller"] += ";" + string.Join(";", SocialStates.Select(x => x.Split(':'))
+            CharacterStates += ";" + string.Join(";", SocialStates.Select(x => x.Split(':'))
                 .Select(x => string.Join(";", x[1].Split(',').Select(t => x[0] + "<" + t)) + ";" + x[0] + "=>idle"))
                 + ";anim_mobil_idle_noArm<mobile_in;anim_stand_selfie_idle<selfie_in";
             Prefabs["New_GUI/UIMobile/UIMobile"] = Phone();
@@ -60,7 +60,7 @@ namespace Host
         /// collaborators show) with a character of its own to dress and photograph: the one the scene's RealtimeCharacterGenerator
         /// holds goes with it when that generator, kept from an earlier scene, destroys the scene's copy.</summary>
         static Obj PortraitGenerator() => O("GenerateYoutubers", "GenerateYoutubers(player=@portraitModel)",
-            O("portraitModel", "PlayerCustomizer(smc=@root_smr)", O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator", Skeleton("root"))));
+            Dressed("portraitModel"));
 
         /// <summary>The relation icons of a relation change's notification (UINotification.relations), one per relation.</summary>
         static Obj[] RelationIcons() => Many(System.Enum.GetValues(typeof(FriendData.EFriendRelation)).Length, i => O("relation" + i));
