@@ -262,19 +262,18 @@ namespace Tests
             Assert.Equal(30.5f, ExamDAO.GetNext().Day);   // 31/01/2000, midday
             Engine.Get().SetSpeedFactor(100f);
             string log = "";
-            for (int i = 0; i < 24 && !log.Contains("Exit door Exam Tester Exam"); i++)
+            // A month of eating and sleeping (H+ and E+); the popups that come meanwhile (the mum's weekly words on the
+            // month's study, a mini-story...) answered as they come, so the exam's mark shows as soon as it is given. An unstudied
+            // month's mark (0) brings the mum to take the PC, and its wait screen would hide the mark left open.
+            for (int i = 0; i < 300 && !UIController.instance.popupMark.isVisible; i++)
             {
-                Engine.Get().youtuber.energy = Engine.Get().youtuber.hunger = 100;   // H+ and E+: a month of eating and sleeping
-                log += p.Do("wait 10");
+                Engine.Get().youtuber.energy = Engine.Get().youtuber.hunger = 100;
+                log += TestGame.AnswerPopup(p) + p.Do("wait 1");
             }
             Assert.Contains("GOTO EXAM", log);
             Assert.Contains("Exit door Exam Tester Exam", log);   // out at the exam (the time-wait screen while it lasts)
-            log += p.Do("wait 20") + p.Do("show");
-            // The mum's weekly words on the month's study and on the exam may come first.
-            for (int i = 0; i < 8 && !UIController.instance.popupMark.isVisible && UIController.instance.popBi.isVisible; i++)
-                log += p.Do("click Common/UIController/canvasPopups/popBi/buttonOk") + p.Do("wait 2") + p.Do("show");
             Assert.Contains("Calculating exam mark", log);
-            Assert.Contains("canvasPopups/popupMark/labelMarkNum [Text] \"nota_examen_", log);
+            Assert.Contains("canvasPopups/popupMark/labelMarkNum [Text] \"nota_examen_", p.Do("show"));
             p.Quit();
         }
 

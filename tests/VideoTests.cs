@@ -25,6 +25,18 @@ namespace Tests
             Assert.Equal(state, Video().status);
         }
 
+        /// <summary>Lets the video run its course (the debug panel's x100) until it has ended: its views' curve peaks by 0.7 x its
+        /// Published_time (2 days at most) and falls from at most 100 by 30 or more a day (VideoMaker.UpdatePublishedState), so it
+        /// is watched under 5 game days from its phase's start.</summary>
+        static void WatchedToItsEnd(GamePlayer p)
+        {
+            Engine.Get().SetSpeedFactor(100f);
+            for (int i = 0; i < 300 && Video().status != VideoMaker.EState.Ended
+                && (Video().status != VideoMaker.EState.Published || Engine.Get().current_day < Video().data.Start_phase_time + 5f); i++)
+                p.Do("wait 1");
+            Assert.Equal(VideoMaker.EState.Ended, Video().status);
+        }
+
         /// <summary>The recording setup's three lists set to their first option, then Next and Start.</summary>
         static void SetUpAndStart(GamePlayer p, string screen = "UICreativity")
         {
@@ -115,9 +127,8 @@ namespace Tests
             p.Do("call UITutorial.ButtonPopupOK");
             Assert.IsType<TutorialStateEstudiar>(Engine.Get().tutorial.actualTutorial);   // the video step is done
             p.Do("call UITutorial.ButtonPopupOK");
-            p.Do("call UIRec.SetFastSpeed");
-            for (int i = 0; i < 1200 && Video().status != VideoMaker.EState.Finish; i++) p.Do("wait 1");   // up to its four days
-            Assert.True(Video().status == VideoMaker.EState.Finish, Video().status + " paused=" + Engine.Get().game_paused + " speed=" + Engine.Get().SpeedFactor + " tut=" + Engine.Get().tutorial.actualTutorial?.actualStep + " day=" + Engine.Get().current_day + " popup=" + UIController.instance.activePopup + " age=" + Video().data.Video_age);
+            WatchedToItsEnd(p);
+            WaitFor(p, VideoMaker.EState.Finish, 15);   // the box shows the end for 10 s, then the reward
             string shown = p.Do("wait 4") + p.Do("show");
             Assert.True(Video().data.Views > 0 && Video().data.Subscribers > 0);
             Assert.Contains("uiRec/views [Text] \"" + Video().data.Views + "\"", shown);
@@ -162,8 +173,7 @@ namespace Tests
             Assert.Equal(money - 10, Engine.Get().Money);
 
             // Once ended, the box shows the result for a while: its details screen.
-            p.Do("call UIRec.SetFastSpeed");
-            WaitFor(p, VideoMaker.EState.Ended, 1200);
+            WatchedToItsEnd(p);
             p.Do("click " + VideoBox);
             p.Do("click Common/UISpawner/originalCircularPanel/30");
             string details = p.Do("wait 1") + p.Do("show");
