@@ -41,8 +41,8 @@ namespace Host
             }
             room.Children.Add(Inactive(O("cameraConsolesAndMobile", "UnityEngine.Camera")));
             room.Children.Add(Inactive(O("cameraPortablesAndTablets", "UnityEngine.Camera")));
-            room.Children.Add(Inactive(O("webCameraConsolesAndMobile", "UnityEngine.Camera", "CameraWebCamRealtimeRT")));
-            room.Children.Add(Inactive(O("webCameraPortablesAndTablets", "UnityEngine.Camera", "CameraWebCamRealtimeRT")));
+            room.Children.Add(Inactive(Webcam("webCameraConsolesAndMobile")));
+            room.Children.Add(Inactive(Webcam("webCameraPortablesAndTablets")));
             room.Children.Add(Inactive(O("movingCamera", "UnityEngine.Camera")));
             room.Children.Add(At(O("endFirstCameraTransform"), -2f, 1.5f, 1f));
             room.Children.Add(At(O("endSecondCameraTransform"), -3.4f, 1.5f, 0f));
@@ -71,7 +71,7 @@ namespace Host
             room.Children.Add(At(O("anchorMicro"), -1.6f, 0f, 3.4f));
             room.Children.Add(At(O("anchorCroma"), -2.6f, 0f, 3.4f));
             room.Children.Add(Inactive(O("cameraInstrument", "UnityEngine.Camera")));
-            room.Children.Add(Inactive(O("webCameraInstrument", "UnityEngine.Camera", "CameraWebCamRealtimeRT")));
+            room.Children.Add(Inactive(Webcam("webCameraInstrument")));
             room.Children.Add(Furniture("MusicShelf", "TMusicShelf", -3.4f, 1.2f, 1f, 2f, 0.5f, At(O("trStart"), 0f, 0f, -1f)));
             room.Components[room.Components.IndexOf("ObjectsLoaderMusic")] = "ObjectsLoaderMusic(instrumentStartActions=*, duetoSpot=@dueto)";
             room.With("anchorsSmall", new[] { At(O("small0"), 0.9f, 0f, 3.0f) }).With("anchorsMedium", new[] { At(O("medium0"), -0.4f, 0f, 2.9f) })

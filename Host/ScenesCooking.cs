@@ -33,7 +33,7 @@ namespace Host
                 O("baseCameraPosition"), O("microwaveCameraPosition"), O("ovenCameraPosition"), O("grillCameraPosition")).With("isBeingUsed", null), -1.3f, 0f, 3f),
             O("collaboratorActionsParent", At(O("collaboratorSeat0", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), -2.1f, 0f, 2.2f),
                 At(O("collaboratorSeat1", "ObjectsLoaderCocina_CollaboratorAction").With("isBeingUsed", null), -0.5f, 0f, 2.2f)),
-            O("cameraPlace", "UnityEngine.Camera"), O("webCameraPlace", "UnityEngine.Camera", "CameraWebCamRealtimeRT"),
+            O("cameraPlace", "UnityEngine.Camera"), Webcam("webCameraPlace"),
             O("boxesShelfParent", Many(4, i => O("recipeBox" + i, "UnityEngine.MeshRenderer"))),
             // The recipe bookcase by the front wall, facing the room (the tutorial's camera looks at it from the back of the room).
             At(Box(O("ReceiptShelf", "TReceiptShelf", "OutlineObject", At(O("trStart"), 0f, 0f, -1f)), 1.5f, 2f, 0.5f), -1.5f, 0f, -3.3f, 0f, 180f).With("player", null),

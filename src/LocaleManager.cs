@@ -14,7 +14,9 @@ public static class LocaleManager
 
     public enum MoneyType { Short, Full }
 
-    public static string currentLanguage = "en";
+    static string language = "en";
+    /// <summary>The language of the texts (loaded from the preference at the first read).</summary>
+    public static string currentLanguage { get { loadCurrentLocale(); return language; } }
     public static bool localLanguageLoaded = false;
     public static Dictionary<string, string> available_languages = new Dictionary<string, string>();
     public static Dictionary<string, string> temp_languages = new Dictionary<string, string>();
@@ -59,7 +61,7 @@ public static class LocaleManager
         string lang = PlayerPrefs.GetString("LANGUAGE", "en");
         if (!available_languages.ContainsKey(lang) && !temp_languages.ContainsKey(lang))
             lang = "en";
-        currentLanguage = lang;
+        language = lang;
         texts = new Dictionary<string, string>();
         foreach (string[] cols in ReadLines("Locales/" + lang))
             texts[cols[0]] = cols[1].Replace("\\n", "\n");
