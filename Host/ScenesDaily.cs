@@ -135,8 +135,11 @@ namespace Host
             O("trContent"), Button("shopButton", "UIFoodScreen.OnButtonStore"), Button("buttonClose", "UIFoodScreen.OnButtonClose"),
             Inactive(O("origianlBoxItem", "UIFreezerItemBox", Img("itemImg"), Text("title"), Text("num"),
                 Button("btn", "UIFreezerItemBox.OnEatButton"),
-                O("hungryGo", O("currentHungrySlider", "UnityEngine.UI.Slider"), O("addHungrySlider", "UnityEngine.UI.Slider")), Text("hungryValue"),
-                O("energyGo", O("currentEnergySlider", "UnityEngine.UI.Slider"), O("addEnergySlider", "UnityEngine.UI.Slider")), Text("energyValue"))));
+                O("hungryGo", Bar("currentHungrySlider"), Bar("addHungrySlider")), Text("hungryValue"),
+                O("energyGo", Bar("currentEnergySlider"), Bar("addEnergySlider")), Text("energyValue"))));
+
+        /// <summary>A bar of a need, 0 to 100 as the code sets it.</summary>
+        static Obj Bar(string name) => O(name, "UnityEngine.UI.Slider").With("m_Max", 100f);
 
         /// <summary>The closet: a section button per piece type (hat .. piercing), the owned pieces' boxes (a click wears the piece), the
         /// dress code and colour totals (four each), their bars, and accept, close and the store.</summary>
