@@ -40,10 +40,11 @@ namespace Tests
             Assert.IsType<Discoteca>(Game.instance.place);
             Assert.Contains(Game.instance.friends, f => f.youtuberID == 9);
 
-            // The player talks with a guest about the channel (the guest's menu item); the guest comments and becomes known.
+            // The player taps a guest and talks about the first subject of its menu; the guest comments and becomes known.
             PlayerStateManager guest = Game.instance.friends.First(f => f.gameObject.activeSelf && f.youtuberID > 9);
-            Engine.Get().npc.PerformAction(Game.instance.player[0], guest, FriendData.EFriendActions.Talk, guest.GetComponentInChildren<TPlayer>(),
-                FriendData.GetByYoutuber(guest.youtuberID), PlayerTalkState.ETalkSubject.Channel, 1);
+            Assert.Contains("originalCircularPanel/24000/title [Text] \"_talk_about_",
+                p.Do("tap " + GamePlayer.PathOf(guest.GetComponentInChildren<TPlayer>().gameObject)) + p.Do("show"));
+            p.Do("click Common/UISpawner/originalCircularPanel/24000");
             p.Do("wait 20");
             Assert.Contains(Engine.Get().eventController.GetComments(), c => c.youtuber_id == guest.youtuberID);
 
