@@ -201,8 +201,9 @@ namespace Tests
             Assert.Equal(Engine.Get().youtuber.GetID(), Engine.Get().youtuberSelected);
 
             // The collaborator tutorial: its menu offers only the collaborator's selection (the camera was centred on them),
-            // which takes both to the games collection; the game chosen there makes the collaborator's video (the video chain
-            // goes on in the creativity screen, whose start ends the step).
+            // which takes both to the games collection; the game chosen there makes the collaborator's video: the recording
+            // setup offers only its automatic start, which ends the step. The collaborator records and edits it alone; selected,
+            // their result screen publishes it, which ends the tutorial's last step.
             p.Do("drag 1400 300 -300 0");
             string tutorialMenu = TapCharacter(p, candidate);
             Assert.Contains("originalCircularPanel/801/title [Text] \"_select_youtuber_click\"", tutorialMenu);
@@ -214,11 +215,23 @@ namespace Tests
             p.Do("wait 3");
             Assert.NotNull(Engine.Get().GetCurrentWorkingVideo(candidate.youtuberID));
             Assert.True(Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.Creatividad));
-            Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.Creatividad);
+            VideoTests.SetUpAndStart(p, next: "buttonAuto");
             p.Do("wait 1");
             Assert.True(Engine.Get().tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.ColaboradorVideo));
-            p.Do("call UIVideoCreativity.ButtonClose");
+            VideoMaker video = Engine.Get().GetCurrentWorkingVideo(candidate.youtuberID);
+            Engine.Get().SetSpeedFactor(100f);
+            for (int i = 0; i < 30 && video.status != VideoMaker.EState.Pending; i++) p.Do("wait 1");
+            Engine.Get().SetSpeedFactor(1f);
+            p.Do("key F2");
+            p.Do("wait 2");
+            p.Do("click Common/UIController/screenscontainer/UIResultadoVideo(Clone)/goButtonPublish");
             p.Do("wait 1");
+            Assert.Contains(video.status, new[] { VideoMaker.EState.Rendering, VideoMaker.EState.Uploading });
+            Assert.Contains("popupText [Text] \"tutorial_colab_contratado_4_gaming\"", p.Do("show"));
+            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("wait 1");
+            Assert.True(Engine.Get().tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.ColaboradorVideoEnd));
+            p.Do("click Common/UIController/canvasHUD/UIGame/userInfo/collaborator0");
 
             // Firing: the menu's item, confirmed in the popup; the collaborator becomes a hater and leaves the team.
             Assert.Contains("originalCircularPanel/803/title [Text] \"_fire_youtuber\"", TapCharacter(p, candidate));

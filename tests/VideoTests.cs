@@ -37,8 +37,8 @@ namespace Tests
             Assert.Equal(VideoMaker.EState.Ended, Video().status);
         }
 
-        /// <summary>The recording setup's three lists set to their first option, then Next and Start.</summary>
-        static void SetUpAndStart(GamePlayer p, string screen = "UICreativity")
+        /// <summary>The recording setup's three lists set to their first option, then Next (or the button named) and Start.</summary>
+        internal static void SetUpAndStart(GamePlayer p, string screen = "UICreativity", string next = "buttonNext")
         {
             string creativity = Screens + screen + "(Clone)/";
             foreach (string[] drop in new[] { new[] { "dropResolution", "_video_resolution_1" }, new[] { "dropMicFilter", "_mic_filter_1" }, new[] { "dropMicRecording", "_mic_recording_1" } })
@@ -46,7 +46,7 @@ namespace Tests
                 p.Do("click " + creativity + drop[0]);
                 p.Do("click " + creativity + drop[0] + "/Dropdown List/Item 1: " + drop[1]);
             }
-            p.Do("click " + creativity + "buttonNext");
+            p.Do("click " + creativity + next);
             p.Do("click " + creativity + "goPopupName/buttonStart");
         }
 
