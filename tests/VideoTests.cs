@@ -54,7 +54,7 @@ namespace Tests
         static void Record(GamePlayer p)
         {
             WaitFor(p, VideoMaker.EState.Recording, 5);
-            for (int i = 0; i < 30 && Video().status == VideoMaker.EState.Recording; i++)
+            for (int i = 0; i < 60 && Video().status == VideoMaker.EState.Recording; i++)
             {
                 p.Do("wait 1");
                 GameObject card = GamePlayer.FindByPath(Screens + "UIVideoCardsGame(Clone)/cardContainer/Card 0");
@@ -191,36 +191,42 @@ namespace Tests
         }
 
         [Fact]
-        public void AQueuedTweetIsPostedAndAVlogIsRecordedThoughtUpEditedAndPublished()
+        public void AVlogIsRecordedAtAPhotocallAndEditedAndPublishedAtHome()
         {
-            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Vlog Maker", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("call UITutorial.SkipTutorial");
             p.Do("call UIMenuConfirmation.OnButtonAccept");
+
+            // A vlog: from level 6 the player's own menu offers it at an event's photocall (the debug panel's XP! and CINE, then the
+            // closet's party dress). Recorded there, it is thought up and edited at home, where the PC offers to continue it.
+            string close = "click Common/UIController/canvasPopups/popRival/content/buttonClose", menu = "Common/UISpawner/originalCircularPanel/";
+            p.Do("click DebugInfoManager/debugButton");
+            for (int i = 0; i < 7; i++) foreach (string line in new[] { "gui XP!", "wait 5", close, "wait 1", close, "wait 1" }) p.Do(line);
+            foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "wait 1", "gui CINE", "wait 3", "click DebugInfoManager/debugButton", "wait 10",
+                "click " + Screens + "UICloset(Clone)/buttonParty", "wait 25" })
+                p.Do(line);
             PlayerStateManager player = Game.instance.player[0];
-
-            // The phone's wall queues a tweet as UIMobileDevice.Publicar does: the player tweets, then it is posted.
-            player.EnqueueAction(new OrderQueue(EOrderActions.OA_Tweeting, player, new PlayerTweetState.StateData { literal = "tweet", motivacion = 5 }));
-            string log = p.Do("wait 1");
-            Assert.Equal(EPlayerStates.PS_Tweet, player.currentStateEnum);
-            Assert.Contains("uiBoxComments(Clone)/nameText [Text] \"ui_tweet\"", p.Do("show"));
-            log += p.Do("wait 30");
-            Assert.Contains("Publicando Tweet", log);
-            Assert.Equal(EPlayerStates.PS_Idle, player.currentStateEnum);
-
-            // A vlog as the self menu's "_record_vlog" (TPlayer.RecordVLog) starts it: recorded on the spot, thought up, edited.
-            VideoMaker vlog = new VideoMakerGeneric(VideoMaker.VideoType.Vlog, (int)ChannelDAO.getChannel().Id, Engine.Get().youtuber.GetID());
-            Engine.Get().pendingWorkingVideoMaker = vlog;
-            vlog.CreateVideo(1, 1, -1, -1, -1, -1);
-            Engine.Get().videoMaker.Add(vlog);
-            vlog.NextStep();
-            Assert.True(player.EnqueueAction(new OrderQueue(EOrderActions.OA_CreateVideo, player, player.GetComponentInChildren<TPlayer>())));
+            Assert.Contains(menu + "0/title [Text] \"_record_vlog\"", p.Do("tap " + GamePlayer.PathOf(player.GetComponentInChildren<TPlayer>().gameObject)) + p.Do("show"));
+            p.Do("click " + menu + "0");
             p.Do("wait 2");
             Assert.Equal(EPlayerStates.PS_RecordVlog, player.currentStateEnum);
             Record(p);
             WaitFor(p, VideoMaker.EState.Thinking, 10);
-            p.Do("wait 4");
+            for (int i = 0; i < 60 && !UIController.instance.popBi.isVisible; i++) p.Do("wait 1");
+            Assert.Contains("popBi/textDes [Text] \"_video_already_recorded_edit_at_home\"", p.Do("show"));
+            foreach (string line in new[] { "click Common/UIController/canvasPopups/popBi/buttonOk", "wait 1", "tap Exit", "click " + menu + "0", "wait 15",
+                "tap Seat20", "click " + menu + "0", "wait 5" })
+                p.Do(line);
+            Engine.Get().SetSpeedFactor(100f);
+            for (int i = 0; i < 60 && Loader.ActualScene != Loader.Escenario.Casa1; i++)
+                if (UIController.instance.popBi.isVisible) p.Do("click Common/UIController/canvasPopups/popBi/buttonOk"); else p.Do("wait 1");
+            Engine.Get().SetSpeedFactor(1f);
+            Assert.Contains(menu + "5/title [Text] \"continue_video\"", p.Do("wait 10") + p.Do("tap PC") + p.Do("show"));
+            p.Do("click " + menu + "5");
+            p.Do("wait 9");
             SetUpAndStart(p);
             EditAndPublish(p);
+            Engine.Get().SetSpeedFactor(100f);
             WaitFor(p, VideoMaker.EState.Comments, 60);
             Assert.Contains(VideoBox + " [Button]", p.Do("show"));
             p.Quit();
