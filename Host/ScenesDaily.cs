@@ -89,6 +89,7 @@ namespace Host
         {
             Obj Row(string name, string type, params object[] parts) => Inactive(O(name, new object[] { type }.Concat(parts).ToArray()));
             Obj Stars(string name, int n) => O(name, Many(n, i => Img("star" + i)).Cast<object>().ToArray());
+            Obj Genre(string name) => O(name, "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text"));
             Obj radioSlot = O("uiRadioPrefab", "UIRadioPrefab",   // a prefab of its own: the slots are its copies, shown as they are
                 O("emptySlot", Text("emptyText"), Button("backgroundEmpty", "UIRadioPrefab.onClickEmptyRadio", "UIRadioPrefabButton").With("uiRadiofyShop", null)),
                 O("fullSlot", Text("radioTitle"), Img("playingHover"), Img("currentlyPlaying"), Img("radioMusicImage"),
@@ -97,19 +98,18 @@ namespace Host
             return ShopTab("UIRadiofy", "UIRadiofyShop", new string[0], O("radioGrid"),
                 O("uiSubscribe", "UIRadioSubscribeList", Inactive(O("radioWindow", O("radioListContent"), Button("buttonExit", "UIRadioSubscribeList.onClickExit"))),
                     Row("radioPrefab", "UIRadioSubscribeHolder(starImages=" + Each("stars/star", 5) + ", genresGO=@genre0|@genre1|@genre2, genresTexts=@genre0/text|@genre1/text|@genre2/text)",
-                        Text("textName"), Img("caratula"), Img("bgImage"), Stars("stars", 5), O("genre0", Text("text")), O("genre1", Text("text")), O("genre2", Text("text")),
+                        Text("textName"), Img("caratula"), Img("bgImage"), Stars("stars", 5), Genre("genre0"), Genre("genre1"), Genre("genre2"),
                         Button("subscribeButtonGO", "UIRadioSubscribeHolder.onClickSubscribeRadio"))),
                 O("radioInfo", "UIRadioInfo(starImages=" + Each("stars/star", 5) + ", genres=@genre0|@genre1|@genre2, genresText=@genre0/text|@genre1/text|@genre2/text)",
                     Inactive(O("radioInfoWindow", O("songListContent"), Button("buttonExit", "UIRadioInfo.onClickExit"))),
                     Img("radioCaratula"), Text("radioName"), Text("radioNameTitle"), Text("radioDescription"), Text("respawnSongDaysText"), Text("maxSongsText"),
                     O("textRandomObj"), Button("unfollowButton", "UIRadioInfo.onClickUnfollow", Text("unfollowButtonText")), Stars("stars", 5),
-                    O("genre0", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")), O("genre1", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")),
-                    O("genre2", "UnityEngine.UI.Image", "UnityEngine.CanvasGroup", Text("text")),
+                    Genre("genre0"), Genre("genre1"), Genre("genre2"),
                     Row("songElementPrefab", "UISongListHolder(stars=" + Each("stars/star", 5) + ")", Img("caratula"), Text("songName"), Text("songRecord"),
                         Text("songGenre"), Img("trendingImage"), Text("price"), Img("imageBackground"), O("playImage"), O("ownedGo"), Stars("stars", 5),
-                        Button("addButton", "UISongListHolder.onClickAddButton", Text("addButtonText"))).With("imageButton", null)
+                        Button("addButton", "UISongListHolder.onClickAddButton", "UISongListHolderButton", Text("addButtonText"))).With("imageButton", null)
                         .With("trendingSprites", Sprites("trending", 3))),
-                O("viewer", "UIViewerShop(stars=" + Each("stars/star", 5) + ")", O("viewerHolder", Text("songText"), Img("songCaratula"), Img("trendingImage"),
+                O("viewer", "UIViewerShop(stars=" + Each("viewerHolder/stars/star", 5) + ")", O("viewerHolder", Text("songText"), Img("songCaratula"), Img("trendingImage"),
                         Text("songGenre"), Text("songPrice"), O("slider", "UnityEngine.UI.Slider"), Stars("stars", 5),
                         Button("buttonPlay", "UIViewerShop.onClickPlayPause"), Button("buttonNext", "UIViewerShop.onClickNextSong"),
                         Button("buttonPrevious", "UIViewerShop.onClickPreviousSong"), Button("buttonAdd", "UIViewerShop.onClickAddToCart")))

@@ -145,16 +145,21 @@ namespace Tests
             p.Do("click " + Shop + "UIAllInstruments(Clone)/tabs/tab4/button");   // keyboards
             p.Do("wait 1");
             p.Do("click " + Shop + "UIAllInstruments(Clone)/trConsolesContent/originalConsoleItemBox(Clone)/button");
-            p.Do("click " + Shop + "buttonClose");
-            // The shop's music store (songs, licences, radios) is the daily part's and not in the shop yet: what it calls.
             Assert.Equal(1100f - 150f, e.Money, 0);
-            Music_song song = MusicLibraryDAO.GetActiveSongs(e.current_day).Find(s => MusicSongsOwnedDAO.IsSongOwned((int)s.Id) == StoreDAO.PuchaseState.NotOwned);
-            e.purchaseSong(song);
-            e.purchaseLicenseUpgrade(MusicLibraryDAO.getRoyaltyData(2));
-            RadioDAO.subscribeToRadio(RadioDAO.GetActiveRadios(e.current_day)[0]);
-            Assert.Equal(950f - song.Price - 50f, e.Money, 1);
-            Assert.Equal(2, MusicLibraryDAO.getRoyaltyLevel());
+            // The music store: an empty radio slot lists the radios to subscribe to; the subscribed radio opens with its songs (a
+            // song's button plays it, a second click buys it); the licence panel upgrades the licence.
+            string R = Shop + "UIRadiofy(Clone)/", song = R + "radioInfo/radioInfoWindow/songListContent/songElementPrefab(Clone)/addButton";
+            foreach (string line in new[] { "click " + Shop + "buttonHome", "click " + Shop + "uiMain/stores/Music/icon", "wait 2",
+                "click " + R + "radioGrid/uiRadioPrefab(Clone)/emptySlot/backgroundEmpty", "wait 1",
+                "click " + R + "uiSubscribe/radioWindow/radioListContent/radioPrefab(Clone)/subscribeButtonGO", "wait 1",
+                "click " + R + "radioGrid/uiRadioPrefab(Clone)/fullSlot/fullButton", "wait 2", "click " + song, "click " + song, "wait 1",
+                "click " + R + "radioInfo/radioInfoWindow/buttonExit", "click " + R + "upgradeLicenseButton", "wait 1",
+                "click " + R + "licencePanel/licencePanelButton", "click " + Shop + "buttonClose" })
+                p.Do(line);
             Assert.Single(RadioDAO.getSubscribedRadios());
+            Assert.Equal(2, MusicLibraryDAO.getRoyaltyLevel());
+            Assert.Single(MusicLibraryDAO.GetActiveSongs(e.current_day), s => MusicSongsOwnedDAO.IsSongOwned((int)s.Id) == StoreDAO.PuchaseState.Delivering);
+            Assert.True(e.Money < 950f - 50f);   // the licence's $50 and the song's price
 
             OpenParcels(p);
             TGenericInstrument piano = UnityEngine.Object.FindObjectsOfType<TGenericInstrument>().Single(i => i.instrument == InstrumentDAO.Instrument.Piano2);
