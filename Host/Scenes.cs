@@ -56,8 +56,13 @@ namespace Host
         static UnityEngine.Sprite[] Sprites(string name, int n) =>
             Enumerable.Range(0, n).Select(i => (UnityEngine.Sprite)UnityEngine.Resources.Placeholder(name + i, typeof(UnityEngine.Sprite))).ToArray();
 
-        /// <summary>The pause menu (UIController.ShowPause loads it from New_GUI/UIOptions/UIOptions): save, options and exit.</summary>
+        /// <summary>The pause menu (UIController.ShowPause loads it from New_GUI/UIOptions/UIOptions): continue, save, options and exit
+        /// (its confirmation: save and exit, or exit without saving).</summary>
         static Obj PauseMenu() => Screen("UIOptions", "UnityEngine.Animator", "UIOptionsScreen",
+            O("mainPanel", Button("buttonContinue", "UIOptionsScreen.OnButtonContinue"), Button("buttonSave", "UIOptionsScreen.OnButtonSave"),
+                Button("buttonOptions", "UIOptionsScreen.OnButtonOptions"), Button("buttonExit", "UIOptionsScreen.OnButtonExit")),
+            Inactive(O("exitConfirmPanel", Text("exitConfirmText"), Button("buttonAccept", "UIOptionsScreen.OnAcceptExitButton", Text("exitConfirmAcceptText")),
+                Button("buttonCancel", "UIOptionsScreen.OnCancelExitButton", Text("exitConfirmCancelText")))),
             O("gameOptions", "UIMainGameOptions", GeneralOptions(), PCOptions()));
 
         // Options (UIMainGameOptions finds both panels among its children). A dropdown shows its own caption and lists its

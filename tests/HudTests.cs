@@ -46,7 +46,7 @@ namespace Tests
                 p.Do("wait 5");
                 Assert.True(UIController.instance.IsPauseActive(), "the pause menu closed by itself");
                 Assert.Equal(day, Engine.Get().current_day);
-                p.Do("call UIOptionsScreen.OnButtonContinue");
+                p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/mainPanel/buttonContinue");
                 Assert.False(UIController.instance.IsPauseActive());
                 p.Do("wait 2");
                 Assert.True(Engine.Get().current_day > day, "the clock did not run after Continue");
@@ -60,8 +60,8 @@ namespace Tests
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Menu Tester", out _);
             p.Do("wait 2");
             p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause");
-            p.Do("call UIOptionsScreen.OnButtonExit");
-            p.Do("call UIOptionsScreen.OnAcceptExitButton");
+            p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/mainPanel/buttonExit");
+            p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/exitConfirmPanel/buttonAccept");
             Assert.Contains("loadOperation finished Descarga: main", p.Do("wait 6"));
             float day = Engine.Get().current_day;
             string shown = p.Do("wait 10") + p.Do("show");
