@@ -106,7 +106,7 @@ namespace Host
                     O("textRandomObj"), Button("unfollowButton", "UIRadioInfo.onClickUnfollow", Text("unfollowButtonText")), Stars("stars", 5),
                     Genre("genre0"), Genre("genre1"), Genre("genre2"),
                     Row("songElementPrefab", "UISongListHolder(stars=" + Each("stars/star", 5) + ")", Img("caratula"), Text("songName"), Text("songRecord"),
-                        Text("songGenre"), Img("trendingImage"), Text("price"), Img("imageBackground"), O("playImage"), O("ownedGo"), Stars("stars", 5),
+                        Text("songGenre"), Img("trendingImage"), Text("price"), Img("imageBackground"), O("playImage"), Inactive(O("ownedGo")), Stars("stars", 5),
                         Button("addButton", "UISongListHolder.onClickAddButton", "UISongListHolderButton", Text("addButtonText"))).With("imageButton", null)
                         .With("trendingSprites", Sprites("trending", 3))),
                 O("viewer", "UIViewerShop(stars=" + Each("viewerHolder/stars/star", 5) + ")", O("viewerHolder", Text("songText"), Img("songCaratula"), Img("trendingImage"),
