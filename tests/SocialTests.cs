@@ -222,9 +222,9 @@ namespace Tests
             Engine.Get().SetSpeedFactor(100f);
             for (int i = 0; i < 30 && video.status != VideoMaker.EState.Pending; i++) p.Do("wait 1");
             Engine.Get().SetSpeedFactor(1f);
-            p.Do("key F2");
-            p.Do("wait 2");
-            p.Do("click Common/UIController/screenscontainer/UIResultadoVideo(Clone)/goButtonPublish");
+            const string Publish = "Common/UIController/screenscontainer/UIResultadoVideo(Clone)/goButtonPublish";
+            for (int i = 0; i < 10 && GamePlayer.FindByPath(Publish) == null; i++) { TestGame.AnswerPopup(p); p.Do("key F2"); p.Do("wait 2"); }   // a popup the days brought first
+            p.Do("click " + Publish);
             p.Do("wait 1");
             Assert.Contains(video.status, new[] { VideoMaker.EState.Rendering, VideoMaker.EState.Uploading });
             Assert.Contains("popupText [Text] \"tutorial_colab_contratado_4_gaming\"", p.Do("show"));

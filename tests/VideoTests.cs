@@ -218,10 +218,11 @@ namespace Tests
                 "tap Seat20", "click " + menu + "0", "wait 5" })
                 p.Do(line);
             Engine.Get().SetSpeedFactor(100f);
-            for (int i = 0; i < 60 && Loader.ActualScene != Loader.Escenario.Casa1; i++)
-                if (UIController.instance.popBi.isVisible) p.Do("click Common/UIController/canvasPopups/popBi/buttonOk"); else p.Do("wait 1");
+            for (int i = 0; i < 60 && Loader.ActualScene != Loader.Escenario.Casa1; i++) { TestGame.AnswerPopup(p); p.Do("wait 1"); }
             Engine.Get().SetSpeedFactor(1f);
-            Assert.Contains(menu + "5/title [Text] \"continue_video\"", p.Do("wait 10") + p.Do("tap PC") + p.Do("show"));
+            p.Do("wait 10");
+            TestGame.AnswerPopup(p);
+            Assert.Contains(menu + "5/title [Text] \"continue_video\"", p.Do("tap PC") + p.Do("show"));
             p.Do("click " + menu + "5");
             p.Do("wait 9");
             SetUpAndStart(p);
