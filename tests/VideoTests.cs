@@ -97,6 +97,21 @@ namespace Tests
             return p;
         }
 
+        /// <summary>A paid channel's tutorial video from its recording setup: recorded, edited, published (the video step ends,
+        /// the study step follows) and commented.</summary>
+        static void TheTutorialsVideoIsMadeAndPublished(GamePlayer p, string setup)
+        {
+            SetUpAndStart(p, setup);
+            Record(p);
+            EditAndPublish(p);
+            p.Do("wait 2");
+            p.Do("call UITutorial.ButtonPopupOK");
+            Assert.IsType<TutorialStateEstudiar>(Engine.Get().tutorial.actualTutorial);   // the video step is done
+            p.Do("call UITutorial.ButtonPopupOK");
+            WaitFor(p, VideoMaker.EState.Comments, 60);
+            p.Quit();
+        }
+
         /// <summary>A new youtuber of a paid channel, bought by the test before character creation (set back unpaid by the
         /// caller), in house 0 through the tutorial's first step by touch.</summary>
         static GamePlayer NewBoughtChannel(string channel, string product)
@@ -252,15 +267,7 @@ namespace Tests
                     "click " + options + "coccionItem0", "click " + options + "botonCrear", "wait 9" })
                     p.Do(line);
                 Assert.IsType<VideoMakerCocina>(Video());
-                SetUpAndStart(p);
-                Record(p);
-                EditAndPublish(p);
-                p.Do("wait 2");
-                p.Do("call UITutorial.ButtonPopupOK");
-                Assert.IsType<TutorialStateEstudiar>(Engine.Get().tutorial.actualTutorial);   // the video step is done
-                p.Do("call UITutorial.ButtonPopupOK");
-                WaitFor(p, VideoMaker.EState.Comments, 60);
-                p.Quit();
+                TheTutorialsVideoIsMadeAndPublished(p, "UICreativity");
             }
             finally { Unbuy(Purchaser.kProductIDNonConsumableCooking); }
         }
@@ -279,15 +286,7 @@ namespace Tests
                     "click " + options + "Rock", "click " + options + "botonCrear", "wait 9" })
                     p.Do(line);
                 Assert.IsType<VideoMakerMusic>(Video());
-                SetUpAndStart(p, "UICreativityMusic");
-                Record(p);
-                EditAndPublish(p);
-                p.Do("wait 2");
-                p.Do("call UITutorial.ButtonPopupOK");
-                Assert.IsType<TutorialStateEstudiar>(Engine.Get().tutorial.actualTutorial);   // the video step is done
-                p.Do("call UITutorial.ButtonPopupOK");
-                WaitFor(p, VideoMaker.EState.Comments, 60);
-                p.Quit();
+                TheTutorialsVideoIsMadeAndPublished(p, "UICreativityMusic");
             }
             finally { Unbuy(Purchaser.kProductIDNonConsumableMusic); }
         }
