@@ -220,8 +220,18 @@ namespace Tests
             foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "wait 1", "gui CINE", "wait 3", "click DebugInfoManager/debugButton", "wait 10",
                 "click " + Screens + "UICloset(Clone)/buttonParty", "wait 25" })
                 p.Do(line);
+            Assert.True(Engine.Get().youtuber.mainLevel >= 6);
+            Assert.Equal(Loader.Escenario.Photocall_Cine, Loader.ActualScene);
             PlayerStateManager player = Game.instance.player[0];
-            Assert.Contains(menu + "0/title [Text] \"_record_vlog\"", p.Do("tap " + GamePlayer.PathOf(player.GetComponentInChildren<TPlayer>().gameObject)) + p.Do("show"));
+            string offered = "";
+            for (int i = 0; i < 6 && !offered.Contains(menu + "0/title"); i++)
+            {
+                // A guest in front of the player takes the tap (their menu): closed, and the camera turned to see past them.
+                if (offered != "") { p.Do("click " + menu + "-1"); p.Do("twist 60"); }
+                TestGame.AnswerPopup(p);
+                offered = p.Do("wait 2") + p.Do("tap " + GamePlayer.PathOf(player.GetComponentInChildren<TPlayer>().gameObject)) + p.Do("show");
+            }
+            Assert.Contains(menu + "0/title [Text] \"_record_vlog\"", offered);
             p.Do("click " + menu + "0");
             p.Do("wait 2");
             Assert.Equal(EPlayerStates.PS_RecordVlog, player.currentStateEnum);
