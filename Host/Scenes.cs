@@ -1,6 +1,6 @@
 // The scene table: for each scene name the code loads, the root objects the code needs and the components on
 // each, given by type name (resolved from Assembly-CSharp, then UnityEngine; a missing type is reported once
-// and skipped). See /work/shared/inventory/scenes.md for what each scene needs.
+// and skipped).
 using System.Collections.Generic;
 using System.Linq;
 

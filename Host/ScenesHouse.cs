@@ -1,5 +1,5 @@
 // The house scenes (habitacio_marc_house0..5): one set of objects for all six, as the code only differs by
-// the house index. What each object is for: /work/shared/inventory/scenes.md ("habitacio_marc_house0"). Also the
+// the house index; each object is what the code finds or reaches in a house. Also the
 // pieces every game scene shares: the character, its states and props, the scene's first roots, the tapping camera.
 using System.Linq;
 

@@ -83,6 +83,8 @@ namespace Tests
                 Assert.Contains("Callback: Purchase Music Channel failed", p.Do("click " + Shop + "musicBox/buttonBuy"));
                 Assert.Contains("Callback: Purchase Cooking Channel failed", p.Do("click " + Shop + "cookingBox/buttonBuy"));
                 Assert.NotNull(GamePlayer.FindByPath(Shop + "musicBox"));
+                Assert.Contains("call: no public FakeStore.MarkBought", p.Do("call FakeStore.MarkBought " + Purchaser.kProductIDNonConsumableMusic));
+                Assert.False(Purchaser.instance.IsChannelPurchased(ChannelDAO.ChannelType.Music));   // a typed line buys nothing
 
                 UnityEngine.Purchasing.FakeStore.MarkBought(Purchaser.kProductIDNonConsumableMusic);
                 p.Do("call UIMain.OnButtonOptionsClicked");   // the main screen leaves and comes back: the panel is enabled again

@@ -181,9 +181,9 @@ namespace UnityEngine.Purchasing
 
         /// <summary>
         /// For tests only: the test's own call marks a product bought in this process. Nothing in the
-        /// game, the host or the data calls it.
+        /// game, the host or the data calls it; internal, so the console's `call` (public members only) can't reach it.
         /// </summary>
-        public static void MarkBought(string productId)
+        internal static void MarkBought(string productId)
         {
             if (!bought.ContainsKey(productId))
                 bought[productId] = Guid.NewGuid().ToString("N");
