@@ -43,6 +43,24 @@ namespace Host
             O("toggle", "UnityEngine.UI.Toggle(onValueChanged=UICCPersonality.OnToggleChanged:" + i + ")"));
         static Obj ChannelCard(string channel) => O(channel, "UICCCanalesBox(channel=" + channel + ", button=@)", "UnityEngine.UI.Image",
             "UnityEngine.UI.Button(onClick=UICCCanalesBox.OnClick)", "UnityEngine.Animator", O("hoverText", "UnityEngine.UI.Text", "UnityEngine.Animator"));
+        // A step's Next and Previous buttons (UICCMain moves through the steps).
+        static Obj StepButtons(string name, params object[] parts) => O(name, parts.Concat(new object[] {
+            O("buttonNext", "UnityEngine.UI.Button(onClick=UICCMain.OnButtonNext)"), O("buttonPrevious", "UnityEngine.UI.Button(onClick=UICCMain.OnButtonPrevious)") }).ToArray());
+        // The avatar editor: one button a section, in the order of UICCEditor.buttons (OnActiveButton's indexes), each with its
+        // selected box; the sex panel's two boxes (no cloth hover: they hold no cloth) and the grid of the other sections, each
+        // with its colours.
+        static readonly string[] EditorSections = { "Sex", "Hair", "Eyes", "Mouth", "Beard", "Hat", "Torso", "Legs", "Shoes", "Glasses", "Accessories" };
+        static Obj EditorBox(string name) => O(name, "UICCEditorBox(button=@)", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICCEditorBox.OnButtonClicked)",
+            "UnityEngine.Animator", Inactive(O("selected")));
+        static Obj AvatarEditor() => StepButtons("uiEditor", EditorSections.Select(s => (object)Button("button" + s, "UICCEditor.OnButton" + s, Inactive(O("selected"))))
+            .Concat(new object[] {
+                "UICCEditor(buttons=" + string.Join("|", EditorSections.Select(s => "@button" + s))
+                    + ", selectedButtonBoxes=" + string.Join("|", EditorSections.Select(s => "@button" + s + "/selected")) + ")",
+                Inactive(O("goPanelSex", EditorBox("boxMale").With("hover", null), EditorBox("boxFemale").With("hover", null),
+                    O("goSexColors", O("trSexContentColor", "UnityEngine.RectTransform")))),
+                Inactive(O("goPanelOther", Text("panelTitle"), O("trContent", "UnityEngine.RectTransform"), O("goColors", O("trContentColor", "UnityEngine.RectTransform")))),
+                Inactive(EditorBox("originalEditorBox")),
+                Inactive(O("originalColorBox", "UICCColorBox(button=@)", "UnityEngine.UI.Button(onClick=UICCColorBox.OnButtonClick)")) }).ToArray());
 
         // Plain UI pieces that every part's entries use: a text, an image, a button wired to its handler, the objects an array
         // field points at, blank sprites.
@@ -182,15 +200,12 @@ namespace Host
                 O("Player", "CharacterCreation", O("customizer", "PlayerCustomizer", O("smc", "SkinnedMeshCombiner", Skeleton("root"), Inactive(Skeleton("originalRoot"))))),
                 O("Canvas", "UnityEngine.Canvas",
                     O("UICCMain", "UICCMain(inputName=@uiName/inputText, inputChannel=@uiName/inputChannelName)",
-                        O("uiEditor", "UICCEditor",
-                            Inactive(O("originalEditorBox", "UICCEditorBox", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICCEditorBox.OnButtonClicked)",
-                                "UnityEngine.Animator", Inactive(O("selected")))),
-                            Inactive(O("originalColorBox", "UICCColorBox", "UnityEngine.UI.Button(onClick=UICCColorBox.OnButtonClick)"))),
-                        Inactive(O("uiPersonality", "UICCPersonality(boxes=*)", O("buttonNext", "UnityEngine.UI.Button"),
-                            PerkBox(0), PerkBox(1), PerkBox(2), PerkBox(3), PerkBox(4), PerkBox(5))),
-                        Inactive(O("uiChannels", "UICCCanales(boxes=*)", O("buttonNext", "UnityEngine.UI.Button"),
-                            ChannelCard("Gaming"), ChannelCard("Music"), ChannelCard("Cocina"))),
-                        Inactive(O("uiName", "UICCName", O("buttonNext", "UnityEngine.UI.Button"),
+                        AvatarEditor(),
+                        Inactive(StepButtons("uiPersonality", "UICCPersonality(boxes=*)", PerkBox(0), PerkBox(1), PerkBox(2), PerkBox(3), PerkBox(4), PerkBox(5))),
+                        // The free card is the one selected by default (UICCCanales.SetFirstSelected clicks it).
+                        Inactive(StepButtons("uiChannels", "UICCCanales(boxes=*)",
+                            ChannelCard("Gaming").With("selectedByDefault", true), ChannelCard("Music"), ChannelCard("Cocina"))),
+                        Inactive(StepButtons("uiName", "UICCName",
                             O("inputText", "UnityEngine.UI.InputField"), O("inputChannelName", "UnityEngine.UI.InputField")))),
                     // The confirm dialog (uiEditor.alertPanel) is shown over every step, so it is not under the editor panel.
                     Inactive(O("alertPanel", "UIBackToMenu",
