@@ -169,18 +169,24 @@ namespace Host
                 Common(),   // its CommonClon.Check hides the persistent root's children (HUD, Game: the clock) in the menu
                 O("UIMainController", "UIMainController",
                     O("uiMain", "UIMain", MenuAnimator,
-                        O("buttonContinue", "UnityEngine.UI.Button"), O("buttonNew", "UnityEngine.UI.Button"), O("buttonLoad", "UnityEngine.UI.Button"),
+                        O("buttonContinue", "UnityEngine.UI.Button(onClick=UIMain.OnButtonContinueClicked)"), O("buttonNew", "UnityEngine.UI.Button(onClick=UIMain.OnButtonNewClicked)"),
+                        O("buttonLoad", "UnityEngine.UI.Button(onClick=UIMain.OnButtonLoadClicked)"),
                         // Google Play: the sign-in button (its label shows the state) and the achievements button.
                         O("buttonGoogle", "UnityEngine.UI.Button(onClick=UIMainController.OnSignIn)", Text("infoButtonGoogle")),
                         O("buttonAchievements", "UnityEngine.UI.Button(onClick=UIMainController.OnAchievements)"),
                         O("uiShopIAPs", "UIShopIAPsScreen", O("parentBox", ShopBox("musicBox", "OnButtonMusicChannel"), ShopBox("cookingBox", "OnButtonCookingChannel")))),
                     O("uiLoad", "UIMainLoad", MenuAnimator,
-                        Inactive(O("slotPrefab", "UIMainPanelSlot", "UnityEngine.UI.Image", "UnityEngine.UI.Button",
-                            Img("DisabledMobile"), O("buttonLoad", "UnityEngine.UI.Button"), O("buttonDelete", "UnityEngine.UI.Button"))),
+                        Inactive(O("slotPrefab", "UIMainPanelSlot", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIMainPanelSlot.OnButtonLoadClicked)",
+                            Img("DisabledMobile"), Button("buttonLoad", "UIMainPanelSlot.OnButtonLoadClicked"), Button("buttonDelete", "UIMainPanelSlot.OnDelete"))),
                         O("scrollRect", "UnityEngine.RectTransform", "UnityEngine.UI.ScrollRect", "ScrollOptimizer",
                             O("content", "UnityEngine.RectTransform", "UnityEngine.UI.VerticalLayoutGroup"))),
                     O("uiOptionsGame", "UIMainGameOptions", MenuAnimator, GeneralOptions(), PCOptions()),
-                    Inactive(O("uiMenuConfirmation", "UIMenuConfirmation"))),
+                    // The menu's confirm dialog (a slot's delete, quit): its title and its two buttons with their labels (named apart from
+                    // its fields, which the persistent root's dialogs built with this scene would otherwise take by name).
+                    Inactive(O("uiMenuConfirmation", "UIMenuConfirmation(title=@confirmTitle, acceptButton=@confirmAccept, acceptBut=@confirmAccept/confirmAcceptText, "
+                        + "cancelButton=@confirmCancel, cancelBut=@confirmCancel/confirmCancelText)", Text("confirmTitle"),
+                        Button("confirmAccept", "UIMenuConfirmation.OnButtonAccept", Text("confirmAcceptText")),
+                        Button("confirmCancel", "UIMenuConfirmation.OnButtonCancel", Text("confirmCancelText"))))),
             },
             // Intro: IntroCinematicController plays the clip (a blank clip is one frame long); the skip button starts hidden.
             ["Intro Cinematic 2"] = new[]
