@@ -1,5 +1,6 @@
 // Issue 4 as the player meets it: splash -> main menu -> New -> intro -> character creation, where the paid
-// channel card stays locked while unpaid, played with the same command lines as the console start.
+// channel card stays locked while unpaid and (issue 18) a blank name keeps the game from starting, played with the same
+// command lines as the console start.
 // Game statics that survive EngineRuntime.Reset are set back by TestGame.ToMainMenu; the store's bought products
 // (FakeStore, process-wide) are set back here.
 using System.Collections.Generic;
@@ -15,13 +16,31 @@ namespace Tests
         static GamePlayer ToChannelStep()
         {
             GamePlayer p = TestGame.ToMainMenu();
-            Assert.Contains("Intro Cinematic 2", p.Do("call UIMain.OnButtonNewClicked"));
+            Assert.Contains("Intro Cinematic 2", p.Do("click UIMainController/uiMain/buttonNew"));
             Assert.Contains("loadOperation finished Descarga: characterCreation", p.Do("wait 6"));
-            p.Do("call UICCMain.OnButtonNext");
+            p.Do("click Canvas/UICCMain/uiEditor/buttonNext");
             p.Do("click Canvas/UICCMain/uiPersonality/PerkBox2");
             Assert.Equal(YoutuberDAO.Perks.Enrollado, UnityEngine.Object.FindObjectOfType<CharacterCreation>().selectedPerks);
-            p.Do("call UICCMain.OnButtonNext");
+            p.Do("click Canvas/UICCMain/uiPersonality/buttonNext");
             return p;
+        }
+
+        [Fact]
+        public void BlankNameKeepsTheGameFromStarting()
+        {
+            GamePlayer p = ToChannelStep();
+            p.Do("click Canvas/UICCMain/uiChannels/buttonNext");   // no card clicked: the free one
+            Assert.Equal(ChannelDAO.ChannelType.Gaming, Engine.InitialChannelType);
+            p.Do("type Canvas/UICCMain/uiName/inputText");
+            p.Do("wait 1");
+            Assert.DoesNotContain("newstate=4", p.Do("click Canvas/UICCMain/uiName/buttonNext"));
+            Assert.Contains("uiName/buttonNext [Button] (not interactable)", p.Do("show"));
+
+            p.Do("type Canvas/UICCMain/uiName/inputText Ann");
+            p.Do("wait 1");
+            p.Do("click Canvas/UICCMain/uiName/buttonNext");
+            Assert.Contains("youtuber name: Ann", p.Do("click Canvas/alertPanel/acceptButton"));
+            p.Quit();
         }
 
         [Fact]

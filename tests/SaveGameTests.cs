@@ -1,4 +1,5 @@
-// Save slots (issue 3): a new game's rows written to a slot and read back, slot choice, metadata, delete, bad slots.
+// Save slots (issue 3): a new game's rows written to a slot and read back, slot choice, metadata, delete (and, issue 18, the
+// Load screen's rows deleting and loading their own slot), bad slots.
 using System.IO;
 using DAO;
 using UnityEngine;
@@ -91,6 +92,24 @@ namespace Tests
             Assert.True(SaveGameDataManager.Instance.ExistsAnySlot());
             Assert.Equal("h-Ann", SaveGameDataManager.Instance.DeleteSlot("s"));
             Assert.False(SaveGameDataManager.Instance.ExistsAnySlot());
+
+            // The menu's Load screen lists the slots, the newest first: the first row's delete button (confirmed) deletes its
+            // slot, a click on the second row loads its slot.
+            meta.channel_type = (int)ChannelDAO.ChannelType.Gaming;
+            SaveGameDataManager.Instance.SaveSlot("s", null, meta);
+            File.SetLastWriteTimeUtc(SlotPath("s"), System.DateTime.UtcNow.AddMinutes(-1));
+            Savegame.UpdateData(o => o.Name = "Bob", null);
+            SaveGameDataManager.Instance.SaveSlot("t", null, meta);
+            Host.GamePlayer p = TestGame.ToMainMenu(keepFolder: true);
+            p.Do("click UIMainController/uiMain/buttonLoad");
+            p.Do("wait 2");
+            p.Do("click UIMainController/uiLoad/contents/slotPrefab(Clone)1/buttonDelete");
+            Assert.True(File.Exists(SlotPath("t")));
+            p.Do("click UIMainController/uiMenuConfirmation/confirmAccept");
+            Assert.False(File.Exists(SlotPath("t")));
+            Assert.Contains("Loaded result = True", p.Do("click UIMainController/uiLoad/contents/slotPrefab(Clone)2"));
+            Assert.Equal("Ann", Savegame.getByid(1).Name);
+            p.Quit();
         }
 
         [Theory]
