@@ -99,6 +99,13 @@ namespace Host
             O("FXPool", "FXPool"),
             // The room's floor (a tap on it walks there), 8 m square around the origin, its top at y = 0.
             At(Box(O("Floor", "TFloor"), 8f, 0.1f, 8f), 0f, -0.1f, 0f),
+            // The spots a visitor with nothing to use walks to (ActionPositions.trDanceFloor, AI_Base.ForceWalk; a collaborator
+            // dances at one, its TActionObject): apart, and off the camera's line to the furniture, the other spots and where the
+            // player stands (its start, the door, the furniture's use spots), so each character there is tapped on its own. The
+            // player starts at PlayerSpawn, visitors come in by the door.
+            O("ActionPositions", "ActionPositions").With("trStartingPlayer", null).With("trDoorEntrance", null).With("trDanceFloor",
+                new[] { (-1.6f, -2.4f), (-1.2f, 0f), (-0.6f, 1f), (1f, 1f), (2.4f, -0.2f), (-0.4f, -2.2f) }
+                    .Select((s, i) => At(O("spot" + i, "TActionObject(trStart=@)"), s.Item1, 0f, s.Item2)).ToArray()),
             // What ObjectsLoader.InitScene finds: the channel room loader (its anchors get the channel's room prefab,
             // ChannelRoom), the decoration anchors and the PC of group 0 (the group a new game's tech is in).
             O("ObjectsLoaderChannel", "ObjectsLoaderChannel"),
