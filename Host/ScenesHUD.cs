@@ -66,9 +66,10 @@ namespace Host
         /// <summary>The floating number of a money, views or subscriber change (the UIHUDEffectText prefab, cloned under the value's text).</summary>
         static Obj EffectText() => O("UIHUDEffectText", "UnityEngine.UI.Text", "UIHUDEffectText(numberLabel=@)");
 
-        /// <summary>The HUD (UIController.uiGame): user info, recording bar (its pause button opens the pause menu), value
-        /// flashes, the video box (cards cloned from originalBoxVideo), missions, and one options button (and bar button) per
-        /// UIGame.HUDOptions, each calling its UIUserInfo handler.</summary>
+        /// <summary>The HUD (UIController.uiGame): user info, recording bar (the touch build's buttons, the desktop ones
+        /// unassigned: pause opens the pause menu, speed toggles the clock's pace under its icons), value flashes, the video
+        /// box (cards cloned from originalBoxVideo), missions, and one options button (and bar button) per UIGame.HUDOptions,
+        /// each calling its UIUserInfo handler.</summary>
         static Obj HUD()
         {
             string[] handlers = { "OnButtonStatsClicked", "OnButtonTalentsClicked", "OnButtonCardsClicked", "OnMyChannelButtonClicked",
@@ -78,8 +79,10 @@ namespace Host
                 O(prefix + n, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIUserInfo." + handlers[i] + ")")).ToArray();
             return O("UIGame", "UIGame",
                     O("userInfo", "UIUserInfo", Effect("animMoneyEffect"), Effect("animEffectEXP")).With("UIHUDEffectText", EffectText()).With("collaboratorButtons", CollaboratorButtons()),
-                    O("uiRec", "UIRec", Effect("subsEffect"), Effect("viewsEffect"),
-                        Button("buttonPause", "UIRec.ShowPause")).With("UIHUDEffectText", EffectText()),
+                    O("uiRec", "UIRec", Effect("subsEffect"), Effect("viewsEffect"), Button("buttonPause_mobile", "UIRec.ShowPause"),
+                        Button("buttonFastNormal_mobile", "UIRec.ToggleSpeed", Img("icon_speed_paused_mobile"), Img("icon_speed_normal_mobile"), Img("icon_speed_fast_mobile")))
+                        .With("UIHUDEffectText", EffectText()).With("buttonPause", null).With("buttonFastNormal", null)
+                        .With("icon_speed_paused", null).With("icon_speed_normal", null).With("icon_speed_fast", null),
                     Effect("animEffectContent"), Effect("animEffectPublications"), Effect("animEffectEvents"),
                     O("goBoxVideos", O("uiBoxVideos", "UIGameBoxVideosControl", O("trContent"), Inactive(O("originalBoxVideo", "UIGameBoxVideo", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameBoxVideo.OnClickButton)")))),
                     PhoneWidget(),   // ScenesSocial.cs

@@ -41,7 +41,7 @@ namespace Tests
             p.Do("wait 1");
             for (int i = 0; i < 2; i++)
             {
-                Assert.Contains("UIREC showpause", p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause"));
+                Assert.Contains("UIREC showpause", p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause_mobile"));
                 float day = Engine.Get().current_day;
                 p.Do("wait 5");
                 Assert.True(UIController.instance.IsPauseActive(), "the pause menu closed by itself");
@@ -59,7 +59,7 @@ namespace Tests
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Menu Tester", out _);
             p.Do("wait 2");
-            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause");
+            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause_mobile");
             p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/mainPanel/buttonExit");
             p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/exitConfirmPanel/buttonAccept");
             Assert.Contains("loadOperation finished Descarga: main", p.Do("wait 6"));
