@@ -97,7 +97,12 @@ namespace Host
                 O("animatorEnvelope", "UnityEngine.Animator"), Button("buttonClose", "UIGenericPopupMarkExam.ButtonClose"))),
             LevelupPopup(),   // ScenesProgress.cs
             PopupRival(), PopupMiniHistoria(),   // ScenesEvents.cs
-            Inactive(O("globalAlertPopup", "UIMenuConfirmation")),
+            // The alert: its message and its accept and cancel buttons with their labels (under names of their own, which the
+            // main menu's confirmation does not take).
+            Inactive(O("globalAlertPopup", "UIMenuConfirmation(title=@alertText, acceptButton=@alertAccept, acceptBut=@alertAccept/alertAcceptText, "
+                + "cancelButton=@alertCancel, cancelBut=@alertCancel/alertCancelText)", Text("alertText"),
+                Button("alertAccept", "UIMenuConfirmation.OnButtonAccept", Text("alertAcceptText")),
+                Button("alertCancel", "UIMenuConfirmation.OnButtonCancel", Text("alertCancelText")))),
             // A struck video's choices: delete it, pay the fine or let the network answer (its alpha shows whether it can).
             Inactive(O("popup_resolve", "UIStrikeResolvePopup", O("button_delete_video", "UnityEngine.UI.Button(onClick=UIStrikeResolvePopup.ButtonDelete)"),
                 O("button_pay", "UnityEngine.UI.Button(onClick=UIStrikeResolvePopup.ButtonPay)"),
