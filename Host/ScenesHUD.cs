@@ -66,10 +66,19 @@ namespace Host
         /// <summary>The floating number of a money, views or subscriber change (the UIHUDEffectText prefab, cloned under the value's text).</summary>
         static Obj EffectText() => O("UIHUDEffectText", "UnityEngine.UI.Text", "UIHUDEffectText(numberLabel=@)");
 
+        /// <summary>A box of the HUD's action queue (UIGameActions shows one a queued order, at most four): its animator ("in"
+        /// shows it, "out" hides it and its clip's end disables it), bar, icon and colours (under names of their own, which the
+        /// mission boxes' icon and the relation box's bar do not take), and the one action button that the code rebinds to
+        /// cancel, pause or resume under its three icons.</summary>
+        static Obj ActionBox(int i) => Inactive(O("boxAction" + i, "UnityEngine.RectTransform", "UIGameBoxAction(animBox=@, bar=@actionBar, icon=@actionIcon, currentColorsImages=@actionBg|@actionIcon)",
+            "UnityEngine.Animator(runtimeAnimatorController=hidden;visible<in;BoxActionOut<out;BoxActionOut>EventOutEnd)", "BoxActionAnimEvents",
+            Img("actionBg"), Img("actionBar"), Img("actionIcon"), O("currentEffectGo"),
+            O("actionButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button", O("buttonClose"), O("buttonPlay"), O("buttonPause"))));
+
         /// <summary>The HUD (UIController.uiGame): user info, recording bar (the touch build's buttons, the desktop ones
-        /// unassigned: pause opens the pause menu, speed toggles the clock's pace under its icons), value flashes, the video
-        /// box (cards cloned from originalBoxVideo), missions, and one options button (and bar button) per UIGame.HUDOptions,
-        /// each calling its UIUserInfo handler.</summary>
+        /// unassigned: pause opens the pause menu, speed toggles the clock's pace under its icons), value flashes, the action
+        /// queue, the video box (cards cloned from originalBoxVideo), missions, and one options button (and bar button) per
+        /// UIGame.HUDOptions, each calling its UIUserInfo handler.</summary>
         static Obj HUD()
         {
             string[] handlers = { "OnButtonStatsClicked", "OnButtonTalentsClicked", "OnButtonCardsClicked", "OnMyChannelButtonClicked",
@@ -84,6 +93,7 @@ namespace Host
                         .With("UIHUDEffectText", EffectText()).With("buttonPause", null).With("buttonFastNormal", null)
                         .With("icon_speed_paused", null).With("icon_speed_normal", null).With("icon_speed_fast", null),
                     Effect("animEffectContent"), Effect("animEffectPublications"), Effect("animEffectEvents"),
+                    O("goBoxActions", "UIGameActions").With("boxAction", Many(4, ActionBox)).With("boxDraggedNextFrame", null),   // set while a box is dragged
                     O("goBoxVideos", O("uiBoxVideos", "UIGameBoxVideosControl", O("trContent"), Inactive(O("originalBoxVideo", "UIGameBoxVideo", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameBoxVideo.OnClickButton)")))),
                     PhoneWidget(),   // ScenesSocial.cs
                     Missions())

@@ -1,5 +1,6 @@
 // Issue 9, the HUD: money, XP and subscriber changes complete and show on the HUD, its buttons reach their handlers,
-// its pause button pauses until Continue, and quitting to the menu leaves no house HUD or clock running under it.
+// its pause button pauses until Continue, and quitting to the menu leaves no house HUD or clock running under it; issue 18, the
+// queued orders show in the HUD's action boxes and a box's cancel click removes its order.
 using DAO;
 using Host;
 using UnityEngine;
@@ -51,6 +52,29 @@ namespace Tests
                 p.Do("wait 2");
                 Assert.True(Engine.Get().current_day > day, "the clock did not run after Continue");
             }
+            p.Quit();
+        }
+
+        [Fact]
+        public void TwoQueuedOrdersShowAndACancelClickRemovesThatOrder()
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Queue Tester", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("call UITutorial.SkipTutorial");   // no order is cancelled while the tutorial runs
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
+            const string Menu = "Common/UISpawner/originalCircularPanel/", Boxes = "Common/UIController/canvasHUD/UIGame/goBoxActions/";
+            foreach (string line in new[] { "tap Bookshelf", "click " + Menu + "2", "tap FrontDoor", "click " + Menu + "4" })   // OA_Study, OA_Eat
+            {
+                p.Do(line);
+                p.Do("wait 1");
+            }
+            string shown = p.Do("wait 3") + p.Do("show");
+            Assert.Contains(Boxes + "boxAction0/actionButton [Button]", shown);
+            Assert.Contains(Boxes + "boxAction1/actionButton [Button]", shown);
+            p.Do("click " + Boxes + "boxAction1/actionButton");
+            PlayerStateManager player = Game.instance.player[0];
+            Assert.False(player.IsOrderEnqueued(EOrderActions.OA_Eat));
+            Assert.True(player.IsOrderEnqueued(EOrderActions.OA_Study));
+            Assert.DoesNotContain(Boxes + "boxAction1", p.Do("wait 3") + p.Do("show"));
             p.Quit();
         }
 
