@@ -247,8 +247,8 @@ namespace Tests
             Engine.Get().SetSpeedFactor(1f);
             p.Do("wait 10");
             TestGame.AnswerPopup(p);
-            Assert.Contains(menu + "5/title [Text] \"continue_video\"", p.Do("tap PC") + p.Do("show"));
-            p.Do("click " + menu + "5");
+            // At home the vlog under way waits, paused, in the HUD's action queue: its box's button resumes it at the PC.
+            p.Do("click Common/UIController/canvasHUD/UIGame/goBoxActions/boxAction0/actionButton");
             p.Do("wait 9");
             SetUpAndStart(p);
             EditAndPublish(p);
