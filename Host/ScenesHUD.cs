@@ -66,8 +66,18 @@ namespace Host
         /// <summary>The floating number of a money, views or subscriber change (the UIHUDEffectText prefab, cloned under the value's text).</summary>
         static Obj EffectText() => O("UIHUDEffectText", "UnityEngine.UI.Text", "UIHUDEffectText(numberLabel=@)");
 
-        /// <summary>The HUD (UIController.uiGame): user info, recording bar (its pause button opens the pause menu), value
-        /// flashes, the video box (cards cloned from originalBoxVideo), missions, and one options button (and bar button) per
+        /// <summary>A box of the HUD's action queue (UIGameActions shows one a queued order, at most four): its animator ("in"
+        /// shows it, "out" hides it and its clip's end disables it), bar, icon and colours (under names of their own, which the
+        /// mission boxes' icon and the relation box's bar do not take), and the one action button that the code rebinds to
+        /// cancel, pause or resume under its three icons.</summary>
+        static Obj ActionBox(int i) => Inactive(O("boxAction" + i, "UnityEngine.RectTransform", "UIGameBoxAction(animBox=@, bar=@actionBar, icon=@actionIcon, currentColorsImages=@actionBg|@actionIcon)",
+            "UnityEngine.Animator(runtimeAnimatorController=hidden;visible<in;BoxActionOut<out;BoxActionOut>EventOutEnd)", "BoxActionAnimEvents",
+            Img("actionBg"), Img("actionBar"), Img("actionIcon"), O("currentEffectGo"),
+            O("actionButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button", O("buttonClose"), O("buttonPlay"), O("buttonPause"))));
+
+        /// <summary>The HUD (UIController.uiGame): user info, recording bar (the touch build's buttons, the desktop ones
+        /// unassigned: pause opens the pause menu, speed toggles the clock's pace under its icons), value flashes, the action
+        /// queue, the video box (cards cloned from originalBoxVideo), missions, and one options button (and bar button) per
         /// UIGame.HUDOptions, each calling its UIUserInfo handler.</summary>
         static Obj HUD()
         {
@@ -78,9 +88,12 @@ namespace Host
                 O(prefix + n, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIUserInfo." + handlers[i] + ")")).ToArray();
             return O("UIGame", "UIGame",
                     O("userInfo", "UIUserInfo", Effect("animMoneyEffect"), Effect("animEffectEXP")).With("UIHUDEffectText", EffectText()).With("collaboratorButtons", CollaboratorButtons()),
-                    O("uiRec", "UIRec", Effect("subsEffect"), Effect("viewsEffect"),
-                        Button("buttonPause", "UIRec.ShowPause")).With("UIHUDEffectText", EffectText()),
+                    O("uiRec", "UIRec", Effect("subsEffect"), Effect("viewsEffect"), Button("buttonPause_mobile", "UIRec.ShowPause"),
+                        Button("buttonFastNormal_mobile", "UIRec.ToggleSpeed", Img("icon_speed_paused_mobile"), Img("icon_speed_normal_mobile"), Img("icon_speed_fast_mobile")))
+                        .With("UIHUDEffectText", EffectText()).With("buttonPause", null).With("buttonFastNormal", null)
+                        .With("icon_speed_paused", null).With("icon_speed_normal", null).With("icon_speed_fast", null),
                     Effect("animEffectContent"), Effect("animEffectPublications"), Effect("animEffectEvents"),
+                    O("goBoxActions", "UIGameActions").With("boxAction", Many(4, ActionBox)).With("boxDraggedNextFrame", null),   // set while a box is dragged
                     O("goBoxVideos", O("uiBoxVideos", "UIGameBoxVideosControl", O("trContent"), Inactive(O("originalBoxVideo", "UIGameBoxVideo", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameBoxVideo.OnClickButton)")))),
                     PhoneWidget(),   // ScenesSocial.cs
                     Missions())
@@ -94,7 +107,12 @@ namespace Host
                 O("animatorEnvelope", "UnityEngine.Animator"), Button("buttonClose", "UIGenericPopupMarkExam.ButtonClose"))),
             LevelupPopup(),   // ScenesProgress.cs
             PopupRival(), PopupMiniHistoria(),   // ScenesEvents.cs
-            Inactive(O("globalAlertPopup", "UIMenuConfirmation")),
+            // The alert: its message and its accept and cancel buttons with their labels (under names of their own, which the
+            // main menu's confirmation does not take).
+            Inactive(O("globalAlertPopup", "UIMenuConfirmation(title=@alertText, acceptButton=@alertAccept, acceptBut=@alertAccept/alertAcceptText, "
+                + "cancelButton=@alertCancel, cancelBut=@alertCancel/alertCancelText)", Text("alertText"),
+                Button("alertAccept", "UIMenuConfirmation.OnButtonAccept", Text("alertAcceptText")),
+                Button("alertCancel", "UIMenuConfirmation.OnButtonCancel", Text("alertCancelText")))),
             // A struck video's choices: delete it, pay the fine or let the network answer (its alpha shows whether it can).
             Inactive(O("popup_resolve", "UIStrikeResolvePopup", O("button_delete_video", "UnityEngine.UI.Button(onClick=UIStrikeResolvePopup.ButtonDelete)"),
                 O("button_pay", "UnityEngine.UI.Button(onClick=UIStrikeResolvePopup.ButtonPay)"),

@@ -1,5 +1,6 @@
 // Issue 9, the HUD: money, XP and subscriber changes complete and show on the HUD, its buttons reach their handlers,
-// its pause button pauses until Continue, and quitting to the menu leaves no house HUD or clock running under it.
+// its pause button pauses until Continue, and quitting to the menu leaves no house HUD or clock running under it; issue 18, the
+// queued orders show in the HUD's action boxes and a box's cancel click removes its order.
 using DAO;
 using Host;
 using UnityEngine;
@@ -41,7 +42,7 @@ namespace Tests
             p.Do("wait 1");
             for (int i = 0; i < 2; i++)
             {
-                Assert.Contains("UIREC showpause", p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause"));
+                Assert.Contains("UIREC showpause", p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause_mobile"));
                 float day = Engine.Get().current_day;
                 p.Do("wait 5");
                 Assert.True(UIController.instance.IsPauseActive(), "the pause menu closed by itself");
@@ -55,11 +56,34 @@ namespace Tests
         }
 
         [Fact]
+        public void TwoQueuedOrdersShowAndACancelClickRemovesThatOrder()
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Queue Tester", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("call UITutorial.SkipTutorial");   // no order is cancelled while the tutorial runs
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
+            const string Menu = "Common/UISpawner/originalCircularPanel/", Boxes = "Common/UIController/canvasHUD/UIGame/goBoxActions/";
+            foreach (string line in new[] { "tap Bookshelf", "click " + Menu + "2", "tap FrontDoor", "click " + Menu + "4" })   // OA_Study, OA_Eat
+            {
+                p.Do(line);
+                p.Do("wait 1");
+            }
+            string shown = p.Do("wait 3") + p.Do("show");
+            Assert.Contains(Boxes + "boxAction0/actionButton [Button]", shown);
+            Assert.Contains(Boxes + "boxAction1/actionButton [Button]", shown);
+            p.Do("click " + Boxes + "boxAction1/actionButton");
+            PlayerStateManager player = Game.instance.player[0];
+            Assert.False(player.IsOrderEnqueued(EOrderActions.OA_Eat));
+            Assert.True(player.IsOrderEnqueued(EOrderActions.OA_Study));
+            Assert.DoesNotContain(Boxes + "boxAction1", p.Do("wait 3") + p.Do("show"));
+            p.Quit();
+        }
+
+        [Fact]
         public void QuittingToTheMenuLeavesNoHudAndStopsTheClock()
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Menu Tester", out _);
             p.Do("wait 2");
-            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause");
+            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause_mobile");
             p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/mainPanel/buttonExit");
             p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/exitConfirmPanel/buttonAccept");
             Assert.Contains("loadOperation finished Descarga: main", p.Do("wait 6"));
