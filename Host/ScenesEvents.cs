@@ -21,8 +21,10 @@ namespace Host
             // A drink in the hand (party guests), the sign over a seller or the photocall.
             FactoryItemNames.AddRange(new[] { "vasotubo", "player_alert_sign" });
             // The disco (Discoteca): friends dance beside the player, guests stand at the other spawns and one of them may sell
-            // what the player lacks (goStore shows then); the dance floor and idle spots are where the party's dancers go.
-            Table["discoteca"] = Venue(O("Discoteca", "Discoteca"),
+            // what the player lacks (goStore shows then); the dance floor and idle spots are where the party's dancers go. Where a
+            // company's guest may come (the disco, the photocalls, the fairs, the presentation, the yacht) an interview (or at the
+            // photocalls and fairs a vlog) is recorded: the video's steps panel (ScenesVideo.cs) is there, as in the houses.
+            Table["discoteca"] = Venue(O("Discoteca", "Discoteca"), VideoSteps(),
                 Positions(new[] { Spot(-1f, 2f), Spot(1f, 2f) }, new[] { Spot(-3f, 0f), Spot(3f, 0f) }),
                 Spawn("SpawnGuest0", -2f, 1f, "aiPlayer=Party"), Spawn("SpawnGuest1", 2f, 1f, "aiPlayer=Party"),
                 Spawn("SpawnGuest2", 0f, 3f, "aiPlayer=Party"), Spawn("SpawnSeller", 3f, 3f, "aiPlayer=None, sellsStuff=true"));
@@ -51,7 +53,7 @@ namespace Host
                         .With("positionsInterviewePassive", new[] { Spot(-3f, 1f, "interviewed0") })
                         .With("positionsStores", new[] { Spawn("store0", 3f, 0f, "sellsConsole=true, sellsGames=true, aiPlayer=None") })
                         .With("segurata", null),
-                    At(O("positionPro"), 0f, 0f, 4f),
+                    At(O("positionPro"), 0f, 0f, 4f), VideoSteps(),
                     O("ObjectsLoaderConsoles", "ObjectsLoaderConsoles(shelfConsoles=@shelf)", At(O("shelf", O("ConsoleB1G1")), 3f, 1f, 0.5f)));
 
             // The presentation (Actes): the presenter's stand, the extras' seats, the items shown (a console from the consoles
@@ -60,10 +62,10 @@ namespace Host
                     "PlayerSoundManager", AudioSourcePrefab(), Spot(0f, 3f, "trItem"), Spot(1f, 3f, "trItemDos"), Spot(1f, 3f, "trItemDosGame"), Spot(0f, -4f, "trEntrance"),
                     At(O("trSpeech", "TActionObject"), 0f, 0f, 3.5f))
                     .With("trActesExtras", Many(6, i => At(O("extra" + i, "TActionObject"), -2.5f + i, 0f, -1.5f)))
-                    .With("lights", new Obj[0]), O("ObjectsLoaderConsoles", "ObjectsLoaderConsoles"));
+                    .With("lights", new Obj[0]), O("ObjectsLoaderConsoles", "ObjectsLoaderConsoles"), VideoSteps());
 
             // The yacht party (Barco): as the disco, with the seller's store.
-            Table["barco"] = Venue(O("Yacht", "Barco"), Positions(new[] { Spot(-1f, 2f), Spot(1f, 2f) }, new[] { Spot(-3f, 0f) }),
+            Table["barco"] = Venue(O("Yacht", "Barco"), VideoSteps(), Positions(new[] { Spot(-1f, 2f), Spot(1f, 2f) }, new[] { Spot(-3f, 0f) }),
                 Spawn("SpawnGuest0", -2f, 1f, "aiPlayer=Party"), Spawn("SpawnGuest1", 2f, 1f, "aiPlayer=Party"),
                 Spawn("SpawnSeller", 3f, 3f, "aiPlayer=None, sellsStuff=true"));
 
@@ -114,7 +116,7 @@ namespace Host
         static Obj[] PhotocallObjects() => new[]
         {
             Spawn("SpawnGuest0", -3f, -1f, "aiPlayer=PhotoCall, onlyPose=true"), Spawn("SpawnGuest1", 3f, -1f, "aiPlayer=PhotoCall, drink=true"),
-            Spawn("SpawnGuest2", 0f, 2.5f, "aiPlayer=PhotoCall"),
+            Spawn("SpawnGuest2", 0f, 2.5f, "aiPlayer=PhotoCall"), VideoSteps(),
             Furniture("Photocall", "TPoseFor(theCollider=@, animatorCameraFlash=@flashes)", -1.5f, 0.5f, 2f, 2f, 0.5f, At(O("trStart"), 0f, 0f, -1f),
                 Inactive(O("goFXCameraFlash")), O("flashes", "UnityEngine.Animator(runtimeAnimatorController=slow;med;high)"))
                 .With("associatedSecurity", null).With("goCameraWhenUsed", null).With("sound", null),
