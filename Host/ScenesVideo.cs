@@ -67,7 +67,7 @@ namespace Host
 
         /// <summary>The recording card game (UIVideoCardsGame): its clip animator (the states it plays and waits for), a row of
         /// situations and a hand of cards cloned from their prefabs (a card's click plays AddCard, whose end picks it), the clip
-        /// being made, a counter dot per clip (at most ClipMaker.MAX_CLIPS_IN_VIDEO) and a score bar per attribute.</summary>
+        /// being made, a counter dot per clip (at most 12, VideoMaker.GetMaxClips) and a score bar per attribute.</summary>
         static Obj CardsGame()
         {
             Obj card = Arrays(O("cardPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UICardBox",
@@ -81,7 +81,7 @@ namespace Host
                 O("situationsContainer", "UnityEngine.RectTransform"), clip, Inactive(card),
                 Inactive(O("situationPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UISituationBox", O("anim", "UnityEngine.Animator"))),
                 Inactive(O("emptySlotPrefab", "UnityEngine.RectTransform")), O("cardContainer", "UnityEngine.RectTransform"),
-                O("clipsCounterContainer", Many(ClipMaker.MAX_CLIPS_IN_VIDEO, i => Img("clip" + i))),
+                O("clipsCounterContainer", Many(12, i => Img("clip" + i))),
                 Button("nextButton", "UIVideoCardsGame.ButtonNext"),
                 Button("newhandButton", "UIVideoCardsGame.ButtonNewHand"));
             return Arrays(game, typeof(UIVideoCardsGame), 4, "barAnims", "totalScores", "totalScoresFillAmount");
