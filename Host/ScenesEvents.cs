@@ -85,6 +85,7 @@ namespace Host
                 .With("passiveRuntimeController", SceneBuilder.Controller("wedding_passive")));
 
             Prefabs["New_GUI/UICompleteEvent/UICompleteEvent"] = CompleteEventScreen();
+            Prefabs["New_GUI/UIGame/UIInfoMission"] = MissionBrief();
 
             // The visitors who come through the door (Game.cLoadNeededPlayers loads them in the houses): the mum and the
             // technician are characters like the player's, dressed as they come (not customised: their animator has the
@@ -135,6 +136,14 @@ namespace Host
             Button("friendArrowLeft", "UICompleteEventScreen.ButtonFriendPrev"), Button("friendArrowRgiht", "UICompleteEventScreen.ButtonFriendNext"))
             .With("friendBoxes", Many(3, i => O("friendBox" + i, "UICompleteEventFriendBox(imageAvatar=@imageAvatar, labelName=@labelName, labelLevel=@labelLevel)",
                 "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventFriendBox.ButtonClick)", Img("imageAvatar"), Text("labelName"), Text("labelLevel"))));
+
+        /// <summary>The brief of a story offered by a popup (UIMissionHover, UIController.ShowMissionBrief: an event, a commission, an
+        /// outside video): its title, texts, rewards and time left; accept, cancel or hand it to a collaborator.</summary>
+        static Obj MissionBrief() => Screen("UIInfoMission", "UIMissionHover", Text("window_title"), Text("title"), Text("description"),
+            O("boxRewards", O("rewardCashObj", Text("rewardCash")), O("rewardXPObj", Text("rewardXP"))),
+            O("boxObjectives", Text("objective"), Text("progress")),
+            Button("boxAccept", "UIMissionHover.AcceptStory"), Button("boxCancel", "UIMissionHover.CancelStory"),
+            Button("boxAssign", "UIMissionHover.AssignStory"));
 
         /// <summary>A spot on a venue's floor (x, z).</summary>
         static Obj Spot(float x, float z, string name = "spot") => At(O(name), x, 0f, z);

@@ -1015,7 +1015,7 @@ public class UIController : MonoBehaviour {
             UIMissionHover missionScreen = (UIMissionHover)GetScreen(EPopup.MissionBrief);
 
             missionScreen.In();
-            missionScreen.FillStory(s);
+            missionScreen.FillStory(s, false);
         }
     }
 
