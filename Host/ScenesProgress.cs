@@ -57,13 +57,13 @@ namespace Host
 
         /// <summary>
         /// The talents screen (UITalents): the channel's title, the active and passive trees of each channel (the screen shows the
-        /// player's channel's), the two tabs and close. Gaming: the review videos (active) and the shops' discount (passive); Music:
-        /// original songs; Cocina: recipe videos.
+        /// player's channel's), the two tabs and close. Gaming: the review videos (active), the shops' discount and the chapters
+        /// (passive, which open the outside videos' orders); Music: original songs; Cocina: recipe videos.
         /// </summary>
         static Obj TalentsScreen() => Screen("UITalents", "UITalents(ButtonsTabs=@tabs/activesButton|@tabs/pasivesButton)",
             Text("titleTalentsChannel"),
             O("tabs", Button("activesButton", "UITalents.ToActives"), Button("pasivesButton", "UITalents.ToPasives")),
-            TalentTreeOf("activesGaming", TalentTree.TalentType.Review), TalentTreeOf("pasivesGaming", TalentTree.TalentType.OffPrice),
+            TalentTreeOf("activesGaming", TalentTree.TalentType.Review), TalentTreeOf("pasivesGaming", TalentTree.TalentType.OffPrice, TalentTree.TalentType.Capitulos),
             TalentTreeOf("activesMusica", TalentTree.TalentType.OriginalSong), TalentTreeOf("pasivesMusica"),
             TalentTreeOf("activesCocina", TalentTree.TalentType.Receta), TalentTreeOf("pasivesCocina"),
             O("padboxActives"), O("padboxPasives"), Button("buttonClose", "UITalents.OnButtonClose"));
