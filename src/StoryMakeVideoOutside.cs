@@ -51,9 +51,9 @@ public class StoryMakeVideoOutside : Story
         // Id_youtuber of zero or less means the rewards were never rolled; a loaded story keeps
         // its rolled youtuber, money and experience.
         if(data.Id_youtuber <= 0){
-            channel = ChannelDAO.GetRandomChannel(ChannelDAO.ChannelType.Gaming);
+            channel = ChannelDAO.GetRandomOtherChannel(ChannelDAO.ChannelType.Gaming);
             if(channel == null){
-                // Without a gaming channel there is nobody to pair with, so the stored row is
+                // Without another gaming channel there is nobody to pair with, so the stored row is
                 // removed rather than left half filled.
                 data.Delete();
                 return;
