@@ -1,5 +1,6 @@
 // Issue 13, jobs 32-33: an event from the agenda (dress at the closet, out through the door, talk at the disco, the
 // completion screen, home again); the mum's visit and a mini-story answered; the rules and data those chains rest on.
+// Issue 20, job 13: an interview recorded at an event's photocall; an outside video offered, accepted and paid.
 using System.Linq;
 using DAO;
 using Host;
@@ -22,6 +23,110 @@ namespace Tests
         }
 
         const string Popups = "Common/UIController/canvasPopups/";
+        const string Menu = "Common/UISpawner/originalCircularPanel/";
+
+        /// <summary>A new game of the debug youtuber (UPLAY, NORVELIANS: the debug panel) without the tutorial, the panel shown.</summary>
+        static GamePlayer DebugGameWithoutTutorial()
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("call UITutorial.SkipTutorial");
+            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("click DebugInfoManager/debugButton");
+            return p;
+        }
+
+        [Fact]
+        public void AnInterviewIsRecordedWithAGuestAtThePhotocallFromLevel14()
+        {
+            GamePlayer p = DebugGameWithoutTutorial();
+            // Level 14 (the interview's) is past house 0's last level (8): the debug panel's XP!, the next house, XP! again.
+            for (int i = 0; i < 20 && Engine.Get().youtuber.mainLevel < 14; i++)
+            {
+                if (Engine.Get().current_house == 0 && Engine.Get().youtuber.mainLevel >= 8)
+                    foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "gui CASA++", "wait 10" }) p.Do(line);
+                foreach (string line in new[] { "gui XP!", "wait 5" }) p.Do(line);
+                for (int j = 0; j < 3; j++) { TestGame.AnswerPopup(p); p.Do("wait 1"); }
+            }
+            foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "gui CINE", "wait 3", "click DebugInfoManager/debugButton", "wait 10",
+                "click Common/UIController/screenscontainer/UICloset(Clone)/buttonParty", "wait 25" })
+                p.Do(line);
+            Assert.Equal(Loader.Escenario.Photocall_Cine, Loader.ActualScene);
+
+            // A guest's menu offers the interview (a guest in front may take the tap: closed, the camera turned).
+            PlayerStateManager guest = Game.instance.friends.First(f => f.gameObject.activeSelf);
+            string offered = "";
+            for (int i = 0; i < 6 && !offered.Contains(Menu + "995/title"); i++)
+            {
+                if (offered != "") { p.Do("click " + Menu + "-1"); p.Do("twist 60"); }
+                offered = p.Do("tap " + GamePlayer.PathOf(guest.GetComponentInChildren<TPlayer>().gameObject)) + p.Do("show");
+            }
+            Assert.Contains(Menu + "995/title [Text] \"_record_interview\"", offered);
+            p.Do("click " + Menu + "995");
+            VideoMaker video = Engine.Get().pendingWorkingVideoMaker;
+            Assert.Equal(VideoMaker.VideoType.Interview, video.videoType);
+            Assert.Equal(guest.youtuberID, video.data.Id_interviewed);
+
+            // Recorded there, a card a clip (more than 7 at this level), each card's skill shown on the steps panel; edited at home.
+            string log = "";
+            for (int i = 0; i < 90 && !UIController.instance.popBi.isVisible; i++)
+            {
+                log += p.Do("wait 1");
+                UnityEngine.GameObject card = GamePlayer.FindByPath("Common/UIController/screenscontainer/UIVideoCardsGame(Clone)/cardContainer/Card 0");
+                if (card != null && card.GetComponent<UnityEngine.UI.Button>().interactable) log += p.Do("click " + GamePlayer.PathOf(card));
+            }
+            Assert.DoesNotContain("Exception", log);
+            Assert.Equal(video.GetMaxClips(), video.clips.Count);
+            Assert.True(video.clips.Count > ClipMaker.MAX_CLIPS_IN_VIDEO);
+            Assert.Contains("popBi/textDes [Text] \"_video_already_recorded_edit_at_home\"", p.Do("show"));
+            p.Quit();
+        }
+
+        [Fact]
+        public void AnOutsideVideoIsOfferedAcceptedFromItsBriefAndPaidOnTheWayBackIn()
+        {
+            GamePlayer p = DebugGameWithoutTutorial();
+            // The next house opens the orders (its story step); level 3's talent point buys the chapters (Capitulos).
+            foreach (string line in new[] { "gui CASA++", "wait 10", "gui XP!", "wait 5", "gui XP!", "wait 5", "gui XP!", "wait 5", "click DebugInfoManager/debugButton" })
+                p.Do(line);
+            // The story's words on the level and the talent, then the house's first tutorial (the fridge).
+            for (int i = 0; i < 3; i++) { TestGame.AnswerPopup(p); p.Do("wait 1"); }
+            foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "wait 1", "call UITutorial.ButtonPopupOK", "wait 1", "tap Fridge", "click " + Menu + "0", "wait 6",
+                "click Common/UIController/screenscontainer/UIFood(Clone)/trContent/origianlBoxItem(Clone)[1]/btn", "wait 3", "tap Fridge", "click " + Menu + "1", "wait 8",
+                "call UIWebShopScreen.OnButtonClose", "wait 2", "call UITutorial.ButtonPopupOK", "wait 2" })
+                p.Do(line);
+            for (int i = 0; i < 3; i++) { TestGame.AnswerPopup(p); p.Do("wait 1"); }
+            const string Talents = "Common/UIController/screenscontainer/UITalents(Clone)/";
+            foreach (string line in new[] { "key T", "wait 1", "click " + Talents + "tabs/pasivesButton", "click " + Talents + "pasivesGaming/Capitulos" }) p.Do(line);
+            Assert.True(Engine.Get().talentController.talentTree.GetUnlockedValue(TalentTree.TalentType.Capitulos));
+            p.Do("click " + Talents + "buttonClose");
+
+            // Days after the player first comes back in (from a job), a later coming in offers the story; other popups declined.
+            foreach (string line in new[] { "wait 1", "tap FrontDoor", "click " + Menu + "1", "wait 3",
+                "click Common/UIController/screenscontainer/UIWork(Clone)/workContainer/workboxPrefab(Clone)[2]/buttonAccept", "wait 40" })
+                p.Do(line);
+            var popup = (UIGenericPopupBi)UIController.instance.popBi;
+            Engine.Get().SetSpeedFactor(100f);
+            for (int i = 0; i < 60 && popup.textTitle.text != "story_make_videogame_outside_title"; i++)
+            {
+                if (UIController.instance.popBi.isVisible) p.Do("click " + Popups + "popBi/buttonCancel");
+                else TestGame.AnswerPopup(p);
+                p.Do("wait 5");
+            }
+            Engine.Get().SetSpeedFactor(1f);
+            Assert.Equal("story_make_videogame_outside_title", popup.textTitle.text);
+            // Its brief offers it; accepted, the player goes out by the door to record it, the hours pass fast (UITime), and
+            // coming back in pays the order's money (and the subscribers of the gap to the partner's channel).
+            p.Do("click " + Popups + "popBi/buttonOk");
+            float money = Engine.Get().Money;
+            p.Do("click Common/UIController/screenscontainer/UIInfoMission(Clone)/boxAccept");
+            StoryMakeVideoOutside story = Engine.Get().storyFactory.activeStories.OfType<StoryMakeVideoOutside>().Single();
+            Assert.NotEqual(Engine.Get().youtuber.GetID(), story.data.Id_youtuber);
+            Assert.Contains("Exit door UPLAY VideoOutside", p.Do("wait 25"));
+            Assert.True(story.IsSuccess);
+            Assert.Contains("popBi/textDes [Text] \"story_make_videogame_outside_complete\"", p.Do("show"));
+            Assert.True(Engine.Get().Money > money);
+            p.Quit();
+        }
 
         [Fact]
         public void AnEventFromTheAgendaIsDressedForGoneToActedAtAndEndsBackHome()
