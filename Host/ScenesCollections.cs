@@ -255,7 +255,7 @@ namespace Host
             Obj o = Creativity();
             o.Name = "UICreativityMusic";
             foreach (string field in new[] { "dropCroma", "textDropCromaScript", "textDropCromaActing" }) o.Values.Remove(field);
-            o.Children.AddRange(new[] { SetupDrop("dropCroma", "ChangedCroma"), Text("textDropCromaScript"), Text("textDropCromaActing"),
+            o.Children.AddRange(new[] { SetupDrop("dropCroma", "ChangedCroma"), Figure("textDropCromaScript"), Figure("textDropCromaActing"),
                 O("sinCroma"), Text("textoCroma"), Inactive(O("noVideoclip")) });
             return o;
         }

@@ -42,18 +42,21 @@ namespace Host
         static Obj Webcam(string name) => O(name, "UnityEngine.Camera", "CameraWebCamRealtimeRT").With("childCam", null);
 
 
-        /// <summary>A list of the recording setup (DropDownImproved) wired to its handler: its caption, and the template whose
-        /// item (a Toggle with its label and DropDownItemImproved's counts) is cloned per option.</summary>
-        static Obj SetupDrop(string name, string handler) => O(name, "UnityEngine.UI.Image",
+        /// <summary>A list of the recording setup (DropDownImproved) wired to its handler: its caption, the template whose
+        /// item (a Toggle with its label and DropDownItemImproved's counts) is cloned per option, and the figures it shows.</summary>
+        static Obj SetupDrop(string name, string handler, params Obj[] figures) => O(name, new object[] { "UnityEngine.UI.Image",
             "DropDownImproved(captionText=@captionText, template=@Template, onValueChanged=UIVideoCreativity." + handler + ")", Text("captionText"),
-            Inactive(O("Template", "UnityEngine.RectTransform", O("Item", "UnityEngine.UI.Toggle", "DropDownItemImproved", Text("Item Label")))));
+            Inactive(O("Template", "UnityEngine.RectTransform", O("Item", "UnityEngine.UI.Toggle", "DropDownItemImproved", Text("Item Label")))) }.Concat(figures).ToArray());
+
+        /// <summary>A figure beside a list (the energy, effects or audio points its option gives), "0" until an option is picked.</summary>
+        static Obj Figure(string name) => O(name, "UnityEngine.UI.Text(text=0)");
 
         /// <summary>The recording setup of gaming and cooking videos (UIVideoCreativity): the PC group, resolution, microphone
-        /// filter and pattern lists (the chroma list is the music screen's); Next (or Auto) opens the name popup, whose Start
-        /// records.</summary>
+        /// filter and pattern lists with their figures, which UpdateRenderPoints reads as numbers (the chroma list is the music
+        /// screen's); Next (or Auto) opens the name popup, whose Start records.</summary>
         static Obj Creativity() => Screen("UICreativity", "UIVideoCreativity",
-            SetupDrop("dropPCGroups", "changedPCGroup"), SetupDrop("dropResolution", "ChangedResolution"), SetupDrop("dropMicFilter", "ChangedFilter"),
-            SetupDrop("dropMicRecording", "ChangedOrient"),
+            SetupDrop("dropPCGroups", "changedPCGroup"), SetupDrop("dropResolution", "ChangedResolution", Figure("textDropResEnergy"), Figure("textDRopResFX")),
+            SetupDrop("dropMicFilter", "ChangedFilter", Figure("textDropFilterAudio")), SetupDrop("dropMicRecording", "ChangedOrient", Figure("textDropOrientAudio")),
             Button("buttonNext", "UIVideoCreativity.ButtonNext:false", Text("continuarButton")),
             Button("buttonAuto", "UIVideoCreativity.ButtonNext:true"),
             Button("mejorarButton", "UIVideoCreativity.UpdatePCButton"),
