@@ -18,14 +18,15 @@ namespace Host
             return o;
         }
 
-        /// <summary>A game's box in the collection (UICollectionGameInfo: five rating stars, three trend arrows, its record button).</summary>
-        static Obj GameInfo(string name) => Arrays(Arrays(O(name, "UICollectionGameInfo",
-            Button("botonCrear", "UICollectionGameInfo.OnOK")), typeof(UICollectionGameInfo), 5, "stars"),
+        /// <summary>A game's box in the collection (UICollectionGameInfo: five rating stars, three trend arrows, its record button
+        /// and the buttons given).</summary>
+        static Obj GameInfo(string name, params Obj[] buttons) => Arrays(Arrays(O(name, new object[] { "UICollectionGameInfo",
+            Button("botonCrear", "UICollectionGameInfo.OnOK") }.Concat(buttons).ToArray()), typeof(UICollectionGameInfo), 5, "stars"),
             typeof(UICollectionGameInfo), 3, "trend");
 
         /// <summary>The games collection (UIGamesCollection): a tab per page (its child 0 marks the current one), the game boxes
-        /// cloned into the scroll, and the options panel where a video type is picked (a box per type, UICollectionGameOptions'
-        /// order) and the game chosen; the combo row shows the first videos made of the game.</summary>
+        /// cloned into the scroll (each with its sell button), and the options panel where a video type is picked (a box per type,
+        /// UICollectionGameOptions' order) and the game chosen; the combo row shows the first videos made of the game.</summary>
         static Obj GamesCollection()
         {
             Obj options = O("optionsPanel", "UICollectionGameOptions", GameInfo("info"),
@@ -33,7 +34,8 @@ namespace Host
             Arrays(options, typeof(UICollectionGameOptions), 6, "numberVideos", "lockets", "selecteds", "veryGoods", "goods", "bads", "imageTypes", "textTypes");
             Arrays(options, typeof(UICollectionGameOptions), 3, "focusBox", "interrogationText", "filledImage", "successBox", "failBox", "videotypeText");
             options.With("boxes", Many(6, i => Button("box" + i, "UICollectionGameOptions.SelectVideoType:" + i)));
-            return Screen("UIGameCollection", "UIGamesCollection", O("tabs"), Inactive(O("tab", O("selected"))), Inactive(GameInfo("videoEntryPrefab")),
+            return Screen("UIGameCollection", "UIGamesCollection", O("tabs"), Inactive(O("tab", O("selected"))),
+                Inactive(GameInfo("videoEntryPrefab", Button("sellButton", "UICollectionGameInfo.OpenSellMenu"))),
                 O("loadingBox"), O("contentBox", O("scrollParent")), O("libraryPanel"), Inactive(options));
         }
 
