@@ -2,9 +2,10 @@
 // triggers and current state per layer; the state's normalized time advances each frame (a state's tag is
 // taken to be its name, since no state machine data exists). A trigger that the controller's transitions
 // name takes the base layer to that state on the next update, as an Any State transition does (an integer set to a
-// value works as the trigger "name=value"); a state the controller's exits name leads on to the next one when its clip
-// has played once (an exit-time transition). No clips play, but a clip's animation events are sent to the object's
-// components when the state's time passes them.
+// value works as the trigger "name=value"), and the layer is in transition for the editor's default duration (0.25 s
+// at the animator's speed: an avatar frozen behind a paused screen stays in it); a state the controller's exits name
+// leads on to the next one when its clip has played once (an exit-time transition). No clips play, but a clip's
+// animation events are sent to the object's components when the state's time passes them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -80,6 +81,9 @@ namespace UnityEngine
         readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
         readonly Dictionary<int, Layer> m_Layers = new Dictionary<int, Layer>();
         bool m_Playback = true;
+        // Time left of the base layer's transition that a trigger started.
+        float m_Blend;
+        const float TransitionDuration = 0.25f;
 
         public RuntimeAnimatorController runtimeAnimatorController;
         public Avatar avatar;
@@ -195,7 +199,7 @@ namespace UnityEngine
         }
 
         public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
-        public bool IsInTransition(int layerIndex) { return false; }
+        public bool IsInTransition(int layerIndex) { return layerIndex == 0 && m_Blend > 0f; }
         public void StopPlayback() { m_Playback = false; }
 
         // The animation system updates after the scripts' Update, as the engine does: every script sees the same state in a
@@ -204,7 +208,8 @@ namespace UnityEngine
         {
             if (runtimeAnimatorController != null)
                 foreach (KeyValuePair<string, string> t in runtimeAnimatorController.transitions)
-                    if (GetBool(t.Key)) { ResetTrigger(t.Key); Play(t.Value, 0); }
+                    if (GetBool(t.Key)) { ResetTrigger(t.Key); if (GetLayer(0).name != t.Value) m_Blend = TransitionDuration; Play(t.Value, 0); }
+            if (m_Blend > 0f) m_Blend -= Time.deltaTime * speed;
             if (!m_Playback) return;
             foreach (Layer l in m_Layers.Values)
             {
