@@ -1,5 +1,6 @@
 // Issue 10, jobs 11-13: a gaming video made from the tutorial's video step to its reward, its comments answered,
-// promoted and resolved; a vlog; the Music and Cocina videos (channel marked bought by the test).
+// promoted and resolved; two videos in a row from the PC (issue 20); a vlog published at home that pays; the Music and Cocina
+// videos (channel marked bought by the test).
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -37,14 +38,15 @@ namespace Tests
             Assert.Equal(VideoMaker.EState.Ended, Video().status);
         }
 
-        /// <summary>The recording setup's three lists set to their first option, then Next (or the button named) and Start.</summary>
+        /// <summary>The recording setup's three lists set to their first option (each list offers it), then Next (or the button
+        /// named) and Start.</summary>
         internal static void SetUpAndStart(GamePlayer p, string screen = "UICreativity", string next = "buttonNext")
         {
             string creativity = Screens + screen + "(Clone)/";
             foreach (string[] drop in new[] { new[] { "dropResolution", "_video_resolution_1" }, new[] { "dropMicFilter", "_mic_filter_1" }, new[] { "dropMicRecording", "_mic_recording_1" } })
             {
                 p.Do("click " + creativity + drop[0]);
-                p.Do("click " + creativity + drop[0] + "/Dropdown List/Item 1: " + drop[1]);
+                Assert.DoesNotContain("no active object", p.Do("click " + creativity + drop[0] + "/Dropdown List/Item 1: " + drop[1]));
             }
             p.Do("click " + creativity + next);
             p.Do("click " + creativity + "goPopupName/buttonStart");
@@ -75,17 +77,12 @@ namespace Tests
             p.Do("click " + Screens + "UIResultadoVideo(Clone)/goButtonPublish");
         }
 
-        /// <summary>A new gaming game through the tutorial's first step, then its video step: the games shelf, a game, the
+        /// <summary>A gaming video from the games collection that the tapped object's menu item opens: the first game, the
         /// recording setup, the card game, the editor and the result, published.</summary>
-        static GamePlayer PublishTheTutorialsVideo(string name, params string[] atMainMenu)
+        static void MakeAndPublish(GamePlayer p, string tapped, int item)
         {
-            GamePlayer p = TestGame.NewGamingYoutuberInHouse0(name, out _, null, atMainMenu);
-            foreach (string line in new[] { "tap 1200 300", "wait 1", "drag 400 300 300 0", "twist 45", "pinch 1.5", "wait 3" }) p.Do(line);
-            Assert.IsType<TutorialStateVideo>(Engine.Get().tutorial.actualTutorial);
-            p.Do("call UITutorial.ButtonPopupOK");
-            p.Do("wait 1");
-            p.Do("tap ObjectsLoaderChannel/gamingChannelAnchor/CONSOLES_POSITIONER_HOUSE_0(Clone)/GamesCollection");
-            p.Do("click Common/UISpawner/originalCircularPanel/0");
+            p.Do("tap " + tapped);
+            p.Do("click Common/UISpawner/originalCircularPanel/" + item);
             p.Do("wait 4");
             p.Do("click " + Screens + "UIGameCollection(Clone)/contentBox/scrollParent/videoEntryPrefab(Clone)/botonCrear");
             p.Do("click " + Screens + "UIGameCollection(Clone)/optionsPanel/botonCrear");
@@ -94,6 +91,17 @@ namespace Tests
             SetUpAndStart(p);
             Record(p);
             EditAndPublish(p);
+        }
+
+        /// <summary>A new gaming game through the tutorial's first step, then its video step at the games shelf.</summary>
+        static GamePlayer PublishTheTutorialsVideo(string name, params string[] atMainMenu)
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0(name, out _, null, atMainMenu);
+            foreach (string line in new[] { "tap 1200 300", "wait 1", "drag 400 300 300 0", "twist 45", "pinch 1.5", "wait 3" }) p.Do(line);
+            Assert.IsType<TutorialStateVideo>(Engine.Get().tutorial.actualTutorial);
+            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("wait 1");
+            MakeAndPublish(p, "ObjectsLoaderChannel/gamingChannelAnchor/CONSOLES_POSITIONER_HOUSE_0(Clone)/GamesCollection", 0);
             return p;
         }
 
@@ -151,6 +159,25 @@ namespace Tests
             Assert.True(Video().data.Money >= 1 && Engine.Get().Money >= money + (int)Video().data.Money, "paid " + Video().data.Money + ", money " + money + " -> " + Engine.Get().Money);
             Assert.Contains("userInfo/textMoney [Text] \"$" + Engine.Get().Money + "\"", shown);
             Assert.True(Engine.Get().youtuber.data.Main_exp > 0);
+            p.Quit();
+        }
+
+        [Fact]
+        public void TwoVideosInARowAreMadeFromThePCAndBothPublished()
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Two Videos", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("call UITutorial.SkipTutorial");
+            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("wait 2");
+            MakeAndPublish(p, "PC", 2);   // the PC's create_video_gaming: the player goes to the games shelf
+            VideoMaker first = Video();
+            // Rendered and uploaded, the PC is free again (the comments come, then the video shows).
+            for (int i = 0; i < 60 && first.status != VideoMaker.EState.Comments && first.status != VideoMaker.EState.Published; i++) p.Do("wait 1");
+            p.Do("tap 1200 300");   // the player, back from the PC, stands in front of it
+            p.Do("wait 3");
+            MakeAndPublish(p, "PC", 2);
+            Assert.NotSame(first, Video());
+            Assert.True(VideoMaker.IsVideoPublished(first) && VideoMaker.IsVideoPublished(Video()), first.status + ", " + Video().status);
             p.Quit();
         }
 
@@ -252,9 +279,14 @@ namespace Tests
             p.Do("wait 9");
             SetUpAndStart(p);
             EditAndPublish(p);
-            Engine.Get().SetSpeedFactor(100f);
-            WaitFor(p, VideoMaker.EState.Comments, 60);
-            Assert.Contains(VideoBox + " [Button]", p.Do("show"));
+            // Published, the clock runs on at the player's speed, and the vlog pays once watched to its end.
+            float day = Engine.Get().current_day, money = Engine.Get().Money;
+            p.Do("call UIRec.SetFastSpeed");
+            p.Do("wait 10");
+            Assert.True(Engine.Get().current_day > day && !Engine.Get().game_paused, "day " + day + " -> " + Engine.Get().current_day);
+            WatchedToItsEnd(p);
+            WaitFor(p, VideoMaker.EState.Finish, 15);
+            Assert.True(Video().data.Views > 0 && Engine.Get().Money >= money + (int)Video().data.Money, "paid " + Video().data.Money + ", money " + money + " -> " + Engine.Get().Money);
             p.Quit();
         }
 
