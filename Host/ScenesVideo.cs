@@ -18,14 +18,15 @@ namespace Host
             return o;
         }
 
-        /// <summary>A game's box in the collection (UICollectionGameInfo: five rating stars, three trend arrows, its record button).</summary>
-        static Obj GameInfo(string name) => Arrays(Arrays(O(name, "UICollectionGameInfo",
-            Button("botonCrear", "UICollectionGameInfo.OnOK")), typeof(UICollectionGameInfo), 5, "stars"),
+        /// <summary>A game's box in the collection (UICollectionGameInfo: five rating stars, three trend arrows, its record button
+        /// and the buttons given).</summary>
+        static Obj GameInfo(string name, params Obj[] buttons) => Arrays(Arrays(O(name, new object[] { "UICollectionGameInfo",
+            Button("botonCrear", "UICollectionGameInfo.OnOK") }.Concat(buttons).ToArray()), typeof(UICollectionGameInfo), 5, "stars"),
             typeof(UICollectionGameInfo), 3, "trend");
 
         /// <summary>The games collection (UIGamesCollection): a tab per page (its child 0 marks the current one), the game boxes
-        /// cloned into the scroll, and the options panel where a video type is picked (a box per type, UICollectionGameOptions'
-        /// order) and the game chosen; the combo row shows the first videos made of the game.</summary>
+        /// cloned into the scroll (each with its sell button), and the options panel where a video type is picked (a box per type,
+        /// UICollectionGameOptions' order) and the game chosen; the combo row shows the first videos made of the game.</summary>
         static Obj GamesCollection()
         {
             Obj options = O("optionsPanel", "UICollectionGameOptions", GameInfo("info"),
@@ -33,7 +34,8 @@ namespace Host
             Arrays(options, typeof(UICollectionGameOptions), 6, "numberVideos", "lockets", "selecteds", "veryGoods", "goods", "bads", "imageTypes", "textTypes");
             Arrays(options, typeof(UICollectionGameOptions), 3, "focusBox", "interrogationText", "filledImage", "successBox", "failBox", "videotypeText");
             options.With("boxes", Many(6, i => Button("box" + i, "UICollectionGameOptions.SelectVideoType:" + i)));
-            return Screen("UIGameCollection", "UIGamesCollection", O("tabs"), Inactive(O("tab", O("selected"))), Inactive(GameInfo("videoEntryPrefab")),
+            return Screen("UIGameCollection", "UIGamesCollection", O("tabs"), Inactive(O("tab", O("selected"))),
+                Inactive(GameInfo("videoEntryPrefab", Button("sellButton", "UICollectionGameInfo.OpenSellMenu"))),
                 O("loadingBox"), O("contentBox", O("scrollParent")), O("libraryPanel"), Inactive(options));
         }
 
@@ -42,18 +44,21 @@ namespace Host
         static Obj Webcam(string name) => O(name, "UnityEngine.Camera", "CameraWebCamRealtimeRT").With("childCam", null);
 
 
-        /// <summary>A list of the recording setup (DropDownImproved) wired to its handler: its caption, and the template whose
-        /// item (a Toggle with its label and DropDownItemImproved's counts) is cloned per option.</summary>
-        static Obj SetupDrop(string name, string handler) => O(name, "UnityEngine.UI.Image",
+        /// <summary>A list of the recording setup (DropDownImproved) wired to its handler: its caption, the template whose
+        /// item (a Toggle with its label and DropDownItemImproved's counts) is cloned per option, and the figures it shows.</summary>
+        static Obj SetupDrop(string name, string handler, params Obj[] figures) => O(name, new object[] { "UnityEngine.UI.Image",
             "DropDownImproved(captionText=@captionText, template=@Template, onValueChanged=UIVideoCreativity." + handler + ")", Text("captionText"),
-            Inactive(O("Template", "UnityEngine.RectTransform", O("Item", "UnityEngine.UI.Toggle", "DropDownItemImproved", Text("Item Label")))));
+            Inactive(O("Template", "UnityEngine.RectTransform", O("Item", "UnityEngine.UI.Toggle", "DropDownItemImproved", Text("Item Label")))) }.Concat(figures).ToArray());
+
+        /// <summary>A figure beside a list (the energy, effects or audio points its option gives), "0" until an option is picked.</summary>
+        static Obj Figure(string name) => O(name, "UnityEngine.UI.Text(text=0)");
 
         /// <summary>The recording setup of gaming and cooking videos (UIVideoCreativity): the PC group, resolution, microphone
-        /// filter and pattern lists (the chroma list is the music screen's); Next (or Auto) opens the name popup, whose Start
-        /// records.</summary>
+        /// filter and pattern lists with their figures, which UpdateRenderPoints reads as numbers (the chroma list is the music
+        /// screen's); Next (or Auto) opens the name popup, whose Start records.</summary>
         static Obj Creativity() => Screen("UICreativity", "UIVideoCreativity",
-            SetupDrop("dropPCGroups", "changedPCGroup"), SetupDrop("dropResolution", "ChangedResolution"), SetupDrop("dropMicFilter", "ChangedFilter"),
-            SetupDrop("dropMicRecording", "ChangedOrient"),
+            SetupDrop("dropPCGroups", "changedPCGroup"), SetupDrop("dropResolution", "ChangedResolution", Figure("textDropResEnergy"), Figure("textDRopResFX")),
+            SetupDrop("dropMicFilter", "ChangedFilter", Figure("textDropFilterAudio")), SetupDrop("dropMicRecording", "ChangedOrient", Figure("textDropOrientAudio")),
             Button("buttonNext", "UIVideoCreativity.ButtonNext:false", Text("continuarButton")),
             Button("buttonAuto", "UIVideoCreativity.ButtonNext:true"),
             Button("mejorarButton", "UIVideoCreativity.UpdatePCButton"),
