@@ -57,7 +57,7 @@ namespace Tests
             string offered = "";
             for (int i = 0; i < 6 && !offered.Contains(Menu + "995/title"); i++)
             {
-                if (offered != "") { p.Do("click " + Menu + "-1"); p.Do("twist 60"); }
+                if (offered != "") { p.Do("click " + Menu + "-1"); p.Do("twist 360 960 900"); }
                 offered = p.Do("tap " + GamePlayer.PathOf(guest.GetComponentInChildren<TPlayer>().gameObject)) + p.Do("show");
             }
             Assert.Contains(Menu + "995/title [Text] \"_record_interview\"", offered);
@@ -68,8 +68,9 @@ namespace Tests
 
             // Recorded there, a card a clip (more than 7 at this level), each card's skill shown on the steps panel; edited at home.
             string log = "";
-            for (int i = 0; i < 90 && !UIController.instance.popBi.isVisible; i++)
+            for (int i = 0; i < 300 && !(UIController.instance.popBi.isVisible && video.clips.Count == video.GetMaxClips()); i++)
             {
+                if (UIController.instance.popBi.isVisible) log += TestGame.AnswerPopup(p);   // another popup that came meanwhile
                 log += p.Do("wait 1");
                 UnityEngine.GameObject card = GamePlayer.FindByPath("Common/UIController/screenscontainer/UIVideoCardsGame(Clone)/cardContainer/Card 0");
                 if (card != null && card.GetComponent<UnityEngine.UI.Button>().interactable) log += p.Do("click " + GamePlayer.PathOf(card));

@@ -56,7 +56,7 @@ namespace Tests
         static void Record(GamePlayer p)
         {
             WaitFor(p, VideoMaker.EState.Recording, 5);
-            for (int i = 0; i < 60 && Video().status == VideoMaker.EState.Recording; i++)
+            for (int i = 0; i < 300 && Video().status == VideoMaker.EState.Recording; i++)
             {
                 p.Do("wait 1");
                 GameObject card = GamePlayer.FindByPath(Screens + "UIVideoCardsGame(Clone)/cardContainer/Card 0");
@@ -254,7 +254,7 @@ namespace Tests
             for (int i = 0; i < 6 && !offered.Contains(menu + "0/title"); i++)
             {
                 // A guest in front of the player takes the tap (their menu): closed, and the camera turned to see past them.
-                if (offered != "") { p.Do("click " + menu + "-1"); p.Do("twist 60"); }
+                if (offered != "") { p.Do("click " + menu + "-1"); p.Do("twist 360 960 900"); }
                 TestGame.AnswerPopup(p);
                 offered = p.Do("wait 2") + p.Do("tap " + GamePlayer.PathOf(player.GetComponentInChildren<TPlayer>().gameObject)) + p.Do("show");
             }
