@@ -130,7 +130,10 @@ namespace Host
                 Inactive(O("agendaScreen",
                     O("agendaListBox", O("agendaContainer", "UnityEngine.RectTransform"),
                         Button("buttonPrevMonth", "UIMobileDevice.ButtonAgendaPrevMonth"), Button("buttonNextMonth", "UIMobileDevice.ButtonAgendaNextMonth")),
-                    Inactive(O("agendaInfoBox", "UIMobileAgendaBox")))),
+                    Inactive(O("agendaInfoBox", "UIMobileAgendaBox", Button("buyButton", "UIMobileAgendaBox.toggleAssistEvent"))
+                        .With("eventImages", Sprites("event", 32)).With("relationIcons", Sprites("relation", 9))
+                        .With("avatarFriend", Many(3, i => Img("avatarFriend" + i))).With("plusFriends", Many(3, i => Text("plusFriend" + i)))
+                        .With("hoverRelations", Many(3, i => Text("hoverRelation" + i)))))),
                 Inactive(O("selfieScreen")),
                 Inactive(O("notificationsScreen", O("notificationsContainer", "UnityEngine.RectTransform"))),
                 Inactive(O("eventFriendsScreen", "UIMobileEventFriends")))
