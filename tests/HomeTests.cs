@@ -1,6 +1,8 @@
 // Issue 12, home (jobs 26-28): a bought item arrives as a parcel that the player opens; the door's house info moves the
 // player to the next house (autosaved, entered through its intro), the last move ends the game's story; the HUD's expenses
-// screen, two unpaid months end the game and its OK reloads the most recent save.
+// screen, two unpaid months end the game and its OK reloads the most recent save. Issue 19: house 0's story played from its
+// first video to the fair booked on the phone (the rest of the story, to the door's move, is the README's play).
+using System.Linq;
 using DAO;
 using Host;
 using Xunit;
@@ -51,6 +53,165 @@ namespace Tests
         {
             for (int i = 0; i < 5; i++)
                 if (UIController.instance.popRival.isVisible) p.Do("click " + PopupOk); else p.Do("wait 1");
+        }
+
+        const string Screens = "Common/UIController/screenscontainer/";
+        const string Menu = "Common/UISpawner/originalCircularPanel/";
+        const string Editor = "PC/monitorAnchor/MONITOR_0(Clone)/uiScaler/UICreateVideo(Clone)/";
+
+        /// <summary>The clock runs (the debug panel's x100) until the condition holds; a popup that came is answered (a
+        /// question declined, e.g. a friend's invitation out).</summary>
+        static string RunUntil(GamePlayer p, System.Func<bool> done, int seconds)
+        {
+            string log = "";
+            p.Do("click DebugInfoManager/debugButton");
+            p.Do("gui x100");
+            p.Do("click DebugInfoManager/debugButton");
+            for (int i = 0; i < seconds && !done(); i++)
+            {
+                log += p.Do("wait 1");
+                if (UIController.instance.popBi.isVisible && GamePlayer.FindByPath(PopupBi + "/buttonCancel") != null) p.Do("click " + PopupBi + "/buttonCancel");
+                else if (GamePlayer.FindByPath(TutorialOk) != null) { p.Do("click " + TutorialOk); Needs(p); }
+                else TestGame.AnswerPopup(p);
+            }
+            p.Do("click DebugInfoManager/debugButton");
+            p.Do("gui RESET");
+            p.Do("click DebugInfoManager/debugButton");
+            Assert.True(done(), "not reached in " + seconds + " s");
+            return log;
+        }
+        const string PopupBi = "Common/UIController/canvasPopups/popBi";
+        const string TutorialOk = "Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept";
+
+        /// <summary>The needs' tutorial steps, which hold the story's popups while they run: sleep in the bed, eat at the door.</summary>
+        static void Needs(GamePlayer p)
+        {
+            TutorialManager.PostTutorial step = Engine.Get().tutorial.actualPostTutorialKey;
+            if (step == TutorialManager.PostTutorial.Dormir) { TapFor(p, "Bed", 0, "OA_Rest"); p.Do("click " + Menu + "0"); p.Do("wait 12"); }
+            if (step == TutorialManager.PostTutorial.ComerInicio) { TapFor(p, "FrontDoor", 4, "OA_Eat"); p.Do("click " + Menu + "4"); p.Do("wait 10"); }
+        }
+
+        /// <summary>Taps the object until its radial menu offers the item: out of view the camera pans toward it, and when
+        /// something in front takes the tap the camera turns.</summary>
+        static void TapFor(GamePlayer p, string obj, int item, string title = null)
+        {
+            System.Func<bool> offered = () => GamePlayer.FindByPath(Menu + item) != null
+                && (title == null || GamePlayer.FindByPath(Menu + item + "/title").GetComponent<UnityEngine.UI.Text>().text == title);
+            string last = "";
+            for (int i = 0; i < 10 && !offered(); i++)
+            {
+                if (i > 0) p.Do("wait 2");
+                last = p.Do("tap " + obj);
+                if (offered()) break;
+                p.Do("click " + Menu + "-1");   // another object's menu is closed before the fingers move the camera
+                var far = System.Text.RegularExpressions.Regex.Match(last, @"out of the camera's view \(screen point \(([-\d.]+), ([-\d.]+), ([-\d.]+)\)");
+                var at = System.Text.RegularExpressions.Regex.Match(last, @"at \(([-\d.]+), ([-\d.]+)\)");
+                if (far.Success)
+                {
+                    float x = float.Parse(far.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), y = float.Parse(far.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture);
+                    p.Do("drag 960 540 " + (x < 100 ? 400 : x > 1820 ? -400 : 0) + " " + (y < 100 || far.Groups[3].Value.StartsWith("-") ? 300 : y > 980 ? -300 : 0));
+                }
+                // Something in front, or the HUD over the point: the camera turns, or brings the point to the middle.
+                else if (i % 2 == 1 || !at.Success) p.Do("twist 60");
+                else p.Do("drag 960 540 " + (int)((960 - float.Parse(at.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)) / 2) + " "
+                    + (int)((540 - float.Parse(at.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture)) / 2));
+            }
+            Assert.True(offered(), obj + " offers no " + (title ?? item.ToString()) + " (" + last.Trim() + ")");
+        }
+
+        /// <summary>A gaming video from the PC (create_video_gaming) of the collection's first game: the recording setup,
+        /// the card game (a card as each hand is dealt), the editor and the result, published.</summary>
+        static void MakeVideo(GamePlayer p)
+        {
+            p.Do("tap 1200 300");
+            p.Do("wait 3");
+            TapFor(p, "PC", 2, "create_video_gaming");
+            p.Do("click " + Menu + "2");
+            p.Do("wait 4");
+            p.Do("click " + Screens + "UIGameCollection(Clone)/contentBox/scrollParent/videoEntryPrefab(Clone)/botonCrear");
+            p.Do("click " + Screens + "UIGameCollection(Clone)/optionsPanel/botonCrear");
+            p.Do("wait 9");
+            VideoTests.SetUpAndStart(p);
+            for (int i = 0; i < 60 && GamePlayer.FindByPath(Editor + "clipsContainer/defaultClip(Clone)") == null; i++)
+            {
+                p.Do("wait 1");
+                UnityEngine.GameObject card = GamePlayer.FindByPath(Screens + "UIVideoCardsGame(Clone)/cardContainer/Card 0");
+                if (card != null && card.GetComponent<UnityEngine.UI.Button>().interactable) p.Do("click " + Screens + "UIVideoCardsGame(Clone)/cardContainer/Card 0");
+            }
+            p.Do("wait 2");
+            while (GamePlayer.FindByPath(Editor + "clipsContainer/defaultClip(Clone)") != null) p.Do("drop " + Editor + "clipsContainer/defaultClip(Clone) > " + Editor + "timeline");
+            p.Do("click " + Editor + "publishButton");
+            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("wait 12");
+            Assert.Contains(Screens + "UIResultadoVideo(Clone)/goButtonPublish [Button]", p.Do("show"));
+            p.Do("click " + Screens + "UIResultadoVideo(Clone)/goButtonPublish");
+            p.Do("wait 2");
+        }
+
+        /// <summary>The story's friend, come in by the door, is talked to (their OA_Talk); returns what was printed, the
+        /// popups they bring answered.</summary>
+        static string TalkToTheStorysFriend(GamePlayer p)
+        {
+            p.Do("wait 5");
+            // A player asleep in the needs' step turns no camera: the step ends first.
+            for (int i = 0; i < 60 && (Game.instance.player[0].currentStateEnum == EPlayerStates.PS_BedUse || Engine.Get().tutorial.istutorialActive); i++) p.Do("wait 1");
+            TapFor(p, "Youtuber_" + Narrativa.GetYoutuberController().name + "/root_smr/root/spine", 111007, "OA_Talk");
+            string log = p.Do("click " + Menu + "111007") + p.Do("wait 5");
+            for (int i = 0; i < 8; i++)
+            {
+                log += p.Do("show");
+                if (GamePlayer.FindByPath(TutorialOk) != null) { p.Do("click " + TutorialOk); Needs(p); }
+                log += TestGame.AnswerPopup(p) + p.Do("wait 1");
+            }
+            return log;
+        }
+
+        [Fact]
+        public void HouseZerosStoryFromTheFirstVideoBringsTheFriendsCommissionWhoseEndBooksTheFairOnThePhone()
+        {
+            GamePlayer p = DebugYoutuberInHouse0();
+            Narrativa story = Engine.Get().narrativa;
+            MakeVideo(p);
+            // The first video's subscribers (13-23) pass the first commission's 10: the friend comes in with it.
+            RunUntil(p, () => story.IsPasoStarted((int)NarrativaGaming.EPaso.Casa1_Encargo), 60);
+            string log = TalkToTheStorysFriend(p);
+            Assert.Contains("textDes [Text] \"narrativa_encargo_1_1\"", log);
+            Assert.True(story.IsPasoCompleted((int)NarrativaGaming.EPaso.Casa1_Encargo));
+            Assert.Contains("StoryBox0/descriptionText [Text] \"history_game_coming_title: video_type_gameplay\"", p.Do("show"));
+
+            // The commissioned game comes by post; its video ends the commission and the friend comes again.
+            RunUntil(p, () => Engine.Get().deliverySystem.isShowing, 30);
+            TapFor(p, "Parcel/anim_box/box", 0, "OA_BoxOpen");
+            p.Do("click " + Menu + "0");
+            p.Do("wait 5");
+            MakeVideo(p);
+            RunUntil(p, () => story.IsPasoStarted((int)NarrativaGaming.EPaso.Casa1_EncargoFin), 30);
+            log = TalkToTheStorysFriend(p);
+            Assert.Contains("textDes [Text] \"narrativa_encargo_2\"", log);   // the fair, on the last day of the month
+            DAO.Event fair = EventDAO.GetAllEventsByType((int)EventDAO.EType.Feria1).Single();
+            Assert.Equal(6L, fair.Id_event);
+            Assert.Equal(30f, fair.Day);
+
+            // The events tutorial: the phone's agenda, the fair's entry, its ticket bought ($100), the phone closed.
+            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("key M");
+            p.Do("wait 1");
+            p.Do("click " + Screens + "UIMobile(Clone)/agendaButton");
+            p.Do("wait 1");
+            string agenda = p.Do("show");
+            int row = System.Array.IndexOf(System.Text.RegularExpressions.Regex.Matches(agenda, "UIMobileAgendaBoxList\\(Clone\\)/message \\[Text\\] \"([^\"]*)\"")
+                .Select(m => m.Groups[1].Value).ToArray(), "event_fair_1");
+            Assert.True(row >= 0, "no fair in the agenda");
+            p.Do("click " + Screens + "UIMobile(Clone)/agendaScreen/agendaListBox/agendaContainer/UIMobileAgendaBoxList(Clone)" + (row > 0 ? "[" + row + "]" : "") + "/detailButton");
+            p.Do("wait 1");
+            float money = Engine.Get().Money;
+            log = p.Do("click " + Screens + "UIMobile(Clone)/agendaScreen/agendaInfoBox/buyButton") + p.Do("wait 1") + p.Do("show");
+            Assert.Contains("agendaInfoBox/second_line_message [Text] \"_assist_event\"", log);
+            Assert.Equal(1L, EventDAO.GetAllEventsByType((int)EventDAO.EType.Feria1).Single().Payed);
+            Assert.Equal(money - 100f, Engine.Get().Money);
+            for (int i = 0; i < 3; i++) p.Do("click " + Screens + "UIMobile(Clone)/buttonBack");
+            Assert.Contains("popupText [Text] \"tutorial_events_conversation_2\"", p.Do("wait 1") + p.Do("show"));
+            p.Quit();
         }
 
         [Fact]
