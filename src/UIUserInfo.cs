@@ -262,6 +262,7 @@ public class UIUserInfo : MonoBehaviour {
 
         // Check if contraint is dirty
         if (lastYoutuberLevel != youtuber.GetLevel() || lastYoutuberXP != youtuber.GetCurrentMainExp() || instant) {
+            if (instant) levelDisplay = youtuber.GetLevel();   // the snap's fill is measured within the real level
             UpdateXpValues();
 
             if (instant) {
