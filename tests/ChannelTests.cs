@@ -68,7 +68,7 @@ namespace Tests
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("call UITutorial.SkipTutorial");
-            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             // Networks open from house 3 on and ask for subscribers: the debug panel's CASA++ and SUBS+ bring them.
             p.Do("click DebugInfoManager/debugButton");
             for (int i = 0; i < 3; i++) { p.Do("gui CASA++"); p.Do("wait 10"); }
@@ -110,7 +110,7 @@ namespace Tests
             float money = Engine.Get().Money;
             log += p.Do("click Common/UIController/canvasHUD/UIGame/buttonBussiness") + p.Do("wait 1");
             log += p.Do("click " + NetworksScreen + "network/panelAbandonNetworkButton");
-            log += p.Do("call UIMenuConfirmation.OnButtonAccept");   // the confirmation, as for the tutorial's skip
+            log += p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");   // the confirmation, as for the tutorial's skip
             Assert.Null(NetworkDAO.GetNetworkChannel(channel.Id));
             Assert.Equal(money - 5000f, Engine.Get().Money);
             NoException(log);

@@ -22,7 +22,7 @@ namespace Tests
         {
             GamePlayer p = TestGame.NewYoutuberInHouse0(channel, name, out _, channelName, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("call UITutorial.SkipTutorial");
-            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             return p;
         }
 

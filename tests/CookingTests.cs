@@ -71,7 +71,7 @@ namespace Tests
 
             // Out of the tutorial: the recipe book lists it and the collection shows it (the bookcase's items); turned to the back wall,
             // the pantry (the chef desk's) keeps the ingredient not used.
-            Do(p, "call UITutorial.SkipTutorial", "call UIMenuConfirmation.OnButtonAccept", "wait 1");
+            Do(p, "call UITutorial.SkipTutorial", "click Common/UIController/canvasPopups/globalAlertPopup/alertAccept", "wait 1");
             shown = Do(p, "tap " + Shelf, "click " + Menu + "3", "wait 1", "show");
             Assert.Contains(Screens + "UIRecetario(Clone)/recetaSelectedSetParent/itemTemplate(Clone)/recetaNameText [Text] \"Tomato Rice\"", shown);
             shown = Do(p, "click " + Screens + "UIRecetario(Clone)/buttonClose", "tap " + Shelf, "click " + Menu + "0", "wait 6", "show");
@@ -98,7 +98,7 @@ namespace Tests
         {
             GamePlayer p = NewCook();
             string creator = Screens + "UICrearReceta(Clone)/ingredientBox/";
-            Do(p, "call UITutorial.SkipTutorial", "call UIMenuConfirmation.OnButtonAccept", "wait 1", "tap " + Shelf, "click " + Menu + "27", "wait 1",
+            Do(p, "call UITutorial.SkipTutorial", "click Common/UIController/canvasPopups/globalAlertPopup/alertAccept", "wait 1", "tap " + Shelf, "click " + Menu + "27", "wait 1",
                 "click " + Screens + "UICrearReceta(Clone)/gastronomyBox/carnivorosBox/toggle", "click " + creator + "ingredientSetParent/slotTemplate(Clone)[0]");
             string shown = Do(p, "click " + creator + "buttonNext", "wait 1", "show");
             Assert.Contains("canvasPopups/globalAlertPopup", shown);   // "cook_create_recipe_ingredient_minimum_text"
@@ -114,7 +114,7 @@ namespace Tests
         public void TheRestaurantBookedAtTheDoorIsPlayedAndItsResultBringsThePlayerHome()
         {
             GamePlayer p = NewCook();
-            Do(p, "call UITutorial.SkipTutorial", "call UIMenuConfirmation.OnButtonAccept", "wait 1");
+            Do(p, "call UITutorial.SkipTutorial", "click Common/UIController/canvasPopups/globalAlertPopup/alertAccept", "wait 1");
             Assert.DoesNotContain("cook_minigame_create_restaurant", Do(p, "tap FrontDoor", "show"));
 
             // The story step that opens the restaurant (the game's own calls): it starts the restaurant's tutorial.

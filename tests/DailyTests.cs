@@ -24,7 +24,7 @@ namespace Tests
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0(name, out _, channelName, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("call UITutorial.SkipTutorial");
-            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             return p;
         }
 

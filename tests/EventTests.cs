@@ -17,7 +17,7 @@ namespace Tests
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0(name, out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("call UITutorial.SkipTutorial");
-            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             Assert.False(Engine.Get().tutorial.istutorialActive);
             return p;
         }
@@ -30,7 +30,7 @@ namespace Tests
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("call UITutorial.SkipTutorial");
-            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             p.Do("click DebugInfoManager/debugButton");
             return p;
         }

@@ -21,14 +21,14 @@ namespace Tests
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("call UITutorial.SkipTutorial");
-            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             return p;
         }
 
         /// <summary>The door's house info (after the story's popups of the house are read; what it shows), then its move
         /// button confirmed; returns what was printed.</summary>
         static string MoveFromTheDoor(GamePlayer p) =>
-            HouseInfo(p) + p.Do("click " + InfoHouse + "/move_button") + p.Do("call UIMenuConfirmation.OnButtonAccept");
+            HouseInfo(p) + p.Do("click " + InfoHouse + "/move_button") + p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
 
         static string HouseInfo(GamePlayer p)
         {
@@ -112,7 +112,7 @@ namespace Tests
                     p.Do("drag 960 540 " + (x < 100 ? 400 : x > 1820 ? -400 : 0) + " " + (y < 100 || far.Groups[3].Value.StartsWith("-") ? 300 : y > 980 ? -300 : 0));
                 }
                 // Something in front, or the HUD over the point: the camera turns, or brings the point to the middle.
-                else if (i % 2 == 1 || !at.Success) p.Do("twist 60");
+                else if (i % 2 == 1 || !at.Success) p.Do("twist 360 960 900");
                 else p.Do("drag 960 540 " + (int)((960 - float.Parse(at.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)) / 2) + " "
                     + (int)((540 - float.Parse(at.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture)) / 2));
             }
@@ -141,7 +141,7 @@ namespace Tests
             p.Do("wait 2");
             while (GamePlayer.FindByPath(Editor + "clipsContainer/defaultClip(Clone)") != null) p.Do("drop " + Editor + "clipsContainer/defaultClip(Clone) > " + Editor + "timeline");
             p.Do("click " + Editor + "publishButton");
-            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             p.Do("wait 12");
             Assert.Contains(Screens + "UIResultadoVideo(Clone)/goButtonPublish [Button]", p.Do("show"));
             p.Do("click " + Screens + "UIResultadoVideo(Clone)/goButtonPublish");

@@ -37,7 +37,7 @@ namespace Tests
             Assert.True(FlatDistance(player.transform.position, target) < 0.1f, "the player stopped at " + player.transform.position + ", not at " + target);
 
             p.Do("call UITutorial.SkipTutorial");
-            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             string menu = p.Do("tap PC") + p.Do("show");
             Assert.Contains("UISpawner/originalCircularPanel/123/title [Text] \"OA_Shop\"", menu);
             Assert.Contains("UISpawner/originalCircularPanel/2/title [Text] \"create_video_gaming\"", menu);

@@ -27,7 +27,7 @@ namespace Tests
             if (skipTutorial)
             {
                 p.Do("call UITutorial.SkipTutorial");
-                p.Do("call UIMenuConfirmation.OnButtonAccept");
+                p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             }
             return p;
         }

@@ -19,7 +19,7 @@ namespace Tests
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0(name, out _, channelName, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("call UITutorial.SkipTutorial");
-            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             p.Do("wait 2");
             return p;
         }
@@ -60,8 +60,14 @@ namespace Tests
         }
 
         /// <summary>Taps a character (its body's collider) and returns what the radial menu then shows.</summary>
-        static string TapCharacter(GamePlayer p, PlayerStateManager who) =>
-            p.Do("tap " + GamePlayer.PathOf(who.GetComponentInChildren<TPlayer>().gameObject)) + p.Do("show");
+        static string TapCharacter(GamePlayer p, PlayerStateManager who)
+        {
+            string shown = "";
+            // The player standing in front takes the tap (no menu at home): the camera turns about a point above them, and again.
+            for (int i = 0; i < 4 && !shown.Contains("originalCircularPanel/"); i++)
+                shown = (i > 0 ? p.Do("twist 360 960 900") : "") + p.Do("tap " + GamePlayer.PathOf(who.GetComponentInChildren<TPlayer>().gameObject)) + p.Do("show");
+            return shown;
+        }
 
         [Fact]
         public void AnInvitedFriendIsTappedAndTalkedToAndTheRelationChanges()

@@ -71,7 +71,7 @@ namespace Tests
             p.Do("wait 3");
             for (int i = 0; i < Video().clips.Count; i++) p.Do("drop " + Editor + "clipsContainer/defaultClip(Clone) > " + Editor + "timeline");
             p.Do("click " + Editor + "publishButton");
-            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             p.Do("wait 12");
             Assert.Contains(Screens + "UIResultadoVideo(Clone)/goButtonPublish [Button]", p.Do("show"));
             p.Do("click " + Screens + "UIResultadoVideo(Clone)/goButtonPublish");
@@ -167,7 +167,7 @@ namespace Tests
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Two Videos", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("call UITutorial.SkipTutorial");
-            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             p.Do("wait 2");
             MakeAndPublish(p, "PC", 2);   // the PC's create_video_gaming: the player goes to the games shelf
             VideoMaker first = Video();
@@ -189,7 +189,7 @@ namespace Tests
             p.Do("wait 2");
             p.Do("call UITutorial.ButtonPopupOK");
             p.Do("call UITutorial.SkipTutorial");
-            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             Assert.False(Engine.Get().tutorial.istutorialActive);
             WaitFor(p, VideoMaker.EState.Comments, 60);
 
@@ -237,7 +237,7 @@ namespace Tests
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("call UITutorial.SkipTutorial");
-            p.Do("call UIMenuConfirmation.OnButtonAccept");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
 
             // A vlog: from level 6 the player's own menu offers it at an event's photocall (the debug panel's XP! and CINE, then the
             // closet's party dress). Recorded there, it is thought up and edited at home, where the PC offers to continue it.
