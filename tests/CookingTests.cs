@@ -32,15 +32,8 @@ namespace Tests
         /// channel that open Game's debug panel, and a player who has finished the tutorial once (so it may be skipped).</summary>
         static GamePlayer NewCook()
         {
-            GamePlayer p = TestGame.ToMainMenu();
-            foreach (string line in new[] { "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1", "call UIMain.OnButtonNewClicked", "wait 6",
-                "call UICCMain.OnButtonNext", "call UICCMain.OnButtonNext", "click Canvas/UICCMain/uiChannels/Cocina", "call UICCMain.OnButtonNext",
-                "type Canvas/UICCMain/uiName/inputText UPLAY", "type Canvas/UICCMain/uiName/inputChannelName NORVELIANS", "wait 1",
-                "call UICCMain.OnButtonNext", "click Canvas/alertPanel/acceptButton" })
-                p.Do(line);
-            Assert.Contains("loadOperation finished Descarga: habitacio_marc_house0", p.Do("wait 8"));
+            GamePlayer p = TestGame.NewYoutuberInHouse0("Cocina", "UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             Assert.Equal(ChannelDAO.ChannelType.Cocina, Engine.GetChannelType());
-            p.Do("call UITutorial.ButtonPopupOK");
             return p;
         }
 

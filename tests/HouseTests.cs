@@ -46,7 +46,7 @@ namespace Tests
             Assert.Equal(channelName, MyChannel().Name);
             Assert.Contains("loadOperation finished Descarga: main", p.Do("wait 6"));
 
-            Assert.Contains("loadOperation finished Descarga: habitacio_marc_house0", p.Do("call UIMain.OnButtonContinueClicked") + p.Do("wait 8"));
+            Assert.Contains("loadOperation finished Descarga: habitacio_marc_house0", p.Do("click UIMainController/uiMain/buttonContinue") + p.Do("wait 8"));
             Assert.Equal("Sam Saver", Engine.Get().youtuber.name);
             Assert.Equal(channelName, MyChannel().Name);
             Assert.Equal(ChannelDAO.ChannelType.Gaming, (ChannelDAO.ChannelType)MyChannel().Type);

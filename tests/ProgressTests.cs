@@ -18,10 +18,10 @@ namespace Tests
         {
             GamePlayer p = TestGame.ToMainMenu();
             if (skipTutorial) p.Do("call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
-            foreach (string line in new[] { "call UIMain.OnButtonNewClicked", "wait 6", "call UICCMain.OnButtonNext",
-                "click Canvas/UICCMain/uiPersonality/PerkBox" + perkBox, "call UICCMain.OnButtonNext", "click Canvas/UICCMain/uiChannels/Gaming",
-                "call UICCMain.OnButtonNext", "type Canvas/UICCMain/uiName/inputText UPLAY", "type Canvas/UICCMain/uiName/inputChannelName NORVELIANS",
-                "wait 1", "call UICCMain.OnButtonNext", "click Canvas/alertPanel/acceptButton", "wait 8", "call UITutorial.ButtonPopupOK" })
+            foreach (string line in new[] { "click UIMainController/uiMain/buttonNew", "wait 6", "click Canvas/UICCMain/uiEditor/buttonNext",
+                "click Canvas/UICCMain/uiPersonality/PerkBox" + perkBox, "click Canvas/UICCMain/uiPersonality/buttonNext", "click Canvas/UICCMain/uiChannels/Gaming",
+                "click Canvas/UICCMain/uiChannels/buttonNext", "type Canvas/UICCMain/uiName/inputText UPLAY", "type Canvas/UICCMain/uiName/inputChannelName NORVELIANS",
+                "wait 1", "click Canvas/UICCMain/uiName/buttonNext", "click Canvas/alertPanel/acceptButton", "wait 8", "call UITutorial.ButtonPopupOK" })
                 p.Do(line);
             Assert.True(Loader.IsInHouse());
             if (skipTutorial)

@@ -125,11 +125,8 @@ namespace Tests
         static GamePlayer NewBoughtChannel(string channel, string product)
         {
             UnityEngine.Purchasing.FakeStore.MarkBought(product);
-            GamePlayer p = TestGame.ToMainMenu();
-            foreach (string line in new[] { "call UIMain.OnButtonNewClicked", "wait 6", "call UICCMain.OnButtonNext", "call UICCMain.OnButtonNext",
-                "click Canvas/UICCMain/uiChannels/" + channel, "call UICCMain.OnButtonNext", "type Canvas/UICCMain/uiName/inputText Paid Maker", "wait 1",
-                "call UICCMain.OnButtonNext", "click Canvas/alertPanel/acceptButton", "wait 8", "call UITutorial.ButtonPopupOK",
-                "tap 1200 300", "wait 1", "drag 400 300 300 0", "twist 45", "pinch 1.5", "wait 3" })
+            GamePlayer p = TestGame.NewYoutuberInHouse0(channel, "Paid Maker", out _);
+            foreach (string line in new[] { "tap 1200 300", "wait 1", "drag 400 300 300 0", "twist 45", "pinch 1.5", "wait 3" })
                 p.Do(line);
             return p;
         }
