@@ -48,7 +48,7 @@ namespace Host
             O("buttonNext", "UnityEngine.UI.Button(onClick=UICCMain.OnButtonNext)"), O("buttonPrevious", "UnityEngine.UI.Button(onClick=UICCMain.OnButtonPrevious)") }).ToArray());
         // The avatar editor: one button a section, in the order of UICCEditor.buttons (OnActiveButton's indexes), each with its
         // selected box; the sex panel's two boxes (no cloth hover: they hold no cloth) and the grid of the other sections, each
-        // with its colours.
+        // with its colours; the button that opens the next section.
         static readonly string[] EditorSections = { "Sex", "Hair", "Eyes", "Mouth", "Beard", "Hat", "Torso", "Legs", "Shoes", "Glasses", "Accessories" };
         static Obj EditorBox(string name) => O(name, "UICCEditorBox(button=@)", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICCEditorBox.OnButtonClicked)",
             "UnityEngine.Animator", Inactive(O("selected")));
@@ -60,7 +60,8 @@ namespace Host
                     O("goSexColors", O("trSexContentColor", "UnityEngine.RectTransform")))),
                 Inactive(O("goPanelOther", Text("panelTitle"), O("trContent", "UnityEngine.RectTransform"), O("goColors", O("trContentColor", "UnityEngine.RectTransform")))),
                 Inactive(EditorBox("originalEditorBox")),
-                Inactive(O("originalColorBox", "UICCColorBox(button=@)", "UnityEngine.UI.Button(onClick=UICCColorBox.OnButtonClick)")) }).ToArray());
+                Inactive(O("originalColorBox", "UICCColorBox(button=@)", "UnityEngine.UI.Button(onClick=UICCColorBox.OnButtonClick)")),
+                Button("buttonNextSection", "UICCEditor.OnActiveNextButton") }).ToArray());
 
         // Plain UI pieces that every part's entries use: a text, an image, a button wired to its handler, the objects an array
         // field points at, blank sprites.
@@ -121,6 +122,8 @@ namespace Host
             HouseObjects.Add(DebugPanel());
             AddVideo(); AddChannel(); AddCollections(); AddCooking(); AddDaily(); AddHome(); AddSocial(); AddEvents(); AddProgress();
             Assets["Animator/Bip Controller"] = SceneBuilder.Controller(CharacterStates);
+            // The intro's clip: 3 s of blank frames (a blank clip is one frame long), so that a key shows its skip button in time.
+            Assets["Movies/Intro"] = new UnityEngine.Video.VideoClip { name = "Intro", frameCount = 90 };
             for (int house = 0; house < 6; house++) Table["habitacio_marc_house" + house] = House();
         }
         static partial void AddVideo();
@@ -171,6 +174,10 @@ namespace Host
                     O("uiMain", "UIMain", MenuAnimator,
                         O("buttonContinue", "UnityEngine.UI.Button(onClick=UIMain.OnButtonContinueClicked)"), O("buttonNew", "UnityEngine.UI.Button(onClick=UIMain.OnButtonNewClicked)"),
                         O("buttonLoad", "UnityEngine.UI.Button(onClick=UIMain.OnButtonLoadClicked)"),
+                        O("buttonOptions", "UnityEngine.UI.Button(onClick=UIMain.OnButtonOptionsClicked)"), O("buttonQuit", "UnityEngine.UI.Button(onClick=UIMain.OnButtonQuitClicked)"),
+                        // The studio's pages (each opens its address).
+                        O("buttonFacebook", "UnityEngine.UI.Button(onClick=UIMain.OnButtonFacebook)"), O("buttonTwitter", "UnityEngine.UI.Button(onClick=UIMain.OnButtonTwitter)"),
+                        O("buttonInstagram", "UnityEngine.UI.Button(onClick=UIMain.OnButtonInstagram)"), O("buttonYoutube", "UnityEngine.UI.Button(onClick=UIMain.OnButtonYoutube)"),
                         // Google Play: the sign-in button (its label shows the state) and the achievements button.
                         O("buttonGoogle", "UnityEngine.UI.Button(onClick=UIMainController.OnSignIn)", Text("infoButtonGoogle")),
                         O("buttonAchievements", "UnityEngine.UI.Button(onClick=UIMainController.OnAchievements)"),
@@ -188,12 +195,12 @@ namespace Host
                         Button("confirmAccept", "UIMenuConfirmation.OnButtonAccept", Text("confirmAcceptText")),
                         Button("confirmCancel", "UIMenuConfirmation.OnButtonCancel", Text("confirmCancelText"))))),
             },
-            // Intro: IntroCinematicController plays the clip (a blank clip is one frame long); the skip button starts hidden.
+            // Intro: IntroCinematicController plays the clip (Assets); the skip button starts hidden (any key shows it).
             ["Intro Cinematic 2"] = new[]
             {
                 O("Main Camera", "UnityEngine.Camera"),
                 O("IntroCinematic", "IntroCinematicController",
-                    O("canvas", "UnityEngine.Canvas", Inactive(O("skipButton", "UnityEngine.UI.Button")))),
+                    O("canvas", "UnityEngine.Canvas", Inactive(O("skipButton", "UnityEngine.UI.Button(onClick=IntroCinematicController.SkippedClicked)")))),
             },
             // Character creation: the wizard UICCMain and its four step panels, the avatar ("Player", rotated by
             // CharacterCreation; AudioListenerFollower finds it by name), one personality box per perk and one card
@@ -212,7 +219,8 @@ namespace Host
                         Inactive(StepButtons("uiChannels", "UICCCanales(boxes=*)",
                             ChannelCard("Gaming").With("selectedByDefault", true), ChannelCard("Music"), ChannelCard("Cocina"))),
                         Inactive(StepButtons("uiName", "UICCName",
-                            O("inputText", "UnityEngine.UI.InputField"), O("inputChannelName", "UnityEngine.UI.InputField")))),
+                            O("inputText", "UnityEngine.UI.InputField"), O("inputChannelName", "UnityEngine.UI.InputField"),
+                            Button("buttonRandomName", "UICCMain.generateRandomName"), Button("buttonRandomChannel", "UICCMain.generateRandomChannel")))),
                     // The confirm dialog (uiEditor.alertPanel) is shown over every step, so it is not under the editor panel.
                     Inactive(O("alertPanel", "UIBackToMenu",
                         O("acceptButton", "UnityEngine.UI.Button(onClick=UIBackToMenu.OnButtonAccept)"),
