@@ -166,7 +166,8 @@ namespace Host
             },
             ["Descarga"] = new[] { O("LoaderDescarga", "LoaderDescarga") },
             // Main menu: UIMainController's screens are found by field name (uiMain, uiLoad, uiOptionsGame); each
-            // UIMainScreen plays "in"/"out" on its Animator; UIMainLoad needs its slot prefab with "DisabledMobile".
+            // UIMainScreen plays "in"/"out" on its Animator; UIMainLoad needs its slot prefab with "DisabledMobile". The options
+            // screen starts hidden: its lists start (show their value) when it is first shown, after its Init.
             ["main"] = new[]
             {
                 Common(),   // its CommonClon.Check hides the persistent root's children (HUD, Game: the clock) in the menu
@@ -187,7 +188,7 @@ namespace Host
                             Img("DisabledMobile"), Button("buttonLoad", "UIMainPanelSlot.OnButtonLoadClicked"), Button("buttonDelete", "UIMainPanelSlot.OnDelete"))),
                         O("scrollRect", "UnityEngine.RectTransform", "UnityEngine.UI.ScrollRect", "ScrollOptimizer",
                             O("content", "UnityEngine.RectTransform", "UnityEngine.UI.VerticalLayoutGroup"))),
-                    O("uiOptionsGame", "UIMainGameOptions", MenuAnimator, GeneralOptions(), PCOptions()),
+                    Inactive(O("uiOptionsGame", "UIMainGameOptions", MenuAnimator, GeneralOptions(), PCOptions())),
                     // The menu's confirm dialog (a slot's delete, quit): its title and its two buttons with their labels (named apart from
                     // its fields, which the persistent root's dialogs built with this scene would otherwise take by name).
                     Inactive(O("uiMenuConfirmation", "UIMenuConfirmation(title=@confirmTitle, acceptButton=@confirmAccept, acceptBut=@confirmAccept/confirmAcceptText, "

@@ -43,11 +43,12 @@ namespace Tests
                 p = TestGame.ToMainMenu(keepFolder: true);
                 Assert.Equal(1280, Screen.width);
                 Assert.False(Screen.fullScreen);
-                p.Do("call UIMain.OnButtonOptionsClicked");
+                p.Do("click UIMainController/uiMain/buttonOptions");
                 string shown = p.Do("wait 1") + p.Do("show");
                 Assert.Contains("uiOptionsGame/General/dropLanguage/captionText [Text] \"Español\"", shown);
                 Assert.Contains("uiOptionsGame/General/sliderMusic [Slider] 0.25", shown);
                 Assert.Contains("uiOptionsGame/PC/toggleFullscreen [Toggle] off", shown);
+                Assert.Contains("uiOptionsGame/PC/dropResolution/captionText [Text] \"1280x720\"", shown);
                 p.Quit();
             }
             finally
@@ -87,7 +88,7 @@ namespace Tests
                 Assert.False(Purchaser.instance.IsChannelPurchased(ChannelDAO.ChannelType.Music));   // a typed line buys nothing
 
                 UnityEngine.Purchasing.FakeStore.MarkBought(Purchaser.kProductIDNonConsumableMusic);
-                p.Do("call UIMain.OnButtonOptionsClicked");   // the main screen leaves and comes back: the panel is enabled again
+                p.Do("click UIMainController/uiMain/buttonOptions");   // the main screen leaves and comes back: the panel is enabled again
                 p.Do("wait 1");
                 p.Do("key Cancel");
                 p.Do("wait 1");

@@ -254,6 +254,9 @@ namespace UnityEngine.UI
         }
 
 
+        // The engine's Dropdown shows its value's option from its start, even when its value never changed.
+        protected override void Start() { base.Start(); RefreshShownValue(); }
+
         public void RefreshShownValue()
         {
             OptionData data = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value] : null;
