@@ -1,5 +1,7 @@
 // The channel part of the scene table: the channel screen (info, stats, videos, ranking, companies; the channel's
 // name field), the networks screen, the commissions screen and its assign popup, and the commissions board in the house.
+using System.Linq;
+
 namespace Host
 {
     public static partial class Scenes
@@ -19,19 +21,30 @@ namespace Host
                 .With("tabs", tabs);
 
         /// <summary>The channel screen (C): its name field (typing ends the edit: ChannelNameChangedEnd) over the tabs info (its
-        /// status icons, three rows of the ranking around the player, the network's icon), stats (a bar per video), videos (a
-        /// box per video), ranking (a box per channel) and companies (an item per company, the selected one's profile).</summary>
+        /// status icons, three rows of the ranking around the player, three penalized videos, the network's icon), stats (a bar
+        /// per video), videos (a box per video), ranking (a box per channel: its profile, its follow button) and companies (an
+        /// item per company, the selected one's profile).</summary>
         static Obj ChannelScreen()
         {
-            Obj info = O("info", "UIChannelScreenSectionInfo").With("status_icons", Sprites("status", 4)).With("network_icons", Sprites("network", 1));
-            foreach (string rows in new[] { "rankingAlias", "rankingChannel", "rankingNumber", "rankingLevel", "rankingSubs" })
-                info.With(rows, Many(3, i => Text(rows + i)));
-            info.With("rankingAvatar", Many(3, i => Img("rankingAvatar" + i)));
+            // A row of the ranking (its click opens that youtuber's profile) holds its texts and avatar; a penalized video's row
+            // (its click resolves the strike) its title and cover.
+            string[] texts = { "rankingAlias", "rankingChannel", "rankingNumber", "rankingLevel", "rankingSubs" };
+            string Rows(string field) => string.Join("|", Enumerable.Range(0, 3).Select(i => "@rankingRow" + i + "/" + field + i));
+            string Strikes(string child) => string.Join("|", Enumerable.Range(0, 3).Select(i => "@strikeResolveButton" + i + "/" + child));
+            Obj info = O("info", "UIChannelScreenSectionInfo(" + string.Join(", ", texts.Append("rankingAvatar").Select(f => f + "=" + Rows(f)))
+                    + ", strikeResolveButtons=" + Each("strikeResolveButton", 3) + ", strikeResolveVideoTitles=" + Strikes("strikeResolveVideoTitle")
+                    + ", strikeResolveImages=" + Strikes("strikeResolveImage") + ")")
+                .With("status_icons", Sprites("status", 4)).With("network_icons", Sprites("network", 1));
+            info.Children.AddRange(Many(3, i => Button("rankingRow" + i, "UIChannelScreenSectionInfo.ButtonVerPerfil:" + i,
+                texts.Select(t => (object)Text(t + i)).Append(Img("rankingAvatar" + i)).ToArray())));
+            info.Children.AddRange(Many(3, i => Button("strikeResolveButton" + i, "UIChannelScreenSectionInfo.ButtonResolveClicked:" + i,
+                Text("strikeResolveVideoTitle"), Img("strikeResolveImage"))));
             Obj stats = O("stats", "UIChannelScreenSectionStats")
                 .With("prefabGraphicBar", Button("graphicBar", "UIGraphicBar.OnVideoDetailsClick", "UIGraphicBar"));
             Obj videos = O("videos", "UIChannelScreenSectionVideos")
                 .With("boxVideoPrefab", O("boxVideo", "UIBoxVideo", Button("buttonVideo", "UIBoxVideo.OnVideoClick")));
-            Obj ranking = O("ranking", "UIChannelScreenSectionRanking").With("boxRankingPrefab", O("boxRanking", "UIBoxRanking").With("network_icons", Sprites("network", 1)));
+            Obj ranking = O("ranking", "UIChannelScreenSectionRanking").With("boxRankingPrefab", Button("boxRanking", "UIBoxRanking.ButtonVerPerfil", "UIBoxRanking",
+                Button("buttonAddSocial", "UIBoxRanking.ButtonAddSocial")).With("network_icons", Sprites("network", 1)));
             Obj companies = O("companies", "UIChannelSectionCompanies", Button("collectReward", "UIChannelSectionCompanies.OnClickCollectReward"))
                 .With("companyPrefab", O("company", "UICompanyItem", Button("companyButton", "UICompanyItem.onClickCompany")))
                 .With("Textos", Many(4, i => O("rankText" + i, "UnityEngine.UI.Text", "UnityEngine.CanvasGroup")))
@@ -42,7 +55,8 @@ namespace Host
         }
 
         /// <summary>The networks screen (N): one tab, the network section: the list of networks (a box each, its join button),
-        /// the joined network's view (its terms, this month's stats, a box per member) and its leave and "your network" buttons.</summary>
+        /// the joined network's view (its terms, this month's stats, a box per member, whose click opens the member's profile) and
+        /// its leave and "your network" buttons.</summary>
         static Obj NetworksScreen()
         {
             Obj view = O("panelNetwork", O("membersContainer"), Img("icon"), O("events"), O("encargos"));
@@ -55,7 +69,7 @@ namespace Host
                         Button("panelAbandonNetworkButton", "UIChannelScreenSectionNetwork.ButtonAbandonarNetwork"),
                         Button("YourNetWorkButton", "UIChannelScreenSectionNetwork.FillPanel:false"))
                     .With("boxNetworkPrefab", O("boxNetwork", "UIBoxNetwork", Button("buttonJoin", "UIBoxNetwork.OnJoinButton")))
-                    .With("boxMemberPrefab", O("boxMember", "UIBoxMember")).With("network_icons", Sprites("network", 1)));
+                    .With("boxMemberPrefab", Button("boxMember", "UIBoxMember.ButtonVerPerfil", "UIBoxMember")).With("network_icons", Sprites("network", 1)));
         }
 
         /// <summary>The commissions screen (the board's menu): the events and commissions tabs (a box each per pending story,

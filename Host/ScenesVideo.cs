@@ -55,13 +55,13 @@ namespace Host
 
         /// <summary>The recording setup of gaming and cooking videos (UIVideoCreativity): the PC group, resolution, microphone
         /// filter and pattern lists with their figures, which UpdateRenderPoints reads as numbers (the chroma list is the music
-        /// screen's); Next (or Auto) opens the name popup, whose Start records.</summary>
+        /// screen's); Next (or Auto) opens the name popup, whose Start records; Change closes the setup.</summary>
         static Obj Creativity() => Screen("UICreativity", "UIVideoCreativity",
             SetupDrop("dropPCGroups", "changedPCGroup"), SetupDrop("dropResolution", "ChangedResolution", Figure("textDropResEnergy"), Figure("textDRopResFX")),
             SetupDrop("dropMicFilter", "ChangedFilter", Figure("textDropFilterAudio")), SetupDrop("dropMicRecording", "ChangedOrient", Figure("textDropOrientAudio")),
             Button("buttonNext", "UIVideoCreativity.ButtonNext:false", Text("continuarButton")),
             Button("buttonAuto", "UIVideoCreativity.ButtonNext:true"),
-            Button("mejorarButton", "UIVideoCreativity.UpdatePCButton"),
+            Button("mejorarButton", "UIVideoCreativity.UpdatePCButton"), Button("buttonChange", "UIVideoCreativity.ButtonChange"),
             Inactive(O("goPopupName", O("inputNameVideo", "UnityEngine.UI.InputField"),
                 Button("buttonStart", "UIVideoCreativity.StartVideoButton"))))
             .With("dropCroma", null).With("textDropCromaScript", null).With("textDropCromaActing", null);
@@ -103,18 +103,19 @@ namespace Host
             return Canvas("canvasVideoSteps", panel);
         }
 
-        /// <summary>The video editor (UIVideoEditor, shown on the monitor): the recorded clips (cloned from defaultClip) and the
-        /// effects are dragged onto the timeline (a Slot over the editor's VideoEditManager); Publish asks to confirm.</summary>
+        /// <summary>The video editor (UIVideoEditor, shown on the monitor): the recorded clips (cloned from defaultClip) are dragged
+        /// onto the timeline (a Slot over the editor's VideoEditManager); an effect dragged there or clicked goes to the effects slot
+        /// beside the clips (not among them: the editor clears its clips when it opens); Publish asks to confirm.</summary>
         static Obj Editor()
         {
             Obj clip = Arrays(Clip("defaultClip"), typeof(ClipMaker), 2, "skillImageColor")
                 .With("skillIcons", Sprites("skill", 5)).With("skillColor", Sprites("skillColor", 5)).With("videoManager", null).With("dragHandlerClip", null);
-            Obj effect = O("effectsItemsPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.UI.Button", "UIVideoEditorEffectsItem",
+            Obj effect = O("effectsItemsPrefab", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIVideoEditorEffectsItem.ButtonClick)", "UIVideoEditorEffectsItem",
                 "DragHandler", "UnityEngine.CanvasGroup").With("skillIcons", Sprites("skill", 5)).With("skillColor", new UnityEngine.Color[5]).With("editor", null);
             return Screen("UICreateVideo", "UnityEngine.RectTransform", "UIVideoEditor(editor=@timeline/editor)", O("effectsContainer", "UnityEngine.RectTransform"),
                 Inactive(effect), Inactive(clip), O("clipsContainer", "UnityEngine.RectTransform"),
                 O("timeline", "UnityEngine.RectTransform", "UnityEngine.UI.Image", "Slot(videoManager=@editor)",
-                    O("editor", "UnityEngine.RectTransform", "VideoEditManager", O("separator"))),
+                    O("editor", "UnityEngine.RectTransform", "VideoEditManager", O("separator")), O("effectsSlot", "UnityEngine.RectTransform")),
                 Button("publishButton", "UIVideoEditor.OnPublishButton"),
                 Button("buttonClose", "UIVideoEditor.closeButton"), O("video_preview", "UnityEngine.UI.RawImage"));
         }
@@ -127,13 +128,20 @@ namespace Host
             typeof(UIVideoResult), 3, "skillCocinaNameTexts", "skillCocinaLvlTexts", "skillCocinaIcons", "hoverCocinaTexts", "cocinaBarListGO",
             "skillCocinaAnimators", "skillLevelUpCocinaAnimators", "skillBarCocinaImages", "skillBar2CocinaImages");
 
-        /// <summary>A comment (UICommentBox) of the details and comments screens, with its animator.</summary>
-        static Obj Comment(string name) => O(name, "UnityEngine.UI.Image", "UICommentBox", "UnityEngine.Animator");
+        /// <summary>A comment (UICommentBox) of the details and comments screens, with its animator and its note button (shown
+        /// for a comment that holds a hint).</summary>
+        static Obj Comment(string name, params object[] parts) => O(name, new object[] { "UnityEngine.UI.Image", "UICommentBox", "UnityEngine.Animator",
+            Text("comment"), Button("anotarButton", "UICommentBox.onClickAnotarButton") }.Concat(parts).ToArray());
+
+        /// <summary>A comment of the video details (UIVideoDetailsComment too): its author's name opens the author's profile.</summary>
+        static Obj DetailsComment(string name) => Comment(name, "UIVideoDetailsComment(user=@nameText)",
+            O("nameText", "UnityEngine.UI.Text", "UnityEngine.UI.Button(onClick=UIVideoDetailsComment.verPerfil)"));
 
         /// <summary>A video's details (UIVideoDetailsScreen): its figures and the video type, genre, console or instrument boxes
-        /// (four) on the first tab, its comments (five) on the second, and the strike's resolve button.</summary>
+        /// (four) on the first tab, its comments (five, and the arrows between them) on the second, and the strike's resolve button.</summary>
         static Obj Details() => Arrays(Screen("UIVideoDetails",
-                "UIVideoDetailsScreen(ButtonsTabs=@tabs/tabInfo|@tabs/tabComments, commentsGO=" + Each("box2/comment", 5) + ")", O("box1"), O("box2", Many(5, i => Comment("comment" + i))),
+                "UIVideoDetailsScreen(ButtonsTabs=@tabs/tabInfo|@tabs/tabComments, commentsGO=" + Each("box2/comment", 5) + ")", O("box1"), O("box2", Many(5, i => DetailsComment("comment" + i)).Concat(new[] {
+                    Button("buttonPrevComment", "UIVideoDetailsScreen.OnButtonPrevComment"), Button("buttonNextComment", "UIVideoDetailsScreen.OnButtonNextComment") }).ToArray()),
                 O("tabs", Button("tabInfo", "UIVideoDetailsScreen.onClickBox:0"),
                     Button("tabComments", "UIVideoDetailsScreen.onClickBox:1")),
                 Button("buttonResolve", "UIVideoDetailsScreen.OnButtonResolveStrike"),
