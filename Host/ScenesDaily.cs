@@ -214,7 +214,6 @@ namespace Host
             // PC_PARTS/GHOST prefab, a TBasicPCBuyer) stands on its ghost anchor, and buying places the basic parts on its anchors.
             HouseObjects.Add(At(Box(O("PC2", "ObjectsLoaderComputer(group=1, ghostAnchor=@ghost)", "TComputer(platform=PC, group=1, canBreak=true)", "OutlineObject",
                 At(O("trStart"), 0f, 0f, -1f), O("ghost")), 1f, 1f, 1f), 1.4f, 0f, -0.4f).With("player", null));   // its own ghost anchor, not the first PC's
-            Prefabs["PC_PARTS/CASE/CASE_1"] = O("CASE_1", "TCase").With("computer", null);   // the better case the technology store sells
             Prefabs["PC_PARTS/GHOST"] = O("GHOST", O("ghost", "TBasicPCBuyer", "UnityEngine.BoxCollider").With("center", new UnityEngine.Vector3(0f, 0.5f, 0f)));
             // The decoration itself (ObjectsLoader loads DecoRoom<house + 1>/<prefab>), the TDecoration of its Decoration_item id.
             Prefabs["DecoRoom1/plant"] = O("plant", "TDecoration(type=1)");

@@ -125,15 +125,21 @@ namespace Host
                 Prefabs[path + house] = O(path.Substring(path.LastIndexOf('/') + 1) + house, new object[] { loader, shelf }.Concat(objects).ToArray());
         }
 
+        /// <summary>The same object under another name: its components, children and values are the original's (what a part adds to
+        /// one, e.g. the monitor's canvas, the other has too).</summary>
+        static Obj Renamed(Obj o, string name) => new Obj { Name = name, Active = o.Active, Tag = o.Tag, Components = o.Components, Children = o.Children, Values = o.Values };
+
         /// <summary>The prefabs that the house objects load: the basic PC's parts and each channel's room.</summary>
         static void ChannelRooms()
         {
-            // The basic PC's parts (ObjectsLoader.CreateTech loads PC_PARTS/TYPE/TYPE_level); the loader sets their computer, the
-            // monitor takes its shop and editor screens from UIController when it first shows them.
-            foreach (string part in new[] { "CASE:TCase", "KEYBOARD:TKeyboard", "MONITOR:TMonitor", "MOUSE:TMouse", "WEBCAM:TWebcam", "MICRO:TMicro" })
+            // The PC's parts (ObjectsLoader.CreateTech loads PC_PARTS/TYPE/TYPE_level), each level that Technology_item.csv holds (the
+            // basic parts, the better case and the $100 monitor); the loader sets their computer, the monitor takes its shop and editor
+            // screens from UIController when it first shows them.
+            foreach (string part in new[] { "CASE:TCase:0,1", "KEYBOARD:TKeyboard:0", "MONITOR:TMonitor:0,1", "MOUSE:TMouse:0", "WEBCAM:TWebcam:0", "MICRO:TMicro:0" })
             {
                 string[] p = part.Split(':');
-                Prefabs["PC_PARTS/" + p[0] + "/" + p[0] + "_0"] = O(p[0] + "_0", p[1]).With("computer", null).With("shopScreen", null).With("editorScreen", null);
+                Obj basic = O(p[0], p[1]).With("computer", null).With("shopScreen", null).With("editorScreen", null);
+                foreach (string level in p[2].Split(',')) Prefabs["PC_PARTS/" + p[0] + "/" + p[0] + "_" + level] = Renamed(basic, p[0] + "_" + level);
             }
             // The gaming room's games collection stands at its own spot (the tutorial's video step leads the player to it).
             ChannelRoom("Gaming/CONSOLES_POSITIONER_HOUSE_", "ObjectsLoaderConsoles", "GameShelfGaming",

@@ -238,6 +238,9 @@ namespace Tests
             Assert.Equal(StoreDAO.PuchaseState.Purchased, (StoreDAO.PuchaseState)TechnologyDAO.GetTechOwned(3).Purchasestate);
             Assert.False(Engine.Get().deliverySystem.isShowing);
             Assert.Equal(UnityEngine.Vector3.zero, box.localScale);
+            // The monitor stands on the PC in the old one's place, and the PC still opens its menu (the player steps aside first).
+            Assert.NotNull(UnityEngine.GameObject.Find("PC/monitorAnchor/MONITOR_1(Clone)"));
+            Assert.Contains("originalCircularPanel/123/title [Text] \"OA_Shop\"", p.Do("wait 1") + p.Do("tap 1200 300") + p.Do("wait 3") + p.Do("tap PC") + p.Do("show"));
             p.Quit();
         }
 
