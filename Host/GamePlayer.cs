@@ -78,12 +78,12 @@ namespace Host
                     break;
                 case "drop": Run(() => Drop(rest)); break;
                 case "type":
-                    // type Path/To/InputField text: the player types the text into that field
+                    // type Path/To/InputField text: the player types the text into that field, and the edit ends
                     int cut = rest.IndexOf(' ');
                     GameObject field = FindByPath(cut < 0 ? rest : rest.Substring(0, cut));
                     var input = field != null ? field.GetComponent<UnityEngine.UI.InputField>() : null;
                     if (input == null) Print("type: no active InputField at '" + rest + "'");
-                    else Run(() => input.text = cut < 0 ? "" : rest.Substring(cut + 1));
+                    else Run(() => { input.text = cut < 0 ? "" : rest.Substring(cut + 1); input.onEndEdit.Invoke(input.text); });
                     break;
                 case "key": EngineRuntime.PressKey(rest); break;
                 case "tap": Run(() => Tap(rest)); break;

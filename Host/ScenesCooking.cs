@@ -182,16 +182,18 @@ namespace Host
                     Text("difficultyResultText"), Text("recDesafioText"), O("recHover"), O("recDesafioToggle", "UnityEngine.UI.Image", "UnityEngine.UI.Toggle"),
                     Text("titleRestaurant"), Text("playersRestaurant"), Text("comensalesRestaurant"), Text("priceRestaurant"),
                     Img("ImageRestaurant"), Button("AguaButtonSelect", "UIDesafioCocina.onOpenWaterBox"), Img("aguaIconSelected"),
-                    Text("aguaTextSelected"), O("AnimAguaBox", "UnityEngine.Animator"), O("aguaUnselected"), O("aguaActive"),
+                    Text("aguaTextSelected"), O("AnimAguaBox", "UnityEngine.Animator", Button("buttonClose", "UIDesafioCocina.onCloseWater")),
+                    O("aguaUnselected"), O("aguaActive"),
                     Button("buttonLeft", "UIDesafioCocina.LBClick"), Button("buttonRight", "UIDesafioCocina.RBClick"),
                     Button("nextButton", "UIDesafioCocina.onClickNextStep"),
                 }).Cast<object>().ToArray()),
             Inactive(O("boxStep2", ChallengeCookSlot(0), ChallengeCookSlot(1), ChallengeCookSlot(2),
                 Button("createButton", "UIDesafioCocina.onClickCreateDesafio"), Button("buttonBack", "UIDesafioCocina.onClickBack"))),
             Button("buttonClose", "UIDesafioCocina.ButtonClose"))
-            // The dish slots (their button opens the slot's box of dishes) and the boxes of twelve dishes (a click picks one).
+            // The dish slots (their button opens the slot's box of dishes) and the boxes of twelve dishes (a click picks one, its close hides it).
             .With("platosButtonSelect", Many(3, i => Button("platoSlot" + i, "UIDesafioCocina.onOpenBoxPlato:" + i)))
-            .With("BoxesPlatos", Many(3, i => Inactive(O("boxPlatos" + i, Many(12, d => Button("plato" + d, "UIDesafioCocina.onPlatoSelected:" + d)).Cast<object>().ToArray()))))
+            .With("BoxesPlatos", Many(3, i => Inactive(O("boxPlatos" + i, Many(12, d => Button("plato" + d, "UIDesafioCocina.onPlatoSelected:" + d))
+                .Append(Button("buttonClose", "UIDesafioCocina.onClosePlatoBox")).Cast<object>().ToArray()))))
             .With("platosBlockImage", Many(3, i => Img("platoBlock" + i))).With("platosUnselected", Many(3, i => O("platoUnselected" + i)))
             .With("platosActive", Many(3, i => O("platoActive" + i))).With("BoxesPlatosIconSelected", Many(3, i => Img("platoIcon" + i)))
             .With("BoxesPlatosNameSelected", Many(3, i => Text("platoName" + i)))

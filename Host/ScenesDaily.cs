@@ -15,11 +15,14 @@ namespace Host
             .With("starsQuality", Many(5, i => Img("star" + i))));
 
         /// <summary>A shop tab (New_GUI/UIShop/Tiendas/...): its loading mark, legend, filter tabs (each a button calling its
-        /// handler, beside its focus mark, under its own holder), its item box template and the content the boxes go into.</summary>
+        /// handler, beside its focus mark, under its own holder; the filters' status turns the chosen one off), its item box
+        /// template and the content the boxes go into.</summary>
         static Obj ShopTab(string name, string type, string[] tabHandlers, params object[] parts)
         {
             string Paths(string leaf) => string.Join("|", tabHandlers.Select((h, i) => "@tabs/tab" + i + "/" + leaf));
-            Obj tabs = O("tabs", tabHandlers.Select((h, i) => (object)O("tab" + i, Button("button", h), Img("focus"))).ToArray());
+            Obj tabs = O("tabs", tabHandlers.Select((h, i) => (object)O("tab" + i, O("button", "UnityEngine.UI.Image",
+                "UnityEngine.UI.Button(onClick=" + h + ", onClick=UIFiltersShopStatus.SectionActive:" + i + ")"), Img("focus"))).ToArray());
+            if (tabHandlers.Length > 0) tabs.Components.Add("UIFiltersShopStatus(buttonsGo=*)");
             return O(name, new object[] { tabHandlers.Length == 0 ? type : type + "(tabs=" + Paths("button") + ", focusImages=" + Paths("focus") + ")",
                 O("loading"), Text("actionButtonText"), tabs }.Concat(parts).ToArray());
         }
@@ -35,7 +38,7 @@ namespace Host
             return Screen("UIMonitorShop", "UIWebShopScreen(shopIconsActive=" + string.Join("|", Stores.Select(s => "@uiMain/stores/" + s + "/icon"))
                     + ", shopIconsBlocker=" + string.Join("|", Stores.Select(s => "@uiMain/stores/" + s + "/blocker")) + ")",
                 O("uiMain", icons), Inactive(O("uiPanelTextResults", Text("textResults"), Inactive(Img("imageResults")))),
-                O("searchBar", "UnityEngine.UI.InputField"), Text("actionButtonUIMainText"),
+                O("searchBar", "UnityEngine.UI.InputField(onEndEdit=UIWebShopScreen.SearchBarEndEdit)"), Text("actionButtonUIMainText"),
                 Button("buttonHome", "UIWebShopScreen.OnButtonHome"), Button("buttonBack", "UIWebShopScreen.OnButtonBack"),
                 Button("buttonForward", "UIWebShopScreen.OnButtonForward"), Button("buttonClose", "UIWebShopScreen.OnButtonClose"));
         }

@@ -89,7 +89,7 @@ namespace Tests
 
             TapAndPick(p, "Fridge", 1);   // buy_food: the shop opens on its food store
             Assert.Contains("UISuperFood(Clone)/trSuperfoodContent/originalItemBox(Clone)/title [Text] \"Pizza\"", p.Do("wait 6") + p.Do("show"));
-            p.Do("call UIWebShopScreen.OnButtonClose");
+            p.Do("click " + Shop + "buttonClose");
             p.Do("wait 2");
             p.Do("call UITutorial.ButtonPopupOK");
             Assert.True(Tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.Casa2Inicio));
@@ -106,7 +106,7 @@ namespace Tests
             p.Do("wait 6");
             p.Do("click " + Shop + "UITobby(Clone)/trTobbyContent/originalItemBox(Clone)[1]/button");
             Assert.Equal(80f, Engine.Get().Money);
-            p.Do("call UIWebShopScreen.OnButtonClose");
+            p.Do("click " + Shop + "buttonClose");
             p.Do("wait 3");
             TapAndPick(p, "Closet", 0);
             p.Do("wait 6");
@@ -240,7 +240,7 @@ namespace Tests
             p.Do("wait 6");
             p.Do("call UITutorial.ButtonPopupOK");
             p.Do("wait 1");
-            p.Do("call UIWebShopScreen.OnButtonClose");
+            p.Do("click " + Shop + "buttonClose");
             p.Do("wait 2");
             p.Do("call UITutorial.ButtonPopupOK");
             p.Do("wait 1");

@@ -190,7 +190,10 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public class OnChangeEvent : UnityEvent<string> { }
+        public class SubmitEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
+        /// <summary>Raised when the player's edit ends (the host's typed line), not when code sets the text.</summary>
+        public SubmitEvent onEndEdit = new SubmitEvent();
         public Text textComponent;
         public Graphic placeholder;
         public int characterLimit;
