@@ -75,11 +75,12 @@ namespace Host
             Text("userName"), Img("avatar"), Text("timeAgo"), Text("message"), Img("messagePhoto"));
 
         /// <summary>A friend of the phone's list (UIMobileFriendBox): one relation icon per relation it shows (0..6), its info
-        /// button opens the friend's card, the invite button (agenda mode) adds the friend to an event.</summary>
+        /// button opens the friend's card, the channel button closes the phone, the invite button (agenda mode) adds the friend
+        /// to an event.</summary>
         static Obj FriendBox() => O("UIMobileFriendBox", "UIMobileFriendBox", "UnityEngine.UI.Image",
                 Button("buttonInfo", "UIMobileFriendBox.OnButtonInfoPressed"),
                 Button("chatButton", "UIMobileFriendBox.OnButtonInfoPressed"), Button("profileButton", "UIMobileFriendBox.ButtonViewPerfil"),
-                Button("inviteButton", "UIMobileFriendBox.OnButtonInvite"),
+                Button("channelButton", "UIMobileFriendBox.ButtonViewChannel"), Button("inviteButton", "UIMobileFriendBox.OnButtonInvite"),
                 Img("imageFace"), Text("textName"), Img("friendBar"), Img("background"), O("hoverRelations", "HoverRelations"), Text("hoverText"))
             .With("relationImages", Many(7, i => Img("relation" + i))).With("agenda_event", null);
 
@@ -104,7 +105,8 @@ namespace Host
         /// <summary>
         /// The phone (UIMobileDevice): the app buttons (each opening its screen), the wall (highlights, all posts by filter,
         /// the composer of a post), the new-message box a post or a selfie fills, friends (list and card), the agenda (list of
-        /// the next entries, months, an entry's detail), the selfie and notifications screens. Rows are cloned from the prefabs.
+        /// the next entries, months, an entry's detail: pay, friend slots, a concert's promotion; the friends picker), the selfie
+        /// and notifications screens. Rows are cloned from the prefabs.
         /// </summary>
         static Obj Phone() => Screen("UIMobile", "UIMobileDevice", Img("frame"), Text("textDate"), Text("textTime"),
                 Button("wallButton", "UIMobileDevice.ButtonOpenWall"), Button("friendsButton", "UIMobileDevice.ButtonOpenFriends"),
@@ -130,13 +132,16 @@ namespace Host
                 Inactive(O("agendaScreen",
                     O("agendaListBox", O("agendaContainer", "UnityEngine.RectTransform"),
                         Button("buttonPrevMonth", "UIMobileDevice.ButtonAgendaPrevMonth"), Button("buttonNextMonth", "UIMobileDevice.ButtonAgendaNextMonth")),
-                    Inactive(O("agendaInfoBox", "UIMobileAgendaBox", Button("buyButton", "UIMobileAgendaBox.toggleAssistEvent"))
+                    Inactive(O("agendaInfoBox", "UIMobileAgendaBox", Button("buyButton", "UIMobileAgendaBox.toggleAssistEvent"),
+                            Button("friend1Button", "UIMobileAgendaBox.buttonFriendClicked:0"), Button("friend2Button", "UIMobileAgendaBox.buttonFriendClicked:1"),
+                            Button("friend3Button", "UIMobileAgendaBox.buttonFriendClicked:2"),
+                            Inactive(O("eventConcertPlay", Button("promoteButton", "UIMobileAgendaBox.buttonPromoteClicked", Text("promoteButtonText")))))
                         .With("eventImages", Sprites("event", 32)).With("relationIcons", Sprites("relation", 9))
                         .With("avatarFriend", Many(3, i => Img("avatarFriend" + i))).With("plusFriends", Many(3, i => Text("plusFriend" + i)))
                         .With("hoverRelations", Many(3, i => Text("hoverRelation" + i)))))),
                 Inactive(O("selfieScreen")),
                 Inactive(O("notificationsScreen", O("notificationsContainer", "UnityEngine.RectTransform"))),
-                Inactive(O("eventFriendsScreen", "UIMobileEventFriends")))
+                Inactive(O("eventFriendsScreen", "UIMobileEventFriends").With("prefabFriends", FriendBox())))
             .With("happyfaces", Sprites("happy", 4))
             .With("wallRowPrefab", WallBox("UIMobileWallBox"))
             .With("friendRowPrefab", FriendBox())
