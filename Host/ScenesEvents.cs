@@ -137,6 +137,11 @@ namespace Host
             .With("friendBoxes", Many(3, i => O("friendBox" + i, "UICompleteEventFriendBox(imageAvatar=@imageAvatar, labelName=@labelName, labelLevel=@labelLevel)",
                 "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UICompleteEventFriendBox.ButtonClick)", Img("imageAvatar"), Text("labelName"), Text("labelLevel"))));
 
+        /// <summary>The HUD's counter of an outing's time left (UIGame.uiTopEvents, shown at the venues while the party lasts) with
+        /// its leave-now button, which asks whether to go home.</summary>
+        static Obj TopEventCounter() => Inactive(O("uiTopEvents", "UITopEventCounter", Text("timeLeftBox"),
+            Button("buttonIrseYa", "UITopEventCounter.ButtonIrseYa")));
+
         /// <summary>The brief of a story offered by a popup (UIMissionHover, UIController.ShowMissionBrief: an event, a commission, an
         /// outside video): its title, texts, rewards and time left; accept, cancel or hand it to a collaborator.</summary>
         static Obj MissionBrief() => Screen("UIInfoMission", "UIMissionHover", Text("window_title"), Text("title"), Text("description"),
