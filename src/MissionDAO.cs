@@ -457,7 +457,7 @@ public static class MissionDAO
                 UISpawner.ShowMissionComplete(LocaleManager.getLiteral(mdata.Objective + "_title"), null, true, () =>
                 {
                     // Claim runs when the popup's callback fires, which grants the XP reward.
-                    ClaimMission(mission);
+                    Engine.Get().missions.ClaimMission((int)mission.Id);
                 });
                 EventMessagingManager.TriggerEvent(new EventMissionComplete(mission.Id));
             }

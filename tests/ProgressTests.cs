@@ -42,13 +42,17 @@ namespace Tests
 
             // The mission: a game bought in the PC's shop completes it; the player's celebration claims its XP.
             const string Shop = "PC/monitorAnchor/MONITOR_0(Clone)/uiScaler/UIMonitorShop(Clone)/";
-            p.Do("tap PC");
-            p.Do("click Common/UISpawner/originalCircularPanel/123");
-            p.Do("wait 6");
-            p.Do("click " + Shop + "uiMain/stores/Games/icon");
-            p.Do("wait 1");
-            p.Do("click " + Shop + "UIAmazon(Clone)/trAmazingOnContent/game_box_2/boxDigital/button");   // Game 3, for the PC
-            p.Do("click " + Shop + "buttonClose");
+            void Buy(int box)
+            {
+                p.Do("tap PC");
+                p.Do("click Common/UISpawner/originalCircularPanel/123");
+                p.Do("wait 6");
+                p.Do("click " + Shop + "uiMain/stores/Games/icon");
+                p.Do("wait 1");
+                p.Do("click " + Shop + "UIAmazon(Clone)/trAmazingOnContent/game_box_" + box + "/boxDigital/button");
+                p.Do("click " + Shop + "buttonClose");
+            }
+            Buy(2);   // Game 3, for the PC
             long gap = YoutuberController.getExperienciePerLevel(2) - YoutuberController.getExperienciePerLevel(1);
             p.Do("wait 8");
             Assert.Equal(gap * 10 / 100, Exp());
@@ -59,6 +63,12 @@ namespace Tests
             Assert.Contains("UIMissions(Clone)/completedGo/completedParent/missionBox(Clone)/missionText [Text] \"mis_buy_game_title\"", shown);
             Assert.Contains("UIMissions(Clone)/middleGo/missionProgressText [Text] \"1 / 1\"", shown);
             p.Do("click " + Screens + "UIMissions(Clone)/buttonClose");
+
+            // The next one (chosen when the first completed) done too: after a claim, house 0's next mission is the school's.
+            p.Do("tap 1200 300");   // off the PC, where the player stands in front of it
+            p.Do("wait 3");
+            Buy(3);   // Super Race
+            Assert.Contains(Hud + "uiBoxMissions/MissionBox0/descriptionText [Text] \"mis_go_school_title\"", p.Do("wait 8") + p.Do("show"));
 
             // The life objective: the debug panel's LIFE.OBJECTIVE sets the subscribers past the first tiers; the HUD box pays each.
             p.Do("click DebugInfoManager/debugButton");
