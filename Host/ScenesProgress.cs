@@ -45,10 +45,12 @@ namespace Host
             .With("missionBox", O("missionBox", "UIMissionsBox(thisButton=@)", "UnityEngine.UI.Image", "UnityEngine.UI.Button",
                 Img("missionImage"), Text("missionText"), O("collabEmptyGo"), O("collabFilledGo"), O("selectedGo"), Img("collabImage")));
 
-        /// <summary>A talent's box (UITalent: its click ranks the talent up) for the talent of that id: its states, rank and texts.</summary>
+        /// <summary>A talent's box (UITalent: its click ranks the talent up) for the talent of that id: its states, rank and texts, and
+        /// its info button (which shows them again).</summary>
         static Obj TalentBox(TalentTree.TalentType talent) => O(talent.ToString(), "UITalent(talentID=" + (int)talent + ")", "UnityEngine.UI.Image", "UnityEngine.UI.Button",
             Img("talentImage"), O("boxActive"), O("boxEnabled"), O("boxDisabled"), O("boxTextDescription"), Text("rankText"), Text("textRequisito"),
-            Text("textTitleHover"), Text("textRankHover"), O("descriptions", Text("descriptionRank1"), Text("descriptionRank2")))
+            Text("textTitleHover"), Text("textRankHover"), O("descriptions", Text("descriptionRank1"), Text("descriptionRank2")),
+            Button("buttonOpenInfo", "UITalent.OnButtonOpenInfo"))
             .With("talentImage2", null).With("textTitleHover2", null).With("active1", null).With("active2", null);
 
         /// <summary>A tree of talents (UITalentTree): the talent points left, a box a talent, the rank-up hint.</summary>
@@ -101,20 +103,22 @@ namespace Host
 
         /// <summary>
         /// The profile (UIMyInfoScreen, the Stats screen): its two tabs (the profile; the channel's own skills), the team list (a row a
-        /// member, cloned from its template; a click shows that member), the relation with the one shown (not the player), the
-        /// personality, the channel, the five skills, the month's income (the player) or the contract (another), the inventory (the
-        /// PC's and the house's info) and close.
+        /// member, cloned from its template; a click shows that member; its button opens and closes the list), the relation with the
+        /// one shown (not the player), the personality, the channel (its buttons: the channel screen, and play, whose handler is empty),
+        /// the five skills, the month's income (the player) or the contract (another), the inventory (the PC's and the house's info)
+        /// and close.
         /// </summary>
         static Obj ProfileScreen() => Screen("UIMyInfo", "UIMyInfoScreen(tabs=@tabs/tabProfile|@tabs/tabChannel, animPanelTabs=@, skills=" + Each("boxProfile/skills/skill", 5) + ")", "UnityEngine.Animator",
                 O("tabs", Button("tabProfile", "UIMyInfoScreen.SelectScreen:0"), Button("tabChannel", "UIMyInfoScreen.SelectScreen:1")),
-                O("topMenu", O("menuMyTeam", "UIMyInfoMenuYoutuber", O("trContent"),
+                O("topMenu", O("menuMyTeam", "UIMyInfoMenuYoutuber", O("trContent"), Button("buttonOpenClose", "UIMyInfoMenuYoutuber.ToggleOpenClose"),
                     Inactive(O("originalItem", "UIMyInfoMenuYoutuberItem", "UnityEngine.UI.Image", "UnityEngine.UI.Button", Img("imageAvatar"), Text("labelName"),
                         Text("labelLevel"), O("selectedBoxGo"), Img("imageChannelIcon"))))),
                 O("relationInfo", "UIMyInfoRelation", Text("labelRelationType"), Img("imageBarRelation"), Text("imageBarLabel"))
                     .With("imgsFriendStatus", Many(8, i => Inactive(O("status" + i)))),
                 O("boxProfile",
                     O("personality", Img("personalidadIcon"), Text("personalidadName"), Text("personalidadHover")),
-                    O("channel", Text("tChannelName"), Text("tChannelDescription"), Img("channelImage")),
+                    O("channel", Text("tChannelName"), Text("tChannelDescription"), Img("channelImage"),
+                        Button("buttonViewChannel", "UIMyInfoScreen.OnButtonViewChannel"), Button("buttonPlay", "UIMyInfoScreen.OnButtonPlay")),
                     O("goBalance", Text("labelBalance"), Img("imagebalance")),
                     O("goContrato", Text("textSalaryContract"), Button("buttonContract", "UIMyInfoScreen.OnButtonContratarDespedir", Text("textButtonContract"))),
                     O("goNoContrato", Text("textContractAlert")),
