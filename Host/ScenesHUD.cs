@@ -19,10 +19,12 @@ namespace Host
 
         /// <summary>The tutorial overlay: three tooltip slots (UITutorial.ShowTooltip clamps to 0..2), each with its texts,
         /// objective box and objective template (a Text with an animator and a "TextComplete" Text); the popup holds its
-        /// title, text and accept button, so they hide with it.</summary>
+        /// title, text and accept button, so they hide with it; the skip box (shown to a player who has finished the tutorial
+        /// once) holds its skip button.</summary>
         static Obj Tutorial() => O("UITutorial", "UITutorial",
                 Inactive(O("popup", O("popuptitleBox", Text("popuptitle")), Text("popupText"),
-                    Button("buttonAccept", "UITutorial.ButtonPopupOK"))))
+                    Button("buttonAccept", "UITutorial.ButtonPopupOK"))),
+                O("boxSkiptutorial", Button("buttonSkip", "UITutorial.SkipTutorial")))
             .With("tooltips", Many(3, i => O("tooltip" + i)))
             .With("tooltipstitleBox", Many(3, i => O("tooltipTitleBox" + i)))
             .With("tooltipstitle", Many(3, i => Text("tooltipTitle" + i)))
@@ -75,10 +77,10 @@ namespace Host
             Img("actionBg"), Img("actionBar"), Img("actionIcon"), O("currentEffectGo"),
             O("actionButton", "UnityEngine.UI.Image", "UnityEngine.UI.Button", O("buttonClose"), O("buttonPlay"), O("buttonPause"))));
 
-        /// <summary>The HUD (UIController.uiGame): user info, recording bar (the touch build's buttons, the desktop ones
-        /// unassigned: pause opens the pause menu, speed toggles the clock's pace under its icons), value flashes, the action
-        /// queue, the video box (cards cloned from originalBoxVideo), missions, and one options button (and bar button) per
-        /// UIGame.HUDOptions, each calling its UIUserInfo handler.</summary>
+        /// <summary>The HUD (UIController.uiGame): user info (its centre-on-player and phone buttons), recording bar (the touch
+        /// build's buttons, the desktop ones unassigned: pause opens the pause menu, speed toggles the clock's pace under its
+        /// icons), value flashes, the action queue, the video box (cards cloned from originalBoxVideo), missions, and one
+        /// options button (and bar button) per UIGame.HUDOptions, each calling its UIUserInfo handler.</summary>
         static Obj HUD()
         {
             string[] handlers = { "OnButtonStatsClicked", "OnButtonTalentsClicked", "OnButtonCardsClicked", "OnMyChannelButtonClicked",
@@ -87,7 +89,8 @@ namespace Host
             Obj[] Buttons(string prefix) => options.Select((n, i) =>
                 O(prefix + n, "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIUserInfo." + handlers[i] + ")")).ToArray();
             return O("UIGame", "UIGame",
-                    O("userInfo", "UIUserInfo", Effect("animMoneyEffect"), Effect("animEffectEXP")).With("UIHUDEffectText", EffectText()).With("collaboratorButtons", CollaboratorButtons()),
+                    O("userInfo", "UIUserInfo", Effect("animMoneyEffect"), Effect("animEffectEXP"),
+                        Button("buttonCenterCharacter", "UIUserInfo.OnButtonCenterCharacter"), Button("buttonMovil", "UIUserInfo.OpenMovilMainButton")).With("UIHUDEffectText", EffectText()).With("collaboratorButtons", CollaboratorButtons()),
                     O("uiRec", "UIRec", Effect("subsEffect"), Effect("viewsEffect"), Button("buttonPause_mobile", "UIRec.ShowPause"),
                         Button("buttonFastNormal_mobile", "UIRec.ToggleSpeed", Img("icon_speed_paused_mobile"), Img("icon_speed_normal_mobile"), Img("icon_speed_fast_mobile")))
                         .With("UIHUDEffectText", EffectText()).With("buttonPause", null).With("buttonFastNormal", null)
