@@ -59,7 +59,7 @@ namespace Tests
         public void TwoQueuedOrdersShowAndACancelClickRemovesThatOrder()
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Queue Tester", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
-            p.Do("call UITutorial.SkipTutorial");   // no order is cancelled while the tutorial runs
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");   // no order is cancelled while the tutorial runs
             p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             const string Menu = "Common/UISpawner/originalCircularPanel/", Boxes = "Common/UIController/canvasHUD/UIGame/goBoxActions/";
             foreach (string line in new[] { "tap Bookshelf", "click " + Menu + "2", "tap FrontDoor", "click " + Menu + "4" })   // OA_Study, OA_Eat
