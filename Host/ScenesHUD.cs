@@ -99,6 +99,7 @@ namespace Host
                     O("goBoxActions", "UIGameActions").With("boxAction", Many(4, ActionBox)).With("boxDraggedNextFrame", null),   // set while a box is dragged
                     O("goBoxVideos", O("uiBoxVideos", "UIGameBoxVideosControl", O("trContent"), Inactive(O("originalBoxVideo", "UIGameBoxVideo", "UnityEngine.UI.Image", "UnityEngine.UI.Button(onClick=UIGameBoxVideo.OnClickButton)")))),
                     PhoneWidget(),   // ScenesSocial.cs
+                    TopEventCounter(),   // ScenesEvents.cs
                     Missions())
                 .With("buttonBoxOptions", Buttons("button")).With("buttonBoxOptionsBar", Buttons("bar"));
         }
