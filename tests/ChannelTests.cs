@@ -67,7 +67,7 @@ namespace Tests
         public void ANetworkIsJoinedACommissionTakenFromTheBoardAndTheNetworkLeft()
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
-            p.Do("call UITutorial.SkipTutorial");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
             p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             // Networks open from house 3 on and ask for subscribers: the debug panel's CASA++ and SUBS+ bring them.
             p.Do("click DebugInfoManager/debugButton");
@@ -76,7 +76,7 @@ namespace Tests
             p.Do("click DebugInfoManager/debugButton");
             Assert.Equal(3, Engine.Get().current_house);
             for (int i = 0; i < 5 && GamePlayer.FindByPath("Common/UIController/canvasPopups/popRival") != null; i++)
-                p.Do("call UIGenericPopupRival.OnButtonClose");
+                p.Do("click Common/UIController/canvasPopups/popRival/content/buttonClose");
 
             string log = p.Do("click Common/UIController/canvasHUD/UIGame/buttonBussiness") + p.Do("wait 1");
             log += p.Do("click " + NetworksScreen + "network/panelList/networksContainer/boxNetwork(Clone)/ButtonFalta0");

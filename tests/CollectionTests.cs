@@ -21,7 +21,7 @@ namespace Tests
         static GamePlayer NewGame(string channel, string name = "Alex Tester", string channelName = null)
         {
             GamePlayer p = TestGame.NewYoutuberInHouse0(channel, name, out _, channelName, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
-            p.Do("call UITutorial.SkipTutorial");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
             p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             return p;
         }
@@ -41,7 +41,7 @@ namespace Tests
         /// <summary>Waits for each parcel (a fifth of a day, at the fast speed) and opens it: tap the box, OA_BoxOpen.</summary>
         static void OpenParcels(GamePlayer p)
         {
-            p.Do("call UIRec.SetFastSpeed");
+            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonFastNormal_mobile");
             while (DeliveryDataDAO.GetNotDelivered().Count > 0)
             {
                 for (int i = 0; i < 20 && !Engine.Get().deliverySystem.isShowing; i++) p.Do("wait 5");
@@ -50,7 +50,8 @@ namespace Tests
                 p.Do("click Common/UISpawner/originalCircularPanel/0");
                 p.Do("wait 4");
             }
-            p.Do("call UIRec.NormalSpeed");
+            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonFastNormal_mobile");   // fast, stopped
+            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonFastNormal_mobile");   // normal
         }
 
         /// <summary>A video's recording setup (UIVideoCreativity): its three lists at their first option, Next and Start.</summary>
@@ -179,7 +180,7 @@ namespace Tests
             p.Do("click " + C + "musicalStyleDropdown/Dropdown List/Item 1: song_genre_rock");
             p.Do("set " + C + "rhythmSlider 3");   // rock's melody 6 and rhythm 8 (the sliders run the other way)
             p.Do("click " + C + "crearButton");
-            p.Do("call UIRec.SetFastSpeed");
+            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonFastNormal_mobile");
             Assert.Contains("resultBox/songNameText [Text] \"My Song\"", p.Do("wait 150") + p.Do("show"));
             p.Do("click " + Screens + "UIComposition(Clone)/resultBox/saveSongButton");
             Music_song composed = MusicLibraryDAO.GetOwnedSongs(0, -1, -1).Single(s => s.Composed == 1);
@@ -233,7 +234,7 @@ namespace Tests
             p.Do("click " + C + "paso3/CreateButton2");
             Assert.Equal(1100f - ConcertDAO.concertSalaPrice[0], e.Money, 0);
             Assert.Contains("\"narrativa_crear_concierto_4\"", p.Do("wait 1") + p.Do("show"));
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.True(e.tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.CrearConcierto));
             Assert.DoesNotContain("_door_create_concert", p.Do("tap FrontDoor") + p.Do("show"));   // one concert in 15 days
             p.Do("click Common/UISpawner/originalCircularPanel/-1");

@@ -45,7 +45,7 @@ namespace Tests
             GamePlayer p = NewCook();
             string shown = Do(p, "tap 1200 300", "wait 1", "drag 400 300 300 0", "twist 45", "pinch 1.5", "wait 3", "show");
             Assert.Contains("/popupText [Text] \"tutorial_introduction_creation_recipe_cocina\"", shown);
-            shown = Do(p, "call UITutorial.ButtonPopupOK", "wait 2", "tap " + Shelf, "show");
+            shown = Do(p, "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept", "wait 2", "tap " + Shelf, "show");
             Assert.Contains(Menu + "27/title [Text] \"cook_create_recipe_title\"", shown);
 
             // A cuisine, two of the pantry's ingredients (the first two slots), the result, its name, save.
@@ -64,7 +64,7 @@ namespace Tests
 
             // Out of the tutorial: the recipe book lists it and the collection shows it (the bookcase's items); turned to the back wall,
             // the pantry (the chef desk's) keeps the ingredient not used.
-            Do(p, "call UITutorial.SkipTutorial", "click Common/UIController/canvasPopups/globalAlertPopup/alertAccept", "wait 1");
+            Do(p, "click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip", "click Common/UIController/canvasPopups/globalAlertPopup/alertAccept", "wait 1");
             shown = Do(p, "tap " + Shelf, "click " + Menu + "3", "wait 1", "show");
             Assert.Contains(Screens + "UIRecetario(Clone)/recetaSelectedSetParent/itemTemplate(Clone)/recetaNameText [Text] \"Tomato Rice\"", shown);
             shown = Do(p, "click " + Screens + "UIRecetario(Clone)/buttonClose", "tap " + Shelf, "click " + Menu + "0", "wait 6", "show");
@@ -91,7 +91,7 @@ namespace Tests
         {
             GamePlayer p = NewCook();
             string creator = Screens + "UICrearReceta(Clone)/ingredientBox/";
-            Do(p, "call UITutorial.SkipTutorial", "click Common/UIController/canvasPopups/globalAlertPopup/alertAccept", "wait 1", "tap " + Shelf, "click " + Menu + "27", "wait 1",
+            Do(p, "click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip", "click Common/UIController/canvasPopups/globalAlertPopup/alertAccept", "wait 1", "tap " + Shelf, "click " + Menu + "27", "wait 1",
                 "click " + Screens + "UICrearReceta(Clone)/gastronomyBox/carnivorosBox/toggle", "click " + creator + "ingredientSetParent/slotTemplate(Clone)[0]");
             string shown = Do(p, "click " + creator + "buttonNext", "wait 1", "show");
             Assert.Contains("canvasPopups/globalAlertPopup", shown);   // "cook_create_recipe_ingredient_minimum_text"
@@ -107,7 +107,7 @@ namespace Tests
         public void TheRestaurantBookedAtTheDoorIsPlayedAndItsResultBringsThePlayerHome()
         {
             GamePlayer p = NewCook();
-            Do(p, "call UITutorial.SkipTutorial", "click Common/UIController/canvasPopups/globalAlertPopup/alertAccept", "wait 1");
+            Do(p, "click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip", "click Common/UIController/canvasPopups/globalAlertPopup/alertAccept", "wait 1");
             Assert.DoesNotContain("cook_minigame_create_restaurant", Do(p, "tap FrontDoor", "show"));
 
             // The story step that opens the restaurant (the game's own calls): it starts the restaurant's tutorial.
@@ -118,9 +118,9 @@ namespace Tests
 
             // The first restaurant, a dish (the burger), the first date, its cook (the player, offered first), book it.
             string challenge = Screens + "UIDesafioCocina(Clone)/";
-            Do(p, "click " + Menu + "7", "wait 2", "call UITutorial.ButtonPopupOK", "click " + challenge + "platoSlot0", "click " + challenge + "boxPlatos0/plato0",
+            Do(p, "click " + Menu + "7", "wait 2", "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept", "click " + challenge + "platoSlot0", "click " + challenge + "boxPlatos0/plato0",
                 "click " + challenge + "boxStep1/dateDropdown", "click " + challenge + "boxStep1/dateDropdown/Dropdown List/Item 1: cook_minigame_date_days",
-                "click " + challenge + "boxStep1/nextButton", "click " + challenge + "boxStep2/createButton", "wait 2", "call UITutorial.ButtonPopupOK");
+                "click " + challenge + "boxStep1/nextButton", "click " + challenge + "boxStep2/createButton", "wait 2", "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.Null(Engine.Get().tutorial.actualTutorial);   // the restaurant's tutorial is done
             DAO.Event booked = EventDAO.GetNext();
             Assert.Equal(29L, booked.Id_event);

@@ -23,7 +23,7 @@ namespace Tests
         static GamePlayer SkippingTheTutorial(string name, string channelName = null)
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0(name, out _, channelName, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
-            p.Do("call UITutorial.SkipTutorial");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
             p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             return p;
         }
@@ -36,7 +36,7 @@ namespace Tests
             p.Do("click DebugInfoManager/debugButton");
             for (int i = 0; i < house; i++) Assert.Contains("habitacio_marc_house" + (i + 1), p.Do("gui CASA++") + p.Do("wait 10"));
             p.Do("click DebugInfoManager/debugButton");
-            for (int i = 0; i < 3; i++) { p.Do("call UIGenericPopupRival.OnButtonClose"); p.Do("wait 2"); }
+            for (int i = 0; i < 3; i++) { p.Do("click Common/UIController/canvasPopups/popRival/content/buttonClose"); p.Do("wait 2"); }
             return p;
         }
 
@@ -51,7 +51,7 @@ namespace Tests
             y.hunger = 15;   // hungry in house 0: the eat-out step starts
             p.Do("wait 1");
             Assert.Equal(TutorialManager.PostTutorial.ComerInicio, Tutorial.actualPostTutorialKey);
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.Contains("/4/title [Text] \"OA_Eat\"", p.Do("tap FrontDoor") + p.Do("show"));
             p.Do("click " + Item + 4);
             p.Do("wait 3");
@@ -63,7 +63,7 @@ namespace Tests
             y.energy = 15;   // tired: the sleep step starts
             p.Do("wait 1");
             Assert.Equal(TutorialManager.PostTutorial.Dormir, Tutorial.actualPostTutorialKey);
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             TapAndPick(p, "Bed", 0);
             p.Do("wait 6");
             Assert.Equal(EPlayerStates.PS_BedUse, Game.instance.player[0].currentStateEnum);
@@ -78,8 +78,8 @@ namespace Tests
         {
             GamePlayer p = InHouse(1);
             Assert.Equal(TutorialManager.PostTutorial.Casa2Inicio, Tutorial.actualPostTutorialKey);
-            p.Do("call UITutorial.ButtonPopupOK");
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             TapAndPick(p, "Fridge", 0);
             string food = p.Do("wait 4") + p.Do("show");
             Assert.Contains("UIFood(Clone)/trContent/origianlBoxItem(Clone)/title [Text] \"Juice\"", food);   // the tutorial's three, the one it lets eat
@@ -91,7 +91,7 @@ namespace Tests
             Assert.Contains("UISuperFood(Clone)/trSuperfoodContent/originalItemBox(Clone)/title [Text] \"Pizza\"", p.Do("wait 6") + p.Do("show"));
             p.Do("click " + Shop + "buttonClose");
             p.Do("wait 2");
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.True(Tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.Casa2Inicio));
             p.Quit();
         }
@@ -126,13 +126,13 @@ namespace Tests
             Engine.Get().youtuber.AddMainExp(YoutuberController.getExperienciePerLevel(4));   // level 4 opens the decoration store
             p.Do("wait 3");
             Assert.Equal(TutorialManager.PostTutorial.Decoracion, Tutorial.actualPostTutorialKey);
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             TapAndPick(p, "PC", 123);
             p.Do("wait 6");
             p.Do("click " + Shop + "uiMain/stores/Decoration/icon");
             Assert.Contains("trIdeaContent/originalItemBox(Clone)/textPrice [Text] \"$50\"", p.Do("wait 3") + p.Do("show"));
             p.Do("click " + Shop + "UIIdea(Clone)/trIdeaContent/originalItemBox(Clone)[0]/button");
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.True(Tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.Decoracion));
             Assert.Equal((int)StoreDAO.PuchaseState.Delivering, DecorationDAO.GetOwned().Single(d => d.Id_decoration == 1).Purchasestate);
 
@@ -176,7 +176,7 @@ namespace Tests
             p.Do("wait 6");   // the technician leaves
             TapAndPick(p, "PC", 4);   // update_pc: the technology store
             p.Do("wait 1");
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.True(Tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.Reparar));
             Assert.Contains("UINewejj(Clone)/trNewejjContent", p.Do("wait 6") + p.Do("show"));
             p.Quit();
@@ -227,22 +227,22 @@ namespace Tests
             Tutorial.NextStep();
             p.Do("wait 1");
             Assert.IsType<TutorialStateEstudiar>(Tutorial.actualTutorial);
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.Contains("/0/title [Text] \"OA_Study\"", p.Do("tap FrontDoor") + p.Do("show"));
             p.Do("click " + Item + 0);
             p.Do("wait 10");   // out studying, back in
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.IsType<TutorialStateTienda>(Tutorial.actualTutorial);
             p.Do("wait 1");
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             p.Do("wait 1");
             TapAndPick(p, "PC", 123);
             p.Do("wait 6");
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             p.Do("wait 1");
             p.Do("click " + Shop + "buttonClose");
             p.Do("wait 2");
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             p.Do("wait 1");
             Assert.False(Tutorial.istutorialActive);
             Assert.Equal("3", Engine.Get().savegameData.Tutorial);
@@ -258,7 +258,7 @@ namespace Tests
             Assert.Equal(YoutuberController.YoutuberAction.Studying, Engine.Get().youtuber.action);
             TapAndPick(p, "Bookshelf", 3);   // the next exam's preview
             Assert.Contains("UIInfoExamen(Clone)/labelWeek [Text] \"0\"", p.Do("wait 1") + p.Do("show"));
-            p.Do("call UIGenericPopupExam.OnButtonClose");
+            p.Do("click " + Screens + "UIInfoExamen(Clone)/buttonClose");
             Assert.Equal(30.5f, ExamDAO.GetNext().Day);   // 31/01/2000, midday
             Engine.Get().SetSpeedFactor(100f);
             string log = "";

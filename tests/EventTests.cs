@@ -16,7 +16,7 @@ namespace Tests
         static GamePlayer NewGameWithoutTutorial(string name)
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0(name, out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
-            p.Do("call UITutorial.SkipTutorial");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
             p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             Assert.False(Engine.Get().tutorial.istutorialActive);
             return p;
@@ -29,7 +29,7 @@ namespace Tests
         static GamePlayer DebugGameWithoutTutorial()
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
-            p.Do("call UITutorial.SkipTutorial");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
             p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             p.Do("click DebugInfoManager/debugButton");
             return p;
@@ -43,11 +43,11 @@ namespace Tests
             for (int i = 0; i < 20 && Engine.Get().youtuber.mainLevel < 14; i++)
             {
                 if (Engine.Get().current_house == 0 && Engine.Get().youtuber.mainLevel >= 8)
-                    foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "gui CASA++", "wait 10" }) p.Do(line);
+                    foreach (string line in new[] { "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept", "gui CASA++", "wait 10" }) p.Do(line);
                 foreach (string line in new[] { "gui XP!", "wait 5" }) p.Do(line);
                 for (int j = 0; j < 3; j++) { TestGame.AnswerPopup(p); p.Do("wait 1"); }
             }
-            foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "gui CINE", "wait 3", "click DebugInfoManager/debugButton", "wait 10",
+            foreach (string line in new[] { "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept", "gui CINE", "wait 3", "click DebugInfoManager/debugButton", "wait 10",
                 "click Common/UIController/screenscontainer/UICloset(Clone)/buttonParty", "wait 25" })
                 p.Do(line);
             Assert.Equal(Loader.Escenario.Photocall_Cine, Loader.ActualScene);
@@ -91,9 +91,9 @@ namespace Tests
                 p.Do(line);
             // The story's words on the level and the talent, then the house's first tutorial (the fridge).
             for (int i = 0; i < 3; i++) { TestGame.AnswerPopup(p); p.Do("wait 1"); }
-            foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "wait 1", "call UITutorial.ButtonPopupOK", "wait 1", "tap Fridge", "click " + Menu + "0", "wait 6",
+            foreach (string line in new[] { "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept", "wait 1", "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept", "wait 1", "tap Fridge", "click " + Menu + "0", "wait 6",
                 "click Common/UIController/screenscontainer/UIFood(Clone)/trContent/origianlBoxItem(Clone)[1]/btn", "wait 3", "tap Fridge", "click " + Menu + "1", "wait 8",
-                "call UIWebShopScreen.OnButtonClose", "wait 2", "call UITutorial.ButtonPopupOK", "wait 2" })
+                "click PC/monitorAnchor/MONITOR_0(Clone)/uiScaler/UIMonitorShop(Clone)/buttonClose", "wait 2", "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept", "wait 2" })
                 p.Do(line);
             for (int i = 0; i < 3; i++) { TestGame.AnswerPopup(p); p.Do("wait 1"); }
             const string Talents = "Common/UIController/screenscontainer/UITalents(Clone)/";

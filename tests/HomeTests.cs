@@ -20,7 +20,7 @@ namespace Tests
         static GamePlayer DebugYoutuberInHouse0()
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
-            p.Do("call UITutorial.SkipTutorial");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
             p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             return p;
         }
@@ -193,7 +193,7 @@ namespace Tests
             Assert.Equal(30f, fair.Day);
 
             // The events tutorial: the phone's agenda, the fair's entry, its ticket bought ($100), the phone closed.
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             p.Do("key M");
             p.Do("wait 1");
             p.Do("click " + Screens + "UIMobile(Clone)/agendaButton");

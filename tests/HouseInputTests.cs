@@ -36,7 +36,7 @@ namespace Tests
             Assert.True(FlatDistance(start, target) > 1f);
             Assert.True(FlatDistance(player.transform.position, target) < 0.1f, "the player stopped at " + player.transform.position + ", not at " + target);
 
-            p.Do("call UITutorial.SkipTutorial");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
             p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             string menu = p.Do("tap PC") + p.Do("show");
             Assert.Contains("UISpawner/originalCircularPanel/123/title [Text] \"OA_Shop\"", menu);

@@ -39,9 +39,9 @@ namespace Tests
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Sam Saver", out string channelName);
             p.Do("wait 10");
-            p.Do("call UIRec.ShowPause");
-            p.Do("call UIOptionsScreen.OnButtonExit");
-            Assert.Contains("Saving ", p.Do("call UIOptionsScreen.OnAcceptExitButton"));
+            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause_mobile");
+            p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/mainPanel/buttonExit");
+            Assert.Contains("Saving ", p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/exitConfirmPanel/buttonAccept"));
             float day = Engine.Get().savegameData.Current_date, money = Engine.Get().savegameData.Money;
             Assert.Equal(channelName, MyChannel().Name);
             Assert.Contains("loadOperation finished Descarga: main", p.Do("wait 6"));

@@ -21,8 +21,8 @@ namespace Tests
             try
             {
                 GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Opal Options", out _);
-                p.Do("call UIRec.ShowPause");
-                p.Do("call UIOptionsScreen.OnButtonOptions");
+                p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause_mobile");
+                p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/mainPanel/buttonOptions");
                 p.Do("set " + Pause + "General/sliderMusic 0.25");
                 p.Do("click " + Pause + "PC/toggleFullscreen");
                 p.Do("click " + Pause + "PC/dropResolution");

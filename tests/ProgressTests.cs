@@ -21,12 +21,12 @@ namespace Tests
             foreach (string line in new[] { "click UIMainController/uiMain/buttonNew", "wait 6", "click Canvas/UICCMain/uiEditor/buttonNext",
                 "click Canvas/UICCMain/uiPersonality/PerkBox" + perkBox, "click Canvas/UICCMain/uiPersonality/buttonNext", "click Canvas/UICCMain/uiChannels/Gaming",
                 "click Canvas/UICCMain/uiChannels/buttonNext", "type Canvas/UICCMain/uiName/inputText UPLAY", "type Canvas/UICCMain/uiName/inputChannelName NORVELIANS",
-                "wait 1", "click Canvas/UICCMain/uiName/buttonNext", "click Canvas/alertPanel/acceptButton", "wait 8", "call UITutorial.ButtonPopupOK" })
+                "wait 1", "click Canvas/UICCMain/uiName/buttonNext", "click Canvas/alertPanel/acceptButton", "wait 8", "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept" })
                 p.Do(line);
             Assert.True(Loader.IsInHouse());
             if (skipTutorial)
             {
-                p.Do("call UITutorial.SkipTutorial");
+                p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
                 p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             }
             return p;

@@ -18,7 +18,7 @@ namespace Tests
         static GamePlayer InHouse0(string name, string channelName = null)
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0(name, out _, channelName, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
-            p.Do("call UITutorial.SkipTutorial");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
             p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             p.Do("wait 2");
             return p;
@@ -36,7 +36,7 @@ namespace Tests
             for (int i = 0; i < 6; i++)
             {
                 if (GamePlayer.FindByPath(PopupOk) != null) p.Do("click " + PopupOk);
-                else if (UIController.instance.popRival.isVisible) p.Do("call UIGenericPopupRival.OnButtonClose");
+                else if (UIController.instance.popRival.isVisible) p.Do("click Common/UIController/canvasPopups/popRival/content/buttonClose");
                 else break;
                 p.Do("wait 1");
             }
@@ -176,9 +176,9 @@ namespace Tests
             Assert.Equal(1, Engine.Get().collaborators.Max());
 
             // The story tells of a collaborator; its candidate, a friend, comes home to talk.
-            p.Do("call UIGenericPopupRival.OnButtonClose");
+            p.Do("click Common/UIController/canvasPopups/popRival/content/buttonClose");
             p.Do("wait 2");
-            p.Do("call UIGenericPopupRival.OnButtonClose");
+            p.Do("click Common/UIController/canvasPopups/popRival/content/buttonClose");
             p.Do("wait 6");
             PlayerStateManager candidate = Game.instance.friends.Single();
             Friend_data relation = FriendData.GetByYoutuber(candidate.youtuberID);
@@ -200,7 +200,7 @@ namespace Tests
             Assert.Equal(TutorialManager.PostTutorial.ColaboradorVideo, Engine.Get().tutorial.actualPostTutorialKey);
 
             // Switching control: the F2 key and the HUD's buttons.
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             p.Do("key F2");
             Assert.Equal(candidate.youtuberID, Engine.Get().youtuberSelected);
             p.Do("click Common/UIController/canvasHUD/UIGame/userInfo/collaborator0");
@@ -234,7 +234,7 @@ namespace Tests
             p.Do("wait 1");
             Assert.Contains(video.status, new[] { VideoMaker.EState.Rendering, VideoMaker.EState.Uploading });
             Assert.Contains("popupText [Text] \"tutorial_colab_contratado_4_gaming\"", p.Do("show"));
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             p.Do("wait 1");
             Assert.True(Engine.Get().tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.ColaboradorVideoEnd));
             p.Do("click Common/UIController/canvasHUD/UIGame/userInfo/collaborator0");
@@ -258,7 +258,7 @@ namespace Tests
             BuySmartphone();
             TutorialManager tutorial = Engine.Get().tutorial;
             Assert.True(tutorial.StartPostTutorial(TutorialManager.PostTutorial.Muro));   // as the story starts it
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.True(tutorial.IsActiveObjective(TutorialState.EObjective.AbreMuro));
             p.Do("key M");
             p.Do("wait 1");
@@ -267,22 +267,22 @@ namespace Tests
             Assert.False(tutorial.IsActiveObjective(TutorialState.EObjective.AbreMuro));
             p.Do("click " + Phone + "/buttonBack");
             p.Do("wait 2");
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             p.Do("wait 1");
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.True(tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.Muro));
 
             Assert.True(tutorial.StartPostTutorial(TutorialManager.PostTutorial.Selfie));
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             p.Do("wait 1");
             p.Do("click " + PhoneWidget + "/buttonSelfie");
             p.Do("wait 2");
             Assert.True(tutorial.IsActiveObjective(TutorialState.EObjective.CierraSelfie));
             p.Do("click Common/UIController/selfieCamera/UISelfie/close");
             p.Do("wait 2");
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             p.Do("wait 1");
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.True(tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.Selfie));
             p.Quit();
         }

@@ -99,7 +99,7 @@ namespace Tests
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0(name, out _, null, atMainMenu);
             foreach (string line in new[] { "tap 1200 300", "wait 1", "drag 400 300 300 0", "twist 45", "pinch 1.5", "wait 3" }) p.Do(line);
             Assert.IsType<TutorialStateVideo>(Engine.Get().tutorial.actualTutorial);
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             p.Do("wait 1");
             MakeAndPublish(p, "ObjectsLoaderChannel/gamingChannelAnchor/CONSOLES_POSITIONER_HOUSE_0(Clone)/GamesCollection", 0);
             return p;
@@ -113,9 +113,9 @@ namespace Tests
             Record(p);
             EditAndPublish(p);
             p.Do("wait 2");
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.IsType<TutorialStateEstudiar>(Engine.Get().tutorial.actualTutorial);   // the video step is done
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             WaitFor(p, VideoMaker.EState.Comments, 60);
             p.Quit();
         }
@@ -144,9 +144,9 @@ namespace Tests
             GamePlayer p = PublishTheTutorialsVideo("Vid Maker");
             float money = Engine.Get().Money;
             p.Do("wait 2");
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.IsType<TutorialStateEstudiar>(Engine.Get().tutorial.actualTutorial);   // the video step is done
-            p.Do("call UITutorial.ButtonPopupOK");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             WatchedToItsEnd(p);
             WaitFor(p, VideoMaker.EState.Finish, 15);   // the box shows the end for 10 s, then the reward
             string shown = p.Do("wait 4") + p.Do("show");
@@ -163,7 +163,7 @@ namespace Tests
         public void TwoVideosInARowAreMadeFromThePCAndBothPublished()
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Two Videos", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
-            p.Do("call UITutorial.SkipTutorial");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
             p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             p.Do("wait 2");
             MakeAndPublish(p, "PC", 2);   // the PC's create_video_gaming: the player goes to the games shelf
@@ -184,8 +184,8 @@ namespace Tests
             // A player who has finished the tutorial once skips the rest of it after the video step.
             GamePlayer p = PublishTheTutorialsVideo("Vid Replier", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("wait 2");
-            p.Do("call UITutorial.ButtonPopupOK");
-            p.Do("call UITutorial.SkipTutorial");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
             p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             Assert.False(Engine.Get().tutorial.istutorialActive);
             WaitFor(p, VideoMaker.EState.Comments, 60);
@@ -233,7 +233,7 @@ namespace Tests
         public void AVlogIsRecordedAtAPhotocallAndEditedAndPublishedAtHome()
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
-            p.Do("call UITutorial.SkipTutorial");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
             p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
 
             // A vlog: from level 6 the player's own menu offers it at an event's photocall (the debug panel's XP! and CINE, then the
@@ -241,7 +241,7 @@ namespace Tests
             string close = "click Common/UIController/canvasPopups/popRival/content/buttonClose", menu = "Common/UISpawner/originalCircularPanel/";
             p.Do("click DebugInfoManager/debugButton");
             for (int i = 0; i < 7; i++) foreach (string line in new[] { "gui XP!", "wait 5", close, "wait 1", close, "wait 1" }) p.Do(line);
-            foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "wait 1", "gui CINE", "wait 3", "click DebugInfoManager/debugButton", "wait 10",
+            foreach (string line in new[] { "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept", "wait 1", "gui CINE", "wait 3", "click DebugInfoManager/debugButton", "wait 10",
                 "click " + Screens + "UICloset(Clone)/buttonParty", "wait 25" })
                 p.Do(line);
             Assert.True(Engine.Get().youtuber.mainLevel >= 6);
@@ -278,7 +278,7 @@ namespace Tests
             EditAndPublish(p);
             // Published, the clock runs on at the player's speed, and the vlog pays once watched to its end.
             float day = Engine.Get().current_day, money = Engine.Get().Money;
-            p.Do("call UIRec.SetFastSpeed");
+            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonFastNormal_mobile");
             p.Do("wait 10");
             Assert.True(Engine.Get().current_day > day && !Engine.Get().game_paused, "day " + day + " -> " + Engine.Get().current_day);
             WatchedToItsEnd(p);
@@ -296,11 +296,11 @@ namespace Tests
                 string shelf = "ObjectsLoaderChannel/cocinaChannelAnchor/COOKING_SET_HOUSE0(Clone)/ReceiptShelf", creator = Screens + "UICrearReceta(Clone)/";
                 string options = Screens + "UICookingCollection(Clone)/optionsPanel/";
                 // The recipe step (the cooking part's lines), then the video step at the same bookcase.
-                foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "wait 2", "tap " + shelf, "click Common/UISpawner/originalCircularPanel/27", "wait 1",
+                foreach (string line in new[] { "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept", "wait 2", "tap " + shelf, "click Common/UISpawner/originalCircularPanel/27", "wait 1",
                     "click " + creator + "gastronomyBox/carnivorosBox/toggle", "click " + creator + "ingredientBox/ingredientSetParent/slotTemplate(Clone)[0]",
                     "click " + creator + "ingredientBox/ingredientSetParent/slotTemplate(Clone)[1]", "click " + creator + "ingredientBox/buttonNext", "wait 3",
                     "type " + creator + "resultadoBox/nameInputField Tomato Rice", "click " + creator + "resultadoBox/saveRecetaButton", "wait 2",
-                    "call UITutorial.ButtonPopupOK", "wait 2", "tap " + shelf, "click Common/UISpawner/originalCircularPanel/0", "wait 4",
+                    "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept", "wait 2", "tap " + shelf, "click Common/UISpawner/originalCircularPanel/0", "wait 4",
                     "click " + Screens + "UICookingCollection(Clone)/scrollParent/recetaBox(Clone)/botonCrear", "click " + options + "videoType0",
                     "click " + options + "preparacionBut", "click " + options + "preparacionItem0", "click " + options + "coccionBut",
                     "click " + options + "coccionItem0", "click " + options + "botonCrear", "wait 9" })
@@ -319,7 +319,7 @@ namespace Tests
                 GamePlayer p = NewBoughtChannel("Music", Purchaser.kProductIDNonConsumableMusic);
                 string options = Screens + "UIMusicCollection(Clone)/optionsPanel/";
                 // The music shelf's collection: a song, then a cover of it with the microphone, in rock.
-                foreach (string line in new[] { "call UITutorial.ButtonPopupOK", "wait 2", "tap ObjectsLoaderChannel/musicChannelAnchor/MusicStudioRoom_0(Clone)/MusicShelf",
+                foreach (string line in new[] { "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept", "wait 2", "tap ObjectsLoaderChannel/musicChannelAnchor/MusicStudioRoom_0(Clone)/MusicShelf",
                     "click Common/UISpawner/originalCircularPanel/0", "wait 4", "click " + Screens + "UIMusicCollection(Clone)/contentBox/scrollParent/songBox(Clone)/botonCrear",
                     "click " + options + "type0", "click " + options + "instrumentBut", "click " + options + "instrument0", "click " + options + "genreBut",
                     "click " + options + "Rock", "click " + options + "botonCrear", "wait 9" })
