@@ -81,15 +81,18 @@ namespace Host
             for (int i = 0; i < specs.Length; i++)
             {
                 GameObject child = Create(specs[i], go.transform, made);
-                a.SetValue(typeof(Object).IsAssignableFrom(e) ? As(child, e) : Element(e, child, made), i);
+                a.SetValue(typeof(Object).IsAssignableFrom(e) ? As(child, e) : Element(e, specs[i], child, made), i);
             }
             return arrayType.IsArray ? a : Activator.CreateInstance(arrayType, a);
         }
 
-        /// <summary>An element of a serializable struct or class (a row of a screen): its fields get the objects of their names below the child.</summary>
-        static object Element(Type e, GameObject child, List<GameObject> made)
+        /// <summary>An element of a serializable struct or class (a row of a screen): its fields get the row's own values (an array
+        /// of objects, made below the child), else the objects of their names below the child.</summary>
+        static object Element(Type e, Obj spec, GameObject child, List<GameObject> made)
         {
             object o = Activator.CreateInstance(e);
+            foreach (KeyValuePair<string, object> v in spec.Values)
+                if (v.Value is Obj[] many && e.GetField(v.Key) is FieldInfo f) f.SetValue(o, Children(many, child, f.FieldType, made));
             FillObject(o, child, made, made.SelectMany(g => g.GetComponents<Component>()).ToList(), 0);
             return o;
         }
@@ -137,9 +140,9 @@ namespace Host
 
         /// <summary>
         /// A value the scene gives a field (as the editor's inspector does): "@" the object itself (or its component of
-        /// the field's type), "@Path/From/Here" an object below (an array: "@A|@B"), "*" every component of the element type below (arrays,
+        /// the field's type), "@Path/From/Here" an object below, each "../" a step up (an array: "@A|@B"), "*" every component of the element type below (arrays,
         /// lists), "Type.Method[:arg]" a listener on a UnityEvent (the nearest such component upwards, else the first under
-        /// the same root), else a plain value.
+        /// the same root; an arg "@..." is that object, from the event's owner), else a plain value.
         /// </summary>
         static void Assign(Component c, string field, string value)
         {
@@ -159,12 +162,15 @@ namespace Host
             }
             if (value.StartsWith("@"))
             {
-                Transform tr = value.Length == 1 ? c.transform : c.transform.Find(value.Substring(1));
+                Transform tr = Below(c.transform, value.Substring(1));
                 f.SetValue(c, As(tr == null ? null : tr.gameObject, type));
                 return;
             }
             f.SetValue(c, Convert(value, type));
         }
+
+        /// <summary>The object at that path from t (itself for ""), each leading "../" a step up.</summary>
+        static Transform Below(Transform t, string path) => path.StartsWith("../") ? Below(t.parent, path.Substring(3)) : path.Length == 0 ? t : t.Find(path);
 
         static object Convert(string value, Type type) =>
             type == typeof(RuntimeAnimatorController) ? Controller(value)
@@ -208,7 +214,8 @@ namespace Host
             if (target == null && s_Depth > 0) { s_Late.Add(() => AddListener(unityEvent, from, value)); return; }
             if (target == null) target = from.root.GetComponentInChildren(targetType, true);
             MethodInfo m = targetType.GetMethods().First(x => x.Name == parts[0].Substring(dot + 1) && x.GetParameters().Length == (parts.Length > 1 ? 1 : 0));
-            object[] args = parts.Length > 1 ? new[] { Convert(parts[1], m.GetParameters()[0].ParameterType) } : new object[0];
+            Type arg = parts.Length > 1 ? m.GetParameters()[0].ParameterType : null;
+            object[] args = parts.Length > 1 ? new[] { parts[1].StartsWith("@") ? As(Below(from, parts[1].Substring(1)).gameObject, arg) : Convert(parts[1], arg) } : new object[0];
             EngineRuntime.AddPersistentCall((UnityEventBase)unityEvent, target, m, args);
         }
 

@@ -97,10 +97,12 @@ namespace Host
             Slider("sliderEffects", "OnSliderEffectChanged"), Slider("sliderCursor", "OnSliderSpeedCursorChanged", 100f), Dropdown("dropLanguage"))
             .With("sliderGeneral_mobile", null).With("sliderMusic_mobile", null).With("sliderEffects_mobile", null);
 
-        /// <summary>Resolution list, quality (levels 0-2 of GameSettings), fullscreen and the keyboard/gamepad input toggles (handlers added by Init).</summary>
+        /// <summary>Resolution list, quality (levels 0-2 of GameSettings), fullscreen and the keyboard/gamepad input toggles, one of the two on
+        /// (their group; handlers added by Init).</summary>
         static Obj PCOptions() => O("PC", "UIMainOptionsPanel_PC", Dropdown("dropResolution"),
             O("sliderGraphics", "UnityEngine.UI.Slider").With("m_Max", 2f).With("m_Whole", true), O("toggleFullscreen", "UnityEngine.UI.Toggle"),
-            O("toggleInputGroup", "UnityEngine.UI.ToggleGroup"), O("toggleInputKeyboard", "UnityEngine.UI.Toggle"), O("toggleInputGamepad", "UnityEngine.UI.Toggle"));
+            O("toggleInputGroup", "UnityEngine.UI.ToggleGroup"), O("toggleInputKeyboard", "UnityEngine.UI.Toggle(m_Group=@../toggleInputGroup)"),
+            O("toggleInputGamepad", "UnityEngine.UI.Toggle(m_Group=@../toggleInputGroup)"));
 
         /// <summary>The channel store panel (UIShopIAPsScreen, on the main screen: a purchase refreshes UIMainController's
         /// screen): a box per paid channel with its buy button, price and text; OnEnable hides the owned.</summary>

@@ -170,7 +170,8 @@ namespace Host
         /// <summary>
         /// The restaurant challenge (TDoor's "cook_minigame_create_restaurant"), two steps: the restaurant (three, with RB/LB), up to
         /// three dishes of the day (a slot's button opens the box of the twelve dishes, UIDesafioCocina.Platos), the date (a dropdown of
-        /// days; the day's topic follows) and recording; then the collaborator of each dish, and "create" books the event.
+        /// days; the day's topic follows), the water (its box's toggle) and recording; then the collaborator of each dish, and "create"
+        /// books the event.
         /// </summary>
         static Obj ChallengeScreen() => Screen("UIDesafioCocina", "UIDesafioCocina(colabBoxes=*)",
             O("boxStep1",
@@ -182,7 +183,9 @@ namespace Host
                     Text("difficultyResultText"), Text("recDesafioText"), O("recHover"), O("recDesafioToggle", "UnityEngine.UI.Image", "UnityEngine.UI.Toggle"),
                     Text("titleRestaurant"), Text("playersRestaurant"), Text("comensalesRestaurant"), Text("priceRestaurant"),
                     Img("ImageRestaurant"), Button("AguaButtonSelect", "UIDesafioCocina.onOpenWaterBox"), Img("aguaIconSelected"),
-                    Text("aguaTextSelected"), O("AnimAguaBox", "UnityEngine.Animator", Button("buttonClose", "UIDesafioCocina.onCloseWater")),
+                    Text("aguaTextSelected"), O("AnimAguaBox", "UnityEngine.Animator",
+                        O("aguaToggle", "UnityEngine.UI.Image", "UnityEngine.UI.Toggle(onValueChanged=UIDesafioCocina.onWaterSelected:@)"),
+                        Button("buttonClose", "UIDesafioCocina.onCloseWater")),
                     O("aguaUnselected"), O("aguaActive"),
                     Button("buttonLeft", "UIDesafioCocina.LBClick"), Button("buttonRight", "UIDesafioCocina.RBClick"),
                     Button("nextButton", "UIDesafioCocina.onClickNextStep"),

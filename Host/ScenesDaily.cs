@@ -188,13 +188,22 @@ namespace Host
             return o.With("stars", Many(3, i => O("star" + i))).With("spriteCourseIcons", Sprites("course", 9));
         }
 
-        /// <summary>The PC's info (its menu's _info): the case's title, rendering and speed, its health bar, and upgrade (the
-        /// technology shop) and repair.</summary>
-        static Obj InfoPcScreen() => Screen("UIInfoPc", "UIInfoPC", Text("mainTitle"), Text("mainRendering"), Img("mainImg"), Text("pcspeed"),
-            O("damage", "UICustomBar", Img("imgGreen"), Img("imgBlue"), Text("label")),
-            Button("shopButton", "UIInfoPC.onButtonUpgrade"),
-            Button("repairButton", "UIInfoPC.OnButtonRepair", Text("repairText")),
-            Button("buttonClose", "UIInfoPC.OnButtonClose"));
+        /// <summary>The PC's info (its menu's _info): the case's title, rendering and speed, its health bar, a row per other part that a
+        /// PC group holds (each TechonolgyItem.TYPE but the case: its rendering, title, image and a quality star per Model_level that
+        /// Technology_item.csv holds), and upgrade (the technology shop) and repair.</summary>
+        static Obj InfoPcScreen()
+        {
+            var items = new DAO.Technology_items();
+            items.GetAll();
+            int stars = items.Max(t => t.Model_level) + 1;
+            return Screen("UIInfoPc", "UIInfoPC", Text("mainTitle"), Text("mainRendering"), Img("mainImg"), Text("pcspeed"),
+                O("damage", "UICustomBar", Img("imgGreen"), Img("imgBlue"), Text("label")),
+                Button("shopButton", "UIInfoPC.onButtonUpgrade"),
+                Button("repairButton", "UIInfoPC.OnButtonRepair", Text("repairText")),
+                Button("buttonClose", "UIInfoPC.OnButtonClose"))
+                .With("itemsData", Many(System.Enum.GetValues(typeof(TechonolgyItem.TYPE)).Length - 1, i => O("part" + i, Text("rendering"), Text("title"), Img("img"))
+                    .With("starsQuality", Many(stars, s => Img("star" + s)))));
+        }
 
         /// <summary>The spot (dx, dz) away from an object where the player uses it, facing it.</summary>
         static Obj UseSpot(float dx, float dz) => At(O("trStart"), dx, 0f, dz, 0f, UnityEngine.Mathf.Atan2(-dx, -dz) * UnityEngine.Mathf.Rad2Deg);

@@ -245,9 +245,8 @@ public class UIChannelScreen : UIGenericScreen, IScrollable
         if(tabs_init==null)  tabs_init = new bool[tabs.Length];
         for (int i = 0; i < tabs.Length; i++) tabs_init[i] = false;
 
-        FillData();
-
         base.In();
+        FillData();
         if (callback != null) callback();
 
 

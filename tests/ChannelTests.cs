@@ -109,6 +109,7 @@ namespace Tests
             Engine.Get().AddMoney(5000f);   // enough for the fee of leaving a network with commissions
             float money = Engine.Get().Money;
             log += p.Do("click Common/UIController/canvasHUD/UIGame/buttonBussiness") + p.Do("wait 1");
+            Assert.Contains(NetworksScreen + "network/panelNetwork/membersContainer/boxMember(Clone)/nombre [Text] \"UPLAY\"", p.Do("show"));   // its members at opening
             log += p.Do("click " + NetworksScreen + "network/panelAbandonNetworkButton");
             log += p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");   // the confirmation, as for the tutorial's skip
             Assert.Null(NetworkDAO.GetNetworkChannel(channel.Id));

@@ -116,15 +116,17 @@ namespace Tests
             string shown = Do(p, "wait 3", "tap FrontDoor", "show");
             Assert.Contains(Menu + "7/title [Text] \"cook_minigame_create_restaurant\"", shown);
 
-            // The first restaurant, a dish (the burger), the first date, its cook (the player, offered first), book it.
+            // The first restaurant, a dish (the burger), water, the first date, its cook (the player, offered first), book it.
             string challenge = Screens + "UIDesafioCocina(Clone)/";
             Do(p, "click " + Menu + "7", "wait 2", "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept", "click " + challenge + "platoSlot0", "click " + challenge + "boxPlatos0/plato0",
+                "click " + challenge + "boxStep1/AguaButtonSelect", "click " + challenge + "boxStep1/AnimAguaBox/aguaToggle", "click " + challenge + "boxStep1/AnimAguaBox/buttonClose",
                 "click " + challenge + "boxStep1/dateDropdown", "click " + challenge + "boxStep1/dateDropdown/Dropdown List/Item 1: cook_minigame_date_days",
                 "click " + challenge + "boxStep1/nextButton", "click " + challenge + "boxStep2/createButton", "wait 2", "click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.Null(Engine.Get().tutorial.actualTutorial);   // the restaurant's tutorial is done
             DAO.Event booked = EventDAO.GetNext();
             Assert.Equal(29L, booked.Id_event);
             Assert.Equal("0_x_x", DesafioDAO.GetDesafioData(booked).Platos);
+            Assert.Equal(1, DesafioDAO.GetDesafioData(booked).Refresco);   // with water
 
             // Days pass (the debug panel's speed); on the day the player dresses at the closet and leaves by the door.
             Do(p, "click DebugInfoManager/debugButton", "gui x100", "wait 60");

@@ -155,6 +155,7 @@ namespace Tests
             string info = p.Do("wait 1") + p.Do("show");
             Assert.Contains("UIInfoPc(Clone)/mainTitle [Text] \"pc_case_name_2\"", info);
             Assert.Contains("UIInfoPc(Clone)/mainRendering [Text] \"2\"", info);
+            Assert.Contains("UIInfoPc(Clone)/part1/title [Text] \"pc_monitor_name_1\"", info);   // a row a part, by Model: the keyboard, the monitor...
             p.Quit();
         }
 

@@ -49,6 +49,8 @@ namespace Tests
                 Assert.Contains("uiOptionsGame/General/sliderMusic [Slider] 0.25", shown);
                 Assert.Contains("uiOptionsGame/PC/toggleFullscreen [Toggle] off", shown);
                 Assert.Contains("uiOptionsGame/PC/dropResolution/captionText [Text] \"1280x720\"", shown);
+                p.Do("click UIMainController/uiOptionsGame/PC/toggleInputKeyboard");   // the input in use stays on (its group)
+                Assert.Contains("uiOptionsGame/PC/toggleInputKeyboard [Toggle] on", p.Do("show"));
                 p.Quit();
             }
             finally

@@ -97,6 +97,10 @@ namespace UnityEngine.UI
             }
         }
 
+        // As the engine's: an enabled toggle is in its group (the scene's m_Group), a disabled one leaves it.
+        protected override void OnEnable() { base.OnEnable(); group = m_Group; }
+        protected override void OnDisable() { if (m_Group != null) m_Group.UnregisterToggle(this); base.OnDisable(); }
+
         public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
         public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
 
