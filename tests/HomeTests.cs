@@ -1,7 +1,8 @@
 // Issue 12, home (jobs 26-28): a bought item arrives as a parcel that the player opens; the door's house info moves the
 // player to the next house (autosaved, entered through its intro), the last move ends the game's story; the HUD's expenses
 // screen, two unpaid months end the game and its OK reloads the most recent save. Issue 19: house 0's story played from its
-// first video to the fair booked on the phone (the rest of the story, to the door's move, is the README's play).
+// first video to the fair booked on the phone (the rest of the story, to the door's move, is the README's play). Issue 28:
+// the paid channels' first commission accepted at the friend's popup, and their story's concert or restaurant seen ending.
 using System.Linq;
 using DAO;
 using Host;
@@ -16,10 +17,11 @@ namespace Tests
         const string InfoHouse = "Common/UIController/screenscontainer/UIInfoHouse(Clone)";
         const string PopupOk = "Common/UIController/canvasPopups/popRival/content/buttonClose";
 
-        /// <summary>A new game of the debug youtuber in house 0, the tutorial skipped (by a player who has finished it once).</summary>
-        static GamePlayer DebugYoutuberInHouse0()
+        /// <summary>A new game of the debug youtuber (a Gaming channel, or the one given) in house 0, the tutorial skipped (by a
+        /// player who has finished it once).</summary>
+        static GamePlayer DebugYoutuberInHouse0(string channel = "Gaming")
         {
-            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            GamePlayer p = TestGame.NewYoutuberInHouse0(channel, "UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
             p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             return p;
@@ -212,6 +214,55 @@ namespace Tests
             for (int i = 0; i < 3; i++) p.Do("click " + Screens + "UIMobile(Clone)/buttonBack");
             Assert.Contains("popupText [Text] \"tutorial_events_conversation_2\"", p.Do("wait 1") + p.Do("show"));
             p.Quit();
+        }
+
+        /// <summary>A paid channel (bought for the test, unpaid again after): the debug panel's SUBS+ passes the first
+        /// commission's 10 subscribers, the friend comes and their popup's OK accepts the channel's own commission; left to
+        /// expire, it brings the friend back, who books the story's concert (restaurant) under the id the story looks for;
+        /// the events tutorial done on the phone, that event's day goes by and the story's end step for it starts.</summary>
+        [Theory]
+        [InlineData("Music")]
+        [InlineData("Cocina")]
+        public void APaidChannelsFirstCommissionIsAcceptedAndTheStorysConcertOrRestaurantEndsItsStep(string channel)
+        {
+            bool music = channel == "Music";
+            string product = music ? Purchaser.kProductIDNonConsumableMusic : Purchaser.kProductIDNonConsumableCooking;
+            UnityEngine.Purchasing.FakeStore.MarkBought(product);
+            try
+            {
+                GamePlayer p = DebugYoutuberInHouse0(channel);
+                Narrativa story = Engine.Get().narrativa;
+                int commission = (int)NarrativaMusic.EPaso.Casa1_Encargo, end = (int)NarrativaMusic.EPaso.Casa1_ConciertoFin;   // the cooking story's are the same
+                p.Do("click DebugInfoManager/debugButton");
+                p.Do("gui SUBS+");
+                p.Do("click DebugInfoManager/debugButton");
+                RunUntil(p, () => story.IsPasoStarted(commission), 60);
+                string log = TalkToTheStorysFriend(p);
+                Assert.Contains(music ? "textDes [Text] \"narrativa_encargo_music_1_1\"" : "textDes [Text] \"narrativa_encargo_chef_1\"", log);
+                Assert.DoesNotContain("Exception", log);
+                Assert.True(story.IsPasoCompleted(commission));
+                Assert.IsType(music ? typeof(StoryMakeVideoMusic) : typeof(StoryMakeVideoCocina), Assert.Single(Engine.Get().storyFactory.activeStories));
+
+                RunUntil(p, () => story.IsPasoStarted((int)NarrativaMusic.EPaso.Casa1_EncargoFin), 200);   // the commission expired
+                TalkToTheStorysFriend(p);
+                DAO.Event booked = EventDAO.GetAllEventsByType((int)(music ? EventDAO.EType.Concierto1 : EventDAO.EType.Restaurante1)).Single();
+                Assert.Equal((music ? DAOExcel.Game_balance_narrativa.Casa1_ConciertoId : DAOExcel.Game_balance_narrativa.Casa1_RestauranteId).Value, booked.Id_event);
+                p.Do("key M");
+                p.Do("wait 1");
+                p.Do("click " + Screens + "UIMobile(Clone)/agendaButton");
+                p.Do("wait 1");
+                p.Do("click " + Screens + "UIMobile(Clone)/agendaScreen/agendaListBox/agendaContainer/UIMobileAgendaBoxList(Clone)/detailButton");
+                for (int i = 0; i < 3; i++) p.Do("click " + Screens + "UIMobile(Clone)/buttonBack");
+                RunUntil(p, () => story.IsPasoStarted(end), 400);
+                Assert.True(booked.Day < Engine.Get().current_day);
+                p.Quit();
+            }
+            finally
+            {
+                ((System.Collections.Generic.Dictionary<string, string>)typeof(UnityEngine.Purchasing.FakeStore)
+                    .GetField("bought", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Remove(product);
+                Engine.MusicChannelPurchased = Engine.CookingChannelPurchased = false;
+            }
         }
 
         [Fact]
