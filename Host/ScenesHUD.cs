@@ -150,7 +150,8 @@ namespace Host
             O("UIController", "UIController",
                 Canvas("canvasHUD", HUD()),
                 Canvas("canvasExtra", O("UIBoxCursorPad", "UnityEngine.RectTransform", "UIBoxCursorPad", "UnityEngine.Animator")),
-                Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification", "UnityEngine.Animator",
+                Canvas("canvasNotification", O("uiNotificationsManager", "UINotificationsManager", O("notification", "UINotification",
+                    "UnityEngine.Animator(runtimeAnimatorController=Out<Out;Out>AnimGoDisabled;Out=>In)",   // Out's clip disables it and shows the next; then back to its first state
                     O("imageBox", Img("image")), Text("textTitle"), Text("textDes")).With("relations", RelationIcons()))),
                 Canvas("canvasScreens"), Canvas("screenscontainer"),   // the screens are loaded under screenscontainer, a canvas of its own
                 Canvas("canvasPopups", Popups()),

@@ -13,9 +13,14 @@ namespace Host
             O("root_smr", "SkinnedMeshCombiner", "UnityEngine.Animator",
                 O("root", "BipedBones", O("eyeBone", "UnityEngine.Animator"), O("handBoneR"), O("handBoneL"), O("headBone"), SpineBone())),
             SoundPlayer("soundManager"),
-            O("uiBubble", "UIBubble", O("animatorBase", "UnityEngine.Animator", O("bubble", "UnityEngine.Animator"))).With("sprites", BubbleSprites()),
+            O("uiBubble", "UIBubble(animatorBase=@)", "UnityEngine.Animator(runtimeAnimatorController=" + BubbleStates + ")", O("bubble", "UnityEngine.Animator"))
+                .With("sprites", BubbleSprites()),
             Inactive(Webcam("cameraWebVlog")), Inactive(Webcam("cameraWebInterview")))   // the cameras that film a vlog and an interview
             .With("_root_animator_player", null).With("targetPlayer", null).With("currentObject", null).With("currentAI", null);
+
+        /// <summary>The status bubble's base animator, on UIBubble's own object (a clip's events reach the animator's object only):
+        /// `in` shows an icon, `out` hides it.</summary>
+        const string BubbleStates = "bubble_in<in;bubble_in>CompleteIn;bubble_in=>bubble_visible;bubble_out<out;bubble_out>CompleteHide;bubble_out=>bubble_hidden";
 
         /// <summary>A sound player (PlayerSoundManager, which clones the audio source prefab below it when it wakes); on an object of
         /// its own, or its parts beside the other components of the object that plays.</summary>

@@ -1,6 +1,7 @@
 // Issue 9, the HUD: money, XP and subscriber changes complete and show on the HUD, its buttons reach their handlers,
 // its pause button pauses until Continue, and quitting to the menu leaves no house HUD or clock running under it; issue 18, the
-// queued orders show in the HUD's action boxes and a box's cancel click removes its order.
+// queued orders show in the HUD's action boxes and a box's cancel click removes its order; issue 29, queued notifications show
+// one after another, each hiding after its time.
 using DAO;
 using Host;
 using UnityEngine;
@@ -93,6 +94,21 @@ namespace Tests
             Assert.DoesNotContain("Common/", shown);
             Assert.Null(Object.FindObjectOfType<UIGame>());
             Assert.Equal(day, Engine.Get().current_day);
+            p.Quit();
+        }
+
+        [Fact]
+        public void TwoNotificationsInARowShowOneAfterTheOtherAndHide()
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Notice Tester", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");   // the tutorial drops notifications
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
+            foreach (string des in new[] { "first", "second" })
+                UIController.instance.uiNotificationsManager.EnqueueNotification(new UINotification.Data(UINotification.EType.MONEY) { des = des });
+            const string Des = "Common/UIController/canvasNotification/uiNotificationsManager/notification/textDes [Text] ";
+            Assert.Contains(Des + "\"first\"", p.Do("wait 1") + p.Do("show"));
+            Assert.Contains(Des + "\"second\"", p.Do("wait 10") + p.Do("show"));   // the first's 8 s, then its out clip
+            Assert.DoesNotContain(Des, p.Do("wait 9") + p.Do("show"));
             p.Quit();
         }
     }
