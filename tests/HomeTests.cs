@@ -223,7 +223,7 @@ namespace Tests
             p.Do("wait 8");
             p.Do("click " + Shop + "/uiMain/stores/Technology/icon");
             p.Do("wait 2");
-            string log = p.Do("click " + Shop + "/UINewejj(Clone)/trNewejjContent/originalItemBox(Clone)[4]/button") + p.Do("click " + Shop + "/buttonClose");
+            string log = p.Do("click " + Shop + "/UINewejj(Clone)/trNewejjContent/originalItemBox(Clone)[5]/button") + p.Do("click " + Shop + "/buttonClose");
             Assert.Equal(StoreDAO.PuchaseState.Delivering, (StoreDAO.PuchaseState)TechnologyDAO.GetTechOwned(3).Purchasestate);
             UnityEngine.Transform box = Game.instance.box.transform.Find("anim_box");
             Assert.Equal(UnityEngine.Vector3.zero, box.localScale);   // hidden (scaled to nothing, so not tappable) until it comes

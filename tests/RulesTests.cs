@@ -1,4 +1,6 @@
-// Rules the screens and the video maker rest on: LocaleManager's number, money, date and span formats; video energy and clips.
+// Rules the screens and the video maker rest on: LocaleManager's number, money, date and span formats; video energy and clips;
+// the channel's status bars moved by the player's actions (Moral_system_actions_data).
+using Host;
 using Xunit;
 
 namespace Tests
@@ -58,6 +60,31 @@ namespace Tests
         public void VideoClipsGrowWithChannelLevelUpToTwelve(int level, int expected)
         {
             Assert.Equal(expected, VideoMaker.GetMaxClips(level));
+        }
+    
+        /// <summary>The publication bar (ChannelDAO.UpdateMoral by the action's row): it drains while the first smartphone is the
+        /// best phone, and a selfie posted at home (with a phone that has the camera) raises it by its row's Add.</summary>
+        [Fact]
+        public void ASelfiePostedAtHomeRaisesThePublicationBar()
+        {
+            const string Phone = "Common/UIController/screenscontainer/UIMobile(Clone)/";
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Moral Tester", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
+            TechnologyDAO.AddPurchaseTech(TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Blackberry), 0, 30, 100, true);
+            p.Do("wait 100");
+            TechnologyDAO.AddPurchaseTech(TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Samsung), 0, 30, 100, true);
+            p.Do("key M");
+            p.Do("wait 1");
+            p.Do("click " + Phone + "selfieButton");
+            p.Do("wait 2");
+            p.Do("click Common/UIController/selfieCamera/UISelfie/shutter");
+            p.Do("wait 1");
+            float before = ChannelDAO.getChannel().PublicationDesire;
+            p.Do("click " + Phone + "wallnewMessageContainer/sendWall");
+            Assert.True(before < 99f, "the bar did not drain: " + before);
+            Assert.InRange(ChannelDAO.getChannel().PublicationDesire - before, 0.9f, 1f);
+            p.Quit();
         }
     }
 }
