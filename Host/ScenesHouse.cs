@@ -138,14 +138,17 @@ namespace Host
         static void ChannelRooms()
         {
             // The PC's parts (ObjectsLoader.CreateTech loads PC_PARTS/TYPE/TYPE_level), each level that Technology_item.csv holds (the
-            // basic parts, the better case and the $100 monitor); the loader sets their computer, the monitor takes its shop and editor
-            // screens from UIController when it first shows them.
-            foreach (string part in new[] { "CASE:TCase:0,1", "KEYBOARD:TKeyboard:0", "MONITOR:TMonitor:0,1", "MOUSE:TMouse:0", "WEBCAM:TWebcam:0", "MICRO:TMicro:0" })
+            // basic parts, their better levels, the top parts and the chromas); the loader sets their computer, the monitor takes its shop
+            // and editor screens from UIController when it first shows them. The better headphones have their renderer (THeadphone's
+            // Start reads it); the better software comes in its parcel as a prop.
+            foreach (string part in new[] { "CASE:TCase:0,1,2", "KEYBOARD:TKeyboard:0,1", "MONITOR:TMonitor:0,1,2", "MOUSE:TMouse:0,1", "WEBCAM:TWebcam:0,1", "MICRO:TMicro:0,1", "CROMA:TCroma:0,1,2" })
             {
                 string[] p = part.Split(':');
                 Obj basic = O(p[0], p[1]).With("computer", null).With("shopScreen", null).With("editorScreen", null);
                 foreach (string level in p[2].Split(',')) Prefabs["PC_PARTS/" + p[0] + "/" + p[0] + "_" + level] = Renamed(basic, p[0] + "_" + level);
             }
+            Prefabs["PC_PARTS/HEADPHONES/HEADPHONES_1"] = Mesh("HEADPHONES_1", "THeadphone").With("computer", null);
+            FactoryItemNames.Add("software_2");
             // The gaming room's games collection stands at its own spot (the tutorial's video step leads the player to it).
             ChannelRoom("Gaming/CONSOLES_POSITIONER_HOUSE_", "ObjectsLoaderConsoles", "GameShelfGaming",
                 Furniture("GamesCollection", "TCollectionGames", -2f, 2.5f, 1.5f, 2f, 0.5f, At(O("trStart"), 0f, 0f, -1f)));
