@@ -1,9 +1,11 @@
 // The project's save-slot manager: each slot is a file under Application.persistentDataPath/saves
 // holding the slot's metadata (alias, channel, level, hash) and the game's tables as CSV blocks.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using DAO;
 using UnityEngine;
@@ -156,6 +158,7 @@ public class SaveGameDataManager : SaveGameDataManagerInterface
         if (OnDiskOperationStarted != null) OnDiskOperationStarted();
         try
         {
+            WriteBack();
             if (metadata == null) metadata = new SaveMetadata();
             Savegames saves = new Savegames();
             saves.GetAll();
@@ -177,6 +180,21 @@ public class SaveGameDataManager : SaveGameDataManagerInterface
         }
         if (OnDiskOperationEnded != null) OnDiskOperationEnded();
         if (done != null) done(ok);
+    }
+
+    /// <summary>
+    /// Writes back what the game holds in memory (the channel's subscribers and views, the date and money, the youtubers,
+    /// the exam...) by running the game's own Engine.SaveAsync at once, its nested steps included, instead of over frames.
+    /// </summary>
+    static void WriteBack()
+    {
+        Engine engine = Engine.Get();
+        if (engine == null) return;
+        Stack<IEnumerator> steps = new Stack<IEnumerator>();
+        steps.Push((IEnumerator)typeof(Engine).GetMethod("SaveAsync", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(engine, null));
+        while (steps.Count > 0)
+            if (!steps.Peek().MoveNext()) steps.Pop();
+            else if (steps.Peek().Current is IEnumerator inner) steps.Push(inner);
     }
 
     public void AutoSaveSlot(string filename, SaveGameDataManagerInterface.OnGameSaved done, SaveMetadata metadata)

@@ -1,7 +1,8 @@
 // Save slots (issue 3): a new game's rows written to a slot and read back, slot choice, metadata, delete (and, issue 18, the
-// Load screen's rows deleting and loading their own slot), bad slots.
+// Load screen's rows deleting and loading their own slot), bad slots; issue 27, a save holds the channel and clock of its moment.
 using System.IO;
 using DAO;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -109,6 +110,25 @@ namespace Tests
             Assert.False(File.Exists(SlotPath("t")));
             Assert.Contains("Loaded result = True", p.Do("click UIMainController/uiLoad/contents/slotPrefab(Clone)2"));
             Assert.Equal("Ann", Savegame.getByid(1).Name);
+            p.Quit();
+        }
+
+        [Fact]
+        public void ContinueBringsBackTheChannelAndClockOfTheMomentOfSaving()
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Val Saver", out _);
+            p.Do("wait 2");
+            ChannelDAO.IncreaseChannelViews(ChannelDAO.getChannel(), 40);   // a video's reward, as VideoMaker pays it
+            ChannelDAO.IncreaseChannelSubscribers(ChannelDAO.getChannel(), 30);
+            p.Do("wait 1");   // the clock runs on from the game's last write-back of the date
+            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause_mobile");   // holds the clock
+            float day = Engine.Get().current_day;
+            p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/mainPanel/buttonExit");
+            p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/exitConfirmPanel/buttonAccept");
+            p.Do("wait 6");
+            p.Do("click UIMainController/uiMain/buttonContinue");
+            p.Do("wait 8");
+            Assert.Equal(new object[] { 40L, 30L, day }, new object[] { ChannelDAO.getChannel().Views, ChannelDAO.getChannel().Subscribers, Engine.Get().savegameData.Current_date });
             p.Quit();
         }
 
