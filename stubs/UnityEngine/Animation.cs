@@ -105,8 +105,9 @@ namespace UnityEngine
             return (int)~crc;
         }
 
-        public void SetTrigger(string name) { m_Bools[StringToHash(name)] = true; }
-        public void SetTrigger(int id) { m_Bools[id] = true; }
+        // An animator whose object is inactive plays no controller: its trigger is dropped, as the engine's is.
+        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+        public void SetTrigger(int id) { if (gameObject.activeInHierarchy) m_Bools[id] = true; }
         public void ResetTrigger(string name) { m_Bools[StringToHash(name)] = false; }
         public void ResetTrigger(int id) { m_Bools[id] = false; }
         public void SetBool(string name, bool value) { m_Bools[StringToHash(name)] = value; }
