@@ -59,15 +59,21 @@ namespace Host
 
         /// <summary>
         /// The talents screen (UITalents): the channel's title, the active and passive trees of each channel (the screen shows the
-        /// player's channel's), the two tabs and close. Gaming: the review videos (active), the shops' discount and the chapters
-        /// (passive, which open the outside videos' orders); Music: original songs; Cocina: recipe videos.
+        /// player's channel's), the two tabs and close. The active talents open video types; the passive ones the shops' discount,
+        /// and the orders or invitations: Gaming's chapters (the outside videos), Music's opening act, Cocina's guest chef.
         /// </summary>
         static Obj TalentsScreen() => Screen("UITalents", "UITalents(ButtonsTabs=@tabs/activesButton|@tabs/pasivesButton)",
             Text("titleTalentsChannel"),
             O("tabs", Button("activesButton", "UITalents.ToActives"), Button("pasivesButton", "UITalents.ToPasives")),
-            TalentTreeOf("activesGaming", TalentTree.TalentType.Review), TalentTreeOf("pasivesGaming", TalentTree.TalentType.OffPrice, TalentTree.TalentType.Capitulos),
-            TalentTreeOf("activesMusica", TalentTree.TalentType.OriginalSong), TalentTreeOf("pasivesMusica"),
-            TalentTreeOf("activesCocina", TalentTree.TalentType.Receta), TalentTreeOf("pasivesCocina"),
+            TalentTreeOf("activesGaming", TalentTree.TalentType.PrimerasImpresiones, TalentTree.TalentType.Review, TalentTree.TalentType.Unboxing,
+                TalentTree.TalentType.LiveGamingFriend, TalentTree.TalentType.Tutorial, TalentTree.TalentType.SpeedRun),
+            TalentTreeOf("pasivesGaming", TalentTree.TalentType.OffPrice, TalentTree.TalentType.Capitulos),
+            TalentTreeOf("activesMusica", TalentTree.TalentType.OriginalSong, TalentTree.TalentType.MusicLesson, TalentTree.TalentType.VideoClip,
+                TalentTree.TalentType.Dueto, TalentTree.TalentType.ConcertLive),
+            TalentTreeOf("pasivesMusica", TalentTree.TalentType.Telonero),
+            TalentTreeOf("activesCocina", TalentTree.TalentType.Receta, TalentTree.TalentType.Menu, TalentTree.TalentType.RepasandoTecnicas,
+                TalentTree.TalentType.Kyaraben, TalentTree.TalentType.CocinandoCon, TalentTree.TalentType.SpeedCook),
+            TalentTreeOf("pasivesCocina", TalentTree.TalentType.ChefInvitado),
             O("padboxActives"), O("padboxPasives"), Button("buttonClose", "UITalents.OnButtonClose"));
 
         /// <summary>

@@ -38,37 +38,53 @@ namespace Tests
         public void AMissionAndALifeObjectiveProgressAndAreClaimed()
         {
             GamePlayer p = NewGame(0, true);   // Superstar: the subscribers' life objective
-            Assert.Contains(Hud + "uiBoxMissions/MissionBox0/descriptionText [Text] \"mis_buy_game_title\"", p.Do("show"));
+            Mission mission = Engine.Get().missions.activeMission;
+            string objective = MissionDAO.GetMissionData(mission.Id_mission).Objective;
+            Assert.Contains(Hud + "uiBoxMissions/MissionBox0/descriptionText [Text] \"" + objective + "_title\"", p.Do("show"));
 
-            // The mission: a game bought in the PC's shop completes it; the player's celebration claims its XP.
+            // House 0's missions, drawn at random: a game to buy, bought in the PC's shop (Game 3 for the PC, then Super Race), or a
+            // gameplay video, published; the player's celebration claims its XP.
             const string Shop = "PC/monitorAnchor/MONITOR_0(Clone)/uiScaler/UIMonitorShop(Clone)/";
-            void Buy(int box)
+            int box = 2;
+            void Complete()
             {
-                p.Do("tap PC");
-                p.Do("click Common/UISpawner/originalCircularPanel/123");
-                p.Do("wait 6");
-                p.Do("click " + Shop + "uiMain/stores/Games/icon");
-                p.Do("wait 1");
-                p.Do("click " + Shop + "UIAmazon(Clone)/trAmazingOnContent/game_box_" + box + "/boxDigital/button");
-                p.Do("click " + Shop + "buttonClose");
+                if (objective == MissionDAO.MIS_UPLOAD_GAMEPLAY)
+                {
+                    VideoTests.MakeAndPublish(p, "ObjectsLoaderChannel/gamingChannelAnchor/CONSOLES_POSITIONER_HOUSE_0(Clone)/GamesCollection", 0);
+                    for (int i = 0; i < 300 && DAOExcel.Mission.getByid(mission.Id).Completed == 0; i++) p.Do("wait 1");   // its render and upload
+                }
+                else
+                {
+                    Assert.Equal(MissionDAO.MIS_BUY_GAME, objective);
+                    p.Do("tap PC");
+                    p.Do("click Common/UISpawner/originalCircularPanel/123");
+                    p.Do("wait 6");
+                    p.Do("click " + Shop + "uiMain/stores/Games/icon");
+                    p.Do("wait 1");
+                    p.Do("click " + Shop + "UIAmazon(Clone)/trAmazingOnContent/game_box_" + box++ + "/boxDigital/button");
+                    p.Do("click " + Shop + "buttonClose");
+                }
+                p.Do("wait 8");
+                Assert.Equal(1, DAOExcel.Mission.getByid(mission.Id).Claimed);
+                mission = Engine.Get().missions.activeMission;
             }
-            Buy(2);   // Game 3, for the PC
+            Complete();
             long gap = YoutuberController.getExperienciePerLevel(2) - YoutuberController.getExperienciePerLevel(1);
-            p.Do("wait 8");
-            Assert.Equal(gap * 10 / 100, Exp());
+            Assert.Equal((objective == MissionDAO.MIS_UPLOAD_GAMEPLAY ? 2 : 1) * (gap * 10 / 100), Exp());   // a video: the videos' objective's 10% too
             p.Do("click " + Hud + "buttonMissions");
             p.Do("wait 1");
             p.Do("click " + Screens + "UIMissions(Clone)/completedMissionButton");
             string shown = p.Do("wait 1") + p.Do("show");
-            Assert.Contains("UIMissions(Clone)/completedGo/completedParent/missionBox(Clone)/missionText [Text] \"mis_buy_game_title\"", shown);
+            Assert.Contains("UIMissions(Clone)/completedGo/completedParent/missionBox(Clone)/missionText [Text] \"" + objective + "_title\"", shown);
             Assert.Contains("UIMissions(Clone)/middleGo/missionProgressText [Text] \"1 / 1\"", shown);
             p.Do("click " + Screens + "UIMissions(Clone)/buttonClose");
 
             // The next one (chosen when the first completed) done too: after a claim, house 0's next mission is the school's.
+            objective = MissionDAO.GetMissionData(mission.Id_mission).Objective;
             p.Do("tap 1200 300");   // off the PC, where the player stands in front of it
             p.Do("wait 3");
-            Buy(3);   // Super Race
-            Assert.Contains(Hud + "uiBoxMissions/MissionBox0/descriptionText [Text] \"mis_go_school_title\"", p.Do("wait 8") + p.Do("show"));
+            Complete();
+            Assert.Contains(Hud + "uiBoxMissions/MissionBox0/descriptionText [Text] \"mis_go_school_title\"", p.Do("show"));
 
             // The life objective: the debug panel's LIFE.OBJECTIVE sets the subscribers past the first tiers; the HUD box pays each.
             p.Do("click DebugInfoManager/debugButton");
@@ -80,19 +96,26 @@ namespace Tests
             p.Quit();
         }
 
+        /// <summary>Level 3 by the debug panel's XP! (each gives the XP of the next level's gap), with its talent point (odd levels
+        /// give one); the panel hidden (while shown, taps pick nothing) and the story's words on the new level and talent closed.</summary>
+        static void ToLevel3(GamePlayer p)
+        {
+            p.Do("click DebugInfoManager/debugButton");
+            for (int i = 0; i < 3; i++) { p.Do("gui XP!"); p.Do("wait 3"); }
+            Assert.Equal(3, Engine.Get().youtuber.mainLevel);
+            Assert.Equal(1, Engine.Get().youtuber.talentPoints);
+            p.Do("click DebugInfoManager/debugButton");
+            p.Do("click Common/UIController/canvasPopups/popRival/content/buttonClose");
+            p.Do("wait 1");
+            p.Do("click Common/UIController/canvasPopups/popRival/content/buttonClose");
+            p.Do("wait 1");
+        }
+
         [Fact]
         public void ALevelUpGivesATalentPointThatRanksUpTheShopsDiscount()
         {
             GamePlayer p = NewGame(0, true);
-            p.Do("click DebugInfoManager/debugButton");
-            for (int i = 0; i < 3; i++) { p.Do("gui XP!"); p.Do("wait 3"); }   // each gives the XP of the next level's gap
-            Assert.Equal(3, Engine.Get().youtuber.mainLevel);
-            Assert.Equal(1, Engine.Get().youtuber.talentPoints);   // odd levels give one
-            p.Do("click DebugInfoManager/debugButton");   // the panel hides (while shown, taps pick nothing)
-            p.Do("click Common/UIController/canvasPopups/popRival/content/buttonClose");   // the story's words on the new level and talent
-            p.Do("wait 1");
-            p.Do("click Common/UIController/canvasPopups/popRival/content/buttonClose");
-            p.Do("wait 1");
+            ToLevel3(p);
             p.Do("click " + Hud + "buttonProfile");   // the level-up notice takes the profile button: the popup and its unlocks
             string shown = p.Do("wait 1") + p.Do("show");
             Assert.Contains("canvasPopups/popLevelup/level [Text] \"3\"", shown);
@@ -116,6 +139,33 @@ namespace Tests
             p.Do("wait 6");
             p.Do("click " + Shop + "uiMain/stores/Games/icon");
             Assert.Contains(Shop + "UIAmazon(Clone)/trAmazingOnContent/game_box_2/boxDigital/textPrice [Text] \"$27\"", p.Do("wait 1") + p.Do("show"));
+            p.Quit();
+        }
+
+        [Fact]
+        public void ABoughtTalentOpensItsVideoType()
+        {
+            GamePlayer p = NewGame(0, true);
+            ToLevel3(p);
+            const string Talents = Screens + "UITalents(Clone)/", Options = Screens + "UIGameCollection(Clone)/optionsPanel/";
+            p.Do("key T");
+            p.Do("wait 1");
+            p.Do("click " + Talents + "activesGaming/PrimerasImpresiones");
+            Assert.Contains(Talents + "activesGaming/PrimerasImpresiones/rankText [Text] \"1 / 1\"", p.Do("wait 1") + p.Do("show"));
+            p.Do("click " + Talents + "buttonClose");
+            p.Do("wait 1");
+
+            // The games collection's video setup: first impressions (box 0) open, the review (box 2, not bought) locked.
+            p.Do("tap ObjectsLoaderChannel/gamingChannelAnchor/CONSOLES_POSITIONER_HOUSE_0(Clone)/GamesCollection");
+            p.Do("click Common/UISpawner/originalCircularPanel/0");
+            p.Do("wait 4");
+            p.Do("click " + Screens + "UIGameCollection(Clone)/contentBox/scrollParent/videoEntryPrefab(Clone)/botonCrear");
+            string shown = (p.Do("wait 1") + p.Do("show")).Replace("\r", "");
+            Assert.Contains(Options + "box0 [Button]\n", shown);
+            Assert.Contains(Options + "box2 [Button] (not interactable)", shown);
+            p.Do("click " + Options + "box0");
+            p.Do("click " + Options + "botonCrear");
+            Assert.Equal(VideoMaker.VideoType.FirstImpressions, Engine.Get().videoMaker[Engine.Get().videoMaker.Count - 1].videoType);
             p.Quit();
         }
 

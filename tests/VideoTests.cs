@@ -79,7 +79,7 @@ namespace Tests
 
         /// <summary>A gaming video from the games collection that the tapped object's menu item opens: the first game, the
         /// recording setup, the card game, the editor and the result, published.</summary>
-        static void MakeAndPublish(GamePlayer p, string tapped, int item)
+        internal static void MakeAndPublish(GamePlayer p, string tapped, int item)
         {
             p.Do("tap " + tapped);
             p.Do("click Common/UISpawner/originalCircularPanel/" + item);
