@@ -8,16 +8,18 @@ namespace Host
     {
         /// <summary>The character's states that the visitors' chains wait for (SceneBuilder.Controller form): the mum's scolding
         /// (she leaves it on her own time, the player stands humiliated until then), pocket money, congratulations, present,
-        /// taking and giving back the monitor; the technician's repair; the cupid's arrow (in, shot, out). Each but the scolding
-        /// returns to idle once played.</summary>
+        /// taking and giving back the monitor (their clips' events take it from the desk and put it back); the technician's
+        /// repair; the cupid's arrow (in, shot, out). Each but the scolding returns to idle once played.</summary>
         const string VisitorStates = "bronca<bronca;humiliated<humiliated;paga<paga;paga=>idle;congratulate<congratulate;congratulate=>idle;" +
-            "present<present;present=>idle;giveMonitor<give_monitor;giveMonitor=>idle;takeMonitor<take_monitor;takeMonitor=>idle;" +
+            "present<present;present=>idle;giveMonitor<give_monitor;giveMonitor>OnAnimationEventDropMonitor;giveMonitor=>idle;" +
+            "takeMonitor<take_monitor;takeMonitor>OnAnimationEventGrapMonitor;takeMonitor=>idle;" +
             "anim_technician_repair<repair;anim_technician_repair=>idle;anim_arrow_in<in;anim_arrow_in=>idle;anim_arrow_shot<shoot;" +
             "anim_arrow_shot=>idle;anim_arrow_out<out;anim_arrow_out=>idle";
 
         static partial void AddEvents()
         {
-            CharacterStates += ";" + VisitorStates;
+            // A guest holding a drink (PlayerDrinkState), and each sip, which goes back to holding it.
+            CharacterStates += ";" + VisitorStates + ";drinkIdle<drinkIdle;drink<drink;drink=>drinkIdle";
             // A drink in the hand (party guests), the sign over a seller or the photocall.
             FactoryItemNames.AddRange(new[] { "vasotubo", "player_alert_sign" });
             // The disco (Discoteca): friends dance beside the player, guests stand at the other spawns and one of them may sell
@@ -100,12 +102,15 @@ namespace Host
                     .With("soundManager", null);
         }
 
-        /// <summary>A visitor's prefab: the character (Player) whose root animator has the character's controller.</summary>
+        /// <summary>A visitor's prefab: the character (Player) whose root animator has the character's controller and the clip
+        /// events' receiver (CharacterAnimationEventsHandler, which customising adds to the other characters).</summary>
         static Obj Visitor(string name)
         {
             Obj o = Player();
             o.Name = name;
-            o.Children.First(c => c.Name == "root_smr").With("runtimeAnimatorController",
+            Obj root = o.Children.First(c => c.Name == "root_smr");
+            root.Components.Add("CharacterAnimationEventsHandler");
+            root.With("runtimeAnimatorController",
                 (System.Func<object>)(() => UnityEngine.Resources.Load<UnityEngine.RuntimeAnimatorController>("Animator/Bip Controller")));
             return o;
         }

@@ -10,7 +10,7 @@ namespace Host
     {
         /// <summary>The character's states that the social chains wait for (SceneBuilder.Controller form): each interaction's
         /// triggers (yes/no, active/passive) lead to the state tagged as its PlayerState waits for, which returns to idle once
-        /// played; the phone in hand (tweet) and the selfie pose.</summary>
+        /// played (the disco's dance with a friend too); the phone in hand (tweet), the selfie pose and the dance alone.</summary>
         static readonly string[] SocialStates =
         {
             "talk:talk_yes_active,talk_yes_passive,talk_no_active,talk_no_passive",
@@ -24,13 +24,14 @@ namespace Host
             "askcol:ask_col_yes_active,ask_col_yes_passive,ask_col_active_no,ask_col_passive_no",
             "break:break_relation_active,break_relation_passive",
             "breakcollaborator:break_collaborator_active,break_collaborator_passive",
+            "gangnamstyle:gangnamstyle_yes,gangnamstyle_no_active,gangnamstyle_no_passive,toGangnam",
         };
 
         static partial void AddSocial()
         {
             CharacterStates += ";" + string.Join(";", SocialStates.Select(x => x.Split(':'))
                 .Select(x => string.Join(";", x[1].Split(',').Select(t => x[0] + "<" + t)) + ";" + x[0] + "=>idle"))
-                + ";anim_mobil_idle_noArm<mobile_in;anim_stand_selfie_idle<selfie_in";
+                + ";anim_mobil_idle_noArm<mobile_in;anim_stand_selfie_idle<selfie_in;dance<dance_light;dance<dance_disco";
             Prefabs["New_GUI/UIMobile/UIMobile"] = Phone();
             Prefabs["New_GUI/UISelfie/UISelfie"] = SelfieScreen();
             Prefabs["New_GUI/UIFriends/UIFriends"] = FriendsRanking();

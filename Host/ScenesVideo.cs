@@ -162,10 +162,16 @@ namespace Host
         static partial void AddVideo()
         {
             HouseObjects.Add(VideoSteps());
-            // The notebook and pen of the thinking pose, the interviewer's microphone, the dish a cooking video shows.
-            FactoryItemNames.AddRange(new[] { "llibreta", "boli", "micro", "cocina_plato" });
-            // The character's states of the video chain: thinking up the video, sitting at the PC and playing on it, recording a vlog.
-            CharacterStates += ";think_idle<stand_think;sit_idle<sit;playing_pc<play_pc;record_vlog<vlog";
+            // The notebook and pen of the thinking pose, the interviewer's microphone, the dish a cooking video shows, a game's box
+            // (a parcel's game as it is opened, held in the hand of an unboxing video).
+            FactoryItemNames.AddRange(new[] { "llibreta", "boli", "micro", "cocina_plato", "gamemodel" });
+            // The character's states of the video chain: thinking up the video, sitting at the PC and playing on it, recording a vlog,
+            // playing on the console (alone, and two at the PC or the console), opening the parcel of an unboxing video (its clip opens
+            // the box; it goes on to idle, as its finish would: the stand-in's triggers lead from any state, so finish_box_open, set
+            // with box_open, would skip it).
+            CharacterStates += ";think_idle<stand_think;sit_idle<sit;playing_pc<play_pc;record_vlog<vlog;playing_console<playin" +
+                ";playing_pc_duo<play_pc_duo;playing_console_duo<play_console_duo" +
+                ";anim_box_intro<box_open;anim_box_intro>OnAnimationEventOpenBox;anim_box_intro=>idle";
             Prefabs["New_GUI/UIClosetGames/UIGameCollection"] = GamesCollection();
             Prefabs["New_GUI/UICreativity/UICreativity"] = Creativity();
             Prefabs["New_GUI/UIVideoCardsGame/UIVideoCardsGame"] = CardsGame();

@@ -252,6 +252,40 @@ namespace Tests
         }
 
         [Fact]
+        public void ACollaboratorFiredWhileSheDancesLeavesAsAHaterAndTheQueueEmpties()
+        {
+            GamePlayer p = InHouse0("UPLAY", "NORVELIANS");
+            p.Do("click DebugInfoManager/debugButton");
+            p.Do("gui CASA++");
+            p.Do("wait 10");
+            p.Do("gui CASA++");
+            p.Do("wait 10");
+            p.Do("gui GET.COLLABORATOR");
+            p.Do("click DebugInfoManager/debugButton");
+
+            // With nothing else to do, she dances on the dance floor (PS_Dance); she stops dancing for the firing's talk.
+            Engine.Get().SetSpeedFactor(25f);
+            PlayerStateManager collaborator = null;
+            for (int i = 0; i < 120 && collaborator?.currentStateEnum != EPlayerStates.PS_Dance; i++)
+            {
+                p.Do("wait 1");
+                TestGame.AnswerPopup(p);
+                collaborator = Game.instance.player.FirstOrDefault(x => x.isCollaborator);
+            }
+            Engine.Get().SetSpeedFactor(1f);
+            Assert.Equal(EPlayerStates.PS_Dance, collaborator.currentStateEnum);
+            Assert.Contains("originalCircularPanel/803/title [Text] \"_fire_youtuber\"", TapCharacter(p, collaborator));
+            p.Do("click Common/UISpawner/originalCircularPanel/803");
+            p.Do("wait 1");
+            p.Do("click " + PopupOk);
+            p.Do("wait 4");
+            Assert.Equal((long)FriendData.EFriendRelation.Hater, FriendData.GetByYoutuber(collaborator.youtuberID).Relation);
+            Assert.Equal(EPlayerActions.PA_ExitHouse, collaborator.currentAction);
+            Assert.DoesNotContain("boxAction0/actionButton", p.Do("show"));
+            p.Quit();
+        }
+
+        [Fact]
         public void TheWallAndSelfieTutorialStepsEndWithTheWallOpenedAndASelfieTaken()
         {
             GamePlayer p = InHouse0("Tuto Tester");
