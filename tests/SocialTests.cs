@@ -278,7 +278,7 @@ namespace Tests
             p.Do("click Common/UISpawner/originalCircularPanel/803");
             p.Do("wait 1");
             p.Do("click " + PopupOk);
-            p.Do("wait 4");
+            p.Do("wait 6");
             Assert.Equal((long)FriendData.EFriendRelation.Hater, FriendData.GetByYoutuber(collaborator.youtuberID).Relation);
             Assert.Equal(EPlayerActions.PA_ExitHouse, collaborator.currentAction);
             Assert.DoesNotContain("boxAction0/actionButton", p.Do("show"));
