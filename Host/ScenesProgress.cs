@@ -60,14 +60,15 @@ namespace Host
         /// <summary>
         /// The talents screen (UITalents): the channel's title, the active and passive trees of each channel (the screen shows the
         /// player's channel's), the two tabs and close. The active talents open video types; the passive ones the shops' discount,
-        /// and the orders or invitations: Gaming's chapters (the outside videos), Music's opening act, Cocina's guest chef.
+        /// the orders or invitations: Gaming's chapters (the outside videos), Music's opening act, Cocina's guest chef, and Gaming's
+        /// automatic recording start (Lazy: the setup's own `buttonAuto`; its row, like the tree's, loads for the Gaming channel only).
         /// </summary>
         static Obj TalentsScreen() => Screen("UITalents", "UITalents(ButtonsTabs=@tabs/activesButton|@tabs/pasivesButton)",
             Text("titleTalentsChannel"),
             O("tabs", Button("activesButton", "UITalents.ToActives"), Button("pasivesButton", "UITalents.ToPasives")),
             TalentTreeOf("activesGaming", TalentTree.TalentType.PrimerasImpresiones, TalentTree.TalentType.Review, TalentTree.TalentType.Unboxing,
                 TalentTree.TalentType.LiveGamingFriend, TalentTree.TalentType.Tutorial, TalentTree.TalentType.SpeedRun),
-            TalentTreeOf("pasivesGaming", TalentTree.TalentType.OffPrice, TalentTree.TalentType.Capitulos),
+            TalentTreeOf("pasivesGaming", TalentTree.TalentType.OffPrice, TalentTree.TalentType.Capitulos, TalentTree.TalentType.Lazy),
             TalentTreeOf("activesMusica", TalentTree.TalentType.OriginalSong, TalentTree.TalentType.MusicLesson, TalentTree.TalentType.VideoClip,
                 TalentTree.TalentType.Dueto, TalentTree.TalentType.ConcertLive),
             TalentTreeOf("pasivesMusica", TalentTree.TalentType.Telonero),

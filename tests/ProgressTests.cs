@@ -142,30 +142,52 @@ namespace Tests
             p.Quit();
         }
 
-        [Fact]
-        public void ABoughtTalentOpensItsVideoType()
+        /// <summary>A new game at level 3 whose talent point bought the talent of that box (tree/name) on the talents screen,
+        /// then the games collection's first game chosen for a video (its video types' boxes).</summary>
+        static GamePlayer ToGameVideoWithTalent(string box)
         {
             GamePlayer p = NewGame(0, true);
             ToLevel3(p);
-            const string Talents = Screens + "UITalents(Clone)/", Options = Screens + "UIGameCollection(Clone)/optionsPanel/";
+            const string Talents = Screens + "UITalents(Clone)/";
             p.Do("key T");
             p.Do("wait 1");
-            p.Do("click " + Talents + "activesGaming/PrimerasImpresiones");
-            Assert.Contains(Talents + "activesGaming/PrimerasImpresiones/rankText [Text] \"1 / 1\"", p.Do("wait 1") + p.Do("show"));
+            if (box.StartsWith("pasives")) p.Do("click " + Talents + "tabs/pasivesButton");
+            p.Do("click " + Talents + box);
+            Assert.Contains(Talents + box + "/rankText [Text] \"1 / 1\"", p.Do("wait 1") + p.Do("show"));
             p.Do("click " + Talents + "buttonClose");
             p.Do("wait 1");
-
-            // The games collection's video setup: first impressions (box 0) open, the review (box 2, not bought) locked.
             p.Do("tap ObjectsLoaderChannel/gamingChannelAnchor/CONSOLES_POSITIONER_HOUSE_0(Clone)/GamesCollection");
             p.Do("click Common/UISpawner/originalCircularPanel/0");
             p.Do("wait 4");
             p.Do("click " + Screens + "UIGameCollection(Clone)/contentBox/scrollParent/videoEntryPrefab(Clone)/botonCrear");
+            return p;
+        }
+
+        [Fact]
+        public void ABoughtTalentOpensItsVideoType()
+        {
+            GamePlayer p = ToGameVideoWithTalent("activesGaming/PrimerasImpresiones");
+            const string Options = Screens + "UIGameCollection(Clone)/optionsPanel/";
+
+            // The games collection's video setup: first impressions (box 0) open, the review (box 2, not bought) locked.
             string shown = (p.Do("wait 1") + p.Do("show")).Replace("\r", "");
             Assert.Contains(Options + "box0 [Button]\n", shown);
             Assert.Contains(Options + "box2 [Button] (not interactable)", shown);
             p.Do("click " + Options + "box0");
             p.Do("click " + Options + "botonCrear");
             Assert.Equal(VideoMaker.VideoType.FirstImpressions, Engine.Get().videoMaker[Engine.Get().videoMaker.Count - 1].videoType);
+            p.Quit();
+        }
+
+        [Fact]
+        public void TheLazyTalentOffersThePlayersOwnAutomaticStart()
+        {
+            GamePlayer p = ToGameVideoWithTalent("pasivesGaming/Lazy");
+            p.Do("click " + Screens + "UIGameCollection(Clone)/optionsPanel/botonCrear");
+            Assert.Contains(Screens + "UICreativity(Clone)/buttonAuto [Button]", p.Do("wait 9") + p.Do("show"));   // without the talent, hidden
+            VideoTests.SetUpAndStart(p, next: "buttonAuto");   // the game's PC plays it by itself
+            p.Do("wait 3");
+            Assert.Equal(EPlayerStates.PS_ComputerPlayAuto, Game.instance.player[0].currentStateEnum);
             p.Quit();
         }
 
