@@ -677,6 +677,7 @@ public class Game : MonoBehaviour {
 
 	#region Party
 	public void SetUpParty() {
+		StartCoroutine(cSetUpParty());
 	}
 
 	public void SetUpIntruderAsync() {
