@@ -840,6 +840,9 @@ public class Game : MonoBehaviour {
 		friends.Clear();
 
 		DAO.Event partySelected = instance.GetEngine ().youtuber.GetFutureParty();
+		partySelected.Assisted = 1;
+		partySelected.Save();
+		instance.GetEngine().events.PlayerAssistedToEvent((int)partySelected.Id);
 		DAO.Event_data eventData = EventDAO.GetEventData((int)partySelected.Id_event);
 		// Event rates are per hour. Multiplying by 24 gives per-day speeds; an energy rate of 2
 		// per hour becomes 48.
