@@ -1,6 +1,7 @@
 // Issue 13, jobs 32-33: an event from the agenda (dress at the closet, out through the door, talk at the disco, the
 // completion screen, home again); the mum's visit and a mini-story answered; the rules and data those chains rest on.
 // Issue 20, job 13: an interview recorded at an event's photocall; an outside video offered, accepted and paid.
+// Issue 32: a party at home from the agenda (paid, a friend invited): dressed at the closet, the guests come in and leave at its end.
 using System.Linq;
 using DAO;
 using Host;
@@ -170,10 +171,56 @@ namespace Tests
 
             // After a first disco the days' schedules (Events.CheckNewEventTypes, daily) plan discos too, in the agenda.
             Assert.True(Engine.Get().progress.CheckProgressElement(ProgressController.ProgressElement.Disco));
-            for (int d = 0; d < 10 && Engine.Get().events.GetNextEvent() == null; d++) Engine.Get().events.CheckNewEventTypes();
-            DAO.Event next = Engine.Get().events.GetNextEvent();
-            Assert.Equal(EventDAO.EType.Disco, Type(next));
+            // (The home party, regenerating too, may be drawn first: the schedules run until a disco is among the incoming events.)
+            DAO.Event next = null;
+            for (int d = 0; d < 20 && next == null; d++)
+            {
+                Engine.Get().events.CheckNewEventTypes();
+                next = EventDAO.GetAllIncomingEvents().Find(e => Type(e) == EventDAO.EType.Disco);
+            }
+            Assert.NotNull(next);
+            Assert.NotNull(Engine.Get().events.GetEvent((int)next.Id));
             Assert.Contains(Engine.Get().agendaDAO.agendasDAO, a => a.Extra_data == next.Id.ToString());
+            p.Quit();
+        }
+
+        [Fact]
+        public void APartyAtHomeFromTheAgendaBringsTheInvitedFriendInAndSendsTheGuestsAwayAtItsEnd()
+        {
+            GamePlayer p = NewGameWithoutTutorial("Party Host");
+            // The home party's regenerating row (10), booked by the days' schedules' own call, an hour and some ahead.
+            DAO.Event party = Engine.Get().events.createEventInBD(EventDAO.GetEventData(10), Engine.Get().current_day + 0.05f);
+            Assert.Equal(EventDAO.EType.FiestaCasa, Type(party));
+            // On the phone's agenda (its first row) it is paid and a friend is put in its first slot; the phone closed.
+            const string Phone = "Common/UIController/screenscontainer/UIMobile(Clone)/";
+            foreach (string line in new[] { "key M", "wait 1", "click " + Phone + "agendaButton", "wait 1",
+                "click " + Phone + "agendaScreen/agendaListBox/agendaContainer/UIMobileAgendaBoxList(Clone)/detailButton", "wait 1",
+                "click " + Phone + "agendaScreen/agendaInfoBox/buyButton", "wait 1", "click " + Phone + "agendaScreen/agendaInfoBox/friend1Button", "wait 2",
+                "click " + Phone + "eventFriendsScreen/friendsParent/UIMobileFriendBox(Clone)/inviteButton", "wait 1",
+                "click " + Phone + "buttonBack", "click " + Phone + "buttonBack", "click " + Phone + "buttonBack" })
+                p.Do(line);
+            party = EventDAO.GetEvent(party.Id);
+            Assert.Equal(1L, party.Payed);
+            long friend = long.Parse(party.Friends_ids.Split('_')[0]);
+
+            // Due, it sends the player to the closet to dress; dressed, the party is set up and the invited friend comes in.
+            string log = "";
+            for (int i = 0; i < 60 && !(UIController.instance.activePopup is UIClosetScreen); i++) log += p.Do("wait 1");
+            Assert.Contains("**** InitParty", log);
+            p.Do("click Common/UIController/screenscontainer/UICloset(Clone)/buttonParty");
+            p.Do("wait 15");
+            Assert.True(Game.instance.isParty);
+            PlayerStateManager guest = Game.instance.friends.Single(f => f.youtuberID == friend);
+            Assert.NotNull(guest.GetComponent<AI_Party>());
+
+            // The party's four hours run out: the guests are sent away and leave by the door.
+            log = "";
+            for (int i = 0; i < 30 && Game.instance.isParty; i++) log += p.Do("wait 10");
+            Assert.Contains("End party!", log);
+            for (int i = 0; i < 30 && guest != null; i++) p.Do("wait 1");
+            Assert.True(guest == null, "the guest did not leave");
+            Assert.False(Game.instance.isParty);
+            Assert.Empty(Game.instance.friends);
             p.Quit();
         }
 
