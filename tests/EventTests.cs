@@ -217,10 +217,15 @@ namespace Tests
             log = "";
             for (int i = 0; i < 30 && Game.instance.isParty; i++) log += p.Do("wait 10");
             Assert.Contains("End party!", log);
-            for (int i = 0; i < 30 && guest != null; i++) p.Do("wait 1");
+            for (int i = 0; i < 30 && guest != null; i++) log += p.Do("wait 1");
             Assert.True(guest == null, "the guest did not leave");
+            // Attended, it is over: no second setup, and the player is not sent to the closet again.
+            log += p.Do("wait 20");
+            Assert.DoesNotContain("Exception", log);
+            Assert.Equal(1, EventDAO.GetEvent(party.Id).Assisted);
             Assert.False(Game.instance.isParty);
             Assert.Empty(Game.instance.friends);
+            Assert.False(UIController.instance.activePopup is UIClosetScreen);
             p.Quit();
         }
 
