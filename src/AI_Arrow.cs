@@ -12,6 +12,8 @@ public class AI_Arrow : AI_Base
 
     private bool end;
 
+    private bool playerReset;
+
     private TObject obj;
 
     private bool conditionToAttack;
@@ -75,10 +77,11 @@ public class AI_Arrow : AI_Base
                 {
                     // The main player is forced back to idle so it is not left stuck in a reaction
                     // state when the visitor leaves.
-                    if (Game.instance.player[0].currentStateEnum != EPlayerStates.PS_Idle)
+                    if (!playerReset && Game.instance.player[0].currentStateEnum != EPlayerStates.PS_Idle)
                     {
                         Game.instance.player[0].ChangeState(EPlayerStates.PS_Idle);
                     }
+                    playerReset = true;
 
                     // This needs a TWindow in tObjects, and the exit order is reissued every
                     // unpaused frame after the shot ends.
