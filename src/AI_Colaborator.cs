@@ -124,10 +124,11 @@ public class AI_Colaborator : AI_Base
             NewAction(false);
             timeCount = 0.4f;
         }
-        // timeAction is also decremented here, so while not paused it falls at twice the engine
-        // delta when the block above also ran.
+        // timeAction is also decremented here outside walks, so while not paused it falls at twice
+        // the engine delta when the block above also ran.
         timeCount -= Engine.Get().delta_time;
-        timeAction -= Engine.Get().delta_time;
+        if (manager.currentStateEnum != EPlayerStates.PS_Walk)
+            timeAction -= Engine.Get().delta_time;
     }
 
     bool IsThereAFreeComputer()
