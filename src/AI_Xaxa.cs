@@ -45,9 +45,19 @@ public class AI_Xaxa : MonoBehaviour
                 {
                 }
 
-                // Needs at least one matching object; an empty list would make the index below
-                // fail.
+                // Needs at least one matching object to walk to; with none, the visitor just waits
+                // in place and then leaves.
                 List<TObject> tAnimateObjects = Game.instance.tObjects.FindAll(o => (o is TActionObject) && o.name.Contains("dace"));
+                if (tAnimateObjects.Count == 0)
+                {
+                    OrderQueue waitQueue = new OrderQueue(EOrderActions.OA_None, manager);
+                    waitQueue.wantedState = EPlayerStates.PS_Idle;
+                    manager.currentOrderQueue = waitQueue;
+                    duration = Random.Range(0.05f, 0.3f);
+                    initTime = Game.instance.GetEngine().current_day;
+                    yield return null;
+                    continue;
+                }
                 TObject objWalk = tAnimateObjects[Random.Range(0, tAnimateObjects.Count)];
 
                 OrderQueue newOrder = new OrderQueue(EOrderActions.OA_WalkTo, manager, objWalk, (objWalk as TActionObject).trStart.position);
