@@ -121,12 +121,12 @@ public class AgendaDAO
                     if (thistype == EventDAO.EType.Cine || thistype == EventDAO.EType.Normal)
                     {
                         // Unpaid cinema and normal events are marked notified and dropped with no
-                        // message; the row stays in the list and is reached again on the next
-                        // update.
+                        // message, and the row leaves the list.
                         if (evento.Payed == 0)
                         {
                             a.Notificado = 1;
                             a.Save();
+                            agendasDAO.RemoveAt(0);
                             return;
                         }
                     }
