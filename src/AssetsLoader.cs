@@ -33,7 +33,7 @@ public class AssetsLoader : MonoBehaviour
         // The object is marked persistent before the duplicate check, so a second copy is
         // destroyed whatever its scene.
         DontDestroyOnLoad(gameObject);
-        if (_instance == null)
+        if (_instance == null || _instance == this)
             _instance = this;
         else
             Destroy(gameObject);
