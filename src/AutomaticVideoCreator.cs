@@ -180,8 +180,7 @@ public class AutomaticVideoCreator
                     }
                     else
                     {
-                        // cliselad is never assigned here, so every pick uses the starting score
-                        // rather than a transition score.
+                        // cliselad is the previous pick, so this scores the transition into cd.
                         the_option_score = cliselad.getCombinationPoints(cd);
                     }
 
@@ -196,6 +195,7 @@ public class AutomaticVideoCreator
             if (best_option != -1)
             {
                 sorted_clips.Add(efective_clips[best_option]);
+                cliselad = efective_clips[best_option];
                 efective_clips[best_option] = null;
             }
 
