@@ -180,7 +180,7 @@ public class AvatarData
             int selectedTexture = -1;
             int selectedColor = -1;
 
-            if (type == CustomizerDAO.ClothType.skin || type == CustomizerDAO.ClothType.shoes ||
+            if (type == CustomizerDAO.ClothType.shoes ||
                 type == CustomizerDAO.ClothType.legs || type == CustomizerDAO.ClothType.hat)
             {
                 // With doHat false the hat slot keeps its default.
