@@ -80,7 +80,7 @@ public class BasePlayerState
 
         // Snaps to the exact rotation once close, since the lerp alone only approaches the target
         // and would never reach it.
-        float dot = Quaternion.Dot(Quaternion.LookRotation(manager.transform.forward), wantedRotation);
+        float dot = Mathf.Abs(Quaternion.Dot(Quaternion.LookRotation(manager.transform.forward), wantedRotation));
         if (dot > 0.99f)
         {
             manager.transform.rotation = wantedRotation;
