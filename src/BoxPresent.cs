@@ -499,12 +499,16 @@ public class BoxPresent : MonoBehaviour
                 }
                 iTween.ScaleTo(goItem, iTween.Hash("scale", Vector3.one * newAxixs, "time", .25f));
 
-                // With no destination Finish is never invoked here, and the delivery stays open.
+                // With no destination the item does not move, but Finish is still invoked.
                 if (trDestiny != null)
                 {
                     iTween.MoveTo(goItem, iTween.Hash("position", trDestiny.position, "time", .8f));
                     Invoke("Finish", .81f);
                     iTween.RotateTo(goItem, iTween.Hash("rotation", trDestiny, "time", .78f));
+                }
+                else
+                {
+                    Invoke("Finish", .81f);
                 }
             }
         }
