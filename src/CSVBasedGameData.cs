@@ -26,9 +26,9 @@ public class CSVBasedGameData : BaseGameData{
 				string currentLine = line.Trim();
 				string[] rowData = currentLine.Split(',');
 
-				// Split always returns at least one element, so the Length test never rejects a
-				// row; a row with fewer than seven columns throws on the indexing below.
-				if (rowData.Length > 0 && index >= 0) {
+				// Split always returns at least one element, so the Length test rejects only a
+				// row without commas, such as an empty line; a shorter row throws below.
+				if (rowData.Length > 1 && index >= 0) {
 					// A row with an empty Level column is read as the drink station, not a tool,
 					// and overwrites the single Drink entry.
 					if (rowData[1] != string.Empty) {
@@ -44,15 +44,15 @@ public class CSVBasedGameData : BaseGameData{
 
                         if (rowData[2] != string.Empty)
                         {
-                            // float.Parse uses the current culture here, unlike the invariant
-                            // parse in the fixed test data, so a decimal point may be read
-                            // differently by locale.
-                            toolData.CookTime = float.Parse(rowData[2]);
+                            // float.Parse uses the invariant culture here, like the invariant
+                            // parse in the fixed test data, so a decimal point is read the
+                            // same on every locale.
+                            toolData.CookTime = float.Parse(rowData[2], System.Globalization.CultureInfo.InvariantCulture);
                         }
 
                         if (rowData[3] != string.Empty)
                         {
-                            toolData.OvercookTime = float.Parse(rowData[3]);
+                            toolData.OvercookTime = float.Parse(rowData[3], System.Globalization.CultureInfo.InvariantCulture);
                         }
 
                         if (rowData[4] != string.Empty) {
@@ -81,7 +81,7 @@ public class CSVBasedGameData : BaseGameData{
 
                         if (rowData[2] != string.Empty)
                         {
-                            Drink.Time = float.Parse(rowData[2]);
+                            Drink.Time = float.Parse(rowData[2], System.Globalization.CultureInfo.InvariantCulture);
                         }
 
                         if (rowData[4] != string.Empty)
@@ -111,7 +111,7 @@ public class CSVBasedGameData : BaseGameData{
 
 				// Column 2 empty marks a bare main; rows that carry a topping are left to
 				// LoadToppings.
-				if (rowData.Length > 0 && index >= 0 && rowData[2] == string.Empty && rowData[6] != string.Empty) {
+				if (rowData.Length > 1 && index >= 0 && rowData[2] == string.Empty && rowData[6] != string.Empty) {
 					BaseGameData.MainData mainData = new BaseGameData.MainData();
 
 					mainData.Model3D = rowData[6].ToLower();
@@ -148,7 +148,7 @@ public class CSVBasedGameData : BaseGameData{
 
 				// Rows that share a topping Id overwrite one another, so the last row's model
 				// wins.
-				bool isValid = rowData.Length > 0 && index >= 0 && rowData[2] != string.Empty;
+				bool isValid = rowData.Length > 1 && index >= 0 && rowData[2] != string.Empty;
 
 				if (isValid) {
 					BaseGameData.ToppingData toppingData = new BaseGameData.ToppingData();
@@ -175,7 +175,7 @@ public class CSVBasedGameData : BaseGameData{
 				string currentLine = line.Trim();
 				string[] rowData = currentLine.Split(',');
 
-				if (rowData.Length > 0 && index >= 0) {
+				if (rowData.Length > 1 && index >= 0) {
 					BaseGameData.DishData dishData = new BaseGameData.DishData();
 
 					if (rowData[0] != string.Empty) {
@@ -266,7 +266,7 @@ public class CSVBasedGameData : BaseGameData{
                         }
                     }
 
-                    clientData.Delay = float.Parse(rowData[1]);
+                    clientData.Delay = float.Parse(rowData[1], System.Globalization.CultureInfo.InvariantCulture);
                     if (rowData[2] != string.Empty)
                     {
                         clientData.MinimumSpots = System.Convert.ToInt32(rowData[2]);
@@ -295,18 +295,18 @@ public class CSVBasedGameData : BaseGameData{
 				string currentLine = line.Trim();
 				string[] rowData = currentLine.Split(',');
 
-				if (rowData.Length > 0 && index >= 0) {
+				if (rowData.Length > 1 && index >= 0) {
 					BaseGameData.MoodData moodData = new BaseGameData.MoodData();
 
 					moodData.Id = System.Convert.ToInt32(rowData[0]);
-					moodData.PatienceMin = float.Parse(rowData[1]);
-					moodData.ScoreMulti = float.Parse(rowData[2]);
+					moodData.PatienceMin = float.Parse(rowData[1], System.Globalization.CultureInfo.InvariantCulture);
+					moodData.ScoreMulti = float.Parse(rowData[2], System.Globalization.CultureInfo.InvariantCulture);
 					// An empty combo column becomes a space; GetMoods treats only 'X' as a combo
 					// chain.
 					moodData.ComboChain = rowData[3] == string.Empty ? ' ' : rowData[3][0];
 					moodData.Matcher = rowData[4];
-					ClientMood.BaseScoreMulti[index] = float.Parse(rowData[2]);
-					ClientMood.RestoPointsModifiers[index] = float.Parse(rowData[5]);
+					ClientMood.BaseScoreMulti[index] = float.Parse(rowData[2], System.Globalization.CultureInfo.InvariantCulture);
+					ClientMood.RestoPointsModifiers[index] = float.Parse(rowData[5], System.Globalization.CultureInfo.InvariantCulture);
 					moodData.Reaction = System.Convert.ToInt32(rowData[6]);
 					// Appended, not keyed, so calling this twice doubles the ReactionValues list.
 					ClientMood.ReactionValues.Add(new KeyValuePair<float, int>(moodData.ScoreMulti, moodData.Reaction));
