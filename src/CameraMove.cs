@@ -364,7 +364,7 @@ public class CameraMove : MonoBehaviour
                     float deltaAngle = Angle(touchZero.position - touchZero.deltaPosition, touchOne.position - touchOne.deltaPosition);
                     float diffAngle = Mathf.DeltaAngle(deltaAngle, finalAngle);
 
-                    float diffAngleFromStart = Mathf.Abs(Angle(initialTouch0.position, initialTouch1.position) - finalAngle);
+                    float diffAngleFromStart = Mathf.Abs(Mathf.DeltaAngle(Angle(initialTouch0.position, initialTouch1.position), finalAngle));
 
                     // Once the fingers twist 10 degrees from where they started, the gesture locks
                     // into yaw rotation for the rest of the touch. Below that, vertical finger
