@@ -50,13 +50,14 @@ public class CameraWebCamRealtimeRT : MonoBehaviour {
                 Destroy(child_dep);
 
             childCam = go.GetComponent<Camera>();
-
-            // The child camera renders off-screen into a 256x128 texture with a 16-bit depth
-            // buffer, and stays disabled until a capture.
-            rendertext = new RenderTexture(256, 128, 16);
-            childCam.targetTexture = rendertext;
-            childCam.enabled = false;
         }
+
+        // The child camera renders off-screen into a 256x128 texture with a 16-bit depth
+        // buffer, and stays disabled until a capture.
+        if (rendertext == null)
+            rendertext = new RenderTexture(256, 128, 16);
+        childCam.targetTexture = rendertext;
+        childCam.enabled = false;
     }
 
     public IEnumerator CaptureCamIntoSprite(RawImage targetImage)
