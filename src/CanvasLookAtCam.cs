@@ -9,6 +9,7 @@ public class CanvasLookAtCam : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        if (trect != null) return;
         trect = (RectTransform)transform;
         // While inactive, Update does not run, so follow has no effect until setPosition or other
         // code activates it.
@@ -16,6 +17,7 @@ public class CanvasLookAtCam : MonoBehaviour
     }
 
     public void setPosition(Vector3 pos) {
+      if (trect == null) trect = (RectTransform)transform;
       Vector3 viewportPosition = Camera.main.WorldToViewportPoint(pos);
       // Maps viewport 0..1 to offsets from the canvas centre, e.g. width 800 at viewport x 0.75
       // gives 600 - 400 = 200.
