@@ -686,6 +686,9 @@ public class CaratulaGenerator : MonoBehaviour
         RenderTexture.active = null;
         cam.targetTexture = null;
         
+        rtex.Release();
+        Destroy(rtex);
+
         // Every kind of item is cached under the "games" key, so two items in different kinds
         // whose uniqueId strings match would share one cached cover.
         FileCacheManager.SetPhoto("games", uniqueId, t, persist);
@@ -882,6 +885,9 @@ public class CaratulaGenerator : MonoBehaviour
         cam.enabled = false;
         RenderTexture.active = null;
         cam.targetTexture = null;
+
+        rtex.Release();
+        Destroy(rtex);
 
         FileCacheManager.SetPhoto("games", uniqueId, t, persist);
 
