@@ -109,7 +109,7 @@ public static class CastigDAO
 				if (activeCastigs [i].Enum_type == 1) {
 					// The mother only comes in scene Casa1, and only if MakeMomAppearence accepts.
 					// If she cannot come yet, the punishment stays and this check repeats every
-					// update.
+					// update, until 15 days after the end date.
 					if ((Loader.ActualScene == Loader.Escenario.Casa1) && Game.instance.GetEngine ().unexpectedIntruders.MakeMomAppearence (AI_Mom.WhatToDo.GIVE_MONITOR)) {
 						// Remembers which punishment the mother is resolving; this method does not
 						// queue it for removal.
@@ -123,21 +123,18 @@ public static class CastigDAO
 						RemoveCastig ((int)activeCastigs [i].Id);
 						GiveMonitorUrgent();
 						Debug.Log("<color=red>return monitor urgent [house]</color>");
-                    }
+                    } else if (currentDay >= activeCastigs [i].End_date + 15) {
+						//El castigo acabo hace mas de 15 dias y en ese tiempo no ha aparecido la madre. Le damos el monitor pues perdimos demasiado dinero
+						RemoveCastig ((int)activeCastigs [i].Id);
+						GiveMonitorUrgent();
+						UIController.instance.HideScreen(UIController.EPopup.TimeWait);
+						Debug.Log("<color=red>return monitor urgent [15 days]</color>");
+					}
 				} else {
 					// Other types are simply removed once they end. The break skips the remaining
 					// entries until the next update.
 					RemoveCastig ((int)activeCastigs [i].Id);
 					break;
-				}
-			} else {
-
-				//El castigo acabo hace mas de 15 dias y en ese tiempo no ha aparecido la madre. Le damos el monitor pues perdimos demasiado dinero
-				if (currentDay >= activeCastigs [i].End_date + 15) {
-					RemoveCastig ((int)activeCastigs [i].Id);
-					GiveMonitorUrgent();
-					UIController.instance.HideScreen(UIController.EPopup.TimeWait);
-					Debug.Log("<color=red>return monitor urgent [15 days]</color>");
 				}
 			}
 		}
