@@ -114,16 +114,18 @@ public class ChannelDAO
 		num_strikes = 0;
 		
 		_myChannelsArray = new Channel[my_list.Count];
+		int count = 0;
 		for(int i=0; i < my_list.Count; i++){
 			ChannelType t = (ChannelType) my_list[i].Type;
-			// A second channel of the same type is kept out of the map and leaves a null slot in
+			// A second channel of the same type is kept out of the map and out of
 			// _myChannelsArray, yet its strikes are still counted.
 			if(!myChannels.ContainsKey(t)){
 				myChannels.Add ( t, my_list[i]);
-				_myChannelsArray[i]=(my_list[i]);
+				_myChannelsArray[count++]=(my_list[i]);
 			}
 			num_strikes+=GetStrikedVideos(my_list[i].Id).Count;
 		}
+		System.Array.Resize(ref _myChannelsArray, count);
 		
 		Channel mainChannel = getChannel();
 		// moral system moral
@@ -134,9 +136,6 @@ public class ChannelDAO
 		updateChannelsStats();
 	}
 
-	/// <summary>
-	/// A null slot left by a duplicate channel type would fail here.
-	/// </summary>
 	public static void Save()
 	{
 		if(_myChannelsArray==null)
