@@ -392,9 +392,9 @@ public class Cine : PlaceEvent
 
         for (int i = 0; i < startingSeat.adjacentSeats.Count; i++)
         {
-            // A direct neighbour is returned when isBeingUsed is false, even if it was already
-            // handed out through availableSeats.
-            if (!startingSeat.adjacentSeats[i].isBeingUsed)
+            // A direct neighbour is returned when isBeingUsed is false and it has not already
+            // been handed out through availableSeats.
+            if (!startingSeat.adjacentSeats[i].isBeingUsed && availableSeats.Contains(startingSeat.adjacentSeats[i]))
             {
                 return startingSeat.adjacentSeats[i];
             }
