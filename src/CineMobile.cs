@@ -317,11 +317,11 @@ public class CineMobile : PlaceEvent
         {
             return startingSeat;
         }
-        // A direct neighbour is returned only if not in use, without checking availableSeats, so a
-        // neighbour already given to someone else can still be picked.
+        // A direct neighbour is returned only if not in use and still in availableSeats, so a
+        // neighbour already given to someone else is skipped.
         for (int i = 0; i < startingSeat.adjacentSeats.Count; i++)
         {
-            if (!startingSeat.adjacentSeats[i].isBeingUsed)
+            if (!startingSeat.adjacentSeats[i].isBeingUsed && availableSeats.Contains(startingSeat.adjacentSeats[i]))
             {
                 return startingSeat.adjacentSeats[i];
             }
