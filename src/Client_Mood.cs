@@ -136,6 +136,9 @@ public class WrongToppings : Maching
         if (ordered.Drink != cooked.Drink)
             return false;
 
+        if (ordered.Toppings.Count > 0 && ordered.Toppings[0] == -1 && cooked.Toppings.Count == 0)
+            return false;
+
         return !(cooked.Toppings.TrueForAll(ordered.Toppings.Contains) && ordered.Toppings.TrueForAll(cooked.Toppings.Contains));
     }
 }
@@ -147,6 +150,9 @@ public class WrongMainAndToppings : Maching
         // Applies when the main is wrong or overcooked and the toppings also differ as sets;
         // drinks are not considered.
         if (cooked.Main == ordered.Main && !cooked.Overcooked)
+            return false;
+
+        if (ordered.Toppings.Count > 0 && ordered.Toppings[0] == -1 && cooked.Toppings.Count == 0)
             return false;
 
         return !(cooked.Toppings.TrueForAll(ordered.Toppings.Contains) && ordered.Toppings.TrueForAll(cooked.Toppings.Contains));
@@ -162,10 +168,12 @@ public class WrongMainXOrToppings : Maching
 
         // Exactly one fault with the right main: either overcooked with correct toppings, or not
         // overcooked with wrong toppings.
-        if (cooked.Overcooked && (cooked.Toppings.TrueForAll(ordered.Toppings.Contains) && ordered.Toppings.TrueForAll(cooked.Toppings.Contains)))
+        bool noToppingsServed = ordered.Toppings.Count > 0 && ordered.Toppings[0] == -1 && cooked.Toppings.Count == 0;
+
+        if (cooked.Overcooked && (noToppingsServed || (cooked.Toppings.TrueForAll(ordered.Toppings.Contains) && ordered.Toppings.TrueForAll(cooked.Toppings.Contains))))
             return true;
 
-        if (!cooked.Overcooked && 
+        if (!cooked.Overcooked && !noToppingsServed &&
             (!cooked.Toppings.TrueForAll(ordered.Toppings.Contains) || !ordered.Toppings.TrueForAll(cooked.Toppings.Contains)))
             return true;
 
