@@ -247,7 +247,7 @@ public class CocinaLibraryDAO
 		var newReceta = new Cocina_receta();
 
 		// Estilo 
-		newReceta.Id_gastronomia = UnityEngine.Random.Range((int)Gastronomia.Carnivoros, (int)Gastronomia.Creativos);
+		newReceta.Id_gastronomia = UnityEngine.Random.Range((int)Gastronomia.Carnivoros, (int)Gastronomia.Creativos + 1);
 
 		// Ingredientes
 		List<Cocina_ingrediente_data> visibleIngredients = IngredienteDAO.getActiveStoreIngredients();
@@ -361,7 +361,7 @@ public class CocinaLibraryDAO
 		var newReceta = new Cocina_receta();
 		
 		// Estilo 
-		newReceta.Id_gastronomia = UnityEngine.Random.Range((int)Gastronomia.Carnivoros, (int)Gastronomia.Creativos);
+		newReceta.Id_gastronomia = UnityEngine.Random.Range((int)Gastronomia.Carnivoros, (int)Gastronomia.Creativos + 1);
 		
 		// Ingredientes
 		List<Cocina_ingrediente_data> visibleIngredients = IngredienteDAO.getActiveStoreIngredients();
