@@ -80,7 +80,7 @@ public class CommonClon : MonoBehaviour
 
 		// Children are enabled only in scenes whose build index comes after "main" and whose name
 		// lacks " Cinematic". Everywhere else they stay hidden.
-		if(SceneManager.GetActiveScene().buildIndex > SceneManager.GetSceneByName("main").buildIndex)
+		if(SceneManager.GetActiveScene().buildIndex > SceneUtility.GetBuildIndexByScenePath("main"))
 			if(!SceneManager.GetActiveScene().name.Contains(" Cinematic"))
 				activateEverything = true;
 

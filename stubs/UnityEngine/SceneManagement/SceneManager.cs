@@ -54,4 +54,11 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => EngineRuntime.LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => EngineRuntime.LoadSceneAsync(NameOf(sceneBuildIndex), mode);
     }
+
+    public static class SceneUtility
+    {
+        // The build settings' index of a scene, by its path or its name; -1 when it is not in them.
+        public static int GetBuildIndexByScenePath(string scenePath) =>
+            EngineRuntime.BuildScenes.IndexOf(System.IO.Path.GetFileNameWithoutExtension(scenePath));
+    }
 }
