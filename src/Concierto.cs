@@ -117,8 +117,7 @@ public class Concierto : PlaceEvent
         //CONTENEDORES DE POSICIONES DE INSTRUMENTOS Y PUBLICO (ASIENTOS Y PIE) 
         positionDancers = new ConciertoPublicoSpot[peoplePublicContainer.childCount];
 
-        // Slots for children without the component stay null, and the audience loop then throws on
-        // them.
+        // Slots for children without the component stay null, and the audience loop skips them.
         for (i = 0; i < peoplePublicContainer.childCount; i++)
             {
             ConciertoPublicoSpot spot = peoplePublicContainer.GetChild(i).GetComponent<ConciertoPublicoSpot>();
@@ -170,10 +169,13 @@ public class Concierto : PlaceEvent
             }
             if (i < instrumentSpots.Length)
             {
-                // A skipped slot leaves managersMusics shorter than i, which shifts later indices
-                // against the stage spots.
+                // An empty slot keeps a null entry so managersMusics stays aligned with the stage
+                // spots.
                 if (yt == null)
+                {
+                    managersMusics.Add(null);
                     continue;
+                }
                 PlayerStateManager thisFriend = null;
 
                 //PARA METERNOS EN LA BANDA
@@ -192,8 +194,8 @@ public class Concierto : PlaceEvent
                 people.Add(yt);
                 managersMusics.Add(thisFriend);
 
-                managersMusics[i].transform.localPosition = Vector3.zero;
-                managersMusics[i].transform.localRotation = Quaternion.identity;                
+                thisFriend.transform.localPosition = Vector3.zero;
+                thisFriend.transform.localRotation = Quaternion.identity;                
             }
         }
 
@@ -244,7 +246,7 @@ public class Concierto : PlaceEvent
                 instruments.Add(instrumentComponent);
 
                 ConciertoInstrumentosSpot spot = instrumentSpots[i];
-                if (spot != null)
+                if (spot != null && managersMusics[i] != null)
                 {
                     // Instrument_size selects the mount: 0 small, with stool and stand hidden; 1
                     // medium, with both shown; 2 big, with only the stool. Other values leave both
@@ -260,8 +262,8 @@ public class Concierto : PlaceEvent
                             spot.mediumStand.SetActive(false);
                         }
                         instrument.transform.SetParent(spot.spotSmall, false);
-                        // Index i assumes managersMusics lines up with the spots, which holds only
-                        // if no band slot was skipped.
+                        // Index i matches managersMusics with the spots; an empty band slot holds
+                        // null.
                         managersMusics[i].transform.SetParent(spot.actionSmall, false);
                         instrumentComponent.trStart = spot.actionSmall;
                     }
@@ -337,7 +339,7 @@ public class Concierto : PlaceEvent
         
         for (i = 0; i < positionDancers.Length; i++)
         {
-            var thisTr = positionDancers[i].transform;
+            var thisTr = positionDancers[i] != null ? positionDancers[i].transform : null;
 
             if (thisTr != null)
             {
@@ -447,7 +449,7 @@ public class Concierto : PlaceEvent
         int count = Mathf.Min(managersMusics.Count, instruments.Count);        
         for (int i = 0; i < count; i++)
         {
-            AI_ConcertPlay ai = managersMusics[i].GetComponent<AI_ConcertPlay>();
+            AI_ConcertPlay ai = managersMusics[i] != null ? managersMusics[i].GetComponent<AI_ConcertPlay>() : null;
             if (ai != null)
             {                
                  ai.SetInstrument(instruments[i]);
@@ -472,7 +474,7 @@ public class Concierto : PlaceEvent
         int count = Mathf.Min(managersMusics.Count, instruments.Count);
         for (int i = 0; i < count; i++)
         {
-            AI_ConcertPlay ai = managersMusics[i].GetComponent<AI_ConcertPlay>();
+            AI_ConcertPlay ai = managersMusics[i] != null ? managersMusics[i].GetComponent<AI_ConcertPlay>() : null;
             if (ai != null)
             {
                 ai.StartPlaying();
@@ -554,13 +556,13 @@ public class Concierto : PlaceEvent
         //Poner triggers de victoria/derrota a los growtuber
         for (int i = 0; i < managersMusics.Count; i++)
         {
-            AI_ConcertPlay ai = managersMusics[i].GetComponent<AI_ConcertPlay>();
+            AI_ConcertPlay ai = managersMusics[i] != null ? managersMusics[i].GetComponent<AI_ConcertPlay>() : null;
             if (ai != null)
             {
                 ai.StopPlaying();
                 managersMusics[i].AnimatorSetInteger("ConcertLike", (int)concertQuality);
             }
-            else
+            else if (managersMusics[i] != null)
             {
                 // Uses the same index into instruments, so managersMusics must not be longer than
                 // instruments.
@@ -592,7 +594,8 @@ public class Concierto : PlaceEvent
         // Every audience seat gets the new quality; the dancers read it from their spot.
         for (int i=0;i<positionDancers.Length;i++)
         {
-            positionDancers[i].concertQuality =newQualityLevel;
+            if (positionDancers[i] != null)
+                positionDancers[i].concertQuality =newQualityLevel;
         }
     }
 
