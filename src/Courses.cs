@@ -410,11 +410,11 @@ public class Courses
     public int GetBestRecetaCourseCompleted(int yid)
     {
         Course_states cc = new Course_states();
-        cc.FillData(o => o.Done == 1 && o.Id_youtuber == yid &&
+        cc.FillData(o => o.Done == 1 && o.Id_youtuber == yid && o.Id_savegame == Engine.GetSavegame() &&
         (o.Course_type == (int)CourseType.CrearReceta_bas ||
         o.Course_type == (int)CourseType.CrearReceta_med ||
         o.Course_type == (int)CourseType.CrearReceta_adv),
-        (x, y) => { return x.Course_type.CompareTo(y.Course_type); });
+        (x, y) => { return y.Course_type.CompareTo(x.Course_type); });
         if (cc.Count > 0)
         {
             return (int)cc[0].Course_type;
