@@ -213,9 +213,9 @@ public class DecorationDAO {
 	public static string GetItemName(Decoration_item iDeco) {
 		if(iDeco.Image_path == string.Empty)
 			return string.Empty;
-		int iNameIndex = iDeco.Image_path.LastIndexOf("/");
-		// The substring starts at the slash, so the locale key keeps its leading "/": "Decos/Fan"
-		// looks up "/Fan". A path without a slash gives index -1, and Substring(-1, ...) throws.
+		int iNameIndex = iDeco.Image_path.LastIndexOf("/") + 1;
+		// The substring starts after the last slash: "Decos/Fan" looks up "Fan". A path without
+		// a slash gives index 0, so the whole path is used.
 		return LocaleManager.getLiteral(iDeco.Image_path.Substring(iNameIndex, iDeco.Image_path.Length - iNameIndex));
 	}
 
