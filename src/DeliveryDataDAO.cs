@@ -170,15 +170,15 @@ public static class DeliveryDataDAO {
     }
 
     /// <summary>
-    /// This overload saves type 6, the utensil code, with a recipe id and shows no notification,
-    /// unlike the overload above that uses type 7.
+    /// This overload saves type 7, the recipe code, with a recipe id and group and shows no
+    /// notification, unlike the overload above.
     /// </summary>
     public static void AddRecetaDelivery(DAO.Cocina_receta receta, int group, float date) {
         Delivery_data data = new Delivery_data();
         data.Id_savegame = Engine.GetSavegame();
         data.Delivered = 0;
         data.Delivery_day = date;
-        data.Type = 6;
+        data.Type = 7;
         data.Reference_id1 = (int)receta.Id;
         data.Reference_id2 = group;
         data.Save();
