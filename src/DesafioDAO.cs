@@ -321,8 +321,8 @@ public class DesafioDAO : MonoBehaviour
     {
         DesafioMark mark = calculateDesafioMark((int)desafio.Puntuacion);
         float percentageToGet = (float)subscribersMarkMultiplier[(int)mark] / 100.0f;
-        // Uses restaurantNum as the index into the difficulty table, not Dificultad.
-        percentageToGet *= difficultyRewardMultiplier[restaurantNum];
+        // Uses Dificultad as the index into the difficulty table, as the income calculation does.
+        percentageToGet *= difficultyRewardMultiplier[desafio.Dificultad];
         // With 10000 subscribers, grade B and index 1, the result is 10000 × 0.04 × 1 = 400,
         // truncated toward zero.
         int newSubscriptors = (int)(ChannelDAO.getChannel().Subscribers * percentageToGet);
