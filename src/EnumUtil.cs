@@ -14,6 +14,8 @@ public static class EnumUtil {
 	/// GetValueList.
 	/// </summary>
 	private static Type _typeAux;
+
+	private static readonly System.Random _rand = new System.Random();
 	
 	public static Array GetValues<T>() {
 		_typeAux = typeof(T);
@@ -51,9 +53,8 @@ public static class EnumUtil {
 
 	public static T GetOneRandom<T>() {
 		Array cachedValue = GetValues<T>();
-		// A new Random per call is seeded from the clock, so calls very close together can return
-		// the same value.
-		System.Random rand = new System.Random();
+		// One shared Random is used for all calls, so calls very close together still differ.
+		System.Random rand = _rand;
         // An enum with no members gives Next(0) = 0 and GetValue(0) throws.
         T cachedValueRet = ((T)cachedValue.GetValue(rand.Next(cachedValue.Length)));
 		return cachedValueRet;
