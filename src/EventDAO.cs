@@ -392,8 +392,8 @@ public static class EventDAO
 	public static DAO.Event GetEventByParam1(int param1)
 	{
 		DAO.Events events = new DAO.Events();
-		// All saves are searched here, not just the current one.
-		events.FillData( o => o.Param1 == param1,null,-1,false);
+		// Only the current save is searched.
+		events.FillData( o => o.Id_savegame == Engine.GetSavegame() && o.Param1 == param1,null,-1,false);
 
 		// Param1 values can collide between kinds of events. When there are several matches, a
 		// concert is preferred on a Music channel and a restaurant event on a Cocina channel.
