@@ -169,11 +169,11 @@ public class EventMessagingManager : MonoBehaviour
             // time.
             if (timedEvents[0].time < Engine.Get().current_day)
             {
-                // Triggered before it is removed. A listener that schedules a new timed event
-                // re-sorts the list first, and RemoveAt(0) then drops whatever sits first
-                // afterwards.
-                TriggerEvent(timedEvents[0].ev);
+                // Removed before it is triggered, so a listener that schedules a new timed event
+                // cannot change which entry is dropped.
+                GameEvent ev = timedEvents[0].ev;
                 timedEvents.RemoveAt(0);
+                TriggerEvent(ev);
             }
         }
     }
