@@ -117,9 +117,10 @@ public class FileCacheManager
     {
         Initalize();
 
-        // Re-setting a key that is already cached adds a second queue entry. Evicting the older
-        // entry removes the texture while a stale entry stays queued.
+        // Re-setting a key that is already cached moves its single queue entry to the back,
+        // marking it as most recently used.
         photoCache[filePath] = tex;
+        cacheQueue.Remove(filePath);
         cacheQueue.Add(filePath);
 
         // Only one entry is evicted per insert, and the map stays at 100 textures only while it
