@@ -126,8 +126,8 @@ public static class FoodDAO
 	public static long getNumOwned(long id)
 	{
 		Food_owneds foods = new Food_owneds ();
-		// Filters by food id only, not by savegame, so it may read another savegame's row.
-		foods.FillData (o => o.Id_food == id, null);
+		// Filters by food id within the current savegame.
+		foods.FillData (o => o.Id_savegame == Engine.GetSavegame() && o.Id_food == id, null);
 		if (foods.Count > 0)
 		{
 			return foods [0].Quantity;
