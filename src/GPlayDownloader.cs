@@ -91,6 +91,11 @@ public class GPlayDownloader : MonoBehaviour
         {
             if(!correct)
             {
+                if (GooglePlayDownloader.RunningOnAndroid() && downloader)
+                {
+                    string expPath = GooglePlayDownloader.GetExpansionFilePath();
+                    correct = expPath != null && GooglePlayDownloader.GetMainOBBPath(expPath) != null;
+                }
                 messageLog.text = error_storage_message;
             }
             else
