@@ -393,9 +393,9 @@ public class Game : MonoBehaviour {
 					// Automatic videos that are neither published nor set to publish asap are
 					// restarted on their owner, once per load. Owners not found are skipped.
 					if(vm.data.Automatic == 1 && !VideoMaker.IsVideoPublished(vm) && vm.data.Publish_asap == 0) {
-						// GetPlayerFromId defaults to forceOne, so an unknown owner maps to the
-						// main player rather than null.
-						PlayerStateManager managerProvitional = GetPlayerFromId((int)vm.data.Id_youtuber);
+						// GetPlayerFromId is called without forceOne, so an unknown owner maps to
+						// null rather than the main player.
+						PlayerStateManager managerProvitional = GetPlayerFromId((int)vm.data.Id_youtuber, false);
 						if (managerProvitional == null)
 							continue;
 						UnityEngine.Debug.Log("frito estoy");
@@ -797,7 +797,6 @@ public class Game : MonoBehaviour {
 				}
 				else {
 					StartCoroutine(cSetupIntruderMom());
-					yield break;
 				}
 			}
             else if(engine.unexpectedIntruders.currentIntruder == 200)
@@ -1337,8 +1336,11 @@ public class Game : MonoBehaviour {
 	public void CreateBestVideoTechnology(VideoMaker vm)
     {
         // Uses the complete PC with the highest group number. With no complete PC,
-        // GetBestRealComputer returns null.
-        int groupForComputer = (int)GetBestRealComputer().group;
+        // GetBestRealComputer returns null and no video is created.
+        TComputer bestComputer = GetBestRealComputer();
+        if (bestComputer == null)
+            return;
+        int groupForComputer = (int)bestComputer.group;
         Technology_item webCamItem = TechnologyDAO.GetItemTypeOwned(groupForComputer, TechonolgyItem.TYPE.WEBCAM);
         Technology_item micItem = TechnologyDAO.GetItemTypeOwned(groupForComputer, TechonolgyItem.TYPE.MICRO);
 		// The chroma is always looked up in group 0, while the webcam and mic come from the best
