@@ -203,7 +203,7 @@ public class GameConfig{
     
     /// <summary>
     /// Keeps dishes whose main was chosen, plus drinks (main -1). A dish with requirements is added
-    /// when its first required main was chosen. Tools and toppings come from the added dishes.
+    /// when all its required mains were chosen. Tools and toppings come from the added dishes.
     /// </summary>
     public void GenerateDayMenu(List<int> mains)
 	{
@@ -215,10 +215,8 @@ public class GameConfig{
 				if (m_gameData.Dishes[i].Requirements == null )
 				{
 					m_dayMenu.Add(m_gameData.Dishes[i]);
-					// A tool is added when the main differs from the last one seen, so for a
-					// no-requirements dish the same tool can appear twice if its mains are not
-					// next to each other.
-					if (currentMain != m_gameData.Dishes[i].Main && m_gameData.Dishes[i].Main != -1)
+					// A tool is added only once, the first time a dish with a main uses it.
+					if (!m_tools.Contains(m_gameData.Dishes[i].Tool) && m_gameData.Dishes[i].Main != -1)
 					{
 						currentMain = m_gameData.Dishes[i].Main;
 						m_tools.Add(m_gameData.Dishes[i].Tool);
@@ -229,21 +227,21 @@ public class GameConfig{
 					}
 				}else
 				{
-					// Only the first requirement is checked: the loop breaks either way after it.
+					// Every requirement is checked; the dish is added after the last one passes.
 					for (int j = 0; j < m_gameData.Dishes[i].Requirements.Count; j++)
 					{
 						if (!mains.Contains(m_gameData.Dishes[i].Requirements[j]))
 						{
 							break;
 						}
-						if (!m_dayMenu.Contains(m_gameData.Dishes[i]))
+						if (j == m_gameData.Dishes[i].Requirements.Count - 1 && !m_dayMenu.Contains(m_gameData.Dishes[i]))
 						{
 							m_dayMenu.Add(m_gameData.Dishes[i]);
 							if (!m_tools.Contains(m_gameData.Dishes[i].Tool))
 							{
 								m_tools.Add(m_gameData.Dishes[i].Tool);
 							}
-							if (!m_toppings.Contains(m_gameData.Dishes[i].Topping))
+							if (!m_toppings.Contains(m_gameData.Dishes[i].Topping) && m_gameData.Dishes[i].Topping >= 0)
 							{
 								m_toppings.Add(m_gameData.Dishes[i].Topping);
 							}
