@@ -452,7 +452,7 @@ public class GamepadGUIController : MonoBehaviour
 						float difference = viewportRect.xMin - itemRect.xMin;
 						newScrollPos.x += difference + 10f;
 					}
-					if (newScrollPos.x < 0)
+					if (newScrollPos.x > 0)
 					{
 						newScrollPos.x = 0;
                     }
@@ -852,9 +852,17 @@ public class GamepadGUIController : MonoBehaviour
 				NextSelected nxt = items[onItem].GetComponent<NextSelected>();
 				Utils.ItemClick(items[onItem].gameObject);
 				if (nxt != null)
+				{
+					int prevItem = onItem;
 					for (int i = 0; i < items.Length; i++)
 						if (NavigableItem(items[i]) && items[i].name == nxt.nextSelectedItem)
 							onItem = i;
+					if (onItem != prevItem)
+					{
+						if (items[prevItem] != null) Utils.ItemExit(items[prevItem].gameObject);
+						SetCursorOnItem();
+					}
+				}
 			}
 			else if (items[onItem] is Toggle)
 			{
