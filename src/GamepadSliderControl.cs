@@ -40,9 +40,13 @@ public class GamepadSliderControl : MonoBehaviour
                 // 0.5. Mathf.Round(0.7) is 1.
                 sliderControlled.value = Mathf.Clamp(sliderControlled.value - Mathf.Round(right), sliderControlled.minValue, sliderControlled.maxValue);
             }
-            else if (sliderControlled.direction == Slider.Direction.LeftToRight)
+            else if (sliderControlled.direction == Slider.Direction.LeftToRight && !sliderControlled.wholeNumbers)
             {
                 sliderControlled.value += Time.unscaledDeltaTime * (sliderControlled.maxValue - sliderControlled.minValue) * (right);
+            }
+            else if (sliderControlled.direction == Slider.Direction.LeftToRight && Mathf.Abs(right) > 0.5f)
+            {
+                sliderControlled.value = Mathf.Clamp(sliderControlled.value + Mathf.Round(right), sliderControlled.minValue, sliderControlled.maxValue);
             }
         }
     }
@@ -58,10 +62,9 @@ public class GamepadSliderControl : MonoBehaviour
             DisableListen();
             EnableListen();
         }
-        else
+        else if (selectable == null || selectable.gameObject.GetInstanceID() != gameObject.GetInstanceID())
         {
-            // Any frame where this object is not selected, or is already active, falls here and
-            // unsubscribes.
+            // Any frame where this object is not selected falls here and unsubscribes.
             if (active)
             {
                 DisableListen();
