@@ -452,9 +452,8 @@ public class GamingGameLibraryDAO
     public static Gaming_game GetGameForDefaultID(long id)
     {
         Gaming_games games = new Gaming_games();
-        // Matches Id_default less than or equal to id with a limit of 1, so the returned row
-        // depends on FillData ordering when several match.
-        games.FillData(o => o.Id_default <= id && o.Id_savegame == Engine.GetSavegame(), null, 1);
+        // Matches Id_default equal to id in the current savegame with a limit of 1.
+        games.FillData(o => o.Id_default == id && o.Id_savegame == Engine.GetSavegame(), null, 1);
 
         if (games.Count < 1)
         {
@@ -699,7 +698,7 @@ public class GamingGameLibraryDAO
             trending = 0f;
         }
 
-        if (platf.Retire_date >= 0)
+        else if (platf.Retire_date >= 0)
         {
             float time_since_launch = current_date - platf.Launch_date;
             float time_tilL_cutoff = platf.Retire_date;
