@@ -141,12 +141,14 @@ public class GenerateYoutubers : MonoBehaviour
 	{
 		if (_youtuber == null || player == null)
 		{
-			// An early exit here leaves isGenerating true, which stops the queue.
+			// An early exit here clears isGenerating so the queue keeps moving.
+			isGenerating = false;
 			yield break;
 		}
 		GameObject go = Object.Instantiate(player.gameObject);
 		if (go == null)
 		{
+			isGenerating = false;
 			yield break;
 		}
 		go.transform.SetParent(this.transform.parent);
@@ -154,6 +156,7 @@ public class GenerateYoutubers : MonoBehaviour
 		PlayerCustomizer pc = go.GetComponent<PlayerCustomizer>();
 		if (pc == null)
 		{
+			isGenerating = false;
 			yield break;
 		}
 		yield return null;
