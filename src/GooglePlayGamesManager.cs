@@ -37,6 +37,7 @@ public class GooglePlayGamesManager
 
         if (this.Authenticated && !this.mUnlockedAchievements.ContainsKey(achId))
         {
+            result = true;
             Social.ReportProgress(achId, 100, success =>
             {
                 if (success)
