@@ -21,7 +21,7 @@ public class InstantiateNotas : MonoBehaviour
                 continue;
 
             string[] data = t.Split(",".ToCharArray());
-            float real = float.Parse(data[0]);
+            float real = float.Parse(data[0], System.Globalization.CultureInfo.InvariantCulture);
             int level = int.Parse(data[1]);
 
             if (level == levelSelected)
