@@ -29,6 +29,15 @@ public abstract class InteractableView : BaseView
         InputEventManager.OnPressMinigame -= new System.Action(OnAction);
     }
 
+	/// <summary>
+	/// A release handler still subscribed by a press goes with the object, so a later release
+	/// never reaches a destroyed view.
+	/// </summary>
+	protected void OnDestroy()
+    {
+        InputEventManager.OnReleaseMinigame -= new System.Action(OnActionUp);
+    }
+
     protected bool action = false;
     /// <summary>
     /// Release is subscribed only once a press lands while the cursor pad is enabled.
