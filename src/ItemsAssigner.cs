@@ -202,8 +202,9 @@ public class ItemsAssigner : MonoBehaviour
         {
             Debug.Log("FACTORY ITEMS NO CONTENIA " + name + " asi que llamamos a INIZIALIZE");
             // Inizialize is a coroutine; calling it without StartCoroutine does not run its body,
-            // so the lookup below still depends on the existing dictionary.
+            // so an empty list is registered here and the pool grows on demand below.
             Inizialize();
+            dFactoryItems.Add(name, new List<GameObject>());
         }
 
         GameObject go = dFactoryItems[name].Find(g => g != null && !g.activeSelf);
