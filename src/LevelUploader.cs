@@ -29,10 +29,14 @@ public class LevelUploader : MonoBehaviour {
 
 		form.AddField( "file", "file" );
 		string fileName = "";
-        byte[] bytes = File.ReadAllBytes(fileName); 
-		form.AddBinaryData( "file", bytes, fileName, "application/yls");
+        byte[] bytes;
+		if (fileName.Length > 0)
+		{
+			bytes = File.ReadAllBytes(fileName);
+			form.AddBinaryData( "file", bytes, fileName, "application/yls");
+		}
 
-		fileName = @"C:\Program Files (x86)\Steam\steamapps\common\YoutubersLife\YoutubersLife_Data\output_log.txt";
+		fileName = Application.dataPath + "/output_log.txt";
 		bytes = File.ReadAllBytes(fileName); 
 		form.AddField( "logs", "file" );
 		form.AddBinaryData( "logs", bytes, fileName, "application/yls");
