@@ -164,6 +164,10 @@ public class LifeObjectivesDAO {
             }
             float prog = 0;
             if(objc != null && objc.Complete == 0) {
+                // A reached tier gets its next tier's row when announced, so one with that row is not
+                // announced again; a tier reached by carried-over progress still is. The last tier
+                // has no next row and is announced on each update until claimed.
+                bool announced = objectiveCounts.Exists(o => o.Id_objetivo == objetivo.Id && o.Tier == objc.Tier + 1);
                 string[] milestones = objetivo.Milestone.Split(';');
 
                 if(objetivo.Incremental>0) {
@@ -185,7 +189,7 @@ public class LifeObjectivesDAO {
                 objc.Save();
                 // Progress is compared with the milestone of the current tier; for example 30
                 // progress against a "10;50" milestone at tier 1 gives 0.6, which is not complete.
-                bool isCompleted = objc.Complete == 1 || GetObjectivePercentage(rel) >= 1;
+                bool isCompleted = !announced && (objc.Complete == 1 || GetObjectivePercentage(rel) >= 1);
                 if(isCompleted) {
                     UISpawner.ShowMissionComplete(LocaleManager.getLiteral(rel + "_title"), null, true, null, "_mission_completed");
                     EventMessagingManager.TriggerEvent(new EventMissionComplete( rel));
@@ -265,7 +269,7 @@ public class LifeObjectivesDAO {
         int claimedRewards = 0;
         foreach(string relation in myObjectives.Keys) {
             Life_objective_count objc = GetObjectiveCount(relation);
-            if(objc != null && objc.Complete != 0) {
+            if(areAllTiersCompleted(relation)) {
                 claimedRewards++;
             }
         }
@@ -311,14 +315,14 @@ public class LifeObjectivesDAO {
     }
 
     /// <summary>
-    /// The good perk reward starts at 0.05 and adds 0.05 for each owned objective whose current
-    /// count row is complete; with two such objectives it is 0.15.
+    /// The good perk reward starts at 0.05 and adds 0.05 for each owned objective with at least
+    /// one claimed tier; with two such objectives it is 0.15.
     /// </summary>
     float CalculatePerkReward() {
         float maximo = 0.05f;
         foreach(string relation in myObjectives.Keys) {
             Life_objective_count objc = GetObjectiveCount(relation);
-            if(objc != null && objc.Complete == 1) {
+            if(GetObjectiveTier(relation) > 0) {
                 maximo += 0.05f;
             }
         }
