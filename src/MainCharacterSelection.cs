@@ -55,7 +55,7 @@ public class MainCharacterSelection : MonoBehaviour
     private void applyCustomization(CharacterData data)
     {
         // The prefab must sit under Resources/MainMenuChars or the load gives null.
-        GameObject prefab = Resources.Load(@"MainMenuChars\" + data.prefabName) as GameObject;
+        GameObject prefab = Resources.Load("MainMenuChars/" + data.prefabName) as GameObject;
         Instantiate(prefab, Vector3.zero, Quaternion.identity);
     }
 }
