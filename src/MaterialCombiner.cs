@@ -109,6 +109,8 @@ public class MaterialCombiner : MonoBehaviour
             Mesh meshNew = new Mesh();
             Mesh meshInit = UFTMeshUtil.getObjectMesh(curRenderer.gameObject);
 
+            Vector2[] uvs = meshInit.uv;
+            Vector2[] uvsNew = (Vector2[])uvs.Clone();
             for (int j = 0; j < meshInit.subMeshCount; j++)
             {
                 if (curRenderer.materials[j].mainTexture == null)
@@ -117,25 +119,24 @@ public class MaterialCombiner : MonoBehaviour
                     continue;
                 }
 
-                Vector2[] uvs = meshInit.uv;
-                Vector2[] uvsNew = new Vector2[uvs.Length];
                 int index = matDict[subMeshIndex];
-                for (int o = 0; o < uvsNew.Length; o++)
+                int[] subTris = meshInit.GetTriangles(j);
+                for (int t = 0; t < subTris.Length; t++)
                 {
+                    int o = subTris[t];
                     // Squeezes the 0-1 UVs into the texture's rectangle; with a rect at x 0.5,
                     // width 0.25, u 0.4 becomes 0.6. Only the first UV set is remapped.
                     uvsNew[o] = new Vector2((uvs[o].x * rects[index].width) + rects[index].x, (uvs[o].y * rects[index].height) + rects[index].y);
                 }
-                meshNew.vertices = meshInit.vertices;
-                meshNew.triangles = meshInit.triangles;
-                meshNew.normals = meshInit.normals;
-                meshNew.uv = (Vector2[])uvsNew.Clone();
-                meshNew.RecalculateBounds();
-
-                meshFilter.mesh = meshNew;
                 subMeshIndex++;
             }
+            meshNew.vertices = meshInit.vertices;
+            meshNew.triangles = meshInit.triangles;
+            meshNew.normals = meshInit.normals;
+            meshNew.uv = uvsNew;
+            meshNew.RecalculateBounds();
 
+            meshFilter.mesh = meshNew;
             meshFilter.sharedMesh = meshNew;
             // Every renderer ends with one material, so all submeshes share the atlas.
             renderers[i].material = packMaterial;
