@@ -65,7 +65,7 @@ public class MiniHistorias {
 		if ( nextTimeCheck < 0 && (Game.instance.GetEngine().current_day > 0.01f) ){
 			nextTimeCheck = Game.instance.GetEngine().current_day + 5f; // 5 dias
 
-		} else if (nextTimeCheck < Game.instance.GetEngine().current_day){
+		} else if (nextTimeCheck >= 0 && nextTimeCheck < Game.instance.GetEngine().current_day){
 			CheckKeyPoint (MiniHistorias.KeyPoint.Periodico);
 		}
 
@@ -653,8 +653,8 @@ public class MiniHistorias {
 			if (decorationMine != null){
 				name_item = DecorationDAO.GetItemName( decorationMine );
 			}
-			// For decorations only an Item_positivo of exactly zero keeps the owned item's name.
-			if (his.Item_positivo != 0 && decorationOther != null){
+			// For decorations only a positive Item_positivo names the item that could be granted.
+			if (his.Item_positivo > 0 && decorationOther != null){
 				name_item = DecorationDAO.GetItemName( decorationOther ) ;
 			}
 
