@@ -474,7 +474,7 @@ public class MiniJuego : MonoBehaviour {
 
 			string[] s_bolaTime = bolasRaw [i].Split ("#".ToCharArray ());
 
-			float time = float.Parse (s_bolaTime [0]);
+			float time = float.Parse (s_bolaTime [0], System.Globalization.CultureInfo.InvariantCulture);
 
 			// Es muy rapido poner una nota cuando estmas AQUI
 			if (time <= 2) {
@@ -1357,7 +1357,7 @@ public class MiniJuego : MonoBehaviour {
 		// Removal stops early if the list empties, so bolas[0] is never read from an empty list.
 		for(int i = 0; i < numerito; i++){
 
-			Eliminar (auxbolaMis.gameObject);
+			Eliminar (bolas [0].gameObject);
 
 			RemoveBolas ();
 			if (bolas.Count < 1)
