@@ -464,8 +464,9 @@ public static class MissionDAO
         }
 
         mission.Save();
-        // Sent on every progress update, whether or not the milestone was reached.
-        SendMissionCompletedNotification(mission);
+        // Sent only when this update reached the milestone.
+        if (mission.Progress >= mdata.Milestone)
+            SendMissionCompletedNotification(mission);
     }
 
     /// <summary>
