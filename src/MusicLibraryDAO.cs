@@ -1051,12 +1051,12 @@ public class MusicLibraryDAO
             ownsIds.Add((long)selectedSongs[i].Id);
         }
 
-        // Collects genres of songs the player does NOT own; it returns null when every song is
+        // Collects genres of songs the player owns; it returns an empty array when no song is
         // owned.
         DAO.Music_songs otherSongs = new DAO.Music_songs();
         otherSongs.FillData(delegate (DAO.Music_song o)
         {
-            return !ownsIds.Contains(o.Id);
+            return ownsIds.Contains(o.Id);
         });
 
         if (otherSongs != null && otherSongs.Count>0)
@@ -1072,6 +1072,6 @@ public class MusicLibraryDAO
             }
             return generesOwned.ToArray();
         }
-        return null;
+        return new MusicSongGenre[0];
     }
 }
