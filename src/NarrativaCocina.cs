@@ -55,6 +55,8 @@ public class NarrativaCocina : NarrativaDefinition
 
 	private Story primerEncargoRef;
 
+	private bool blackBerryBuyShown;
+
 	public NarrativaCocina()
 	{
 		// Every step check and action goes through the shared narrative instance taken here. That
@@ -197,10 +199,11 @@ public class NarrativaCocina : NarrativaDefinition
 		}
 		else if (eStep == NarrativaCocina.EPaso.Casa2_EventoblackBerryBuy)
 		{
-			// Starting once is enough. The mobile configuration event can fire again without
-			// replaying the tutorial popups.
-			if (!this.IsPasoStarted(NarrativaCocina.EPaso.Casa2_EventoblackBerryBuy))
+			// Starting once per session is enough. The mobile configuration event can fire again
+			// without replaying the tutorial popups.
+			if (!this.IsPasoStarted(NarrativaCocina.EPaso.Casa2_EventoblackBerryBuy) || !this.blackBerryBuyShown)
 			{
+				this.blackBerryBuyShown = true;
 				this.InitPaso(pasoNum, extraSuccess, extraNum);
 			}
 		}
@@ -1180,7 +1183,7 @@ public class NarrativaCocina : NarrativaDefinition
 			// counts as success.
 			this.CheckEmpezarPaso(NarrativaCocina.EPaso.Casa1_RestauranteFin, pastEvents[0].Payed == 1L, 0L);
 		}
-		if (this.IsPasoCompleted(NarrativaCocina.EPaso.Casa1_EncargoFin))
+		else if (this.IsPasoCompleted(NarrativaCocina.EPaso.Casa1_EncargoFin))
 		{
 			this.CheckEmpezarPaso(NarrativaCocina.EPaso.Casa1_RestauranteFin, true, 0L);
 		}
