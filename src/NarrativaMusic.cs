@@ -77,6 +77,8 @@ public class NarrativaMusic : NarrativaDefinition
     /// </summary>
     Story primerEncargoRef = null;
 
+    bool blackBerryBuyShown = false;
+
     public NarrativaMusic()
     {
         parent = Engine.Get().narrativa;
@@ -218,8 +220,9 @@ public class NarrativaMusic : NarrativaDefinition
         else if (paso == EPaso.Casa2_EventoblackBerryBuy)
         {
             // Se completa al comprar el dispositivo
-            if (IsPasoStarted(EPaso.Casa2_EventoblackBerryBuy) == false)
+            if (IsPasoStarted(EPaso.Casa2_EventoblackBerryBuy) == false || !blackBerryBuyShown)
             {
+                blackBerryBuyShown = true;
                 InitPaso(pasoNum, extraSuccess, extraNum);
             }
         }
@@ -1242,8 +1245,7 @@ public class NarrativaMusic : NarrativaDefinition
             // ending text.
             CheckEmpezarPaso(EPaso.Casa1_ConciertoFin, events1[0].Payed == 1);
         }
-
-        if (IsPasoCompleted(EPaso.Casa1_EncargoFin))
+        else if (IsPasoCompleted(EPaso.Casa1_EncargoFin))
         {
             // Second try with the default success flag, in case no past concert event was found
             // above.
