@@ -219,9 +219,24 @@ public class NetworkDAO
 
         // The monthly goal rotates by month number over the goals this network sets. With views,
         // events and encargos all set, c is 3, so month 4 gives 4 % 3 = 1, the events goal.
-        // Results map 0 to views, 1 to events and 2 to encargos. With only two goals set, only 0
-        // and 1 come out.
-        return mes % c;
+        // Results map 0 to views, 1 to events and 2 to encargos, and only goals the network sets
+        // come out. With no goal set, -1 comes out.
+        if (c == 0)
+            return -1;
+        int idx = mes % c;
+        if (net.Cond_views_month > 0)
+        {
+            if (idx == 0)
+                return 0;
+            idx--;
+        }
+        if (net.Cond_events_month > 0)
+        {
+            if (idx == 0)
+                return 1;
+            idx--;
+        }
+        return 2;
     }
 
     public static string getTitle(Network net)
