@@ -33,10 +33,11 @@ public class Place : MonoBehaviour
         UIController.instance.uiGame.uiTopEvents.CheckHasToShow();
 
         bool can_end = true;
-        // Polls once a second. can_end is never reset to true, so once a recording blocks, the
-        // loop keeps waiting from then on.
+        // Polls once a second. can_end is reset on each pass, so the loop waits only while a
+        // recording still blocks.
         do
         {
+            can_end = true;
             if (Engine.Get() != null && Engine.Get().youtuber != null)
             {
                 VideoMaker vm = Engine.Get().GetCurrentWorkingVideo(Engine.Get().youtuber.GetID());
