@@ -651,7 +651,7 @@ public static class PlayerCreateVideoHelper
 
             // In a duo the desk's start point is the seat's passive position and the duo point is
             // the active one, the reverse of the music duet.
-            if(chefdesk != null) {
+            if(chefdesk != null && stateData.myCocinaStartAction != null) {
                 chefdesk.trStart = stateData.myCocinaStartAction.positionPasive;
                 chefdesk.trDuoPassive = stateData.myCocinaStartAction.positionActive;
             }
