@@ -546,6 +546,7 @@ public class PlayerCustomizer : MonoBehaviour
             }
         }
 
+        animatorsBasic.RemoveAll(an => an == null);
         foreach (Animator anim in animatorsBasic)
         {
             if (anim.enabled)
@@ -700,8 +701,8 @@ public class PlayerCustomizer : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the isBoss path does anything. Each Animator gets its avatar and controller once, and
-    /// AlwaysAnimate keeps it animating when off screen.
+    /// Only the isBoss path does anything. Each Animator gets its avatar and controller when first
+    /// added or when they change, and AlwaysAnimate keeps it animating when off screen.
     /// </summary>
     private void AddAnimator(GameObject go, bool isBoss, bool ignoreEventsListener = false)
     {
@@ -715,11 +716,14 @@ public class PlayerCustomizer : MonoBehaviour
                 {
                     return;
                 }
-                if (!animatorsBasic.Contains(animhero))
+                if (!animatorsBasic.Contains(animhero) || animhero.avatar != myAvatar || animhero.runtimeAnimatorController != animController)
                 {
                     animhero.avatar = myAvatar;
                     animhero.runtimeAnimatorController = null;
                     animhero.runtimeAnimatorController = animController;
+                }
+                if (!animatorsBasic.Contains(animhero))
+                {
                     animhero.cullingMode = AnimatorCullingMode.AlwaysAnimate;
                     animatorsBasic.Add(animhero);
                 }
