@@ -143,9 +143,11 @@ public class PlayerHouseCocinaStateAuto : BasePlayerState {
 
         if (MiniGameController.currentMiniGame != null && MiniGameController.currentMiniGame.gameObject.activeSelf) {
             VideoMaker vmm = Game.instance.GetEngine().GetCurrentWorkingVideo(manager.youtuberID);
-            vmm.NextStep();
-            if (manager.isFriend || manager.currentOrderQueue == null || manager.currentOrderQueue.isActive) {
-                Game.instance.GetEngine().OnVideoStateChanged((int)vmm.data.Id_youtuber);
+            if (vmm != null) {
+                vmm.NextStep();
+                if (manager.isFriend || manager.currentOrderQueue == null || manager.currentOrderQueue.isActive) {
+                    Game.instance.GetEngine().OnVideoStateChanged((int)vmm.data.Id_youtuber);
+                }
             }
         }
 
