@@ -117,10 +117,8 @@ public class PlayerHouseCocinaStateDuo : BasePlayerState
 		}
 		else
 		{
-			// currentObject takes tObject1 before it is loaded, so on entry it holds whatever
-			// tObject1 kept from the previous run.
-			manager.currentObject = tObject1;
 			tObject1 = Engine.Get().objectsLoader.GetUtensilio(cocinaData.util1);
+			manager.currentObject = tObject1;
 			// A Size of zero hides the utensil after loading; it is shown later by
 			// StartPreparationAnimation or InitCookingUtil.
 			if (cocinaData.util1.Size == 0L)
@@ -167,8 +165,12 @@ public class PlayerHouseCocinaStateDuo : BasePlayerState
 		Game.instance.cameras.SetMainCamera();
 		manager.AnimatorSetTrigger("house_cocina_exit");
 		manager.chrMoveto.MakeAgent();
-		// Only the partner owns the props, so only it closes the running stage, frees the action
-		// and disposes the utensils, ingredient and plate.
+		if (myCocinaStartAction != null && myCocinaStartAction.isBeingUsed == manager)
+		{
+			myCocinaStartAction.isBeingUsed = null;
+		}
+		// Only the partner owns the props, so only it closes the running stage and disposes the
+		// utensils, ingredient and plate.
 		if (!manager.IsMainPlayer)
 		{
 			if (myCocinaStartAction != null && myCocinaStartAction.isBeingUsed == manager)
