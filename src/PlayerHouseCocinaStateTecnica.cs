@@ -47,8 +47,6 @@ public class PlayerHouseCocinaStateTecnica : BasePlayerState
 			ForceEndState(manager);
 			return;
 		}
-		// Set before tObject1 is loaded, so it holds the previous run's utensil.
-		manager.currentObject = tObject1;
 		PlayerStateManager isBeingUsed = myCocinaStartAction.isBeingUsed;
 		if (Loader.IsInHouse() && isBeingUsed != null && isBeingUsed != manager)
 		{
@@ -69,6 +67,7 @@ public class PlayerHouseCocinaStateTecnica : BasePlayerState
 		}
 		myCocinaStartAction.isBeingUsed = manager;
 		tObject1 = Engine.Get().objectsLoader.GetUtensilio(cocinaData.util1);
+		manager.currentObject = tObject1;
 		if (cocinaData.util1.Size == 0L)
 		{
 			tObject1.gameObject.SetActive(false);
