@@ -109,7 +109,7 @@ public class PlayerHouseCocinaStateTecnicaAuto : BasePlayerState {
 		tObject1 = Engine.Get().objectsLoader.GetUtensilio(cocinaData.util1);
 		// A utensil of size zero is hidden and, when the HookExtern4 hook exists, reparented to it
 		// and shown again.
-		if(cocinaData.util1.Size == 0)
+		if(cocinaData.util1.Size == 0 && tObject1 != null)
 			tObject1.gameObject.SetActive(false);
 
 		if(manager.HookExtern4 != null && tObject1 != null && cocinaData.util1.Size == 0)
