@@ -152,11 +152,12 @@ public class PlayerPlayConsoleDuo : BasePlayerState
 
 	public override void OnUpdate()
 	{
-		// Cancelling does not return here; the state change happens at the end of this update once
-		// currentAction no longer matches.
+		// Cancelling switches to idle and returns here.
 		if(console == null || !console.trStart || (manager.IsMainPlayer && targetPlayer == null))
 		{
 			manager.CancelCurrentAction();
+			manager.ChangeState(EPlayerStates.PS_Idle);
+			return;
 		}
 
 		//Acercarse hacia la posición
