@@ -168,7 +168,8 @@ public class PlayerPlayMusicDuoState : BasePlayerState
 			Engine.Get().objectsLoader.HidePassiveSeat();
 			// tObject is the copy created in StartAnimation at this point, not the shared
 			// instrument.
-			GameObject.Destroy(tObject.gameObject);
+			if(started && !IAmActive)
+				GameObject.Destroy(tObject.gameObject);
 		}
 
 		if (targetPlayer != null && manager.IsMainPlayer) 
@@ -186,7 +187,7 @@ public class PlayerPlayMusicDuoState : BasePlayerState
 		}
 
 		//Si soy el jugador principal controlo al otro
-		if(!started && manager.IsMainPlayer && targetPlayer.currentAction != EPlayerActions.PA_PlayMusicDuo)
+		if(!started && manager.IsMainPlayer && targetPlayer != null && targetPlayer.currentAction != EPlayerActions.PA_PlayMusicDuo)
 		{
 			DoItWithMe();
 		}
@@ -221,7 +222,7 @@ public class PlayerPlayMusicDuoState : BasePlayerState
 		Quaternion newRot = Quaternion.LookRotation(manager.IsMainPlayer ? tObject.trStart.forward : tObject.trDuoPassive.forward);
 
 		// Both players must be rotated and report ready before either starts.
-		if(!started && RotateUpdate(newRot) && ReadyToStartDuo() && targetPlayer.currentState.ReadyToStartDuo())
+		if(!started && RotateUpdate(newRot) && ReadyToStartDuo() && targetPlayer != null && targetPlayer.currentState.ReadyToStartDuo())
 		{
 			//Empezar
 			StartAnimation();
