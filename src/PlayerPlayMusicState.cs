@@ -62,11 +62,11 @@ public class PlayerPlayMusicState : BasePlayerState
 				{
 					otherPlayer.CancelCurrentAction();
 
-					// After taking the instrument from a manual holder this player also goes idle,
-					// so neither keeps playing.
+					// After the instrument is taken from a manual holder, that holder goes idle,
+					// so only this player keeps playing.
 					if(Loader.IsInHouse())
 					{
-						manager.ChangeState(EPlayerStates.PS_Idle);
+						otherPlayer.ChangeState(EPlayerStates.PS_Idle);
 					}
 				}
 				else
