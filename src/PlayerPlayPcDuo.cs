@@ -197,10 +197,12 @@ public class PlayerPlayPcDuo : BasePlayerState
     public override void OnUpdate()
     {
         base.OnUpdate();
-        // Canceling does not return here; the rest of the update still runs this frame.
+        // Canceling switches to idle and returns here; the rest of the update does not run.
         if (tObject == null || (this.manager.IsMainPlayer && this.targetPlayer == null))
         {
             this.manager.CancelCurrentAction();
+            this.manager.ChangeState(EPlayerStates.PS_Idle);
+            return;
         }
         // Repeats every frame until the partner takes the duo action, so an order the partner
         // drops is sent again.
