@@ -21,11 +21,16 @@ public class PlayerPlayPortableDuo : BasePlayerState
     {
         onceGenericCameraChange = false;
         this.started = false;
-        // The console is assigned before the null check, so a missing target object throws at
-        // AddToUseQueue.
+        // A missing target object cancels the action before the console is queued.
         this.tObject = this.manager.currentOrderQueue.targetObject;
         this.manager.currentObject = this.tObject;
         this.targetPlayer = manager.targetPlayer;
+        if (this.tObject == null)
+        {
+            this.manager.CancelCurrentAction();
+            this.manager.ChangeState(EPlayerStates.PS_Idle);
+            return;
+        }
         this.tObject.AddToUseQueue(this.manager);
         PlayerStateManager otherPlayer = null;
         if (this.manager.currentOrderQueue != null && this.tObject != null)
@@ -89,8 +94,11 @@ public class PlayerPlayPortableDuo : BasePlayerState
         {
             Game.instance.cameras.SetMainCamera();
         }
-        this.tObject.isBeingUsed = false;
-        this.tObject.RemoveFromQueue(this.manager);
+        if (this.tObject != null)
+        {
+            this.tObject.isBeingUsed = false;
+            this.tObject.RemoveFromQueue(this.manager);
+        }
         if (this.manager.IsMainPlayer)
         {
             UIController.instance.HideActiveScreen();
@@ -103,11 +111,13 @@ public class PlayerPlayPortableDuo : BasePlayerState
 
     public override void OnUpdate()
     {
-        // Canceling does not stop this frame, so the casts below still need a TGenericConsole
+        // Canceling switches to idle and stops this frame, so the casts below only see a valid
         // target.
         if (tObject == null || !(tObject is TActionObject) || (tObject is TActionObject && (tObject as TActionObject).trStart == null) || (this.manager.IsMainPlayer && this.targetPlayer == null))
         {
             this.manager.CancelCurrentAction();
+            this.manager.ChangeState(EPlayerStates.PS_Idle);
+            return;
         }
 
         Vector3 pos;
