@@ -42,7 +42,9 @@ public class PlayerPlayTabletDuo : BasePlayerState
         // Checking before AddToUseQueue means a bad target never enters the use queue.
         if (tObject == null || (!(tObject is TGenericConsole)) || console.trStart == null || (this.manager.IsMainPlayer && this.targetPlayer == null))
         {
+            this.tObject = null;
             this.manager.CancelCurrentAction();
+            this.manager.ChangeState(EPlayerStates.PS_Idle);
             return;
         }
         onceGenericCameraChange = false;
@@ -115,16 +117,19 @@ public class PlayerPlayTabletDuo : BasePlayerState
             }
             this.wantedPos.y = this.manager.transform.position.y;
 
-            // This camera switch does not set onceGenericCameraChange, so OnExitState does not
-            // restore the main camera after it.
-            if(this.IAmActive)
+            // This camera switch sets onceGenericCameraChange, so OnExitState restores the main
+            // camera after it.
+            if(this.IAmActive && console.cameraWebRT)
             {
+                onceGenericCameraChange = true;
                 Game.instance.cameras.SetCamera(console.cameraWebRT.GetComponent<Camera>());
             }
     }
 
     public override void OnExitState()
     {
+        if (this.tObject == null)
+            return;
         if (this.onceGenericCameraChange)
         {
             Game.instance.cameras.SetMainCamera();
