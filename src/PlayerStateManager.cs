@@ -1641,6 +1641,7 @@ public class PlayerStateManager : MonoBehaviour, IPausable
                             else
                             {
                                 _food = order.foodToEat;
+                                targetPlayer = order.targetPlayer;
                                 targetPlayer.foodToEat = _food;
                                 targetPlayer.autoEat = true;
                             }
@@ -1793,8 +1794,8 @@ public class PlayerStateManager : MonoBehaviour, IPausable
                 // The weekly study cap is 20 hours scaled by the StudyTime perk. For example, a
                 // perk of 0.5 raises the cap to 30.
                 float st = 1 + Game.instance.GetEngine().lifeObjectives.GetPerkPowerup(LifeObjectivesDAO.Recompensas.StudyTime);
-                // ExamDAO.GetNext() is used here without a null check.
-                if (ExamDAO.GetNext().Hours_study_week < 20.0f * st)
+                // With no next exam, the study is refused as maxed.
+                if (ExamDAO.GetNext() != null && ExamDAO.GetNext().Hours_study_week < 20.0f * st)
                 {
                     TShelvesBooks tShelf = Game.instance.tObjects.Find(o => o is TShelvesBooks && !o.isBeingUsed) as TShelvesBooks;
                     if (tShelf != null)
@@ -2309,7 +2310,7 @@ public class PlayerStateManager : MonoBehaviour, IPausable
                     }
                     else
                     {
-                        Transform shelf = game.box.transform.Find("anim_box");
+                        Transform shelf = game.box != null ? game.box.transform.Find("anim_box") : null;
                         if (shelf != null && shelf.gameObject != null && !shelf.gameObject.activeSelf)
                         {
                             PauseCurrentAction();
@@ -2459,7 +2460,7 @@ public class PlayerStateManager : MonoBehaviour, IPausable
             VideoMaker _cv = Engine.Get().GetCurrentWorkingVideo(this.youtuberID);
             if (Loader.IsInHouse() && _cv != null && _cv.videoType == VideoMaker.VideoType.Game_Unboxing)
             {
-                if (Game.instance.box.goUnboxing)
+                if (Game.instance.box != null && Game.instance.box.goUnboxing)
                 {
                     Game.instance.itemsAssigner.DisposeFactoyItem(Game.instance.box.goUnboxing);
                     Game.instance.box.goUnboxing = null;
