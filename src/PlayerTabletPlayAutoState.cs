@@ -41,8 +41,8 @@ public class PlayerTabletPlayAutoState : BasePlayerState
 
         vm = Engine.Get().GetCurrentWorkingVideo(manager.youtuber.GetID());
 
-        // vm is assumed to exist here; on a null video the recording time cannot be read.
-        timeToWait = vm.GetTimeRecordingAutomatic();
+        // vm may be null here; the recording time is read only when a video exists.
+        timeToWait = vm != null ? vm.GetTimeRecordingAutomatic() : 0f;
 
 
         tObject.isBeingUsed = true;
