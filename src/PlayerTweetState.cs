@@ -189,13 +189,13 @@ public class PlayerTweetState : BasePlayerState
 	void publishtweet()
 	{
 		Social_networks list_tweets = new Social_networks();
-		// Loads this savegame's type-3 entries dated within the last game day, which are used to
-		// find repeats.
+		// Loads this savegame's own posts dated within the last game day, which are used to find
+		// repeats.
 		list_tweets.FillData(
 			o=>
 				o.Id_savegame== Engine.GetSavegame() &&
 				o.Date > Engine.Get().current_day -1 &&
-				o.Type==3
+				o.Type==(int)YoutubersEnums.Socialmedia_Type.own
 		);
 
 		//Cojo los tweets que he posteado en los últimos 24h y miro si alguno tiene el mismo mensaje
@@ -203,9 +203,9 @@ public class PlayerTweetState : BasePlayerState
 
 		for(var i = 0; i < list_tweets.Count; i ++)
 		{
-			// The stored Message is compared with the untranslated literal, while the new row is
+			// The stored Message is compared with the translated literal, matching how the new row is
 			// saved with the translated text.
-			if(list_tweets[i].Message.CompareTo(TweetData.literal)==0)
+			if(list_tweets[i].Message.CompareTo(LocaleManager.getLiteral(TweetData.literal))==0)
 			{
 				tweet_repetido = true;
 				
