@@ -89,7 +89,7 @@ public class PlayerUseFreezerState : BasePlayerState {
 	{
         manager.autoEat = false;
         manager.foodToEat = null;
-        tObject.isBeingUsed = true;
+        tObject.isBeingUsed = false;
         manager.chrMoveto.MakeAgent ();
     }
 	
