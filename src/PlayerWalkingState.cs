@@ -234,7 +234,7 @@ public class PlayerWalkingState : BasePlayerState
 
             // Stop distance for interactions: 2 when either side talks about BlackMarket,
             // otherwise 0.6.
-            float talkingAvailable = (manager.currentAction == EPlayerActions.PA_Talk_Interaction && (manager.talkSubject == PlayerTalkState.ETalkSubject.BlackMarket || manager.currentOrderQueue.targetPlayer.talkSubject == PlayerTalkState.ETalkSubject.BlackMarket)) ? 2:0.6f; //metros de espera para hablar
+            float talkingAvailable = (manager.currentAction == EPlayerActions.PA_Talk_Interaction && (manager.talkSubject == PlayerTalkState.ETalkSubject.BlackMarket || (manager.currentOrderQueue.targetPlayer != null && manager.currentOrderQueue.targetPlayer.talkSubject == PlayerTalkState.ETalkSubject.BlackMarket))) ? 2:0.6f; //metros de espera para hablar
 
             if (manager.currentAction == EPlayerActions.PA_StandThink)
             {
