@@ -108,6 +108,7 @@ public class RadialMenu : MonoBehaviour {
 	{
 		// Cancel is ignored while a tutorial is active. A normal cancel reports -1 to the
 		// callback.
+		if(!active) return;
 		if(Engine.Get().tutorial.istutorialActive) return;
 		hideMenu();
 		
