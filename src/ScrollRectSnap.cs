@@ -80,8 +80,8 @@ public class ScrollRectSnap : MonoBehaviour
             if (screen_transform.gameObject.activeSelf)
             {
                 // Each card's rest position is found by setting the normalized scroll and reading
-                // back the container x. With a single active card this divides 0 by 0.
-                _scroll_rect.horizontalNormalizedPosition = (float)(index) / (float)(Screens - 1);
+                // back the container x. With a single active card the position is 0.
+                _scroll_rect.horizontalNormalizedPosition = Screens > 1 ? (float)(index) / (float)(Screens - 1) : 0f;
                 _positions.Add(ScreensContainer.localPosition.x);
                 index++;
             }
@@ -128,7 +128,7 @@ public class ScrollRectSnap : MonoBehaviour
 
         // From here on StartingScreen is a zero-based index, whatever its tooltip says.
         StartingScreen = Mathf.Clamp(StartingScreen, 0, Screens - 1);
-        _scroll_rect.horizontalNormalizedPosition = (float)(StartingScreen) / (float)(Screens - 1);
+        _scroll_rect.horizontalNormalizedPosition = Screens > 1 ? (float)(StartingScreen) / (float)(Screens - 1) : 0f;
         lastTargetIndex = StartingScreen;
 
         UpdateElementsSize();
