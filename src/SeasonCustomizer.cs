@@ -87,7 +87,7 @@ public class SeasonCustomizer : MonoBehaviour
     private void applyCustomization(SeasonData data)
     {
 
-        GameObject cargado = (GameObject)Resources.Load("Seasons\\" + data.prefabName);
+        GameObject cargado = (GameObject)Resources.Load("Seasons/" + data.prefabName);
 
         Instantiate(cargado, Vector3.zero, Quaternion.identity);
 
