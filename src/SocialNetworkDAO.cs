@@ -324,7 +324,7 @@ public class SocialNetworkDAO
 			if (evs != null) {
 				if (evs.Payed == 1 || evs.Cost == 0) {
 					string message = LocaleManager.getLiteral("social_brand_event_alert_" + channelType + "_" + UnityEngine.Random.Range (1, max_event_al + 1), "event", evs.Name);
-					createTweet (evs, message, weight_event_check_al);
+					CreateNewRowCompany (evs.Id_company, message, null, weight_event_check_al, YoutubersEnums.Socialmedia_Type.brand);
 					ret = true;
 				}
 			}
@@ -459,9 +459,8 @@ public class SocialNetworkDAO
 		DAO.Events eve = EventDAO.GetLastTenPastEvents ();
 		foreach(DAO.Event evt in eve){
 			// Attended events get a good or bad result based on Dress_score, and both use the
-			// good-result weight. Null or unattended events go to createTweet with the raw key
-			// string as their message, so an untranslated key is stored and the event is flagged
-			// as tweeted. A null evt reaches createTweet too.
+			// good-result weight. Unattended events go to createTweet with the translated "new"
+			// text, and the event is flagged as tweeted. Null entries are skipped.
 			if(evt != null && evt.Assisted == 1){
 				string message = string.Empty;
 				if (evt.Dress_score > 0) {
@@ -477,8 +476,8 @@ public class SocialNetworkDAO
 				
 				CreateNewRowCompany(evt.Id_company, message, compImage, weight_event_check_res_good, YoutubersEnums.Socialmedia_Type.brand);
 				ret = true;
-			}else{
-				createTweet(evt, ("social_brand_event_new_" + channelType + "_" + UnityEngine.Random.Range (1, max_event_al + 1)), weight_event_check_new_al);
+			}else if (evt != null){
+				createTweet(evt, LocaleManager.getLiteral("social_brand_event_new_" + channelType + "_" + UnityEngine.Random.Range (1, max_event_al + 1), "event", evt.Name), weight_event_check_new_al);
 				ret = true;
 			}
 		}
@@ -566,7 +565,7 @@ public class SocialNetworkDAO
 
 		//Aviso de Trending comentario y/o de consejo con sus probabilidades
 		int result = UnityEngine.Random.Range (1, 100);
-		if (result < tpsinfluencer) {
+		if (result < tpsinfluencer && friendList.Count > 0) {
 			// 1 - Comentario de un suscrito sobre un juego que está en TREND
 			SocialNetworkFriend sf = friendList[UnityEngine.Random.Range(0,friendList.Count)];
 			long trend_low = DAO.DAOExcel.Game_balance.socialmedia_influencer_trending_low.Value;
@@ -647,7 +646,7 @@ public class SocialNetworkDAO
 
 		//Aviso de Trending comentario y/o de consejo con sus probabilidades
 		int result = UnityEngine.Random.Range (1, 100);
-		if (result < tpsinfluencer) {
+		if (result < tpsinfluencer && friendList.Count > 0) {
 			// 1 - Comentario de un suscrito sobre un juego que está en TREND
 			SocialNetworkFriend sf = friendList[UnityEngine.Random.Range(0,friendList.Count)];
 			long trend_low = DAO.DAOExcel.Game_balance.socialmedia_influencer_trending_low.Value;
@@ -721,7 +720,7 @@ public class SocialNetworkDAO
 
 		//Aviso de Trending comentario y/o de consejo con sus probabilidades
 		int result = UnityEngine.Random.Range (1, 100);
-		if (result < tpsinfluencer) {
+		if (result < tpsinfluencer && friendList.Count > 0) {
 			// 1 - Comentario de un suscrito sobre un juego que está en TREND
 			SocialNetworkFriend sf = friendList[UnityEngine.Random.Range(0,friendList.Count)];
 			long trend_low = DAO.DAOExcel.Game_balance.socialmedia_influencer_trending_low.Value;
@@ -789,6 +788,9 @@ public class SocialNetworkDAO
 		long moral_fanbad = DAO.DAOExcel.Game_balance.socialmedia_fan_moral_bad.Value;
 		long moral_fangood = DAO.DAOExcel.Game_balance.socialmedia_fan_moral_good.Value;
 
+		if (friendList.Count == 0) {
+			return false;
+		}
 		DAO.Channel chan = ChannelDAO.getChannel ();
 		float todayNowYeahYeah = Game.instance.GetEngine().current_day;
 
@@ -842,7 +844,7 @@ public class SocialNetworkDAO
 			}
 		}
 
-		// This is the only daily publisher that checks for an empty follower list.
+		// Like the other daily follower posts, this checks for an empty follower list first.
 		if (friendList.Count > 0) {
 			SocialNetworkFriend sf = friendList[UnityEngine.Random.Range(0,friendList.Count)];
 
