@@ -80,7 +80,7 @@ public class SoundManager : MonoBehaviour
         // Runs before the duplicate check, so the surviving manager persists across scene loads
         // and copies are destroyed right after.
         DontDestroyOnLoad(gameObject);
-        if (_instance == null)
+        if (_instance == null || _instance == this)
         {
             _instance = this;
             onClickRaycastResults = new List<RaycastResult>();
@@ -441,6 +441,7 @@ public class SoundManager : MonoBehaviour
     void setGeneralVolumePrivate(float v)
     {
         this.generalVolume = Mathf.Clamp(v, 0f, 1f);
+        audioSource.volume = currentMusicClipVolume * musicVolume * musicVolumeMult * generalVolume * generalVolumeMult;
         saveState();
     }
 
