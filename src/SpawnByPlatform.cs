@@ -12,8 +12,22 @@ public class SpawnByPlatform : MonoBehaviour {
 
 	void Awake() 
     {
-		// Only the Android flag triggers a spawn in Awake.
-		if (spawnForAndroid)
+		// Only the flag for the platform this build targets triggers a spawn in Awake.
+		bool spawn = false;
+#if UNITY_STANDALONE
+		spawn = spawnForStandalone;
+#elif UNITY_IOS
+		spawn = spawnForIos;
+#elif UNITY_ANDROID
+		spawn = spawnForAndroid;
+#elif UNITY_PS4
+		spawn = spawnForPs4;
+#elif UNITY_XBOXONE
+		spawn = spawnForXboxOne;
+#elif UNITY_WII
+		spawn = spawnForWii;
+#endif
+		if (spawn)
         {
 			SpawnObject();
 		}
