@@ -165,7 +165,7 @@ public class StoryEventConcert : Story
         }
         else if (conRanking < maxRankingMid)
         {
-            evType = EventDAO.EType.Concierto2; 
+            evType = EventDAO.EType.Concierto3; 
         }
         else if (conRanking < maxRankingSmall)
         {
