@@ -26,8 +26,8 @@ public class StoryEventConcertPublico : Story
     /// </summary>
     private static float lastCreationDate = 0;
     /// <summary>
-    /// Set only when a new concert is generated. After a reload it keeps its default, so
-    /// AcceptStory then uses the enum's default value.
+    /// Set when a new concert is generated. After a reload it is rebuilt from the stored
+    /// concert's minimum player count.
     /// </summary>
     private EventDAO.EType tipoConcierto;
 
@@ -133,6 +133,7 @@ public class StoryEventConcertPublico : Story
             
             youtuber = YoutuberDAO.GetYoutuber(concert.Id_organizer);
             song = MusicLibraryDAO.GetSongForID(concert.Song);
+            tipoConcierto = concert.Min_players >= 2 ? EventDAO.EType.Concierto2 : EventDAO.EType.Concierto1;
         }
 
 
