@@ -208,7 +208,7 @@ public class StoryEventConsolePresentation : Story
             string title = LocaleManager.getLiteral("story_presentation_console_title");
             string brief = LocaleManager.getLiteral("story_presentation_console_incomplete",
             "name", Game.instance.GetEngine().youtuber.name,
-            "companyName", GamingGameLibraryDAO.getConsoleBrand(platform.Name));
+            "companyName", platform != null ? GamingGameLibraryDAO.getConsoleBrand(platform.Name) : string.Empty);
 
             UIController.instance.ShowGenericPopupHomo(title, brief, image, null, 0, false);
 
