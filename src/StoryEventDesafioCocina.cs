@@ -274,7 +274,7 @@ public class StoryEventDesafioCocina : Story
         // The event is placed one week after acceptance.
         float event_day = Game.instance.GetEngine().current_day + 7;
         evt = Engine.Get().storyFactory.CreateReferenceEvent(event_type, event_day, "X_X_X", desafioData.Id, true);
-        evt.Name = LocaleManager.getLiteral("story_chef_invitado_agenda", "name_youtuber", YoutuberDAO.GetYoutuber(desafioData.Id_organizador).Name);
+        evt.Name = LocaleManager.getLiteral("story_chef_invitado_agenda", "youtuber_name", YoutuberDAO.GetYoutuber(desafioData.Id_organizador).Name);
         
         // Moves the deadline to the end of the event's calendar day. For example, accepting at day
         // 12.25 gives an event at 19.25 and a deadline of 20.0.
