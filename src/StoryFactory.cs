@@ -138,8 +138,8 @@ public class StoryFactory
             return false;
         }
 
-        // Returns inside the loop, so only the first active story is ever checked. Later stories
-        // are not checked, and nothing is removed from activeStories here.
+        // Returns at the first story that completes, so later stories are not checked then, and
+        // nothing is removed from activeStories here.
         foreach (var story in activeStories)
         {
             bool cheatMode = false;
@@ -153,9 +153,8 @@ public class StoryFactory
                     (story is StoryMakeVideoMusic) == false &&
                     (story is StoryMakeVideoCocina) == false)
                 {
-                    // On an hourly video update, a first story that is not a video mission ends
-                    // the whole call with false instead of moving on to the next story.
-                    return false;
+                    // ha de actualizarse con un evento de video horario?. saltar
+                    continue;
                 }
             }
 
@@ -166,7 +165,10 @@ public class StoryFactory
                 UISpawner.ShowMissionComplete(story.GetBrief(), null, cheatMode);
             }
 
-            return isCompleted;
+            if (isCompleted)
+            {
+                return true;
+            }
         }
 
         return false;
@@ -258,11 +260,14 @@ public class StoryFactory
         if (storyTypes.Count > 0)
         {
             // NewStory returns null for types the current channel does not handle, so finished
-            // stories from another channel's types are not guarded here.
+            // stories from another channel's types are skipped here.
             story = NewStory(storyTypes[0]);
 
-            story.LoadStory(s);
-            oldStories.Add(story);
+            if (story != null)
+            {
+                story.LoadStory(s);
+                oldStories.Add(story);
+            }
         }
     }
 
@@ -352,9 +357,8 @@ public class StoryFactory
     // Remove old pending network storys if is necessary
     public void CheckMaxNetworkStories()
     {
-        // The network is always looked up from the gaming channel, whatever channelType this
-        // factory was set up with.
-        DAO.Channel channel = ChannelDAO.getChannel(ChannelDAO.ChannelType.Gaming);
+        // The network is looked up from the current channel, as in GetPendingNetworkStories.
+        DAO.Channel channel = ChannelDAO.getChannel();
         DAO.Network network = null;
 
         if (channel != null)
@@ -364,7 +368,7 @@ public class StoryFactory
 
         if (network == null)
         {
-            // With no network for the gaming channel, every pending offer (Started 0, Complete 0)
+            // With no network for the current channel, every pending offer (Started 0, Complete 0)
             // is deleted and the caps are not applied.
             RemovePendingNetworkStories(); // Remove previous storys to avoid crash
             return;
