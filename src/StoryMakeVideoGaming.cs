@@ -179,6 +179,7 @@ public class StoryMakeVideoGaming : Story {
                     else
                     {
                         Debug.LogError("No se han encontrado juegos, es necesario crear un juego nuevo");
+                        data.Delete();
                         return;
                     }
                 }
