@@ -420,7 +420,7 @@ public class TComputer : TGenericConsole
                 // Smoke only plays when the active floor is at or below this PC's floor and no
                 // floor switch has overridden it; otherwise smokeShownLevel stays unchanged, so
                 // the tier is tried again next update.
-                if(!overridingSmoke && Game.instance.currentActiveFloor <= myObjectLoader.floor)
+                if(!overridingSmoke && (myObjectLoader == null || Game.instance.currentActiveFloor <= myObjectLoader.floor))
                 {
                     smoke1.Play();
                     smoke2.Stop(true);
@@ -447,7 +447,7 @@ public class TComputer : TGenericConsole
             if(smokeShownLevel != 2)
             {
 
-                if(!overridingSmoke && Game.instance.currentActiveFloor <= myObjectLoader.floor)
+                if(!overridingSmoke && (myObjectLoader == null || Game.instance.currentActiveFloor <= myObjectLoader.floor))
                 {
                     smoke1.Stop(true);
                     smoke2.Play();
@@ -468,7 +468,7 @@ public class TComputer : TGenericConsole
             if(smokeShownLevel != 3)
             {
 
-                if(!overridingSmoke && Game.instance.currentActiveFloor <= myObjectLoader.floor)
+                if(!overridingSmoke && (myObjectLoader == null || Game.instance.currentActiveFloor <= myObjectLoader.floor))
                 {
                     smoke1.Stop(true);
                     smoke2.Stop(true);
@@ -504,7 +504,7 @@ public class TComputer : TGenericConsole
 			float currentHealth = GetHealth();
 			
 			currentHealth += Engine.Get().delta_time * GetDecreaseHealthRate();
-            // This clamp allows a value just under zero, but SetHealth clamps again to 5..100.
+            // This clamp allows a value just under zero, but SetHealth clamps again to 0..100.
             currentHealth = Mathf.Clamp(currentHealth, -0.01f, 100.0f);
 
 			SetHealth(currentHealth);
@@ -613,8 +613,9 @@ public class TComputer : TGenericConsole
 		owned_techs.FillData(new Predicate<DAO.Technology_owned>((DAO.Technology_owned o) => { return o.Id_savegame == Engine.GetSavegame() && o.Active == 1 && o.Id_group == GetGroup() && ids.Contains(o.Id_technology); }), null, -1, false);
 
 		// If the active owned record has changed since initHealthStatus, for example after a new
-		// part was bought, nothing is saved and the smoke is forced off. This indexes
-		// owned_techs[0] and needs at least one record.
+		// part was bought, nothing is saved and the smoke is forced off. With no record, nothing
+		// is saved.
+		if (owned_techs.Count == 0) return;
 		if (owned_techs[0].Id != idTech)
 		{
 			forceStopSmoke ();
@@ -659,9 +660,8 @@ public class TComputer : TGenericConsole
 
     void SetHealth(float newHealth)
     {
-        // Health is stored clamped to 5..100, so GetHealth never goes below 5; the "< 5" and "< 2"
-        // death checks cannot fire on values written here.
-        Engine.Get().techHealth.objects[GetUniqueID ()] = Mathf.Clamp(newHealth, 5, 100);
+        // Health is stored clamped to 0..100.
+        Engine.Get().techHealth.objects[GetUniqueID ()] = Mathf.Clamp(newHealth, 0, 100);
     }
 
 
@@ -703,10 +703,9 @@ public class TComputer : TGenericConsole
 		// Lifetime drains at 0.4 per unit of engine delta time, but only while this method is
 		// called, i.e. while a video is being made on this PC.
 		lifeTime -= (Game.instance.GetEngine().delta_time * 0.4f);
-		// Lifetime never drops below 10, so the branch that sets -2500 for lifeTime under 0.5
-		// cannot run after this point.
-		if (lifeTime < 10) {
-			lifeTime = 10; 
+		// Lifetime never drops below 0.1; a stored 0 would read back as unset in initHealthStatus.
+		if (lifeTime < 0.1f) {
+			lifeTime = 0.1f; 
 		}
 
 		// Wear speeds up as remaining lifetime falls: at lifeTime = startingLifetime the rate is
