@@ -344,6 +344,7 @@ public class TGenericInstrument : TActionObject
                 if (child != null && child != transform)
                 {
                     child.SetParent(transform, false);
+                    i--;
                 }
             }
         }
@@ -355,6 +356,7 @@ public class TGenericInstrument : TActionObject
                 if (child != null && child != transform)
                 {
                     child.SetParent(transform, false);
+                    i--;
                 }
             }
         }
