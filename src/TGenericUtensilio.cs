@@ -18,6 +18,7 @@ public class TGenericUtensilio : TActionObject
     public CameraWebCamRealtimeRT cameraWebRT;
 
     private TransformCopy[] childrenValuesPREAnimation;
+    private Transform[] childrenPREAnimation;
 
     private Animator[] myAnimators;
     public override void Awake()
@@ -110,6 +111,7 @@ public class TGenericUtensilio : TActionObject
         // Snapshot of every child transform, taken before any re-parenting, so StopAnimation can
         // put the pieces back in order.
         childrenValuesPREAnimation = new TransformCopy[tempoB.Length];
+        childrenPREAnimation = tempoB;
 
         for (int i = 0; i < tempoB.Length; i++)
         {
@@ -193,11 +195,15 @@ public class TGenericUtensilio : TActionObject
 
         if (manager.HookExtern1 != null)
         {
-            // Always takes child 0 because each SetParent takes it out of the hook; this empties
-            // the hook of everything in it, including objects the utensil did not put there.
-            while (manager.HookExtern1.childCount > 0)
+            // Takes the first child other than the utensil itself, because each SetParent takes it
+            // out of the hook; this empties the hook of everything else in it, including objects
+            // the utensil did not put there.
+            int hookIndex = 0;
+            while (manager.HookExtern1.childCount > hookIndex)
             {
-                manager.HookExtern1.GetChild(0).SetParent(myTransform,false);
+                var hooked = manager.HookExtern1.GetChild(hookIndex);
+                if (hooked == myTransform) { hookIndex++; continue; }
+                hooked.SetParent(myTransform,false);
             }
         }
         if (manager.HookExtern2 != null)
@@ -224,14 +230,16 @@ public class TGenericUtensilio : TActionObject
 
         if (myGameObject != null && childrenValuesPREAnimation != null)
         {
-            // Restore matches by index against a fresh list. This only lines up if the hierarchy
-            // order matches the snapshot; any extra or missing child shifts the pairs after it.
-            var tempoB = GetComponentsInChildren<Transform>(true);
+            // Restore pairs each saved value with the transform it was taken from.
+            var tempoB = childrenPREAnimation;
 
             // Min keeps a changed child count from indexing past either array.
             for (int i = 0;i < Mathf.Min(childrenValuesPREAnimation.Length, tempoB.Length);i++)
             {
-                childrenValuesPREAnimation[i].Assign(tempoB[i]);
+                if (tempoB[i] != null)
+                {
+                    childrenValuesPREAnimation[i].Assign(tempoB[i]);
+                }
             }
         }
     }
