@@ -174,8 +174,8 @@ public static class TechnologyDAO
     public static long GetPCGroupOwned(long id_group)
     {
         DAO.Technology_owneds owneds = new Technology_owneds();
-        // The filter does not check Id_savegame, so active rows from every savegame are included.
-        owneds.FillData(o => { return o.Active == 1 && (o.Id_group == id_group || DAO.DAOExcel.valueInList(o.Id_technology, chromaIdsString)); });
+        // Only active rows of the current savegame are included.
+        owneds.FillData(o => { return o.Id_savegame == Engine.GetSavegame() && o.Active == 1 && (o.Id_group == id_group || DAO.DAOExcel.valueInList(o.Id_technology, chromaIdsString)); });
 
         List<long> idtechs = new List<long>();
         foreach (DAO.Technology_owned owned in owneds)
@@ -203,7 +203,7 @@ public static class TechnologyDAO
     public static Dictionary<string, long> GetPCGroupOwnedData(long id_group)
     {
         DAO.Technology_owneds owneds = new Technology_owneds();
-        owneds.FillData(o => { return o.Active == 1 && (o.Id_group == id_group || DAO.DAOExcel.valueInList(o.Id_technology, chromaIdsString)); });
+        owneds.FillData(o => { return o.Id_savegame == Engine.GetSavegame() && o.Active == 1 && (o.Id_group == id_group || DAO.DAOExcel.valueInList(o.Id_technology, chromaIdsString)); });
 
         List<long> idtechs = new List<long>();
         foreach (DAO.Technology_owned owned in owneds)
@@ -259,7 +259,7 @@ public static class TechnologyDAO
     public static DAO.Technology_items GetItemsOwneds(long id_group)
     {
         DAO.Technology_owneds owneds = new Technology_owneds();
-        owneds.FillData(o => { return o.Active == 1 && (o.Id_group == id_group || DAO.DAOExcel.valueInList(o.Id_technology, chromaIdsString)); });
+        owneds.FillData(o => { return o.Id_savegame == Engine.GetSavegame() && o.Active == 1 && (o.Id_group == id_group || DAO.DAOExcel.valueInList(o.Id_technology, chromaIdsString)); });
 
         List<long> idtechs = new List<long>();
         foreach (DAO.Technology_owned owned in owneds)
@@ -303,6 +303,13 @@ public static class TechnologyDAO
         {
             // The refill uses no sort comparer, so the order by Model only holds when no
             // duplicates were found.
+            owneds = new Technology_owneds();
+            owneds.FillData(o => { return o.Id_savegame == Engine.GetSavegame() && o.Active == 1 && (o.Id_group == id_group || DAO.DAOExcel.valueInList(o.Id_technology, chromaIdsString)); });
+            idtechs.Clear();
+            foreach (DAO.Technology_owned owned in owneds)
+            {
+                idtechs.Add(owned.Id_technology);
+            }
             itemsOwneds.FillData(o => { return idtechs.Contains(o.Id); });
         }
 
@@ -316,7 +323,7 @@ public static class TechnologyDAO
     public static DAO.Technology_item GetItemTypeOwned(long id_group, TechonolgyItem.TYPE type)
     {
         DAO.Technology_owneds owneds = new Technology_owneds();
-        owneds.FillData(o => { return o.Active == 1 && o.Id_group == id_group; });
+        owneds.FillData(o => { return o.Id_savegame == Engine.GetSavegame() && o.Active == 1 && o.Id_group == id_group; });
 
         List<long> idtechs = new List<long>();
         foreach (DAO.Technology_owned owned in owneds)
@@ -350,12 +357,12 @@ public static class TechnologyDAO
     }
 
     /// <summary>
-    /// Returns the first active item of the type in any group or savegame, or null.
+    /// Returns the first active item of the type in any group of the current savegame, or null.
     /// </summary>
     public static DAO.Technology_item GetItemTypeOwnedAnyGroup(TechonolgyItem.TYPE type)
     {
         DAO.Technology_owneds owneds = new Technology_owneds();
-        owneds.FillData(o => { return o.Active == 1; });
+        owneds.FillData(o => { return o.Id_savegame == Engine.GetSavegame() && o.Active == 1; });
 
         List<long> idtechs = new List<long>();
         foreach (DAO.Technology_owned owned in owneds)
@@ -380,7 +387,7 @@ public static class TechnologyDAO
     public static DAO.Technology_item getMonitorActive(long id_group)
     {
         DAO.Technology_owneds owneds = new Technology_owneds();
-        owneds.FillData(o => { return o.Active == 1 && o.Id_group == id_group; });
+        owneds.FillData(o => { return o.Id_savegame == Engine.GetSavegame() && o.Active == 1 && o.Id_group == id_group; });
         List<long> idtechs = new List<long>();
         foreach (DAO.Technology_owned owned in owneds)
         {
