@@ -601,9 +601,9 @@ public class TutorialManager
 			willInit = false;
 		}
 
-		// This check runs even when willInit is already false, so an open options box can still
-		// set pendingPostTutorial for a post tutorial rejected by an earlier check.
-		if(UIController.instance.uiGame.uiBoxOptions.activeSelf)
+		// This check runs only while willInit is still true, so an open options box defers only a
+		// post tutorial that no earlier check rejected.
+		if(willInit && UIController.instance.uiGame.uiBoxOptions.activeSelf)
 		{
 			pendingPostTutorial = key;
 			willInit = false;
