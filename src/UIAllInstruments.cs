@@ -16,6 +16,7 @@ public class UIAllInstruments : UIGenericShop {
     private InstrumentDAO.InstrumentFamilyType activeFilter;
     private List<UIGenericShopItemBox> instrumentItemBoxList;
     private Sprite rivalFace;
+    private Coroutine fillRoutine;
 
     public void OnFilter(int index) {
 
@@ -49,7 +50,10 @@ public class UIAllInstruments : UIGenericShop {
     private void FillInstruments() {
         // The coroutine cannot start while the object is inactive, so the refill is skipped.
         if(this.gameObject.activeInHierarchy == true) {
-            StartCoroutine(cFillInstruments());
+            if (fillRoutine != null) {
+                StopCoroutine(fillRoutine);
+            }
+            fillRoutine = StartCoroutine(cFillInstruments());
         }
     }
 
@@ -208,7 +212,7 @@ public class UIAllInstruments : UIGenericShop {
         // Every size has to cover its need. A PIONEER purchase needs nothing, so it always passes
         // this check.
         for (int i = 0; i < 3; i++) {
-            if (instrumentsArraySpaceFree[i] < instrumentsArraySpaceNeeded[i]) {
+            if (instrumentsArraySpaceNeeded[i] > 0 && instrumentsArraySpaceFree[i] < instrumentsArraySpaceNeeded[i]) {
                 space = false;
             }
         }
