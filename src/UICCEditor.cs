@@ -149,7 +149,7 @@ public class UICCEditor : MonoBehaviour
         for (int i = 0; i < instances.Count; i++)
         {
             instances[i].selected.SetActive(false);
-            instances[i].button.interactable = true;
+            instances[i].button.interactable = !instances[i].goLock.activeSelf;
         }
     }
 
@@ -613,11 +613,10 @@ public class UICCEditor : MonoBehaviour
                             pieces[index] = (DAO.Cloth_item)data;
                             iItemNC = pieces[index];
                         }
-
-                        if (data == null)
-                        {
-                            data = theItem_selected;
-                        }
+                    }
+                    if (data == null)
+                    {
+                        data = theItem_selected;
                     }
                     // Previews by changing the avatar directly without touching toEquip.
                     // EquipSelected on pointer exit restores the stored choice.
