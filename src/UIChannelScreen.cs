@@ -183,6 +183,7 @@ public class UIChannelScreen : UIGenericScreen, IScrollable
         if (i == current_section) return;
 
         current_section = i;
+        for (int t = 0; t < tabs.Length; t++) tabs_init[t] = false;
         FillData();
 
        
