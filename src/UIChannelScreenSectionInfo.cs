@@ -204,6 +204,7 @@ public class UIChannelScreenSectionInfo : UIChannelScreenSection
             {
                 VideoCaratulaGenerator.Instance.GetCaratulaForVideo(yc, v[0], this, (Texture tex, System.Object data) =>
                 {
+                    this.goBoxBestVideo.SetActive(true);
                     Sprite _s = Sprite.Create((Texture2D)tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
                     best_video_image.sprite = _s;
                 });
@@ -213,6 +214,7 @@ public class UIChannelScreenSectionInfo : UIChannelScreenSection
             {
                 VideoCaratulaGenerator.Instance.GetCaratulaForVideo(yc, v[0], this, (Texture tex, System.Object data) =>
                 {
+                    this.goBoxBestVideo.SetActive(true);
                     Sprite _s = Sprite.Create((Texture2D)tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
                     best_video_image.sprite = _s;
                 });
