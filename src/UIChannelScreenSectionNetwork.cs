@@ -130,8 +130,8 @@ public class UIChannelScreenSectionNetwork : UIChannelScreenSection
 
 	/// <summary>
 	/// The membership is read again here because joining or leaving may have changed it since the
-	/// last fill. The list is always rebuilt first, and then replaced by the network view whenever
-	/// a membership row exists.
+	/// last fill. The list is always rebuilt first, and then replaced by the network view when the
+	/// view is asked for and a membership row exists.
 	/// </summary>
 	public void FillPanel(bool list_panel)
 	{
@@ -139,7 +139,7 @@ public class UIChannelScreenSectionNetwork : UIChannelScreenSection
 		if(!list_panel && netuser==null)list_panel=true;
 
 		FillListPanel();
-		if(netuser!=null)FillNetworkPanel();
+		if(!list_panel)FillNetworkPanel();
 	}
 
 
