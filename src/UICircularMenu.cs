@@ -90,6 +90,8 @@ public class UICircularMenu : MonoBehaviour {
 
             if (_force_sprite != null) {
                 imageCenter.sprite = _force_sprite;
+                imageCenter.enabled = true;
+                imageCenter.color = alpha;
             } else {
                 imageCenter.sprite = null;
                 if (items != null) {
@@ -202,6 +204,8 @@ public class UICircularMenu : MonoBehaviour {
 			}
 
 			RectTransform rt = instance.gameObject.GetComponent<RectTransform>();
+			float angleRad = deltaInitial * Mathf.Deg2Rad;
+			rt.localPosition = new Vector3(Mathf.Cos(angleRad), Mathf.Sin(angleRad), 0) * radius;
 
 			// Pivot x 0 for right-side items and 1 for left-side ones anchors labels toward the
 			// outside of the circle.
