@@ -411,8 +411,8 @@ public class UIClothPropertiesEditor : MonoBehaviour
 
 	public void OpenColorPicker()
 	{
-		// current is null unless set elsewhere, and this line then throws.
-		colorPicker.CurrentColor = CustomizerDAO.hexToColor (current.Color_hex);
+		// Starts from the colour shown for the last displayed item.
+		colorPicker.CurrentColor = imageColorPicker.color;
 		colorPicker.gameObject.SetActive (true);
 	}
 
