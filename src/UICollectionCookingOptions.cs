@@ -153,7 +153,7 @@ public class UICollectionCookingOptions : MonoBehaviour {
             // Reselects the type chosen the last time this panel was used; on the first open
             // videoTypeSelected holds the enum default, which selects whichever slot maps to it.
             for (int i = 0; i < boxes.Length; i++) {
-                if (this.videoTypeSelected == dropdownVideoTypeRelations[i]) {
+                if (i != 5 && this.videoTypeSelected == dropdownVideoTypeRelations[i]) {
                     this.selecteds[i].SetActive(true);
                     SelectVideoType(i);
                     break;
