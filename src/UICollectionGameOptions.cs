@@ -73,6 +73,8 @@ public class UICollectionGameOptions : MonoBehaviour
             ForceMultiplayer();
         else
         {
+            if (videoSelected == VideoMaker.VideoType.Live_GamingWFriends)
+                videoSelected = VideoMaker.VideoType.Gameplay;
             for (int i = 0; i < boxes.Length; i++)
             {
                 if (videoSelected == dropdownRelations[i])
