@@ -404,6 +404,7 @@ public class UIConcert : UIGenericScreen
 		// --step2--// Rellena los datos de los colaboradores
 		FillDataCollaborators ();
 
+        index = 0;
         loadLeftside(0);
 
         if (predefinedConcert != null)
