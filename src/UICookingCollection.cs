@@ -295,11 +295,12 @@ public class UICookingCollection : UIGenericScreen
 		}
 
 		GamepadGUIController.instance.SetFirstItem(null);
-		// The currently selected item must sit under a recipe box; otherwise currentCooking is
-		// null when the sell menu opens below.
-		UICollectionCookingInfo currentCooking = GamepadGUIController.instance.GetSelectedItem().GetComponentInParent<UICollectionCookingInfo>();
+		// The currently selected item must sit under a recipe box; otherwise there is nothing to
+		// sell.
+		var selectedItem = GamepadGUIController.instance.GetSelectedItem();
+		UICollectionCookingInfo currentCooking = selectedItem != null ? selectedItem.GetComponentInParent<UICollectionCookingInfo>() : null;
 		
-		if (optionsPanel.activeSelf == true){
+		if (optionsPanel.activeSelf == true || currentCooking == null){
 			return;
 		}
 		GamepadGUIController.instance.SetFirstItem(null);
