@@ -19,6 +19,8 @@ public class UICookingGadgets: UIGenericShop
 
 	Sprite rivalFace;
 
+	Coroutine fillRoutine;
+
 	UtensilioDAO.UtensilioUso activeFilter = UtensilioDAO.UtensilioUso.NONE;
 
 	public override void OnEnable()
@@ -67,7 +69,12 @@ public class UICookingGadgets: UIGenericShop
 		// Coroutines can't start on an inactive object, so the fill is skipped while hidden.
 		if (this.gameObject.activeInHierarchy == true)
 		{
-			StartCoroutine(cFillUtensilios());
+			if (fillRoutine != null)
+			{
+				StopCoroutine(fillRoutine);
+				loading.SetActive(false);
+			}
+			fillRoutine = StartCoroutine(cFillUtensilios());
 		}
 	}
 
