@@ -60,19 +60,19 @@ public class UICorusesScreen : UIGenericScreen, IScrollable
 		{
 			if (Engine.Get().courses.youtuberCourse == 0)
 			{
-				// Removing while indexing forward skips the element that shifts into place, and a
-				// removal can push the next check past the end of the list.
-				for (int i = 0; i < list.Count; i++)
+				// Indexing backward keeps the unchecked elements in place when one is removed, and
+				// each element is checked against the types only until it is removed.
+				for (int i = list.Count - 1; i >= 0; i--)
 				{
 					if (list[i].Type == 24)
 					{
 						list.Remove(list[i]);
 					}
-					if (list[i].Type == 25)
+					else if (list[i].Type == 25)
 					{
 						list.Remove(list[i]);
 					}
-					if (list[i].Type == 26)
+					else if (list[i].Type == 26)
 					{
 						list.Remove(list[i]);
 					}
@@ -80,21 +80,21 @@ public class UICorusesScreen : UIGenericScreen, IScrollable
 			}
 			else
 			{
-				for (int num = 0; num < list.Count; num++)
+				for (int num = list.Count - 1; num >= 0; num--)
 				{
 					if (list[num].Type == 27)
 					{
 						list.Remove(list[num]);
 					}
-					if (list[num].Type == 28)
+					else if (list[num].Type == 28)
 					{
 						list.Remove(list[num]);
 					}
-					if (list[num].Type == 29)
+					else if (list[num].Type == 29)
 					{
 						list.Remove(list[num]);
 					}
-					if (list[num].Type == 30)
+					else if (list[num].Type == 30)
 					{
 						list.Remove(list[num]);
 					}
