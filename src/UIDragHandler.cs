@@ -13,6 +13,7 @@ public class UIDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
     protected Vector3 startParent;
 
     public Canvas itemCanvas;
+    private int startSortingOrder;
 
     public bool isEnabled = false;
      
@@ -23,6 +24,7 @@ public class UIDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
             if (itemCanvas != null)
             {
                 // Raises the item's canvas so it draws above sibling slots while it is moving.
+                startSortingOrder = itemCanvas.sortingOrder;
                 itemCanvas.sortingOrder = 200;
             }
             OnBeginD(eventData);
@@ -43,7 +45,7 @@ public class UIDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
         {
             if (itemCanvas != null)
             {
-                itemCanvas.sortingOrder = 200;
+                itemCanvas.sortingOrder = startSortingOrder;
             }
             OnEndD(eventData);
         }
