@@ -316,8 +316,8 @@ public class UIEventBox : MonoBehaviour
     public void buttonAddFriendClicked(YoutuberController youtuber)
     {
 
-        // Only the avatar changes here; buttonFriend is never assigned in this class, so this
-        // always targets the slot at its default index 0.
+        // Only the avatar changes here; buttonFriend holds the slot index of the last clicked
+        // friend button.
         Game.instance.youtubeGen.GetPhoto(youtuber, delegate (Sprite s, Object d) {
             if (avatarFriend != null && avatarFriend.Count > buttonFriend && avatarFriend[buttonFriend] != null)
                 avatarFriend[buttonFriend].sprite = s;
@@ -328,6 +328,7 @@ public class UIEventBox : MonoBehaviour
 
     public void buttonFriendClicked(int numButton)
     {
+        buttonFriend = numButton;
         UIEventScreen eventScreen = (UIEventScreen)UIController.instance.GetScreen(UIController.EPopup.Party);
        
         StartCoroutine(eventScreen.openFriendsPopup(eventReference.Id, numButton));
