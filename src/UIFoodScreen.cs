@@ -44,7 +44,7 @@ public class UIFoodScreen : UIGenericScreen, IScrollable
         // Reset so the first interactable box of this fill gets gamepad focus.
         firstAdded = false;
 
-        cancelAction = false;
+        cancelAction = true;
 
         // Old boxes are destroyed before refilling so reopening does not duplicate entries.
         foreach (var go in shownItems)
