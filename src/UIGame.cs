@@ -163,7 +163,7 @@ public class UIGame : MonoBehaviour {
         publicationslider.fillAmount = channel.PublicationDesire / 100f;
         eventslider.fillAmount = channel.ExposureDesire / 100f;
 
-        if (!TechnologyDAO.IsMobileOwned(TechnologyDAO.EMobiles.Blackberry))
+        if (!TechnologyDAO.IsMobileOwned(TechnologyDAO.EMobiles.Blackberry) && !TechnologyDAO.IsMobileOwned(TechnologyDAO.EMobiles.Iphone) && !TechnologyDAO.IsMobileOwned(TechnologyDAO.EMobiles.Samsung))
             publicationslider.enabled = false;
         else
             publicationslider.enabled = true;
@@ -198,7 +198,7 @@ public class UIGame : MonoBehaviour {
 
         guiPadOnHUD = false;
 
-        if (!TechnologyDAO.IsMobileOwned(TechnologyDAO.EMobiles.Blackberry))
+        if (!TechnologyDAO.IsMobileOwned(TechnologyDAO.EMobiles.Blackberry) && !TechnologyDAO.IsMobileOwned(TechnologyDAO.EMobiles.Iphone) && !TechnologyDAO.IsMobileOwned(TechnologyDAO.EMobiles.Samsung))
             publicationslider.enabled = false;
         else
             publicationslider.enabled = true;
