@@ -151,7 +151,7 @@ public class UIGameActions : MonoBehaviour
         }
 
         //Re enqueue last actions
-        for (int i = 0, len = activePlayer.actionQueue.Count; i < len; i++)
+        for (int i = 0, len = activePlayer != null ? activePlayer.actionQueue.Count : 0; i < len; i++)
         {
             OnOrderQueued(activePlayer.actionQueue[i]);
         }
@@ -664,8 +664,20 @@ public class UIGameActions : MonoBehaviour
 				newOrderQueue.Add(orderNewQueue);
 			}
 		}
-		// The queue is replaced even when newQueue yields no matches, leaving the player with an
-		// empty action queue.
+		// Orders that have no visible box (walk orders or orders not yet shown) keep their place
+		// after the boxed ones.
+		if (currentQueue != null)
+		{
+			foreach (OrderQueue q in currentQueue)
+			{
+				if (q != null && !newOrderQueue.Contains(q) && (ignore == null || q.id != ignore.id))
+				{
+					newOrderQueue.Add(q);
+				}
+			}
+		}
+		// The queue is replaced even when newQueue yields no matches, leaving the player with only
+		// the orders that have no box.
 		activePlayer.actionQueue = newOrderQueue;
 	}
 
