@@ -445,7 +445,10 @@ public class UIGameBoxVideo : TObject
 					// back to player 0.
 					if (video.data.Reply_comments == 0)
 					{
-						hideCommentsPanel();
+						if (video.status == VideoMaker.EState.Comments)
+						{
+							hideCommentsPanel();
+						}
 						bool flag2 = false;
 						for (int j = 0; j < Game.instance.player.Length; j++)
 						{
@@ -523,10 +526,8 @@ public class UIGameBoxVideo : TObject
 		if (video != null)
 		{
 			UIController.instance.ShowVideoDetail(video.data);
-			Debug.Log("nextstate");
-			video.NextStep();
 		}
-		// hidePublishPanel calls NextStep again if the video is still set, and it also calls
+		// hidePublishPanel calls NextStep if the video is still set, and it also calls
 		// Disable. Disable clears video, so the trailing Disable runs a second removal on an
 		// already cleared box.
 		hidePublishPanel();
