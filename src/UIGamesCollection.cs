@@ -83,7 +83,7 @@ public class UIGamesCollection : UIGenericScreen
 		}
 
 		if(current_tab >= tab_count){
-			current_tab = tab_count-1;
+			current_tab = Mathf.Max(tab_count-1, 0);
 		}
 
 		this.loadingBox.SetActive(true);
@@ -99,7 +99,7 @@ public class UIGamesCollection : UIGenericScreen
 		}
 		
 		if(current_tab >= tab_count){
-			current_tab = tab_count-1;
+			current_tab = Mathf.Max(tab_count-1, 0);
 		}
 
 		numVideosRelation = ChannelDAO.GetGlobalVideosDone();
@@ -136,7 +136,8 @@ public class UIGamesCollection : UIGenericScreen
 		// Clamps the requested focus slot to the last loaded game.
 		first = Mathf.Min(first, allGamesOwned.Count - 1);
 
-		tabs.GetChild(current_tab).GetChild(0).gameObject.SetActive(true);
+		if(current_tab < tab_count)
+			tabs.GetChild(current_tab).GetChild(0).gameObject.SetActive(true);
 		this.loadingBox.SetActive(false);
 		this.contentBox.SetActive(true);
 		this.libraryPanel.SetActive(true);
