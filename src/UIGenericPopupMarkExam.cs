@@ -71,6 +71,8 @@ public class UIGenericPopupMarkExam : UIGenericPopup
     {
         SoundManager.playSound("people_popup_exit");
 
+        if (IsInvoking("ShowMark") && mark >= 5)
+            Game.instance.GetEngine().lifeObjectives.CheckObjective("obj_examen");
         CancelInvoke();
         InputEventManager.OnOK -= ButtonClose;
         base.Out();
