@@ -150,16 +150,17 @@ public class UIHUDMissions : MonoBehaviour
 			Engine.Get().storyFactory.LoadStories();
 		
 		List<UIHUDMissionsBox> storyBoxes = missionBoxes.FindAll(mb => mb.type == BoxType.Story);
+		int j_story = 0;
 		for(i = 0; i < Engine.Get().storyFactory.activeStories.Count; ++i)
 		{
             //Saltarnos la historia de la party.
             if (Engine.Get().storyFactory.activeStories[i] is StoryEventCinemaParty || Engine.Get().storyFactory.activeStories[i] is StoryMakeVideoOutside)
                 continue;
 
-			if(i < storyBoxes.Count)
+			if(j_story < storyBoxes.Count)
             {
-                storyBoxes[i].InitStory(Engine.Get().storyFactory.activeStories[i]);
-                ++i;
+                storyBoxes[j_story].InitStory(Engine.Get().storyFactory.activeStories[i]);
+                ++j_story;
             }
 		}
 		
