@@ -39,16 +39,15 @@ public class UIMain : UIMainScreen
 			buttonNew.gameObject.AddComponent<FirstSelected>();
 			buttonLoad.interactable = false;
 			List<string> slots = SaveGameDataManager.Instance.GetSlots();
-			// The loop only checks whether any slot is non-empty, but the metadata it reads is
-			// always from slot 0, so it runs at most once in effect and Load is enabled or left
-			// disabled on slot 0's channel type alone.
+			// The loop reads the metadata of each non-empty slot and enables Load as soon as one
+			// holds a Gaming, Music or Cocina game.
 			foreach (string slot in slots)
 			{
 				if (slot != string.Empty)
 				{
 					// On this branch Load is enabled even for unpurchased Music or Cocina saves,
 					// so the slot list itself must gate them.
-					string autofile = SaveGameDataManager.Instance.GetSlots()[0];
+					string autofile = slot;
 					SaveGameDataManager.SaveMetadata metadata = SaveGameDataManager.SaveMetadata.parse(autofile);
 					if ((metadata.channel_type == ChannelDAO.ChannelType.Gaming || metadata.channel_type == ChannelDAO.ChannelType.Music
 						|| metadata.channel_type == ChannelDAO.ChannelType.Cocina))
