@@ -81,6 +81,7 @@ public class UIMissionHover : UIGenericScreen{
 
 		gameObject.SetActive (true);
 		boxRewards.SetActive (true);
+		rewardXPObj.gameObject.SetActive (true);
         // Hidden by default; only the video-making story types below may turn it back on.
         boxAssign.SetActive(false);
 
@@ -173,6 +174,8 @@ public class UIMissionHover : UIGenericScreen{
 
     public void AssignStory()
     {
+		if (!boxAssign.activeSelf)
+			return;
 		if (storyShowing != null)
         {
 			// Hands the story to the assign screen; cleared here so a repeated input cannot
@@ -246,6 +249,7 @@ public class UIMissionHover : UIGenericScreen{
 		this.window_title.text = LocaleManager.getLiteral ("_misiones");
 
 		boxRewards.SetActive (true);
+		rewardXPObj.gameObject.SetActive (true);
 		LifeObjectivesDAO lifeObj = Game.instance.GetEngine().lifeObjectives;
 
 		Dictionary<string, DAO.Life_objective> myObjectives = lifeObj.myObjectives;
@@ -382,6 +386,7 @@ public class UIMissionHover : UIGenericScreen{
 		this.gameObject.SetActive (true);
 
 		boxRewards.SetActive (true);
+		rewardXPObj.gameObject.SetActive (true);
 
 		// The panel and reward box are already shown before this check, so a null mission leaves
 		// stale texts visible.
