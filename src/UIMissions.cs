@@ -528,9 +528,10 @@ public class UIMissions : UIGenericScreen
     public void selectMission(BoxMissionData bmd)
     {
 
-        // If the lists were never built, currentMissions() is called. This does not fill
-        // MissionList, so it may still be null after this call.
-        if (MissionList == null || MissionList.Count == 0)
+        // If the lists were never built, nothing is selected here. An empty list calls
+        // currentMissions(), which does not fill MissionList.
+        if (MissionList == null) return;
+        if (MissionList.Count == 0)
         {
 
             currentMissions();
@@ -551,7 +552,8 @@ public class UIMissions : UIGenericScreen
                     if (MissionList[i].obj.Value == bmd.lifeObjective.Value)
                     {
 
-                        GamepadGUIController.instance.SetFirstItem(MissionList[i].GetComponent<UIMissionsBox>().thisButton);
+                        if (GamepadGUIController.instance != null)
+                            GamepadGUIController.instance.SetFirstItem(MissionList[i].GetComponent<UIMissionsBox>().thisButton);
                         selectMission(MissionList[i]);
                         return;
                     }
@@ -560,7 +562,8 @@ public class UIMissions : UIGenericScreen
                     if (MissionList[i].missionId == bmd.mission.Id)
                     {
 
-                        GamepadGUIController.instance.SetFirstItem(MissionList[i].GetComponent<UIMissionsBox>().thisButton);
+                        if (GamepadGUIController.instance != null)
+                            GamepadGUIController.instance.SetFirstItem(MissionList[i].GetComponent<UIMissionsBox>().thisButton);
                         selectMission(MissionList[i]);
                         return;
                     }
@@ -570,7 +573,8 @@ public class UIMissions : UIGenericScreen
                     if (MissionList[i].narrativa == bmd.narrativaObjective)
                     {
 
-                        GamepadGUIController.instance.SetFirstItem(MissionList[i].GetComponent<UIMissionsBox>().thisButton);
+                        if (GamepadGUIController.instance != null)
+                            GamepadGUIController.instance.SetFirstItem(MissionList[i].GetComponent<UIMissionsBox>().thisButton);
                         selectMission(MissionList[i]);
                         return;
                     }
@@ -580,7 +584,8 @@ public class UIMissions : UIGenericScreen
                     if (MissionList[i].story != null && MissionList[i].story == bmd.story)
                     {
 
-                        GamepadGUIController.instance.SetFirstItem(MissionList[i].GetComponent<UIMissionsBox>().thisButton);
+                        if (GamepadGUIController.instance != null)
+                            GamepadGUIController.instance.SetFirstItem(MissionList[i].GetComponent<UIMissionsBox>().thisButton);
                         selectMission(MissionList[i]);
                         return;
                     }
@@ -592,7 +597,8 @@ public class UIMissions : UIGenericScreen
                     {
 
                         Debug.Log("Network:" + MissionList[i].net.Name + " == " + bmd.net.Name);
-                        GamepadGUIController.instance.SetFirstItem(MissionList[i].GetComponent<UIMissionsBox>().thisButton);
+                        if (GamepadGUIController.instance != null)
+                            GamepadGUIController.instance.SetFirstItem(MissionList[i].GetComponent<UIMissionsBox>().thisButton);
                         selectMission(MissionList[i]);
                         return;
                     }
@@ -741,6 +747,7 @@ public class UIMissions : UIGenericScreen
         else
         {
             rewardMoneyGo.SetActive(false);
+            rewardMoneyText.text = string.Empty;
         }
 
         missionProgressSlider.minValue = 0;
