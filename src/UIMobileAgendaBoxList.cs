@@ -91,6 +91,7 @@ public class UIMobileAgendaBoxList : MonoBehaviour
         // The event id is parsed strictly here and again with TryParse below; a non-numeric value
         // throws here before the second parse is reached.
         int idEvent = int.Parse(entry.Extra_data);
+        desafioData = null;
         eventData = EventDAO.GetEvent(idEvent);
 
         if (eventData != null)
@@ -295,7 +296,7 @@ public class UIMobileAgendaBoxList : MonoBehaviour
           icon.sprite = eventImages[16];
           // desafioData is filled only when the first switch found the event; the detail view is
           // hidden when the challenge has no organiser (-1).
-          if (desafioData.Id_organizador == -1)
+          if (desafioData != null && desafioData.Id_organizador == -1)
           { detailButton.gameObject.SetActive(false); }
         }
         break;
