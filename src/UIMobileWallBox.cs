@@ -34,11 +34,14 @@ public class UIMobileWallBox : MonoBehaviour {
         if (youtuber != null)
         {
             userName.text = youtuber.name;
-            // The photo is fetched once per box and only while active; a pooled box keeps its
-            // first face.
-            if (loadedFace == null && gameObject.activeSelf)
+            // The photo is fetched on each Init while active; a late reply for an earlier post
+            // is ignored.
+            if (gameObject.activeSelf)
             {
+                DAO.Social_network requested = snet;
                 Game.instance.youtubeGen.GetPhoto(youtuber, delegate (Sprite s, UnityEngine.Object d) {
+                    if (socialEntry != requested)
+                        return;
                     loadedFace = s;
                     if (avatar != null)
                         avatar.sprite = loadedFace;
