@@ -113,6 +113,7 @@ public class UINotification : MonoBehaviour
         if (_data.type == EType.SOCIAL_NETWORK_POST)
         {
             textTitle.text = LocaleManager.getLiteral("_ui_notification_new_post_title");
+            textTitle.gameObject.SetActive(true);
         }
 
         // The object must be active before any coroutines start, because inactive objects cannot
@@ -143,9 +144,9 @@ public class UINotification : MonoBehaviour
                     }, timeToHide / 2));
                 }
             }
-            // This indexes relations without the length check done above, so fromRelation must be
-            // a valid index.
-            relations[_data.fromRelation].SetActive(true);
+            // This indexes relations with the same length check done above.
+            if (_data.fromRelation < relations.Length)
+                relations[_data.fromRelation].SetActive(true);
             nextRelation = _data.toRelation;
         }
             
