@@ -88,6 +88,9 @@ public class UIPosition : MonoBehaviour
         }
         else if(transform)
         {
+            currentAspectRatio = Utils.CheckAspectRatio();
+            PositionValues values = currentAspectRatio == EAspectRatio.AR_4_3 ? values_4_3 : currentAspectRatio == EAspectRatio.AR_16_9 ? values_16_9 : values_16_10;
+            newPosition = values.newPosition;
             transform.localPosition = new Vector3(newPosition.x, newPosition.y, transform.localPosition.z);
         }
     }
