@@ -464,8 +464,8 @@ public class UIRadiofyShop : UIGenericShop
             return;
         }
 
-        // The space check compares free slots with the cart size, not with one more song.
-        if (MusicSongsOwnedDAO.FreeSongsSpace() < songItemList.Count)
+        // The space check compares free slots with the cart size plus one more song.
+        if (MusicSongsOwnedDAO.FreeSongsSpace() < songItemList.Count + 1)
         {
             if (!UIController.instance.IsTherePopupVisible() &&
                 !Engine.Get().tutorial.istutorialActive)
