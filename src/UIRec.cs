@@ -621,6 +621,7 @@ public class UIRec : MonoBehaviour
         // UI is closed to match.
         if(isPaused && !Engine.Get().game_paused)
         {
+            isPaused = false;
             HidePause();
         }
 
