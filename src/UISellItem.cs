@@ -79,6 +79,7 @@ public class UISellItem : UIGenericScreen {
                 //is game owned?
                 if (GamingGamesOwnedDAO.isGameOwned((int)game.Id) == StoreDAO.PuchaseState.NotOwned) {
                     // Leaving early keeps whatever text and images the popup showed last time.
+                    game = null;
                     return;
                 }
                 
@@ -113,6 +114,7 @@ public class UISellItem : UIGenericScreen {
 
                 //is song owned?
                 if (MusicSongsOwnedDAO.IsSongOwned((int)song.Id) == StoreDAO.PuchaseState.NotOwned) {
+                    song = null;
                     return;
                 }
 
@@ -146,6 +148,7 @@ public class UISellItem : UIGenericScreen {
 
                 //is instrument owned?
                 if (InstrumentDAO.IsInstrumentOwned((int)instrument.Id) == false) {
+                    instrument = null;
                     return;
                 }
 
