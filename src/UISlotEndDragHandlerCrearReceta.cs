@@ -99,9 +99,9 @@ public class UISlotEndDragHandlerCrearReceta : UISlotEndDragHandler {
             bool si = uiReceta.CheckPesos();
             if (!si)
             {
-                tengoItem = false;
+                tengoItem = true;
                 itemActual = destroyItem;
-                slotItem.ShowWeight(-1);
+                slotItem.ShowWeight(int.Parse(destroyItem.GetComponent<UIDragHandlerCrearReceta>().ingredienteId));
                 drag.NoPuedoDrop(1);
                 Destroy(dragIng);
             }
