@@ -62,6 +62,7 @@ public class UISongListHolder : MonoBehaviour {
 	public void initialize(Music_song _song, string _recordName, UIRadiofyShop _radiofy, int _index, bool _owned)
 	{	
 		setPlaying (false);
+		ownedGo.SetActive (_owned);
 		radiofy = _radiofy;
 		song = _song;
 		index = _index;
