@@ -98,7 +98,7 @@ public class UISongsCollection : UIGenericScreen
 		{
 			int num = MusicLibraryDAO.GetOwnedSongsCount();
 			// Tab count is ceil(owned / BoxesPerTab), capped at MaxTabs. With 12 songs and 5 per
-			// tab that is 3 tabs; with 0 songs it is 0, and current_tab is then set to -1.
+			// tab that is 3 tabs; with 0 songs it is 0, and current_tab is then set to 0.
 			tab_count = Mathf.Min(Mathf.CeilToInt(1f * (float)num / (float)BoxesPerTab), MaxTabs);
 			// Adds tab buttons up to tab_count, then removes the extra ones from the end down, so
 			// the indexes of the remaining children stay valid.
@@ -114,7 +114,7 @@ public class UISongsCollection : UIGenericScreen
 			// Keeps the selected tab inside range when the number of owned songs has shrunk.
 			if (current_tab >= tab_count)
 			{
-				current_tab = tab_count - 1;
+				current_tab = Mathf.Max(tab_count - 1, 0);
 			}
 			loadingBox.SetActive(value: true);
 			contentBox.SetActive(value: false);
@@ -173,7 +173,10 @@ public class UISongsCollection : UIGenericScreen
 		// Clamps the focus to the last song that actually exists, since LB can ask for a slot past
 		// a short final page. An empty page gives -1, which skips focus.
 		first = Mathf.Min(first, songsOwned.Count - 1);
-		tabs.GetChild(current_tab).GetChild(0).gameObject.SetActive(value: true);
+		if (current_tab < tab_count)
+		{
+			tabs.GetChild(current_tab).GetChild(0).gameObject.SetActive(value: true);
+		}
 		loadingBox.SetActive(value: false);
 		contentBox.SetActive(value: true);
 		libraryPanel.SetActive(value: true);
@@ -323,8 +326,8 @@ public class UISongsCollection : UIGenericScreen
 			return;
 		}
 		GamepadGUIController.instance.SetFirstItem(null);
-		UICollectionSongInfo componentInParent = GamepadGUIController.instance.GetSelectedItem().GetComponentInParent<UICollectionSongInfo>();
-		if (!optionsPanel.activeSelf)
+		UICollectionSongInfo componentInParent = ((!(GamepadGUIController.instance.GetSelectedItem() != null)) ? null : GamepadGUIController.instance.GetSelectedItem().GetComponentInParent<UICollectionSongInfo>());
+		if (!optionsPanel.activeSelf && componentInParent != null)
 		{
 			GamepadGUIController.instance.SetFirstItem(null);
 			componentInParent.OpenSellMenu();
