@@ -65,6 +65,7 @@ public class UIStrikeResolvePopup : MonoBehaviour {
         else
         { button_pay.interactable = false; }
 
+        button_network.gameObject.SetActive(true);
         Network_user network = NetworkDAO.GetNetworkChannel(video.Id_channel);
         // Strike_fixed 2 marks a failed network attempt, and the network button is dimmed after
         // one. It is also dimmed without a network, but it stays clickable in both cases.
