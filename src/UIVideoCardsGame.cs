@@ -640,6 +640,7 @@ public class UIVideoCardsGame : UIGenericScreen
     {
         List<GameObject> children = new List<GameObject>();
         foreach (Transform child in t) children.Add(child.gameObject);
+        t.DetachChildren();
         children.ForEach(child => Destroy(child));
     }
 
