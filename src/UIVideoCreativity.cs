@@ -75,9 +75,9 @@ public class UIVideoCreativity : UIGenericScreen
 	{
 		if (string.IsNullOrEmpty(inputNameVideo.text) ) {
 			buttonStart.interactable = false;
-		}
-
-        buttonStart.interactable =  true;
+		} else {
+            buttonStart.interactable =  true;
+        }
     }
 
 	/// <summary>
@@ -226,10 +226,10 @@ public class UIVideoCreativity : UIGenericScreen
 		else{
 			DropDownItemImproved item = dropCroma.GetItemAt (dropCroma.value) as DropDownItemImproved;
 			if(item != null)
-				textDropCromaScript.text = item.labelActingNum.text;
+				textDropCromaScript.text = item.labelScriptNum.text;
 
 			if(item != null)
-				textDropCromaActing.text = item.labelScriptNum.text;
+				textDropCromaActing.text = item.labelActingNum.text;
 		}
 
 		checkSelects();
@@ -640,7 +640,7 @@ public class UIVideoCreativity : UIGenericScreen
 		Debug.Log ("closing");
 		// Cancel first closes the name popup. A second cancel abandons the video for its youtuber
 		// and stops that player's action.
-		if (GamepadGUIController.instance.InItem (this.gameObject) || goPopupName.activeSelf) {
+		if ((GamepadGUIController.instance != null && GamepadGUIController.instance.InItem (this.gameObject)) || goPopupName.activeSelf) {
 			goPopupName.SetActive (false);
 		} else {
 			Engine.Get ().CancelCurrentWorkingVideo (videMaker.data.Id_youtuber);
