@@ -288,11 +288,18 @@ public class UIVideoDetailsScreen : UIGenericScreen
             for(int i=0; i< CommentsDB.Count && i < 5; i++) {
                 Video_comment comment = CommentsDB[i];
 
+                commentsGO[i].gameObject.SetActive(true);
                 try{
                     commentsGO[i].Init(comment, video, this.anotarComentarioPadInfo);
                 }catch(Exception e){
                     Debug.LogError(e);
                 }
+            }
+
+            // Boxes left without a comment for this video are hidden.
+            for (int i = Mathf.Min(CommentsDB.Count, 5); i < commentsGO.Length; i++)
+            {
+                commentsGO[i].gameObject.SetActive(false);
             }
 
             checkShowStrikePanel();
