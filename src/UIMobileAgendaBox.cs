@@ -269,6 +269,8 @@ public class UIMobileAgendaBox : MonoBehaviour {
             // numeric. Param1 is looked up both as a concert id and as a challenge id, so both can
             // be non-null for the same value.
             eventData = EventDAO.GetEvent(int.Parse(entry.Extra_data));
+            concertData = null;
+            desafioData = null;
             if (eventData != null) {
                 concertData = ConcertDAO.GetConcertById(eventData.Param1);
                 desafioData = DesafioDAO.GetDesafioById(eventData.Param1);
