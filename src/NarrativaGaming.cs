@@ -91,6 +91,8 @@ public class NarrativaGaming : NarrativaDefinition
 	/// it is not saved across sessions.
 	/// </summary>
 	private Story primerEncargoRef = null;
+
+	private bool blackBerryBuyShown = false;
 	
 	public override void CheckEmpezarPaso(int pasoNum, bool extraSuccess = true, long extraNum = 0)
 	{
@@ -211,8 +213,9 @@ public class NarrativaGaming : NarrativaDefinition
 		}
 		else if (paso == EPaso.Casa2_EventoblackBerryBuy)
 		{
-			if (!IsPasoStarted(EPaso.Casa2_EventoblackBerryBuy))
+			if (!IsPasoStarted(EPaso.Casa2_EventoblackBerryBuy) || !blackBerryBuyShown)
 			{
+				blackBerryBuyShown = true;
 				InitPaso(pasoNum, extraSuccess, extraNum);
 			}
 		}
