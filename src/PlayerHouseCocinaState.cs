@@ -86,10 +86,6 @@ public class PlayerHouseCocinaState : BasePlayerState
             return;
         }
 
-        // tObject1 has not been fetched yet at this point, so this assigns the value left from the
-        // last time the state was entered. The fetch comes further down.
-        manager.currentObject = tObject1;
-
         // utilios de preparacion
         PlayerStateManager isBeingUsed = myCocinaStartAction.isBeingUsed;
         // Only one player can hold the station at a time while in the house. A friend or a
@@ -117,6 +113,7 @@ public class PlayerHouseCocinaState : BasePlayerState
         myCocinaStartAction.isBeingUsed = manager;
 
         tObject1 = Engine.Get().objectsLoader.GetUtensilio(cocinaData.util1);
+        manager.currentObject = tObject1;
         // A Size of 0 means the utensil is fetched but kept hidden. It still drives the animator
         // integer and the camera logic.
         if (cocinaData.util1.Size == 0)
