@@ -230,13 +230,14 @@ public class YoutuberSkillDAO
         }
         insertMultipleSkills(youtuberSkills);
     }
+    static readonly System.Random shuffleRand = new System.Random();
     /// <summary>
     /// In-place Fisher-Yates shuffle; each k is drawn from 0..n inclusive so every permutation is
-    /// possible.
+    /// possible. One shared Random is used, so shuffles in a loop do not repeat the same order.
     /// </summary>
     public static void ShuffleSkills(SkillType[] list)
     {
-        System.Random rand = new System.Random();
+        System.Random rand = shuffleRand;
         int n = list.Length;
         while (n > 1)
         {
