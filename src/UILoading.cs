@@ -56,7 +56,7 @@ public class UILoading : MonoBehaviour {
 	void Awake() {
 		Debug.Log ("awake del loading");
 		DontDestroyOnLoad(gameObject);
-		if(_instance == null) {
+		if(_instance == null || _instance == this) {
 			_instance = this;
 			_instance.objectLoading.SetActive(false);
 			_instance.objectSuperAlertClose.SetActive(false);
