@@ -181,6 +181,12 @@ namespace Tests
             Assert.NotNull(next);
             Assert.NotNull(Engine.Get().events.GetEvent((int)next.Id));
             Assert.Contains(Engine.Get().agendaDAO.agendasDAO, a => a.Extra_data == next.Id.ToString());
+            // An unpaid disco the schedules booked for tomorrow gives no notice, and the row after it (a home party) still gives its own.
+            DAO.Event unpaid = Engine.Get().events.createEventInBD(EventDAO.GetEventData(1), Engine.Get().current_day + 1f);
+            DAO.Event party = Engine.Get().events.createEventInBD(EventDAO.GetEventData(10), Engine.Get().current_day + 1.5f);
+            Assert.Equal(0L, unpaid.Payed);
+            p.Do("wait 30");
+            Assert.DoesNotContain(Engine.Get().agendaDAO.agendasDAO, a => a.Extra_data == unpaid.Id.ToString() || a.Extra_data == party.Id.ToString());
             p.Quit();
         }
 
