@@ -206,6 +206,22 @@ namespace Tests
             Assert.Equal(1100f - 150f + 38f, e.Money, 0);
             Assert.False(InstrumentDAO.IsInstrumentOwned((int)InstrumentDAO.Instrument.Piano2));
             Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<TGenericInstrument>(), i => i.instrument == InstrumentDAO.Instrument.Piano2);
+
+            // With a song bought (what the music store calls) and still on its way, the shelf's song is sold: the shelf
+            // opens again with no song.
+            e.purchaseSong(MusicLibraryDAO.GetActiveNotOwnedSongs()[0]);
+            const string Shelf = Screens + "UIMusicCollection(Clone)/";
+            p.Do("tap " + Room + "MusicShelf");
+            p.Do("click Common/UISpawner/originalCircularPanel/0");   // _open_music_collection
+            p.Do("wait 4");
+            p.Do("click " + Shelf + "contentBox/scrollParent/songBox(Clone)/sellButton");
+            p.Do("wait 1");
+            p.Do("click " + Screens + "UISellItem(Clone)/buttonSell");
+            Assert.Equal(0, MusicLibraryDAO.GetOwnedSongsCount());
+            p.Do("tap " + Room + "MusicShelf");
+            Assert.DoesNotContain("Exception", p.Do("click Common/UISpawner/originalCircularPanel/0") + p.Do("wait 4"));
+            Assert.NotNull(GamePlayer.FindByPath(Shelf + "contentBox"));
+            Assert.Null(GamePlayer.FindByPath(Shelf + "loadingBox"));
             p.Quit();
         });
 
