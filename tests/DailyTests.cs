@@ -93,6 +93,13 @@ namespace Tests
             p.Do("wait 2");
             p.Do("click Common/UIController/canvasTutorial/UITutorial/popup/buttonAccept");
             Assert.True(Tutorial.IsPostTutorialfinished(TutorialManager.PostTutorial.Casa2Inicio));
+
+            // The fridge opened again and left for the profile, eating nothing: the eat order ends with the fridge's screen.
+            Assert.Contains(Screens + "UIFood(Clone)/buttonClose [Button]", TapAndPick(p, "Fridge", 0) + p.Do("wait 4") + p.Do("show"));
+            p.Do("click Common/UIController/canvasHUD/UIGame/buttonProfile");
+            p.Do("wait 3");
+            Assert.False(Game.instance.player[0].IsOrderEnqueued(EOrderActions.OA_Eat));
+            Assert.Equal(EPlayerStates.PS_Idle, Game.instance.player[0].currentStateEnum);
             p.Quit();
         }
 
