@@ -39,8 +39,8 @@ namespace Tests
         }
 
         /// <summary>The recording setup's three lists set to their first option (each list offers it), then Next (or the button
-        /// named) and Start.</summary>
-        internal static void SetUpAndStart(GamePlayer p, string screen = "UICreativity", string next = "buttonNext")
+        /// named) and Start; with a title, the suggested one is first blanked (Start is off then) and the title typed.</summary>
+        internal static void SetUpAndStart(GamePlayer p, string screen = "UICreativity", string next = "buttonNext", string title = null)
         {
             string creativity = Screens + screen + "(Clone)/";
             foreach (string[] drop in new[] { new[] { "dropResolution", "_video_resolution_1" }, new[] { "dropMicFilter", "_mic_filter_1" }, new[] { "dropMicRecording", "_mic_recording_1" } })
@@ -49,6 +49,13 @@ namespace Tests
                 Assert.DoesNotContain("no active object", p.Do("click " + creativity + drop[0] + "/Dropdown List/Item 1: " + drop[1]));
             }
             p.Do("click " + creativity + next);
+            if (title != null)
+            {
+                p.Do("type " + creativity + "goPopupName/inputNameVideo");
+                Assert.Contains(creativity + "goPopupName/buttonStart [Button] (not interactable)", p.Do("wait 1") + p.Do("show"));
+                p.Do("type " + creativity + "goPopupName/inputNameVideo " + title);
+                p.Do("wait 1");
+            }
             p.Do("click " + creativity + "goPopupName/buttonStart");
         }
 
@@ -79,7 +86,7 @@ namespace Tests
 
         /// <summary>A gaming video from the games collection that the tapped object's menu item opens: the first game, the
         /// recording setup, the card game, the editor and the result, published.</summary>
-        internal static void MakeAndPublish(GamePlayer p, string tapped, int item)
+        internal static void MakeAndPublish(GamePlayer p, string tapped, int item, string title = null)
         {
             p.Do("tap " + tapped);
             p.Do("click Common/UISpawner/originalCircularPanel/" + item);
@@ -88,7 +95,7 @@ namespace Tests
             p.Do("click " + Screens + "UIGameCollection(Clone)/optionsPanel/botonCrear");
             Assert.IsType<VideoMakerGaming>(Video());
             p.Do("wait 9");
-            SetUpAndStart(p);
+            SetUpAndStart(p, title: title);
             Record(p);
             EditAndPublish(p);
         }
@@ -172,8 +179,9 @@ namespace Tests
             for (int i = 0; i < 60 && first.status != VideoMaker.EState.Comments && first.status != VideoMaker.EState.Published; i++) p.Do("wait 1");
             p.Do("tap 1200 300");   // the player, back from the PC, stands in front of it
             p.Do("wait 3");
-            MakeAndPublish(p, "PC", 2);
+            MakeAndPublish(p, "PC", 2, "Second Run");   // its title typed over a blank one
             Assert.NotSame(first, Video());
+            Assert.Equal("Second Run", Video().data.Title);
             Assert.True(VideoMaker.IsVideoPublished(first) && VideoMaker.IsVideoPublished(Video()), first.status + ", " + Video().status);
             p.Quit();
         }
