@@ -81,6 +81,12 @@ namespace Tests
             string log = p.Do("click Common/UIController/canvasHUD/UIGame/buttonBussiness") + p.Do("wait 1");
             log += p.Do("click " + NetworksScreen + "network/panelList/networksContainer/boxNetwork(Clone)/ButtonFalta0");
             Assert.Contains(NetworksScreen + "network/panelNetwork/title [Text] \"Network 1\"", p.Do("show"));
+            // Back to the list (the pad's Alt2), and "your network" shows the network again.
+            string list = p.Do("key Alt2") + p.Do("show");
+            Assert.Contains(NetworksScreen + "network/panelList/networksContainer/boxNetwork(Clone)/ButtonFalta0 [Button]", list);
+            Assert.DoesNotContain(NetworksScreen + "network/panelNetwork/title", list);
+            p.Do("click " + NetworksScreen + "network/YourNetWorkButton");
+            Assert.Contains(NetworksScreen + "network/panelNetwork/title [Text] \"Network 1\"", p.Do("show"));
             Channel channel = ChannelDAO.getChannel();
             Assert.NotNull(NetworkDAO.GetNetworkChannel(channel.Id));
             p.Do("click " + NetworksScreen + "buttonClose");

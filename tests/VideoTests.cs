@@ -231,7 +231,13 @@ namespace Tests
             p.Do("click " + Screens + "UIVideoDetails(Clone)/buttonClose");
             UIController.instance.ShowVideoComments(video);
             Assert.Contains(Screens + "UIComentarios(Clone)/title [Text]", p.Do("wait 3") + p.Do("show"));
+            // In a network, its try (1% protection) hides the network button, and the next filling shows it again.
+            DAO.Channel channel = ChannelDAO.getChannel();
+            NetworkDAO.JoinNetwork(channel.Id_youtuber, channel.Id, 1);
             UIController.instance.popup_resolve.Fill(video.Id, 0, null);
+            p.Do("click Common/UIController/canvasPopups/popup_resolve/button_network");
+            UIController.instance.popup_resolve.Fill(video.Id, 0, null);
+            Assert.Contains("Common/UIController/canvasPopups/popup_resolve/button_network [Button]", p.Do("show"));
             p.Do("click Common/UIController/canvasPopups/popup_resolve/button_pay");
             Assert.Equal(3, DAO.DAOExcel.Video.getByid(video.Id).Strike_fixed);
             p.Quit();
