@@ -39,6 +39,8 @@ namespace Tests
         {
             GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Sam Saver", out string channelName);
             p.Do("wait 10");
+            // A smartphone other than the Blackberry, bought with the game's own purchase call (already at home).
+            TechnologyDAO.AddPurchaseTech(TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Samsung), 0, 30, 100, true);
             p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause_mobile");
             p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/mainPanel/buttonExit");
             Assert.Contains("Saving ", p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/exitConfirmPanel/buttonAccept"));
@@ -53,6 +55,7 @@ namespace Tests
             Assert.Equal(money, Engine.Get().savegameData.Money);
             Assert.InRange(Engine.Get().savegameData.Current_date, day - 0.01f, day + 0.05f);
             Assert.Contains("userInfo/textName [Text] \"Sam Saver\"", p.Do("show"));
+            Assert.True(UIController.instance.uiGame.publicationslider.enabled, "the HUD's publication bar is hidden with a smartphone");
             p.Quit();
         }
     }
