@@ -274,11 +274,10 @@ public class UIVideoEditor : UIGenericScreen
 			
 			if (h != null && h.dragging) {
 				
-				// Effects are also returned to clipsContainer rather than effectsContainer before
-				// their home parent is reset.
+				// Effects are returned to effectsContainer before their home parent is reset.
 				h.OnEndDrag(null);
 				h.floatingParent = this.transform;
-				obj.transform.SetParent(clipsContainer);
+				obj.transform.SetParent(effectsContainer.transform);
 				obj.transform.localRotation = Quaternion.identity;
 				obj.transform.localScale = Vector3.one;
 				obj.transform.localPosition = Vector3.zero;
@@ -335,7 +334,10 @@ public class UIVideoEditor : UIGenericScreen
 	private void CheckIfThenDestroy(GameObject child)
 	{
 		if (child.activeSelf)
+		{
+			child.transform.SetParent(null, false);
 			Destroy(child);
+		}
 	}
 
 	/// <summary>
