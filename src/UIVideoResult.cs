@@ -246,6 +246,7 @@ public class UIVideoResult : UIGenericScreen
         fillExtraBar();
         fillCocinaBar();
         boxRecord1.SetActive(false);
+        has_record = false;
 
         Channel channel = ChannelDAO.getYoutuberChannel(Engine.Get().youtuber.GetID());
         // The record is read before the animation so it can compare this video's score against the
