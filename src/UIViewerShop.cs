@@ -351,9 +351,10 @@ public class UIViewerShop : MonoBehaviour {
     {
         if(radio != null)
         {
-            // Prices are reloaded from storage without calling calculateSongDiscounts again, so
-            // the company discount is not applied to this fresh list.
+            // Prices are reloaded from storage, so the company discount is applied once to this
+            // fresh list.
             songs = RadioDAO.getSongsFromRadio((int)radio.Id);
+            calculateSongDiscounts();
             if (playing)
             {
                 prepareSongUI();
