@@ -48,11 +48,12 @@ public class UIWeeklyExpenses : UIGenericScreen
                 float collaboratorSalary = Engine.Get().collaborators.GetCollaboratorSalary(youtuberController.GetID());
                 num2 += collaboratorSalary;
                 this.infoColabs[num3].colabsSalary.text = LocaleManager.formatMoney(collaboratorSalary, 0);
-                // The photo callback captures num3 itself, not its value, so if it runs after the
-                // loop it writes to the slot num3 points at then, not to this collaborator's slot.
+                // The photo callback uses a copy of the slot index taken here, so even if it runs
+                // after the loop it writes to this collaborator's slot.
+                int slot = num3;
                 Game.instance.youtubeGen.GetPhoto(youtuberController, delegate(Sprite s, UnityEngine.Object data)
                 {
-                    this.infoColabs[num3].colabsImage.sprite = s;
+                    this.infoColabs[slot].colabsImage.sprite = s;
                 }, null);
                 num3++;
             }
