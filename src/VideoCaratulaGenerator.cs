@@ -486,6 +486,8 @@ public class VideoCaratulaGenerator : MonoBehaviour {
         cam.enabled = false;
         RenderTexture.active = null;
         cam.targetTexture = null;
+        renderTex.Release();
+        Destroy(renderTex);
 
         // Stores the image under the same key the Video overload looks up, so the next request for
         // this video is served from the cache without a render.
@@ -688,6 +690,8 @@ public class VideoCaratulaGenerator : MonoBehaviour {
             cam.enabled = false;
             RenderTexture.active = null;
             cam.targetTexture = null;
+            renderTex.Release();
+            Destroy(renderTex);
 
             FileCacheManager.SetPhoto("videos", getUniqueIdVideo(youtuber, entityName, extra), img2, true);
 
