@@ -189,7 +189,7 @@ public abstract class VideoMaker {
 
     private static Dictionary<VideoType, DAO.Video_type> videoTypesDAO;
     private long num_views_last_three_hours;
-    private int last_tree_hours_block;
+    private int last_tree_hours_block = -1;
 
     protected const float default_video_life_time = 4f;
     protected const float factor_video_life_time = 1000f;
@@ -1283,7 +1283,7 @@ public abstract class VideoMaker {
         // block before it added no views, doReset ends the video on this tick.
         int var = (int)subTimeblock / 4; //Grupos de 4 horas
         if(var != last_tree_hours_block) {
-            if (num_views_last_three_hours == 0) 
+            if (num_views_last_three_hours == 0 && last_tree_hours_block >= 0) 
                 doReset = true;
             num_views_last_three_hours = 0;
             last_tree_hours_block = var;
