@@ -567,15 +567,15 @@ public sealed class VideoMakerCocina : VideoMaker
 				// the bucket chosen above.
 				if (diff_ranking <= salto)
 				{
-					videoComments.saveComment("cook_comment_video_bad_cookwith_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, YoutuberDAO.GetYoutuber(video.collaborator.GetID()).Name, -1, -1, VideoComments.CommentExtraInfoType.None);
+					videoComments.saveComment("cook_comment_video_bad_cookwith_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, (video != null && video.collaborator != null) ? YoutuberDAO.GetYoutuber(video.collaborator.GetID()).Name : string.Empty, -1, -1, VideoComments.CommentExtraInfoType.None);
 				}
 				else if (diff_ranking <= 2)
 				{
-					videoComments.saveComment("cook_comment_video_neutral_cookwith_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, YoutuberDAO.GetYoutuber(video.collaborator.GetID()).Name, +1, -1, VideoComments.CommentExtraInfoType.None);
+					videoComments.saveComment("cook_comment_video_neutral_cookwith_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, (video != null && video.collaborator != null) ? YoutuberDAO.GetYoutuber(video.collaborator.GetID()).Name : string.Empty, +1, -1, VideoComments.CommentExtraInfoType.None);
 				}
 				else
 				{
-					videoComments.saveComment("cook_comment_video_good_cookwith_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, YoutuberDAO.GetYoutuber(video.collaborator.GetID()).Name, +2, -1, VideoComments.CommentExtraInfoType.None);
+					videoComments.saveComment("cook_comment_video_good_cookwith_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, (video != null && video.collaborator != null) ? YoutuberDAO.GetYoutuber(video.collaborator.GetID()).Name : string.Empty, +2, -1, VideoComments.CommentExtraInfoType.None);
 				}
 			}
 		}
@@ -742,10 +742,9 @@ public sealed class VideoMakerCocina : VideoMaker
 			{
 				skill_cap = 1;
 			}
-			// The arguments are passed as (0, 100, value), so value is the third argument to
-			// Mathf.Clamp(value, min, max) and 100 is the upper bound; the ratio itself is not
-			// multiplied by 100 here as it is for the other video types.
-			num2 = Mathf.Clamp(0, 100, num2 / skill_cap);
+			// Best skill as a percentage of the cap, clamped to 0..100 as for the other video
+			// types.
+			num2 = Mathf.Clamp((num2 / skill_cap) * 100, 0, 100);
 			data.Starting_trending_2 = (long)num2;
 		}
 		// trending del utensilio
