@@ -425,7 +425,7 @@ public sealed class VideoMakerGaming : VideoMaker
 			}
 			if (max_videos_per_item < (long)numberVideosDone)
 			{
-				result -= (float)((numberVideosDone3 - max_videos_per_item) * 20L);
+				result -= (float)((numberVideosDone - max_videos_per_item) * 20L);
 				this.videoComments.saveComment("comment_bad_too_many_proeza_", 1, 1, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationProezaNum);
 			}
 		}
