@@ -414,9 +414,9 @@ public sealed class VideoMakerMusic : VideoMaker {
             float housecap = YoutuberSkillDAO.getSkillHouseCap();
             if (housecap == 0)
                 housecap = 1;
-            // Mathf.Clamp takes (value, min, max), so with arguments (0, 100, x) the first
-            // argument is the value. Mind this order when editing.
-            yt_skill = Mathf.Clamp(0,100,yt_skill / housecap);
+            // Mathf.Clamp takes (value, min, max), so the skill as a percentage of the cap is
+            // passed first as the value. Mind this order when editing.
+            yt_skill = Mathf.Clamp((yt_skill / housecap) * 100, 0, 100);
             // The weight is 70% instrument/genre fit (adecuation × 20) and 30% skill ratio.
             data.Starting_trending_2 = (long)(.7f * genreFactor + .3f * yt_skill);
         }
@@ -441,7 +441,7 @@ public sealed class VideoMakerMusic : VideoMaker {
 
         if (housecap == 0)
             housecap = 1;
-        modifier_mastro_instrumental = Mathf.Clamp(0,100, modifier_mastro_instrumental / housecap);
+        modifier_mastro_instrumental = Mathf.Clamp((modifier_mastro_instrumental / housecap) * 100, 0, 100);
         if (modifier_mastro_instrumental >= 100)
             return 1f + Engine.Get().talentController.talentTree.getValue(TalentTree.TalentType.MastroInstrumental) / 100;
         else
