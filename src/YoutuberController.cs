@@ -537,7 +537,7 @@ public class YoutuberController
 		}
 		
 		set{
-			this.data.Social_life = 100;
+			this.data.Social_life = value;
 		}
 	}
 
@@ -547,7 +547,7 @@ public class YoutuberController
 		}
 		
 		set{
-			this.data.Motivation = 100;
+			this.data.Motivation = value;
 		}
 	}
 
