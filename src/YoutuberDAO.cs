@@ -352,10 +352,9 @@ public class YoutuberDAO {
             items.Add(item);
         }
 
-        // Energy counts forward, from mainLevel to mainLevel + 1, which is the opposite direction
-        // from cards. Calling this before or after mainLevel is incremented gives different energy
-        // numbers.
-        int numNewEnergy = (int)(VideoMaker.getMaxEnergyPoints(Engine.Get().youtuber.mainLevel + 1) - VideoMaker.getMaxEnergyPoints(Engine.Get().youtuber.mainLevel));
+        // Energy counts the same way as cards, from mainLevel - 1 to mainLevel. Calling this
+        // before or after mainLevel is incremented gives different energy numbers.
+        int numNewEnergy = (int)(VideoMaker.getMaxEnergyPoints(Engine.Get().youtuber.mainLevel) - VideoMaker.getMaxEnergyPoints(Engine.Get().youtuber.mainLevel - 1));
         if (numNewEnergy > 0) {
             DataLevelUpItem item = new DataLevelUpItem();
             item.iconType = DataLevelUpItem.IconTypes.Bombillas;
