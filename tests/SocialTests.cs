@@ -395,5 +395,26 @@ namespace Tests
             Assert.Contains("notificationsButton [Button] (not interactable)", p.Do("show"));
             p.Quit();
         }
+
+        /// <summary>Alone at home, fed and rested, the player's social life falls day by day (and motivation with it) until the
+        /// bubble shows the sad face.</summary>
+        [Fact]
+        public void AloneAtHomeSocialLifeFallsUntilThePlayerLooksSad()
+        {
+            GamePlayer p = InHouse0("Lonely Tester");
+            YoutuberController y = Engine.Get().youtuber;
+            UIBubble bubble = Game.instance.player[0].uiBubble;
+            Engine.Get().SetSpeedFactor(100f);   // the debug panel's x100
+            for (int i = 0; i < 20 && bubble.spriteEmoticono.sprite != bubble.sprites[UIBubble.SPRITE_SAD]; i++)
+            {
+                y.energy = y.hunger = 100;   // as the debug panel sets them: no other need shows in the bubble
+                p.Do("wait 1");
+            }
+            Engine.Get().SetSpeedFactor(1f);
+            Assert.True(y.social_life < 20f, "social life " + y.social_life);
+            Assert.True(y.motivation < 100f, "motivation " + y.motivation);
+            Assert.Equal(bubble.sprites[UIBubble.SPRITE_SAD], bubble.spriteEmoticono.sprite);
+            p.Quit();
+        }
     }
 }
