@@ -148,15 +148,23 @@ namespace Tests
             p.Do("click " + Shop + "UIAllInstruments(Clone)/trConsolesContent/originalConsoleItemBox(Clone)/button");
             Assert.Equal(1100f - 150f, e.Money, 0);
             // The music store: an empty radio slot lists the radios to subscribe to; the subscribed radio opens with its songs (a
-            // song's button plays it, a second click buys it); the licence panel upgrades the licence.
+            // song's button plays it, a second click buys it); the licence panel upgrades the licence. The song's record company
+            // is at level 2 (its deeds), so the player still shows it 15% off at the new licence's price.
+            CompanyDAO.UnlockCompany(2);
+            for (int i = 0; i < 10; i++) CompanyDAO.SetCompanyAction(CompanyDAO.CompanyAction.AssistToEvent, 2);
             string R = Shop + "UIRadiofy(Clone)/", song = R + "radioInfo/radioInfoWindow/songListContent/songElementPrefab(Clone)/addButton";
             foreach (string line in new[] { "click " + Shop + "buttonHome", "click " + Shop + "uiMain/stores/Music/icon", "wait 2",
                 "click " + R + "radioGrid/uiRadioPrefab(Clone)/emptySlot/backgroundEmpty", "wait 1",
                 "click " + R + "uiSubscribe/radioWindow/radioListContent/radioPrefab(Clone)/subscribeButtonGO", "wait 1",
                 "click " + R + "radioGrid/uiRadioPrefab(Clone)/fullSlot/fullButton", "wait 2", "click " + song, "click " + song, "wait 1",
                 "click " + R + "radioInfo/radioInfoWindow/buttonExit", "click " + R + "upgradeLicenseButton", "wait 1",
-                "click " + R + "licencePanel/licencePanelButton", "click " + Shop + "buttonClose" })
+                "click " + R + "licencePanel/licencePanelButton" })
                 p.Do(line);
+            float price = RadioDAO.getSongsFromRadio((int)RadioDAO.getSubscribedRadios()[0].Id)[0].Price * 0.85f;
+            Assert.Contains(R + "viewer/viewerHolder/songPrice [Text] \"" + LocaleManager.formatMoney(price, 0) + "\"", p.Do("show"));
+            p.Do("click " + Shop + "buttonClose");
+            for (int i = 0; i < 10; i++)   // the company's unlock and level popups, shown once the shop is closed
+                p.Do(GamePlayer.FindByPath("Common/UIController/canvasPopups/popBi") != null ? "click Common/UIController/canvasPopups/popBi/buttonOk" : "wait 1");
             Assert.Single(RadioDAO.getSubscribedRadios());
             Assert.Equal(2, MusicLibraryDAO.getRoyaltyLevel());
             Assert.Single(MusicLibraryDAO.GetActiveSongs(e.current_day), s => MusicSongsOwnedDAO.IsSongOwned((int)s.Id) == StoreDAO.PuchaseState.Delivering);
