@@ -187,6 +187,37 @@ namespace Tests
         }
 
         [Fact]
+        public void APublishedVideoOverADayOldGoesOnAfterContinueOutsideTheDaysFirstFourHours()
+        {
+            GamePlayer p = TestGame.NewGamingYoutuberInHouse0("Day Old", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
+            p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
+            p.Do("wait 2");
+            MakeAndPublish(p, "PC", 2);
+            WaitFor(p, VideoMaker.EState.Published, 120);
+            // Run on until the video has written itself back (every few game hours) over a day old, the hour past the day's first
+            // block of four hours (VideoMaker.UpdatePublishedState); saved, quit and continued, it goes on.
+            long id = Video().data.Id;
+            float hour() => Engine.Get().current_day % 1f * 24f;
+            Engine.Get().SetSpeedFactor(100f);
+            for (int i = 0; i < 100 && (DAO.DAOExcel.Video.getByid(id).Video_age < 1f || hour() < 4f || hour() > 23f); i++)
+            {
+                TestGame.AnswerPopup(p);
+                p.Do("wait 0.3");
+            }
+            Engine.Get().SetSpeedFactor(1f);
+            Assert.Equal(VideoMaker.EState.Published, Video().status);
+            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause_mobile");
+            p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/mainPanel/buttonExit");
+            p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/exitConfirmPanel/buttonAccept");
+            p.Do("wait 6");
+            p.Do("click UIMainController/uiMain/buttonContinue");
+            p.Do("wait 8");
+            Assert.Equal(VideoMaker.EState.Published, Engine.Get().videoMaker.Find(v => v.data.Id == id).status);
+            p.Quit();
+        }
+
+        [Fact]
         public void APublishedVideosCommentsAreAnsweredItIsPromotedAndItsDetailsAndStrikeShow()
         {
             // A player who has finished the tutorial once skips the rest of it after the video step.
