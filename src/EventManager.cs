@@ -1,4 +1,4 @@
-// Missing project class: EventManager (EventManager.cs holds only the event messages); callers
+// Missing project class: EventManager (EventMessagingManager.cs holds the event messages); callers
 // (UIClosetScreen) only compare Event_data.Type with its EventType values.
 public class EventManager
 {
