@@ -160,7 +160,7 @@ namespace Host
                     O("EventSystem", "UnityEngine.EventSystems.EventSystem", "UnityEngine.EventSystems.StandaloneInputModule"),
                     Inactive(O("PopupAlert", "UIPopupAlert"))),
                 // Persistent from the first scene: UIMain.Init and Loader.LoadScene use GamepadGUIController.instance,
-                // Game.Awake uses AudioListenerFollower.instance (scenes.md §1, §4).
+                // Game.Awake uses AudioListenerFollower.instance.
                 O("GamepadGUIController", "GamepadGUIController"),
                 O("AudioListenerFollower", "AudioListenerFollower", "UnityEngine.AudioListener"),
                 // The store listener, so the store is initialised before the menu and the channel cards ask it (Purchaser.cs:286).

@@ -1,4 +1,4 @@
-// The channels' collections (issue 11, jobs 16-18): the cover generator, the gaming room's shelf (game boxes, console
+// The channels' collections: the cover generator, the gaming room's shelf (game boxes, console
 // anchors, the consoles collection) and its consoles, the music room's shelf and instruments, their screens (consoles
 // collection, selling, songs collection and a song video's options, composing, the concert and its result) and the concert
 // halls with their rhythm minigame.

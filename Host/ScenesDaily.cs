@@ -1,4 +1,4 @@
-// The daily part of the table (issue 12, jobs 21-25): the door, bed, fridge, closet and bookshelf in the houses, the
+// The daily part of the table: the door, bed, fridge, closet and bookshelf in the houses, the
 // decoration anchors, and the screens of daily life: the monitor's shop with its tabs, food, closet, courses, the exam
 // preview and course result, work, the time-wait screen and the PC's info.
 using System.Linq;

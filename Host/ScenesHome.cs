@@ -1,4 +1,4 @@
-// The home part of the table (issue 12, jobs 26-28): the parcel that deliveries bring into the houses, the intro played
+// The home part of the table: the parcel that deliveries bring into the houses, the intro played
 // after a move, the next-house and expenses screens, and the ending's scene.
 namespace Host
 {

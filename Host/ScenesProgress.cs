@@ -1,4 +1,4 @@
-// The progress part of the table (issue 14, jobs 34-39): the missions screen, talents, the card album and a new card, the
+// The progress part of the table: the missions screen, talents, the card album and a new card, the
 // profile, and the arcade machine with its minigames.
 using System.Linq;
 

@@ -1,4 +1,4 @@
-// The social part of the table (issue 13, jobs 29-31): the character's interaction states and its tappable body, the phone
+// The social part of the table: the character's interaction states and its tappable body, the phone
 // (New_GUI/UIMobile/UIMobile: wall, friends, agenda, selfie, notifications) and the HUD's phone, the selfie screen, the
 // PC's friends ranking (New_GUI/UIFriends/UIFriends), the HUD's collaborator buttons, the relation notification's icons and
 // the portraits' generator the people's faces come from (the HUD and house files place the last pieces).

@@ -1,4 +1,4 @@
-// The video part of the scene table (issue 10, jobs 11-13): the PC's monitor canvas, and the screens of the
+// The video part of the scene table: the PC's monitor canvas, and the screens of the
 // video chain (collection, creativity, recording card game, editor, result, details, comments, promotion).
 using System.Linq;
 

@@ -1,4 +1,4 @@
-// Issue 10, jobs 14 and 15: the channel screen shows the channel's stats and the ranking, takes a new name and shows a
+// The channel screen shows the channel's stats and the ranking, takes a new name and shows a
 // company's profile and gift; a network is joined from the business screen, a commission of the network is taken from the
 // board, and the network is left.
 using DAO;

@@ -1,4 +1,4 @@
-// Issue 11, the channels' collections (jobs 16-18): a Gaming player buys a console and a game, gets them, sees them on
+// The channels' collections: a Gaming player buys a console and a game, gets them, sees them on
 // the shelf and sells the console; a Music player (the channel marked bought, as the store stand-in never sells it)
 // composes a song, and organises a concert, plays its rhythm minigame and sees its result; and the rules these rest on.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Issue 11, the cooking channel (jobs 19 and 20), which the test buys (FakeStore.MarkBought, set back after each test):
+// The cooking channel, which the test buys (FakeStore.MarkBought, set back after each test):
 // the tutorial's recipe step creates a recipe at the recipe bookcase, the pantry, book and collection show it and the
 // desk's shops sell pasta and a pan; a restaurant challenge booked at the door is played in the kitchen by taps and its result
 // brings the player home. Game statics that survive EngineRuntime.Reset are set back by TestGame.ToMainMenu.

@@ -1,4 +1,4 @@
-// Issue 12, daily life (jobs 21-25): eating and sleeping, dressing up, the shop (decoration, technology), the PC's repair and
+// Daily life: eating and sleeping, dressing up, the shop (decoration, technology), the PC's repair and
 // a second PC, courses, study and the exam, work; each with the tutorial steps the code gives it. The player taps the house's
 // objects and picks their radial menu's items; values the debug panel sets (hunger, energy, experience, money) are set
 // through the same calls.

@@ -1,7 +1,7 @@
-// Issue 13, jobs 32-33: an event from the agenda (dress at the closet, out through the door, talk at the disco, the
+// An event from the agenda (dress at the closet, out through the door, talk at the disco, the
 // completion screen, home again); the mum's visit and a mini-story answered; the rules and data those chains rest on.
-// Issue 20, job 13: an interview recorded at an event's photocall; an outside video offered, accepted and paid.
-// Issue 32: a party at home from the agenda (paid, a friend invited): dressed at the closet, the guests come in and leave at its end.
+// An interview recorded at an event's photocall; an outside video offered, accepted and paid.
+// A party at home from the agenda (paid, a friend invited): dressed at the closet, the guests come in and leave at its end.
 using System.Linq;
 using DAO;
 using Host;

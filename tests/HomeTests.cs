@@ -1,7 +1,7 @@
-// Issue 12, home (jobs 26-28): a bought item arrives as a parcel that the player opens; the door's house info moves the
+// Home: a bought item arrives as a parcel that the player opens; the door's house info moves the
 // player to the next house (autosaved, entered through its intro), the last move ends the game's story; the HUD's expenses
-// screen, two unpaid months end the game and its OK reloads the most recent save. Issue 19: house 0's story played from its
-// first video to the fair booked on the phone (the rest of the story, to the door's move, is the README's play). Issue 28:
+// screen, two unpaid months end the game and its OK reloads the most recent save. House 0's story played from its
+// first video to the fair booked on the phone (the rest of the story, to the door's move, is the README's play). And
 // the paid channels' first commission accepted at the friend's popup, and their story's concert or restaurant seen ending.
 using System.Linq;
 using DAO;

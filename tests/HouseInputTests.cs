@@ -1,4 +1,4 @@
-// Issue 9, the house as a place: a tap on the floor walks the player there, a tap on the PC opens its radial menu and
+// The house as a place: a tap on the floor walks the player there, a tap on the PC opens its radial menu and
 // an item picked there starts its order; the tutorial's first step is done with a tap, a drag, a twist and a pinch.
 using Host;
 using UnityEngine;

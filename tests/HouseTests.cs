@@ -1,4 +1,4 @@
-// Issue 6, the house: a new gaming youtuber made through character creation plays in house 0 (the clock runs), and
+// The house: a new gaming youtuber made through character creation plays in house 0 (the clock runs), and
 // a game saved and left through the pause menu comes back through the main menu's Continue.
 // Game statics that survive EngineRuntime.Reset are set back by TestGame.ToMainMenu.
 using DAO;

@@ -1,6 +1,6 @@
-// Issue 9, the HUD: money, XP and subscriber changes complete and show on the HUD, its buttons reach their handlers,
-// its pause button pauses until Continue, and quitting to the menu leaves no house HUD or clock running under it; issue 18, the
-// queued orders show in the HUD's action boxes and a box's cancel click removes its order; issue 29, queued notifications show
+// The HUD: money, XP and subscriber changes complete and show on the HUD, its buttons reach their handlers,
+// its pause button pauses until Continue, and quitting to the menu leaves no house HUD or clock running under it; the
+// queued orders show in the HUD's action boxes and a box's cancel click removes its order; queued notifications show
 // one after another, each hiding after its time.
 using DAO;
 using Host;

@@ -1,4 +1,4 @@
-// Issue 14, the menus: the options of both panels (main menu and pause menu) apply, are kept and a language change
+// The menus: the options of both panels (main menu and pause menu) apply, are kept and a language change
 // reloads from the splash; Google Play sign-in and the achievements list; the unpaid store panel; the debug panel of
 // the UPLAY/NORVELIANS save pressed from the console. Game statics that survive EngineRuntime.Reset are set back by
 // TestGame.ToMainMenu; the store's bought products (FakeStore, process-wide) are set back here.

@@ -1,5 +1,5 @@
-// Issue 4 as the player meets it: splash -> main menu -> New -> intro -> character creation, where the paid
-// channel card stays locked while unpaid and (issue 18) a blank name keeps the game from starting, played with the same
+// A new game as the player meets it: splash -> main menu -> New -> intro -> character creation, where the paid
+// channel card stays locked while unpaid and a blank name keeps the game from starting, played with the same
 // command lines as the console start.
 // Game statics that survive EngineRuntime.Reset are set back by TestGame.ToMainMenu; the store's bought products
 // (FakeStore, process-wide) are set back here.

@@ -1,4 +1,4 @@
-// Issue 14, jobs 34-39: missions and life objectives, levels and talents, the card album and a new card, the profile,
+// Missions and life objectives, levels and talents, the card album and a new card, the profile,
 // subscriber trophies and the arcade minigames, each from the lines a player types.
 using DAO;
 using Host;

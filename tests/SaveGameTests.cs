@@ -1,5 +1,5 @@
-// Save slots (issue 3): a new game's rows written to a slot and read back, slot choice, metadata, delete (and, issue 18, the
-// Load screen's rows deleting and loading their own slot), bad slots; issue 27, a save holds the channel and clock of its moment.
+// Save slots: a new game's rows written to a slot and read back, slot choice, metadata, delete (and the
+// Load screen's rows deleting and loading their own slot), bad slots; a save holds the channel and clock of its moment.
 using System.IO;
 using DAO;
 using Host;

@@ -1,4 +1,4 @@
-// Issue 13, social life: the phone (wall, selfie, friends, agenda, notifications), talking to a character and the
+// Social life: the phone (wall, selfie, friends, agenda, notifications), talking to a character and the
 // relations up to the wedding, collaborators. The start tutorial is skipped the way a player who finished it once may.
 using System.Linq;
 using DAO;

@@ -1,5 +1,5 @@
-// Issue 10, jobs 11-13: a gaming video made from the tutorial's video step to its reward, its comments answered,
-// promoted and resolved; two videos in a row from the PC (issue 20); a vlog published at home that pays; the Music and Cocina
+// A gaming video made from the tutorial's video step to its reward, its comments answered,
+// promoted and resolved; two videos in a row from the PC; a vlog published at home that pays; the Music and Cocina
 // videos (channel marked bought by the test).
 using System.Collections.Generic;
 using System.Linq;
