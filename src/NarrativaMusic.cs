@@ -631,9 +631,9 @@ public class NarrativaMusic : NarrativaDefinition
 
                     // Shows the price of house index 1, the next house, in the move suggestion.
                     string moneyString = LocaleManager.formatMoney(HouseData.moneyReq[1], 0);
-                    string text1 = LocaleManager.getLiteral("narrativa_comp_piso", "player_name", parent.GetYoutuberName(), "money", moneyString);
+                    string messageText = LocaleManager.getLiteral("narrativa_comp_piso", "player_name", parent.GetYoutuberName(), "money", moneyString);
 
-                    parent.ShowPopupHomo(LocaleManager.getLiteral("narrativa_comp_piso_titulo"), text1, (bool ok) =>
+                    parent.ShowPopupHomo(LocaleManager.getLiteral("narrativa_comp_piso_titulo"), messageText, (bool ok) =>
                     {
                         AI_Talk aiTalk = parent.GetAITalk();
                         if (aiTalk != null) aiTalk.CancelTalk();
@@ -721,9 +721,9 @@ public class NarrativaMusic : NarrativaDefinition
                 }
 
                 string moneyString = LocaleManager.formatMoney(fPrice, 0);                
-                string text1 = LocaleManager.getLiteral("narrativa_comprar_movil_casa2_2", "money", moneyString);
+                string messageText = LocaleManager.getLiteral("narrativa_comprar_movil_casa2_2", "money", moneyString);
 
-                parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), text1, (bool ok2) =>
+                parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), messageText, (bool ok2) =>
                 {
                     parent.CompletarPaso(pasoNum);
 
@@ -754,8 +754,8 @@ public class NarrativaMusic : NarrativaDefinition
             
                 // Requirement is shown in short number form, taken from the same balance value
                 // Casa2_MasEspacio checks.
-                string text1 = LocaleManager.getLiteral("narrativa_subs_casa2_1", "amount", LocaleManager.formatNumberShort((float)DAOExcel.Game_balance_narrativa.RequisitoSubscriptores_IrCasa3.Value,0));
-                parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), text1, (bool ok) =>
+                string messageText = LocaleManager.getLiteral("narrativa_subs_casa2_1", "amount", LocaleManager.formatNumberShort((float)DAOExcel.Game_balance_narrativa.RequisitoSubscriptores_IrCasa3.Value,0));
+                parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), messageText, (bool ok) =>
                 {
                     parent.CompletarPaso(pasoNum);
 
@@ -928,7 +928,7 @@ public class NarrativaMusic : NarrativaDefinition
                 string youtuberid =  yController.GetID().ToString();
                 // A hater friend (Relation 7) is replaced by "X" as the presentation's youtuber id
                 // and gets the hater text.
-                if (datosAmigo.Relation == 7)
+                if (datosAmigo.Relation == (int)FriendData.EFriendRelation.Hater)
                 {
                     youtuberid = "X";
                 }
@@ -938,7 +938,7 @@ public class NarrativaMusic : NarrativaDefinition
             }
             
             string texto1 = "narrativa_present_appeal_amigo";
-            if(datosAmigo.Relation == 7)
+            if(datosAmigo.Relation == (int)FriendData.EFriendRelation.Hater)
             {
                 texto1 = "narrativa_present_appeal_hater_1";
             }
@@ -962,9 +962,9 @@ public class NarrativaMusic : NarrativaDefinition
                     }
 
                     string moneyString = LocaleManager.formatMoney(fPrice, 0);
-                    string text1 = LocaleManager.getLiteral("narrativa_present_end_iphone_discount", "money", moneyString);
+                    string messageText = LocaleManager.getLiteral("narrativa_present_end_iphone_discount", "money", moneyString);
 
-                    parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), text1, (bool ok3) => {
+                    parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), messageText, (bool ok3) => {
                         
                     });
 
@@ -1137,25 +1137,25 @@ public class NarrativaMusic : NarrativaDefinition
                 // Palabras del amigo o hater, después las del jugador
                 DAO.Friend_data datosAmigo = parent.GetFriend(friendNow.GetID());
                 // Relation 7 is the hater state, which picks the hater lines.
-                bool friendRelation = datosAmigo.Relation != 7;
+                bool friendRelation = datosAmigo.Relation != (int)FriendData.EFriendRelation.Hater;
 
-                string text1 = string.Empty;
-                string text2 = string.Empty;
+                string firstText = string.Empty;
+                string secondText = string.Empty;
                 string titleText = LocaleManager.getLiteral("_title_casa_5_music");
                 if (friendRelation)
                 {
-                    text1 = LocaleManager.getLiteral("narrativa_rank1_amigo_music_1", literalKeys);
-                    text2 = LocaleManager.getLiteral("narrativa_rank1_amigo_music_2", literalKeys);
+                    firstText = LocaleManager.getLiteral("narrativa_rank1_amigo_music_1", literalKeys);
+                    secondText = LocaleManager.getLiteral("narrativa_rank1_amigo_music_2", literalKeys);
                 }
                 else
                 {
-                    text1 = LocaleManager.getLiteral("narrativa_rank1_hater_music_1", literalKeys);
-                    text2 = LocaleManager.getLiteral("narrativa_rank1_hater_music_2", literalKeys);
+                    firstText = LocaleManager.getLiteral("narrativa_rank1_hater_music_1", literalKeys);
+                    secondText = LocaleManager.getLiteral("narrativa_rank1_hater_music_2", literalKeys);
                 }
 
-                parent.ShowPopupHomo(titleText, text1, (bool ok) => {
+                parent.ShowPopupHomo(titleText, firstText, (bool ok) => {
 
-                    parent.ShowPopupHomo(titleText, text2, (bool ok3) => {
+                    parent.ShowPopupHomo(titleText, secondText, (bool ok3) => {
 
                         AI_Talk aiTalk = parent.GetAITalk();
                         if (aiTalk != null) aiTalk.CancelTalk();
