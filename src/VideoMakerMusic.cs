@@ -162,7 +162,7 @@ public sealed class VideoMakerMusic : VideoMaker {
     }
     public override float getInterestSpecific()
     {
-        float num = 100;
+        float interest = 100;
         long maxOriginalSongs = vTypeDAO.Max_videos_per_item;
        
         if (vTypeDAO.Id == (int)VideoType.Cover) // INTERES DE COVER
@@ -174,19 +174,19 @@ public sealed class VideoMakerMusic : VideoMaker {
                 videoComments.saveComment("comment_good_too_few_covers_", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), song.Name, "", 1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationCoverNum);
                 // Below the limit, interest falls from 70 with no covers toward 50 as the cover
                 // count nears the limit. For example, 1 of 2 gives 60.
-                num = Mathf.Lerp(70, 50, (float)covers / (float)maxOriginalSongs);
+                interest = Mathf.Lerp(70, 50, (float)covers / (float)maxOriginalSongs);
             }
             else
             {
                 videoComments.saveComment("comment_bad_too_much_covers_", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), song.Name, "", -1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationCoverNum);
                 // At or over the limit it starts at 35 and drops to 10 two covers past it. For
                 // example, max 2 with 3 covers gives 22.5.
-                num = Mathf.Lerp(35, 10, ((float)covers - (float)maxOriginalSongs) / 2.0f);
+                interest = Mathf.Lerp(35, 10, ((float)covers - (float)maxOriginalSongs) / 2.0f);
             }
-            num *= applyFactorRepeatInstrumentOrGenre();
+            interest *= applyFactorRepeatInstrumentOrGenre();
             // A bonus is added after the repeat factor, so it is not reduced by it.
             if (song.Id_genre == data.Extra_id3)
-                num += 15;
+                interest += 15;
         }
         else if (vTypeDAO.Id == (int)VideoType.OriginalSong) // INTERES DE ORIGINAL SONG
         {
@@ -198,23 +198,23 @@ public sealed class VideoMakerMusic : VideoMaker {
                 else
                     videoComments.saveComment("comment_unknown_original_song_", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), song.Name, "", -1);
                 // From 80 with none toward 65 at the limit. For example, 2 of 4 gives 72.5.
-                num = Mathf.Lerp(80, 65, (float)originalSongs / (float)maxOriginalSongs);
+                interest = Mathf.Lerp(80, 65, (float)originalSongs / (float)maxOriginalSongs);
             }
             else
             {
                 videoComments.saveComment("comment_bad_interest_music_", 1, 8, LocaleManager.getLiteral(GetVideoTypeName(videoType)), song.Name, "", -1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationOriginalSongNum);
-                num = Mathf.Lerp(45, 10, ((float)originalSongs - (float)maxOriginalSongs) / 2.0f);
+                interest = Mathf.Lerp(45, 10, ((float)originalSongs - (float)maxOriginalSongs) / 2.0f);
             }
-            num *= applyFactorRepeatInstrumentOrGenre();
+            interest *= applyFactorRepeatInstrumentOrGenre();
         }
         else if (vTypeDAO.Id == (int)VideoType.Music_Lessons) // INTERES DE LECCION
         {
-            num = calculateInterestMusicLesson(tacticNum, 0);
+            interest = calculateInterestMusicLesson(tacticNum, 0);
             string instrumentName = InstrumentDAO.GetInstrumentName((InstrumentDAO.Instrument)instrument.Id);
             string tacticNumber = LocaleManager.getLiteral(string.Format("tecnica_{0}_{1}", (InstrumentDAO.InstrumentFamilyType)instrument.Instrument_family, tacticNum));
             if (tacticNum == (int)InstrumentDAO.TacticNum.First)
                 videoComments.saveComment("comment_music_lesson_principiante_", 1, 3, instrumentName, tacticNumber, "", 1);
-            else if(num < 60)
+            else if(interest < 60)
                 videoComments.saveComment("comment_music_lesson_bad_avanzado_", 1, 3, instrumentName, tacticNumber, "", -1);
             else
                 videoComments.saveComment("comment_music_lesson_good_avanzado_", 1, 3, instrumentName, tacticNumber, "", 1);
@@ -235,21 +235,21 @@ public sealed class VideoMakerMusic : VideoMaker {
                 else
                     videoComments.saveComment("comment_good_videoclip_", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), song.Name, "", 1);
                 if (croma > 0)
-                    num = 100;
+                    interest = 100;
                 else
-                    num = 30;
+                    interest = 30;
             }
             else
             {
                 videoComments.saveComment("comment_bad_videoclip_repeated_", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), song.Name, "", -1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationVideoclipNum);
-                num = 10;
+                interest = 10;
             }
         }
         else if (vTypeDAO.Id == (int)VideoType.Concert) // INTERES DE CONCIERTO
         {
             // The concert value is set from outside through LiveConcertInterest; it is 0 if never
             // set.
-            num = LiveConcertInterest;
+            interest = LiveConcertInterest;
         }
         else if (vTypeDAO.Id == (int)VideoType.Duet) // INTERES DE DUET
         {
@@ -259,7 +259,7 @@ public sealed class VideoMakerMusic : VideoMaker {
             int ranking = 51;
             if (videoInProgress != null && videoInProgress.collaborator != null)
                 ranking = YoutuberDAO.GetRanking(videoInProgress.collaborator.data);
-            float rankingBonus = (51f - (float)ranking);
+            float rankingBonus = (51f - ranking);
             if (rankingBonus < 0)
                 rankingBonus = 0;
             float rankInterest;
@@ -276,10 +276,10 @@ public sealed class VideoMakerMusic : VideoMaker {
             }
             // For example, no duets yet (rankInterest 100) with a rank-11 collaborator gives 50 +
             // 40 = 90, before the repeat factor.
-            num = (rankInterest / 2.0f) + rankingBonus;
-            num *= applyFactorRepeatInstrumentOrGenre();
+            interest = (rankInterest / 2.0f) + rankingBonus;
+            interest *= applyFactorRepeatInstrumentOrGenre();
         }
-        return num;
+        return interest;
     }
     /// <summary>
     /// Lesson interest: the first technique is always 60. Each higher technique learned in order
@@ -589,7 +589,7 @@ public sealed class VideoMakerMusic : VideoMaker {
         if (videoType != VideoType.Music_Lessons)
         {
             // Fit × 15 is banded below 10 as bad, below 50 as medium, and otherwise good.
-            long genreAdecuation = (long)(InstrumentDAO.GetGenreAdecuation(instrument, data.Extra_id3) * 15);
+            long genreAdecuation = InstrumentDAO.GetGenreAdecuation(instrument, data.Extra_id3) * 15;
             if (genreAdecuation < 10)
                 videoComments.saveComment("comment_music_bad_instrument_adeq_", 1, 3, InstrumentDAO.GetInstrumentName((InstrumentDAO.Instrument)instrument.Id), MusicLibraryDAO.getGenreName((MusicLibraryDAO.MusicSongGenre)data.Extra_id3), "", -1, -1, VideoComments.CommentExtraInfoType.InstrumentGenreAdecuation);
             else if (genreAdecuation < 50)
