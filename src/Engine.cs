@@ -1110,7 +1110,7 @@ public class Engine
         }
         yield return null;
 
-        if ((int)GetChannelType() == (int)ChannelDAO.ChannelType.Gaming)
+        if (GetChannelType() == ChannelDAO.ChannelType.Gaming)
         {
             yield return GamingGameLibraryDAO.Update(current_day, day, savegame, 1);
             GamingGamesOwnedDAO.UpdateOwneds();
@@ -1238,13 +1238,13 @@ public class Engine
         yield return null;
 
         DAO.Network_user networkUser = null;
-        int num = 0;
+        int channelIndex = 0;
         foreach (DAO.Channel channel in other_channels)
         {
             if (channel == null) continue;
             networkUser = netUsers.Find(nu => (nu.Id_channel == channel.Id && nu.Banned == 0));
-            ChannelDAO.updateAIChannel(channel, networkUser, current_day, num);
-            num++;
+            ChannelDAO.updateAIChannel(channel, networkUser, current_day, channelIndex);
+            channelIndex++;
             yield return null;
         }
         ChannelDAO.SaveOtherChannelChanges(other_channels);
@@ -1966,7 +1966,7 @@ public class Engine
     {
         if (pendingWorkingVideoMaker != null)
         {
-            if (pendingWorkingVideoMaker.data != null && pendingWorkingVideoMaker.data.Id_youtuber == (long)id_youtuber)
+            if (pendingWorkingVideoMaker.data != null && pendingWorkingVideoMaker.data.Id_youtuber == id_youtuber)
             {
                 VideoMaker.EState st = pendingWorkingVideoMaker.status;
                 // A pending video counts as current in every status except WaitingNeeds, which
@@ -1986,7 +1986,7 @@ public class Engine
             {
                 if (videoMaker[i] != null && videoMaker[i].data != null)
                 {
-                    if (videoMaker[i].data.Id_youtuber == (long)id_youtuber)
+                    if (videoMaker[i].data.Id_youtuber == id_youtuber)
                     {
                         VideoMaker.EState st = videoMaker[i].status;
                         if (st == VideoMaker.EState.None || st == default(VideoMaker.EState) || st == VideoMaker.EState.Recording || st == VideoMaker.EState.Editing || st == VideoMaker.EState.Pending || st == VideoMaker.EState.WaitingNeeds)
@@ -2002,7 +2002,7 @@ public class Engine
 
     public void RemoveAllVideosInProgress(long id_youtuber)
     {
-        if (pendingWorkingVideoMaker != null && pendingWorkingVideoMaker.data.Id_youtuber == (long)id_youtuber)
+        if (pendingWorkingVideoMaker != null && pendingWorkingVideoMaker.data.Id_youtuber == id_youtuber)
         {
             pendingWorkingVideoMaker = null;
         }
@@ -2012,7 +2012,7 @@ public class Engine
         for (int i = 0; i < videoMaker.Count; i++)
         {
             if (videoMaker[i] == null) continue;
-            if (videoMaker[i].data.Id_youtuber == (long)id_youtuber && videoMaker[i].status == VideoMaker.EState.Editing)
+            if (videoMaker[i].data.Id_youtuber == id_youtuber && videoMaker[i].status == VideoMaker.EState.Editing)
             {
 
                 toDelete.Add(videoMaker[i]);
@@ -2056,7 +2056,7 @@ public class Engine
         // A pending video is cancelled too, which can apply the motivation penalty a second time.
         if (pendingWorkingVideoMaker != null)
         {
-            if (pendingWorkingVideoMaker.data.Id_youtuber == (long)youtuberID)
+            if (pendingWorkingVideoMaker.data.Id_youtuber == youtuberID)
             {
                 pendingWorkingVideoMaker = null;
                 youtuber.motivationAction(YoutuberController.YoutuberMotivationLevels.Bad);
