@@ -30,22 +30,22 @@ public class VideoMakerGeneric : VideoMaker
 
     public override float getInterestSpecific()
     {
-        float num = 100f;
-        if (this.vTypeDAO.Id == 1L)
+        float interest = 100f;
+        if (this.vTypeDAO.Id == (int)VideoType.Vlog)
         {
             long numberVideosByType = ChannelDAO.GetNumberVideosByType(VideoType.Vlog);
             long numberVideosByTypeLastDays = ChannelDAO.GetNumberVideosByTypeLastDays(VideoType.Vlog, 30L);
             // Each vlog ever made adds 5 and each vlog in the last 30 days costs 10. With 12 in
             // total and 2 recent that is 60 - 20 = 40, which is then clamped to the range 20 to
             // 100.
-            num = (numberVideosByType * 5L) - (numberVideosByTypeLastDays * 10L);
-            if (num > 100f)
+            interest = (numberVideosByType * 5L) - (numberVideosByTypeLastDays * 10L);
+            if (interest > 100f)
             {
-                num = 100f;
+                interest = 100f;
             }
-            if (num < 20f)
+            if (interest < 20f)
             {
-                num = 20f;
+                interest = 20f;
             }
             // This check uses the raw count rather than the clamped score, so the comment still
             // appears when the score was held at its floor of 20.
@@ -58,18 +58,18 @@ public class VideoMakerGeneric : VideoMaker
                 base.videoComments.saveComment("comment_vlog_too_repetitive_", 1, 1, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType)), string.Empty, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.None);
             }
         }
-        else if (this.vTypeDAO.Id == 2L)
+        else if (this.vTypeDAO.Id == (int)VideoType.TAG)
         {
         }
-        else if (this.vTypeDAO.Id == 3L)
+        else if (this.vTypeDAO.Id == (int)VideoType.Interview)
         {
             long numberVideosSameInterviewed = ChannelDAO.GetNumberVideosSameInterviewed(VideoType.Interview, this.data.Id_interviewed);
             // Each earlier interview with the same person costs 30 points. After two interviews
             // the score is 100 - 60 = 40; from the third one on it stays at the floor of 20.
-            num = 100L - (numberVideosSameInterviewed * 30L);
-            if (num < 20f)
+            interest = 100L - (numberVideosSameInterviewed * 30L);
+            if (interest < 20f)
             {
-                num = 20f;
+                interest = 20f;
             }
             if (numberVideosSameInterviewed > 0L)
             {
@@ -86,7 +86,7 @@ public class VideoMakerGeneric : VideoMaker
         {
             base.videoComments.saveComment("comment_bad_subscribers_status_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType)), string.Empty, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.None);
         }
-        return num;
+        return interest;
     }
 
     public override void loadTarget()
@@ -233,8 +233,7 @@ public class VideoMakerGeneric : VideoMaker
 
     public override float CalculeTalentSubsModifier()
     {
-        float num = 1f;
-        return num;
+        return 1f;
     }
 
     public override float CalculeTalentLikeModifier()
