@@ -50,10 +50,10 @@ public class TutorialStateCasa2Inicio : TutorialState
 		// warning.
 		if ((Object)tFreezer != (Object)null)
 		{
-			OutlineObject component = tFreezer.GetComponent<OutlineObject>();
-			if ((Object)component != (Object)null)
+			OutlineObject freezerOutline = tFreezer.GetComponent<OutlineObject>();
+			if ((Object)freezerOutline != (Object)null)
 			{
-				component.SetTutorialOutline();
+				freezerOutline.SetTutorialOutline();
 			}
 		}
 		else
@@ -72,8 +72,8 @@ public class TutorialStateCasa2Inicio : TutorialState
 		// Find returns null when there is no shelf, and the cast and the GetComponent call have no
 		// null check.
 		TShelvesBooks tShelvesBooks = (TShelvesBooks)Game.instance.tObjects.Find((TObject item) => item is TShelvesBooks);
-		OutlineObject component = tShelvesBooks.GetComponent<OutlineObject>();
-		component.DisableTutorialOutline();
+		OutlineObject shelvesOutline = tShelvesBooks.GetComponent<OutlineObject>();
+		shelvesOutline.DisableTutorialOutline();
 		Engine.Get().narrativa.OnTutorialCasa2InicioEnded();
 	}
 }
