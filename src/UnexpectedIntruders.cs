@@ -72,7 +72,7 @@ public class UnexpectedIntruders
 	{
 		loveInit = false;
 		// Example: on day 12 this gives a value between 12.2 and 13.0.
-		nextDayMomAppearClean = (float)Engine.Get().current_day + UnityEngine.Random.Range(0.2f, 1f);
+		nextDayMomAppearClean = Engine.Get().current_day + UnityEngine.Random.Range(0.2f, 1f);
 	}
 
 	public void Update()
@@ -90,19 +90,18 @@ public class UnexpectedIntruders
 		{
 			// Relation 8 picks the partner; with no such friend lover stays null and no lover
 			// visits happen.
-			lover = FriendData.GetAll().Find((DAO.Friend_data obj) => obj.Relation == 8);
+			lover = FriendData.GetAll().Find((DAO.Friend_data obj) => obj.Relation == (int)FriendData.EFriendRelation.Married);
 			// Both timers start from the first Update spent in the house, not from construction.
-			lastCompanionEntrance = (float)Engine.Get().current_day;
+			lastCompanionEntrance = Engine.Get().current_day;
 			loveInit = true;
 		}
 		if (loveInit && lover != null && Loader.IsInHouse())
 		{
-			bool flag = Game.instance.loverReference == null;
 			// Only one lover at a time: a new visit is skipped while loverReference is still set.
-			if (flag && lover.Relation == 8 && (float)Engine.Get().current_day - lastLoverEntrance > nextLoverentrance)
+			if (Game.instance.loverReference == null && lover.Relation == (int)FriendData.EFriendRelation.Married && Engine.Get().current_day - lastLoverEntrance > nextLoverentrance)
 			{
 				Game.instance.AppearLover((int)lover.Youtuber);
-				lastLoverEntrance = (float)Engine.Get().current_day;
+				lastLoverEntrance = Engine.Get().current_day;
 				nextLoverentrance = UnityEngine.Random.Range(0.5f, 6f);
 			}
 		}
@@ -114,12 +113,12 @@ public class UnexpectedIntruders
 			{
 				companionInit = true;
 				nextCompanionentrance = UnityEngine.Random.Range(2f, 3f);
-				lastCompanionEntrance = (float)Engine.Get().current_day;
+				lastCompanionEntrance = Engine.Get().current_day;
 			}
-			else if ((float)Engine.Get().current_day - lastCompanionEntrance > nextCompanionentrance)
+			else if (Engine.Get().current_day - lastCompanionEntrance > nextCompanionentrance)
 			{
 				Game.instance.AppearCompanion();
-				lastCompanionEntrance = (float)Engine.Get().current_day;
+				lastCompanionEntrance = Engine.Get().current_day;
 				nextCompanionentrance = UnityEngine.Random.Range(2f, 3f);
 			}
 		}
