@@ -121,8 +121,8 @@ public class DropDownImproved : Dropdown {
 					items[i].goEnergy.SetActive(false);
 
 				if(data.ContainsKey("numenergy") && items[i].labelEnergyNum!=null){
-					int num = Convert.ToInt32(data["numenergy"]);
-					items[i].labelEnergyNum.text = num.ToString();
+					int energyCount = Convert.ToInt32(data["numenergy"]);
+					items[i].labelEnergyNum.text = energyCount.ToString();
 				}
 
 				if (data.ContainsKey("fx_visible") && items[i].goFX)
@@ -131,8 +131,8 @@ public class DropDownImproved : Dropdown {
 					items[i].goFX.SetActive(false);
 
 				if(data.ContainsKey("numfx") && items[i].labelFXNum!=null){
-					int num = Convert.ToInt32(data["numfx"]);
-					items[i].labelFXNum.text = num.ToString();
+					int fxCount = Convert.ToInt32(data["numfx"]);
+					items[i].labelFXNum.text = fxCount.ToString();
 				}
 
 				if (data.ContainsKey("audio_visible") && items[i].goAudio)
@@ -141,8 +141,8 @@ public class DropDownImproved : Dropdown {
 					items[i].goAudio.SetActive(false);
 
 				if (data.ContainsKey("numaudio") && items[i].labelAudioNum!=null){
-					int num = Convert.ToInt32(data["numaudio"]);
-					items[i].labelAudioNum.text = num.ToString();
+					int audioCount = Convert.ToInt32(data["numaudio"]);
+					items[i].labelAudioNum.text = audioCount.ToString();
 				}
 
 				if (data.ContainsKey("script_visible") && items[i].goScript)
@@ -151,8 +151,8 @@ public class DropDownImproved : Dropdown {
 					items[i].goScript.SetActive(false);
 
 				if (data.ContainsKey("numscript") && items[i].labelScriptNum!=null){
-					int num = Convert.ToInt32(data["numscript"]);
-					items[i].labelScriptNum.text = num.ToString();
+					int scriptCount = Convert.ToInt32(data["numscript"]);
+					items[i].labelScriptNum.text = scriptCount.ToString();
 				}
 
 				if (data.ContainsKey("acting_visible") && items[i].goActing)
@@ -161,8 +161,8 @@ public class DropDownImproved : Dropdown {
 					items[i].goActing.SetActive(false);
 
 				if (data.ContainsKey("numacting") && items[i].labelActingNum!=null){
-					int num = Convert.ToInt32(data["numacting"]);
-					items[i].labelActingNum.text = num.ToString();
+					int actingCount = Convert.ToInt32(data["numacting"]);
+					items[i].labelActingNum.text = actingCount.ToString();
 				}
 			}
 
