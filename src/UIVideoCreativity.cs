@@ -172,7 +172,7 @@ public class UIVideoCreativity : UIGenericScreen
 			textDRopResFX.text = "0";
 		}
 		else{
-			DropDownItemImproved item = dropResolution.GetItemAt (dropResolution.value) as DropDownItemImproved;
+			DropDownItemImproved item = dropResolution.GetItemAt (dropResolution.value);
 			if(item != null)
 				textDRopResFX.text = item.labelFXNum.text;
 			
@@ -191,7 +191,7 @@ public class UIVideoCreativity : UIGenericScreen
 			textDropFilterAudio.text = "0";
 		}
 		else{
-			DropDownItemImproved item = dropMicFilter.GetItemAt (dropMicFilter.value) as DropDownItemImproved;
+			DropDownItemImproved item = dropMicFilter.GetItemAt (dropMicFilter.value);
 			if(item != null)
 				textDropFilterAudio.text = item.labelAudioNum.text;
 		}
@@ -207,7 +207,7 @@ public class UIVideoCreativity : UIGenericScreen
 			textDropOrientAudio.text = "0";
 		}
 		else{
-			DropDownItemImproved item = dropMicRecording.GetItemAt (dropMicRecording.value) as DropDownItemImproved;
+			DropDownItemImproved item = dropMicRecording.GetItemAt (dropMicRecording.value);
 			if(item != null)
 				textDropOrientAudio.text = item.labelAudioNum.text;
 		}
@@ -224,7 +224,7 @@ public class UIVideoCreativity : UIGenericScreen
 			textDropCromaActing.text = "0";
 		}
 		else{
-			DropDownItemImproved item = dropCroma.GetItemAt (dropCroma.value) as DropDownItemImproved;
+			DropDownItemImproved item = dropCroma.GetItemAt (dropCroma.value);
 			if(item != null)
 				textDropCromaScript.text = item.labelScriptNum.text;
 
