@@ -96,10 +96,10 @@ public class UISongsCollection : UIGenericScreen
 	{
 		if (!Game.instance.loading)
 		{
-			int num = MusicLibraryDAO.GetOwnedSongsCount();
+			int ownedSongsCount = MusicLibraryDAO.GetOwnedSongsCount();
 			// Tab count is ceil(owned / BoxesPerTab), capped at MaxTabs. With 12 songs and 5 per
 			// tab that is 3 tabs; with 0 songs it is 0, and current_tab is then set to 0.
-			tab_count = Mathf.Min(Mathf.CeilToInt(1f * (float)num / (float)BoxesPerTab), MaxTabs);
+			tab_count = Mathf.Min(Mathf.CeilToInt(1f * ownedSongsCount / BoxesPerTab), MaxTabs);
 			// Adds tab buttons up to tab_count, then removes the extra ones from the end down, so
 			// the indexes of the remaining children stay valid.
 			for (int i = tabs.childCount; i < tab_count; i++)
@@ -107,9 +107,9 @@ public class UISongsCollection : UIGenericScreen
 				GameObject obj = UnityEngine.Object.Instantiate(tab.gameObject, Vector3.zero, Quaternion.identity);
 				obj.transform.SetParent(tabs, worldPositionStays: false);
 			}
-			for (int num2 = tabs.childCount - 1; num2 >= tab_count; num2--)
+			for (int childIndex = tabs.childCount - 1; childIndex >= tab_count; childIndex--)
 			{
-				UnityEngine.Object.Destroy(tabs.GetChild(num2).gameObject);
+				UnityEngine.Object.Destroy(tabs.GetChild(childIndex).gameObject);
 			}
 			// Keeps the selected tab inside range when the number of owned songs has shrunk.
 			if (current_tab >= tab_count)
@@ -167,8 +167,7 @@ public class UISongsCollection : UIGenericScreen
 				songBoxes.Add(song.Id, box);
 			}
 			yield return null;
-			int num = i + 1;
-			i = num;
+			i++;
 		}
 		// Clamps the focus to the last song that actually exists, since LB can ask for a slot past
 		// a short final page. An empty page gives -1, which skips focus.
@@ -208,11 +207,11 @@ public class UISongsCollection : UIGenericScreen
 	{
 		if (GamepadGUIController.instance.InItem(base.gameObject))
 		{
-			UICollectionSongOptions component = optionsPanel.GetComponent<UICollectionSongOptions>();
-			component.CloseBox();
-			component.CloseColabBox();
-			component.CloseGenreBox();
-			component.CloseInstrumentBox();
+			UICollectionSongOptions songOptions = optionsPanel.GetComponent<UICollectionSongOptions>();
+			songOptions.CloseBox();
+			songOptions.CloseColabBox();
+			songOptions.CloseGenreBox();
+			songOptions.CloseInstrumentBox();
 		}
 		optionsPanel.SetActive(value: false);
 		base.Out();
@@ -246,11 +245,11 @@ public class UISongsCollection : UIGenericScreen
 		{
 			if (GamepadGUIController.instance.InItem(base.gameObject))
 			{
-				UICollectionSongOptions component = optionsPanel.GetComponent<UICollectionSongOptions>();
-				component.CloseBox();
-				component.CloseColabBox();
-				component.CloseGenreBox();
-				component.CloseInstrumentBox();
+				UICollectionSongOptions songOptions = optionsPanel.GetComponent<UICollectionSongOptions>();
+				songOptions.CloseBox();
+				songOptions.CloseColabBox();
+				songOptions.CloseGenreBox();
+				songOptions.CloseInstrumentBox();
 			}
 			else
 			{
