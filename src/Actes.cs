@@ -399,12 +399,12 @@ public class Actes : PlaceEvent
     /// </summary>
     private void GoToEmptySeat(PlayerStateManager m)
     {
-        int num = sitPosOccupied.FindIndex((bool b) => !b);
-        if (num != -1)
+        int seatIndex = sitPosOccupied.FindIndex((bool b) => !b);
+        if (seatIndex != -1)
         {
-            Debug.Log("Going to index " + num);
-            sitPosOccupied[num] = true;
-            OrderQueue order = new OrderQueue(EOrderActions.OA_None, m, trSeats[num].GetComponent<TActionObject>());
+            Debug.Log("Going to index " + seatIndex);
+            sitPosOccupied[seatIndex] = true;
+            OrderQueue order = new OrderQueue(EOrderActions.OA_None, m, trSeats[seatIndex].GetComponent<TActionObject>());
 
             order.wantedState = EPlayerStates.PS_Butaca;
             m.currentOrderQueue = order;
