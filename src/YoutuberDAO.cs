@@ -479,7 +479,7 @@ public class YoutuberDAO {
                 y.data.Player_controlled != -1) {
                 // Add would throw on a duplicate key. The key comes from GetID, while the cache is
                 // keyed by data.Id, so the two are assumed to agree.
-                profesionals.Add((long)y.GetID(), y);
+                profesionals.Add(y.GetID(), y);
             }
         }
 
