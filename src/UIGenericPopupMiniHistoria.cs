@@ -213,7 +213,7 @@ public class UIGenericPopupMiniHistoria : UIGenericPopup
             flechasBad[cid].SetActive(dfama < 0);
             cambios[cid].color = dfama > 0 ? colorGood : colorBad;
             // Example: a change of -12 shows as "-12%" in the bad color, with the down arrow.
-            cambios[cid].text = Mathf.RoundToInt((float)dfama) + "%";
+            cambios[cid].text = Mathf.RoundToInt(dfama) + "%";
             hovers[cid].text = LocaleManager.getLiteral("_fama");
             cid++;
         }
@@ -226,7 +226,7 @@ public class UIGenericPopupMiniHistoria : UIGenericPopup
             flechasGood[cid].SetActive(dcansancio > 0);
             flechasBad[cid].SetActive(dcansancio < 0);
             cambios[cid].color = dcansancio > 0 ? colorGood : colorBad;
-            cambios[cid].text = Mathf.RoundToInt((float)dcansancio) + "%";
+            cambios[cid].text = Mathf.RoundToInt(dcansancio) + "%";
             hovers[cid].text = LocaleManager.getLiteral("_stats_dormir");
             cid++;
         }
@@ -239,7 +239,7 @@ public class UIGenericPopupMiniHistoria : UIGenericPopup
             flechasGood[cid].SetActive(dhambre > 0);
             flechasBad[cid].SetActive(dhambre < 0);
             cambios[cid].color = dhambre > 0 ? colorGood : colorBad;
-            cambios[cid].text = Mathf.RoundToInt((float)dhambre) + "%";
+            cambios[cid].text = Mathf.RoundToInt(dhambre) + "%";
             hovers[cid].text = LocaleManager.getLiteral("_stats_hambre");
             cid++;
         }
@@ -252,7 +252,7 @@ public class UIGenericPopupMiniHistoria : UIGenericPopup
             flechasGood[cid].SetActive(dsuscriptores > 0);
             flechasBad[cid].SetActive(dsuscriptores < 0);
             cambios[cid].color = dsuscriptores > 0 ? colorGood : colorBad;
-            cambios[cid].text = Mathf.RoundToInt((float)dsuscriptores) + "%";
+            cambios[cid].text = Mathf.RoundToInt(dsuscriptores) + "%";
             hovers[cid].text = LocaleManager.getLiteral("subscribers");
             cid++;
         }
