@@ -86,12 +86,12 @@ public class UIGameBoxVideosControl : MonoBehaviour
 		obj.transform.localRotation = Quaternion.identity;
 		obj.transform.localScale = Vector3.one;
 		obj.transform.SetAsFirstSibling();
-		UIGameBoxVideo component = obj.GetComponent<UIGameBoxVideo>();
-		if (component != null)
+		UIGameBoxVideo videoBox = obj.GetComponent<UIGameBoxVideo>();
+		if (videoBox != null)
 		{
-			instances.Add(component);
-			component.gameObject.SetActive(value: true);
-			component.SetData(video, this);
+			instances.Add(videoBox);
+			videoBox.gameObject.SetActive(value: true);
+			videoBox.SetData(video, this);
 		}
 	}
 
@@ -163,18 +163,18 @@ public class UIGameBoxVideosControl : MonoBehaviour
 	/// </summary>
 	public void CleanDirtyVideos()
 	{
-		int num = 0;
-		while (num < instances.Count)
+		int index = 0;
+		while (index < instances.Count)
 		{
-			UIGameBoxVideo vbox = instances[num];
+			UIGameBoxVideo vbox = instances[index];
 			if (Engine.Get().videoMaker.Find((VideoMaker v) => v.data.Id == vbox.video.data.Id) == null)
 			{
-				instances.RemoveAt(num);
+				instances.RemoveAt(index);
 				UnityEngine.Object.Destroy(vbox.gameObject);
 			}
 			else
 			{
-				num++;
+				index++;
 			}
 		}
 	}
