@@ -198,7 +198,7 @@ public class UIUserInfo : MonoBehaviour {
 
 
             //Talents alert
-            int alert_value = (int)Game.instance.GetEngine().youtuber.talentPoints;
+            int alert_value = Game.instance.GetEngine().youtuber.talentPoints;
             if (alert_value > 0 && !talentAlert.activeSelf) {
                 talentAlert.SetActive(true);
                 if (talentAlertText != null) {
@@ -349,8 +349,8 @@ public class UIUserInfo : MonoBehaviour {
         // the tutorial, but the notification is still cleared.
         if (UIController.instance.hasleveledup) {
             if (Engine.Get().tutorial.istutorialActive == false) {
-                List<UIGenericPopup.Data.DataLevelUpItem> items = YoutuberDAO.GetItemsForLevel((int)Engine.Get().youtuber.mainLevel);
-                UIController.instance.ShowPopupLevelup((int)Engine.Get().youtuber.mainLevel, string.Empty, items.ToArray());
+                List<UIGenericPopup.Data.DataLevelUpItem> items = YoutuberDAO.GetItemsForLevel(Engine.Get().youtuber.mainLevel);
+                UIController.instance.ShowPopupLevelup(Engine.Get().youtuber.mainLevel, string.Empty, items.ToArray());
             }
             UIController.instance.HideLevelNotification();
         } else {
