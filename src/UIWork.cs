@@ -42,14 +42,14 @@ public class UIWork : UIGenericScreen
         }
         WorkData.Work[] dailyJobs = Game.instance.GetEngine().jobs.GetDailyJobs();
         Selectable selectable = null;
-        int num = 0;
+        int jobIndex = 0;
         foreach (WorkData.Work work in dailyJobs)
         {
             UIWorkBox boxItem = this.GetBoxItem(work.literal);
             boxItem.Init(work);
             // Only the first job becomes the gamepad's first item, and only when a gamepad
             // controller exists.
-            if (num == 0 && GamepadGUIController.instance != null)
+            if (jobIndex == 0 && GamepadGUIController.instance != null)
             {
                 selectable = boxItem.buttonAccept;
             }
@@ -74,7 +74,7 @@ public class UIWork : UIGenericScreen
                 });
                 eventTrigger.triggers.Add(entry);
             }
-            num++;
+            jobIndex++;
         }
         // Unlike the check above, this assumes a gamepad controller instance exists.
         GamepadGUIController.instance.ResetPanel();
