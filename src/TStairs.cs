@@ -51,18 +51,18 @@ public class TStairs : TActionObject
 			// otherwise clicking does nothing.
 			if (NavMesh.SamplePosition(trUp.position, out hit, 1f, -1))
 			{
-				List<UICircularMenu.MenuData> list = new List<UICircularMenu.MenuData>();
-				list.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("stairs_up"), 0));
+				List<UICircularMenu.MenuData> upMenuItems = new List<UICircularMenu.MenuData>();
+				upMenuItems.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("stairs_up"), 0));
 				this.world = hit.position;
-				UISpawner.CreateMenu(world, list.ToArray(), OnActionClicked, this);
+				UISpawner.CreateMenu(world, upMenuItems.ToArray(), OnActionClicked, this);
 			}
 		}
 		else if (dir == -1 && NavMesh.SamplePosition(trDown.position, out hit, 1f, -1))
 		{
-			List<UICircularMenu.MenuData> list2 = new List<UICircularMenu.MenuData>();
-			list2.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("stairs_down"), 1));
+			List<UICircularMenu.MenuData> downMenuItems = new List<UICircularMenu.MenuData>();
+			downMenuItems.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("stairs_down"), 1));
 			this.world = hit.position;
-			UISpawner.CreateMenu(world, list2.ToArray(), OnActionClicked, this);
+			UISpawner.CreateMenu(world, downMenuItems.ToArray(), OnActionClicked, this);
 		}
 	}
 
