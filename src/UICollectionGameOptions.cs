@@ -285,7 +285,7 @@ public class UICollectionGameOptions : MonoBehaviour
             return;
         }
 
-        PlayerStateManager otroplayer = Game.instance.GetPlayerFromId((int)Game.instance.player[0].id_youtuber_collection);
+        PlayerStateManager otroplayer = Game.instance.GetPlayerFromId(Game.instance.player[0].id_youtuber_collection);
         YoutuberController actualYoutuber = otroplayer.youtuber;
 
 
@@ -313,7 +313,7 @@ public class UICollectionGameOptions : MonoBehaviour
         }
 
 
-        VideoMakerGaming vidMaker = new VideoMakerGaming(videoSelected, (int)channel.Id, (long)actualYoutuber.GetID(), game);
+        VideoMakerGaming vidMaker = new VideoMakerGaming(videoSelected, (int)channel.Id, actualYoutuber.GetID(), game);
         vidMaker.collaborator = YoutuberDAO.GetYoutuberController((int)UIGamesCollection.MultiplayerGameYoutuberId);
 
         // A friend video is dropped when the collaborator is not in the scene; the collection has
