@@ -830,7 +830,7 @@ public class StoryMakeVideoCocina : Story
         {
             // Extra wait grows from 1 to 3 days as level goes from 0 to 30, and Lerp clamps it
             // beyond that. At level 15 it is 2, so the gap is 8 to 12 days.
-            float ExtraTime = Mathf.Lerp(1, 3, (float)Engine.Get().youtuber.GetLevel() / 30.0f);
+            float ExtraTime = Mathf.Lerp(1, 3, Engine.Get().youtuber.GetLevel() / 30.0f);
 
             Channel ch = ChannelDAO.getChannel(ChannelDAO.ChannelType.Cocina);
             Network network = null;
