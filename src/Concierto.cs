@@ -525,9 +525,9 @@ public class Concierto : PlaceEvent
 
             //MINIJUEGO = 1
             ConcertDAO.ConcertMark mark = ConcertDAO.getConcertMark();
-            // Marks map to crowd reaction: none, E or D give Bad; C to A give Good; any other mark
+            // Marks map to crowd reaction: F, E or D give Bad; C to A give Good; any other mark
             // gives Excellent.
-            if ((int)mark == 0 || mark == ConcertDAO.ConcertMark.E || mark == ConcertDAO.ConcertMark.D)
+            if (mark == ConcertDAO.ConcertMark.F || mark == ConcertDAO.ConcertMark.E || mark == ConcertDAO.ConcertMark.D)
             {
                 ChangeConcertQuality(EConcertQuality.Bad);
                 SoundManager.playSound("applause_boo");
