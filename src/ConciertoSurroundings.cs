@@ -32,7 +32,7 @@ public class ConciertoSurroundings : MonoBehaviour
         {
             // Both the scene and the player's current house must match; otherwise the entry's set
             // is deactivated.
-            if (item.localization == (Loader.Escenario)Loader.ActualScene && item.casaActualJugador == Engine.Get().current_house)
+            if (item.localization == Loader.ActualScene && item.casaActualJugador == Engine.Get().current_house)
             {
                 if (item.surroundings != null && !item.surroundings.activeSelf)
                 {
