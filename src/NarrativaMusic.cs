@@ -937,14 +937,14 @@ public class NarrativaMusic : NarrativaDefinition
                 parent.EmpezarPaso(pasoNum);
             }
             
-            string texto1 = "narrativa_present_appeal_amigo";
+            string appealKey = "narrativa_present_appeal_amigo";
             if(datosAmigo.Relation == (int)FriendData.EFriendRelation.Hater)
             {
-                texto1 = "narrativa_present_appeal_hater_1";
+                appealKey = "narrativa_present_appeal_hater_1";
             }
             
             parent.StartFriendComeHome(pasoNum, () => {
-                parent.ShowPopupHomo(LocaleManager.getLiteral("presentacion"), LocaleManager.getLiteral(texto1, "name", parent.GetYoutuberName()), (bool ok) =>
+                parent.ShowPopupHomo(LocaleManager.getLiteral("presentacion"), LocaleManager.getLiteral(appealKey, "name", parent.GetYoutuberName()), (bool ok) =>
                 {
                     parent.CompletarPaso(pasoNum);
                     
