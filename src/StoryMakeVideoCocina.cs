@@ -529,13 +529,13 @@ public class StoryMakeVideoCocina : Story
         if(this.data.Param3 == 0 || (vm.utensilio1 != null && vm.utensilio1.Id == this.data.Param3) || (vm.utensilio2 != null && vm.utensilio2.Id == this.data.Param3)) {
             corresnederUt = true;
         } else if(vm.utensilio1 != null) {
-            List<Cocina_utensilio_data> ud1 = UtensilioDAO.GetUtensiliosByFamily((UtensilioDAO.UtensilioFamilyType)vm.utensilio1.Id_family);
-            corresnederUt |= ud1.Exists((u) => {
+            List<Cocina_utensilio_data> familyUtensils = UtensilioDAO.GetUtensiliosByFamily((UtensilioDAO.UtensilioFamilyType)vm.utensilio1.Id_family);
+            corresnederUt |= familyUtensils.Exists((u) => {
                 return u.Id == this.data.Param3;
             });
         } else if (vm.utensilio2 != null) {
-            List<Cocina_utensilio_data> ud1 = UtensilioDAO.GetUtensiliosByFamily((UtensilioDAO.UtensilioFamilyType)vm.utensilio2.Id_family);
-            corresnederUt |= ud1.Exists((u) => {
+            List<Cocina_utensilio_data> familyUtensils = UtensilioDAO.GetUtensiliosByFamily((UtensilioDAO.UtensilioFamilyType)vm.utensilio2.Id_family);
+            corresnederUt |= familyUtensils.Exists((u) => {
                 return u.Id == this.data.Param3;
             });
         }
