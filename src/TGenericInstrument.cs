@@ -194,9 +194,9 @@ public class TGenericInstrument : TActionObject
         // Only one video is produced at a time: the working video is cancelled, then any queued
         // and any running create-video order, before the lesson video is queued.
         Engine.Get().CancelCurrentWorkingVideo(Game.instance.player[0].youtuber.GetID());
-        OrderQueue orderQueue1 = Game.instance.player[0].actionQueue.Find((OrderQueue a) => { return a.order == EOrderActions.OA_CreateVideo; });
-        if (orderQueue1 != null)
-            Game.instance.player[0].CancelCurrentAction(orderQueue1.id);
+        OrderQueue createVideoOrder = Game.instance.player[0].actionQueue.Find((OrderQueue a) => { return a.order == EOrderActions.OA_CreateVideo; });
+        if (createVideoOrder != null)
+            Game.instance.player[0].CancelCurrentAction(createVideoOrder.id);
         if (Game.instance.player[0].currentOrderQueue != null && Game.instance.player[0].currentOrderQueue.order == EOrderActions.OA_CreateVideo)
             Game.instance.player[0].CancelCurrentAction();
 
