@@ -148,11 +148,11 @@ public class UIGameBoxVideosControl : MonoBehaviour
 		// card would be added again.
 		for (int j = 0; j < Engine.Get().videoMaker.Count; j++)
 		{
-			VideoMaker videoMaker2 = Engine.Get().videoMaker[j];
-			if (videoMaker2.status == VideoMaker.EState.Pending && (videoMaker2.data.Automatic == 0L || videoMaker2.data.Publish_asap == 1))
+			VideoMaker queuedVideo = Engine.Get().videoMaker[j];
+			if (queuedVideo.status == VideoMaker.EState.Pending && (queuedVideo.data.Automatic == 0L || queuedVideo.data.Publish_asap == 1))
 			{
-				videoMaker2.finishPublish(Engine.Get().current_day);
-				AddVideo(videoMaker2);
+				queuedVideo.finishPublish(Engine.Get().current_day);
+				AddVideo(queuedVideo);
 			}
 		}
 	}
