@@ -510,8 +510,7 @@ public class NetworkDAO
     const int BanMainYoutuberAgainstNetwork = 4;
     public static int CalcularMulta(Video video)
     {
-        float a = BanMainYoutuberAgainstNetwork * video.Copyright * Game.instance.GetEngine().youtuber.mainLevel;
-        int b = (int)a;
-        return b;
+        float multa = BanMainYoutuberAgainstNetwork * video.Copyright * Game.instance.GetEngine().youtuber.mainLevel;
+        return (int)multa;
     }
 }
