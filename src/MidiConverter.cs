@@ -324,8 +324,7 @@ public class MidiConverter : MonoBehaviour
 
     private int ConvertirPosicionATrack(int pos)
     {
-        int result = pos/beat;
-        return result;
+        return pos/beat;
     }
 
     string ConvertirTeclaANota(int tecla)
