@@ -1013,7 +1013,7 @@ public class NarrativaMusic : NarrativaDefinition
                 // With a hater, the step completes only if an instrument can be removed and its
                 // popup is confirmed; with no removable instrument it stays started and the
                 // objective is still updated.
-                if (datosAmigo.Relation == 7)
+                if (datosAmigo.Relation == (int)FriendData.EFriendRelation.Hater)
                 {
                     TGenericInstrument instr = parent.GetOneRemovableInstrument();
                     if (instr != null)
