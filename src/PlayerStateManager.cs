@@ -1493,7 +1493,7 @@ public class PlayerStateManager : MonoBehaviour, IPausable
 
         OrderQueue order = activeOrders[0];
 
-        // A collection order waits while any player's working video has status 0. The method
+        // A collection order waits while any player's working video has status Thinking. The method
         // returns before the order becomes current, so the order is retried on a later frame.
         if (order.order == EOrderActions.OA_Collection)
         {
@@ -1505,7 +1505,7 @@ public class PlayerStateManager : MonoBehaviour, IPausable
                 VideoMaker v = Engine.Get().GetCurrentWorkingVideo(Game.instance.player[i].youtuber.GetID());
                 if (v == null)
                     continue;
-                if (v.status == 0)
+                if (v.status == VideoMaker.EState.Thinking)
                 {
                     return;
                 }
