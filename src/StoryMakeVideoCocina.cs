@@ -94,7 +94,7 @@ public class StoryMakeVideoCocina : Story
                     Cocina_utensilio_datas utensilios = UtensilioDAO.GetPhysicalOwnedUtensilios(StoreDAO.PuchaseState.Purchased);
                     List<Cocina_utensilio_data> allUtensilios = utensilios.FindAll((ow) =>
                     {
-                        return ow.Id_family != 10;
+                        return ow.Id_family != (int)UtensilioDAO.UtensilioFamilyType.ChefDesk;
                     });
                     utensilio = allUtensilios[Random.Range(0, allUtensilios.Count)];
                 }
@@ -104,12 +104,12 @@ public class StoryMakeVideoCocina : Story
                     Cocina_utensilio_datas utensiliosOwned = UtensilioDAO.GetPhysicalOwnedUtensilios(StoreDAO.PuchaseState.Purchased);
                     List<Cocina_utensilio_data> myUtensiliosoOwned = utensiliosOwned.FindAll((ow) =>
                     {
-                        return ow.Id_family != 10;
+                        return ow.Id_family != (int)UtensilioDAO.UtensilioFamilyType.ChefDesk;
                     });
                     Cocina_utensilio_datas utensiliosNotOwned = UtensilioDAO.GetActiveNotOwnedUtensilios();
                     List<Cocina_utensilio_data> myUtensiliosNotOwned = utensiliosNotOwned.FindAll((ow) =>
                     {
-                        return ow.Id_family != 10;
+                        return ow.Id_family != (int)UtensilioDAO.UtensilioFamilyType.ChefDesk;
                     });
 
                     // The owned utensils are appended to the not-owned list, so the draw is over
