@@ -124,9 +124,9 @@ public class UISongsCollection : UIGenericScreen
 			BoxesPerTab = Mathf.Min(BoxesPerTab, HouseData.gamesSpace[Engine.Get().current_house]);
 			if (songBoxes != null)
 			{
-				foreach (UICollectionSongInfo value2 in songBoxes.Values)
+				foreach (UICollectionSongInfo songBox in songBoxes.Values)
 				{
-					value2.gameObject.SetActive(value: false);
+					songBox.gameObject.SetActive(value: false);
 				}
 			}
 			numVideosRelation = ChannelDAO.GetGlobalVideosDone();
