@@ -79,8 +79,8 @@ public class TReceiptShelf : TActionObject
 			OrderQueue orderQueue = new OrderQueue(EOrderActions.OA_Collection, Game.instance.player[0], this, Engine.Get().youtuberSelected);
 			Game.instance.player[0].EnqueueAction(orderQueue);
 			Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.Estanteria);
-			OutlineObject component = base.gameObject.GetComponent<OutlineObject>();
-			component.DisableTutorialOutline();
+			OutlineObject tutorialOutline = base.gameObject.GetComponent<OutlineObject>();
+			tutorialOutline.DisableTutorialOutline();
 			break;
 		}
 		// No menu entry built here uses index 2.
@@ -96,8 +96,8 @@ public class TReceiptShelf : TActionObject
 		{
 			UICookingCollection.MultiplayerVideoPending = false;
 			UIController.instance.pc_group_selected = GetGroup();
-			OrderQueue orderQueue2 = new OrderQueue(EOrderActions.OA_CreateVideo, Game.instance.player[0]);
-			Game.instance.player[0].EnqueueAction(orderQueue2);
+			OrderQueue createVideoOrder = new OrderQueue(EOrderActions.OA_CreateVideo, Game.instance.player[0]);
+			Game.instance.player[0].EnqueueAction(createVideoOrder);
 			break;
 		}
 		case 27:
@@ -114,8 +114,8 @@ public class TReceiptShelf : TActionObject
 			{
 				UIController.instance.ShowScreen(UIController.EPopup.CrearReceta);
 				Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.AbreCrearReceta);
-				OutlineObject component2 = GetComponent<OutlineObject>();
-				component2.DisableTutorialOutline();
+				OutlineObject tutorialOutline = GetComponent<OutlineObject>();
+				tutorialOutline.DisableTutorialOutline();
 			}
 			break;
 		}
