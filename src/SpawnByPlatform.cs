@@ -43,14 +43,14 @@ public class SpawnByPlatform : MonoBehaviour {
 
             if (target == null)
             {
-				GameObject obj = Instantiate(objectToSpawn);
+				GameObject spawnedCopy = Instantiate(objectToSpawn);
 
 				// After parenting, the local transform is reset so the copy sits exactly on this
 				// object.
-				obj.transform.SetParent (transform);
-				obj.transform.localPosition = Vector3.zero;
-				obj.transform.localScale = Vector3.one;
-				obj.transform.localRotation = Quaternion.identity;
+				spawnedCopy.transform.SetParent (transform);
+				spawnedCopy.transform.localPosition = Vector3.zero;
+				spawnedCopy.transform.localScale = Vector3.one;
+				spawnedCopy.transform.localRotation = Quaternion.identity;
 			}
 		}
 	}
