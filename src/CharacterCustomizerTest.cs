@@ -43,8 +43,8 @@ public class CharacterCustomizerTest : MonoBehaviour
 
 		customizer.Customize(avatar, null, true);
 
-		Renderer[] array = customizer.gameObject.GetComponentsInChildren<Renderer>();
-		foreach (Renderer rend in array)
+		Renderer[] renderers = customizer.gameObject.GetComponentsInChildren<Renderer>();
+		foreach (Renderer rend in renderers)
 		{
 			rend.enabled = true;
 		}
