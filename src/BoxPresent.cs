@@ -119,7 +119,7 @@ public class BoxPresent : MonoBehaviour
 
             if (Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming)
             {
-                TCollectionGames gg = ((TObject)Game.instance.tObjects.Find(
+                TCollectionGames gg = (Game.instance.tObjects.Find(
                                 o => o is TCollectionGames) as TCollectionGames);
 
                 if (gg != null)
@@ -128,7 +128,7 @@ public class BoxPresent : MonoBehaviour
 
             if (Engine.GetChannelType() == ChannelDAO.ChannelType.Music)
             {
-                TMusicShelf mg = ((TObject)Game.instance.tObjects.Find(
+                TMusicShelf mg = (Game.instance.tObjects.Find(
                                 o => o is TMusicShelf) as TMusicShelf);
 
                 if (mg != null)
@@ -137,7 +137,7 @@ public class BoxPresent : MonoBehaviour
 
             if (Engine.GetChannelType() == ChannelDAO.ChannelType.Cocina)
             {
-                TReceiptShelf mg = ((TObject)Game.instance.tObjects.Find(
+                TReceiptShelf mg = (Game.instance.tObjects.Find(
                                 o => o is TReceiptShelf) as TReceiptShelf);
 
                 if (mg != null)
