@@ -444,7 +444,7 @@ public class UIVideoDetailsScreen : UIGenericScreen
                 
                 // Tints the topic icon for cooking channels. The loop above resets it for the
                 // other channel types.
-                IconsParamChannel[0].color =new Color32((byte)0, (byte)99, (byte)116, (byte)255);
+                IconsParamChannel[0].color =new Color32(0, 99, 116, 255);
                 
                 
                 ParamChannelGOs[2].SetActive(true);
