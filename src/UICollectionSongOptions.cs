@@ -208,8 +208,8 @@ public class UICollectionSongOptions : MonoBehaviour
             // this lookup throws.
             KeyValuePair<long, VideoMaker.VideoType> k = new KeyValuePair<long, VideoMaker.VideoType>(song.Id, dropdownVideoTypeRelations[i]);
             // A song and type pair with no entry counts as zero videos.
-            long num = numVideosRelation.ContainsKey(k) ? numVideosRelation[k] : 0;
-            numberVideos[i].text = num.ToString();
+            long videoCount = numVideosRelation.ContainsKey(k) ? numVideosRelation[k] : 0;
+            numberVideos[i].text = videoCount.ToString();
             
         }
 
@@ -394,23 +394,23 @@ public class UICollectionSongOptions : MonoBehaviour
         // The partner's skills are loaded fresh on every opening, and their best skill family is
         // marked as the favourite.
         colabSkills = YoutuberSkillDAO.getAllYoutuberSkills((int)UISongsCollection.MultiplayerGameYoutuberId);
-        int favouriteFamily2 = 0;
+        int partnerFavouriteFamily = 0;
         Youtuber_skill s = YoutuberSkillDAO.getBestSkill(colabSkills);
         if (s != null)
-            favouriteFamily2 = (int)s.Skill_type;
+            partnerFavouriteFamily = (int)s.Skill_type;
         for (int i = 0; i < ownedInstruments.Count; i++)
         {
             bool favouriteFamilyBool = false;
-            if (favouriteFamily2 == ownedInstruments[i].Instrument_family)
+            if (partnerFavouriteFamily == ownedInstruments[i].Instrument_family)
             {
                 favouriteFamilyBool = true;
             }
             colabInstruments[i].SetActive(true);
-            DAO.Youtuber_skill s2 = colabSkills.Find(s3 => s3.Skill_type == ownedInstruments[i].Instrument_family);
+            DAO.Youtuber_skill partnerFamilySkill = colabSkills.Find(partnerSkill => partnerSkill.Skill_type == ownedInstruments[i].Instrument_family);
             // If the partner has no skill in that family, a skill of 10 is used.
             int instrumentSkill = 10;
-            if (s2 != null)
-                instrumentSkill = (int)s2.Skill_amount;
+            if (partnerFamilySkill != null)
+                instrumentSkill = (int)partnerFamilySkill.Skill_amount;
             int adecuacionaGenero = 0;
             if (genreSel)
             {
@@ -623,8 +623,8 @@ public class UICollectionSongOptions : MonoBehaviour
         selecteds[videoTypeNum].SetActive(true);
 
         KeyValuePair<long, VideoMaker.VideoType> k = new KeyValuePair<long, VideoMaker.VideoType>(song.Id, dropdownVideoTypeRelations[videoTypeNum]);
-        long num = numVideosRelation.ContainsKey(k) ? numVideosRelation[k] : 0;
-        numVideosOfSelected.text = num.ToString();
+        long videoCount = numVideosRelation.ContainsKey(k) ? numVideosRelation[k] : 0;
+        numVideosOfSelected.text = videoCount.ToString();
         
 
         checkenableCreateButton();
@@ -733,10 +733,10 @@ public class UICollectionSongOptions : MonoBehaviour
 
 
         //ui order to youtuber
-        OrderQueue o2 = currentPlayer.actionQueue.Find(a => a.order == EOrderActions.OA_CreateVideo);
-        if (o2 != null)
+        OrderQueue createVideoOrder = currentPlayer.actionQueue.Find(a => a.order == EOrderActions.OA_CreateVideo);
+        if (createVideoOrder != null)
         {
-            currentPlayer.CancelCurrentAction(o2.id);
+            currentPlayer.CancelCurrentAction(createVideoOrder.id);
         }
 
         if (currentPlayer.currentOrderQueue != null && currentPlayer.currentOrderQueue.order == EOrderActions.OA_CreateVideo)
