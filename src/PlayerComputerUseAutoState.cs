@@ -52,10 +52,10 @@ public class PlayerComputerUseAutoState : BasePlayerState
         this.manager.chrMoveto.MakeAgent();
         this.tObject.saveNewHealthStatus(true);
         this.tObject.RemoveFromQueue(this.manager);
-        AI_Base component = this.manager.GetComponent<AI_Base>();
-        if (component != null)
+        AI_Base ai = this.manager.GetComponent<AI_Base>();
+        if (ai != null)
         {
-            component.forceMove = true;
+            ai.forceMove = true;
         }
     }
 
@@ -63,18 +63,18 @@ public class PlayerComputerUseAutoState : BasePlayerState
     {
         base.OnUpdate();
         PlayerStateManager playerStateManager = this.tObject.NextUser();
-        bool flag = true;
+        bool keepUsing = true;
         // The character leaves when the computer is rendering or uploading, or when the next user
         // in the queue is someone else who has a video in progress.
         if (Game.instance.IsComputerRenderingOrUploading(this.tObject) || (this.tObject != null && !this.tObject.IsNextUser(this.manager) && playerStateManager != null && Game.instance.GetEngine().GetCurrentWorkingVideo(playerStateManager.youtuber.GetID()) != null))
         {
-            flag = false;
+            keepUsing = false;
         }
         if (playerStateManager != null && playerStateManager != this.manager)
         {
-            flag = false;
+            keepUsing = false;
         }
-        if (!flag)
+        if (!keepUsing)
         {
             // A collaborator is told to move again so it does not stand still at the computer once
             // it leaves.
