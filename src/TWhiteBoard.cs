@@ -85,10 +85,10 @@ public class TWhiteBoard : TActionObject
 		{
 			// The first n papers are shown for n pending stories; extra stories beyond the paper
 			// count show nothing more.
-			bool flag = pendingNetworkStoriesCount > i;
-			if (flag != papersFromBoard[i].activeSelf)
+			bool showPaper = pendingNetworkStoriesCount > i;
+			if (showPaper != papersFromBoard[i].activeSelf)
 			{
-				papersFromBoard[i].SetActive(flag);
+				papersFromBoard[i].SetActive(showPaper);
 			}
 		}
 	}
