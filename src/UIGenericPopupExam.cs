@@ -26,11 +26,11 @@ public class UIGenericPopupExam : UIGenericScreen
         // mark of 7 gives 0.7, with a range of 0.6 to 0.8.
         int mark = (int)ExamDAO.GetMark(ExamDAO.GetNext(), true);
 
-        float val = mark / 10f;
+        float normalizedMark = mark / 10f;
 
-        valuemin = val - 0.1f;
-        valuemax = val + 0.1f;
-        actualvalue = val + 0;
+        valuemin = normalizedMark - 0.1f;
+        valuemax = normalizedMark + 0.1f;
+        actualvalue = normalizedMark + 0;
 
         valuemax = Mathf.Clamp(valuemax, 0, 1);
         valuemin = Mathf.Clamp(valuemin, 0, 1);
