@@ -249,18 +249,18 @@ public class UIVideoEditor : UIGenericScreen
 	/// </summary>
 	public void CheckCardsPositions()
 	{
-		foreach (GameObject obj in clipsObjList) {
+		foreach (GameObject clipObject in clipsObjList) {
 
-			DragHandler h = obj.GetComponent<DragHandler>();
+			DragHandler h = clipObject.GetComponent<DragHandler>();
 
 			if (h != null && h.dragging) {
 
 				h.OnEndDrag(null);
 				h.floatingParent = this.transform;
-				obj.transform.SetParent(clipsContainer);
-				obj.transform.localRotation = Quaternion.identity;
-				obj.transform.localScale = Vector3.one;
-				obj.transform.localPosition = Vector3.zero;
+				clipObject.transform.SetParent(clipsContainer);
+				clipObject.transform.localRotation = Quaternion.identity;
+				clipObject.transform.localScale = Vector3.one;
+				clipObject.transform.localPosition = Vector3.zero;
 				h.resetOriginalParent();
 			}
 		}
@@ -268,20 +268,20 @@ public class UIVideoEditor : UIGenericScreen
 
 	public void CheckEffectsPositions()
 	{
-		foreach (UIVideoEditorEffectsItem obj in editorEffectItems) {
+		foreach (UIVideoEditorEffectsItem effectItem in editorEffectItems) {
 			
-			DragHandler h = obj.GetComponent<DragHandler>();
+			DragHandler h = effectItem.GetComponent<DragHandler>();
 			
 			if (h != null && h.dragging) {
 				
 				// Effects are returned to effectsContainer before their home parent is reset.
 				h.OnEndDrag(null);
 				h.floatingParent = this.transform;
-				obj.transform.SetParent(effectsContainer.transform);
-				obj.transform.localRotation = Quaternion.identity;
-				obj.transform.localScale = Vector3.one;
-				obj.transform.localPosition = Vector3.zero;
-				obj.GetComponent<DragHandler>().resetOriginalParent();
+				effectItem.transform.SetParent(effectsContainer.transform);
+				effectItem.transform.localRotation = Quaternion.identity;
+				effectItem.transform.localScale = Vector3.one;
+				effectItem.transform.localPosition = Vector3.zero;
+				effectItem.GetComponent<DragHandler>().resetOriginalParent();
 			}
 		}
 	}
