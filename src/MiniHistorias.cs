@@ -461,7 +461,7 @@ public class MiniHistorias {
 
 		// Cash amounts are cast to int, so values beyond int range wrap.
 		if (pay_money > 0 )
-			Engine.Get().AddMoney((float)(int)pay_money);
+			Engine.Get().AddMoney((int)pay_money);
 		if (pay_money < 0 )
 			Engine.Get().SpendWithoutCheck((int)(-pay_money));
 
@@ -469,7 +469,7 @@ public class MiniHistorias {
 			// Fame is a percent of the experience needed for the next level; e.g. a gap of 200 and
 			// Fama 25 adds 50 experience, and negative values take experience away.
 			float exp_value = YoutuberController.getExperienciePerLevel ( youtuber.GetLevel() + 1) - YoutuberController.getExperienciePerLevel (youtuber.GetLevel());
-			Engine.Get().youtuber.AddMainExp(exp_value * ((float)pay_fame / 100f));
+			Engine.Get().youtuber.AddMainExp(exp_value * (pay_fame / 100f));
 		}
 		if (pay_canasancio != 0 )
 			youtuber.energy += pay_canasancio;
@@ -483,7 +483,7 @@ public class MiniHistorias {
 			if (chan != null){
 				// Subscribers change by a percent of the current count; e.g. 1000 subscribers and
 				// 10 adds 100, with the fraction truncated toward zero.
-				ChannelDAO.IncreaseChannelSubscribers( chan,  (long) (chan.Subscribers * ((float)pay_subsc/ 100f)) );
+				ChannelDAO.IncreaseChannelSubscribers( chan,  (long) (chan.Subscribers * (pay_subsc/ 100f)) );
 				ChannelDAO.UpdateMoral (chan, pay_status, pay_status, pay_status, true);
 
 				ChannelDAO.checkChannelScores(chan);
