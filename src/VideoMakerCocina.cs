@@ -289,7 +289,7 @@ public sealed class VideoMakerCocina : VideoMaker
 	public override float getInterestSpecific()
 	{
 		Debug.Log("getInterestSpecific => " + vTypeDAO.Name);
-		float num = 0;
+		float interest = 0;
 
 		if (vTypeDAO.Id == 23)
 		{
@@ -298,12 +298,12 @@ public sealed class VideoMakerCocina : VideoMaker
 			int occurrence_num = 0;
 			// Default when the same tool is not in the recent list: 40+30 = 70. A match at k=0
 			// gives 40-30 = 10, and at k=2 gives 40+15 = 55.
-			num = REPASANDO_INT_BASE + REPASANDO_DIST_BONUS[REPASANDO_DIST_BONUS.Length - 1];
+			interest = REPASANDO_INT_BASE + REPASANDO_DIST_BONUS[REPASANDO_DIST_BONUS.Length - 1];
 			for (int k = 0; k < last_videos.Count; k++)
 			{
 				if (last_videos[k].Video_type == 23 && last_videos[k].Extra_id2 == data.Extra_id2)
 				{
-					num = REPASANDO_INT_BASE + REPASANDO_DIST_BONUS[k];
+					interest = REPASANDO_INT_BASE + REPASANDO_DIST_BONUS[k];
 					break;
 				}
 				else
@@ -341,7 +341,7 @@ public sealed class VideoMakerCocina : VideoMaker
 			// needs 16..26 and adds 5*2 = 10.
 			if (skill >= REPASANDO_NIVELES_CASAS_MIN[house_level] && skill <= REPASANDO_NIVELES_CASAS_MAX[house_level])
 			{
-				num += REPASANDO_BONUS_POR_CASA * house_level;
+				interest += REPASANDO_BONUS_POR_CASA * house_level;
 				videoComments.saveComment("cook_comment_video_good_tool_0", 3, 3, string.Empty, string.Empty, comment2, +1, -1, VideoComments.CommentExtraInfoType.None);
 			}
 			else if (skill < REPASANDO_NIVELES_CASAS_MIN[house_level])
@@ -354,7 +354,7 @@ public sealed class VideoMakerCocina : VideoMaker
 			}
 			// This early return skips the final clamp to zero, so this type can return a value
 			// below zero.
-			return num;
+			return interest;
 		}
 
 		// por lo demás todo son videos sobre recetas
@@ -366,7 +366,7 @@ public sealed class VideoMakerCocina : VideoMaker
 		{
 			if (nvideos >= video_max)
 			{
-				num = 10;
+				interest = 10;
 				videoComments.saveComment("cook_comment_video_toomuch_tips_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, string.Empty, -1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationConsejoCulinarioNum);
 			}
 			
@@ -379,12 +379,12 @@ public sealed class VideoMakerCocina : VideoMaker
 					// With a prior recipe video, interest starts at 100 and drops 10 per tip
 					// already made. For example, 2 earlier tips give 80; without one, the base is
 					// 70 and the result is 50.
-					num = 100 - (nvideos * CONSEJO_CULINARIO_REPEAT_PENAL);
+					interest = 100 - (nvideos * CONSEJO_CULINARIO_REPEAT_PENAL);
 					videoComments.saveComment("cook_comment_video_good_tips_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, string.Empty, +1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationConsejoCulinarioNumRecetas);
 				}
 				else
 				{
-					num = CONSEJO_CULINARIO_INT_BASE - (nvideos * CONSEJO_CULINARIO_REPEAT_PENAL);
+					interest = CONSEJO_CULINARIO_INT_BASE - (nvideos * CONSEJO_CULINARIO_REPEAT_PENAL);
 					videoComments.saveComment("cook_comment_video_bad_tips_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, string.Empty, -1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationConsejoCulinarioNumRecetas);
 				}
 			}
@@ -396,14 +396,14 @@ public sealed class VideoMakerCocina : VideoMaker
 			if (nvideos >= video_max)
 			{
 				videoComments.saveComment("cook_comment_video_toomuch_recipe_0", 1, 3, video_max.ToString(), LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, -1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationRecetaNum);
-				num = 0;
+				interest = 0;
 			}
 			else
 			{
 				int num_videos = ChannelDAO.GetNumberVideosDonePerEntity(data.Id_channel, (int)receta.Id);
 				// Counts videos of any type on this recipe, not just this type. For example, 2
 				// earlier videos give 80-40 = 40, floored at 0.
-				num = Mathf.Max(EXPLICAR_RECETA_INT_BASE - (num_videos * EXPLICAR_RECETA_VIDEOS_PENAL), 0);
+				interest = Mathf.Max(EXPLICAR_RECETA_INT_BASE - (num_videos * EXPLICAR_RECETA_VIDEOS_PENAL), 0);
 				if (num_videos == 0)
 				{
 					videoComments.saveComment("cook_comment_video_good_recipe_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, string.Empty, +1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationRecetaNumVideos);
@@ -420,7 +420,7 @@ public sealed class VideoMakerCocina : VideoMaker
 			if (nvideos >= video_max)
 			{
 				videoComments.saveComment("cook_comment_video_toomuch_kyaraben_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, string.Empty, -1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationKyarabenNum);
-				num = 0;
+				interest = 0;
 			}
 			else
 			{
@@ -432,12 +432,12 @@ public sealed class VideoMakerCocina : VideoMaker
 				videos_requeridos[2] = ChannelDAO.GetNumberVideosDone(data.Id_channel, (int)receta.Id, videos_neccesarios[2]);
 				if (videos_requeridos[0] != 0 && videos_requeridos[1] != 0 && videos_requeridos[2] != 0)
 				{
-					num = KYARABEN_INT_BASE + KYARABEN_BONUS;
+					interest = KYARABEN_INT_BASE + KYARABEN_BONUS;
 					videoComments.saveComment("cook_comment_video_good_kyaraben_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, string.Empty, +1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationKyarabenNumVideos);
 				}
 				else
 				{
-					num = KYARABEN_INT_BASE;
+					interest = KYARABEN_INT_BASE;
 					// Each missing prerequisite type writes its own comment and costs 20, so 60
 					// drops to 0 when all three are missing.
 					for (int i = 0; i < videos_requeridos.Length; i++)
@@ -445,7 +445,7 @@ public sealed class VideoMakerCocina : VideoMaker
 						if (videos_requeridos[i] == 0)
 						{
 							videoComments.saveComment("cook_comment_video_bad_kyaraben_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, LocaleManager.getLiteral(GetVideoTypeName(videos_neccesarios[i])), -1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationKyarabenNumVideos);
-							num -= KYARABEN_VIDEOS_PENAL;
+							interest -= KYARABEN_VIDEOS_PENAL;
 						}
 					}
 
@@ -458,7 +458,7 @@ public sealed class VideoMakerCocina : VideoMaker
 			if (nvideos >= video_max)
 			{
 				videoComments.saveComment("cook_comment_video_toomuch_speedcook_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, string.Empty, -1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationSpeedCookNum);
-				num = 0;
+				interest = 0;
 			}
 			else
 			{
@@ -467,12 +467,12 @@ public sealed class VideoMakerCocina : VideoMaker
 				if (num_videos > 0)
 				{
 					videoComments.saveComment("cook_comment_video_good_speedcook_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, string.Empty, +1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationSpeedCookNumVideos);
-					num = 90;
+					interest = 90;
 				}
 				else
 				{
 					videoComments.saveComment("cook_comment_video_bad_speedcook_0", 1, 3, string.Empty, string.Empty, LocaleManager.getLiteral(GetVideoTypeName( VideoType.Receta)), -1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationSpeedCookNumVideos);
-					num = 5;
+					interest = 5;
 				}
 			}
 		}
@@ -482,18 +482,18 @@ public sealed class VideoMakerCocina : VideoMaker
 			if (nvideos >= video_max)
 			{
 				videoComments.saveComment("cook_comment_video_toomuch_menu_0", 1, 3, LocaleManager.getLiteral(GetVideoTypeName(videoType)), receta.Name, string.Empty, -1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationMenuDegustacionNum);
-				num = 0;
+				interest = 0;
 			}
 			else
 			{
 				int num_videos_culinario = ChannelDAO.GetNumberVideosDone(data.Id_channel, (int)receta.Id, VideoType.ConsejoCulinario);
 				int num_videos_recetas = ChannelDAO.GetNumberVideosDone(data.Id_channel, (int)receta.Id, VideoType.Receta);
 
-				num = MENU_INT_BASE;
+				interest = MENU_INT_BASE;
 
 				if (num_videos_culinario >= 2 && num_videos_recetas >= 1)
 				{
-					num += MENU_BONUS;
+					interest += MENU_BONUS;
 					string type_name = LocaleManager.getLiteral(GetVideoTypeName(VideoType.ConsejoCulinario));
 					// The good-menu comment names tips or recipes depending only on whether the
 					// recipe id is odd or even.
@@ -516,7 +516,7 @@ public sealed class VideoMakerCocina : VideoMaker
 					}
 					// modificamos el bonus
 					int num_videos_met = Mathf.Min(num_videos_culinario, 2) + Mathf.Min(num_videos_recetas, 1);
-					num -= MENU_VIDEOS_PENAL * (3 - num_videos_met);
+					interest -= MENU_VIDEOS_PENAL * (3 - num_videos_met);
 				}
 			}
 		}
@@ -527,7 +527,7 @@ public sealed class VideoMakerCocina : VideoMaker
 			if (nvideos >= video_max)
 			{
 				videoComments.saveComment("cook_comment_video_toomuch_cookwith_0", 1, 1, video_max.ToString(), receta.Name, string.Empty, -1, -1, VideoComments.CommentExtraInfoType.VideoTypeAdecuationCocinandoConNum);
-				num = -20;
+				interest = -20;
 			}
 			else
 			{
@@ -545,7 +545,7 @@ public sealed class VideoMakerCocina : VideoMaker
 				// difference.
 				int diff_ranking = my_rank - enemy_rank;
 				int salto = -10;
-				num = COCINANDO_CON_INT_BASE;
+				interest = COCINANDO_CON_INT_BASE;
 				// Thresholds are salto + 2*(i+1): -8, -6, …, 12. The first bucket whose threshold
 				// exceeds diff_ranking wins. For example, diff 0 fails 0 < 0 at i=4, hits i=5 and
 				// gives 30+30=60; diff -9 gives 30+0=30; diff 12 or more never matches and keeps
@@ -554,12 +554,12 @@ public sealed class VideoMakerCocina : VideoMaker
 				{
 					if (diff_ranking < salto + 2 * (i + 1))
 					{
-						num = COCINANDO_CON_INT_BASE + COCINANDO_CON_RANK_BONUS[i];
+						interest = COCINANDO_CON_INT_BASE + COCINANDO_CON_RANK_BONUS[i];
 						break;
 					}
 					else
 					{
-						num = COCINANDO_CON_INT_BASE + COCINANDO_CON_RANK_BONUS[COCINANDO_CON_RANK_BONUS.Length - 1];
+						interest = COCINANDO_CON_INT_BASE + COCINANDO_CON_RANK_BONUS[COCINANDO_CON_RANK_BONUS.Length - 1];
 					}
 				}
 
@@ -582,17 +582,17 @@ public sealed class VideoMakerCocina : VideoMaker
 		else
 		{
 			Debug.LogError("Calculando el Interest Especifico en canal cocina, no ha entrado en ningun tipo de Video!");
-			num = 50;
+			interest = 50;
 		}
 
 		// Every type except 23 ends here, so negative results such as -20 for too many Cocinando
 		// Con videos are raised to 0.
-		if (num < 0)
+		if (interest < 0)
 		{
-			num = 0;
+			interest = 0;
 		}
 
-		return num;
+		return interest;
 	}
 	public override int getChannelSpecificFilter()
 	{
@@ -721,21 +721,21 @@ public sealed class VideoMakerCocina : VideoMaker
 
 	public override void loadBaseTrending(float current_time)
 	{
-		float num = 100;
+		float base_trending = 100;
 		if (videoType != VideoType.RepasandoTecnica)
 		{
-			num = receta.Trending_current;
+			base_trending = receta.Trending_current;
 			// Averages current recipe trending with 30 + valoracion*14. For example, trending 40
 			// and valoracion 5 give (40 + 30 + 70)/2 = 70.
-			num += 30 + receta.Valoracion * 20 * 0.7f;
-			num = num / 2;
+			base_trending += 30 + receta.Valoracion * 20 * 0.7f;
+			base_trending = base_trending / 2;
 		}
 		// Type 23 has no recipe and always starts at 100.
-		data.Starting_trending_1 = (long)num;
+		data.Starting_trending_1 = (long)base_trending;
 
 		if (videoType == VideoType.RepasandoTecnica)
 		{
-			float num2 = UtensilioDAO.getBestYoutuberSkillFromUtensilio(utensilio1.Id);
+			float tool_skill = UtensilioDAO.getBestYoutuberSkillFromUtensilio(utensilio1.Id);
 			float skill_cap = YoutuberSkillDAO.getSkillHouseCap();
 			// Guards the divisions below against a zero cap.
 			if (skill_cap == 0)
@@ -744,8 +744,8 @@ public sealed class VideoMakerCocina : VideoMaker
 			}
 			// Best skill as a percentage of the cap, clamped to 0..100 as for the other video
 			// types.
-			num2 = Mathf.Clamp((num2 / skill_cap) * 100, 0, 100);
-			data.Starting_trending_2 = (long)num2;
+			tool_skill = Mathf.Clamp((tool_skill / skill_cap) * 100, 0, 100);
+			data.Starting_trending_2 = (long)tool_skill;
 		}
 		// trending del utensilio
 		else
@@ -758,13 +758,13 @@ public sealed class VideoMakerCocina : VideoMaker
 			{
 				skill_cap = 1;
 			}
-			float num1 = UtensilioDAO.getBestYoutuberSkillFromUtensilio(utensilio1.Id);
-			num1 = ((num1 / skill_cap) * 100);
-			num1 = Mathf.Clamp(num1, 0, 100);
-			float num2 = UtensilioDAO.getBestYoutuberSkillFromUtensilio(utensilio2.Id);
-			num2 = ((num2 / skill_cap) * 100);
-			num2 = Mathf.Clamp(num2, 0, 100);
-			float res_skill = (num1 + num2) / 2;
+			float skill_tool1 = UtensilioDAO.getBestYoutuberSkillFromUtensilio(utensilio1.Id);
+			skill_tool1 = ((skill_tool1 / skill_cap) * 100);
+			skill_tool1 = Mathf.Clamp(skill_tool1, 0, 100);
+			float skill_tool2 = UtensilioDAO.getBestYoutuberSkillFromUtensilio(utensilio2.Id);
+			skill_tool2 = ((skill_tool2 / skill_cap) * 100);
+			skill_tool2 = Mathf.Clamp(skill_tool2, 0, 100);
+			float res_skill = (skill_tool1 + skill_tool2) / 2;
 			// Half tool adequation, half average skill as a percentage of the cap. For example, 80
 			// and 60 give 70.
 			data.Starting_trending_2 = (long)(gas_adec * 0.5f + res_skill * 0.5f);
@@ -783,10 +783,10 @@ public sealed class VideoMakerCocina : VideoMaker
 			//compruebo si es guru de la cocina
 			if (vTypeDAO.Channel_type == 3 && Engine.Get().talentController.talentTree.GetUnlockedValue(TalentTree.TalentType.GuruCocina))
 			{
-				int num = ChannelDAO.GetNumberVideosDone(data.Id_channel, (int)receta.Id, VideoMaker.VideoType.ConsejoCulinario);
+				int tip_videos = ChannelDAO.GetNumberVideosDone(data.Id_channel, (int)receta.Id, VideoMaker.VideoType.ConsejoCulinario);
 				// 5% per tip video on this recipe, capped at 20%. For example, 3 tips give 1.15
 				// and 5 or more give 1.2.
-				int com_bonus = Mathf.Min(num * 5, 20);
+				int com_bonus = Mathf.Min(tip_videos * 5, 20);
 				return ((com_bonus + 100)/100f);
 			}
 		}
@@ -815,8 +815,8 @@ public sealed class VideoMakerCocina : VideoMaker
 
 	public override float CalculeTalentLikeModifier ()
 	{
-		float num = 1;
-		return num;
+		float modifier = 1;
+		return modifier;
 	}
 
 	public override void generateGoodInterestComment()
@@ -904,23 +904,23 @@ public sealed class VideoMakerCocina : VideoMaker
 	public override float CalculeTalentSubsModifier()
 	{
 		//talentos que afectan a subs. Afecta a todos por igual
-		float num = 1;
+		float modifier = 1;
 
 		if (receta != null)
 		{
 			CocinaLibraryDAO.Gastronomia cocineers = (CocinaLibraryDAO.Gastronomia)receta.Id_gastronomia;
 			if (cocineers == CocinaLibraryDAO.Gastronomia.Carnivoros || cocineers == CocinaLibraryDAO.Gastronomia.Pastalovers || cocineers == CocinaLibraryDAO.Gastronomia.PasionCupcake)
 			{
-				num = (Engine.Get().talentController.talentTree.getValue(TalentTree.TalentType.Goloso) + 100) / 100f;
+				modifier = (Engine.Get().talentController.talentTree.getValue(TalentTree.TalentType.Goloso) + 100) / 100f;
 			}
 			// Checked after the first group, so if a gastronomy appears in both groups, Sibarita
 			// wins. A talent value of 20 gives 1.2.
 			if (cocineers == CocinaLibraryDAO.Gastronomia.Veggies || cocineers == CocinaLibraryDAO.Gastronomia.Healthies || cocineers == CocinaLibraryDAO.Gastronomia.Creativos)
 			{
-				num = (Engine.Get().talentController.talentTree.getValue(TalentTree.TalentType.Sibarita) + 100) / 100f;
+				modifier = (Engine.Get().talentController.talentTree.getValue(TalentTree.TalentType.Sibarita) + 100) / 100f;
 			}
 		}
-		return num;
+		return modifier;
 	}
 
 	public override Sprite getItemIconSpecific()
