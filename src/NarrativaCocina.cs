@@ -368,8 +368,7 @@ public class NarrativaCocina : NarrativaDefinition
 			if (this.parent.ImInHouse(Loader.Escenario.Casa5) && this.IsPasoCompleted(NarrativaCocina.EPaso.Casa5_Inicio))
 			{
 				// A ranking of 1 or lower means first place.
-				bool flag = this.parent.GetRanking() <= 1;
-				if (flag)
+				if (this.parent.GetRanking() <= 1)
 				{
 					this.InitPaso(pasoNum, extraSuccess, extraNum);
 				}
@@ -539,12 +538,12 @@ public class NarrativaCocina : NarrativaDefinition
 				// The challenge delay is the larger of the fixed delay and the days left until the
 				// deadline day. Example: delay 3, deadline day 20, current day 12 gives max(3, 8)
 				// = 8. After the deadline it falls back to the delay.
-				int num = (int)Mathf.Max((float)DAO.DAOExcel.Game_balance_narrativa.Casa1_RestauranteDiasDelay.Value, DAO.DAOExcel.Game_balance_narrativa.Casa1_RestauranteDiaMaximo.Value - this.parent.GetCurrentDay());
+				int diasDelay = (int)Mathf.Max((float)DAO.DAOExcel.Game_balance_narrativa.Casa1_RestauranteDiasDelay.Value, DAO.DAOExcel.Game_balance_narrativa.Casa1_RestauranteDiaMaximo.Value - this.parent.GetCurrentDay());
 				DAO.Event @event = this.parent.CreateDesafioCocina(EventDAO.EType.Restaurante1, false, new int[]
 				{
 					3,
 					6
-				}, (long)((int)DAO.DAOExcel.Game_balance_narrativa.Casa1_CostRestaurante.Value), num, false);
+				}, (long)((int)DAO.DAOExcel.Game_balance_narrativa.Casa1_CostRestaurante.Value), diasDelay, false);
 				name = @event.Name;
 				this.parent.CompletarPaso(pasoNum);
 				this.parent.UpdateObjetivos(Narrativa.EObjetivo.Casa1Restaurante, true);
@@ -657,20 +656,20 @@ public class NarrativaCocina : NarrativaDefinition
 			this.parent.EmpezarPaso(pasoNum);
 			this.parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), LocaleManager.getLiteral("narrativa_comprar_movil_casa2_1"), delegate(bool ok)
 			{
-				float num = 0f;
+				float blackberryPrice = 0f;
 				DAO.Technology_item byid = DAO.DAOExcel.Technology_item.getByid(69L);
 				if (byid != null)
 				{
-					num = byid.Price;
+					blackberryPrice = byid.Price;
 					if (this.parent.CanDiscountBlackBerry())
 					{
-						num -= DAO.DAOExcel.Game_balance_narrativa.Blackberry_PresentationDiscount.Value;
+						blackberryPrice -= DAO.DAOExcel.Game_balance_narrativa.Blackberry_PresentationDiscount.Value;
 					}
 				}
 				string narrativetext = LocaleManager.getLiteral("narrativa_comprar_movil_casa2_2", new string[]
 				{
 					"money",
-					LocaleManager.formatMoney(num, LocaleManager.MoneyType.Full)
+					LocaleManager.formatMoney(blackberryPrice, LocaleManager.MoneyType.Full)
 				});
 				this.parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), narrativetext, delegate(bool ok2)
 				{
@@ -871,7 +870,7 @@ public class NarrativaCocina : NarrativaDefinition
 				string name2 = friendNow2.GetID().ToString();
 				// A relation of 7 switches to the hater dialogue keys below. The presentation is
 				// then created with "X" instead of the friend's id.
-				if (friend.Relation == 7L)
+				if (friend.Relation == (long)FriendData.EFriendRelation.Hater)
 				{
 					name2 = "X";
 				}
@@ -879,7 +878,7 @@ public class NarrativaCocina : NarrativaDefinition
 				this.parent.EmpezarPaso(pasoNum);
 			}
 			string key = "narrativa_present_appeal_amigo";
-			if (friend.Relation == 7L)
+			if (friend.Relation == (long)FriendData.EFriendRelation.Hater)
 			{
 				key = "narrativa_present_appeal_hater_1";
 			}
@@ -914,27 +913,27 @@ public class NarrativaCocina : NarrativaDefinition
 				}
 				YoutuberController youtuberController3 = Narrativa.GetYoutuberController();
 				DAO.Friend_data friend2 = this.parent.GetFriend(youtuberController3.GetID());
-				float num2 = 0f;
+				float iphonePrice = 0f;
 				DAO.Technology_item byid2 = DAO.DAOExcel.Technology_item.getByid(70L);
 				if (byid2 != null)
 				{
-					num2 = byid2.Price;
+					iphonePrice = byid2.Price;
 					if (this.parent.CanDiscountIPhone())
 					{
-						num2 -= DAO.DAOExcel.Game_balance_narrativa.IPhone_PresentationDiscount.Value;
+						iphonePrice -= DAO.DAOExcel.Game_balance_narrativa.IPhone_PresentationDiscount.Value;
 					}
 				}
 				string narrativetext3 = LocaleManager.getLiteral("narrativa_present_end_iphone_discount", new string[]
 				{
 					"money",
-					LocaleManager.formatMoney(num2, LocaleManager.MoneyType.Full)
+					LocaleManager.formatMoney(iphonePrice, LocaleManager.MoneyType.Full)
 				});
 				// With a hater relation and a removable instrument, completion waits until the
 				// visit popup closes and the instrument has been removed. Otherwise the step
 				// completes immediately. If the relation is 7 but no instrument can be removed,
 				// this path is skipped and the plain ending is shown.
 				bool haterVisit = false;
-				if (friend2.Relation == 7L)
+				if (friend2.Relation == (long)FriendData.EFriendRelation.Hater)
 				{
 					TGenericInstrument oneRemovableInstrument = this.parent.GetOneRemovableInstrument();
 					if (oneRemovableInstrument != null)
@@ -1061,23 +1060,23 @@ public class NarrativaCocina : NarrativaDefinition
 			this.parent.StartFriendComeHome(pasoNum, delegate
 			{
 				DAO.Friend_data friend5 = this.parent.GetFriend(friendNow3.GetID());
-				bool flag = friend5.Relation != 7L;
+				bool notHater = friend5.Relation != (long)FriendData.EFriendRelation.Hater;
 				string text = string.Empty;
-				string text2 = string.Empty;
+				string secondText = string.Empty;
 				string titleText = LocaleManager.getLiteral("_title_casa_5_cook");
-				if (flag)
+				if (notHater)
 				{
 					text = LocaleManager.getLiteral("narrativa_rank1_amigo_cook_1", literalKeys);
-					text2 = LocaleManager.getLiteral("narrativa_rank1_amigo_cook_2", literalKeys);
+					secondText = LocaleManager.getLiteral("narrativa_rank1_amigo_cook_2", literalKeys);
 				}
 				else
 				{
 					text = LocaleManager.getLiteral("narrativa_rank1_hater_cook_1", literalKeys);
-					text2 = LocaleManager.getLiteral("narrativa_rank1_hater_cook_2", literalKeys);
+					secondText = LocaleManager.getLiteral("narrativa_rank1_hater_cook_2", literalKeys);
 				}
 				this.parent.ShowPopupHomo(titleText, text, delegate(bool ok2)
 				{
-					this.parent.ShowPopupHomo(titleText, text2, delegate(bool ok3)
+					this.parent.ShowPopupHomo(titleText, secondText, delegate(bool ok3)
 					{
 						AI_Talk aitalk = this.parent.GetAITalk();
 						if (aitalk != null)
@@ -1317,7 +1316,7 @@ public class NarrativaCocina : NarrativaDefinition
 				{
 					// The collaborator video count is passed as extraNum. InitPaso for
 					// Casa3_NuevoPC does not read it.
-					this.CheckEmpezarPaso(NarrativaCocina.EPaso.Casa3_NuevoPC, true, (long)videosDoneFromCollaborators.Count);
+					this.CheckEmpezarPaso(NarrativaCocina.EPaso.Casa3_NuevoPC, true, videosDoneFromCollaborators.Count);
 				}
 			}
 			if (this.IsPasoCompleted(NarrativaCocina.EPaso.Casa3_NuevoPCComprado))
@@ -1363,7 +1362,7 @@ public class NarrativaCocina : NarrativaDefinition
 
 	public override void OnExamDoneEvent(bool pass, int mark)
 	{
-		this.CheckEmpezarPaso(NarrativaCocina.EPaso.Casa1_Examen, pass, (long)mark);
+		this.CheckEmpezarPaso(NarrativaCocina.EPaso.Casa1_Examen, pass, mark);
 	}
 
 	public override void OnConfigureMobileEvent(TechnologyDAO.EMobiles device)
