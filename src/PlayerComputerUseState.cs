@@ -115,10 +115,10 @@ public class PlayerComputerUseState : BasePlayerState
                     }
                     playerStateManager.CancelCurrentAction(-1);
                 }
-                bool flag = Game.instance.IsComputerRenderingOrUploading(this.tObject);
+                bool isBusy = Game.instance.IsComputerRenderingOrUploading(this.tObject);
                 // Rendering or uploading blocks the computer except during the tutorial. Only the
                 // selected youtuber's own character is notified.
-                if (!Engine.Get().tutorial.istutorialActive && flag)
+                if (!Engine.Get().tutorial.istutorialActive && isBusy)
                 {
                     if (this.manager == Game.instance.GetPlayerFromId(Engine.Get().youtuber.GetID(), true))
                     {
@@ -217,9 +217,9 @@ public class PlayerComputerUseState : BasePlayerState
             {
                 // Assumes at least one computer exists in tObjects; a failed Find would make the
                 // cast result null and the next line would throw.
-                TComputer component = (TComputer)Game.instance.tObjects.Find((TObject item) => item is TComputer);
-                OutlineObject component2 = component.GetComponent<OutlineObject>();
-                component2.DisableTutorialOutline();
+                TComputer tComputer = (TComputer)Game.instance.tObjects.Find((TObject item) => item is TComputer);
+                OutlineObject computerOutline = tComputer.GetComponent<OutlineObject>();
+                computerOutline.DisableTutorialOutline();
             }
         }
         // Closing the store resets _shop_once so the shop UI can open again the next time the
@@ -235,10 +235,10 @@ public class PlayerComputerUseState : BasePlayerState
             }
             if (Engine.Get().tutorial.actualTutorial is TutorialStateCasa2Inicio)
             {
-                TShelvesBooks component3 = (TShelvesBooks)Game.instance.tObjects.Find((TObject item) => item is TShelvesBooks);
-                OutlineObject component4 = component3.GetComponent<OutlineObject>();
-                component4.SetTutorialOutline(-1f);
-                Game.instance.cameras.mainCamera.GetComponent<CameraMove>().MoveTowardsNewCenter(component3.trStart.position, 200f, false, 0.5f, 0.7f);
+                TShelvesBooks tShelvesBooks = (TShelvesBooks)Game.instance.tObjects.Find((TObject item) => item is TShelvesBooks);
+                OutlineObject shelfOutline = tShelvesBooks.GetComponent<OutlineObject>();
+                shelfOutline.SetTutorialOutline(-1f);
+                Game.instance.cameras.mainCamera.GetComponent<CameraMove>().MoveTowardsNewCenter(tShelvesBooks.trStart.position, 200f, false, 0.5f, 0.7f);
             }
             Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.CierraTienda);
         }
@@ -405,11 +405,11 @@ public class PlayerComputerUseState : BasePlayerState
                             if (Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.AbreTiendaComida))
                             {
                                 Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.AbreTiendaComida);
-                                TFreezer component = (TFreezer)Game.instance.tObjects.Find((TObject item) => item is TFreezer);
-                                if (component != null)
+                                TFreezer tFreezer = (TFreezer)Game.instance.tObjects.Find((TObject item) => item is TFreezer);
+                                if (tFreezer != null)
                                 {
-                                    OutlineObject component2 = component.GetComponent<OutlineObject>();
-                                    component2.DisableTutorialOutline();
+                                    OutlineObject freezerOutline = tFreezer.GetComponent<OutlineObject>();
+                                    freezerOutline.DisableTutorialOutline();
                                 }
                             }
                         }
