@@ -550,10 +550,10 @@ public class UIVideoCardsGame : UIGenericScreen
     float addGamePerc(float v, float p)
     {
         float targOffset = 0.05f; //targOffset == 5%
-        float val = p - 0.5f;
-        val *= targOffset;
+        float percOffset = p - 0.5f;
+        percOffset *= targOffset;
 
-        v = v + val;
+        v = v + percOffset;
         v = Mathf.Clamp01(v);
 
         return v;
@@ -782,7 +782,7 @@ public class UIVideoCardsGame : UIGenericScreen
         {
             while (length < situationTextString.Length)
             {
-                length = Mathf.CeilToInt(((float)situationTextString.Length) * (passedtime / CommentGrowTime));
+                length = Mathf.CeilToInt(situationTextString.Length * (passedtime / CommentGrowTime));
 
                 if (length < 0) length = 0;
                 situationText.text = situationTextString.Substring(0, Mathf.Min(situationTextString.Length, length));
@@ -965,7 +965,7 @@ public class UIVideoCardsGame : UIGenericScreen
         while (end < start)
         {
             start = UpdateEnergyNumber(container, start, end, spintime, lastEnergy);
-            energyBar.fillAmount = start / (float)Energy_start;
+            energyBar.fillAmount = start / Energy_start;
             animEnergy.SetTrigger("EnergyDown");
             yield return null;
         }
