@@ -997,9 +997,9 @@ public class NarrativaGaming : NarrativaDefinition
 				// collaborators; otherwise it stays started and is retried on later checks.
 				if (f.Relation == (int)FriendData.EFriendRelation.Hater)
 				{
-					int num = parent.GetNumberCollaborators();
+					int collaboratorCount = parent.GetNumberCollaborators();
 					
-					if (num >= 2)
+					if (collaboratorCount >= 2)
 					{
 						parent.StartFriendComeHome(pasoNum, delegate()
 						                           {
@@ -1135,7 +1135,7 @@ public class NarrativaGaming : NarrativaDefinition
 				// A missing friend record counts as a hater.
 				bool isFriend = (f != null && f.Relation != (int)FriendData.EFriendRelation.Hater);
 				string text = string.Empty;
-				string text2 = string.Empty;
+				string secondText = string.Empty;
 
 				string titleText = LocaleManager.getLiteral("_title_casa_5");
 
@@ -1148,14 +1148,14 @@ public class NarrativaGaming : NarrativaDefinition
 				{
 					text = LocaleManager.getLiteral("narrativa_rank1_amigo_1", 
 				                              			"name", parent.GetYoutuberName());
-					text2 = LocaleManager.getLiteral("narrativa_rank1_amigo_2",
+					secondText = LocaleManager.getLiteral("narrativa_rank1_amigo_2",
 				                              			 "name_youtuber_2", name);
 				}
 				else
 				{
 					text = LocaleManager.getLiteral("narrativa_rank1_hater_1", 
 				                              			"name", parent.GetYoutuberName());
-					text2 = LocaleManager.getLiteral("narrativa_rank1_hater_2",
+					secondText = LocaleManager.getLiteral("narrativa_rank1_hater_2",
 				                              			 "name_youtuber_2", name);
 				}
 
@@ -1166,7 +1166,7 @@ public class NarrativaGaming : NarrativaDefinition
 					{
 						parent.ShowPopupHomo(
 							titleText,
-							text2,
+							secondText,
 							delegate(bool ok3)
 							{
 							AI_Talk aitalk2 = parent.GetAITalk();
