@@ -303,9 +303,9 @@ public class NarrativaCocina : NarrativaDefinition
 		{
 			if (this.IsPasoCompleted(NarrativaCocina.EPaso.Casa4_Presentacion) && this.parent.ImInHouse(Loader.Escenario.Casa4))
 			{
-				DAO.Event event2 = this.parent.GetEvent(5);
-				DAO.Technology_item mobile2 = TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Iphone);
-				if (event2 != null && event2.Is_game == 2L && event2.Param1 == mobile2.Id && event2.Day > this.parent.GetCurrentDay() - 10f && event2.Day < this.parent.GetCurrentDay())
+				DAO.Event presentationEvent = this.parent.GetEvent(5);
+				DAO.Technology_item iphone = TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Iphone);
+				if (presentationEvent != null && presentationEvent.Is_game == 2L && presentationEvent.Param1 == iphone.Id && presentationEvent.Day > this.parent.GetCurrentDay() - 10f && presentationEvent.Day < this.parent.GetCurrentDay())
 				{
 					this.InitPaso(pasoNum, extraSuccess, extraNum);
 				}
@@ -355,9 +355,9 @@ public class NarrativaCocina : NarrativaDefinition
 		{
 			if (this.IsPasoCompleted(NarrativaCocina.EPaso.Casa5_Presentacion) && this.parent.ImInHouse(Loader.Escenario.Casa5))
 			{
-				DAO.Event event3 = this.parent.GetEvent(5);
-				DAO.Technology_item mobile3 = TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Samsung);
-				if (event3 != null && event3.Is_game == 2L && event3.Param1 == mobile3.Id && event3.Day > this.parent.GetCurrentDay() - 10f && event3.Day < this.parent.GetCurrentDay())
+				DAO.Event presentationEvent = this.parent.GetEvent(5);
+				DAO.Technology_item samsung = TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Samsung);
+				if (presentationEvent != null && presentationEvent.Is_game == 2L && presentationEvent.Param1 == samsung.Id && presentationEvent.Day > this.parent.GetCurrentDay() - 10f && presentationEvent.Day < this.parent.GetCurrentDay())
 				{
 					this.InitPaso(pasoNum, extraSuccess, extraNum);
 				}
@@ -385,11 +385,11 @@ public class NarrativaCocina : NarrativaDefinition
 		{
 			if (this.IsPasoCompleted(NarrativaCocina.EPaso.Casa5_Festival) && this.parent.ImInHouse(Loader.Escenario.Casa5))
 			{
-				DAO.Events pastEvents2 = this.parent.GetPastEvents(DAO.DAOExcel.Game_balance_narrativa.Casa5_RestauranteId.Value);
-				if (pastEvents2.Count > 0 && pastEvents2[0].Day < this.parent.GetCurrentDay())
+				DAO.Events pastEvents = this.parent.GetPastEvents(DAO.DAOExcel.Game_balance_narrativa.Casa5_RestauranteId.Value);
+				if (pastEvents.Count > 0 && pastEvents[0].Day < this.parent.GetCurrentDay())
 				{
 					// A challenge with no data, or with no score to beat, ends nothing.
-					DAO.Cocina_desafio_data desafioData = this.parent.GetDesafioData(pastEvents2[0]);
+					DAO.Cocina_desafio_data desafioData = this.parent.GetDesafioData(pastEvents[0]);
 					if (desafioData != null)
 					{
 						if (desafioData.Puntuacion_a_superar > 0L)
@@ -425,17 +425,17 @@ public class NarrativaCocina : NarrativaDefinition
 			// This reads the Casa5 restaurant id on purpose. The Casa6 challenges come from the
 			// same CreateDesafioCocina(Restaurante2, ...) call used in Casa5. Zeroing
 			// Puntuacion_a_superar again makes each result count once.
-			DAO.Events pastEvents3 = this.parent.GetPastEvents(DAO.DAOExcel.Game_balance_narrativa.Casa5_RestauranteId.Value);
-			if (pastEvents3.Count > 0 && pastEvents3[0].Day < this.parent.GetCurrentDay())
+			DAO.Events pastEvents = this.parent.GetPastEvents(DAO.DAOExcel.Game_balance_narrativa.Casa5_RestauranteId.Value);
+			if (pastEvents.Count > 0 && pastEvents[0].Day < this.parent.GetCurrentDay())
 			{
-				DAO.Cocina_desafio_data desafioData2 = this.parent.GetDesafioData(pastEvents3[0]);
-				if (desafioData2 != null)
+				DAO.Cocina_desafio_data desafioData = this.parent.GetDesafioData(pastEvents[0]);
+				if (desafioData != null)
 				{
-					if (desafioData2.Puntuacion_a_superar > 0L)
+					if (desafioData.Puntuacion_a_superar > 0L)
 					{
-						this.InitPaso(pasoNum, desafioData2.Puntuacion > desafioData2.Puntuacion_a_superar, 0L);
-						desafioData2.Puntuacion_a_superar = 0L;
-						desafioData2.Save();
+						this.InitPaso(pasoNum, desafioData.Puntuacion > desafioData.Puntuacion_a_superar, 0L);
+						desafioData.Puntuacion_a_superar = 0L;
+						desafioData.Save();
 					}
 				}
 			}
@@ -625,8 +625,8 @@ public class NarrativaCocina : NarrativaDefinition
 		{
 			if (!base.IsPasoStarted(pasoNum))
 			{
-				YoutuberController youtuberController2 = Narrativa.GetYoutuberController();
-				this.parent.CreatePresentationMobile(TechnologyDAO.EMobiles.Blackberry, youtuberController2.GetID().ToString(), DAO.DAOExcel.Game_balance_narrativa.Casa2_CostPresentacion.Value, DAO.DAOExcel.Game_balance_narrativa.Casa2_PresentacionSumaDias.Value);
+				YoutuberController friendNow = Narrativa.GetYoutuberController();
+				this.parent.CreatePresentationMobile(TechnologyDAO.EMobiles.Blackberry, friendNow.GetID().ToString(), DAO.DAOExcel.Game_balance_narrativa.Casa2_CostPresentacion.Value, DAO.DAOExcel.Game_balance_narrativa.Casa2_PresentacionSumaDias.Value);
 				this.parent.EmpezarPaso(pasoNum);
 			}
 			this.parent.StartFriendComeHome(pasoNum, delegate
@@ -657,10 +657,10 @@ public class NarrativaCocina : NarrativaDefinition
 			this.parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), LocaleManager.getLiteral("narrativa_comprar_movil_casa2_1"), delegate(bool ok)
 			{
 				float blackberryPrice = 0f;
-				DAO.Technology_item byid = DAO.DAOExcel.Technology_item.getByid(69L);
-				if (byid != null)
+				DAO.Technology_item blackberryItem = DAO.DAOExcel.Technology_item.getByid(69L);
+				if (blackberryItem != null)
 				{
-					blackberryPrice = byid.Price;
+					blackberryPrice = blackberryItem.Price;
 					if (this.parent.CanDiscountBlackBerry())
 					{
 						blackberryPrice -= DAO.DAOExcel.Game_balance_narrativa.Blackberry_PresentationDiscount.Value;
@@ -695,12 +695,12 @@ public class NarrativaCocina : NarrativaDefinition
 		else if (eStep == NarrativaCocina.EPaso.Casa2_BlackberryPublicaciones)
 		{
 			this.parent.EmpezarPaso(pasoNum);
-			string narrativetext2 = LocaleManager.getLiteral("narrativa_subs_casa2_1", new string[]
+			string narrativetext = LocaleManager.getLiteral("narrativa_subs_casa2_1", new string[]
 			{
 				"amount",
 				LocaleManager.formatNumberShort(DAO.DAOExcel.Game_balance_narrativa.RequisitoSubscriptores_IrCasa3.Value, 0)
 			});
-			this.parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), narrativetext2, delegate(bool ok)
+			this.parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), narrativetext, delegate(bool ok)
 			{
 				this.parent.CompletarPaso(pasoNum);
 				this.parent.UpdateObjetivos(Narrativa.EObjetivo.Casa2_100KSubs, true);
@@ -863,18 +863,18 @@ public class NarrativaCocina : NarrativaDefinition
 		}
 		else if (eStep == NarrativaCocina.EPaso.Casa4_Presentacion)
 		{
-			YoutuberController friendNow2 = Narrativa.GetYoutuberController();
-			DAO.Friend_data friend = this.parent.GetFriend(friendNow2.GetID());
+			YoutuberController friendNow = Narrativa.GetYoutuberController();
+			DAO.Friend_data friend = this.parent.GetFriend(friendNow.GetID());
 			if (!base.IsPasoStarted(pasoNum))
 			{
-				string name2 = friendNow2.GetID().ToString();
+				string presentationName = friendNow.GetID().ToString();
 				// A relation of 7 switches to the hater dialogue keys below. The presentation is
 				// then created with "X" instead of the friend's id.
 				if (friend.Relation == (long)FriendData.EFriendRelation.Hater)
 				{
-					name2 = "X";
+					presentationName = "X";
 				}
-				this.parent.CreatePresentationMobile(TechnologyDAO.EMobiles.Iphone, name2, DAO.DAOExcel.Game_balance_narrativa.Casa4_CostPresentacion.Value, DAO.DAOExcel.Game_balance_narrativa.Casa4_PresentacionSumaDias.Value);
+				this.parent.CreatePresentationMobile(TechnologyDAO.EMobiles.Iphone, presentationName, DAO.DAOExcel.Game_balance_narrativa.Casa4_CostPresentacion.Value, DAO.DAOExcel.Game_balance_narrativa.Casa4_PresentacionSumaDias.Value);
 				this.parent.EmpezarPaso(pasoNum);
 			}
 			string key = "narrativa_present_appeal_amigo";
@@ -897,33 +897,33 @@ public class NarrativaCocina : NarrativaDefinition
 		}
 		else if (eStep == NarrativaCocina.EPaso.Casa4_PresentacionFin)
 		{
-			DAO.Event event2 = this.parent.GetEvent(5);
-			if (event2 != null)
+			DAO.Event presentationEvent = this.parent.GetEvent(5);
+			if (presentationEvent != null)
 			{
 				if (!base.IsPasoStarted(pasoNum))
 				{
 					// The paid flag is stored for CanDiscountIPhone. A value of 1 also gives 100
 					// money, once, because this is guarded by IsPasoStarted.
-					this.parent.SetNarrativaInfo("Casa4_PresentacionFin", ((int)event2.Payed).ToString());
-					if (event2.Payed == 1L)
+					this.parent.SetNarrativaInfo("Casa4_PresentacionFin", ((int)presentationEvent.Payed).ToString());
+					if (presentationEvent.Payed == 1L)
 					{
 						this.parent.AddMoney(100f);
 					}
 					this.parent.EmpezarPaso(pasoNum);
 				}
-				YoutuberController youtuberController3 = Narrativa.GetYoutuberController();
-				DAO.Friend_data friend2 = this.parent.GetFriend(youtuberController3.GetID());
+				YoutuberController friendNow = Narrativa.GetYoutuberController();
+				DAO.Friend_data friend = this.parent.GetFriend(friendNow.GetID());
 				float iphonePrice = 0f;
-				DAO.Technology_item byid2 = DAO.DAOExcel.Technology_item.getByid(70L);
-				if (byid2 != null)
+				DAO.Technology_item iphoneItem = DAO.DAOExcel.Technology_item.getByid(70L);
+				if (iphoneItem != null)
 				{
-					iphonePrice = byid2.Price;
+					iphonePrice = iphoneItem.Price;
 					if (this.parent.CanDiscountIPhone())
 					{
 						iphonePrice -= DAO.DAOExcel.Game_balance_narrativa.IPhone_PresentationDiscount.Value;
 					}
 				}
-				string narrativetext3 = LocaleManager.getLiteral("narrativa_present_end_iphone_discount", new string[]
+				string narrativetext = LocaleManager.getLiteral("narrativa_present_end_iphone_discount", new string[]
 				{
 					"money",
 					LocaleManager.formatMoney(iphonePrice, LocaleManager.MoneyType.Full)
@@ -933,7 +933,7 @@ public class NarrativaCocina : NarrativaDefinition
 				// completes immediately. If the relation is 7 but no instrument can be removed,
 				// this path is skipped and the plain ending is shown.
 				bool haterVisit = false;
-				if (friend2.Relation == (long)FriendData.EFriendRelation.Hater)
+				if (friend.Relation == (long)FriendData.EFriendRelation.Hater)
 				{
 					TGenericInstrument oneRemovableInstrument = this.parent.GetOneRemovableInstrument();
 					if (oneRemovableInstrument != null)
@@ -957,7 +957,7 @@ public class NarrativaCocina : NarrativaDefinition
 								{
 									aitalk.CancelTalk();
 								}
-								this.parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), narrativetext3, delegate(bool ok3)
+								this.parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), narrativetext, delegate(bool ok3)
 								{
 								});
 							});
@@ -967,7 +967,7 @@ public class NarrativaCocina : NarrativaDefinition
 				}
 				if (!haterVisit)
 				{
-					this.parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), narrativetext3, delegate(bool ok3)
+					this.parent.ShowPopupRival(LocaleManager.getLiteral(string.Empty), narrativetext, delegate(bool ok3)
 					{
 					});
 					this.parent.CompletarPaso(pasoNum);
@@ -1024,10 +1024,10 @@ public class NarrativaCocina : NarrativaDefinition
 		}
 		else if (eStep == NarrativaCocina.EPaso.Casa5_PresentacionFin)
 		{
-			DAO.Event event3 = this.parent.GetEvent(5);
-			if (event3 != null)
+			DAO.Event presentationEvent = this.parent.GetEvent(5);
+			if (presentationEvent != null)
 			{
-				this.parent.SetNarrativaInfo("Casa5_PresentacionFin", ((int)event3.Payed).ToString());
+				this.parent.SetNarrativaInfo("Casa5_PresentacionFin", ((int)presentationEvent.Payed).ToString());
 				this.parent.CompletarPaso(pasoNum);
 			}
 		}
@@ -1042,7 +1042,7 @@ public class NarrativaCocina : NarrativaDefinition
 		}
 		else if (eStep == NarrativaCocina.EPaso.Casa5_Festival)
 		{
-			YoutuberController friendNow3 = Narrativa.GetYoutuberController();
+			YoutuberController friendNow = Narrativa.GetYoutuberController();
 			YoutuberController ai = this.parent.GetYoutuberAtRanking(2);
 			Dictionary<string, string> literalKeys = new Dictionary<string, string>
 			{
@@ -1059,8 +1059,8 @@ public class NarrativaCocina : NarrativaDefinition
 			this.parent.CompletarPaso(pasoNum);
 			this.parent.StartFriendComeHome(pasoNum, delegate
 			{
-				DAO.Friend_data friend5 = this.parent.GetFriend(friendNow3.GetID());
-				bool notHater = friend5.Relation != (long)FriendData.EFriendRelation.Hater;
+				DAO.Friend_data friend = this.parent.GetFriend(friendNow.GetID());
+				bool notHater = friend.Relation != (long)FriendData.EFriendRelation.Hater;
 				string text = string.Empty;
 				string secondText = string.Empty;
 				string titleText = LocaleManager.getLiteral("_title_casa_5_cook");
@@ -1114,7 +1114,7 @@ public class NarrativaCocina : NarrativaDefinition
 		}
 		else if (eStep == NarrativaCocina.EPaso.Casa6_Inicio)
 		{
-			YoutuberController friendNow4 = Narrativa.GetYoutuberController();
+			YoutuberController friendNow = Narrativa.GetYoutuberController();
 			Dictionary<string, string> literalKeys = new Dictionary<string, string>
 			{
 				{
@@ -1123,7 +1123,7 @@ public class NarrativaCocina : NarrativaDefinition
 				},
 				{
 					"friend_name",
-					(friendNow4 != null) ? friendNow4.name : "Natx"
+					(friendNow != null) ? friendNow.name : "Natx"
 				}
 			};
 			// The challenge is created before the friend visit and before the step completes.
@@ -1239,18 +1239,18 @@ public class NarrativaCocina : NarrativaDefinition
 		}
 		if (this.IsPasoCompleted(NarrativaCocina.EPaso.Casa4_Presentacion) && !this.IsPasoCompleted(NarrativaCocina.EPaso.Casa4_PresentacionFin))
 		{
-			DAO.Event event2 = this.parent.GetEvent(5);
-			DAO.Technology_item mobile2 = TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Iphone);
-			if (event2 != null && event2.Is_game == 2L && event2.Param1 == mobile2.Id && event2.Day < this.parent.GetCurrentDay() - 3f)
+			DAO.Event presentationEvent = this.parent.GetEvent(5);
+			DAO.Technology_item iphone = TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Iphone);
+			if (presentationEvent != null && presentationEvent.Is_game == 2L && presentationEvent.Param1 == iphone.Id && presentationEvent.Day < this.parent.GetCurrentDay() - 3f)
 			{
 				this.CheckEmpezarPaso(NarrativaCocina.EPaso.Casa4_PresentacionFin, true, 0L);
 			}
 		}
 		if (this.IsPasoCompleted(NarrativaCocina.EPaso.Casa5_Presentacion) && !this.IsPasoCompleted(NarrativaCocina.EPaso.Casa5_PresentacionFin))
 		{
-			DAO.Event event3 = this.parent.GetEvent(5);
-			DAO.Technology_item mobile3 = TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Samsung);
-			if (event3 != null && event3.Is_game == 2L && event3.Param1 == mobile3.Id && event3.Day < this.parent.GetCurrentDay() - 3f)
+			DAO.Event presentationEvent = this.parent.GetEvent(5);
+			DAO.Technology_item samsung = TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Samsung);
+			if (presentationEvent != null && presentationEvent.Is_game == 2L && presentationEvent.Param1 == samsung.Id && presentationEvent.Day < this.parent.GetCurrentDay() - 3f)
 			{
 				this.CheckEmpezarPaso(NarrativaCocina.EPaso.Casa5_PresentacionFin, true, 0L);
 			}
