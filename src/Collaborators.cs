@@ -40,7 +40,7 @@ public class Collaborators
                 if (psm != null && psm.youtuber != Engine.Get().youtuber)
                 {
                     DAO.Friend_data friend = FriendData.GetByYoutuber(psm.youtuberID);
-                    if (friend != null && friend.Relation != 4)
+                    if (friend != null && friend.Relation != (int)FriendData.EFriendRelation.Colaborator)
                     {
                         Debug.Log("AI_Colaborator found, leaving house");
                         AI_Colaborator aic = psm.GetComponent<AI_Colaborator>();
