@@ -186,14 +186,14 @@ public class NarrativaCocina : NarrativaDefinition
 		{
 			if (this.IsPasoCompleted(NarrativaCocina.EPaso.Casa2_EventoblackBerry) && this.parent.ImInHouse(Loader.Escenario.Casa2))
 			{
-				DAO.Event @event = this.parent.GetEvent(5);
+				DAO.Event presentationEvent = this.parent.GetEvent(5);
 				DAO.Technology_item mobile = TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Blackberry);
 				// The presentation must be in the past but no more than 10 days old. For example,
 				// on day 30 only event days strictly between 20 and 30 qualify. extraNum is
-				// replaced by event.Assisted, which InitPaso stores to decide the later discount.
-				if (@event != null && @event.Is_game == 2L && @event.Param1 == mobile.Id && @event.Day > this.parent.GetCurrentDay() - 10f && @event.Day < this.parent.GetCurrentDay())
+				// replaced by presentationEvent.Assisted, which InitPaso stores to decide the later discount.
+				if (presentationEvent != null && presentationEvent.Is_game == 2L && presentationEvent.Param1 == mobile.Id && presentationEvent.Day > this.parent.GetCurrentDay() - 10f && presentationEvent.Day < this.parent.GetCurrentDay())
 				{
-					this.InitPaso(pasoNum, extraSuccess, @event.Assisted);
+					this.InitPaso(pasoNum, extraSuccess, presentationEvent.Assisted);
 				}
 			}
 		}
@@ -539,12 +539,12 @@ public class NarrativaCocina : NarrativaDefinition
 				// deadline day. Example: delay 3, deadline day 20, current day 12 gives max(3, 8)
 				// = 8. After the deadline it falls back to the delay.
 				int diasDelay = (int)Mathf.Max((float)DAO.DAOExcel.Game_balance_narrativa.Casa1_RestauranteDiasDelay.Value, DAO.DAOExcel.Game_balance_narrativa.Casa1_RestauranteDiaMaximo.Value - this.parent.GetCurrentDay());
-				DAO.Event @event = this.parent.CreateDesafioCocina(EventDAO.EType.Restaurante1, false, new int[]
+				DAO.Event desafioEvent = this.parent.CreateDesafioCocina(EventDAO.EType.Restaurante1, false, new int[]
 				{
 					3,
 					6
 				}, (long)((int)DAO.DAOExcel.Game_balance_narrativa.Casa1_CostRestaurante.Value), diasDelay, false);
-				name = @event.Name;
+				name = desafioEvent.Name;
 				this.parent.CompletarPaso(pasoNum);
 				this.parent.UpdateObjetivos(Narrativa.EObjetivo.Casa1Restaurante, true);
 				this.parent.UpdateObjetivos(Narrativa.EObjetivo.Casa1Utensilio, true);
@@ -1100,8 +1100,7 @@ public class NarrativaCocina : NarrativaDefinition
 			else
 			{
 				this.parent.CreateDesafioCocina(EventDAO.EType.Restaurante2, true, new int[0], (long)((int)DAO.DAOExcel.Game_balance_narrativa.Casa1_CostRestaurante.Value), (int)DAO.DAOExcel.Game_balance_narrativa.Casa5_RestauranteDiasDelay.Value, true);
-				string text = "narrativa_superar_puntuacion_kingchef_KO";
-				this.parent.ShowPopupHomo(LocaleManager.getLiteral("_title_casa_5_cook"), LocaleManager.getLiteral(text), null);
+				this.parent.ShowPopupHomo(LocaleManager.getLiteral("_title_casa_5_cook"), LocaleManager.getLiteral("narrativa_superar_puntuacion_kingchef_KO"), null);
 			}
 		}
 		else if (eStep == NarrativaCocina.EPaso.Casa5_Cambiar)
@@ -1159,8 +1158,7 @@ public class NarrativaCocina : NarrativaDefinition
 				// As in Casa5, a failure leaves the step open and schedules a new challenge. Here
 				// the delay is Casa6_RestauranteDiasDelay instead of the Casa5 one.
 				this.parent.CreateDesafioCocina(EventDAO.EType.Restaurante2, true, new int[0], (long)((int)DAO.DAOExcel.Game_balance_narrativa.Casa1_CostRestaurante.Value), (int)DAO.DAOExcel.Game_balance_narrativa.Casa6_RestauranteDiasDelay.Value, true);
-				string text = "narrativa_cook_espacio_2_KO";
-				this.parent.ShowPopupRival(string.Empty, LocaleManager.getLiteral(text), null);
+				this.parent.ShowPopupRival(string.Empty, LocaleManager.getLiteral("narrativa_cook_espacio_2_KO"), null);
 			}
 		}
 	}
@@ -1227,12 +1225,12 @@ public class NarrativaCocina : NarrativaDefinition
 		}
 		if (this.IsPasoCompleted(NarrativaCocina.EPaso.Casa2_EventoblackBerry) && !this.IsPasoCompleted(NarrativaCocina.EPaso.Casa2_EventoblackBerryFin))
 		{
-			DAO.Event @event = this.parent.GetEvent(5);
+			DAO.Event presentationEvent = this.parent.GetEvent(5);
 			DAO.Technology_item mobile = TechnologyDAO.GetMobile(TechnologyDAO.EMobiles.Blackberry);
 			// The daily retry waits until the event is more than 3 days old. CheckEmpezarPaso
 			// still requires it to be under 10 days old. On day 30 that leaves event days between
 			// 20 and 27; older events never end this step from here.
-			if (@event != null && @event.Is_game == 2L && @event.Param1 == mobile.Id && @event.Day < this.parent.GetCurrentDay() - 3f)
+			if (presentationEvent != null && presentationEvent.Is_game == 2L && presentationEvent.Param1 == mobile.Id && presentationEvent.Day < this.parent.GetCurrentDay() - 3f)
 			{
 				this.CheckEmpezarPaso(NarrativaCocina.EPaso.Casa2_EventoblackBerryFin, true, 0L);
 			}
