@@ -251,10 +251,10 @@ public class PlayerComputerUseState : BasePlayerState
             {
                 UIController.instance.openVideoEditor = false;
                 this._shop_once = false;
-                TMonitor tMonitor2 = Game.instance.tObjects.Find((TObject o) => o is TMonitor && o.GetGroup() == this.tObject.GetGroup() && o.isActiveAndEnabled) as TMonitor;
-                if (tMonitor2 != null)
+                TMonitor tMonitor = Game.instance.tObjects.Find((TObject o) => o is TMonitor && o.GetGroup() == this.tObject.GetGroup() && o.isActiveAndEnabled) as TMonitor;
+                if (tMonitor != null)
                 {
-                    tMonitor2.DisableUI();
+                    tMonitor.DisableUI();
                 }
             }
         }
@@ -422,10 +422,10 @@ public class PlayerComputerUseState : BasePlayerState
                     {
                         this._shop_once = true;
                         this.RefreshTempVideoMaker();
-                        TMonitor tMonitor2 = Game.instance.tObjects.Find((TObject o) => o is TMonitor && o.GetGroup() == this.tObject.GetGroup() && o.isActiveAndEnabled) as TMonitor;
-                        if (tMonitor2 != null && this.tempVideoMaker != null)
+                        TMonitor tMonitor = Game.instance.tObjects.Find((TObject o) => o is TMonitor && o.GetGroup() == this.tObject.GetGroup() && o.isActiveAndEnabled) as TMonitor;
+                        if (tMonitor != null && this.tempVideoMaker != null)
                         {
-                            tMonitor2.ActivateUI(TMonitor.UIType.Editor, this.tempVideoMaker);
+                            tMonitor.ActivateUI(TMonitor.UIType.Editor, this.tempVideoMaker);
                         }
                         if (this.tempVideoMaker == null)
                         {
