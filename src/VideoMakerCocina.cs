@@ -315,11 +315,11 @@ public sealed class VideoMakerCocina : VideoMaker
 			}
 			//comentario en novedades
 			string comment = VideoMaker.GetVideoTypeName(VideoType.RepasandoTecnica);
-			string comment2 = string.Empty;
+			string skill_name = string.Empty;
 			List<DAO.Cocina_utensilio_skill> list_skills = getUtensilioSkillsFromVideo();
 			if (list_skills.Count > 0 && list_skills[0] != null)
 			{
-				comment2 = UtensilioDAO.GetSkillName(list_skills[0].Id_skill);
+				skill_name = UtensilioDAO.GetSkillName(list_skills[0].Id_skill);
 			}
 			if (occurrence_num < 2)
 			{
@@ -331,7 +331,7 @@ public sealed class VideoMakerCocina : VideoMaker
 			}
 			else
 			{
-				videoComments.saveComment("cook_comment_video_good_tool_0", 2, 2, comment, string.Empty, comment2, +1, -1, VideoComments.CommentExtraInfoType.None);
+				videoComments.saveComment("cook_comment_video_good_tool_0", 2, 2, comment, string.Empty, skill_name, +1, -1, VideoComments.CommentExtraInfoType.None);
 			}
 			// current_house indexes both 6-entry level tables, so it must be between 0 and 5.
 			int house_level = Engine.Get().current_house;
@@ -342,15 +342,15 @@ public sealed class VideoMakerCocina : VideoMaker
 			if (skill >= REPASANDO_NIVELES_CASAS_MIN[house_level] && skill <= REPASANDO_NIVELES_CASAS_MAX[house_level])
 			{
 				interest += REPASANDO_BONUS_POR_CASA * house_level;
-				videoComments.saveComment("cook_comment_video_good_tool_0", 3, 3, string.Empty, string.Empty, comment2, +1, -1, VideoComments.CommentExtraInfoType.None);
+				videoComments.saveComment("cook_comment_video_good_tool_0", 3, 3, string.Empty, string.Empty, skill_name, +1, -1, VideoComments.CommentExtraInfoType.None);
 			}
 			else if (skill < REPASANDO_NIVELES_CASAS_MIN[house_level])
 			{
-				videoComments.saveComment("cook_comment_video_bad_tool_0", 2, 2, string.Empty, string.Empty, comment2, -1, -1, VideoComments.CommentExtraInfoType.None);
+				videoComments.saveComment("cook_comment_video_bad_tool_0", 2, 2, string.Empty, string.Empty, skill_name, -1, -1, VideoComments.CommentExtraInfoType.None);
 			}
 			else
 			{
-				videoComments.saveComment("cook_comment_video_bad_tool_0", 3, 3, string.Empty, string.Empty, comment2, -1, -1, VideoComments.CommentExtraInfoType.None);
+				videoComments.saveComment("cook_comment_video_bad_tool_0", 3, 3, string.Empty, string.Empty, skill_name, -1, -1, VideoComments.CommentExtraInfoType.None);
 			}
 			// This early return skips the final clamp to zero, so this type can return a value
 			// below zero.
