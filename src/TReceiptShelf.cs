@@ -29,7 +29,7 @@ public class TReceiptShelf : TActionObject
 		{
 			return;
 		}
-		List<UICircularMenu.MenuData> list = new List<UICircularMenu.MenuData>();
+		List<UICircularMenu.MenuData> menuEntries = new List<UICircularMenu.MenuData>();
 		// While the collaborator-selection tutorial objective is active, the first three entries
 		// are hidden.
 		if (!Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.SeleccionarColaborador))
@@ -39,15 +39,15 @@ public class TReceiptShelf : TActionObject
 			// together there.
 			if (!Engine.Get().tutorial.istutorialActive || Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.Estanteria) || Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.Creatividad))
 			{
-				list.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("create_video_cocina"), 0));
+				menuEntries.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("create_video_cocina"), 0));
 			}
 			if (!Engine.Get().tutorial.istutorialActive || (!Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.Estanteria) && !Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.Creatividad)))
 			{
-				list.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("cook_create_recipe_title"), 27));
+				menuEntries.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("cook_create_recipe_title"), 27));
 			}
 			if (!Engine.Get().tutorial.istutorialActive)
 			{
-				list.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("cook_open_cookbook"), 3));
+				menuEntries.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("cook_open_cookbook"), 3));
 			}
 		}
 		if (ChannelDAO.getChannel(ChannelDAO.ChannelType.Cocina) != null && !Engine.Get().tutorial.IsActiveObjective(TutorialState.EObjective.SeleccionarColaborador))
@@ -57,10 +57,10 @@ public class TReceiptShelf : TActionObject
 			// already queued, which avoids duplicates.
 			if (myYoutuberWorkingVideo != null && !Game.instance.player[0].IsOrderEnqueued(EOrderActions.OA_CreateVideo))
 			{
-				list.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("continue_video"), 5));
+				menuEntries.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("continue_video"), 5));
 			}
 		}
-		UISpawner.CreateMenu(world, list.ToArray(), OnActionClicked, this, null, null, false);
+		UISpawner.CreateMenu(world, menuEntries.ToArray(), OnActionClicked, this, null, null, false);
 	}
 
 	private void OnActionClicked(int index)
