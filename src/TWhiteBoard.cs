@@ -110,9 +110,9 @@ public class TWhiteBoard : TActionObject
 		{
 			return;
 		}
-		List<UICircularMenu.MenuData> list = new List<UICircularMenu.MenuData>();
-		list.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("_contextual_network_encargos"), 1));
-		UISpawner.CreateMenu(world, list.ToArray(), OnActionClicked, this);
+		List<UICircularMenu.MenuData> menuEntries = new List<UICircularMenu.MenuData>();
+		menuEntries.Add(new UICircularMenu.MenuData(LocaleManager.getLiteral("_contextual_network_encargos"), 1));
+		UISpawner.CreateMenu(world, menuEntries.ToArray(), OnActionClicked, this);
 	}
 
 	private void OnActionClicked(int index)
