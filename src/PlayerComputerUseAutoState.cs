@@ -78,10 +78,10 @@ public class PlayerComputerUseAutoState : BasePlayerState
         {
             // A collaborator is told to move again so it does not stand still at the computer once
             // it leaves.
-            AI_Colaborator aI_Colaborator = this.manager.currentAI as AI_Colaborator;
-            if (aI_Colaborator != null)
+            AI_Colaborator colaborator = this.manager.currentAI as AI_Colaborator;
+            if (colaborator != null)
             {
-                aI_Colaborator.forceMove = true;
+                colaborator.forceMove = true;
             }
             this.manager.currentAction = EPlayerActions.PA_None;
             this.manager.ChangeState(EPlayerStates.PS_Idle);
@@ -95,8 +95,8 @@ public class PlayerComputerUseAutoState : BasePlayerState
             Vector3 a = this.tObject.trStart.position;
             this.manager.transform.position = Vector3.Lerp(this.manager.transform.position, a, Time.deltaTime * 10f);
             AnimatorStateInfo currentAnimatorStateInfo = this.manager.root_animator_player.GetCurrentAnimatorStateInfo(0);
-            Quaternion quaternion = Quaternion.LookRotation(this.tObject.trStart.forward);
-            if (!this.started && base.RotateUpdate(quaternion))
+            Quaternion targetRotation = Quaternion.LookRotation(this.tObject.trStart.forward);
+            if (!this.started && base.RotateUpdate(targetRotation))
             {
                 this.manager.AnimatorSetTrigger("sit");
                 this.started = true;
