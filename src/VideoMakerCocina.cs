@@ -291,7 +291,7 @@ public sealed class VideoMakerCocina : VideoMaker
 		Debug.Log("getInterestSpecific => " + vTypeDAO.Name);
 		float interest = 0;
 
-		if (vTypeDAO.Id == 23)
+		if (vTypeDAO.Id == (int)VideoType.RepasandoTecnica)
 		{
 			//repasando tecnicas.. la idea es que si se hace una tecnica igual seguida no varia el interes, pero si se espacia tiene mayor bonus. El limite se testea a ver.
 			List<DAO.Video> last_videos = ChannelDAO.GetLastVideos(data.Id_channel, REPASANDO_DIST_BONUS.Length);
@@ -301,7 +301,7 @@ public sealed class VideoMakerCocina : VideoMaker
 			interest = REPASANDO_INT_BASE + REPASANDO_DIST_BONUS[REPASANDO_DIST_BONUS.Length - 1];
 			for (int k = 0; k < last_videos.Count; k++)
 			{
-				if (last_videos[k].Video_type == 23 && last_videos[k].Extra_id2 == data.Extra_id2)
+				if (last_videos[k].Video_type == (int)VideoType.RepasandoTecnica && last_videos[k].Extra_id2 == data.Extra_id2)
 				{
 					interest = REPASANDO_INT_BASE + REPASANDO_DIST_BONUS[k];
 					break;
@@ -362,7 +362,7 @@ public sealed class VideoMakerCocina : VideoMaker
 		// Every branch below uses receta.Id, so a recipe is required for every type except 23.
 		int nvideos = ChannelDAO.GetNumberVideosDone(data.Id_channel, (int)receta.Id, videoType);
 
-		if(vTypeDAO.Id == 17) // Consejo Culinario
+		if(vTypeDAO.Id == (int)VideoType.ConsejoCulinario) // Consejo Culinario
 		{
 			if (nvideos >= video_max)
 			{
@@ -391,7 +391,7 @@ public sealed class VideoMakerCocina : VideoMaker
 		}
 
 		// Videos sobre la gastronomia de una receta
-		else if (vTypeDAO.Id == 18) // Resumen de Recetas
+		else if (vTypeDAO.Id == (int)VideoType.Receta) // Resumen de Recetas
 		{
 			if (nvideos >= video_max)
 			{
@@ -415,7 +415,7 @@ public sealed class VideoMakerCocina : VideoMaker
 			}
 		}
 
-		else if (vTypeDAO.Id == 19) // Kyaraben
+		else if (vTypeDAO.Id == (int)VideoType.Kyaraben) // Kyaraben
 		{
 			if (nvideos >= video_max)
 			{
@@ -453,7 +453,7 @@ public sealed class VideoMakerCocina : VideoMaker
 			}
 		}
 
-		else if (vTypeDAO.Id == 20) // Speed Cook
+		else if (vTypeDAO.Id == (int)VideoType.SpeedCook) // Speed Cook
 		{
 			if (nvideos >= video_max)
 			{
@@ -477,7 +477,7 @@ public sealed class VideoMakerCocina : VideoMaker
 			}
 		}
 
-		else if (vTypeDAO.Id == 21) // Menu
+		else if (vTypeDAO.Id == (int)VideoType.MenuDegustacion) // Menu
 		{
 			if (nvideos >= video_max)
 			{
@@ -522,7 +522,7 @@ public sealed class VideoMakerCocina : VideoMaker
 		}
 
 		// especificos de cada tipo
-		else if (vTypeDAO.Id == 22) // Cocinando Con
+		else if (vTypeDAO.Id == (int)VideoType.CocinandoCon) // Cocinando Con
 		{
 			if (nvideos >= video_max)
 			{
@@ -680,7 +680,7 @@ public sealed class VideoMakerCocina : VideoMaker
 		}
 
 		float skill_incr = YoutuberSkillDAO.getCocinaSkillIncrement(utensilioSkill, playerSkill, adeq);
-		if (data.Video_type == 23)
+		if (data.Video_type == (int)VideoType.RepasandoTecnica)
 		{
 			// Type 23 multiplies the gain fivefold. The cap check below still applies afterwards.
 			skill_incr *= 5; //aumentamos el skill al hacerlo en repasando tecnicas
@@ -781,7 +781,7 @@ public sealed class VideoMakerCocina : VideoMaker
 		if (receta != null)
 		{
 			//compruebo si es guru de la cocina
-			if (vTypeDAO.Channel_type == 3 && Engine.Get().talentController.talentTree.GetUnlockedValue(TalentTree.TalentType.GuruCocina))
+			if (vTypeDAO.Channel_type == (int)ChannelDAO.ChannelType.Cocina && Engine.Get().talentController.talentTree.GetUnlockedValue(TalentTree.TalentType.GuruCocina))
 			{
 				int tip_videos = ChannelDAO.GetNumberVideosDone(data.Id_channel, (int)receta.Id, VideoMaker.VideoType.ConsejoCulinario);
 				// 5% per tip video on this recipe, capped at 20%. For example, 3 tips give 1.15
