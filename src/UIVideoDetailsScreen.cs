@@ -420,7 +420,7 @@ public class UIVideoDetailsScreen : UIGenericScreen
             case ChannelDAO.ChannelType.Cocina:
                 // Type 23 skips the recipe and second utensil. Extra_id is the recipe, Extra_id3
                 // the extra utensil, and Extra_id2 the utensil in slot 2, which is always shown.
-                if (video.Video_type != 23) // NO UTENSILIOS
+                if (video.Video_type != (int)VideoMaker.VideoType.RepasandoTecnica) // NO UTENSILIOS
                 {
                     ParamChannelGOs[1].SetActive(true);
                     ParamChannelGOs[3].SetActive(true);
@@ -453,7 +453,7 @@ public class UIVideoDetailsScreen : UIGenericScreen
                 
                 // Slot 2 is titled as a preparation tool when a recipe is shown, and as a single
                 // tool for type 23.
-                if (video.Video_type != 23)
+                if (video.Video_type != (int)VideoMaker.VideoType.RepasandoTecnica)
                 {
                     TitlesParamChannel[2].text = LocaleManager.getLiteral("cook_create_video_tool_preparation");
                 }
