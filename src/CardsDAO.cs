@@ -118,7 +118,7 @@ public class CardsDAO
 
         situ.FillData(
             delegate(DAO.Situation_card o) { return 
-                    (o.Video_type == video_type || o.Video_type ==  0) && 
+                    (o.Video_type == video_type || o.Video_type ==  (int)VideoMaker.VideoType.AllVideoTypes) && 
                     DAO.DAOExcel.valueInList(o.Section,sits)
                     && o.Min_user_level <= user_level
                     && ((o.Channel == -1) || (o.Channel == ch)) &&
