@@ -112,7 +112,7 @@ public class CardsDAO
         int ch = (int)channel;
         // Video types 1 and 3 only accept cards whose channel is -1, because ch becomes -1 and the
         // channel test then needs o.Channel == -1.
-        if(video_type == 1 || video_type == 3)ch = -1;
+        if(video_type == (int)VideoMaker.VideoType.Vlog || video_type == (int)VideoMaker.VideoType.Interview)ch = -1;
         if(list_already_added == null)
             list_already_added = new System.Collections.Generic.List<long>();
 
