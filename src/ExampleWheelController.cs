@@ -20,10 +20,10 @@ public class ExampleWheelController : MonoBehaviour
       this.m_Rigidbody.AddRelativeTorque(new Vector3(1f * this.acceleration, 0.0f, 0.0f), ForceMode.Acceleration);
     // The sign is flipped and the value scaled by that 100 cap. The clamp saturates at 25 rad/s,
     // e.g. x = -40 gives 0.4, clamped to 0.25.
-    float num = (float) (-(double) this.m_Rigidbody.angularVelocity.x / 100.0);
+    float motionAmount = (float) (-(double) this.m_Rigidbody.angularVelocity.x / 100.0);
     if (!((UnityEngine.Object) this.motionVectorRenderer != (UnityEngine.Object) null))
       return;
-    this.motionVectorRenderer.material.SetFloat(ExampleWheelController.Uniforms._MotionAmount, Mathf.Clamp(num, -0.25f, 0.25f));
+    this.motionVectorRenderer.material.SetFloat(ExampleWheelController.Uniforms._MotionAmount, Mathf.Clamp(motionAmount, -0.25f, 0.25f));
   }
 
   private static class Uniforms

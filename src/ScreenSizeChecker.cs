@@ -9,7 +9,7 @@ public class ScreenSizeChecker : MonoBehaviour
     public static bool isSmallScreen()
     {
         float dpi = Screen.dpi;
-        float num = (float)Screen.width / dpi * 2.54f;
-        return num < 20f;
+        float widthCm = (float)Screen.width / dpi * 2.54f;
+        return widthCm < 20f;
     }
 }
