@@ -24,9 +24,9 @@ public class PlayerMobileState : BasePlayerState
 			// appear in the purchased platform list; may be null.
 			mobile = Game.instance.tObjects.Find(obj =>
 				obj is TMobile
-				&& !Game.instance.CheckIfAnyPlayerIsWillBeUsing(obj as TObject, manager)
+				&& !Game.instance.CheckIfAnyPlayerIsWillBeUsing(obj, manager)
 				&& (gpo.Find(p =>
-				p.Id_group == (obj as TObject).GetGroup() && p.Id_platform == (int)(obj as TMobile).platform) != null
+				p.Id_group == obj.GetGroup() && p.Id_platform == (int)(obj as TMobile).platform) != null
 				)
 			) as TGenericConsole;
 
