@@ -61,8 +61,8 @@ public class TimeRuler : MonoBehaviour
                     pos = encargoFlag.rectTransform.anchoredPosition;
                     // The flag is placed relative to the start of the current day. For example, a
                     // deadline at 5.5 on day 5 sits 150 at day_width 300.
-                    float val = s.data.Finish_date - last_day;
-                    pos.x = val * day_width;
+                    float dayOffset = s.data.Finish_date - last_day;
+                    pos.x = dayOffset * day_width;
                     encargoFlag.rectTransform.anchoredPosition = pos;
                 }
             }
@@ -80,8 +80,8 @@ public class TimeRuler : MonoBehaviour
                         movingFlag.gameObject.SetActive(true);
                         movingFlag.sprite = yellowFlag;
                         pos = movingFlag.rectTransform.anchoredPosition;
-                        float val = a.Day - last_day;
-                        pos.x = val * day_width;
+                        float dayOffset = a.Day - last_day;
+                        pos.x = dayOffset * day_width;
                         movingFlag.rectTransform.anchoredPosition = pos;
                     }
                     else
