@@ -58,9 +58,9 @@ public class PlayerBroncaState : BasePlayerState
 		}
 		// Both sides must be in this state and idle before the triggers fire, which keeps the two
 		// clips in step.
-		bool flag = this.targetPlayer != null && this.targetPlayer.currentState != null && this.targetPlayer.currentState is PlayerBroncaState;
-		flag = (flag && (this.targetPlayer.currentState as PlayerBroncaState).ReadyToStartAnimation());
-		if (this.ReadyToStartAnimation() && flag)
+		bool targetReady = this.targetPlayer != null && this.targetPlayer.currentState != null && this.targetPlayer.currentState is PlayerBroncaState;
+		targetReady = (targetReady && (this.targetPlayer.currentState as PlayerBroncaState).ReadyToStartAnimation());
+		if (this.ReadyToStartAnimation() && targetReady)
 		{
 			if (this.manager.isMom)
 			{
