@@ -135,8 +135,8 @@ public class UICompleteEventScreen : UIGenericScreen
 		{
 			labelNameEvent.text = theEvent.Name;
 		}
-		EventController.MessageData[] array = Game.instance.GetEngine().eventController.GetComments();
-		if (array.Length == 0)
+		EventController.MessageData[] messages = Game.instance.GetEngine().eventController.GetComments();
+		if (messages.Length == 0)
 		{
 			BoxComments.SetActive(value: false);
 		}
@@ -144,11 +144,11 @@ public class UICompleteEventScreen : UIGenericScreen
 		{
 			BoxComments.SetActive(value: true);
 		}
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < messages.Length; i++)
 		{
 			UICompleteEventComment comment = GetBoxItem();
-			comment.comment.text = array[i].text;
-			Youtuber youtuber = YoutuberDAO.GetYoutuber(array[i].youtuber_id);
+			comment.comment.text = messages[i].text;
+			Youtuber youtuber = YoutuberDAO.GetYoutuber(messages[i].youtuber_id);
 			if (youtuber != null)
 			{
 				comment.user.text = youtuber.Name;
@@ -199,17 +199,17 @@ public class UICompleteEventScreen : UIGenericScreen
 			friendArrowLeft.SetActive(value: false);
 			return;
 		}
-		for (int num = 0; num < friendBoxes.Length; num++)
+		for (int boxIndex = 0; boxIndex < friendBoxes.Length; boxIndex++)
 		{
-			friendBoxes[num].gameObject.SetActive(value: true);
+			friendBoxes[boxIndex].gameObject.SetActive(value: true);
 			// Otherwise the boxes show a window starting at current_friend_index that wraps
 			// around. With 5 friends, 3 boxes and index 4, they show 4, 0, 1.
-			int num2 = current_friend_index + num;
-			if (num2 >= newFriends.Length)
+			int friendIndex = current_friend_index + boxIndex;
+			if (friendIndex >= newFriends.Length)
 			{
-				num2 -= newFriends.Length;
+				friendIndex -= newFriends.Length;
 			}
-			friendBoxes[num].Fill(newFriends[num2]);
+			friendBoxes[boxIndex].Fill(newFriends[friendIndex]);
 		}
 		friendArrowRgiht.SetActive(value: true);
 		friendArrowLeft.SetActive(value: true);
@@ -232,12 +232,12 @@ public class UICompleteEventScreen : UIGenericScreen
 
 	private UICompleteEventComment GetBoxItem()
 	{
-		GameObject obj = UnityEngine.Object.Instantiate(prefabComment, Vector3.zero, Quaternion.identity);
-		obj.transform.SetParent(trContent);
-		obj.transform.localPosition = Vector3.zero;
-		obj.transform.localScale = Vector3.one;
-		obj.SetActive(value: true);
-		return obj.GetComponent<UICompleteEventComment>();
+		GameObject commentObject = UnityEngine.Object.Instantiate(prefabComment, Vector3.zero, Quaternion.identity);
+		commentObject.transform.SetParent(trContent);
+		commentObject.transform.localPosition = Vector3.zero;
+		commentObject.transform.localScale = Vector3.one;
+		commentObject.SetActive(value: true);
+		return commentObject.GetComponent<UICompleteEventComment>();
 	}
 
 	public void ButtonFriendNext()
