@@ -133,7 +133,7 @@ public class PlayerConsoleUseState : BasePlayerState
         // is true only if the minigame is still active. In that case the video moves one step on.
         if (MiniGameController.currentMiniGame != null && MiniGameController.currentMiniGame.gameObject.activeSelf)
         {
-            VideoMaker vm = Game.instance.GetEngine().GetCurrentWorkingVideo((int)manager.youtuberID);
+            VideoMaker vm = Game.instance.GetEngine().GetCurrentWorkingVideo(manager.youtuberID);
             Debug.Log("nextstate");
             vm.NextStep();
 
