@@ -246,7 +246,7 @@ public class PlayerPlayPcDuo : BasePlayerState
             if (!onceGenericCameraChange && tObject != null && tObject.cameraWebRT && this.manager.youtuber.action == YoutuberController.YoutuberAction.Recording)
             {
                 onceGenericCameraChange = true;
-                TComputer pc = tObject as TComputer;
+                TComputer pc = tObject;
                 Game.instance.cameras.SetCamera(pc.cameraWebRT.GetComponent<Camera>());
             }
             manager.AnimatorResetTrigger("play_pc_duo");
