@@ -179,7 +179,7 @@ public class UIConcertResult : UIGenericScreen {
 
             // Adding expense back credits the gross income, 700 in the example, and the decimal
             // part is truncated by the int cast.
-            Engine.Get().AddMoney((float)(int)((totalIncome) + expense));
+            Engine.Get().AddMoney((int)((totalIncome) + expense));
 
             //Channel 
             Channel channel = ChannelDAO.getChannel();
