@@ -179,14 +179,14 @@ public class DeliverySystem
                 TGenericUtensilio TObjecCocinaUtensilio = null;
                 // The loop does not break, so if several utensils share the reference, the last
                 // one in tObjects is refreshed.
-                foreach (TObject item2 in Game.instance.tObjects)
+                foreach (TObject tObject in Game.instance.tObjects)
                 {
-                    if (item2 is TGenericUtensilio)
+                    if (tObject is TGenericUtensilio)
                     {
-                        int referenceUtensilio = (int)(item2 as TGenericUtensilio).utensilio;
+                        int referenceUtensilio = (int)(tObject as TGenericUtensilio).utensilio;
                         if (referenceUtensilio == currentItem.referenceUtensilio)
                         {
-                            TObjecCocinaUtensilio = (TGenericUtensilio)item2;
+                            TObjecCocinaUtensilio = (TGenericUtensilio)tObject;
                         }
                     }
                 }
