@@ -108,7 +108,7 @@ public class PlaceEvent : Place
 
         // Truncates: 35 percent of 8 positions is 2.8, giving 2 professionals and 6
         // non-professionals.
-        totalProfessionals = (int)((float)eventData.Percent_professional * (float)totalOpenPositions / 100f);
+        totalProfessionals = (int)((float)eventData.Percent_professional * totalOpenPositions / 100f);
         totalNoProfessionals = totalOpenPositions - totalProfessionals;
         currentnumProfessionals = 0;
         currentnumNoProfessionals = 0;
