@@ -50,15 +50,15 @@ public class UIBoxRelacioStatus : MonoBehaviour {
 	/// otherwise tier 3, e.g. a delta of -0.02 plays "AvatarSlideArrowDown2".
 	/// </summary>
 	void startAnimArrows(float relDelta) {
-		int val = 0;
+		int arrowTier = 0;
 		if (Mathf.Abs(relDelta) < 0.01f) {
-			val = 1;
+			arrowTier = 1;
 		}
 		else if (Mathf.Abs(relDelta) < 0.03f) {
-			val = 2;
+			arrowTier = 2;
 		}
 		else {
-			val = 3;
+			arrowTier = 3;
 		}
 		bool isPositive = relDelta >= 0f ? true : false;
 
@@ -69,12 +69,12 @@ public class UIBoxRelacioStatus : MonoBehaviour {
 		}
 		// The same direction and tier already playing is left running rather than rewound to frame
 		// 0.
-		if (isArrowStarted && isArrowPositive == isPositive && arrowLastVal == val) {
+		if (isArrowStarted && isArrowPositive == isPositive && arrowLastVal == arrowTier) {
 
 			return;
 		}
 
-		string value = "AvatarSlideArrow" + (isPositive ? "Up" : "Down") + val;
+		string value = "AvatarSlideArrow" + (isPositive ? "Up" : "Down") + arrowTier;
 		// A delta of exactly zero counts as positive but plays the idle clip instead of an up
 		// arrow.
 		if(relDelta == 0) {
@@ -83,7 +83,7 @@ public class UIBoxRelacioStatus : MonoBehaviour {
 		animatorArrow.Play(value, 0, 0f);
 		isArrowStarted = true;
 		isArrowPositive = isPositive;
-		arrowLastVal = val;
+		arrowLastVal = arrowTier;
 		LastChangeTime = Time.timeSinceLevelLoad;
 	}
 	/// <summary>
@@ -263,9 +263,9 @@ public class UIBoxRelacioStatus : MonoBehaviour {
 							// Icons are switched only when the index changes, so the array isn't
 							// walked every frame.
 							if (previousRelation_IconIndex != newIconIndex) {
-								foreach (GameObject obj in iconsRelacions) {
-									if (obj.activeSelf) {
-										obj.SetActive(false);
+								foreach (GameObject icon in iconsRelacions) {
+									if (icon.activeSelf) {
+										icon.SetActive(false);
 									}
 								}
 
