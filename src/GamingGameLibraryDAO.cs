@@ -941,9 +941,9 @@ public class GamingGameLibraryDAO
 		{
 			limit = allGames.Count-start;
 		}
-        var val = allGames.GetRange(start, limit);
+        var page = allGames.GetRange(start, limit);
 		Gaming_games games = new Gaming_games();
-		foreach (var game in val)
+		foreach (var game in page)
         {
             games.Add(DAOExcel.Gaming_game.getByid(game.Id_game));
         }
