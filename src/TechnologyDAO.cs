@@ -503,7 +503,7 @@ public static class TechnologyDAO
         List<long> sType = new List<long>();
         foreach (TechonolgyItem.TYPE t in type)
         {
-            sType.Add((long)(int)t);
+            sType.Add((int)t);
         }
         if (type.Length == 0)
         {
