@@ -22,14 +22,14 @@ public static class RectHelper
     {
         Matrix4x4 matrix = transform.TransformTo(to);
         Rect rect = transform.rect;
-        Vector3 point = new Vector2(rect.xMin, rect.yMin);
-        Vector3 point2 = new Vector2(rect.xMax, rect.yMax);
-        point = matrix.MultiplyPoint(point);
-        point2 = matrix.MultiplyPoint(point2);
-        rect.xMin = point.x;
-        rect.yMin = point.y;
-        rect.xMax = point2.x;
-        rect.yMax = point2.y;
+        Vector3 minPoint = new Vector2(rect.xMin, rect.yMin);
+        Vector3 maxPoint = new Vector2(rect.xMax, rect.yMax);
+        minPoint = matrix.MultiplyPoint(minPoint);
+        maxPoint = matrix.MultiplyPoint(maxPoint);
+        rect.xMin = minPoint.x;
+        rect.yMin = minPoint.y;
+        rect.xMax = maxPoint.x;
+        rect.yMax = maxPoint.y;
         return rect;
     }
 }
@@ -103,8 +103,8 @@ public class ScrollOptimizer : MonoBehaviour
         {
             return;
         }
-        float num = 0f;
-        float num2 = 0f;
+        float contentHeight = 0f;
+        float contentWidth = 0f;
         for (int j = 0; j < this.childs.Count; j++)
         {
             if (!(this.childs[j] == null))
@@ -113,16 +113,16 @@ public class ScrollOptimizer : MonoBehaviour
                 {
                     // Spacing is added between rows only, so 3 rows of 50 with spacing 10 give
                     // 170. Padding is not included.
-                    num += this.childs[j].rect.height + ((j == 0) ? 0f : this.contentLayoutGroup.spacing);
+                    contentHeight += this.childs[j].rect.height + ((j == 0) ? 0f : this.contentLayoutGroup.spacing);
                 }
                 else if (this.type == ScrollOptimizer.ContentType.HORIZONTAL_LAYOUT)
                 {
-                    num2 += this.childs[j].rect.width + ((j == 0) ? 0f : this.horizontalLayout.spacing);
+                    contentWidth += this.childs[j].rect.width + ((j == 0) ? 0f : this.horizontalLayout.spacing);
                 }
                 // The viewport rect is taken relative to itself, so it is its own local rect.
-                Rect rect = this.scrollRectTransform.RectRelativeTo(this.scrollRectTransform);
-                Rect rect2 = this.childs[j].RectRelativeTo(this.scrollRectTransform);
-                if (rect.Overlaps(rect2))
+                Rect viewportRect = this.scrollRectTransform.RectRelativeTo(this.scrollRectTransform);
+                Rect childRect = this.childs[j].RectRelativeTo(this.scrollRectTransform);
+                if (viewportRect.Overlaps(childRect))
                 {
                     // Rows are toggled only when their state changes, to avoid SetActive calls
                     // every frame.
@@ -140,27 +140,27 @@ public class ScrollOptimizer : MonoBehaviour
         if (this.type == ScrollOptimizer.ContentType.VERTICAL_LAYOUT)
         {
             Vector2 sizeDelta = this.rectTransformContent.sizeDelta;
-            sizeDelta.y = num;
+            sizeDelta.y = contentHeight;
             this.rectTransformContent.sizeDelta = sizeDelta;
             return;
         }
         if (this.type == ScrollOptimizer.ContentType.HORIZONTAL_LAYOUT)
         {
-            Vector2 sizeDelta2 = this.rectTransformContent.sizeDelta;
-            sizeDelta2.x = num2;
-            this.rectTransformContent.sizeDelta = sizeDelta2;
+            Vector2 sizeDelta = this.rectTransformContent.sizeDelta;
+            sizeDelta.x = contentWidth;
+            this.rectTransformContent.sizeDelta = sizeDelta;
             return;
         }
         if (this.type == ScrollOptimizer.ContentType.GRID_LAYOUT)
         {
-            float num3;
-            float num4;
+            float gridWidth;
+            float gridHeight;
             if (this.gridLayout.constraint == GridLayoutGroup.Constraint.FixedColumnCount)
             {
                 // Grid size adds spacing once per cell, including after the last; e.g. 10 items in
                 // 3 columns of 100 with spacing 10 give width 330 and row count ceil(10/3)=4.
-                num3 = this.gridLayout.cellSize.x * (float)this.gridLayout.constraintCount + this.gridLayout.spacing.x * (float)this.gridLayout.constraintCount;
-                num4 = this.gridLayout.cellSize.y * Mathf.Ceil((float)this.childs.Count / (float)this.gridLayout.constraintCount) + this.gridLayout.spacing.y * Mathf.Ceil((float)this.childs.Count / (float)this.gridLayout.constraintCount);
+                gridWidth = this.gridLayout.cellSize.x * (float)this.gridLayout.constraintCount + this.gridLayout.spacing.x * (float)this.gridLayout.constraintCount;
+                gridHeight = this.gridLayout.cellSize.y * Mathf.Ceil((float)this.childs.Count / (float)this.gridLayout.constraintCount) + this.gridLayout.spacing.y * Mathf.Ceil((float)this.childs.Count / (float)this.gridLayout.constraintCount);
             }
             else
             {
@@ -170,13 +170,13 @@ public class ScrollOptimizer : MonoBehaviour
                     Debug.LogError("Scroll Optimizer Error! -> Grid Layout flexible not yet supoorted, please set to fixed column or fixed row constraint.");
                     return;
                 }
-                num3 = this.gridLayout.cellSize.x * Mathf.Ceil((float)this.childs.Count / (float)this.gridLayout.constraintCount) + this.gridLayout.spacing.x * Mathf.Ceil((float)this.childs.Count / (float)this.gridLayout.constraintCount);
-                num4 = this.gridLayout.cellSize.y * (float)this.gridLayout.constraintCount + this.gridLayout.spacing.y * (float)this.gridLayout.constraintCount;
+                gridWidth = this.gridLayout.cellSize.x * Mathf.Ceil((float)this.childs.Count / (float)this.gridLayout.constraintCount) + this.gridLayout.spacing.x * Mathf.Ceil((float)this.childs.Count / (float)this.gridLayout.constraintCount);
+                gridHeight = this.gridLayout.cellSize.y * (float)this.gridLayout.constraintCount + this.gridLayout.spacing.y * (float)this.gridLayout.constraintCount;
             }
-            Vector2 sizeDelta3 = this.rectTransformContent.sizeDelta;
-            sizeDelta3.y = num4;
-            sizeDelta3.x = num3;
-            this.rectTransformContent.sizeDelta = sizeDelta3;
+            Vector2 sizeDelta = this.rectTransformContent.sizeDelta;
+            sizeDelta.y = gridHeight;
+            sizeDelta.x = gridWidth;
+            this.rectTransformContent.sizeDelta = sizeDelta;
         }
     }
 
