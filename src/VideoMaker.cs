@@ -90,7 +90,7 @@ public abstract class VideoMaker {
         if (type == 1 || type == 3 || type == 2)
             return Resources.Load<Sprite>("GUI2.0/VideoTypes/Generic/icon_128_tipo_" + ((VideoType)(int)type).ToString().ToLower());
 
-        if ((int)Engine.GetChannelType() == (int)ChannelDAO.ChannelType.Gaming)
+        if (Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming)
             return Resources.Load<Sprite>("GUI2.0/VideoTypes/Gaming/icon_128_tipo_" + ((VideoType)(int)type).ToString().ToLower());
         else if (Engine.GetChannelType() == ChannelDAO.ChannelType.Music)
             return Resources.Load<Sprite>("GUI2.0/VideoTypes/Musica/" + ((VideoType)(int)type).ToString().ToLower());
@@ -387,7 +387,7 @@ public abstract class VideoMaker {
 
     public static int GetMaxClipsMyChannel() {
         var channel_level = Engine.Get().youtuber.mainLevel;
-        return GetMaxClips((int)channel_level);
+        return GetMaxClips(channel_level);
     }
     public static int GetMaxClips(int channel_level) {
         // Two clips, plus one for every 2 channel levels, clamped 2 to 12. Example: level 7 gives
@@ -425,18 +425,18 @@ public abstract class VideoMaker {
     public int GetCromaScriptBonus(int level) {
         if (level <= 0) return 0;
         // Indexed by croma level, valid 1 to 5; level 0 or below returns 0 before indexing.
-        int[] val = new int[] { 0, 1, 2, 2, 3, 3 };
+        int[] bonusByLevel = new int[] { 0, 1, 2, 2, 3, 3 };
         int max_clips = GetMaxClips();
         max_clips = Mathf.Clamp(max_clips, 1, 7);
-        return val[level] * max_clips;
+        return bonusByLevel[level] * max_clips;
     }
 
     public int GetCromaActingBonus(int level) {
         if (level <= 0) return 0;
-        int[] val = new int[] { 1, 2, 1, 3, 2, 3 };
+        int[] bonusByLevel = new int[] { 1, 2, 1, 3, 2, 3 };
         int max_clips = GetMaxClips();
         max_clips = Mathf.Clamp(max_clips, 1, 7);
-        return val[level] * max_clips;
+        return bonusByLevel[level] * max_clips;
     }
 
     public int GetMicDirectionBonus(int level) {
@@ -793,7 +793,7 @@ public abstract class VideoMaker {
         // clip's worth of time), and is divided by the owned PC value, floored to 1 just above so
         // it never divides by zero. Example: 4 clips, 50 effect points, pc_data 2 gives 4 * (0.5 +
         // 2) / 2 = 5 before the day-length scale.
-        data.Render_time = (clips.Count * ((time_render_per_clip) + ((float)render_points / 25f))) / pc_data * (100 / Engine.seconds_per_day_default);
+        data.Render_time = (clips.Count * ((time_render_per_clip) + (render_points / 25f))) / pc_data * (100 / Engine.seconds_per_day_default);
         // Upload time depends only on clip count and the current house's internet value, so a
         // faster connection divides it down; effects do not affect it.
         data.Upload_time = (clips.Count * time_upload_per_clip) * (100 / Engine.seconds_per_day_default) / HouseData.internet[Game.instance.GetEngine().current_house];
@@ -1200,7 +1200,7 @@ public abstract class VideoMaker {
             var num_likes = videoComments.generateComments();
             // The like comment count is normalised to 5 and shapes the curve: more likes give a
             // higher start and peak and a lower tail, and a longer peak time.
-            float norm_fac = (float)num_likes / 5f;
+            float norm_fac = num_likes / 5f;
             views_graf = new JumpingSharkGrafData(
                 Random.Range(30, 40) + Mathf.Lerp(0, 40, norm_fac),
                 Random.Range(10, 20) + Mathf.Lerp(0, 20, norm_fac),
@@ -1440,7 +1440,7 @@ public abstract class VideoMaker {
                 ChannelDAO.incChannelSex(channel, i, (long)Mathf.Round((1f - Mathf.Abs(MarketData.reference_values[i] - data.Target_sex)) * data.Subscribers / total_sex));
         }
 
-        channel.Last_video_date = (float)current_time;
+        channel.Last_video_date = current_time;
         channel.Last_video_views = data.Views;
         channel.Num_videos++;
         channel.Save();
@@ -1533,7 +1533,7 @@ public abstract class VideoMaker {
             return "_character";
         } else if (Engine.GetChannelType() == ChannelDAO.ChannelType.Cocina) {
             return "game_genre_cocina";
-        } else if ((int)Engine.GetChannelType() == (int)ChannelDAO.ChannelType.Gaming) {
+        } else if (Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming) {
             return "game_genre_gamingplatform";
         } else if (Engine.GetChannelType() == ChannelDAO.ChannelType.Music) {
             return "_instrument";
