@@ -977,7 +977,7 @@ public class Game : MonoBehaviour {
 			DAO.Event_data eventData = EventDAO.GetEventData((int)eventToLoad.Id_event);
 			EventDAO.EType type = (EventDAO.EType)((int)eventData.Type);
 			// Type 0 is the disco.
-			if ((int)type == 0) {
+			if (type == EventDAO.EType.Disco) {
 				//discoteca
 				youtuber.setAction(YoutuberController.YoutuberAction.Idle);
 				// Each branch hands the live engine to the next scene through currentEngine and
@@ -1047,7 +1047,7 @@ public class Game : MonoBehaviour {
 					Logros.Unlock(Logros.LogroID.ACH_CONCERT2);
 				} else if (type == EventDAO.EType.Concierto3) {
 					UnityEngine.Debug.Log("concierto 2");
-					Concert_data concertData = ConcertDAO.GetConcertData((DAO.Event)eventToLoad);
+					Concert_data concertData = ConcertDAO.GetConcertData(eventToLoad);
 					if (Engine.Get().current_house == 4) {
 						if(concertData != null && concertData.Score_to_beat > 0) {
 							Loader.LoadScene("Sala_Conciertos_02");
@@ -1340,7 +1340,7 @@ public class Game : MonoBehaviour {
         TComputer bestComputer = GetBestRealComputer();
         if (bestComputer == null)
             return;
-        int groupForComputer = (int)bestComputer.group;
+        int groupForComputer = bestComputer.group;
         Technology_item webCamItem = TechnologyDAO.GetItemTypeOwned(groupForComputer, TechonolgyItem.TYPE.WEBCAM);
         Technology_item micItem = TechnologyDAO.GetItemTypeOwned(groupForComputer, TechonolgyItem.TYPE.MICRO);
 		// The chroma is always looked up in group 0, while the webcam and mic come from the best
