@@ -396,7 +396,7 @@ public class MiniJuego : MonoBehaviour {
 			&& Concierto.musicBand.data.Recorded == 1)
 		{
 			videoMaker = new VideoMakerMusic(VideoMaker.VideoType.Concert, (int)ChannelDAO.getChannel().Id,
-				(long)Engine.Get().youtuber.GetID(), Concierto.musicBand.song, Concierto.musicBand.instruments[0],
+				Engine.Get().youtuber.GetID(), Concierto.musicBand.song, Concierto.musicBand.instruments[0],
 				(MusicLibraryDAO.MusicSongGenre)Concierto.musicBand.song.Id_genre);
 
 			videoMaker.CreateVideo(1f, 1, -1, -1, -1, -1);
@@ -502,7 +502,7 @@ public class MiniJuego : MonoBehaviour {
 		}
 
 		if (cantidadDeBolasMaximas > 1) {
-			float mediaTempo = tempoGlobal / (float)(cantidadDeBolasMaximas - 1);
+			float mediaTempo = tempoGlobal / (cantidadDeBolasMaximas - 1);
 
 			if (tempoMinimo > 0) {
 				float beatCount = 1f;
@@ -885,7 +885,7 @@ public class MiniJuego : MonoBehaviour {
 				else
 				{
 					// Interest is the score as a percentage of maxScore, within 0..100.
-					videoMaker.LiveConcertInterest = 100 * Mathf.Clamp( (float)puntosTotales / (float)maxScore , 0, 1);
+					videoMaker.LiveConcertInterest = 100 * Mathf.Clamp( (float)puntosTotales / maxScore , 0, 1);
 				}
 			}
 		} else {
@@ -1292,7 +1292,7 @@ public class MiniJuego : MonoBehaviour {
 			&& Concierto.musicBand.data != null
 			&& Concierto.musicBand.data.Recorded == 1)
 		{
-			float score = Mathf.Clamp ((float)puntosTotales / (float)maxScore, 0, 1);
+			float score = Mathf.Clamp ((float)puntosTotales / maxScore, 0, 1);
 			randomVideoCreator.addNewRandomClip(score);
 		}
 	}
