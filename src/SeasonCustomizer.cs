@@ -58,25 +58,25 @@ public class SeasonCustomizer : MonoBehaviour
 
         // Every entry matching the season is applied, so duplicate entries spawn the prefab more
         // than once.
-        foreach (SeasonData list in seasons)
+        foreach (SeasonData seasonData in seasons)
         {
-            if (list.season == currentSeason)
+            if (seasonData.season == currentSeason)
             {
-                applyCustomization(list);
+                applyCustomization(seasonData);
             }
         }
 
         if (currentSeason == SeasonName.None && graphics_quality != null)
         {
-            foreach (QualityData list in graphics_quality)
+            foreach (QualityData qualityData in graphics_quality)
             {
                 // Casts the int setting to QualityLevel, assuming 0, 1 and 2 match Low, Medium and
                 // High.
-                if (list.level == (QualityLevel)GameSettings.graphics_quality && list.changeAmbient)
+                if (qualityData.level == (QualityLevel)GameSettings.graphics_quality && qualityData.changeAmbient)
                 {
                     RenderSettings.ambientMode = UnityEngine.Rendering.AmbientMode.Trilight;
-                    RenderSettings.ambientLight = list.ambientColor;
-                    RenderSettings.ambientIntensity = list.ambientIntensity;
+                    RenderSettings.ambientLight = qualityData.ambientColor;
+                    RenderSettings.ambientIntensity = qualityData.ambientIntensity;
                 }
 
             }
