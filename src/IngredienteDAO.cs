@@ -490,10 +490,10 @@ public class IngredienteDAO
             ingredientSprites = new Dictionary<string, Sprite>();
             // All ingredient textures are loaded once into a name-keyed cache; Add throws if two
             // sprites share a name.
-            Sprite[] list = Resources.LoadAll<Sprite>("GUI2.0/Cocina/IngredientsTextures/ingredientes");
-            for (int i = 0; i < list.Length; i++)
+            Sprite[] loadedSprites = Resources.LoadAll<Sprite>("GUI2.0/Cocina/IngredientsTextures/ingredientes");
+            for (int i = 0; i < loadedSprites.Length; i++)
             {
-                ingredientSprites.Add(list[i].name, list[i]);
+                ingredientSprites.Add(loadedSprites[i].name, loadedSprites[i]);
             }
             Resources.UnloadUnusedAssets();
         }
