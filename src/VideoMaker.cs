@@ -108,8 +108,7 @@ public abstract class VideoMaker {
     private float network_cpm = 1f;
 
     public static DAO.Video_type getVideoType(VideoType type) {
-        var aux = DAOExcel.Video_type.getByid((long)type);
-        return aux;
+        return DAOExcel.Video_type.getByid((long)type);
     }
 
     protected PlayerStateManager _playerManager;
@@ -1263,8 +1262,7 @@ public abstract class VideoMaker {
         float f_level = 0.6f;
         float f_audience = 1f;
         float Y = getYoutuberChannelLevel();
-        float c = f_subs * Mathf.Pow(Y * f_audience, f_level);
-        return c;
+        return f_subs * Mathf.Pow(Y * f_audience, f_level);
     }
 
     protected void UpdatePublishedState(float current_time, float delta_time) {
