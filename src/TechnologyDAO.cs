@@ -745,8 +745,7 @@ public static class TechnologyDAO
     public static DAO.Technology_item GetMobile(EMobiles mobile)
     {
         DAO.Technology_items techs = TechnologyDAO.GetAll();
-        DAO.Technology_item mble = techs.Find(m => { return m.Model == (int)PCParts.Mobile && m.Model_level == (int)mobile; });
-        return mble;
+        return techs.Find(m => { return m.Model == (int)PCParts.Mobile && m.Model_level == (int)mobile; });
     }
 
     /// <summary>
