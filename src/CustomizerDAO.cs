@@ -150,7 +150,6 @@ public static class CustomizerDAO
 
     public static Object GetObjectAtPath(string path)
     {
-        Object o = Resources.Load(path, typeof(Object));
-        return o;
+        return Resources.Load(path, typeof(Object));
     }
 }
