@@ -96,8 +96,7 @@ public class UISlotEndDragHandlerCrearReceta : UISlotEndDragHandler {
             itemActual = dragIng;
             // CheckPesos is run with the new item already in place; on failure the old item is
             // restored and the new unit goes back to stock.
-            bool si = uiReceta.CheckPesos();
-            if (!si)
+            if (!uiReceta.CheckPesos())
             {
                 tengoItem = true;
                 itemActual = destroyItem;
@@ -177,8 +176,7 @@ public class UISlotEndDragHandlerCrearReceta : UISlotEndDragHandler {
 
             tengoItem = true;
             itemActual = dragIng;
-            bool si2 = uiReceta.CheckPesos();
-            if (!si2)
+            if (!uiReceta.CheckPesos())
             {
                 tengoItem = false;
 				itemActual = null;
