@@ -78,11 +78,11 @@ public class PlayerBroncaState : BasePlayerState
 		{
 			if (this.targetPlayer != null)
 			{
-				Vector3 a = this.targetPlayer.transform.position - this.manager.transform.position;
-				a.y = 0f;
-				Quaternion b = Quaternion.LookRotation(a.normalized);
+				Vector3 toTarget = this.targetPlayer.transform.position - this.manager.transform.position;
+				toTarget.y = 0f;
+				Quaternion targetRotation = Quaternion.LookRotation(toTarget.normalized);
 				// Faces the partner on the flat plane; y is zeroed so the character does not tilt.
-				this.manager.transform.rotation = Quaternion.Lerp(this.manager.transform.rotation, b, Game.instance.GetEngine().delta_time * 500f);
+				this.manager.transform.rotation = Quaternion.Lerp(this.manager.transform.rotation, targetRotation, Game.instance.GetEngine().delta_time * 500f);
 			}
 			if (this.manager.isMom)
 			{
