@@ -25,8 +25,8 @@ public class PlayerArrowShotState : BasePlayerState
 
 	public override void OnUpdate()
 	{
-		Quaternion b = Quaternion.LookRotation((this.tObject as TComputer).trStartShot.forward);
-		this.manager.transform.rotation = Quaternion.Lerp(this.manager.transform.rotation, b, Time.deltaTime * 10f);
+		Quaternion targetRotation = Quaternion.LookRotation((this.tObject as TComputer).trStartShot.forward);
+		this.manager.transform.rotation = Quaternion.Lerp(this.manager.transform.rotation, targetRotation, Time.deltaTime * 10f);
 		AnimatorStateInfo currentAnimatorStateInfo = this.manager.root_animator_player.GetCurrentAnimatorStateInfo(0);
 		// didEnter makes the popup show once, on the first frame the shot clip is current.
 		if (currentAnimatorStateInfo.IsName("anim_arrow_shot") && !this.didEnter)
