@@ -27,7 +27,7 @@ public class RealtimeCharacterInstance : MonoBehaviour
 		}
 
 		GameObject curr = null;
-		PlayerCustomizer c = null;
+		PlayerCustomizer customizer = null;
 		try
 		{
 			id = _id;
@@ -39,7 +39,7 @@ public class RealtimeCharacterInstance : MonoBehaviour
 			// Puts the model in front of the rig camera, turned 180 degrees to face it.
 			curr.transform.localPosition = new Vector3(0, -0.503f, 2);
 			curr.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
-			c = curr.GetComponent<PlayerCustomizer>();
+			customizer = curr.GetComponent<PlayerCustomizer>();
 		}catch(System.Exception e)
 		{
 			Debug.LogError(e.Message);
@@ -58,7 +58,7 @@ public class RealtimeCharacterInstance : MonoBehaviour
 			hasToRecreate = true;
 			yield break;
 		}
-		if (curr == null || c == null)
+		if (curr == null || customizer == null)
 		{
 
 			yield break;
@@ -66,13 +66,13 @@ public class RealtimeCharacterInstance : MonoBehaviour
 
 		
 
-		yield return StartCoroutine(c.cCustomize(avatar, null, true));
+		yield return StartCoroutine(customizer.cCustomize(avatar, null, true));
 
 		
 
-		Animator a = curr.transform.Find("root_smr").GetComponent<Animator>();
-		a.Play("Base Layer.Pose tuto.anim_tutor_idle");
-		animator = a;
+		Animator rootAnimator = curr.transform.Find("root_smr").GetComponent<Animator>();
+		rootAnimator.Play("Base Layer.Pose tuto.anim_tutor_idle");
+		animator = rootAnimator;
 
 
 		yield return null;
