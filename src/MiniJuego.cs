@@ -537,10 +537,10 @@ public class MiniJuego : MonoBehaviour {
 			if (bola == null)
 				continue;
 
-			GameObject b = (GameObject)Instantiate (this.bola, spawner.transform);
+			GameObject bolaGO = (GameObject)Instantiate (this.bola, spawner.transform);
 			// A note's x position is its time multiplied by the speed. The spawner then moves by
 			// the same speed times the song time, so each note reaches the pulsador on its beat.
-			b.transform.localPosition = Vector3.left * distancePerSec *bola.time - out_of_cam;
+			bolaGO.transform.localPosition = Vector3.left * distancePerSec *bola.time - out_of_cam;
 
 			int direction = UnityEngine.Random.Range (1, 6);
 			int rnd = UnityEngine.Random.Range (0, 100);
@@ -571,7 +571,7 @@ public class MiniJuego : MonoBehaviour {
 				}
 			}
 
-			bola script = b.GetComponent<bola> ();
+			bola script = bolaGO.GetComponent<bola> ();
 			script.Init (direction);
 			script.data = bola;
 			
@@ -580,11 +580,11 @@ public class MiniJuego : MonoBehaviour {
 
 			b_adelantada++;
 
-			b.name = "bola_musica_" + b_adelantada;
+			bolaGO.name = "bola_musica_" + b_adelantada;
 
 			// Only the first 10 notes start active. RemoveBolas wakes the rest later.
 			if (b_adelantada > 10) {
-				b.SetActive(false);
+				bolaGO.SetActive(false);
 			}
 
 
@@ -675,23 +675,23 @@ public class MiniJuego : MonoBehaviour {
 
 	void EliminarBolas(int notasTotales){
 
-		int n = notasTotales - cantidadDeBolasMaximas;
-		if (n < 1)
+		int sobrantes = notasTotales - cantidadDeBolasMaximas;
+		if (sobrantes < 1)
 			return;
 		bool eliminar = false;
-		int a = 0;
+		int indice = 0;
 
 		while (bolas.Count > cantidadDeBolasMaximas) {			
 			
 			if (eliminar) {
 				
-				Eliminar (bolas [a].gameObject);
-				bolas.RemoveAt (a);
+				Eliminar (bolas [indice].gameObject);
+				bolas.RemoveAt (indice);
 			}
 			eliminar = !eliminar;
-			a++;
-			if (a >= bolas.Count) {
-				a = 0;
+			indice++;
+			if (indice >= bolas.Count) {
+				indice = 0;
 			}
 		}
 	}
@@ -810,11 +810,11 @@ public class MiniJuego : MonoBehaviour {
 
 			if (juegoIniciado && bolas.Count > 0) {
 
-				float a = bolas [0].transform.position.x;
-				float b = pulsador.transform.position.x;
+				float posBola = bolas [0].transform.position.x;
+				float posPulsador = pulsador.transform.position.x;
 
 				// A note that is more than 0.5 units past the pulsador counts as missed.
-				if (a > b + 0.5f) {
+				if (posBola > posPulsador + 0.5f) {
 					BolaPerdida ();
 				}
 
