@@ -121,12 +121,12 @@ public class PlayerPlayPcDuo : BasePlayerState
                 headphones.PutOnPlayer(this.manager);
             }            
 
-            VideoMaker v = Game.instance.GetEngine().GetCurrentWorkingVideo(this.manager.youtuberID);
-            if(v != null)
+            VideoMaker video = Game.instance.GetEngine().GetCurrentWorkingVideo(this.manager.youtuberID);
+            if(video != null)
             {
                 // A manual video, with Automatic equal to 0, hides the card minigame screen so it
                 // does not stay over the duo scene.
-                if(v.data.Automatic == 0 && UIController.instance.IsScreenLoadedAndActive(UIController.EPopup.VideoCardsGame))
+                if(video.data.Automatic == 0 && UIController.instance.IsScreenLoadedAndActive(UIController.EPopup.VideoCardsGame))
                 {
                     UIController.instance.HideScreen(UIController.EPopup.VideoCardsGame);
                 }
@@ -218,7 +218,7 @@ public class PlayerPlayPcDuo : BasePlayerState
             this.manager.transform.position = Vector3.Lerp(this.manager.transform.position, wantedPos, Time.deltaTime * 10f);
         }
 
-        Quaternion quat = Quaternion.LookRotation(IAmActive?tObject.trStart.forward:tObject.trDuoPassive.forward);
+        Quaternion wantedRotation = Quaternion.LookRotation(IAmActive?tObject.trStart.forward:tObject.trDuoPassive.forward);
 
 
         AnimatorStateInfo stateInfo = this.manager.root_animator_player.GetCurrentAnimatorStateInfo(0);
@@ -226,7 +226,7 @@ public class PlayerPlayPcDuo : BasePlayerState
 
         // Both sides trigger the animation only when this character has finished turning and both
         // report ready, so the two stay in step.
-        if (this.started == false && RotateUpdate(quat) && ReadyToStartDuo() && targetPlayer.currentState.ReadyToStartDuo())
+        if (this.started == false && RotateUpdate(wantedRotation) && ReadyToStartDuo() && targetPlayer.currentState.ReadyToStartDuo())
         {
             manager.AnimatorSetTrigger("play_pc_duo");
             targetPlayer.AnimatorSetTrigger("play_pc_duo");
@@ -272,11 +272,11 @@ public class PlayerPlayPcDuo : BasePlayerState
     {
         if (Game.instance.GetEngine().techHealth.objects.ContainsKey(tObject.GetUniqueID()))
         {
-            float h = Game.instance.GetEngine().techHealth.objects[tObject.GetUniqueID()];
+            float techHealth = Game.instance.GetEngine().techHealth.objects[tObject.GetUniqueID()];
             
             // A helper loses its action in every case, while the main player pauses a video order
             // so it can resume after repair.
-            if (h <= 0.001f)
+            if (techHealth <= 0.001f)
             {
                 if (!manager.IsMainPlayer)
                 {
