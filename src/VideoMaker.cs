@@ -1279,12 +1279,12 @@ public abstract class VideoMaker {
         subTimeblock *= 24;
         // Hours of the current day grouped in blocks of 4 (0 to 5). When the block changes and the
         // block before it added no views, doReset ends the video on this tick.
-        int var = (int)subTimeblock / 4; //Grupos de 4 horas
-        if(var != last_tree_hours_block) {
+        int hours_block = (int)subTimeblock / 4; //Grupos de 4 horas
+        if(hours_block != last_tree_hours_block) {
             if (num_views_last_three_hours == 0 && last_tree_hours_block >= 0) 
                 doReset = true;
             num_views_last_three_hours = 0;
-            last_tree_hours_block = var;
+            last_tree_hours_block = hours_block;
         }
 
         //Si falta trender, pero no tiene añadido views en la ultima hora, se considera ganador
