@@ -1021,7 +1021,7 @@ public class Game : MonoBehaviour {
 				// friend's relation is 6; otherwise the current action is cancelled.
 				int userId = (int)engine.youtuber.currentFriendsParty[0].Youtuber;
 				Friend_data webAnalyticsfriend =  FriendData.GetByYoutuber(userId);
-				if(webAnalyticsfriend.Relation != 6){
+				if(webAnalyticsfriend.Relation != (long)FriendData.EFriendRelation.Engaged){
 					player[0].CancelCurrentAction();
 				}else{
 					youtuber.setAction(YoutuberController.YoutuberAction.Idle);
