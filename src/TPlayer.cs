@@ -946,7 +946,7 @@ public class TPlayer : TActionObject
                 {
                     if (Game.instance.loverReference == null || Game.instance.loverReference != null && targetPlayer != Game.instance.loverReference)
                     {
-                        if (friend.Relation != 8 && !isSomeVLogOrAnotherWorking
+                        if (friend.Relation != (long)FriendData.EFriendRelation.Married && !isSomeVLogOrAnotherWorking
                             && !Game.instance.IsInPlayers(targetPlayer.youtuberID)
                             && targetPlayer.GetComponent<AI_Talk>() == null)
                         {
