@@ -255,9 +255,9 @@ public class UIBoxRelacioStatus : MonoBehaviour {
 					if (iconsRelacions != null && friendInteracting != null) {
 						// Relation 8 is accepted even past the end of the icon array and shares
 						// the icon at index 6.
-						if ((int)friendInteracting.Relation < iconsRelacions.Length || (int)friendInteracting.Relation == 8) {
+						if ((int)friendInteracting.Relation < iconsRelacions.Length || (int)friendInteracting.Relation == (int)FriendData.EFriendRelation.Married) {
 							newIconIndex = (int)friendInteracting.Relation;
-							if ((int)friendInteracting.Relation == 8) {
+							if ((int)friendInteracting.Relation == (int)FriendData.EFriendRelation.Married) {
 								newIconIndex = 6;
 							}
 							// Icons are switched only when the index changes, so the array isn't
