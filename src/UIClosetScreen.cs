@@ -222,7 +222,7 @@ public class UIClosetScreen : UIGenericScreen
         //set the same stats as currents items we are wearing
         for (int i = 0; i < equippedClothItems.Count; i++)
         {
-            int temp = 0;
+            int newTotal = 0;
 
             //get it and add it to a new text
             if (equippedClothItems[i].Dresscode_color != -1 &&
@@ -232,17 +232,17 @@ public class UIClosetScreen : UIGenericScreen
                 // Totals live only in the Text labels and are read back with int.Parse. Every
                 // label must always hold an integer, and that is why they are reset to "0" above
                 // before summing.
-                temp = int.Parse(dresscolorTotals[(int)equippedClothItems[i].Dresscode_color - 1].text) + dressCodeTalentMultiplier;
+                newTotal = int.Parse(dresscolorTotals[(int)equippedClothItems[i].Dresscode_color - 1].text) + dressCodeTalentMultiplier;
 
-                dresscolorTotals[(int)equippedClothItems[i].Dresscode_color - 1].text = temp.ToString();
+                dresscolorTotals[(int)equippedClothItems[i].Dresscode_color - 1].text = newTotal.ToString();
             }
             if (equippedClothItems[i].Dresscode != -1 &&
                 equippedClothItems[i].Dresscode != 0 &&
                 equippedClothItems[i].Dresscode < (int)GameData.DressCode.None)
             {
-                temp = int.Parse(dresscodeTotals[(int)equippedClothItems[i].Dresscode - 1].text) + dressCodeTalentMultiplier;
+                newTotal = int.Parse(dresscodeTotals[(int)equippedClothItems[i].Dresscode - 1].text) + dressCodeTalentMultiplier;
 
-                dresscodeTotals[(int)equippedClothItems[i].Dresscode - 1].text = temp.ToString();
+                dresscodeTotals[(int)equippedClothItems[i].Dresscode - 1].text = newTotal.ToString();
             }
         }
 
