@@ -57,7 +57,7 @@ public sealed class VideoMakerGaming : VideoMaker
 		if (vType == VideoMaker.VideoType.Gameplay)
 		{
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, vType);
-			if ((long)numberVideosDone < max_videos_per_item)
+			if (numberVideosDone < max_videos_per_item)
 			{
 				if (ChannelDAO.existsHint(4L, 1L, UICommentBox.CommentHintType.Video))
 				{
@@ -75,22 +75,22 @@ public sealed class VideoMakerGaming : VideoMaker
 			int numberVideosDone2 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoMaker.VideoType.FirstImpressions);
 			// Game age in days since launch. The 8- and 15-day cutoffs match the First Impressions
 			// comments.
-			float num = Game.instance.GetEngine().current_day - byid.Launch_date;
-			if (num <= 8f)
+			float daysSinceLaunch = Game.instance.GetEngine().current_day - byid.Launch_date;
+			if (daysSinceLaunch <= 8f)
 			{
 				if (ChannelDAO.existsHint(5L, 2L, UICommentBox.CommentHintType.Video))
 				{
 					return 2;
 				}
 			}
-			else if (num <= 15f)
+			else if (daysSinceLaunch <= 15f)
 			{
 				if (ChannelDAO.existsHint(5L, 1L, UICommentBox.CommentHintType.Video))
 				{
 					return 1;
 				}
 			}
-			else if (num > 15f && ChannelDAO.existsHint(5L, -1L, UICommentBox.CommentHintType.Video))
+			else if (daysSinceLaunch > 15f && ChannelDAO.existsHint(5L, -1L, UICommentBox.CommentHintType.Video))
 			{
 				return -1;
 			}
@@ -114,16 +114,16 @@ public sealed class VideoMakerGaming : VideoMaker
 		{
 			int numberVideosDone3 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, vType);
 			int numberVideosDone4 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoMaker.VideoType.Gameplay);
-			int num2 = ChannelDAO.GetNumberVideosDonePerEntity(ChannelDAO.getChannel().Id, id_item);
-			int num3 = numberVideosDone4;
+			int extraVideos = ChannelDAO.GetNumberVideosDonePerEntity(ChannelDAO.getChannel().Id, id_item);
+			int uncappedGameplays = numberVideosDone4;
 			// The first two videos of any type on the game are ignored, and the rest never go
 			// below 0.
-			num2 -= 2;
-			if (num2 < 0)
+			extraVideos -= 2;
+			if (extraVideos < 0)
 			{
-				num2 = 0;
+				extraVideos = 0;
 			}
-			// Gameplay count is capped at 2 for the "too few" test. num3 keeps the uncapped count
+			// Gameplay count is capped at 2 for the "too few" test. uncappedGameplays keeps the uncapped count
 			// for the ≥3 test.
 			if (numberVideosDone4 > 2)
 			{
@@ -136,11 +136,11 @@ public sealed class VideoMakerGaming : VideoMaker
 					return -1;
 				}
 			}
-			else if (num3 >= 3 && ChannelDAO.existsHint(8L, 1L, UICommentBox.CommentHintType.Video))
+			else if (uncappedGameplays >= 3 && ChannelDAO.existsHint(8L, 1L, UICommentBox.CommentHintType.Video))
 			{
 				return 1;
 			}
-			if (num2 >= 4)
+			if (extraVideos >= 4)
 			{
 				if (ChannelDAO.existsHint(9L, -1L, UICommentBox.CommentHintType.Video))
 				{
@@ -170,7 +170,7 @@ public sealed class VideoMakerGaming : VideoMaker
 			{
 				return 1;
 			}
-			if ((long)numberVideosDone5 < max_videos_per_item)
+			if (numberVideosDone5 < max_videos_per_item)
 			{
 				if (ChannelDAO.existsHint(12L, 1L, UICommentBox.CommentHintType.Video))
 				{
@@ -185,7 +185,7 @@ public sealed class VideoMakerGaming : VideoMaker
 		else if (vType == VideoMaker.VideoType.Live_GamingWFriends)
 		{
 			int numberVideosDone7 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, vType);
-			if ((long)numberVideosDone7 < max_videos_per_item)
+			if (numberVideosDone7 < max_videos_per_item)
 			{
 				if (ChannelDAO.existsHint(13L, 1L, UICommentBox.CommentHintType.Video))
 				{
@@ -202,8 +202,8 @@ public sealed class VideoMakerGaming : VideoMaker
 			int numberVideosDone8 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, vType);
 			int numberVideosDone9 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoMaker.VideoType.Tutorial);
 			int numberVideosDone10 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoMaker.VideoType.Gameplay);
-			float num4 = Game.instance.GetEngine().current_day - byid.Launch_date;
-			if (num4 < 30f)
+			float daysSinceLaunch = Game.instance.GetEngine().current_day - byid.Launch_date;
+			if (daysSinceLaunch < 30f)
 			{
 				if (ChannelDAO.existsHint(14L, -1L, UICommentBox.CommentHintType.Video))
 				{
@@ -228,7 +228,7 @@ public sealed class VideoMakerGaming : VideoMaker
 					return -1;
 				}
 			}
-			if (max_videos_per_item < (long)numberVideosDone8)
+			if (max_videos_per_item < numberVideosDone8)
 			{
 				if (ChannelDAO.existsHint(17L, -1L, UICommentBox.CommentHintType.Video))
 				{
@@ -273,7 +273,7 @@ public sealed class VideoMakerGaming : VideoMaker
 		if (this.vTypeDAO.Id == 4L)
 		{
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, this.videoType);
-			if ((long)numberVideosDone < max_videos_per_item)
+			if (numberVideosDone < max_videos_per_item)
 			{
 				this.videoComments.saveComment("comment_good_too_few_gameplays_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, 1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationGameplayNum);
 				// Under the limit the score falls from 70 toward 50 as the count rises, e.g. 2 of
@@ -284,22 +284,22 @@ public sealed class VideoMakerGaming : VideoMaker
 			{
 				this.videoComments.saveComment("comment_bad_too_much_gameplays_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationGameplayNum);
 				// At the limit the score is 35, and from two over it is 10.
-				result = Mathf.Lerp(35f, 10f, (float)(numberVideosDone - max_videos_per_item) / 2f);
+				result = Mathf.Lerp(35f, 10f, (numberVideosDone - max_videos_per_item) / 2f);
 			}
 		}
 		else if (this.vTypeDAO.Id == 5L)
 		{
 			int numberVideosDonePerEntity = ChannelDAO.GetNumberVideosDonePerEntity(this.data.Id_channel, (int)this.game.Id);
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.FirstImpressions);
-			float num = Game.instance.GetEngine().current_day - this.game.Launch_date;
+			float daysSinceLaunch = Game.instance.GetEngine().current_day - this.game.Launch_date;
 			// 100 at day 7 or earlier, 10 from day 22 on, e.g. day 14.5 gives 55. Each of the
 			// penalties below then takes another 50.
-			result = Mathf.Lerp(100f, 10f, (num - 7f) / 15f);
-			if (num <= 8f)
+			result = Mathf.Lerp(100f, 10f, (daysSinceLaunch - 7f) / 15f);
+			if (daysSinceLaunch <= 8f)
 			{
 				this.videoComments.saveComment("comment_good_juego_recien_lanzado_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, 2, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationFirstImpressionsGameLife);
 			}
-			else if (num <= 15f)
+			else if (daysSinceLaunch <= 15f)
 			{
 				this.videoComments.saveComment("comment_medium_juego_recien_lanzado_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, 1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationFirstImpressionsGameLife);
 			}
@@ -322,12 +322,12 @@ public sealed class VideoMakerGaming : VideoMaker
 		{
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, this.videoType);
 			int numberVideosDone2 = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.Gameplay);
-			int num2 = ChannelDAO.GetNumberVideosDonePerEntity(this.data.Id_channel, (int)this.game.Id);
-			int num3 = numberVideosDone2;
-			num2 -= 2;
-			if (num2 < 0)
+			int extraVideos = ChannelDAO.GetNumberVideosDonePerEntity(this.data.Id_channel, (int)this.game.Id);
+			int uncappedGameplays = numberVideosDone2;
+			extraVideos -= 2;
+			if (extraVideos < 0)
 			{
-				num2 = 0;
+				extraVideos = 0;
 			}
 			if (numberVideosDone2 > 2)
 			{
@@ -335,16 +335,16 @@ public sealed class VideoMakerGaming : VideoMaker
 			}
 			// With gameplays capped at 2: 0 → 40, 1 → 70, 2 → 100, minus 5 for each other video
 			// beyond the first two, e.g. 2 gameplays and 6 videos give 100 − 20 = 80.
-			result = 40f + (float)(numberVideosDone2 * 30) - (float)(num2 * 5);
+			result = 40f + (numberVideosDone2 * 30) - (extraVideos * 5);
 			if (numberVideosDone2 < 2)
 			{
 				this.videoComments.saveComment("comment_bad_review_too_few_gameplays_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationReviewNumGameplays);
 			}
-			else if (num3 >= 3)
+			else if (uncappedGameplays >= 3)
 			{
 				this.videoComments.saveComment("comment_good_review_too_many_gameplays_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, 1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationReviewNumGameplays);
 			}
-			if (num2 >= 4)
+			if (extraVideos >= 4)
 			{
 				this.videoComments.saveComment("comment_bad_review_too_many_videos_done_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationReviewNumVideos);
 			}
@@ -366,25 +366,25 @@ public sealed class VideoMakerGaming : VideoMaker
 			{
 				this.videoComments.saveComment("comment_good_tutorial_too_many_gameplays_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, 1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationTutorialNumGameplays);
 			}
-			if ((long)numberVideosDone < max_videos_per_item)
+			if (numberVideosDone < max_videos_per_item)
 			{
 				this.videoComments.saveComment("comment_good_too_few_tutorials_", 1, 1, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, 1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationTutorialNum);
 				// The starting point grows by 20 per gameplay, e.g. 3 gameplays start at 80 and
 				// fall to 20 as tutorials near the limit.
-				result = Mathf.Lerp((float)(20 + numberVideosDone2 * 20), 20f, (float)numberVideosDone / max_videos_per_item);
+				result = Mathf.Lerp((20 + numberVideosDone2 * 20), 20f, (float)numberVideosDone / max_videos_per_item);
 			}
 			else
 			{
 				this.videoComments.saveComment("comment_bad_too_many_tutorials_", 1, 1, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationTutorialNum);
 				// Over the limit it starts at 10 + 5 per gameplay and reaches 10 two videos past
 				// the limit.
-				result = Mathf.Lerp((float)(10 + numberVideosDone2 * 5), 10f, (float)(numberVideosDone - max_videos_per_item) / 2f);
+				result = Mathf.Lerp((10 + numberVideosDone2 * 5), 10f, (numberVideosDone - max_videos_per_item) / 2f);
 			}
 		}
 		else if (this.vTypeDAO.Id == 8L)
 		{
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, this.videoType);
-			if ((long)numberVideosDone < max_videos_per_item)
+			if (numberVideosDone < max_videos_per_item)
 			{
 				this.videoComments.saveComment("comment_good_too_few_live_gaming_", 1, 1, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, 1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationLiveGamingWFriendsNum);
 				// Under the limit it goes from 100 down to 70.
@@ -393,7 +393,7 @@ public sealed class VideoMakerGaming : VideoMaker
 			else
 			{
 				this.videoComments.saveComment("comment_bad_too_many_live_gaming_", 1, 1, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationLiveGamingWFriendsNum);
-				result = Mathf.Lerp(35f, 10f, (float)(numberVideosDone - max_videos_per_item) / 2f);
+				result = Mathf.Lerp(35f, 10f, (numberVideosDone - max_videos_per_item) / 2f);
 			}
 		}
 		else if (this.vTypeDAO.Id == 9L)
@@ -401,10 +401,10 @@ public sealed class VideoMakerGaming : VideoMaker
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, this.videoType);
 			int numberVideosDone2 = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.Tutorial);
 			int numberVideosDone3 = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.Gameplay);
-			float num4 = Game.instance.GetEngine().current_day - this.game.Launch_date;
+			float daysSinceLaunch = Game.instance.GetEngine().current_day - this.game.Launch_date;
 			// 10 at day 30 rising to 100 at day 120, e.g. day 75 gives 55.
-			result = Mathf.Lerp(10f, 100f, (num4 - 30f) / 90f);
-			if (num4 < 30f)
+			result = Mathf.Lerp(10f, 100f, (daysSinceLaunch - 30f) / 90f);
+			if (daysSinceLaunch < 30f)
 			{
 				this.videoComments.saveComment("comment_bad_proeza_game_life_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationProezaGameLife);
 			}
@@ -420,12 +420,12 @@ public sealed class VideoMakerGaming : VideoMaker
 			if (numberVideosDone3 < 3)
 			{
 				// Each missing gameplay up to three costs 20, e.g. 1 gameplay costs 40.
-				result -= (float)((3 - numberVideosDone3) * 20);
+				result -= ((3 - numberVideosDone3) * 20);
 				this.videoComments.saveComment("comment_bad_proeza_no_gameplays_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationProezaNumGameplays);
 			}
-			if (max_videos_per_item < (long)numberVideosDone)
+			if (max_videos_per_item < numberVideosDone)
 			{
-				result -= (float)((numberVideosDone - max_videos_per_item) * 20L);
+				result -= ((numberVideosDone - max_videos_per_item) * 20L);
 				this.videoComments.saveComment("comment_bad_too_many_proeza_", 1, 1, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationProezaNum);
 			}
 		}
@@ -490,22 +490,22 @@ public sealed class VideoMakerGaming : VideoMaker
 		// Rating, not the copy held since construction.
 		this.game = DAO.DAOExcel.Gaming_game.getByid(this.game.Id);
 		DAO.Gaming_platform platformById = DAO.DAOExcel.Gaming_platform.getByid(this.game.Id_platform);
-		float num = this.game.Trending_current;
+		float gameTrend = this.game.Trending_current;
 		// Within three days of launch the game has no settled rating yet, so hype stands in for
 		// it.
 		if (current_time < this.game.Launch_date + 3f)
 		{
-			num += this.game.Hype * 10f;
+			gameTrend += this.game.Hype * 10f;
 			// Averages the current trend with a 0–10 score scaled to 0–100, e.g. trend 60 and hype
 			// 8 give (60 + 80) / 2 = 70. The cast to long below truncates any fraction.
-			num /= 2f;
+			gameTrend /= 2f;
 		}
 		else
 		{
-			num += this.game.Rating * 10f;
-			num /= 2f;
+			gameTrend += this.game.Rating * 10f;
+			gameTrend /= 2f;
 		}
-		this.data.Starting_trending_1 = (long)num;
+		this.data.Starting_trending_1 = (long)gameTrend;
 		// Console trending is stored ×100, e.g. 0.95 becomes 95. generateTrendingComments compares
 		// it against 90 and 50.
 		this.data.Starting_trending_2 = (long)(GamingGameLibraryDAO.getConsoleTrending(platformById, current_time) * 100f);
@@ -518,12 +518,12 @@ public sealed class VideoMakerGaming : VideoMaker
 			DAO.Gaming_platform platformById = GamingPlatformDAO.GetPlatformById(this.game.Id_platform);
 			if (platformById != null)
 			{
-				float num = 0f;
-				num = this.game.Trending_current * GamingGameLibraryDAO.getConsoleTrending(platformById, current_date);
+				float trendScore = 0f;
+				trendScore = this.game.Trending_current * GamingGameLibraryDAO.getConsoleTrending(platformById, current_date);
 				// Interest 0–100 scales the result between 30% and 100%, e.g. trend 50, console
 				// 1.0 and interest 50 give 50 × 0.65 = 32.5.
-				num *= 0.3f + 0.7f * (this.data.Interest / 100f);
-				return num;
+				trendScore *= 0.3f + 0.7f * (this.data.Interest / 100f);
+				return trendScore;
 			}
 		}
 		// 50 is the neutral fallback when there is no game or no platform.
@@ -538,8 +538,8 @@ public sealed class VideoMakerGaming : VideoMaker
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, this.videoType);
 			// +5% per earlier video of this type on the game, capped at 20%, so the factor runs
 			// 1.00–1.20 and reaches the cap at 4 videos.
-			int num = Mathf.Min(numberVideosDone * 5, 20);
-			return ((float)num + 100f) / 100f;
+			int bonusPercent = Mathf.Min(numberVideosDone * 5, 20);
+			return (bonusPercent + 100f) / 100f;
 		}
 		return 1f;
 	}
@@ -549,18 +549,18 @@ public sealed class VideoMakerGaming : VideoMaker
 		this.game = DAO.DAOExcel.Gaming_game.getByid(this.data.Extra_id);
 		// Each million views adds one trend point, e.g. 2,500,000 views add 2.5. The trend is then
 		// clamped to 0–100; Trending_date_change is not clamped.
-		float num = this.data.Views / 1000000f;
-		this.game.Trending_current += num;
+		float trendGain = this.data.Views / 1000000f;
+		this.game.Trending_current += trendGain;
 		this.game.Trending_current = Mathf.Clamp(this.game.Trending_current, 0f, 100f);
-		this.game.Trending_date_change += num;
+		this.game.Trending_date_change += trendGain;
 		// Only type 6 changes the game's rating.
 		if (this.vTypeDAO.Id == 6L)
 		{
 			// A score above 0.5 raises the rating and one below lowers it, in proportion to views,
 			// e.g. score 0.75 with 2M views gives 0.5 × 2 × 2 = +1. The long cast truncates toward
 			// zero, so any change under one whole point is lost.
-			float num2 = (this.PercentualScore - 0.5f) * num * 2f;
-			this.game.Rating += (long)num2;
+			float ratingChange = (this.PercentualScore - 0.5f) * trendGain * 2f;
+			this.game.Rating += (long)ratingChange;
 			// Keeps the rating within 0–10, the range the Lerp calls in getInterestSpecific divide
 			// by 10.
 			this.game.Rating = (long)Mathf.Clamp((int)this.game.Rating, 0, 10);
