@@ -80,79 +80,79 @@ public class UICorusesScreen : UIGenericScreen, IScrollable
 			}
 			else
 			{
-				for (int num = list.Count - 1; num >= 0; num--)
+				for (int i = list.Count - 1; i >= 0; i--)
 				{
-					if (list[num].Type == 27)
+					if (list[i].Type == 27)
 					{
-						list.Remove(list[num]);
+						list.Remove(list[i]);
 					}
-					else if (list[num].Type == 28)
+					else if (list[i].Type == 28)
 					{
-						list.Remove(list[num]);
+						list.Remove(list[i]);
 					}
-					else if (list[num].Type == 29)
+					else if (list[i].Type == 29)
 					{
-						list.Remove(list[num]);
+						list.Remove(list[i]);
 					}
-					else if (list[num].Type == 30)
+					else if (list[i].Type == 30)
 					{
-						list.Remove(list[num]);
+						list.Remove(list[i]);
 					}
 				}
 			}
 		}
 		// Price multiplier, 1 plus the shop-price perk. A perk of 0.2 turns a price of 100 into
 		// 120.
-		float num2 = 1f + Game.instance.GetEngine().lifeObjectives.GetPerkPowerup(LifeObjectivesDAO.Recompensas.ShopPrices);
+		float priceFactor = 1f + Game.instance.GetEngine().lifeObjectives.GetPerkPowerup(LifeObjectivesDAO.Recompensas.ShopPrices);
 		foreach (Course theCourse in list)
 		{
 			// The course is for courseYoutuber when set, otherwise for the selected youtuber.
-			int num3 = ((Engine.Get().courses.youtuberCourse == 0) ? Engine.Get().youtuberSelected : Engine.Get().courses.youtuberCourse);
+			int youtuberId = ((Engine.Get().courses.youtuberCourse == 0) ? Engine.Get().youtuberSelected : Engine.Get().courses.youtuberCourse);
 			if (Engine.Get().courses.youtuberCourse != 0 && (theCourse.Type == 12L || theCourse.Type == 13L || theCourse.Type == 14L))
 			{
 				Debug.Log("Continue for: " + Engine.Get().courses.youtuberCourse + " and type: " + theCourse.Type);
 				continue;
 			}
-			bool flag = false;
+			bool purchased = false;
 			// Shown only if it is not already taken, the level is high enough, and the
 			// prerequisite is done or there is none (-1).
-			if (!Engine.Get().courses.HasCourse((Courses.CourseType)theCourse.Type, num3) && theCourse.RequiredLevel <= Game.instance.GetEngine().youtuber.GetLevel() && (theCourse.Prerequisite == -1 || Engine.Get().courses.HasCourse((Courses.CourseType)theCourse.Prerequisite, num3)))
+			if (!Engine.Get().courses.HasCourse((Courses.CourseType)theCourse.Type, youtuberId) && theCourse.RequiredLevel <= Game.instance.GetEngine().youtuber.GetLevel() && (theCourse.Prerequisite == -1 || Engine.Get().courses.HasCourse((Courses.CourseType)theCourse.Prerequisite, youtuberId)))
 			{
-				Course_state cState = Game.instance.GetEngine().courses.GetCourseState((Courses.CourseType)theCourse.Type, num3);
+				Course_state cState = Game.instance.GetEngine().courses.GetCourseState((Courses.CourseType)theCourse.Type, youtuberId);
 				// A course already paid for and part-way through is shown as purchased and is not
 				// charged again.
-				flag = cState != null && cState.Progress > 0f && cState.Done == 0;
+				purchased = cState != null && cState.Progress > 0f && cState.Done == 0;
 				Courses.CourseType key = (Courses.CourseType)theCourse.Type;
-				List<AttributeCourse> list2 = new List<AttributeCourse>();
+				List<AttributeCourse> attributes = new List<AttributeCourse>();
 				if (theCourse.Script != 0)
 				{
-					list2.Add(new AttributeCourse((int)theCourse.Script, spriteAttributes[3], LocaleManager.getLiteral("video_property_scripting"), 3));
+					attributes.Add(new AttributeCourse((int)theCourse.Script, spriteAttributes[3], LocaleManager.getLiteral("video_property_scripting"), 3));
 				}
 				if (theCourse.Interpret != 0)
 				{
-					list2.Add(new AttributeCourse((int)theCourse.Interpret, spriteAttributes[4], LocaleManager.getLiteral("video_property_acting"), 4));
+					attributes.Add(new AttributeCourse((int)theCourse.Interpret, spriteAttributes[4], LocaleManager.getLiteral("video_property_acting"), 4));
 				}
 				if (theCourse.Audio != 0)
 				{
-					list2.Add(new AttributeCourse((int)theCourse.Audio, spriteAttributes[0], LocaleManager.getLiteral("video_property_sound"), 0));
+					attributes.Add(new AttributeCourse((int)theCourse.Audio, spriteAttributes[0], LocaleManager.getLiteral("video_property_sound"), 0));
 				}
 				if (theCourse.Edition != 0)
 				{
-					list2.Add(new AttributeCourse((int)theCourse.Edition, spriteAttributes[1], LocaleManager.getLiteral("video_property_editing"), 1));
+					attributes.Add(new AttributeCourse((int)theCourse.Edition, spriteAttributes[1], LocaleManager.getLiteral("video_property_editing"), 1));
 				}
 				if (theCourse.Effects != 0)
 				{
-					list2.Add(new AttributeCourse((int)theCourse.Effects, spriteAttributes[2], LocaleManager.getLiteral("video_property_after_effects"), 2));
+					attributes.Add(new AttributeCourse((int)theCourse.Effects, spriteAttributes[2], LocaleManager.getLiteral("video_property_after_effects"), 2));
 				}
 				UICourseItem boxItem = GetBoxItem();
 				// The locale key uses Type + 1. The button is enabled only when money covers the
 				// adjusted price.
-				boxItem.SetData(LocaleManager.getLiteral("curso_titulo_" + (theCourse.Type + 1)), (int)theCourse.Level_stars, (int)theCourse.Days, flag ? LocaleManager.getLiteral("purchased") : LocaleManager.formatMoney((float)theCourse.Price * num2), list2.ToArray(), LocaleManager.getLiteral("_empezar_curso"), Game.instance.GetEngine().Money >= (float)theCourse.Price * num2, (int)theCourse.Id, delegate(int id)
+				boxItem.SetData(LocaleManager.getLiteral("curso_titulo_" + (theCourse.Type + 1)), (int)theCourse.Level_stars, (int)theCourse.Days, purchased ? LocaleManager.getLiteral("purchased") : LocaleManager.formatMoney((float)theCourse.Price * priceFactor), attributes.ToArray(), LocaleManager.getLiteral("_empezar_curso"), Game.instance.GetEngine().Money >= (float)theCourse.Price * priceFactor, (int)theCourse.Id, delegate(int id)
 				{
 					Course course = list.Find((Course c) => c.Id == id);
 					Out();
-					bool flag2 = cState != null && cState.Progress > 0f && cState.Done == 0;
-					if (!flag2)
+					bool alreadyPaid = cState != null && cState.Progress > 0f && cState.Done == 0;
+					if (!alreadyPaid)
 					{
 						Game.instance.GetEngine().PurchaseCourse(course);
 					}
@@ -221,11 +221,11 @@ public class UICorusesScreen : UIGenericScreen, IScrollable
 
 	private UICourseItem GetBoxItem()
 	{
-		GameObject obj = UnityEngine.Object.Instantiate(origianlBoxItem.gameObject, Vector3.zero, Quaternion.identity);
-		obj.transform.SetParent(trContent);
-		obj.transform.localPosition = Vector3.zero;
-		obj.transform.localScale = Vector3.one;
-		obj.SetActive(value: true);
-		return obj.GetComponent<UICourseItem>();
+		GameObject itemObject = UnityEngine.Object.Instantiate(origianlBoxItem.gameObject, Vector3.zero, Quaternion.identity);
+		itemObject.transform.SetParent(trContent);
+		itemObject.transform.localPosition = Vector3.zero;
+		itemObject.transform.localScale = Vector3.one;
+		itemObject.SetActive(value: true);
+		return itemObject.GetComponent<UICourseItem>();
 	}
 }
