@@ -26,52 +26,52 @@ public class UIWeeklyExpenses : UIGenericScreen
         {
             return;
         }
-        int num = Game.instance.GetEngine().current_house;
-        this.houseName.text = LocaleManager.getLiteral("_title_casa_" + num);
-        this.housePrice.text = LocaleManager.formatMoney((float)HouseData.alquiler[num], 0);
+        int currentHouse = Game.instance.GetEngine().current_house;
+        this.houseName.text = LocaleManager.getLiteral("_title_casa_" + currentHouse);
+        this.housePrice.text = LocaleManager.formatMoney((float)HouseData.alquiler[currentHouse], 0);
         // Houses with no matching sprite keep whatever image was shown before.
-        if (num < this.spriteHomes.Length)
+        if (currentHouse < this.spriteHomes.Length)
         {
-            this.houseImage.sprite = this.spriteHomes[num];
+            this.houseImage.sprite = this.spriteHomes[currentHouse];
         }
-        float num2 = 0f;
-        int num3 = 0;
+        float salaryTotal = 0f;
+        int slotIndex = 0;
         foreach (YoutuberController youtuberController in Engine.Get().collaborators.Get())
         {
             // The player's own youtuber is in the collaborator list but is never shown and costs
             // no salary.
             if (youtuberController.GetID() != Engine.Get().youtuber.GetID())
             {
-                this.infoColabs[num3].unavailablePanel.SetActive(false);
-                this.infoColabs[num3].availablePanel.SetActive(true);
-                this.infoColabs[num3].colabsName.text = youtuberController.name;
+                this.infoColabs[slotIndex].unavailablePanel.SetActive(false);
+                this.infoColabs[slotIndex].availablePanel.SetActive(true);
+                this.infoColabs[slotIndex].colabsName.text = youtuberController.name;
                 float collaboratorSalary = Engine.Get().collaborators.GetCollaboratorSalary(youtuberController.GetID());
-                num2 += collaboratorSalary;
-                this.infoColabs[num3].colabsSalary.text = LocaleManager.formatMoney(collaboratorSalary, 0);
+                salaryTotal += collaboratorSalary;
+                this.infoColabs[slotIndex].colabsSalary.text = LocaleManager.formatMoney(collaboratorSalary, 0);
                 // The photo callback uses a copy of the slot index taken here, so even if it runs
                 // after the loop it writes to this collaborator's slot.
-                int slot = num3;
+                int slot = slotIndex;
                 Game.instance.youtubeGen.GetPhoto(youtuberController, delegate(Sprite s, UnityEngine.Object data)
                 {
                     this.infoColabs[slot].colabsImage.sprite = s;
                 }, null);
-                num3++;
+                slotIndex++;
             }
         }
         // Fills the remaining slots up to four as locked; infoColabs must hold at least four
         // entries and more than four collaborators would overrun it.
-        while (num3 < 4)
+        while (slotIndex < 4)
         {
-            this.infoColabs[num3].unavailablePanel.SetActive(true);
-            this.infoColabs[num3].availablePanel.SetActive(false);
+            this.infoColabs[slotIndex].unavailablePanel.SetActive(true);
+            this.infoColabs[slotIndex].availablePanel.SetActive(false);
             // Slot index i unlocks at house i + 2, e.g. slot 1 shows the name of house 3.
-            int num4 = num3 + 2;
-            this.infoColabs[num3].unlock_text.text = LocaleManager.getLiteral("_unlocks_at_house", "house", LocaleManager.getLiteral("_title_casa_" + num4));
-            num3++;
+            int unlockHouse = slotIndex + 2;
+            this.infoColabs[slotIndex].unlock_text.text = LocaleManager.getLiteral("_unlocks_at_house", "house", LocaleManager.getLiteral("_title_casa_" + unlockHouse));
+            slotIndex++;
         }
-        this.salaryTotals.text = LocaleManager.formatMoney(num2, 0);
+        this.salaryTotals.text = LocaleManager.formatMoney(salaryTotal, 0);
         // Total is salaries plus rent, e.g. 300 in salaries plus 500 rent shows 800.
-        this.totalExpenses.text = LocaleManager.formatMoney(num2 + (float)HouseData.alquiler[num], 0);
+        this.totalExpenses.text = LocaleManager.formatMoney(salaryTotal + HouseData.alquiler[currentHouse], 0);
     }
 
     public void OnHUDOption(UIGame.HUDOptions op)
