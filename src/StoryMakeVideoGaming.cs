@@ -40,7 +40,7 @@ public class StoryMakeVideoGaming : Story {
         {
             // Extra delay grows with the youtuber's level. It is 1 day at level 0, 2 days at level
             // 15 and 3 days at level 30. Lerp clamps its factor, so levels above 30 stay at 3.
-            float extra = Mathf.Lerp(1.0f, 3.0f, ((float)Engine.Get().youtuber.GetLevel()) / 30.0f);
+            float extra = Mathf.Lerp(1.0f, 3.0f, (Engine.Get().youtuber.GetLevel()) / 30.0f);
 
             var channel = ChannelDAO.getChannel(ChannelDAO.ChannelType.Gaming);
             Network network = null;
@@ -253,7 +253,7 @@ public class StoryMakeVideoGaming : Story {
 		
         // Finish date lands at the start of a day: current_day + duration, plus the rest of the
         // current day. Example: day 10.25 with a duration of 3 gives 13.25 + 0.75 = 14.0.
-        data.Finish_date = ((float)Engine.Get().current_day + duration) + (1 - Engine.Get().current_day % 1);
+        data.Finish_date = (Engine.Get().current_day + duration) + (1 - Engine.Get().current_day % 1);
 
 		// Review and tutorial get 5 extra days and a feat video (Proeza) gets 10. A commissioning
 		// network adds another 5 on top.
@@ -680,7 +680,7 @@ public class StoryMakeVideoGaming : Story {
 			
         // Rewards and the completion flag are only granted before the deadline. A late video still
         // ends the story as successful, but without pay.
-        if (data.Finish_date > (float)Engine.Get().current_day)
+        if (data.Finish_date > Engine.Get().current_day)
         {
             data.Complete = 1;
             data.Save();
