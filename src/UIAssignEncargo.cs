@@ -78,7 +78,7 @@ public class UIAssignEncargo : MonoBehaviour
     void InitCollaborators()
     {
         // maxCollaborators is computed here but not read by anything shown below.
-        int maxCollaborators = (int)Engine.Get().collaborators.Max();
+        int maxCollaborators = Engine.Get().collaborators.Max();
         var playersbyLevel = Engine.Get().collaborators.Get();
 
         // The list is offset by one: button i shows playersbyLevel[i + 1], so index 0 never gets a
@@ -101,7 +101,7 @@ public class UIAssignEncargo : MonoBehaviour
         if (colaboratorSelectedId != 0 && storyToAssign.data != null)
         {
             // Marcamos el encargo para que el youtuber lo lleve a cabo
-            storyToAssign.AssignStory((long)colaboratorSelectedId);
+            storyToAssign.AssignStory(colaboratorSelectedId);
             // Marcamos la historia como activa
             // Esto es necesario para todos los StoryDataMazeWinner cuyas Stories
             // se generan en una fase previa y estan inactivas
@@ -112,7 +112,7 @@ public class UIAssignEncargo : MonoBehaviour
             // names below to choose the gaming, music or cooking branch.
             DAO.Story_data story = DAO.DAOExcel.Story_data.getByid(storyToAssign.data.Type);
 
-            PlayerStateManager playerSelected = Game.instance.GetPlayerFromId((long)colaboratorSelectedId, false);
+            PlayerStateManager playerSelected = Game.instance.GetPlayerFromId(colaboratorSelectedId, false);
 
             if (playerSelected != null && story != null)
             {
