@@ -95,42 +95,42 @@ public class UICourseItem : MonoBehaviour
 
         //attribute 1
         Sprite img1 = null;
-        int num1 = 0;
+        int points1 = 0;
         // Slot colours are only set when an attribute exists; empty slots keep old colours but are
         // hidden below.
         if (attributes.Length > 0)
         {
             img1 = attributes[0].sprite;
-            num1 = attributes[0].num;
+            points1 = attributes[0].num;
             BgAttributes[0].color = colorAttributes[attributes[0].bgColor];
             iconFrameImage[0].color = colorAttributesFrame[attributes[0].bgColor];
         }
 
         //attribute 2
         Sprite img2 = null;
-        int num2 = 0;
+        int points2 = 0;
         if (attributes.Length > 1)
         {
             img2 = attributes[1].sprite;
-            num2 = attributes[1].num;
+            points2 = attributes[1].num;
             BgAttributes[1].color = colorAttributes[attributes[1].bgColor];
             iconFrameImage[1].color = colorAttributesFrame[attributes[1].bgColor];
         }
 
         //attribute 3
         Sprite img3 = null;
-        int num3 = 0;
+        int points3 = 0;
         if (attributes.Length > 2)
         {
             img3 = attributes[2].sprite;
-            num3 = attributes[2].num;
+            points3 = attributes[2].num;
             BgAttributes[2].color = colorAttributes[attributes[2].bgColor];
             iconFrameImage[2].color = colorAttributesFrame[attributes[2].bgColor];
         }
 
         //set data
         if(img1!=null){
-            labelAttributes[0].text = num1.ToString();
+            labelAttributes[0].text = points1.ToString();
         }else{
             labelAttributes[0].text = string.Empty;
         }
@@ -139,7 +139,7 @@ public class UICourseItem : MonoBehaviour
         else BgAttributes[0].gameObject.SetActive(true);
 
         if(img2!=null){
-            labelAttributes[1].text = num2.ToString();
+            labelAttributes[1].text = points2.ToString();
         }else{
             labelAttributes[1].text = string.Empty;
         }
@@ -149,7 +149,7 @@ public class UICourseItem : MonoBehaviour
 
 
         if(img3!=null){
-            labelAttributes[2].text = num3.ToString();
+            labelAttributes[2].text = points3.ToString();
         }else{
             labelAttributes[2].text = string.Empty;
         }
