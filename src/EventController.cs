@@ -147,9 +147,9 @@ public class EventController  {
         // Weight_promotion 20, score_promotion 5, Goal_promotion 10 gives a promotion term of 0.2
         // * 0.5 = 0.1, which is worth 20 experience. The result is truncated toward zero.
         return (int)(currentEventData.Fame_max * 
-            (((float)currentEventData.Weight_dresscode / 100.0f) * Mathf.Clamp01((float)score_desscode / (float)currentEventData.Goal_relation) +
-             ((float)currentEventData.Weight_relation / 100.0f) * Mathf.Clamp01((float)score_relation / (float)currentEventData.Goal_relation) +
-             ((float)currentEventData.Weight_promotion / 100.0f) * Mathf.Clamp01((float)score_promotion / (float)currentEventData.Goal_promotion)
+            (((float)currentEventData.Weight_dresscode / 100.0f) * Mathf.Clamp01(score_desscode / (float)currentEventData.Goal_relation) +
+             ((float)currentEventData.Weight_relation / 100.0f) * Mathf.Clamp01(score_relation / (float)currentEventData.Goal_relation) +
+             ((float)currentEventData.Weight_promotion / 100.0f) * Mathf.Clamp01(score_promotion / (float)currentEventData.Goal_promotion)
             )
         );
     }
