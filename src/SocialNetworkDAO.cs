@@ -1278,14 +1278,14 @@ public class SocialNetworkDAO
                     }
                     else
                     {
-                        GamingGameLibraryDAO.GamingGameGenre ggg = (GamingGameLibraryDAO.GamingGameGenre)EnumUtil.GetOneRandom<GamingGameLibraryDAO.GamingGameGenre>();
-                        GamingPlatformDAO.GamingPlatform gp = (GamingPlatformDAO.GamingPlatform)EnumUtil.GetOneRandom<GamingPlatformDAO.GamingPlatform>();
+                        GamingGameLibraryDAO.GamingGameGenre ggg = EnumUtil.GetOneRandom<GamingGameLibraryDAO.GamingGameGenre>();
+                        GamingPlatformDAO.GamingPlatform gp = EnumUtil.GetOneRandom<GamingPlatformDAO.GamingPlatform>();
                         // Platforms 1, 2, 5 and 6 are rerolled so the random console comment never
                         // names them. This loops forever if those are the only values in the enum.
                         List<int> exceptions = new List<int>{1, 2, 5, 6};
                         while (exceptions.Contains((int)gp))
                         {
-                            gp = (GamingPlatformDAO.GamingPlatform)EnumUtil.GetOneRandom<GamingPlatformDAO.GamingPlatform>();
+                            gp = EnumUtil.GetOneRandom<GamingPlatformDAO.GamingPlatform>();
                         }
                         Dictionary<string, string> dict = new Dictionary<string, string>();
                         dict.Add("game_name", GamingGameLibraryDAO.getRandomName((int)ggg));
@@ -1319,8 +1319,8 @@ public class SocialNetworkDAO
                     }
                     else
                     {
-                        MusicLibraryDAO.MusicSongGenre msg = (MusicLibraryDAO.MusicSongGenre)EnumUtil.GetOneRandom<MusicLibraryDAO.MusicSongGenre>();
-                        InstrumentDAO.Instrument inst = (InstrumentDAO.Instrument)EnumUtil.GetOneRandom<InstrumentDAO.Instrument>();
+                        MusicLibraryDAO.MusicSongGenre msg = EnumUtil.GetOneRandom<MusicLibraryDAO.MusicSongGenre>();
+                        InstrumentDAO.Instrument inst = EnumUtil.GetOneRandom<InstrumentDAO.Instrument>();
                         Dictionary<string, string> dict = new Dictionary<string, string>();
                         dict.Add("song_name", MusicLibraryDAO.getRandomName((int)msg));
                         dict.Add("instrument_name", InstrumentDAO.GetInstrumentName(inst));
