@@ -499,7 +499,7 @@ public class UIClothPropertiesEditor : MonoBehaviour
 			string s = string.Empty;
 			string material = string.Empty;
 			// The part and material results are not used; only the piece id goes into the log.
-			s = avatar.GetGenericPartAndTexture (ref material, (CustomizerDAO.ClothType)part);
+			s = avatar.GetGenericPartAndTexture (ref material, part);
 
 			Avatar_piece ap = avatar.GetPiece (part);
 
