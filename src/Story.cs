@@ -65,21 +65,21 @@ public abstract class Story  {
 	}
 
     /// <summary>
-    /// Yields 1 to 5 from the sum of the three params plus one, e.g. params 2, 3, 4 give num 10 and
+    /// Yields 1 to 5 from the sum of the three params plus one, e.g. params 2, 3, 4 give paramSum 10 and
     /// result 1; a null story gives 2.
     /// </summary>
     public static int GetSimpleRandom(DAO.Story s)
     {
-        int num = 1;
+        int paramSum = 1;
         if(s != null)
         {
-            num += (int)s.Param1;
-            num += (int)s.Param2;
-            num += (int)s.Param3;
+            paramSum += (int)s.Param1;
+            paramSum += (int)s.Param2;
+            paramSum += (int)s.Param3;
         }
-        // Casting a negative param can make num negative, and C# remainder keeps the sign, so the
+        // Casting a negative param can make paramSum negative, and C# remainder keeps the sign, so the
         // result can drop below 1.
-        return 1 + (num) % 5;
+        return 1 + (paramSum) % 5;
     }
 
 
