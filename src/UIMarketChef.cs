@@ -141,7 +141,7 @@ public class UIMarketChef : UIGenericShop {
 
         Cocina_ingrediente_owned ownedIngredient = IngredienteDAO.getOwnedById(ingr.Id);
         int newAmount = 1 + (ownedIngredient != null ? (int)ownedIngredient.Cantidad : 0);
-        slotsUsed += (int)Mathf.Ceil((float)newAmount / (float)ingr.Cantidad_por_slot);
+        slotsUsed += (int)Mathf.Ceil(newAmount / (float)ingr.Cantidad_por_slot);
 
         List<Cocina_ingrediente_data> allIngredients = IngredienteDAO.Ingredients;
         for (int i = 0; i < owneds.Count; i++) {
