@@ -72,13 +72,13 @@ public class TShelvesBooks : TActionObject
 			return;
 		}
 		List<UICircularMenu.MenuData> list = new List<UICircularMenu.MenuData>();
-		List<YoutuberController> list2 = Engine.Get().collaborators.Get();
+		List<YoutuberController> collaboratorList = Engine.Get().collaborators.Get();
 		// While any collaborator is in a course, neither course entry is offered.
-		bool flag = list2.Find(delegate(YoutuberController yc)
+		bool anyCoursing = collaboratorList.Find(delegate(YoutuberController yc)
 		{
 			return yc.action == YoutuberController.YoutuberAction.Coursing;
 		}) != null;
-		if (!flag)
+		if (!anyCoursing)
 		{
 			if (!Engine.Get().courses.IsCourseActive(Engine.Get().youtuberSelected))
 			{
@@ -158,9 +158,9 @@ public class TShelvesBooks : TActionObject
 			OrderQueue orderQueue2 = new OrderQueue(EOrderActions.OA_Study, Game.instance.GetSelectedPlayerStateManager(), this);
 			Game.instance.player[0].EnqueueAction(orderQueue2);
 			// The outline is cleared on the first bookshelf found, not necessarily this one.
-			TShelvesBooks obj = (TShelvesBooks)Game.instance.tObjects.Find((TObject item) => item is TShelvesBooks);
-			OutlineObject component = obj.GetComponent<OutlineObject>();
-			component.DisableTutorialOutline();
+			TShelvesBooks firstShelves = (TShelvesBooks)Game.instance.tObjects.Find((TObject item) => item is TShelvesBooks);
+			OutlineObject shelfOutline = firstShelves.GetComponent<OutlineObject>();
+			shelfOutline.DisableTutorialOutline();
 			break;
 		}
 		case 3:
