@@ -182,12 +182,12 @@ public static class CastigDAO
         DAO.Technology_owned tech = TechnologyDAO.GetTechHasMom();
         if (tech != null)
         {
-            TObject obj = Game.instance.tObjects.Find((TObject o) => { return o.id == tech.Id_technology && o.GetGroup() == tech.Id_group; });
-            if (obj != null)
+            TObject techObject = Game.instance.tObjects.Find((TObject o) => { return o.id == tech.Id_technology && o.GetGroup() == tech.Id_group; });
+            if (techObject != null)
             {
 
                 
-                     TComputerPart comp = obj as TComputerPart;
+                     TComputerPart comp = techObject as TComputerPart;
                     if (comp != null)
                     {
                         TMonitor monitor = comp.GetComponent<TMonitor>();
@@ -229,13 +229,13 @@ public static class CastigDAO
 		DAO.Technology_owned tech = TechnologyDAO.GetTechHasMom();
 		if (tech != null)
 		{
-			TObject obj = Game.instance.tObjects.Find ((TObject o) => {
+			TObject techObject = Game.instance.tObjects.Find ((TObject o) => {
 				return o.id == tech.Id_technology && o.GetGroup() == tech.Id_group;
             });
-			if (obj != null)
+			if (techObject != null)
 			{
 				
-					TComputerPart comp = obj as TComputerPart;
+					TComputerPart comp = techObject as TComputerPart;
 					if (comp != null)
 					{
 						TMonitor monitor = comp.GetComponent<TMonitor>();
