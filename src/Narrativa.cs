@@ -1118,9 +1118,9 @@ public class Narrativa
 		int[] participants;
 		if (withFriend) {
 			YoutuberController friend = Narrativa.GetYoutuberController();
-			participants = new int[]{(int)Engine.Get().youtuber.GetID(), (int)friend.GetID()};
+			participants = new int[]{Engine.Get().youtuber.GetID(), friend.GetID()};
 		} else {
-			participants = new int[]{(int)Engine.Get().youtuber.GetID()};
+			participants = new int[]{Engine.Get().youtuber.GetID()};
 		}
 		// The challenge data has to exist before the event can point to it, so Param1 is set and
 		// the event is saved a second time afterwards.
