@@ -70,7 +70,7 @@ public class StoryEventCinemaParty : Story
 
         // If the friend is neither in the scene nor a collaborator, an AI_Talk character is
         // spawned and StoryAcuation runs when it arrives.
-        if (!nationalStar && !Engine.Get().collaborators.IsCollaborator((int)yFriend.GetID()))
+        if (!nationalStar && !Engine.Get().collaborators.IsCollaborator(yFriend.GetID()))
         {
             Game.instance.StartCoroutine(Game.instance.SpawnPlayer(yFriend.data, typeof(AI_Talk), -1, -1, StoryAcuation));
         }
@@ -98,7 +98,7 @@ public class StoryEventCinemaParty : Story
 		// Param3 stores the event id so LoadStory can restore the event and the story can be
 		// cancelled later.
 		this.data.Param3 = evt.Id;  //Importante actualizar para poder cancelarlo.
-        this.data.Experience = (long)YoutuberController.getExperecienceLevelPercent(Game.instance.GetEngine().youtuber.GetLevel(), 20);
+        this.data.Experience = YoutuberController.getExperecienceLevelPercent(Game.instance.GetEngine().youtuber.GetLevel(), 20);
         this.data.Save();
 
         Engine.Get().storyFactory.AcceptStory(this);
