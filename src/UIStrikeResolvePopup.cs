@@ -126,7 +126,7 @@ public class UIStrikeResolvePopup : MonoBehaviour {
 
     public void ButtonPay()
     {
-        if(Game.instance.GetEngine().SpendMoney((int)multa))
+        if(Game.instance.GetEngine().SpendMoney(multa))
         {
             VideoMaker video_maker = Game.instance.GetEngine().GetVideoInProgressByID(video.Id);
             if (video_maker != null) {
