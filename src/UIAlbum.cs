@@ -331,7 +331,7 @@ public class UIAlbum : UIGenericScreen
 
 		energy_cost = 0;
 		if(total_actives > 0) {
-			energy_cost = (float)total_cost / (float)total_actives  * VideoMaker.GetMaxClipsMyChannel();
+			energy_cost = total_cost / (float)total_actives  * VideoMaker.GetMaxClipsMyChannel();
 		}
 
 		bombillas_average.text = LocaleManager.formatNumber(energy_cost, 1);
