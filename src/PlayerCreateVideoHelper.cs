@@ -187,7 +187,7 @@ public static class PlayerCreateVideoHelper
             // The box is only opened while it is active, its collider is enabled and no unboxing
             // copy exists yet. Otherwise the game copy is held in the hand at the PC.
             if(dprefab != null && dprefab.gameObject.activeSelf && dprefab.box.mycollider.enabled && Game.instance.box.goUnboxing == null){
-                manager.currentOrderQueue.targetObject = dprefab as TObject;
+                manager.currentOrderQueue.targetObject = dprefab;
                 // Waits when another character is already heading for the box or the delivery
                 // system is not showing.
                 if (Game.instance.CheckIfAnyPlayerIsWillBeUsing(manager.currentOrderQueue.targetObject,manager) || !Engine.Get().deliverySystem.isShowing)
