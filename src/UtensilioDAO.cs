@@ -481,15 +481,15 @@ public class UtensilioDAO
     /// </summary>
     public static int GetUtensilioGastronomiaAdecuation(DAO.Cocina_utensilio_data _Utensilio, long idGenre)
     {
-        int val = 0;
+        int adecuationValue = 0;
         DAO.Cocina_utensilio_gastronomia_adecuacion adecuation = AdecuationUtensilio.Find(ad => ad.Id_familia == _Utensilio.Id_family && ad.Id_gastronomia == idGenre);
 
         if (adecuation != null)
         {
-            val = (int)adecuation.Adecuacion;
+            adecuationValue = (int)adecuation.Adecuacion;
         }
         
-        return val;
+        return adecuationValue;
     }
     
     //RETURN MOST USED FAMILY
