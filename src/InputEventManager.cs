@@ -492,23 +492,23 @@ public class InputEventManager : MonoBehaviour
 				{
 					if (IsGamePadControlled)			// Gamepad
 					{
-						float val = input.GetAxis(InputInterface.InputAxis.R2);
+						float zoomAmount = input.GetAxis(InputInterface.InputAxis.R2);
 
-						if (val != 0.0f)
+						if (zoomAmount != 0.0f)
 						{
-							OnCameraZoom(val * cameraZoomFactor);
+							OnCameraZoom(zoomAmount * cameraZoomFactor);
 						}
 					}
 					else                     // Keyboard and mouse
 					{
 						// The result is 0 while Ctrl is held, which leaves Z and X to rotation.
 						// Pressing both the in and out keys cancels to 0.
-						float val = ( Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl) ) ? 0f : Convert.ToSingle( Input.GetKey(KeyCode.Z) || Input.GetKey(KeyCode.KeypadPlus) ) - 
+						float zoomAmount = ( Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl) ) ? 0f : Convert.ToSingle( Input.GetKey(KeyCode.Z) || Input.GetKey(KeyCode.KeypadPlus) ) - 
                                                                 Convert.ToSingle( Input.GetKey(KeyCode.X) || Input.GetKey(KeyCode.KeypadMinus) );
 						
-						if (val != 0.0f)
+						if (zoomAmount != 0.0f)
 						{
-							OnCameraZoom(val);
+							OnCameraZoom(zoomAmount);
 						}
 						
 						if (Input.mouseScrollDelta.y != 0.0f)
