@@ -120,17 +120,17 @@ public class UIConcert : UIGenericScreen
 	/// </summary>
 	public void RBClick()
     {
-		int val1 = 10;
-		int val2 = 25;
-		val1 = (int)DAOExcel.Game_balance.music_concert_unlock_2.Value;
-		val2 = (int)DAOExcel.Game_balance.music_concert_unlock_3.Value;
+		int unlock2Rank = 10;
+		int unlock3Rank = 25;
+		unlock2Rank = (int)DAOExcel.Game_balance.music_concert_unlock_2.Value;
+		unlock3Rank = (int)DAOExcel.Game_balance.music_concert_unlock_3.Value;
 		int rank = YoutuberDAO.GetRanking(Engine.Get().youtuber.data);
 		Debug.Log("ranking organicer:" + rank);
 
 		int maxindex = 0;
-		if (rank < val1)
+		if (rank < unlock2Rank)
 			maxindex = 2;
-		else if (rank < val2)
+		else if (rank < unlock3Rank)
 			maxindex = 1;
 
 		if (index < maxindex )
@@ -152,16 +152,16 @@ public class UIConcert : UIGenericScreen
 	/// </summary>
 	public void LBClick()
 	{
-		int val1 = 10;
-		int val2 = 25;
-		val1 = (int)DAOExcel.Game_balance.music_concert_unlock_2.Value;
-		val2 = (int)DAOExcel.Game_balance.music_concert_unlock_3.Value;
+		int unlock2Rank = 10;
+		int unlock3Rank = 25;
+		unlock2Rank = (int)DAOExcel.Game_balance.music_concert_unlock_2.Value;
+		unlock3Rank = (int)DAOExcel.Game_balance.music_concert_unlock_3.Value;
 		int rank = YoutuberDAO.GetRanking(Engine.Get().youtuber.data);
 		Debug.Log("ranking organicer:" + rank);
 		int maxindex = 0;
-		if (rank < val1)
+		if (rank < unlock2Rank)
 			maxindex = 2;
-		else if (rank < val2)
+		else if (rank < unlock3Rank)
 			maxindex = 1;
 
 
