@@ -120,14 +120,14 @@ public class UIMainLoad : UIMainScreen
 
     UIMainPanelSlot GetBoxItem(int listPos)
     {
-        GameObject item = Instantiate(slotPrefab, new Vector3(0,0,0), Quaternion.identity) as GameObject;
-        item.transform.SetParent(contents,false);
-		item.transform.localPosition = Vector3.zero;
-		item.transform.localScale = Vector3.one;
+        GameObject slotObject = Instantiate(slotPrefab, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+        slotObject.transform.SetParent(contents,false);
+		slotObject.transform.localPosition = Vector3.zero;
+		slotObject.transform.localScale = Vector3.one;
         // The name is suffixed with a 1-based position, for example index 0 becomes name + "1".
-        item.name += (listPos+1).ToString();
-        item.SetActive(true);
-        return item.GetComponent<UIMainPanelSlot>();
+        slotObject.name += (listPos+1).ToString();
+        slotObject.SetActive(true);
+        return slotObject.GetComponent<UIMainPanelSlot>();
     }
 
     public void OnCancel()
