@@ -52,7 +52,7 @@ public class TestChacha : MonoBehaviour {
         Game.instance.GetEngine ().unexpectedIntruders.isThereIntruder = true;
         Game.instance.GetEngine ().unexpectedIntruders.willShow = true;
         Game.instance.GetEngine ().unexpectedIntruders.isGeneratingIntruder = false;
-        Game.instance.GetEngine ().unexpectedIntruders.currentIntruder = (int)psmFriend.youtuberID;
+        Game.instance.GetEngine ().unexpectedIntruders.currentIntruder = psmFriend.youtuberID;
         _once = true;
           
 
