@@ -55,7 +55,7 @@ public class PlaySoundInstrument
     {
         if (sm != null && instruments_audios.ContainsKey(inst))
         {
-            sm.stopSound("instrument_" + (string)instruments_audios[inst]);
+            sm.stopSound("instrument_" + instruments_audios[inst]);
         }
     }
 }
