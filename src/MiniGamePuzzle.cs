@@ -136,7 +136,7 @@ public class MiniGamePuzzle : MiniGameAbstract {
 		}
 		// Board size scales the backing: a 7-cell board gives scale 0.9, a 5-cell board about
 		// 0.61.
-		float bgSize = ((float)size) / 7f - 0.1f;
+		float bgSize = (size) / 7f - 0.1f;
 		trBGBlack.localScale = new Vector3 (bgSize, bgSize, 1);
 		goLevelComplete.SetActive (false);
 	}
