@@ -12,7 +12,7 @@ public class HoverRelations : NewHover {
 
 		// The values are not in order: 4 maps to slot 8, 5 and 6 map to slots 4 and 5, and 7 and 8
 		// are swapped. Any other value leaves every slot hidden.
-		if ((int)relationYoutuber == 0) {
+		if (relationYoutuber == 0) {
 			relationTypes[0].SetActive(true);
 		}
 		else if (relationYoutuber == 1) {
