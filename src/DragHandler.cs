@@ -276,8 +276,8 @@ public class DragHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
         {
             // The horizontal scale pulses between 1.05 and 1.15 while the card is dragged. Real
             // time is used, so the pulse continues while the game is paused.
-            float val = 1.1f + (0.05f * Mathf.Cos(Time.realtimeSinceStartup * 6));
-            rt.localScale = new Vector3(val, 1.1f, 1.1f);
+            float pulseScale = 1.1f + (0.05f * Mathf.Cos(Time.realtimeSinceStartup * 6));
+            rt.localScale = new Vector3(pulseScale, 1.1f, 1.1f);
         }
     }
 
