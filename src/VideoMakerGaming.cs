@@ -72,7 +72,7 @@ public sealed class VideoMakerGaming : VideoMaker
 		else if (vType == VideoMaker.VideoType.FirstImpressions)
 		{
 			int numberVideosDonePerEntity = ChannelDAO.GetNumberVideosDonePerEntity(ChannelDAO.getChannel().Id, id_item);
-			int numberVideosDone2 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoMaker.VideoType.FirstImpressions);
+			int firstImpressionsDone = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoMaker.VideoType.FirstImpressions);
 			// Game age in days since launch. The 8- and 15-day cutoffs match the First Impressions
 			// comments.
 			float daysSinceLaunch = Game.instance.GetEngine().current_day - byid.Launch_date;
@@ -95,7 +95,7 @@ public sealed class VideoMakerGaming : VideoMaker
 				return -1;
 			}
 			// These are reached only when the age checks above returned nothing.
-			if (numberVideosDone2 > 0)
+			if (firstImpressionsDone > 0)
 			{
 				if (ChannelDAO.existsHint(6L, -1L, UICommentBox.CommentHintType.Video))
 				{
@@ -112,10 +112,10 @@ public sealed class VideoMakerGaming : VideoMaker
 		}
 		else if (vType == VideoMaker.VideoType.Review)
 		{
-			int numberVideosDone3 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, vType);
-			int numberVideosDone4 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoMaker.VideoType.Gameplay);
+			int reviewsDone = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, vType);
+			int gameplaysDone = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoMaker.VideoType.Gameplay);
 			int extraVideos = ChannelDAO.GetNumberVideosDonePerEntity(ChannelDAO.getChannel().Id, id_item);
-			int uncappedGameplays = numberVideosDone4;
+			int uncappedGameplays = gameplaysDone;
 			// The first two videos of any type on the game are ignored, and the rest never go
 			// below 0.
 			extraVideos -= 2;
@@ -125,11 +125,11 @@ public sealed class VideoMakerGaming : VideoMaker
 			}
 			// Gameplay count is capped at 2 for the "too few" test. uncappedGameplays keeps the uncapped count
 			// for the ≥3 test.
-			if (numberVideosDone4 > 2)
+			if (gameplaysDone > 2)
 			{
-				numberVideosDone4 = 2;
+				gameplaysDone = 2;
 			}
-			if (numberVideosDone4 < 2)
+			if (gameplaysDone < 2)
 			{
 				if (ChannelDAO.existsHint(8L, -1L, UICommentBox.CommentHintType.Video))
 				{
@@ -147,7 +147,7 @@ public sealed class VideoMakerGaming : VideoMaker
 					return -1;
 				}
 			}
-			if (numberVideosDone3 > 0)
+			if (reviewsDone > 0)
 			{
 				if (ChannelDAO.existsHint(10L, -1L, UICommentBox.CommentHintType.Video))
 				{
@@ -157,9 +157,9 @@ public sealed class VideoMakerGaming : VideoMaker
 		}
 		else if (vType == VideoMaker.VideoType.Tutorial)
 		{
-			int numberVideosDone5 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, vType);
-			int numberVideosDone6 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoMaker.VideoType.Gameplay);
-			if (numberVideosDone6 < 3)
+			int tutorialsDone = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, vType);
+			int gameplaysDone = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoMaker.VideoType.Gameplay);
+			if (gameplaysDone < 3)
 			{
 				if (ChannelDAO.existsHint(11L, -1L, UICommentBox.CommentHintType.Video))
 				{
@@ -170,7 +170,7 @@ public sealed class VideoMakerGaming : VideoMaker
 			{
 				return 1;
 			}
-			if (numberVideosDone5 < max_videos_per_item)
+			if (tutorialsDone < max_videos_per_item)
 			{
 				if (ChannelDAO.existsHint(12L, 1L, UICommentBox.CommentHintType.Video))
 				{
@@ -184,8 +184,8 @@ public sealed class VideoMakerGaming : VideoMaker
 		}
 		else if (vType == VideoMaker.VideoType.Live_GamingWFriends)
 		{
-			int numberVideosDone7 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, vType);
-			if (numberVideosDone7 < max_videos_per_item)
+			int liveVideosDone = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, vType);
+			if (liveVideosDone < max_videos_per_item)
 			{
 				if (ChannelDAO.existsHint(13L, 1L, UICommentBox.CommentHintType.Video))
 				{
@@ -199,9 +199,9 @@ public sealed class VideoMakerGaming : VideoMaker
 		}
 		else if (vType == VideoMaker.VideoType.Proeza)
 		{
-			int numberVideosDone8 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, vType);
-			int numberVideosDone9 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoMaker.VideoType.Tutorial);
-			int numberVideosDone10 = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoMaker.VideoType.Gameplay);
+			int proezasDone = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, vType);
+			int tutorialsDone = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoMaker.VideoType.Tutorial);
+			int gameplaysDone = ChannelDAO.GetNumberVideosDone(ChannelDAO.getChannel().Id, id_item, VideoMaker.VideoType.Gameplay);
 			float daysSinceLaunch = Game.instance.GetEngine().current_day - byid.Launch_date;
 			if (daysSinceLaunch < 30f)
 			{
@@ -214,21 +214,21 @@ public sealed class VideoMakerGaming : VideoMaker
 			{
 				return 1;
 			}
-			if (numberVideosDone9 < 1)
+			if (tutorialsDone < 1)
 			{
 				if (ChannelDAO.existsHint(15L, -1L, UICommentBox.CommentHintType.Video))
 				{
 					return -1;
 				}
 			}
-			if (numberVideosDone10 < 3)
+			if (gameplaysDone < 3)
 			{
 				if (ChannelDAO.existsHint(16L, -1L, UICommentBox.CommentHintType.Video))
 				{
 					return -1;
 				}
 			}
-			if (max_videos_per_item < numberVideosDone8)
+			if (max_videos_per_item < proezasDone)
 			{
 				if (ChannelDAO.existsHint(17L, -1L, UICommentBox.CommentHintType.Video))
 				{
@@ -321,22 +321,22 @@ public sealed class VideoMakerGaming : VideoMaker
 		else if (this.vTypeDAO.Id == 6L)
 		{
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, this.videoType);
-			int numberVideosDone2 = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.Gameplay);
+			int gameplaysDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.Gameplay);
 			int extraVideos = ChannelDAO.GetNumberVideosDonePerEntity(this.data.Id_channel, (int)this.game.Id);
-			int uncappedGameplays = numberVideosDone2;
+			int uncappedGameplays = gameplaysDone;
 			extraVideos -= 2;
 			if (extraVideos < 0)
 			{
 				extraVideos = 0;
 			}
-			if (numberVideosDone2 > 2)
+			if (gameplaysDone > 2)
 			{
-				numberVideosDone2 = 2;
+				gameplaysDone = 2;
 			}
 			// With gameplays capped at 2: 0 → 40, 1 → 70, 2 → 100, minus 5 for each other video
 			// beyond the first two, e.g. 2 gameplays and 6 videos give 100 − 20 = 80.
-			result = 40f + (numberVideosDone2 * 30) - (extraVideos * 5);
-			if (numberVideosDone2 < 2)
+			result = 40f + (gameplaysDone * 30) - (extraVideos * 5);
+			if (gameplaysDone < 2)
 			{
 				this.videoComments.saveComment("comment_bad_review_too_few_gameplays_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationReviewNumGameplays);
 			}
@@ -357,8 +357,8 @@ public sealed class VideoMakerGaming : VideoMaker
 		else if (this.vTypeDAO.Id == 7L)
 		{
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, this.videoType);
-			int numberVideosDone2 = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.Gameplay);
-			if (numberVideosDone2 < 3)
+			int gameplaysDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.Gameplay);
+			if (gameplaysDone < 3)
 			{
 				this.videoComments.saveComment("comment_bad_tutorial_too_few_gameplays_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationTutorialNumGameplays);
 			}
@@ -371,14 +371,14 @@ public sealed class VideoMakerGaming : VideoMaker
 				this.videoComments.saveComment("comment_good_too_few_tutorials_", 1, 1, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, 1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationTutorialNum);
 				// The starting point grows by 20 per gameplay, e.g. 3 gameplays start at 80 and
 				// fall to 20 as tutorials near the limit.
-				result = Mathf.Lerp((20 + numberVideosDone2 * 20), 20f, (float)numberVideosDone / max_videos_per_item);
+				result = Mathf.Lerp((20 + gameplaysDone * 20), 20f, (float)numberVideosDone / max_videos_per_item);
 			}
 			else
 			{
 				this.videoComments.saveComment("comment_bad_too_many_tutorials_", 1, 1, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationTutorialNum);
 				// Over the limit it starts at 10 + 5 per gameplay and reaches 10 two videos past
 				// the limit.
-				result = Mathf.Lerp((10 + numberVideosDone2 * 5), 10f, (numberVideosDone - max_videos_per_item) / 2f);
+				result = Mathf.Lerp((10 + gameplaysDone * 5), 10f, (numberVideosDone - max_videos_per_item) / 2f);
 			}
 		}
 		else if (this.vTypeDAO.Id == 8L)
@@ -399,8 +399,8 @@ public sealed class VideoMakerGaming : VideoMaker
 		else if (this.vTypeDAO.Id == 9L)
 		{
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, this.videoType);
-			int numberVideosDone2 = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.Tutorial);
-			int numberVideosDone3 = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.Gameplay);
+			int tutorialsDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.Tutorial);
+			int gameplaysDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.Gameplay);
 			float daysSinceLaunch = Game.instance.GetEngine().current_day - this.game.Launch_date;
 			// 10 at day 30 rising to 100 at day 120, e.g. day 75 gives 55.
 			result = Mathf.Lerp(10f, 100f, (daysSinceLaunch - 30f) / 90f);
@@ -412,15 +412,15 @@ public sealed class VideoMakerGaming : VideoMaker
 			{
 				this.videoComments.saveComment("comment_good_proeza_game_life_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, 1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationProezaGameLife);
 			}
-			if (numberVideosDone2 < 1)
+			if (tutorialsDone < 1)
 			{
 				result -= 20f;
 				this.videoComments.saveComment("comment_bad_proeza_no_tutorials_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationProezaNumTutorials);
 			}
-			if (numberVideosDone3 < 3)
+			if (gameplaysDone < 3)
 			{
 				// Each missing gameplay up to three costs 20, e.g. 1 gameplay costs 40.
-				result -= ((3 - numberVideosDone3) * 20);
+				result -= ((3 - gameplaysDone) * 20);
 				this.videoComments.saveComment("comment_bad_proeza_no_gameplays_", 1, 3, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationProezaNumGameplays);
 			}
 			if (max_videos_per_item < numberVideosDone)
