@@ -162,8 +162,7 @@ public class DecorationDAO {
 	/// </summary>
 	public static Decoration_item GetItem(long idDeco) {
 		try {
-			Decoration_item item = DAOExcel.Decoration_item.getByid(idDeco);
-			return item;	
+			return DAOExcel.Decoration_item.getByid(idDeco);
 		}
 		catch(System.Exception e) {
 			Debug.LogWarning(e.Message);
