@@ -270,7 +270,7 @@ public sealed class VideoMakerGaming : VideoMaker
 	{
 		float result = 100f;
 		long max_videos_per_item = this.vTypeDAO.Max_videos_per_item;
-		if (this.vTypeDAO.Id == 4L)
+		if (this.vTypeDAO.Id == (long)VideoMaker.VideoType.Gameplay)
 		{
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, this.videoType);
 			if (numberVideosDone < max_videos_per_item)
@@ -287,7 +287,7 @@ public sealed class VideoMakerGaming : VideoMaker
 				result = Mathf.Lerp(35f, 10f, (numberVideosDone - max_videos_per_item) / 2f);
 			}
 		}
-		else if (this.vTypeDAO.Id == 5L)
+		else if (this.vTypeDAO.Id == (long)VideoMaker.VideoType.FirstImpressions)
 		{
 			int numberVideosDonePerEntity = ChannelDAO.GetNumberVideosDonePerEntity(this.data.Id_channel, (int)this.game.Id);
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.FirstImpressions);
@@ -318,7 +318,7 @@ public sealed class VideoMakerGaming : VideoMaker
 				result -= 50f;
 			}
 		}
-		else if (this.vTypeDAO.Id == 6L)
+		else if (this.vTypeDAO.Id == (long)VideoMaker.VideoType.Review)
 		{
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, this.videoType);
 			int gameplaysDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.Gameplay);
@@ -354,7 +354,7 @@ public sealed class VideoMakerGaming : VideoMaker
 				result -= 60f;
 			}
 		}
-		else if (this.vTypeDAO.Id == 7L)
+		else if (this.vTypeDAO.Id == (long)VideoMaker.VideoType.Tutorial)
 		{
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, this.videoType);
 			int gameplaysDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.Gameplay);
@@ -381,7 +381,7 @@ public sealed class VideoMakerGaming : VideoMaker
 				result = Mathf.Lerp((10 + gameplaysDone * 5), 10f, (numberVideosDone - max_videos_per_item) / 2f);
 			}
 		}
-		else if (this.vTypeDAO.Id == 8L)
+		else if (this.vTypeDAO.Id == (long)VideoMaker.VideoType.Live_GamingWFriends)
 		{
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, this.videoType);
 			if (numberVideosDone < max_videos_per_item)
@@ -396,7 +396,7 @@ public sealed class VideoMakerGaming : VideoMaker
 				result = Mathf.Lerp(35f, 10f, (numberVideosDone - max_videos_per_item) / 2f);
 			}
 		}
-		else if (this.vTypeDAO.Id == 9L)
+		else if (this.vTypeDAO.Id == (long)VideoMaker.VideoType.Proeza)
 		{
 			int numberVideosDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, this.videoType);
 			int tutorialsDone = ChannelDAO.GetNumberVideosDone(this.data.Id_channel, (int)this.game.Id, VideoMaker.VideoType.Tutorial);
@@ -429,7 +429,7 @@ public sealed class VideoMakerGaming : VideoMaker
 				this.videoComments.saveComment("comment_bad_too_many_proeza_", 1, 1, LocaleManager.getLiteral(VideoMaker.GetVideoTypeName(this.videoType), LocaleManager.TERM.NULL), this.game.Name, string.Empty, -1, -1L, VideoComments.CommentExtraInfoType.VideoTypeAdecuationProezaNum);
 			}
 		}
-		else if (this.vTypeDAO.Id == 10L)
+		else if (this.vTypeDAO.Id == (long)VideoMaker.VideoType.Game_Unboxing)
 		{
 			int currentTrending = GamingGameLibraryDAO.GetCurrentTrending(this.game, Engine.Get().current_day);
 			if (currentTrending == 1)
@@ -554,7 +554,7 @@ public sealed class VideoMakerGaming : VideoMaker
 		this.game.Trending_current = Mathf.Clamp(this.game.Trending_current, 0f, 100f);
 		this.game.Trending_date_change += trendGain;
 		// Only type 6 changes the game's rating.
-		if (this.vTypeDAO.Id == 6L)
+		if (this.vTypeDAO.Id == (long)VideoMaker.VideoType.Review)
 		{
 			// A score above 0.5 raises the rating and one below lowers it, in proportion to views,
 			// e.g. score 0.75 with 2M views gives 0.5 × 2 × 2 = +1. The long cast truncates toward
