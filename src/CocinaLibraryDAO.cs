@@ -37,7 +37,7 @@ public class CocinaLibraryDAO
 			if (_gastronomias == null) 
 			{
 				_gastronomias = new Gaming_genres();
-				_gastronomias.FillData(o => o.Channel_type == 3, null, -1);
+				_gastronomias.FillData(o => o.Channel_type == (long)ChannelDAO.ChannelType.Cocina, null, -1);
 			}
 			return _gastronomias;
 		}
@@ -89,7 +89,7 @@ public class CocinaLibraryDAO
 			if (_generationNames == null) 
 			{
 				_generationNames = new Gaming_name_generations();
-				_generationNames.FillData(o => o.Channel_type == 3, null, -1);
+				_generationNames.FillData(o => o.Channel_type == (long)ChannelDAO.ChannelType.Cocina, null, -1);
 			}
 			return _generationNames;
 		}
@@ -816,7 +816,7 @@ public class CocinaLibraryDAO
 		// position 1 has no entries, the position-0 literal is reused.
 		auxgn = GenerationNames.FindAll (gn => gn.Position == 0 &&
 		                                      (gn.Genre == 0 || gn.Genre == receta.Id_gastronomia) &&
-		                                      (int)gn.Channel_type == 3);
+		                                      (int)gn.Channel_type == (int)ChannelDAO.ChannelType.Cocina);
 		if (auxgn.Count > 0) 
 		{
 			givengn = auxgn [UnityEngine.Random.Range (0, auxgn.Count)];
@@ -827,7 +827,7 @@ public class CocinaLibraryDAO
 		
 		auxgn = GenerationNames.FindAll (gn => gn.Position == 1 && 
 		                                      (gn.Genre == 0 || gn.Genre == receta.Id_gastronomia) &&
-		                                      (int)gn.Channel_type == 3);
+		                                      (int)gn.Channel_type == (int)ChannelDAO.ChannelType.Cocina);
 		if (auxgn.Count > 0) 
 		{
 			givengn = auxgn [UnityEngine.Random.Range (0, auxgn.Count)];
