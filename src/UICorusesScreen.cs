@@ -64,15 +64,15 @@ public class UICorusesScreen : UIGenericScreen, IScrollable
 				// each element is checked against the types only until it is removed.
 				for (int i = list.Count - 1; i >= 0; i--)
 				{
-					if (list[i].Type == 24)
+					if (list[i].Type == (long)Courses.CourseType.CrearReceta_bas)
 					{
 						list.Remove(list[i]);
 					}
-					else if (list[i].Type == 25)
+					else if (list[i].Type == (long)Courses.CourseType.CrearReceta_med)
 					{
 						list.Remove(list[i]);
 					}
-					else if (list[i].Type == 26)
+					else if (list[i].Type == (long)Courses.CourseType.CrearReceta_adv)
 					{
 						list.Remove(list[i]);
 					}
@@ -82,19 +82,19 @@ public class UICorusesScreen : UIGenericScreen, IScrollable
 			{
 				for (int i = list.Count - 1; i >= 0; i--)
 				{
-					if (list[i].Type == 27)
+					if (list[i].Type == (long)Courses.CourseType.Gastronomia_Pastalovers)
 					{
 						list.Remove(list[i]);
 					}
-					else if (list[i].Type == 28)
+					else if (list[i].Type == (long)Courses.CourseType.Gastronomia_Healthies)
 					{
 						list.Remove(list[i]);
 					}
-					else if (list[i].Type == 29)
+					else if (list[i].Type == (long)Courses.CourseType.Gastronomia_PasionCupcake)
 					{
 						list.Remove(list[i]);
 					}
-					else if (list[i].Type == 30)
+					else if (list[i].Type == (long)Courses.CourseType.Gastronomia_Molecular)
 					{
 						list.Remove(list[i]);
 					}
@@ -108,7 +108,7 @@ public class UICorusesScreen : UIGenericScreen, IScrollable
 		{
 			// The course is for courseYoutuber when set, otherwise for the selected youtuber.
 			int youtuberId = ((Engine.Get().courses.youtuberCourse == 0) ? Engine.Get().youtuberSelected : Engine.Get().courses.youtuberCourse);
-			if (Engine.Get().courses.youtuberCourse != 0 && (theCourse.Type == 12L || theCourse.Type == 13L || theCourse.Type == 14L))
+			if (Engine.Get().courses.youtuberCourse != 0 && (theCourse.Type == (long)Courses.CourseType.TechPc_bas || theCourse.Type == (long)Courses.CourseType.TechPc_med || theCourse.Type == (long)Courses.CourseType.TechPc_adv))
 			{
 				Debug.Log("Continue for: " + Engine.Get().courses.youtuberCourse + " and type: " + theCourse.Type);
 				continue;
