@@ -99,14 +99,14 @@ public static class CastigDAO
 			// While a type 1 punishment runs, the time-wait screen is reopened whenever the
 			// character stops waiting and popBi exists but is hidden.
 			if (currentDay < activeCastigs [i].End_date) {
-				if (activeCastigs [i].Enum_type == 1 && Game.instance.GetEngine ().youtuber.action != YoutuberController.YoutuberAction.WaitingForPC && UIController.instance.popBi != null && !UIController.instance.popBi.isVisible) {
+				if (activeCastigs [i].Enum_type == (int)ECastig.NO_INVITAR && Game.instance.GetEngine ().youtuber.action != YoutuberController.YoutuberAction.WaitingForPC && UIController.instance.popBi != null && !UIController.instance.popBi.isVisible) {
 					TimelapseWaitingForPC ();
 				}
 			}
 
 			if (currentDay >= activeCastigs [i].End_date) {
 
-				if (activeCastigs [i].Enum_type == 1) {
+				if (activeCastigs [i].Enum_type == (int)ECastig.NO_INVITAR) {
 					// The mother only comes in scene Casa1, and only if MakeMomAppearence accepts.
 					// If she cannot come yet, the punishment stays and this check repeats every
 					// update, until 15 days after the end date.
