@@ -102,16 +102,16 @@ public class DragHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        bool b = true;
+        bool validButton = true;
 
         // Mouse drags only react to the left button (index 0). eventData is only read when the
         // mouse is in control.
-        if (!InputEventManager.IsGamePadControlled && eventData.button != 0)
+        if (!InputEventManager.IsGamePadControlled && eventData.button != PointerEventData.InputButton.Left)
         {
-            b = false;
+            validButton = false;
         }
 
-        if (b)
+        if (validButton)
         {
             SoundManager.playSound("editor_pick_clip");
 
@@ -161,14 +161,14 @@ public class DragHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 
     public void OnDrag(PointerEventData eventData)
     {
-        bool b = true;
+        bool validButton = true;
 
-        if (!InputEventManager.IsGamePadControlled && eventData.button != 0)
+        if (!InputEventManager.IsGamePadControlled && eventData.button != PointerEventData.InputButton.Left)
         {
-            b = false;
+            validButton = false;
         }
 
-        if (b)
+        if (validButton)
         {
             if (!InputEventManager.IsGamePadControlled)
                 SetDraggedPosition(eventData);
@@ -199,15 +199,15 @@ public class DragHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        bool b = true;
+        bool validButton = true;
 
-        if (!InputEventManager.IsGamePadControlled && eventData.button != 0)
+        if (!InputEventManager.IsGamePadControlled && eventData.button != PointerEventData.InputButton.Left)
         {
-            b = false;
+            validButton = false;
         }
 
 
-        if (b && !InputEventManager.IsGamePadControlled)
+        if (validButton && !InputEventManager.IsGamePadControlled)
         {
             rt.localScale = new Vector3(1f, 1f, 1f);
             SoundManager.playSound("editor_drop_clip");
