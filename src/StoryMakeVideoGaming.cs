@@ -80,8 +80,8 @@ public class StoryMakeVideoGaming : Story {
 
             if(stdatas != null && stdatas.Count > 0 )
             {
-                Story_data item = stdatas[Random.Range(0, stdatas.Count)];
-                Engine.Get().storyFactory.createStory(item);
+                Story_data pickedStory = stdatas[Random.Range(0, stdatas.Count)];
+                Engine.Get().storyFactory.createStory(pickedStory);
             }
 
             // Reset even when no story type matched, so a failed attempt also waits for a newly
