@@ -835,8 +835,8 @@ public class UIDebugMenu : MonoBehaviour
             all.FillData(o => ((o.Can_repeat == 0 && !stids.Contains(o.Id)) || o.Can_repeat == 1) && o.Name == "MakeVideoCocina");
         }
         // If no story matches the filter, the list is empty and indexing throws.
-        Story_data item = all[UnityEngine.Random.Range(0, all.Count)];
-        Engine.Get().storyFactory.createStory(item);
+        Story_data pickedStory = all[UnityEngine.Random.Range(0, all.Count)];
+        Engine.Get().storyFactory.createStory(pickedStory);
     }
 
     public void OnActes()
