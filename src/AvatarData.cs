@@ -687,7 +687,7 @@ public class AvatarData
             // unchanged.
             DAO.Cloth_item pieceCloth = ClothDAO.dClothItems[t].Find(delegate (DAO.Cloth_item c)
                 {
-                    return (c.Sex == (int)sex) && (c.Model == (int)model);
+                    return (c.Sex == (int)sex) && (c.Model == model);
                 });
             if (pieceCloth != null)
             {
