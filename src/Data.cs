@@ -410,7 +410,7 @@ public class FriendData
                 moral = DAO.DAOExcel.Game_balance.moral_content_friend_low.Value;
             // Higher moral means slower decay. Example: moral 50 gives 0.2 * (1 - 0.5) = 0.1 per
             // day, and moral 100 gives 0.
-            decreasef = decreasef * (1.0f - (float)moral / 100.0f);
+            decreasef = decreasef * (1.0f - moral / 100.0f);
         }
 
         DAOExcel.Friend_data.UpdateData(new Friend_dataDAO.UpdateFunction(
