@@ -482,12 +482,12 @@ public class DesafioCocina : PlaceEvent
         // Integer division spreads the raw budget evenly over the clients. For example, 9000 / 20
         // = 450 per client, and any remainder is lost, so a perfect run lands slightly under the
         // raw cap.
-        m_baseScore = (int)m_maxScoreRaw / (int)m_chainSize;
-        m_rivalScoreBase = (int)m_maxScore / (int)m_chainSize;
+        m_baseScore = m_maxScoreRaw / m_chainSize;
+        m_rivalScoreBase = m_maxScore / m_chainSize;
         // With 8 or fewer clients the divisor is zero or negative: zero throws
         // DivideByZeroException, and a negative count makes the combo bonus negative. With the
         // integer values 10000 - 9000 = 1000 and 20 clients, each combo step is 1000 / 12 = 83.
-        m_ScorePlus = ((int)(m_maxScoreChain) / ((int)(m_chainSize - 8)));
+        m_ScorePlus = (m_maxScoreChain / (m_chainSize - 8));
 
         ClientController.Matchers = m_gameConfig.GetMatchers();
 
