@@ -320,7 +320,7 @@ public class DesafioDAO : MonoBehaviour
     public static int calculateNewSubscriptors(int restaurantNum, Cocina_desafio_data desafio)
     {
         DesafioMark mark = calculateDesafioMark((int)desafio.Puntuacion);
-        float percentageToGet = (float)subscribersMarkMultiplier[(int)mark] / 100.0f;
+        float percentageToGet = subscribersMarkMultiplier[(int)mark] / 100.0f;
         // Uses Dificultad as the index into the difficulty table, as the income calculation does.
         percentageToGet *= difficultyRewardMultiplier[desafio.Dificultad];
         // With 10000 subscribers, grade B and index 1, the result is 10000 × 0.04 × 1 = 400,
@@ -332,7 +332,7 @@ public class DesafioDAO : MonoBehaviour
     public static float getDesafioScorePercentual(Cocina_desafio_data desafio)
     {
         // Score as 0 to 100 percent of m_maxScore, clamped at both ends.
-        return 100f * Mathf.Clamp((float)((float)desafio.Puntuacion / (float)DesafioCocina.m_maxScore), 0f, 1f);
+        return 100f * Mathf.Clamp((float)desafio.Puntuacion / (float)DesafioCocina.m_maxScore, 0f, 1f);
     }
 
 
