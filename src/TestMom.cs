@@ -48,7 +48,7 @@ public class TestMom : MonoBehaviour {
         Game.instance.GetEngine ().unexpectedIntruders.isThereIntruder = true;
         Game.instance.GetEngine ().unexpectedIntruders.willShow = true;
         Game.instance.GetEngine ().unexpectedIntruders.isGeneratingIntruder = false;
-        Game.instance.GetEngine ().unexpectedIntruders.currentIntruder = (int)psmFriend.youtuberID;
+        Game.instance.GetEngine ().unexpectedIntruders.currentIntruder = psmFriend.youtuberID;
         _once = true;
           
         // The target is the first TFloor found in tObjects, with no order action of its own.
