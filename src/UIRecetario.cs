@@ -60,7 +60,7 @@ public class UIRecetario : UIGenericScreen
 
         InstantiateAll();
         // -1 shows every recipe and selects the default "all" label.
-        FilterCategory((int)-1);
+        FilterCategory(-1);
 
 
     }
@@ -238,7 +238,7 @@ public class UIRecetario : UIGenericScreen
             // From Carnivoros one more step left lands on allGastronomias; below that, index stays
             // put and "all" is refreshed.
             if (index == CocinaLibraryDAO.Gastronomia.Carnivoros) index--;
-            FilterCategory((int)-1);
+            FilterCategory(-1);
         }
     }
 
