@@ -20,7 +20,7 @@ public class UIWorkBox : MonoBehaviour
         }
         if (this.reward != null)
         {
-            this.reward.text = LocaleManager.formatMoneyShortDigits((float)this.work.awardMoney, 0, 5);
+            this.reward.text = LocaleManager.formatMoneyShortDigits(this.work.awardMoney, 0, 5);
         }
         if (this.energy != null)
         {
@@ -57,7 +57,7 @@ public class UIWorkBox : MonoBehaviour
         OrderQueue orderQueue = new OrderQueue(EOrderActions.OA_Job, Game.instance.player[0], UIWork.lastSelectedDoor);
         orderQueue.jobData = new OrderQueue.JobData();
         // Job time is in hours and remaining is in days, e.g. 6 hours gives 0.25.
-        orderQueue.jobData.remaining = (float)this.work.time / 24f;
+        orderQueue.jobData.remaining = this.work.time / 24f;
         orderQueue.jobData.work = this.work;
         Game.instance.player[0].EnqueueAction(orderQueue);
         UIController.instance.HideAllScreens();
