@@ -19,12 +19,12 @@ namespace UnityEngine.PostProcessing
       {
         Shader shader = Shader.Find(shaderName);
         if ((UnityEngine.Object) shader == (UnityEngine.Object) null)
-          throw new ArgumentException(string.Format("Shader not found ({0})", (object) shaderName));
+          throw new ArgumentException(string.Format("Shader not found ({0})", shaderName));
         // Only the text after the last '/' is kept, so "Hidden/FX/Blit" becomes "PostFX - Blit".
         // With no '/', LastIndexOf gives -1 and the whole name stays.
         material = new Material(shader)
         {
-          name = string.Format("PostFX - {0}", (object) shaderName.Substring(shaderName.LastIndexOf("/") + 1)),
+          name = string.Format("PostFX - {0}", shaderName.Substring(shaderName.LastIndexOf("/") + 1)),
           hideFlags = HideFlags.DontSave
         };
         this.m_Materials.Add(shaderName, material);
