@@ -31,19 +31,19 @@ public class AI_Base : MonoBehaviour
     /// </summary>
     public virtual void ForceWalk()
     {
-        List<Transform> list = new List<Transform>();
-        bool flag = false;
+        List<Transform> freeSpots = new List<Transform>();
+        bool anySpotFree = false;
         if (Game.instance.actionPositions != null && Game.instance.actionPositions.trDanceFloor != null)
         {
             Transform[] trDanceFloor = Game.instance.actionPositions.trDanceFloor;
             foreach (Transform transform in trDanceFloor)
             {
-                bool flag2 = false;
+                bool spotTaken = false;
                 foreach (PlayerStateManager friend in Game.instance.friends)
                 {
                     if (!(friend == manager) && Vector3.Distance(friend.transform.position, transform.position) < 0.12f)
                     {
-                        flag2 = true;
+                        spotTaken = true;
                         break;
                     }
                 }
@@ -56,25 +56,25 @@ public class AI_Base : MonoBehaviour
                         continue;
                     if (Vector3.Distance(t.transform.position, transform.position) < 0.12f)
                     {
-                        flag2 = true;
+                        spotTaken = true;
                         break;
                     }
                 }
 
-                if (!flag2)
+                if (!spotTaken)
                 {
-                    list.Add(transform);
+                    freeSpots.Add(transform);
                 }
 
                 // Whether any spot is free is recorded here but not read afterwards.
-                flag = flag || !flag2;
+                anySpotFree = anySpotFree || !spotTaken;
             }
 
             Vector3 position = manager.transform.position;
-            if (list.Count > 0)
+            if (freeSpots.Count > 0)
             {
-                int index = Random.Range(0, list.Count);
-                position = list[index].position;
+                int index = Random.Range(0, freeSpots.Count);
+                position = freeSpots[index].position;
             }
 
             OrderQueue currentOrderQueue = new OrderQueue(EOrderActions.OA_None, manager, floor, position);
