@@ -1632,8 +1632,8 @@ public class ChannelDAO
 			}
 		}
 
-		Videos list2 = new Videos();
-		list2.FillData(
+		Videos videos = new Videos();
+		videos.FillData(
 			o => o.Status > 0
 			              && ids_extra.Contains(o.Extra_id),
 			(x, y) =>
@@ -1647,7 +1647,7 @@ public class ChannelDAO
 			return c;
 		});
 		Dictionary<KeyValuePair<long, VideoMaker.VideoType>, long> resultado = new Dictionary<KeyValuePair<long, VideoMaker.VideoType>, long>();
-		foreach (var v in list2) {
+		foreach (var v in videos) {
 			KeyValuePair<long, VideoMaker.VideoType> idType = new KeyValuePair<long, VideoMaker.VideoType>(v.Extra_id, (VideoMaker.VideoType)v.Video_type);
 			if(resultado.ContainsKey(idType)){
 				resultado[idType] ++;
@@ -1661,39 +1661,39 @@ public class ChannelDAO
 	
 	public static int GetNumberVideosDone(long id_channel, long id_entity, VideoMaker.VideoType type)
 	{
-		Videos list2 = new Videos();
-		list2.FillData(
+		Videos videos = new Videos();
+		videos.FillData(
 			o => o.Id_savegame == Engine.GetSavegame()
 				&& o.Id_channel == id_channel
 				&& o.Extra_id == id_entity
 				&& o.Status >= (int)VideoMaker.VideoStatus.Published
 				&& o.Video_type == (int)type);
 	
-		return list2.Count;		
+		return videos.Count;		
 	}
 	
 	public static long GetNumberVideosByType(VideoMaker.VideoType type)
 	{
-		Videos list2 = new Videos();
-		list2.FillData(o => o.Video_type == (int)type && o.Status >= (int)VideoMaker.VideoStatus.Published);
+		Videos videos = new Videos();
+		videos.FillData(o => o.Video_type == (int)type && o.Status >= (int)VideoMaker.VideoStatus.Published);
 
-		return list2.Count;		
+		return videos.Count;		
 	}
 
 	public static long GetNumberVideosSameInterviewed(VideoMaker.VideoType type, long id_interviewed)
 	{
-		Videos list2 = new Videos();
-		list2.FillData(o => o.Video_type == (int)type && o.Status >= (int)VideoMaker.VideoStatus.Published && o.Id_interviewed == id_interviewed);
+		Videos videos = new Videos();
+		videos.FillData(o => o.Video_type == (int)type && o.Status >= (int)VideoMaker.VideoStatus.Published && o.Id_interviewed == id_interviewed);
 
-		return list2.Count;		
+		return videos.Count;		
 	}
 	
 	public static long GetNumberVideosByTypeLastDays(VideoMaker.VideoType type, long days)
 	{
-		Videos list2 = new Videos();
-		list2.FillData(o => o.Video_type == (int)type && o.Status >= (int)VideoMaker.VideoStatus.Published && o.Publish_date >= Engine.Get().current_day - days);
+		Videos videos = new Videos();
+		videos.FillData(o => o.Video_type == (int)type && o.Status >= (int)VideoMaker.VideoStatus.Published && o.Publish_date >= Engine.Get().current_day - days);
 
-		return list2.Count;		
+		return videos.Count;		
 	}
 
 	/// <summary>
@@ -1702,50 +1702,50 @@ public class ChannelDAO
 	/// </summary>
 	public static long GetNumberVideosSameExtraID(long id_entity, VideoMaker.VideoType type, long extra_id, string num_extra_id)
 	{
-		Videos list2 = new Videos();
+		Videos videos = new Videos();
 		
 		if(num_extra_id == "2")
 		{
-			list2.FillData(o => o.Video_type == (int)type && o.Status >= (int)VideoMaker.VideoStatus.Published && o.Extra_id == id_entity && o.Extra_id2 == extra_id);
+			videos.FillData(o => o.Video_type == (int)type && o.Status >= (int)VideoMaker.VideoStatus.Published && o.Extra_id == id_entity && o.Extra_id2 == extra_id);
 		}
 		else if(num_extra_id == "3")
 		{
-			list2.FillData(o => o.Video_type == (int)type && o.Status >= (int)VideoMaker.VideoStatus.Published && o.Extra_id == id_entity && o.Extra_id3 == extra_id);
+			videos.FillData(o => o.Video_type == (int)type && o.Status >= (int)VideoMaker.VideoStatus.Published && o.Extra_id == id_entity && o.Extra_id3 == extra_id);
 		}
 		else
 		{
 			return 0;
 		}
 		
-		return list2.Count;		
+		return videos.Count;		
 	}
 	
 	public static int GetNumberVideosDonePerEntity(long id_channel, long id_entity)
 	{
-		Videos list2 = new Videos();
-		list2.FillData(
+		Videos videos = new Videos();
+		videos.FillData(
 			o => o.Id_savegame == Engine.GetSavegame()
 				&& o.Id_channel == id_channel
 				&& o.Extra_id == id_entity
 				&& o.Status >= (int)VideoMaker.VideoStatus.Published);
 			
-		return list2.Count;		
+		return videos.Count;		
 	}
 	
 	public static long GetTotalVideosDone()
 	{
-		Videos list2 = new Videos();
-		list2.GetAll();
+		Videos videos = new Videos();
+		videos.GetAll();
 
-		return list2.Count;		
+		return videos.Count;		
 	}
 	
 	public static long GetTotalVideosOfCollabsDone()
 	{
-		Videos list2 = new Videos();
-		list2.FillData(o => o.Id_youtuber != -1);
+		Videos videos = new Videos();
+		videos.FillData(o => o.Id_youtuber != -1);
 
-		return list2.Count;		
+		return videos.Count;		
 	}
 	
 	/// <summary>
@@ -2104,12 +2104,12 @@ public class ChannelDAO
 	//Max is Info
 	public static Color32[] colorAdecuation =
 	{
-		new Color32((byte)255, (byte)60, (byte)0, (byte)255),
-		new Color32((byte)255, (byte)102, (byte)19, (byte)255),
-		new Color32((byte)255, (byte)185, (byte)19, (byte)255),
-		new Color32((byte)83, (byte)209, (byte)0, (byte)255),
-		new Color32((byte)0, (byte)255, (byte)74, (byte)255),
-		new Color32((byte)255, (byte)255, (byte)255, (byte)255)
+		new Color32(255, 60, 0, 255),
+		new Color32(255, 102, 19, 255),
+		new Color32(255, 185, 19, 255),
+		new Color32(83, 209, 0, 255),
+		new Color32(0, 255, 74, 255),
+		new Color32(255, 255, 255, 255)
 	};
 
 	public static float average_status = 0f;
