@@ -102,9 +102,8 @@ public class InputInterfacePS4 : InputInterfaceDefault
 	{
 		if (a == InputAxis.R2)
 		{
-			float num = 0f;
 			// The dictionary entry for R2 is never read because this branch returns first.
-			return num + (Input.GetAxis("R2") + Input.GetAxis("L2"));
+			return 0f + (Input.GetAxis("R2") + Input.GetAxis("L2"));
 		}
 		return Input.GetAxis(this.axis[a]);
 	}
