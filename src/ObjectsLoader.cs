@@ -196,9 +196,9 @@ public class ObjectsLoader
             return null;
         }
 
-        GameObject obj = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject decoration = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
 
-        return obj;
+        return decoration;
     }
 
     /// <summary>
@@ -257,9 +257,9 @@ public class ObjectsLoader
     /// </summary>
     public void ReUpdateDecoration()
     {
-        foreach (GameObject obj in objectsLoaded.Values)
+        foreach (GameObject decoration in objectsLoaded.Values)
         {
-            obj.SetActive(false);
+            decoration.SetActive(false);
         }
 
         DAO.Decoration_items items = DecorationDAO.GetItemsOwned();
@@ -532,15 +532,15 @@ public class ObjectsLoader
     /// </summary>
     public void ReUpdateTech()
     {
-        GameObject obj = null;
+        GameObject techObject = null;
 
         foreach (string key in techLoaded.Keys)
         {
-            obj = techLoaded[key];
+            techObject = techLoaded[key];
             if (!key.Contains("GHOST"))
             {
-                if (obj != null)
-                    obj.SetActive(false);
+                if (techObject != null)
+                    techObject.SetActive(false);
             }
         }
 
@@ -580,16 +580,16 @@ public class ObjectsLoader
             return null;
         }
 
-        GameObject obj = GameObject.Instantiate(prefab) as GameObject;
-        obj.transform.SetParent(this.computerGroups[groupPC].ghostAnchor, false);
+        GameObject ghost = GameObject.Instantiate(prefab) as GameObject;
+        ghost.transform.SetParent(this.computerGroups[groupPC].ghostAnchor, false);
 
-        TBasicPCBuyer basicPC = obj.GetComponentInChildren<TBasicPCBuyer>();
+        TBasicPCBuyer basicPC = ghost.GetComponentInChildren<TBasicPCBuyer>();
         if (basicPC != null)
         {
             basicPC.SetGroup(groupPC);
         }
 
-        techLoaded.Add(groupPC + "_GHOST", obj);
+        techLoaded.Add(groupPC + "_GHOST", ghost);
 
         return basicPC;
     }
