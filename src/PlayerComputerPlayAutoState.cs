@@ -61,10 +61,10 @@ public class PlayerComputerPlayAutoState : BasePlayerState
         this.manager.chrMoveto.MakeAgent();
         this.tObject.saveNewHealthStatus(true);
         this.tObject.RemoveFromQueue(this.manager);
-        AI_Base component = this.manager.GetComponent<AI_Base>();
-        if (component != null)
+        AI_Base ai = this.manager.GetComponent<AI_Base>();
+        if (ai != null)
         {
-            component.forceMove = true;
+            ai.forceMove = true;
         }
     }
 
@@ -78,18 +78,18 @@ public class PlayerComputerPlayAutoState : BasePlayerState
         else
         {
             PlayerStateManager playerStateManager = this.tObject.NextUser();
-            bool flag = true;
+            bool keepPlaying = true;
             // The state ends as soon as the computer starts rendering or uploading, or when
             // someone else becomes its next user.
             if (Game.instance.IsComputerRenderingOrUploading(this.tObject))
             {
-                flag = false;
+                keepPlaying = false;
             }
             if (playerStateManager != null && playerStateManager != this.manager)
             {
-                flag = false;
+                keepPlaying = false;
             }
-            if (!flag)
+            if (!keepPlaying)
             {
                 this.ForceEndState(this.manager);
             }
