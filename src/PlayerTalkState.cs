@@ -117,10 +117,10 @@ public class PlayerTalkState : BasePlayerInteractionState
 				TRecreativa tRecreativa = (TRecreativa)Game.instance.tObjects.Find((TObject item) => item is TRecreativa);
 				if (tRecreativa != null)
 				{
-					OutlineObject component = tRecreativa.GetComponent<OutlineObject>();
-					if (component != null)
+					OutlineObject outline = tRecreativa.GetComponent<OutlineObject>();
+					if (outline != null)
 					{
-						component.SetTutorialOutline(-1f);
+						outline.SetTutorialOutline(-1f);
 					}
 					else
 					{
@@ -404,10 +404,10 @@ public class PlayerTalkState : BasePlayerInteractionState
 							if (targetPlayer != null)
 							{
 								Debug.Log("TARGET PLAYER NO ES NULL");
-								AI_Base component = targetPlayer.GetComponent<AI_Base>();
+								AI_Base targetAI = targetPlayer.GetComponent<AI_Base>();
 								targetPlayer.CancelCurrentAction();
 								targetPlayer.ChangeState(EPlayerStates.PS_Idle);
-								if (component != null)
+								if (targetAI != null)
 								{
 								}
 								else
@@ -463,14 +463,14 @@ public class PlayerTalkState : BasePlayerInteractionState
 				manager.transform.rotation = Quaternion.Lerp(manager.transform.rotation, quatrotationManager, Time.deltaTime * 10f);
 				if (manager.IsMainPlayer && manager.talkSubject != ETalkSubject.BlackMarket)
 				{
-					float num = 0.6f;
+					float minDistance = 0.6f;
 					Vector3 v = targetPlayer.transform.position - manager.transform.position;
 					// With a minimum distance of 0.6, the player is eased back only when the
 					// squared distance falls below 0.31 (0.36 minus 0.05), about 0.56 units apart;
 					// the small margin stops jitter at the boundary.
-					if (v.sqrMagnitude < num * num - 0.05f)
+					if (v.sqrMagnitude < minDistance * minDistance - 0.05f)
 					{
-						v = manager.transform.position - v.normalized * num;
+						v = manager.transform.position - v.normalized * minDistance;
 						manager.transform.position = Vector3.Lerp(manager.transform.position, v, Time.deltaTime * 5f);
 					}
 				}
@@ -505,8 +505,8 @@ public class PlayerTalkState : BasePlayerInteractionState
 		// The flag is cleared first so the same character never gives a second gift.
 		targetPlayer.hasGamePresentation = false;
 		string literal = "_special_action_ask_game_message";
-		string text = "game_";
-		long num = -1L;
+		string tagPrefix = "game_";
+		long itemId = -1L;
 		if (Engine.GetChannelType() == ChannelDAO.ChannelType.Gaming)
 		{
 			Gaming_game gameForID = GamingGameLibraryDAO.GetGameForID(targetPlayer.gamePresentationID);
@@ -514,30 +514,30 @@ public class PlayerTalkState : BasePlayerInteractionState
 			// Adding 0.001 to the current day schedules the delivery just after the present
 			// moment.
 			DeliveryDataDAO.AddGameDelivery(gameForID, Game.instance.GetEngine().current_day + 0.001f);
-			num = gameForID.Id;
+			itemId = gameForID.Id;
 		}
 		if (Engine.GetChannelType() == ChannelDAO.ChannelType.Music)
 		{
 			literal = "_special_action_ask_song_message";
-			text = "song_";
+			tagPrefix = "song_";
 			Music_song songForID = MusicLibraryDAO.GetSongForID(targetPlayer.gamePresentationID);
 			MusicSongsOwnedDAO.AddPurchasedSong((int)songForID.Id, StoreDAO.PuchaseState.Delivering);
 			DeliveryDataDAO.AddSongDelivery(songForID, Game.instance.GetEngine().current_day + 0.001f);
-			num = songForID.Id;
+			itemId = songForID.Id;
 		}
 		if (Engine.GetChannelType() == ChannelDAO.ChannelType.Cocina)
 		{
 			literal = "cook_special_action_ask_receipt_message";
-			text = "receta_";
+			tagPrefix = "receta_";
 			Cocina_receta cocina_receta = CocinaLibraryDAO.CreateRandomReceta();
 			CocinaRecetaOwnedDAO.AddPurchasedReceta((int)cocina_receta.Id, StoreDAO.PuchaseState.Delivering);
 			DeliveryDataDAO.AddRecetaDelivery(cocina_receta, Game.instance.GetEngine().current_day + 0.001f);
-			num = cocina_receta.Id;
+			itemId = cocina_receta.Id;
 		}
 		UIController.instance.ShowGenericPopupHomoYoutuber(targetPlayer.youtuber.name, LocaleManager.getLiteral(literal), targetPlayer.youtuber);
 		// The agenda entry tag joins the kind prefix with the item id, for example "song_" and 42
 		// give "song_42"; it stays -1 when the channel type matches none of the three branches.
-		Engine.Get().agendaDAO.InsertNewRow(Engine.Get().current_day + 0.001f, Mathf.FloorToInt(Engine.Get().current_day), "agenda_delivery", YoutubersEnums.AgendaDAORowType.delivery, text + num);
+		Engine.Get().agendaDAO.InsertNewRow(Engine.Get().current_day + 0.001f, Mathf.FloorToInt(Engine.Get().current_day), "agenda_delivery", YoutubersEnums.AgendaDAORowType.delivery, tagPrefix + itemId);
 	}
 
 	public override void IncreaseRelation()
@@ -551,7 +551,7 @@ public class PlayerTalkState : BasePlayerInteractionState
 		}
 		// The change is scaled by the frame time, so it accumulates per second while talking: an
 		// increment of 5 with adequation 1 adds 5 per second.
-		Game.instance.GetEngine().youtuber.IncreaseFriendLevelRelation(Game.instance.GetEngine().youtuber.currentFriendInteraction, Time.deltaTime * (float)Game.instance.GetEngine().youtuber.currentNPCResponse.Inc_relation * (float)talkAdequation, false);
+		Game.instance.GetEngine().youtuber.IncreaseFriendLevelRelation(Game.instance.GetEngine().youtuber.currentFriendInteraction, Time.deltaTime * (float)Game.instance.GetEngine().youtuber.currentNPCResponse.Inc_relation * talkAdequation, false);
 	}
 
 	public override void OnExitState()
