@@ -72,9 +72,9 @@ public class TPoseFor : TActionObject
 		base.MyUpdate();
 		if (!(Game.instance == null) && !Game.instance.loading)
 		{
-			bool flag = false;
-			bool flag2 = Game.instance.player[0].currentStateEnum == EPlayerStates.PS_Pose;
-			int num = 0;
+			bool anyPosing = false;
+			bool playerPosing = Game.instance.player[0].currentStateEnum == EPlayerStates.PS_Pose;
+			int posingCount = 0;
 			for (int i = 0; i < Game.instance.friends.Count; i++)
 			{
 				if (Game.instance.friends[i] == null)
@@ -83,8 +83,8 @@ public class TPoseFor : TActionObject
 				}
 				if (Game.instance.friends[i].currentStateEnum == EPlayerStates.PS_Pose)
 				{
-					flag = true;
-					num++;
+					anyPosing = true;
+					posingCount++;
 				}
 			}
 			// Null slots in the friends list and the player array are skipped, so they never count
@@ -97,14 +97,14 @@ public class TPoseFor : TActionObject
 				}
 				if (Game.instance.player[j].currentStateEnum == EPlayerStates.PS_Pose)
 				{
-					flag = true;
-					num++;
+					anyPosing = true;
+					posingCount++;
 				}
 			}
 			// Stored every frame, so GetCurrentPosingCount reflects the last update even when the
 			// flash branch returns early.
-			countPosing = num;
-			if (flag)
+			countPosing = posingCount;
+			if (anyPosing)
 			{
 				if (goFXCameraFlash != null && !goFXCameraFlash.activeSelf)
 				{
@@ -116,19 +116,19 @@ public class TPoseFor : TActionObject
 					return;
 				}
 				AnimatorStateInfo currentAnimatorStateInfo = animatorCameraFlash.GetCurrentAnimatorStateInfo(0);
-				if (flag2)
+				if (playerPosing)
 				{
 					// The local player's flash speed follows the subscriber total: under 10000
 					// gives "slow", under 100000 "med", and anything higher "high", for example
 					// 250000 gives "high".
 					int subscribers = (int)ChannelDAO.total_subscribers;
-					string empty = string.Empty;
-					empty = ((subscribers >= 10000) ? ((subscribers >= 100000) ? ((subscribers >= 1000000) ? "high" : "high") : "med") : "slow");
+					string flashState = string.Empty;
+					flashState = ((subscribers >= 10000) ? ((subscribers >= 100000) ? ((subscribers >= 1000000) ? "high" : "high") : "med") : "slow");
 					// Play and the sound restart only when the state changes, so the clip is not
 					// restarted every frame.
-					if (!currentAnimatorStateInfo.IsName(empty))
+					if (!currentAnimatorStateInfo.IsName(flashState))
 					{
-						animatorCameraFlash.Play(empty);
+						animatorCameraFlash.Play(flashState);
 						if (sound != null)
 						{
 							sound.stopSound("photocall");
