@@ -113,10 +113,10 @@ public class UIGameBoxVideo : TObject
 			}
 		}, null);
 		videoTypeIcon.sprite = VideoMaker.GetVideoTypeIcon((int)v.videoType);
-		YoutuberController youtuberController2 = YoutuberDAO.GetYoutuberController((int)v.data.Id_youtuber);
-		YoutuberController youtuberController3 = YoutuberDAO.GetYoutuberController((int)v.data.Id_youtuber);
+		YoutuberController videoYoutuber = YoutuberDAO.GetYoutuberController((int)v.data.Id_youtuber);
+		YoutuberController coverYoutuber = YoutuberDAO.GetYoutuberController((int)v.data.Id_youtuber);
 		// The cover image replaces the video type icon once the generator calls back.
-		VideoCaratulaGenerator.Instance.GetCaratulaForVideo(youtuberController3, v.data, this, delegate(Texture tex, object data)
+		VideoCaratulaGenerator.Instance.GetCaratulaForVideo(coverYoutuber, v.data, this, delegate(Texture tex, object data)
 		{
 			Sprite sprite = Sprite.Create(tex as Texture2D, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 			videoTypeIcon.sprite = sprite;
@@ -192,12 +192,12 @@ public class UIGameBoxVideo : TObject
 		}
 		// The layout is rebuilt only on a phase change, on the first frame, or after a strike
 		// popup sets resolved. Progress bars and counters update every frame regardless.
-		bool flag = lastPhase != video.status || resolved || lastPhase == VideoMaker.EState.None;
+		bool layoutChanged = lastPhase != video.status || resolved || lastPhase == VideoMaker.EState.None;
 		lastPhase = video.status;
 		resolved = false;
 		if (video.status == VideoMaker.EState.Rendering || video.status == VideoMaker.EState.Uploading)
 		{
-			if (flag)
+			if (layoutChanged)
 			{
 				textNViews.gameObject.SetActive(value: false);
 				slideRender.gameObject.SetActive(value: true);
@@ -230,32 +230,32 @@ public class UIGameBoxVideo : TObject
 				// real progress instead of jumping. Example: delta_time 0.5 with Render_time 10
 				// adds 0.05 per frame.
 				float delta_time = Engine.Get().delta_time / video.data.Render_time;
-				float num = video.getRenderProgress(Engine.Get().current_day);
+				float renderProgress = video.getRenderProgress(Engine.Get().current_day);
 				// When progress reaches 1 the bar snaps full. When the bar is ahead of the
 				// progress it drops back to it, so it never shows more than the real value.
-				if (num >= 1f && slideRender.fillAmount < 1f)
+				if (renderProgress >= 1f && slideRender.fillAmount < 1f)
 				{
 					slideRender.fillAmount = 1f;
 				}
-				else if (slideRender.fillAmount < num)
+				else if (slideRender.fillAmount < renderProgress)
 				{
 					slideRender.fillAmount += delta_time;
 				}
-				else if (slideRender.fillAmount > num)
+				else if (slideRender.fillAmount > renderProgress)
 				{
-					slideRender.fillAmount = num;
+					slideRender.fillAmount = renderProgress;
 				}
-				if (num >= 1f && subSlideRender.fillAmount < 1f)
+				if (renderProgress >= 1f && subSlideRender.fillAmount < 1f)
 				{
 					subSlideRender.fillAmount = 1f;
 				}
-				else if (subSlideRender.fillAmount < num)
+				else if (subSlideRender.fillAmount < renderProgress)
 				{
 					subSlideRender.fillAmount += delta_time;
 				}
-				else if (subSlideRender.fillAmount > num)
+				else if (subSlideRender.fillAmount > renderProgress)
 				{
-					subSlideRender.fillAmount = num;
+					subSlideRender.fillAmount = renderProgress;
 				}
 			}
 			else if (video.status == VideoMaker.EState.Uploading)
@@ -296,7 +296,7 @@ public class UIGameBoxVideo : TObject
 		}
 		else if (video.status == VideoMaker.EState.Comments)
 		{
-			if (flag)
+			if (layoutChanged)
 			{
 				textNViews.gameObject.SetActive(value: false);
 				slideRender.gameObject.SetActive(value: false);
@@ -315,18 +315,18 @@ public class UIGameBoxVideo : TObject
 					comments[i].gameObject.SetActive(value: false);
 				}
 				DAO.Video_comments videoComments = VideoComments.GetVideoComments(video.data.Id);
-				int num2 = 0;
-				foreach (DAO.Video_comment item in videoComments)
+				int commentIndex = 0;
+				foreach (DAO.Video_comment videoComment in videoComments)
 				{
 					// Only as many comments as there are slots are shown; any extras are dropped.
 					// A karma of zero or less counts as negative.
-					if (num2 >= comments.Length)
+					if (commentIndex >= comments.Length)
 					{
 						break;
 					}
-					comments[num2].sprite = ((item.Karma <= 0) ? negativeComment : positiveComment);
-					comments[num2].gameObject.SetActive(value: true);
-					num2++;
+					comments[commentIndex].sprite = ((videoComment.Karma <= 0) ? negativeComment : positiveComment);
+					comments[commentIndex].gameObject.SetActive(value: true);
+					commentIndex++;
 				}
 				// After 10 seconds of unpaused time the comments phase closes automatically and
 				// the video advances. The handle is kept so a manual reply can stop it.
@@ -335,7 +335,7 @@ public class UIGameBoxVideo : TObject
 		}
 		else if (video.status == VideoMaker.EState.Published)
 		{
-			if (flag)
+			if (layoutChanged)
 			{
 				textNViews.gameObject.SetActive(value: true);
 				slideRender.gameObject.SetActive(value: false);
@@ -367,7 +367,7 @@ public class UIGameBoxVideo : TObject
 			Fill();
 			// The finish figures are filled only when Ended is a newly seen phase. A box that
 			// first sees Ended through Fill alone keeps its previous layout.
-			if (!flag)
+			if (!layoutChanged)
 			{
 				return;
 			}
@@ -449,7 +449,7 @@ public class UIGameBoxVideo : TObject
 						{
 							hideCommentsPanel();
 						}
-						bool flag2 = false;
+						bool playerFound = false;
 						for (int j = 0; j < Game.instance.player.Length; j++)
 						{
 							Debug.Log("buscando collaborador que ha hecho el video:" + Game.instance.player[j].youtuberID + " == " + video.data.Id_youtuber);
@@ -457,11 +457,11 @@ public class UIGameBoxVideo : TObject
 							{
 								Debug.Log("Te encontra malandrin!!! vete a currarr y contesta el video indice: " + j + "!!!!:" + video.data.Id_youtuber);
 								Game.instance.player[j].EnqueueAction(new OrderQueue(EOrderActions.OA_ResponseComents, Game.instance.player[j], this));
-								flag2 = true;
+								playerFound = true;
 								break;
 							}
 						}
-						if (!flag2)
+						if (!playerFound)
 						{
 							Game.instance.player[0].EnqueueAction(new OrderQueue(EOrderActions.OA_ResponseComents, Game.instance.player[0], this));
 						}
@@ -653,24 +653,24 @@ public class UIGameBoxVideo : TObject
 		textNViews.text = LocaleManager.formatNumberShortDigits(video.data.Views, 0, 5);
 		// Particles are emitted per frame for the difference since the last frame, capped at 10.
 		// Example: a jump from 100 to 135 likes emits 10, not 35.
-		long num = video.data.Likes - lastLikes;
-		if (num > 0)
+		long increase = video.data.Likes - lastLikes;
+		if (increase > 0)
 		{
-			if (num > 10)
+			if (increase > 10)
 			{
-				num = 10L;
+				increase = 10L;
 			}
-			particlesLikes.Emit((int)num);
+			particlesLikes.Emit((int)increase);
 		}
 		lastLikes = video.data.Likes;
-		num = video.data.Dislikes - lastDislikes;
-		if (num > 0)
+		increase = video.data.Dislikes - lastDislikes;
+		if (increase > 0)
 		{
-			if (num > 10)
+			if (increase > 10)
 			{
-				num = 10L;
+				increase = 10L;
 			}
-			particlesDislikes.Emit((int)num);
+			particlesDislikes.Emit((int)increase);
 		}
 		lastDislikes = video.data.Dislikes;
 	}
