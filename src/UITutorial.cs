@@ -113,7 +113,7 @@ public class UITutorial : MonoBehaviour
         }
 
 
-        YoutuberController renderTexture = Narrativa.GetOldMeController() as YoutuberController;
+        YoutuberController renderTexture = Narrativa.GetOldMeController();
 
         textBox.text = LocaleManager.getLiteral(text, "name_youtuber", renderTexture.name);
 
@@ -147,7 +147,7 @@ public class UITutorial : MonoBehaviour
             popuptitle.text = LocaleManager.getLiteral(title);
         }
 
-        YoutuberController renderTexture = Narrativa.GetOldMeController() as YoutuberController;
+        YoutuberController renderTexture = Narrativa.GetOldMeController();
 
         // The callback is stored before the popup opens and runs only when ButtonPopupOK is
         // pressed.
@@ -231,16 +231,16 @@ public class UITutorial : MonoBehaviour
         if(toolTipIndex < objectPrefab.Length)
             objectPrefab[toolTipIndex].SetActive(false);
 
-        foreach (GameObject item in boxObjects)
+        foreach (GameObject box in boxObjects)
         {
-            item.SetActive(false);
+            box.SetActive(false);
         }
 
         // Objectives from an earlier call for the same slot are destroyed before the dictionary is
         // cleared, so the list is never duplicated.
-        foreach (GameObject obj in createdObjectives[toolTipIndex].Values)
+        foreach (GameObject objectiveEntry in createdObjectives[toolTipIndex].Values)
         {
-            GameObject.DestroyObject(obj);
+            GameObject.DestroyObject(objectiveEntry);
         }
 
 
@@ -248,15 +248,15 @@ public class UITutorial : MonoBehaviour
 
         foreach (TutorialObjective objective in objs.Values)
         {
-            GameObject obj = (GameObject)GameObject.Instantiate(objectPrefab[toolTipIndex], Vector3.zero, Quaternion.identity);//search for index
-            obj.SetActive(true);
-            obj.transform.SetParent(boxObjectsContainer[toolTipIndex], false);
-            obj.GetComponent<Text>().text = LocaleManager.getLiteral(objective.literal);
+            GameObject objectiveEntry = (GameObject)GameObject.Instantiate(objectPrefab[toolTipIndex], Vector3.zero, Quaternion.identity);//search for index
+            objectiveEntry.SetActive(true);
+            objectiveEntry.transform.SetParent(boxObjectsContainer[toolTipIndex], false);
+            objectiveEntry.GetComponent<Text>().text = LocaleManager.getLiteral(objective.literal);
 
-            obj.transform.Find("TextComplete").GetComponent<Text>().text = LocaleManager.getLiteral(objective.literal);
+            objectiveEntry.transform.Find("TextComplete").GetComponent<Text>().text = LocaleManager.getLiteral(objective.literal);
                 
             // Dictionary.Add throws if two objectives share an id.
-            createdObjectives[toolTipIndex].Add((int)objective.id, obj);
+            createdObjectives[toolTipIndex].Add((int)objective.id, objectiveEntry);
         }
 
         // The objective box appears only with two or more objectives; with one or none it stays
@@ -279,9 +279,9 @@ public class UITutorial : MonoBehaviour
         {
             SoundManager.playSound("tutorial_complete_action");
 
-            GameObject obj = createdObjectives[toolTipIndex][(int)objId];
+            GameObject objectiveEntry = createdObjectives[toolTipIndex][(int)objId];
 
-            Animator anim = obj.GetComponent<Animator>();
+            Animator anim = objectiveEntry.GetComponent<Animator>();
             anim.Play("TextTutoComplete");
         }
     }
