@@ -581,7 +581,7 @@ public class UIVideoResult : UIGenericScreen
     /// </summary>
     public float UpgradeNumber(Text container, float start, int end, float spintime)
     {
-        start += (((float)end) / spintime) * Time.deltaTime;
+        start += (end / spintime) * Time.deltaTime;
         if (start > end)
             start = end;
         
@@ -595,9 +595,9 @@ public class UIVideoResult : UIGenericScreen
 
         while (start < motivacionValue2)
         {
-            start += ((float)motivacionValue2) / spintime * Time.deltaTime;
+            start += motivacionValue2 / spintime * Time.deltaTime;
             if (start > motivacionValue2)
-                start = ((float)motivacionValue2);
+                start = motivacionValue2;
             yield return null;
         }
     }
@@ -658,16 +658,16 @@ public class UIVideoResult : UIGenericScreen
             } else {
                 if (postModificator > 0) {
                     current = firstMilestone;
-                    float current2 = current;
+                    float buffLevel = current;
                     
                     termometer.termo2.color = termometer.colorTemperaturaBuff_GOOD;
                     
                     while (!skip) {
-                        current2 += 100f * Time.deltaTime * spintime;
+                        buffLevel += 100f * Time.deltaTime * spintime;
 
-                        termometer.termo2.fillAmount = current2 / 100f;
+                        termometer.termo2.fillAmount = buffLevel / 100f;
 
-                        if (current2 > secondMilestone) {
+                        if (buffLevel > secondMilestone) {
                             break;
                         }
                         yield return null;
@@ -687,16 +687,16 @@ public class UIVideoResult : UIGenericScreen
                     // For a negative buff, the main bar drops first while termo2 keeps the old
                     // level in the bad colour. termo2 then shrinks down to the final value.
                     current = firstMilestone;
-                    float current2 = current;
+                    float buffLevel = current;
                     
                     termometer.termo2.fillAmount = current / 100f;
                     termometer.termo2.color = termometer.colorTemperaturaBuff_BAD;
                     while (!skip) {
-                        current2 -= 100f * Time.deltaTime * spintime;
+                        buffLevel -= 100f * Time.deltaTime * spintime;
 
-                        termometer.termo.fillAmount = current2 / 100f;
+                        termometer.termo.fillAmount = buffLevel / 100f;
 
-                        if (current2 < secondMilestone) {
+                        if (buffLevel < secondMilestone) {
                             break;
                         }
                         yield return null;
