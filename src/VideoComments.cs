@@ -206,7 +206,7 @@ public class VideoComments
         // mix.
         generated_comments.Shuffle();
 
-        int num = 0;
+        int positiveCount = 0;
         int total = generated_comments.Count;
         if (total > 5)
             total = 5;
@@ -218,13 +218,13 @@ public class VideoComments
 
             if (generated_comments[i].Karma > 0)
             {
-                num++;
+                positiveCount++;
             }
         }
 
         // With no positive saved comment in the first house, inside the house and not leaving,
         // after over two videos and once the repair tutorial is done, the intruder arrow is shown.
-        if (num == 0 && Engine.Get().current_house <= 1)
+        if (positiveCount == 0 && Engine.Get().current_house <= 1)
         {
             if (Loader.IsInHouse())
             {
@@ -242,7 +242,7 @@ public class VideoComments
             }
         }
 
-        return num;
+        return positiveCount;
     }
     /// <summary>
     /// At most one hater comments: the first hater, in random order, still in the user pool, who is
@@ -282,14 +282,14 @@ public class VideoComments
 
         for (int i = 0; i < expected_comments; i++)
         {
-            int num = UnityEngine.Random.Range(0, 100);
-            if (num <= score_top)
+            int roll = UnityEngine.Random.Range(0, 100);
+            if (roll <= score_top)
             {
                 saveComment("comment_good_video_",
                     1, 10, string.Empty, string.Empty, string.Empty,
                     karma: 1);
             }
-            else if (num >= score_bot)
+            else if (roll >= score_bot)
             {
                 saveComment("comment_bad_video_",
                     1, 10, string.Empty, string.Empty, string.Empty,
