@@ -266,7 +266,7 @@ public class UIGameBoxVideo : TObject
 				{
 					slideRender.fillAmount = 1f;
 				}
-				float delta_time2 = Engine.Get().delta_time / video.data.Upload_time;
+				float upload_delta_time = Engine.Get().delta_time / video.data.Upload_time;
 				float uploadingProgress = video.getUploadingProgress(Engine.Get().current_day);
 				if (uploadingProgress >= 1f && slideRender.fillAmount < 1f)
 				{
@@ -274,7 +274,7 @@ public class UIGameBoxVideo : TObject
 				}
 				if (slideRender.fillAmount < uploadingProgress)
 				{
-					slideRender.fillAmount += delta_time2;
+					slideRender.fillAmount += upload_delta_time;
 				}
 				else if (slideRender.fillAmount > uploadingProgress)
 				{
@@ -286,7 +286,7 @@ public class UIGameBoxVideo : TObject
 				}
 				if (subSlideRender.fillAmount < uploadingProgress)
 				{
-					subSlideRender.fillAmount += delta_time2;
+					subSlideRender.fillAmount += upload_delta_time;
 				}
 				else if (subSlideRender.fillAmount > uploadingProgress)
 				{
