@@ -248,10 +248,10 @@ public class UIChannelScreenSectionInfo : UIChannelScreenSection
                 
                 
                 YoutuberController yc = YoutuberDAO.GetYoutuberController((int)v[i].Id_youtuber);
-                YoutuberController yc2 = YoutuberDAO.GetYoutuberController((int)v[i].Id_youtuber);
+                YoutuberController coverYoutuber = YoutuberDAO.GetYoutuberController((int)v[i].Id_youtuber);
                 // The index is copied so each late callback sets the image for its own row.
                 int imageIndex = i;
-                VideoCaratulaGenerator.Instance.GetCaratulaForVideo(yc2, v[i], this, (Texture tex, System.Object data) =>
+                VideoCaratulaGenerator.Instance.GetCaratulaForVideo(coverYoutuber, v[i], this, (Texture tex, System.Object data) =>
                 {
                     Sprite _s = Sprite.Create((Texture2D)tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
                     strikeResolveImages[imageIndex].sprite = _s;
