@@ -282,8 +282,7 @@ public class DesafioDAO : MonoBehaviour
         // The room is free until narrative step 8 is completed.
         if (!Engine.Get().narrativa.IsPasoCompleted(8))
             return 0;
-        int res = Game.instance.GetEngine().youtuber.mainLevel * restaurantSalaMultiplier[restaurantNum];
-        return res;
+        return Game.instance.GetEngine().youtuber.mainLevel * restaurantSalaMultiplier[restaurantNum];
     }
     /// <summary>
     /// Calcular ganancias del desafio
