@@ -655,9 +655,7 @@ public class AvatarData
     public DAO.Avatar_piece GetPiece(CustomizerDAO.ClothType t)
     {
         // Null when this avatar has no piece for the slot.
-        DAO.Avatar_piece ret = pieces.Find(delegate (DAO.Avatar_piece o) { return o.Enum_type == (int)t; });
-
-        return ret;
+        return pieces.Find(delegate (DAO.Avatar_piece o) { return o.Enum_type == (int)t; });
     }
 
     public void SetClothToPiece(CustomizerDAO.ClothType pieceType, DAO.Cloth_item cloth)
