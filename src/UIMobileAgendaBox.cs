@@ -381,9 +381,8 @@ public class UIMobileAgendaBox : MonoBehaviour {
                 int Mark = (int) ExamDAO.GetMark(ExamDAO.GetNext(), true);
 
                 float Last_mark = (Mark) / 10f;
-                float Last_markMin2 = Last_mark;
 
-                examSlider.value = Last_markMin2;
+                examSlider.value = Last_mark;
 
                 int months = (int) ExamDAO.GetNext().Times_study_month;
                 examMonth.text = months.ToString();
@@ -498,16 +497,16 @@ public class UIMobileAgendaBox : MonoBehaviour {
                     // Friends_ids is an underscore-separated list of three slots. Slots containing
                     // "x" are empty. Filled ids are packed into youtcontrollers from index 0, so a
                     // filled slot after an empty one moves to an earlier avatar position.
-                    string[] strFriends2 = txtFriends.Split('_');
+                    string[] friendSlots = txtFriends.Split('_');
 
                     // Fixed at 3 entries; more than three non-"x" slots would overflow this array.
                     youtcontrollers = new YoutuberController[3];
                     int i = 0;
-                    for (int j = 0; j < strFriends2.Length; j++) {
+                    for (int j = 0; j < friendSlots.Length; j++) {
 
-                        if (!strFriends2[j].ToLower().Contains("x")) {
+                        if (!friendSlots[j].ToLower().Contains("x")) {
                             int frID = 0;
-                            int.TryParse(strFriends2[j], out frID);
+                            int.TryParse(friendSlots[j], out frID);
                             youtcontrollers[i] = YoutuberDAO.GetYoutuberController(frID);
                             i++;
                         }
@@ -675,11 +674,11 @@ public class UIMobileAgendaBox : MonoBehaviour {
 		Debug.Log("addddddd!!!!!!!!!!!!!!!!!!!!!!!!!!!" + b.name);
 
         string txtFriends = eventReference.Friends_ids;
-        string[] strFriends2 = txtFriends.Split('_');
+        string[] friendSlots = txtFriends.Split('_');
 
         // A friend already invited to any slot is not added again, but the picker still closes and
         // the button is disabled.
-        bool isAlreadyIn = Array.Exists(strFriends2, element => element == youtuber.GetID().ToString());
+        bool isAlreadyIn = Array.Exists(friendSlots, element => element == youtuber.GetID().ToString());
 
         if (!isAlreadyIn) { 
             Game.instance.youtubeGen.GetPhoto(youtuber,
@@ -699,8 +698,8 @@ public class UIMobileAgendaBox : MonoBehaviour {
 							}
                         },null);
 
-        strFriends2[buttonFriend] = youtuber.GetID().ToString();
-        txtFriends = string.Join("_", strFriends2);
+        friendSlots[buttonFriend] = youtuber.GetID().ToString();
+        txtFriends = string.Join("_", friendSlots);
         eventReference.Friends_ids = txtFriends;
         eventReference.Save();
         }
