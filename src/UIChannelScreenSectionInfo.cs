@@ -186,13 +186,13 @@ public class UIChannelScreenSectionInfo : UIChannelScreenSection
             best_video_money.text = LocaleManager.formatMoneyShort(v[0].Money);
             DAO.Video_type vt = VideoMaker.getVideoType((VideoMaker.VideoType)v[0].Video_type);
             YoutuberController yc = YoutuberDAO.GetYoutuberController((int)v[0].Id_youtuber);
-            if (vt.Channel_type == 0)
+            if (vt.Channel_type == (int)ChannelDAO.ChannelType.Gaming)
             {
                 DAO.Gaming_game game = GamingGameLibraryDAO.GetGameForID(v[0].Extra_id);
 
                 VideoCaratulaGenerator.Instance.GetCaratulaForVideo(yc, v[0], this, (Texture tex, System.Object data) =>
                 {
-                    // For type 0, the box is made visible only once the cover arrives.
+                    // For type 0 (Gaming), the box is made visible only once the cover arrives.
                     this.goBoxBestVideo.SetActive(true);
                     Sprite _s = Sprite.Create((Texture2D)tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
                     best_video_image.sprite = _s;
@@ -200,7 +200,7 @@ public class UIChannelScreenSectionInfo : UIChannelScreenSection
               
             }
 
-            if (vt.Channel_type == 4)
+            if (vt.Channel_type == (int)ChannelDAO.ChannelType.Music)
             {
                 VideoCaratulaGenerator.Instance.GetCaratulaForVideo(yc, v[0], this, (Texture tex, System.Object data) =>
                 {
@@ -210,7 +210,7 @@ public class UIChannelScreenSectionInfo : UIChannelScreenSection
                 });
             }
 
-            if (vt.Channel_type == 3)
+            if (vt.Channel_type == (int)ChannelDAO.ChannelType.Cocina)
             {
                 VideoCaratulaGenerator.Instance.GetCaratulaForVideo(yc, v[0], this, (Texture tex, System.Object data) =>
                 {
