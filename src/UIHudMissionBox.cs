@@ -282,8 +282,8 @@ public class UIHUDMissionsBox : MonoBehaviour
             // bar can differ.
             progressAmount = dao.GetObjectivePercentage(data.lifeObjective.Key);
 
-            // Objectives with Rasgo 2 are shown as money; all others as plain numbers.
-            if (data.lifeObjective.Value.Rasgo == 2)
+            // Objectives with Rasgo 2 (Ricachon) are shown as money; all others as plain numbers.
+            if (data.lifeObjective.Value.Rasgo == (int)YoutuberDAO.Perks.Ricachon)
                 progress = LocaleManager.formatMoneyShortDigits(data_obj.Progress, 0, 5) + " / " + LocaleManager.formatMoneyShortDigits(milestoneFloat, 0, 5);
             else
                 progress = LocaleManager.formatNumberShortDigits(data_obj.Progress, 0, 5) + " / " + LocaleManager.formatNumberShortDigits(milestoneFloat, 0, 5);
