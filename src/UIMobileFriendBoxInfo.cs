@@ -87,7 +87,7 @@ public class UIMobileFriendBoxInfo : MonoBehaviour {
 
         DAO.Channel channel = channelList.Find(c => c.Id_youtuber == youtuber.GetID());
         // Type must be a valid index into channelIcons, or the name and icon are hidden.
-        if (channel != null && channel.Type != -1 && channel.Type >= 0 && channel.Type < channelIcons.Length)
+        if (channel != null && channel.Type != (int)ChannelDAO.ChannelType.Undefined && channel.Type >= 0 && channel.Type < channelIcons.Length)
         {
             ChannelDAO.ChannelType c = (ChannelDAO.ChannelType)(int)channel.Type;
             channelName.text = LocaleManager.getLiteral("channel_" + c.ToString().ToLower());
