@@ -426,29 +426,29 @@ public class CaratulaGenerator : MonoBehaviour
             }      
         }else if (Engine.GetChannelType() == ChannelDAO.ChannelType.Cocina)
         {
-            if (idGenre == 25)
+            if (idGenre == (int)CocinaLibraryDAO.Gastronomia.Carnivoros)
             {
                 // Cooking variants are numbered from 1. Example: id 4 gives 1 + 0, so
                 // "backgr_carne01"; id 5 gives "backgr_carne02".
                 keyToLookFor = "CaratulaGen/Backgrounds/Cocina/backgr_carne0" + (1 + idItem % 2); //Carnes
             }
-            else if (idGenre == 30)
+            else if (idGenre == (int)CocinaLibraryDAO.Gastronomia.Creativos)
             {
                 keyToLookFor = "CaratulaGen/Backgrounds/Cocina/backgr_creative02"; //Creativos
             }
-            else if (idGenre == 29)
+            else if (idGenre == (int)CocinaLibraryDAO.Gastronomia.Healthies)
             {
                 keyToLookFor = "CaratulaGen/Backgrounds/Cocina/backgr_health02"; //Health
             }
-            else if (idGenre == 28)
+            else if (idGenre == (int)CocinaLibraryDAO.Gastronomia.PasionCupcake)
             {
                 keyToLookFor = "CaratulaGen/Backgrounds/Cocina/backgr_cupcake0" + (1 + idItem % 2); //Cupcake
             }
-            else if (idGenre == 27)
+            else if (idGenre == (int)CocinaLibraryDAO.Gastronomia.Pastalovers)
             {
                 keyToLookFor = "CaratulaGen/Backgrounds/Cocina/backgr_pasta0" + (1 + idItem % 2); //Pastas
             }
-            else if (idGenre == 26)
+            else if (idGenre == (int)CocinaLibraryDAO.Gastronomia.Veggies)
             {
                 keyToLookFor = "CaratulaGen/Backgrounds/Cocina/backgr_veggies0" + (1 + idItem % 2); //Veggies
             }
@@ -615,27 +615,27 @@ public class CaratulaGenerator : MonoBehaviour
             {
                 // For cooking, the strip is chosen by the gastronomy id passed as idGenre, with
                 // the meat strip as fallback.
-                if (idGenre == 25)
+                if (idGenre == (int)CocinaLibraryDAO.Gastronomia.Carnivoros)
                 {
                     consoleBackground = AssetsLoader.Instance.GetImage("CaratulaGen/Cocina_laterals/lat_carnes01").sprite; //carnes
                 }
-                else if (idGenre == 30)
+                else if (idGenre == (int)CocinaLibraryDAO.Gastronomia.Creativos)
                 {
                     consoleBackground = AssetsLoader.Instance.GetImage("CaratulaGen/Cocina_laterals/lat_creativos01").sprite; //creativos  
                 }
-                else if (idGenre == 29)
+                else if (idGenre == (int)CocinaLibraryDAO.Gastronomia.Healthies)
                 {
                     consoleBackground = AssetsLoader.Instance.GetImage("CaratulaGen/Cocina_laterals/lat_health01").sprite; //health
                 }
-                else if (idGenre == 28)
+                else if (idGenre == (int)CocinaLibraryDAO.Gastronomia.PasionCupcake)
                 {
                     consoleBackground = AssetsLoader.Instance.GetImage("CaratulaGen/Cocina_laterals/lat_cupcake01").sprite; //cupcake
                 }
-                else if (idGenre == 27)
+                else if (idGenre == (int)CocinaLibraryDAO.Gastronomia.Pastalovers)
                 {
                     consoleBackground = AssetsLoader.Instance.GetImage("CaratulaGen/Cocina_laterals/lat_pastalovers01").sprite; //pastas 
                 }
-                else if (idGenre == 26)
+                else if (idGenre == (int)CocinaLibraryDAO.Gastronomia.Veggies)
                 {
                     consoleBackground = AssetsLoader.Instance.GetImage("CaratulaGen/Cocina_laterals/lat_veggies01").sprite; //veggies  
                 }
@@ -819,27 +819,27 @@ public class CaratulaGenerator : MonoBehaviour
 
             // Same gastronomy-to-strip table as the generic cooking path, here read from the
             // recipe itself.
-            if (receta.Id_gastronomia == 25)
+            if (receta.Id_gastronomia == (int)CocinaLibraryDAO.Gastronomia.Carnivoros)
             {
                 lateralBackground = AssetsLoader.Instance.GetImage("CaratulaGen/Cocina_laterals/lat_carnes01").sprite; //carnes
             }
-            else if (receta.Id_gastronomia == 30)
+            else if (receta.Id_gastronomia == (int)CocinaLibraryDAO.Gastronomia.Creativos)
             {
                 lateralBackground = AssetsLoader.Instance.GetImage("CaratulaGen/Cocina_laterals/lat_creativos01").sprite; //creativos  
             }
-            else if (receta.Id_gastronomia == 29)
+            else if (receta.Id_gastronomia == (int)CocinaLibraryDAO.Gastronomia.Healthies)
             {
                 lateralBackground = AssetsLoader.Instance.GetImage("CaratulaGen/Cocina_laterals/lat_health01").sprite; //health
             }
-            else if (receta.Id_gastronomia == 28)
+            else if (receta.Id_gastronomia == (int)CocinaLibraryDAO.Gastronomia.PasionCupcake)
             {
                 lateralBackground = AssetsLoader.Instance.GetImage("CaratulaGen/Cocina_laterals/lat_cupcake01").sprite; //cupcake
             }
-            else if (receta.Id_gastronomia == 27)
+            else if (receta.Id_gastronomia == (int)CocinaLibraryDAO.Gastronomia.Pastalovers)
             {
                 lateralBackground = AssetsLoader.Instance.GetImage("CaratulaGen/Cocina_laterals/lat_pastalovers01").sprite; //pastas 
             }
-            else if (receta.Id_gastronomia == 26)
+            else if (receta.Id_gastronomia == (int)CocinaLibraryDAO.Gastronomia.Veggies)
             {
                 lateralBackground = AssetsLoader.Instance.GetImage("CaratulaGen/Cocina_laterals/lat_veggies01").sprite; //veggies  
             }
