@@ -626,42 +626,42 @@ public class UICrearReceta : UIGenericScreen
     /// </summary>
     private void SetIconAndColorGastronomy()
     {
-        if (gastronomia_select == 25)
+        if (gastronomia_select == (int)CocinaLibraryDAO.Gastronomia.Carnivoros)
         {
             gastronomyIcon.sprite = iconosGastronomias[0];
             gastronomyIconimage.sprite = iconosGastronomias[0];
             gastronomyColorImage.color = carnivorosColor;
             gastronomyImage.color = carnivorosColor;
         }
-        else if (gastronomia_select == 26)
+        else if (gastronomia_select == (int)CocinaLibraryDAO.Gastronomia.Veggies)
         {
             gastronomyIcon.sprite = iconosGastronomias[1];
             gastronomyImage.color = VeggiesColor;
             gastronomyIconimage.sprite = iconosGastronomias[1];
             gastronomyColorImage.color = VeggiesColor;
         }
-        else if (gastronomia_select == 27)
+        else if (gastronomia_select == (int)CocinaLibraryDAO.Gastronomia.Pastalovers)
         {
             gastronomyIcon.sprite = iconosGastronomias[2];
             gastronomyImage.color = PastaLoversColor;
             gastronomyIconimage.sprite = iconosGastronomias[2];
             gastronomyColorImage.color = PastaLoversColor;
         }
-        else if (gastronomia_select == 28)
+        else if (gastronomia_select == (int)CocinaLibraryDAO.Gastronomia.PasionCupcake)
         {
             gastronomyIcon.sprite = iconosGastronomias[3];
             gastronomyImage.color = PassionCupcakesColor;
             gastronomyIconimage.sprite = iconosGastronomias[3];
             gastronomyColorImage.color = PassionCupcakesColor;
         }
-        else if (gastronomia_select == 29)
+        else if (gastronomia_select == (int)CocinaLibraryDAO.Gastronomia.Healthies)
         {
             gastronomyIcon.sprite = iconosGastronomias[4];
             gastronomyImage.color = HealthiesColor;
             gastronomyIconimage.sprite = iconosGastronomias[4];
             gastronomyColorImage.color = HealthiesColor;
         }
-        else if (gastronomia_select == 30)
+        else if (gastronomia_select == (int)CocinaLibraryDAO.Gastronomia.Creativos)
         {
             gastronomyIcon.sprite = iconosGastronomias[5];
             gastronomyImage.color = CreativosColor;
