@@ -883,7 +883,7 @@ public class AvatarData
             randVariation = (int)(pieces[0].Id_youtuber % 2);
         }
 
-        List<DAO.Cloth_item> piecesRopaDeCocina = ClothDAO.GetAll().FindAll(delegate (DAO.Cloth_item c) { return c.Dresscode == 3 && c.Dresscode_color == 5 && c.Sex == (int)sex && c.Variation == randVariation; });
+        List<DAO.Cloth_item> piecesRopaDeCocina = ClothDAO.GetAll().FindAll(delegate (DAO.Cloth_item c) { return c.Dresscode == (int)ClothDAO.Dresscode.Disfraz && c.Dresscode_color == (int)ClothDAO.DresscodeColor.Chef && c.Sex == (int)sex && c.Variation == randVariation; });
         for (int i = 0; i < piecesRopaDeCocina.Count; i++){
             // Each matching item goes to the slot named by its own Type; if several match one
             // slot, the last one wins.
