@@ -177,11 +177,11 @@ public class ObjectsLoader
 
         // Season 1 and 2 load from seasonal folders; any other season loads from a folder per
         // house, where Num_house 0 maps to "DecoRoom1".
-        if(item.Season == 1)
+        if(item.Season == (int)SeasonCustomizer.SeasonName.Halloween)
         {
             prefab = Resources.Load<GameObject>("DecoHalloween/" + item.Prefab);
         }
-        else if(item.Season == 2)
+        else if(item.Season == (int)SeasonCustomizer.SeasonName.Christmas)
         {
             prefab = Resources.Load<GameObject>("DecoChristmas/" + item.Prefab);
         }
