@@ -102,7 +102,7 @@ public class UIChannelScreenSectionInfo : UIChannelScreenSection
         // start is the player's rank minus one. It is raised to at least 2 so the list starts 2
         // places before the player and never at a negative offset. For example, rank 10 gives
         // start 9, the list starts at offset 7, and the first row is numbered 8.
-        int start = YoutuberDAO.GetRanking((DAO.Youtuber)Engine.Get().youtuber.data) - 1;
+        int start = YoutuberDAO.GetRanking(Engine.Get().youtuber.data) - 1;
 
         youtubers_ranking = new List<YoutuberController>();
 
