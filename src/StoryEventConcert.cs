@@ -110,7 +110,7 @@ public class StoryEventConcert : Story
             if (data.Money == 0)//Reward
                 data.Money = 5 * Game.instance.GetEngine().youtuber.GetLevel() * 5;
             if (data.Experience == 0)
-                data.Experience = (long)YoutuberController.getExperecienceLevelPercent(Game.instance.GetEngine().youtuber.GetLevel(), 15);
+                data.Experience = YoutuberController.getExperecienceLevelPercent(Game.instance.GetEngine().youtuber.GetLevel(), 15);
         }
         else
         {
