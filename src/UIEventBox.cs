@@ -299,12 +299,12 @@ public class UIEventBox : MonoBehaviour
 
         // Paying for a cinema (type 1) or party (type 0) event cancels the matching post-tutorial
         // hint.
-        DAO.Event_data floopy = EventDAO.GetEventData((int)eventReference.Id_event);
-        if (floopy.Type == 1)
+        DAO.Event_data eventData = EventDAO.GetEventData((int)eventReference.Id_event);
+        if (eventData.Type == 1)
         {
             Engine.Get().tutorial.CancelPostTutorial(TutorialManager.PostTutorial.Cine);
         }
-        else if ((int)floopy.Type == 0)
+        else if ((int)eventData.Type == 0)
         {
             Engine.Get().tutorial.CancelPostTutorial(TutorialManager.PostTutorial.Fiesta);
         }
