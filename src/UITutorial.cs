@@ -113,9 +113,9 @@ public class UITutorial : MonoBehaviour
         }
 
 
-        YoutuberController renderTexture = Narrativa.GetOldMeController();
+        YoutuberController oldMe = Narrativa.GetOldMeController();
 
-        textBox.text = LocaleManager.getLiteral(text, "name_youtuber", renderTexture.name);
+        textBox.text = LocaleManager.getLiteral(text, "name_youtuber", oldMe.name);
 
         // Slot 0 has no small avatar, so slot n uses smallAvatars[n - 1]; for example slot 2
         // writes smallAvatars[1].
@@ -147,12 +147,12 @@ public class UITutorial : MonoBehaviour
             popuptitle.text = LocaleManager.getLiteral(title);
         }
 
-        YoutuberController renderTexture = Narrativa.GetOldMeController();
+        YoutuberController oldMe = Narrativa.GetOldMeController();
 
         // The callback is stored before the popup opens and runs only when ButtonPopupOK is
         // pressed.
         popupCallback = callback;
-        popupText.text = LocaleManager.getLiteral(text, "name_youtuber", renderTexture.name);
+        popupText.text = LocaleManager.getLiteral(text, "name_youtuber", oldMe.name);
         HideAll();
         // A zero or negative delay opens the popup and pauses the engine right away; otherwise the
         // coroutine waits for it.
