@@ -81,13 +81,14 @@ public class UIBoxVideo : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
     {
 
 
-        // A successful resolve only hides the button. The stats on the card are not refreshed
-        // here.
+        // A successful resolve hides the button and drops the Alt1 handler that a hover added for
+        // it. The stats on the card are not refreshed here.
         popup_resolve.Fill(video.Id, 0, (bool is_fixed) =>
         {
             if (is_fixed)
             {
                 strikeButton.SetActive(false);
+                InputEventManager.OnAlt1 -= OnStrikeButtonClick;
             }                        
         });
 
@@ -135,8 +136,8 @@ public class UIBoxVideo : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
     }
     public void OnPointerExit(PointerEventData eventData)
     {
-        // If a resolve hid the button while the pointer was over the card, this check fails and
-        // the Alt1 handler stays subscribed.
+        // If a resolve hid the button while the pointer was over the card, the resolve has already
+        // removed the Alt1 handler.
         if (strikeButton.activeSelf)
         {
             InputEventManager.OnAlt1 -= OnStrikeButtonClick;
