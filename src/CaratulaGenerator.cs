@@ -62,6 +62,8 @@ public class CaratulaGenerator : MonoBehaviour
 
     private ChannelDAO.ChannelType LoadedFontChannelType = ChannelDAO.ChannelType.Undefined;
     private TitleFieldConfiguration selectedTitleFieldConfiguration;
+    // Frame in which the last cover was set up; it is captured by the end of the next frame.
+    private int setupFrame = -2;
     #endregion
 
     #region Singleton
@@ -277,6 +279,8 @@ public class CaratulaGenerator : MonoBehaviour
 
     IEnumerator cGetCaratulaGeneric(long idItem, string uniqueId, string name, long idGenre, long idExtra, object data, OnGetCaratulaCompleted _callback, bool persist = true)
     {
+        // The groups as the caller has just set them for this item; a later request switches them again.
+        bool gamingShown = gamingGroup.activeSelf, musicShown = musicGroup.activeSelf, cocinaShown = cocinaGroup.activeSelf;
 
         // A cached cover is returned straight away without rendering; the scene state, such as the
         // active group set by the caller, is then left as it is.
@@ -299,6 +303,14 @@ public class CaratulaGenerator : MonoBehaviour
         // Waiting for the end of the frame keeps the setup and the capture out of the middle of
         // the frame in which the caller switched the active group.
         yield return new WaitForEndOfFrame();
+
+        // Requests share the title, renderers and groups: each one waits until the last cover set up
+        // has been captured, then sets up its own, groups first.
+        while (Time.frameCount - setupFrame < 2) yield return new WaitForEndOfFrame();
+        setupFrame = Time.frameCount;
+        gamingGroup.SetActive(gamingShown);
+        musicGroup.SetActive(musicShown);
+        cocinaGroup.SetActive(cocinaShown);
 
         //INICIALIZAMOS LA CARATUA
         cam = GetComponent<Camera>();
@@ -702,6 +714,7 @@ public class CaratulaGenerator : MonoBehaviour
     /// </summary>
     IEnumerator cGetCaratulaCocina(string uniqueId, DAO.Cocina_receta receta, object data, OnGetCaratulaCompleted _callback, bool persist = true)
     {
+        bool gamingShown = gamingGroup.activeSelf, musicShown = musicGroup.activeSelf, cocinaShown = cocinaGroup.activeSelf;
         Texture tex = FileCacheManager.GetPhoto("games", uniqueId);
 
         if (tex != null)
@@ -715,6 +728,13 @@ public class CaratulaGenerator : MonoBehaviour
             Debug.LogError("Caratula generator -> Receta is Null");
             yield break;
         }
+
+        // As in the generic cover: set up only once the last cover set up has been captured.
+        while (Time.frameCount - setupFrame < 2) yield return new WaitForEndOfFrame();
+        setupFrame = Time.frameCount;
+        gamingGroup.SetActive(gamingShown);
+        musicGroup.SetActive(musicShown);
+        cocinaGroup.SetActive(cocinaShown);
 
         //ARRANCAMOS TODO EL QUEMARRITO
         cam = GetComponent<Camera>();
