@@ -103,7 +103,8 @@ public class CardsDAO
     /// <summary>
     /// Picks one random situation card matching video type (0 means any), section, user level,
     /// channel and channel filter, skipping ids already used. When none match it retries in
-    /// MidVideo; after the first retry the exclusion list is dropped so a repeat is allowed.
+    /// MidVideo; after the first retry the exclusion list is dropped so a repeat is allowed, and
+    /// null is returned when even that finds none.
     /// </summary>
     public static DAO.Situation_card ChooseSituationCard(long video_type, long user_level, ChannelDAO.ChannelType channel, CardSection section, int channel_specific_filter, bool first, System.Collections.Generic.List<long> list_already_added){
 
@@ -133,13 +134,13 @@ public class CardsDAO
         }
         else //aplicar filtro de canal
         {
-            // If MidVideo itself yields nothing even without exclusions, the second call with
-            // first=false calls itself again with the same arguments and never returns, so the
-            // data must hold at least one MidVideo card per reachable filter.
+            // If MidVideo itself yields nothing even without exclusions, there is nothing left to
+            // drop and null is returned.
             if(first)
                 return ChooseSituationCard(video_type,user_level, channel, CardSection.MidVideo,channel_specific_filter,false,list_already_added);
-            else
+            else if(list_already_added.Count > 0)
                 return ChooseSituationCard(video_type,user_level, channel, CardSection.MidVideo,channel_specific_filter,false,null);
+            return null;
         }
 
     }
@@ -279,8 +280,7 @@ public class CardsDAO
 
         //CARDS ID OF SAVEGAME
         DAO.Action_card_owneds cardsOwned = new DAO.Action_card_owneds();
-        // Loads owned rows of every savegame, so a card owned in any save is excluded here.
-        cardsOwned.FillData(); 
+        cardsOwned.FillData(delegate(DAO.Action_card_owned o) { return o.Id_savegame == id_savegame; } ); 
         //PARA  QUE HACER TODO ESTO ES MEJOR HACER JOIN cardsOwned 
         //PERO YA SE USÓ ANTES EL OTRO METODO POR VAGUERIA
         System.Collections.Generic.List<long> ocards_ids = cardsOwned.ConvertAll(input => input.Id_card) ;
@@ -334,14 +334,14 @@ public class CardsDAO
 
     /// <summary>
     /// newactive 1 switches up to num inactive owned cards of the section on, 0 switches active
-    /// ones off. The query matches Active against 1 - newactive and ignores the savegame, and fewer
+    /// ones off. The query matches Active against 1 - newactive within the savegame, and fewer
     /// than num may be found.
     /// </summary>
     private static void changeActiveRandomCardsSection(int newactive, int section, int num, long id_savegame)
     {
         System.Collections.Generic.List<long> cardids = DAO.DAOExcel.Action_card.GetIdsList(delegate(DAO.Action_card o) { return o.Section == section; });
 
-        System.Collections.Generic.List<DAO.Action_card_owned> cards0 = DAO.DAOExcel.Action_card_owned.FillData(delegate(DAO.Action_card_owned o) { return cardids.Contains(o.Id_card) && o.Active == 1 -newactive; } , null, num, true);
+        System.Collections.Generic.List<DAO.Action_card_owned> cards0 = DAO.DAOExcel.Action_card_owned.FillData(delegate(DAO.Action_card_owned o) { return o.Id_savegame == id_savegame && cardids.Contains(o.Id_card) && o.Active == 1 -newactive; } , null, num, true);
         System.Collections.Generic.List<long> choosenCardsIds = new System.Collections.Generic.List<long>();
 
 
@@ -466,7 +466,7 @@ public class CardsDAO
     {
         //get card ids of savegame
         DAO.Action_card_owneds cardsOwned = new DAO.Action_card_owneds();
-        cardsOwned.FillData(delegate(DAO.Action_card_owned o) { return o.Id_savegame == Engine.GetSavegame(); }) ;
+        cardsOwned.FillData(delegate(DAO.Action_card_owned o) { return o.Id_savegame == Engine.GetSavegame() && o.Active == 1; }) ;
 
         System.Collections.Generic.List<long> ocards_ids = new System.Collections.Generic.List<long>();
         foreach(DAO.Action_card_owned card in cardsOwned){
@@ -475,7 +475,7 @@ public class CardsDAO
 
 
         DAO.Action_cards cards  = new DAO.Action_cards();
-        // Sums the energy cost of every owned card, active or not. Duplicated owned rows count
+        // Sums the energy cost of every active owned card. Duplicated owned rows count
         // once because the sum runs over card definitions.
         cards.FillData(delegate(DAO.Action_card o) { return ocards_ids.Contains(o.Id); });
 
