@@ -1884,12 +1884,11 @@ public class ChannelDAO
 	}
 	
 	/// <summary>
-	/// Sums money only from videos published exactly 30 days ago, matched by float equality on the
-	/// day.
+	/// Sums money from the videos published in the last 30 days.
 	/// </summary>
 	public static float GetIncomeLastMonth(){
 		Videos list = new Videos();
-		list.FillData(o => o.Id_savegame == Engine.GetSavegame() && o.Publish_date == Engine.Get().current_day - 30f);
+		list.FillData(o => o.Id_savegame == Engine.GetSavegame() && o.Publish_date >= Engine.Get().current_day - 30f);
 		float total_inc = 0f;
 	
 		foreach(Video v in list){	
