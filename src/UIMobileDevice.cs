@@ -463,6 +463,8 @@ public class UIMobileDevice : UIGenericScreen
                 notisActive.SetActive(true);
                 break;
             case ScreenType.Selfie:
+                // The request is spent: the phone reopened with the photo must not start another selfie.
+                screenToOpen = ScreenType.Main;
                 ShowSelfie();
                 selfieActive.SetActive(true);
                 break;
@@ -498,6 +500,10 @@ public class UIMobileDevice : UIGenericScreen
 
         literal_hora_short = LocaleManager.getLiteral("_hora_short");
         
+        // OnCancel is subscribed on every In and removed in Out and OnDestroy. In and Out must
+        // stay paired, or HideMobile will run more than once per cancel; it is subscribed before
+        // ShowMobile, whose selfie request closes the phone again.
+        InputEventManager.OnCancel += HideMobile;
         ShowMobile(screenToOpen);
         
         Engine.Get().tutorial.CompleteObjective(TutorialState.EObjective.AbrirMobil);
@@ -506,10 +512,6 @@ public class UIMobileDevice : UIGenericScreen
         {
             callback();
         }
-
-        // OnCancel is subscribed on every In and removed in Out and OnDestroy. In and Out must
-        // stay paired, or HideMobile will run more than once per cancel.
-        InputEventManager.OnCancel += HideMobile;
     }
 
     public override void Out(UIGenericScreen.delegate_OutFinished callback = null)
