@@ -37,10 +37,10 @@ public class UIGenericPopupInfo : UIGenericPopup
 			imagePerson.texture = rt;
 			renderTextureId = id;
 		}));
-		// Only the key suffix comes from the data; title "Shop" becomes "info_title_Shop" and
-		// "info_desc_Shop".
-		textTitle.text = "info_title_" + _data.title;
-		textDes.text = "info_desc_" + _data.title;
+		// Only the key suffix comes from the data; title "Shop" shows the literals of
+		// "info_title_Shop" and "info_desc_Shop".
+		textTitle.text = LocaleManager.getLiteral("info_title_" + _data.title);
+		textDes.text = LocaleManager.getLiteral("info_desc_" + _data.title);
 		In();
 	}
 
