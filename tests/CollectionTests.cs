@@ -134,6 +134,22 @@ namespace Tests
         }
 
         [Fact]
+        public void GameCoversAskedInOneFrameAsAListFillsEachShowTheirOwnGame()
+        {
+            // Two boxes of a list ask for their covers in the same frame (as the shop's games store fills): each cover is
+            // captured (its callback follows the capture at once) with its own game's title on the generator.
+            GamePlayer p = NewGame("Gaming");
+            p.Do("wait 2");
+            CaratulaGenerator generator = CaratulaGenerator.Instance;
+            var captured = new List<string>();
+            foreach (long id in new long[] { 2, 3 })
+                generator.GetCaratulaForGame(GamingGameLibraryDAO.GetGameForID(id), null, (tex, data) => captured.Add(id + ": " + generator.titleText.text), false);
+            p.Do("wait 1");
+            Assert.Equal(new[] { "2: Game 2", "3: Game 3" }, captured);
+            p.Quit();
+        }
+
+        [Fact]
         public void MusicInstrumentBoughtAndPlacedThenASongComposedOnceTheTalentIsThere() => AsMusicPlayer(() =>
         {
             GamePlayer p = NewGame("Music", "Mia Tester");
