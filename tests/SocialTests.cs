@@ -396,6 +396,30 @@ namespace Tests
             p.Quit();
         }
 
+        [Fact]
+        public void ASelfieTakenFromTheHudsPhoneIsOfferedToPost()
+        {
+            GamePlayer p = InHouse0("Hud Selfie Tester");
+            BuySmartphone();
+            // Saved and continued: the HUD's phone reads the phone owned as the house loads.
+            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause_mobile");
+            p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/mainPanel/buttonExit");
+            p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/exitConfirmPanel/buttonAccept");
+            p.Do("wait 6");
+            p.Do("click UIMainController/uiMain/buttonContinue");
+            p.Do("wait 8");
+            TestGame.AnswerPopup(p);
+            p.Do("click " + PhoneWidget + "/buttonSelfie");
+            p.Do("wait 2");
+            Assert.Equal(EPlayerStates.PS_Selfie, Game.instance.player[0].currentStateEnum);
+            p.Do("click Common/UIController/selfieCamera/UISelfie/shutter");
+            p.Do("wait 1");
+            Assert.False(UIController.instance.selfieCamera.IsActive(), "the selfie camera opened again");
+            p.Do("click " + Phone + "/wallnewMessageContainer/sendWall");
+            Assert.Equal(1, OwnPosts());
+            p.Quit();
+        }
+
         /// <summary>Alone at home, fed and rested, the player's social life falls day by day (and motivation with it) until the
         /// bubble shows the sad face.</summary>
         [Fact]
