@@ -92,6 +92,31 @@ namespace Tests
         }
 
         [Fact]
+        public void CardsOfAnotherSavegameAreNewHereAndKeepTheirDeck()
+        {
+            SaveGameTests.NewGame();
+            new Action_card_owned { Id_savegame = 2, Id_card = 1 }.Save();
+            new Action_card_owned { Id_savegame = 2, Id_card = 6 }.Save();
+            new Action_card_owned { Id_savegame = 1, Id_card = 3 }.Save();
+            Assert.Contains(CardsDAO.getNewCardsIfAvailable(1, 2, 30), c => c.Id == 6);
+            Assert.DoesNotContain(CardsDAO.getNewCardsIfAvailable(1, 2, 30), c => c.Id == 3);
+
+            CardsDAO.checkActiveCards();   // savegame 1's deck filled from its own cards
+            Assert.Equal(1, Action_card_owned.FillData(o => o.Id_savegame == 1 && o.Id_card == 3)[0].Active);
+            Assert.All(Action_card_owned.FillData(o => o.Id_savegame == 2), o => Assert.Equal(0, o.Active));
+        }
+
+        [Fact]
+        public void ASituationCardFallsBackToMidVideoAndIsNoneWithoutOne()
+        {
+            SaveGameTests.NewGame();
+            // Card 2, the only Transition card, already used: MidVideo's card 3 instead.
+            Assert.Equal(3, CardsDAO.ChooseSituationCard(4, 1, ChannelDAO.ChannelType.Gaming, CardsDAO.CardSection.Transition, 0, true, new List<long> { 2 }).Id);
+            Situation_card.DeleteData(o => o.Section == (int)CardsDAO.CardSection.MidVideo);
+            Assert.Null(CardsDAO.ChooseSituationCard(4, 1, ChannelDAO.ChannelType.Gaming, CardsDAO.CardSection.Transition, 0, true, new List<long> { 2 }));
+        }
+
+        [Fact]
         public void ClearOldSavegameDataDropsOldRowsOfThisSavegameButAssistedEvents()
         {
             SaveGameTests.NewGame();

@@ -226,6 +226,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheProfilesBalanceCountsAVideoPublishedThisMonth()
+        {
+            GamePlayer p = NewGame(0, true);
+            VideoTests.MakeAndPublish(p, "ObjectsLoaderChannel/gamingChannelAnchor/CONSOLES_POSITIONER_HOUSE_0(Clone)/GamesCollection", 0);
+            for (int i = 0; i < 300 && Video.FillData(v => v.Publish_date > 0 && v.Money > 0).Count == 0; i++) p.Do("wait 1");   // uploaded, watched
+            p.Do("key P");
+            p.Do("wait 1");
+            Assert.Equal("imageBalanceOk", GamePlayer.FindByPath(Screens + "UIMyInfo(Clone)/boxProfile/goBalance/imagebalance").GetComponent<UnityEngine.UI.Image>().sprite.name);
+            p.Quit();
+        }
+
+        [Fact]
         public void A100kSubscribersTrophyIsDeliveredAndThe15MAchievementKept()
         {
             GamePlayer p = NewGame(0, true);
@@ -305,10 +317,12 @@ namespace Tests
             p.Do("key L");
             string shown = p.Do("wait 3") + p.Do("show");
             Assert.Contains(Album + "cards_count [Text] \"5<size=28>/24</size>\"", shown);   // the five first cards are the deck
+            Assert.Contains(Album + "bombillas_average [Text] \"3.6\"", shown);   // the deck's energy, 6 over 5 cards, for 3 clips
             Assert.Contains(Album + "sections/cardContainer(Clone)/cardReference(Clone)/desc [Text] \"action_card_6\"", shown);
             p.Do("click " + Album + "sections/cardContainer(Clone)[2]/cardReference(Clone)[1]");   // the MidVideo section's second card: 6
             shown = p.Do("wait 1") + p.Do("show");
             Assert.Contains(Album + "cards_count [Text] \"6<size=28>/24</size>\"", shown);
+            Assert.Contains(Album + "bombillas_average [Text] \"3.5\"", shown);   // card 6's 1 in it
             Assert.Contains(Album + "sections/cardContainer(Clone)/CartasSeccion/Title [Text] \"num_cards_section <size=24>2</size>/8\"", shown);
             Assert.Equal(1, Card6().Active);
             p.Do("click " + Album + "buttonClose");
