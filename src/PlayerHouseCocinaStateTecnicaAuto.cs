@@ -118,9 +118,8 @@ public class PlayerHouseCocinaStateTecnicaAuto : BasePlayerState {
 			tObject1.gameObject.SetActive(true);
 		}
 
-		// This dereferences myCocinaStartAction even on the collaborator path, where it was nulled
-		// above.
-		wantedAnimationPosition = myCocinaStartAction.positionActive;
+		// The own action's active position, or the collaborator seat itself.
+		wantedAnimationPosition = myCocinaStartAction ? myCocinaStartAction.positionActive : colaboratorStartAction.transform;
 		Vector3 pos = wantedAnimationPosition.position;
 		// Flatten the anchor to the character's height so the distance check in OnUpdate measures
 		// only horizontal offset.
@@ -275,8 +274,8 @@ public class PlayerHouseCocinaStateTecnicaAuto : BasePlayerState {
 	{
 		// Snap to the anchor so the talk animation starts at the exact spot; OnUpdate then only
 		// corrects drift.
-		manager.transform.position = myCocinaStartAction.positionActive.position;
-		manager.transform.rotation = myCocinaStartAction.positionActive.rotation;
+		manager.transform.position = wantedAnimationPosition.position;
+		manager.transform.rotation = wantedAnimationPosition.rotation;
 		manager.AnimatorSetTrigger ("house_cocina_tecnica");
 	}
 }
