@@ -365,9 +365,14 @@ public class CocinaLibraryDAO
 		
 		// Ingredientes
 		List<Cocina_ingrediente_data> visibleIngredients = IngredienteDAO.getActiveStoreIngredients();
+		// si no hay nada para vender tiramos del listado completo
+		if(visibleIngredients.Count == 0)
+		{
+			visibleIngredients = IngredienteDAO.Ingredients;
+		}
 
 		List<Cocina_ingrediente_data> ingredientesChoose = new List<Cocina_ingrediente_data>();
-		// Picks come from store ingredients with no fallback, so an empty store list throws here.
+		// Picks come from store ingredients, or from the full list when the store shows none.
 		// Repeats are possible because picks are not removed from the list.
 		Cocina_ingrediente_data ingrediente = visibleIngredients[UnityEngine.Random.Range(0, visibleIngredients.Count)];
 		newReceta.Id_ingrediente1 = ingrediente.Id;
