@@ -39,11 +39,11 @@ public class PlayerButacaState : BasePlayerState
 
 	public override void OnExitState()
 	{
-		// Cleared even when entry was refused, which also frees a chair another character is
-		// using.
-		this.tObject.isBeingUsed = false;
+		// Cleared only when this character sat, so a refused entry leaves the chair to whoever is
+		// using it.
 		if (this.ok)
 		{
+			this.tObject.isBeingUsed = false;
 			this.manager.transform.position = this.originalPos;
 		}
 	}
