@@ -230,9 +230,10 @@ public class CineMobile : PlaceEvent
 				}
 
 				if (realFriends != null && realFriends.Count > 0) {
-					// Find returns null once every friend has reached PS_Butaca; until then this
-					// checks again every second.
-					while (realFriends.Find (f => f.currentStateEnum != EPlayerStates.PS_Butaca)) {
+					// Find returns null once every friend sent to a seat has reached PS_Butaca (a
+					// friend with no seat, or refused one, has no PA_Butaca); until then this checks
+					// again every second.
+					while (realFriends.Find (f => f.currentStateEnum != EPlayerStates.PS_Butaca && f.currentAction == EPlayerActions.PA_Butaca)) {
 						yield return new WaitForSeconds (1);	
 					}
 				} else {
