@@ -290,11 +290,12 @@ public class Cine : PlaceEvent
 
                 if (realFriends != null && realFriends.Count > 0)
                 {
-                    // List.Find returns null when every friend is seated; a non-null result keeps
-                    // the loop waiting.
+                    // List.Find returns null when every friend sent to a seat is seated (a friend
+                    // with no seat, or refused one, has no PA_Butaca); a non-null result keeps the
+                    // loop waiting.
                     do
                         yield return null;
-                    while (realFriends != null && realFriends.Find(f => f.currentStateEnum != EPlayerStates.PS_Butaca));
+                    while (realFriends != null && realFriends.Find(f => f.currentStateEnum != EPlayerStates.PS_Butaca && f.currentAction == EPlayerActions.PA_Butaca));
 
                     // Wait for all of them to finish their start orders
                     yield return new WaitForSeconds(1);
