@@ -184,8 +184,8 @@ public class StoryEventConcertPublico : Story
     }
 
     /// <summary>
-    /// The agenda event goes on the day seven days from now. minDate is pushed past every later day
-    /// that already has an event, and it drives only Finish_date.
+    /// The agenda event goes seven days from now, at today's time of day. minDate is pushed past
+    /// every later day that already has an event, and it drives both the event's day and Finish_date.
     /// </summary>
     public override void AcceptStory()
     {
@@ -203,7 +203,7 @@ public class StoryEventConcertPublico : Story
             randomReferenceEvent = EventDAO.GetEventByDay(minDate);
         }
 
-        evt = Engine.Get().storyFactory.CreateReferenceEvent(tipoConcierto, day, "X_X_X", concert.Id, false);
+        evt = Engine.Get().storyFactory.CreateReferenceEvent(tipoConcierto, minDate + day % 1f, "X_X_X", concert.Id, false);
         evt.Name = LocaleManager.getLiteral("story_concert_publico_agenda", "gamename", song.Name);
 
         // Keeps today's time of day in Finish_date. For example, with current_day 12.25, the
