@@ -42,11 +42,11 @@ public class UIEventScreen : UIGenericScreen
 	{
 		DAO.Events eventsToCome = EventDAO.GetAllIncomingEvents();
 
+		foreach(GameObject go in prefabBoxes)
+			go.SetActive(false);
+
 		if (eventsToCome.Count > 0)
 		{
-			foreach(GameObject go in prefabBoxes)
-				go.SetActive(false);
-
 			for (int i = 0; i < eventsToCome.Count; i++)
 			{
 				DAO.Event eve = eventsToCome[i];
