@@ -663,9 +663,9 @@ public class StoryFactory
 
         // The event date is added only when the story data points to an event, so the literal must
         // handle a missing fecha_evento.
-        if (sd.Param3 > 0)
+        if (s.Param3 > 0)
         {
-            ev = EventDAO.GetEvent(sd.Param3);
+            ev = EventDAO.GetEvent(s.Param3);
         }
 
         Dictionary<string, string> valuesStory = new Dictionary<string, string>();
@@ -726,9 +726,9 @@ public class StoryFactory
 
         DAO.Event ev = null;
 
-        if (sd.Param3 > 0)
+        if (s.Param3 > 0)
         {
-            ev = EventDAO.GetEvent(sd.Param3);
+            ev = EventDAO.GetEvent(s.Param3);
         }
 
         Dictionary<string, string> valuesStory = new Dictionary<string, string>();
@@ -887,8 +887,8 @@ public class StoryFactory
         DAO.Channel channel = ChannelDAO.getChannel();
         DAO.Network network = NetworkDAO.GetNetwork(channel);
 
-        // The challenge data is looked up by the story's own Id, not by one of its Param fields.
-        DAO.Cocina_desafio_data cdd = DAO.DAOExcel.Cocina_desafio_data.getByid(s.Id);
+        // Param2 holds the challenge id (StoryEventDesafioCocina.CreateStory).
+        DAO.Cocina_desafio_data cdd = DAO.DAOExcel.Cocina_desafio_data.getByid(s.Param2);
         DAO.Youtuber organizador = YoutuberDAO.GetYoutuber(cdd.Id_organizador);
         // A missing organizer leaves an empty name instead of failing.
         string youtuberName = (organizador == null) ? string.Empty : organizador.Name;
