@@ -2,7 +2,10 @@
 // completion screen, home again); the mum's visit and a mini-story answered; the rules and data those chains rest on.
 // An interview recorded at an event's photocall; an outside video offered, accepted and paid.
 // A party at home from the agenda (paid, a friend invited): dressed at the closet, the guests come in and leave at its end.
+// The cinema full but for the player's seat; the stories that book an event (a public concert, a guest chef's challenge).
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using DAO;
 using Host;
 using Xunit;
@@ -307,6 +310,97 @@ namespace Tests
                 Assert.True(EventDAO.GetEventData(fair).Fixed_day > 0 && EventDAO.GetEventData(fair).Type == (int)EventDAO.EType.Feria1 + fair - 6);
             p.Quit();
         }
+
+        [Fact]
+        public void AFullCinemaStillStartsTheFilmAndAGuestRefusedATakenSeatLeavesItTaken()
+        {
+            GamePlayer p = DebugGameWithoutTutorial();
+            foreach (string line in new[] { "gui CINE", "wait 3", "click DebugInfoManager/debugButton", "wait 10",
+                "click Common/UIController/screenscontainer/UICloset(Clone)/buttonParty", "wait 25", "tap Exit", "click " + Menu + "0", "wait 15" })
+                p.Do(line);
+            Assert.Equal(Loader.Escenario.cine, Loader.ActualScene);
+            // Every seat but Seat20 taken (a full house): the friend who came along finds none, and the film starts all the same.
+            TMovieSeat seat = GamePlayer.FindByPath("Seat20").GetComponent<TMovieSeat>();
+            foreach (TMovieSeat s in Game.instance.tObjects.OfType<TMovieSeat>().Where(s => s != seat))
+            {
+                s.isBeingUsed = true;
+                s.GetComponent<UnityEngine.Collider>().enabled = false;   // as the cinema leaves a taken seat's
+            }
+            foreach (string line in new[] { "tap Seat20", "click " + Menu + "0", "wait 20" }) p.Do(line);
+            Assert.Equal(EPlayerStates.PS_Butaca, Game.instance.player[0].currentStateEnum);
+            Assert.True(Game.instance.isPartyOutside, "the film did not start");
+            // The friend sent to the player's seat, as the cinema sends a guest to one, is refused: the seat stays taken.
+            PlayerStateManager friend = Game.instance.friends.Single(f => f.youtuberID == Engine.Get().youtuber.currentFriendsParty[0].Youtuber);
+            friend.currentOrderQueue = new OrderQueue(EOrderActions.OA_None, friend, seat) { wantedState = EPlayerStates.PS_Butaca };
+            friend.currentAction = EPlayerActions.PA_Butaca;
+            for (int i = 0; i < 30 && friend.currentAction == EPlayerActions.PA_Butaca; i++) p.Do("wait 1");
+            Assert.Equal(EPlayerActions.PA_None, friend.currentAction);
+            Assert.True(seat.isBeingUsed, "the player's seat was freed");
+            p.Quit();
+        }
+
+        /// <summary>Runs a test with that channel marked bought, unpaid again after.</summary>
+        static void Bought(string product, System.Action test)
+        {
+            UnityEngine.Purchasing.FakeStore.MarkBought(product);
+            try { test(); }
+            finally
+            {
+                ((Dictionary<string, string>)typeof(UnityEngine.Purchasing.FakeStore).GetField("bought", BindingFlags.NonPublic | BindingFlags.Static)
+                    .GetValue(null)).Remove(product);
+            }
+        }
+
+        /// <summary>The story offered (the day's check's own call), its popup's OK and its brief's accept.</summary>
+        static Story OfferAndAccept(GamePlayer p, StoryDAO.EStoryType type)
+        {
+            Story story = Engine.Get().storyFactory.createStory(StoryDAO.GetStoryData(type));
+            p.Do("wait 1");
+            Assert.True(UIController.instance.popBi.isVisible);
+            p.Do("click " + Popups + "popBi/buttonOk");
+            p.Do("wait 1");
+            p.Do("click Common/UIController/screenscontainer/UIInfoMission(Clone)/boxAccept");
+            return story;
+        }
+
+        [Fact]
+        public void APublicConcertAcceptedGoesOnTheFirstFreeDayFromAWeekOn() => Bought(Purchaser.kProductIDNonConsumableMusic, () =>
+        {
+            GamePlayer p = TestGame.NewYoutuberInHouse0("Music", "Concert Tester", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
+            p.Do("click " + Popups + "globalAlertPopup/alertAccept");
+            // A home party the days' schedules booked a week from now takes that day.
+            int week = (int)Engine.Get().current_day + 7;
+            Assert.NotNull(Engine.Get().events.createEventInBD(EventDAO.GetEventData(10), week + 0.5f));
+            var story = (StoryEventConcertPublico)OfferAndAccept(p, StoryDAO.EStoryType.ConcertPublico);
+            DAO.Event concert = EventDAO.GetEvent(story.data.Param3);
+            Assert.Equal(week + 1, (int)concert.Day);
+            Assert.Single(EventDAO.GetAllIncomingEvents().FindAll(e => (int)e.Day == week));
+            p.Quit();
+        });
+
+        [Fact]
+        public void AGuestChefsChallengeAcceptedAfterTheFriendsOrderShowsInTheHudAndTheMissions() => Bought(Purchaser.kProductIDNonConsumableCooking, () =>
+        {
+            GamePlayer p = TestGame.NewYoutuberInHouse0("Cocina", "UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
+            p.Do("click " + Popups + "globalAlertPopup/alertAccept");
+            // The debug panel's talents (the guest chef's, which opens the challenges) and subscribers (the story's first order).
+            foreach (string line in new[] { "click DebugInfoManager/debugButton", "gui TALENTS", "gui SUBS+", "click DebugInfoManager/debugButton" }) p.Do(line);
+            // The story's friend comes in with the order: talked to (OA_Talk), the order is taken (a story before the challenge's).
+            for (int i = 0; i < 60 && Game.instance.friends.Count == 0; i++) p.Do("wait 1");
+            p.Do("wait 5");
+            string friend = "tap Youtuber_" + Narrativa.GetYoutuberController().name + "/root_smr/root/spine";
+            for (int i = 0; i < 5 && GamePlayer.FindByPath(Menu + "111007") == null; i++) { if (i > 0) p.Do("click " + Menu + "-1"); p.Do(friend); p.Do("wait 1"); }
+            foreach (string line in new[] { "click " + Menu + "111007", "wait 8", "click " + Popups + "popBi/buttonOk", "wait 3" }) p.Do(line);
+            Assert.IsType<StoryMakeVideoCocina>(Engine.Get().storyFactory.activeStories.Single());
+
+            // The challenge offered and accepted: its box on the HUD and its row in the missions (key J), by its own texts.
+            OfferAndAccept(p, StoryDAO.EStoryType.DesafioCocina);
+            Assert.Contains("uiBoxMissions/StoryBox1/descriptionText [Text] \"story_chef_invitado_brief\"", p.Do("wait 2") + p.Do("show"));
+            Assert.Contains("missionBox(Clone)/missionText [Text] \"story_chef_invitado_brief_title\"", p.Do("key J") + p.Do("wait 1") + p.Do("show"));
+            p.Quit();
+        });
 
         static EventDAO.EType Type(DAO.Event e)
         {
