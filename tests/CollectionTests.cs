@@ -3,7 +3,6 @@
 // composes a song, and organises a concert, plays its rhythm minigame and sees its result; and the rules these rest on.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using DAO;
 using Host;
 using Xunit;
@@ -27,16 +26,7 @@ namespace Tests
         }
 
         /// <summary>Runs a test as a Music player: the channel marked bought for it, unpaid again after.</summary>
-        static void AsMusicPlayer(System.Action test)
-        {
-            UnityEngine.Purchasing.FakeStore.MarkBought(Purchaser.kProductIDNonConsumableMusic);
-            try { test(); }
-            finally
-            {
-                ((Dictionary<string, string>)typeof(UnityEngine.Purchasing.FakeStore).GetField("bought", BindingFlags.NonPublic | BindingFlags.Static)
-                    .GetValue(null)).Remove(Purchaser.kProductIDNonConsumableMusic);
-            }
-        }
+        static void AsMusicPlayer(System.Action test) => TestGame.Bought(Purchaser.kProductIDNonConsumableMusic, test);
 
         /// <summary>Waits for each parcel (a fifth of a day, at the fast speed) and opens it: tap the box, OA_BoxOpen.</summary>
         static void OpenParcels(GamePlayer p)

@@ -3,9 +3,7 @@
 // An interview recorded at an event's photocall; an outside video offered, accepted and paid.
 // A party at home from the agenda (paid, a friend invited): dressed at the closet, the guests come in and leave at its end.
 // The cinema full but for the player's seat; the stories that book an event (a public concert, a guest chef's challenge).
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using DAO;
 using Host;
 using Xunit;
@@ -339,18 +337,6 @@ namespace Tests
             p.Quit();
         }
 
-        /// <summary>Runs a test with that channel marked bought, unpaid again after.</summary>
-        static void Bought(string product, System.Action test)
-        {
-            UnityEngine.Purchasing.FakeStore.MarkBought(product);
-            try { test(); }
-            finally
-            {
-                ((Dictionary<string, string>)typeof(UnityEngine.Purchasing.FakeStore).GetField("bought", BindingFlags.NonPublic | BindingFlags.Static)
-                    .GetValue(null)).Remove(product);
-            }
-        }
-
         /// <summary>The story offered (the day's check's own call), its popup's OK and its brief's accept.</summary>
         static Story OfferAndAccept(GamePlayer p, StoryDAO.EStoryType type)
         {
@@ -364,7 +350,7 @@ namespace Tests
         }
 
         [Fact]
-        public void APublicConcertAcceptedGoesOnTheFirstFreeDayFromAWeekOn() => Bought(Purchaser.kProductIDNonConsumableMusic, () =>
+        public void APublicConcertAcceptedGoesOnTheFirstFreeDayFromAWeekOn() => TestGame.Bought(Purchaser.kProductIDNonConsumableMusic, () =>
         {
             GamePlayer p = TestGame.NewYoutuberInHouse0("Music", "Concert Tester", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
@@ -380,7 +366,7 @@ namespace Tests
         });
 
         [Fact]
-        public void AGuestChefsChallengeAcceptedAfterTheFriendsOrderShowsInTheHudAndTheMissions() => Bought(Purchaser.kProductIDNonConsumableCooking, () =>
+        public void AGuestChefsChallengeAcceptedAfterTheFriendsOrderShowsInTheHudAndTheMissions() => TestGame.Bought(Purchaser.kProductIDNonConsumableCooking, () =>
         {
             GamePlayer p = TestGame.NewYoutuberInHouse0("Cocina", "UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
