@@ -402,12 +402,7 @@ namespace Tests
             GamePlayer p = InHouse0("Hud Selfie Tester");
             BuySmartphone();
             // Saved and continued: the HUD's phone reads the phone owned as the house loads.
-            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause_mobile");
-            p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/mainPanel/buttonExit");
-            p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/exitConfirmPanel/buttonAccept");
-            p.Do("wait 6");
-            p.Do("click UIMainController/uiMain/buttonContinue");
-            p.Do("wait 8");
+            TestGame.ExitAndContinue(p);
             TestGame.AnswerPopup(p);
             p.Do("click " + PhoneWidget + "/buttonSelfie");
             p.Do("wait 2");

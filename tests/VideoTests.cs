@@ -207,12 +207,7 @@ namespace Tests
             }
             Engine.Get().SetSpeedFactor(1f);
             Assert.Equal(VideoMaker.EState.Published, Video().status);
-            p.Do("click Common/UIController/canvasHUD/UIGame/uiRec/buttonPause_mobile");
-            p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/mainPanel/buttonExit");
-            p.Do("click Common/UIController/screenscontainer/UIOptions(Clone)/exitConfirmPanel/buttonAccept");
-            p.Do("wait 6");
-            p.Do("click UIMainController/uiMain/buttonContinue");
-            p.Do("wait 8");
+            TestGame.ExitAndContinue(p);
             Assert.Equal(VideoMaker.EState.Published, Engine.Get().videoMaker.Find(v => v.data.Id == id).status);
             p.Quit();
         }
