@@ -13,11 +13,11 @@ namespace Tests
     [Collection("engine")]
     public class EventTests
     {
-        /// <summary>A new gaming game in house 0 whose player finished the tutorial once and skips it (events, visitors and
-        /// mini-stories wait for the tutorial's end).</summary>
-        static GamePlayer NewGameWithoutTutorial(string name)
+        /// <summary>A new game in house 0 (gaming, unless another channel is given) whose player finished the tutorial once and
+        /// skips it (events, visitors and mini-stories wait for the tutorial's end).</summary>
+        static GamePlayer NewGameWithoutTutorial(string name, string channel = "Gaming", string typedChannelName = null)
         {
-            GamePlayer p = TestGame.NewGamingYoutuberInHouse0(name, out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
+            GamePlayer p = TestGame.NewYoutuberInHouse0(channel, name, out _, typedChannelName, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
             p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
             p.Do("click Common/UIController/canvasPopups/globalAlertPopup/alertAccept");
             Assert.False(Engine.Get().tutorial.istutorialActive);
@@ -352,9 +352,7 @@ namespace Tests
         [Fact]
         public void APublicConcertAcceptedGoesOnTheFirstFreeDayFromAWeekOn() => TestGame.Bought(Purchaser.kProductIDNonConsumableMusic, () =>
         {
-            GamePlayer p = TestGame.NewYoutuberInHouse0("Music", "Concert Tester", out _, null, "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
-            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
-            p.Do("click " + Popups + "globalAlertPopup/alertAccept");
+            GamePlayer p = NewGameWithoutTutorial("Concert Tester", "Music");
             // A home party the days' schedules booked a week from now takes that day.
             int week = (int)Engine.Get().current_day + 7;
             Assert.NotNull(Engine.Get().events.createEventInBD(EventDAO.GetEventData(10), week + 0.5f));
@@ -368,9 +366,7 @@ namespace Tests
         [Fact]
         public void AGuestChefsChallengeAcceptedAfterTheFriendsOrderShowsInTheHudAndTheMissions() => TestGame.Bought(Purchaser.kProductIDNonConsumableCooking, () =>
         {
-            GamePlayer p = TestGame.NewYoutuberInHouse0("Cocina", "UPLAY", out _, "NORVELIANS", "call PlayerPrefsCustom.SetInt yut-li-has-done-tutorial 1");
-            p.Do("click Common/UIController/canvasTutorial/UITutorial/boxSkiptutorial/buttonSkip");
-            p.Do("click " + Popups + "globalAlertPopup/alertAccept");
+            GamePlayer p = NewGameWithoutTutorial("UPLAY", "Cocina", "NORVELIANS");
             // The debug panel's talents (the guest chef's, which opens the challenges) and subscribers (the story's first order).
             foreach (string line in new[] { "click DebugInfoManager/debugButton", "gui TALENTS", "gui SUBS+", "click DebugInfoManager/debugButton" }) p.Do(line);
             // The story's friend comes in with the order: talked to (OA_Talk), the order is taken (a story before the challenge's).
